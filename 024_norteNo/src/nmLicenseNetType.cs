@@ -1,0 +1,14 @@
+using nmRegMUIConst;
+using System;
+using System.Security.Cryptography;
+
+namespace norteNo
+{
+    [Serializable()]
+    public enum nmLicenseNetType
+    {
+        Local = 0,
+        SingleCorporative = 1,
+        MultiCorporative = 2
+    };
+}

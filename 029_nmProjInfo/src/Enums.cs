@@ -1,0 +1,30 @@
+namespace nmProjInfo
+{
+    public enum CriterShowType
+    {
+        /// <summary>
+        /// cstDontShow is pinned to 0, so a default-initialized value means "don't show".
+        /// </summary>
+        cstDontShow = 0, cstIsNotCrit, cstMinCrit, cstMaxCrit
+    }
+
+    public enum AxisBoundType
+    {
+        abtNone, abtBottom, abtTop, abtBottomTop
+    }
+
+    public enum CoresLoadModes
+    {
+        Standart = 0,
+        Adaptive = 1
+    }
+
+    public enum CheckNewParamNameResult
+    {
+        NotExists = 0,
+        InParam = 1,
+        OutParam = 2,
+        SynParam = 3,
+        Error = 4
+    }
+}

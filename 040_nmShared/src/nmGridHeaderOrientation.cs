@@ -1,0 +1,19 @@
+using System;
+namespace nmShared
+{
+    /// <summary>
+    /// Ориентация сетки
+    /// </summary>
+    [Serializable]
+    public enum nmGridHeaderOrientation
+    {
+        /// <summary>
+        /// Вертикальная
+        /// </summary>
+        Vertical = 0,
+        /// <summary>
+        /// Горизонтальная
+        /// </summary>
+        Horizontal = 1
+    }
+}

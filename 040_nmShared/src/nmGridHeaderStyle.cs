@@ -1,0 +1,32 @@
+using System;
+
+namespace nmShared
+{
+    /// <summary>
+    /// Стиль сетки
+    /// </summary>
+    [Serializable]
+    public enum nmGridHeaderStyle
+    {
+        /// <summary>
+        /// Заголовки отсутствуют
+        /// </summary>
+        None = 0,
+        /// <summary>
+        /// Строки
+        /// </summary>
+        Row = 1,
+        /// <summary>
+        /// Столбцы
+        /// </summary>
+        Col = 2,
+        /// <summary>
+        /// Строки и столбцы
+        /// </summary>
+        Both = Row | Col,
+        /// <summary>
+        /// Создается с параметрами игнорирования по умолчанию
+        /// </summary>
+        UserDefined = 4, //0100
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+namespace nmShared
+{
+    /// <summary>
+    /// Направление сортировки
+    /// </summary>
+    [Serializable]
+    public enum nmGridSortDirection
+    {
+        /// <summary>
+        /// Ascendent is zero, so it is the value of an unset field.
+        /// </summary>
+        Ascendent = 0,
+        Descendent = 1,
+    }
+}

@@ -1,0 +1,12 @@
+namespace nmShared
+{
+    public class nmMsgBoxMethodNotImpl
+    {
+        /// <summary>
+        /// Does nothing; the message is dropped.
+        /// </summary>
+        public static void Show(string sMsg)
+        {
+        }
+    }
+}

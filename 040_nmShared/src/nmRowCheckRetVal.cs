@@ -1,0 +1,44 @@
+namespace nmShared
+{
+    /// <summary>
+    /// Результат проверки строки таблицы
+    /// </summary>
+    public enum nmRowCheckRetVal
+    {
+        /// <summary>
+        /// Пустая строка
+        /// </summary>
+        Empty=0,
+
+        /// <summary>
+        /// Частично заполненная строка
+        /// </summary>
+        Partial,
+
+        /// <summary>
+        /// Полностью заполненная строка
+        /// </summary>
+        Full,
+
+        /// <summary>
+        /// Усеченные строки, либо вырожденная строка
+        /// </summary>
+        Abnormal
+    }
+
+    /// <summary>
+    /// Расширенный результат проверки строки таблицы In - на входе. Out - реально возможный
+    /// </summary>
+    public struct nmRowCheckRetValInfo
+    {
+        /// <summary>
+        /// Результат проверки in
+        /// </summary>
+        public nmRowCheckRetVal In;
+
+        /// <summary>
+        /// Результат вычисления Out
+        /// </summary>
+        public nmRowCheckRetVal Out;
+    }
+}

@@ -1,0 +1,13 @@
+using System.IO;
+
+namespace ZalraVio
+{
+	/// <summary>
+	/// Источник файлов обновления.
+	/// </summary>
+	public interface IFilesLocation
+	{
+		Stream GetFile(string sFileName);
+	}
+
+}

@@ -1,0 +1,307 @@
+using System.Drawing;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+
+namespace SelteRex
+{
+    partial class lornetroFrequencyDiagramCtl
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        private void InitializeComponent()
+        {
+            ChartArea chartArea1 = new ChartArea();
+            Series series1 = new Series();
+            DataPoint dataPoint1 = new DataPoint(0.5D, 7D);
+            DataPoint dataPoint2 = new DataPoint(1.5D, 0D);
+            DataPoint dataPoint3 = new DataPoint(2.5D, 0D);
+            DataPoint dataPoint4 = new DataPoint(3.5D, 0D);
+            DataPoint dataPoint5 = new DataPoint(4.5D, 0D);
+            DataPoint dataPoint6 = new DataPoint(5.5D, 0D);
+            DataPoint dataPoint7 = new DataPoint(6.5D, 0D);
+            DataPoint dataPoint8 = new DataPoint(7.5D, 0D);
+            DataPoint dataPoint9 = new DataPoint(8.5D, 0D);
+            DataPoint dataPoint10 = new DataPoint(9.5D, 0D);
+            DataPoint dataPoint11 = new DataPoint(10.5D, 0D);
+            DataPoint dataPoint12 = new DataPoint(11.5D, 0D);
+            DataPoint dataPoint13 = new DataPoint(12.5D, 0D);
+            DataPoint dataPoint14 = new DataPoint(13.5D, 0D);
+            DataPoint dataPoint15 = new DataPoint(14.5D, 0D);
+            DataPoint dataPoint16 = new DataPoint(15.5D, 0D);
+            DataPoint dataPoint17 = new DataPoint(16.5D, 5D);
+            DataPoint dataPoint18 = new DataPoint(17.5D, 9D);
+            DataPoint dataPoint19 = new DataPoint(18.5D, 4D);
+            DataPoint dataPoint20 = new DataPoint(19.5D, 8D);
+            Series series2 = new Series();
+            DataPoint dataPoint21 = new DataPoint(0.5D, 0.5D);
+            DataPoint dataPoint22 = new DataPoint(1.5D, 3D);
+            DataPoint dataPoint23 = new DataPoint(2.5D, 5D);
+            DataPoint dataPoint24 = new DataPoint(3.5D, 1D);
+            DataPoint dataPoint25 = new DataPoint(4.5D, 6D);
+            DataPoint dataPoint26 = new DataPoint(5.5D, 8D);
+            DataPoint dataPoint27 = new DataPoint(6.5D, 1.5D);
+            DataPoint dataPoint28 = new DataPoint(7.5D, 1.7D);
+            DataPoint dataPoint29 = new DataPoint(8.5D, 3.4D);
+            DataPoint dataPoint30 = new DataPoint(9.5D, 0.3D);
+            DataPoint dataPoint31 = new DataPoint(10.5D, 2D);
+            DataPoint dataPoint32 = new DataPoint(11.5D, 7D);
+            DataPoint dataPoint33 = new DataPoint(12.5D, 3D);
+            DataPoint dataPoint34 = new DataPoint(13.5D, 0D);
+            DataPoint dataPoint35 = new DataPoint(14.5D, 2D);
+            DataPoint dataPoint36 = new DataPoint(15.5D, 1D);
+            DataPoint dataPoint37 = new DataPoint(16.5D, 1D);
+            DataPoint dataPoint38 = new DataPoint(17.5D, 5D);
+            DataPoint dataPoint39 = new DataPoint(18.5D, 0D);
+            DataPoint dataPoint40 = new DataPoint(19.5D, 0D);
+            Series series3 = new Series();
+            DataPoint dataPoint41 = new DataPoint(1.5D, 3D);
+            Series series4 = new Series();
+            DataPoint dataPoint42 = new DataPoint(12.5D, 0D);
+            DataPoint dataPoint43 = new DataPoint(12.5D, 10D);
+            this.chart = new lornetroChartBaseCtl();
+            ((System.ComponentModel.ISupportInitialize)(this.chart)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // chart
+            // 
+            this.chart.BorderlineColor = Color.Orange;
+            this.chart.BorderlineWidth = 4;
+            chartArea1.AlignmentOrientation = AreaAlignmentOrientations.All;
+            chartArea1.AxisX.Enabled = AxisEnabled.True;
+            chartArea1.AxisX.Interval = 4D;
+            chartArea1.AxisX.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.IsStartedFromZero = false;
+            chartArea1.AxisX.LabelAutoFitMaxFontSize = 7;
+            chartArea1.AxisX.LabelAutoFitMinFontSize = 5;
+            chartArea1.AxisX.LabelAutoFitStyle = LabelAutoFitStyles.IncreaseFont | LabelAutoFitStyles.DecreaseFont | LabelAutoFitStyles.StaggeredLabels | LabelAutoFitStyles.LabelsAngleStep90;
+            chartArea1.AxisX.LabelStyle.Font = new Font("Arial Narrow", 7.2F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204)));
+            chartArea1.AxisX.LabelStyle.ForeColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisX.LabelStyle.Format = "0.###";
+            chartArea1.AxisX.LabelStyle.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.LabelStyle.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.LineColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisX.MajorGrid.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.MajorGrid.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.MajorGrid.LineColor = Color.LightGray;
+            chartArea1.AxisX.MajorTickMark.Enabled = false;
+            chartArea1.AxisX.MajorTickMark.Interval = 0D;
+            chartArea1.AxisX.MajorTickMark.IntervalOffset = 0D;
+            chartArea1.AxisX.MajorTickMark.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.MajorTickMark.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.Maximum = 20D;
+            chartArea1.AxisX.MaximumAutoSize = 90F;
+            chartArea1.AxisX.Minimum = 0D;
+            chartArea1.AxisX.MinorGrid.Interval = 2000D;
+            chartArea1.AxisX.MinorGrid.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.MinorGrid.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.MinorGrid.LineColor = Color.LightGray;
+            chartArea1.AxisX.MinorGrid.LineDashStyle = ChartDashStyle.Dot;
+            chartArea1.AxisX.MinorTickMark.Interval = double.NaN;
+            chartArea1.AxisX.MinorTickMark.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.MinorTickMark.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisX.MinorTickMark.TickMarkStyle = TickMarkStyle.None;
+            chartArea1.AxisX.TextOrientation = TextOrientation.Horizontal;
+            chartArea1.AxisX.Title = "Steps";
+            chartArea1.AxisX.TitleFont = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204)));
+            chartArea1.AxisX.TitleForeColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisX2.Enabled = AxisEnabled.False;
+            chartArea1.AxisX2.LabelStyle.ForeColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisX2.LineColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisX2.MajorGrid.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisX2.MajorGrid.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisX2.MajorTickMark.Enabled = false;
+            chartArea1.AxisX2.MajorTickMark.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisX2.MajorTickMark.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisX2.MinorGrid.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisX2.MinorGrid.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisX2.MinorTickMark.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisX2.MinorTickMark.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisX2.TitleForeColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisY.Enabled = AxisEnabled.True;
+            chartArea1.AxisY.Interval = 2D;
+            chartArea1.AxisY.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisY.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisY.LabelAutoFitMaxFontSize = 7;
+            chartArea1.AxisY.LabelAutoFitMinFontSize = 5;
+            chartArea1.AxisY.LabelAutoFitStyle = LabelAutoFitStyles.IncreaseFont | LabelAutoFitStyles.DecreaseFont | LabelAutoFitStyles.StaggeredLabels | LabelAutoFitStyles.LabelsAngleStep90;
+            chartArea1.AxisY.LabelStyle.Font = new Font("Arial Narrow", 7.2F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204)));
+            chartArea1.AxisY.LabelStyle.ForeColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisY.LabelStyle.Format = "0.###";
+            chartArea1.AxisY.LabelStyle.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisY.LabelStyle.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisY.LineColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisY.MajorGrid.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisY.MajorGrid.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisY.MajorGrid.LineColor = Color.LightGray;
+            chartArea1.AxisY.MajorTickMark.Enabled = false;
+            chartArea1.AxisY.MajorTickMark.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisY.MajorTickMark.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisY.Maximum = 10D;
+            chartArea1.AxisY.MaximumAutoSize = 90F;
+            chartArea1.AxisY.Minimum = 0D;
+            chartArea1.AxisY.TextOrientation = TextOrientation.Rotated270;
+            chartArea1.AxisY.Title = "HIts";
+            chartArea1.AxisY.TitleFont = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204)));
+            chartArea1.AxisY.TitleForeColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisY2.Enabled = AxisEnabled.False;
+            chartArea1.AxisY2.Interval = 1D;
+            chartArea1.AxisY2.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisY2.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisY2.IsStartedFromZero = false;
+            chartArea1.AxisY2.LabelAutoFitMaxFontSize = 8;
+            chartArea1.AxisY2.LabelAutoFitStyle = LabelAutoFitStyles.DecreaseFont | LabelAutoFitStyles.StaggeredLabels | LabelAutoFitStyles.LabelsAngleStep30 | LabelAutoFitStyles.WordWrap;
+            chartArea1.AxisY2.LabelStyle.Font = new Font("Microsoft Sans Serif", 7.8F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204)));
+            chartArea1.AxisY2.LabelStyle.ForeColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisY2.LabelStyle.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisY2.LabelStyle.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.AxisY2.LineColor = Color.FromArgb(68, 68, 68);
+            chartArea1.AxisY2.MajorGrid.Enabled = false;
+            chartArea1.AxisY2.MajorGrid.LineColor = Color.Silver;
+            chartArea1.AxisY2.MajorTickMark.Enabled = false;
+            chartArea1.AxisY2.MajorTickMark.LineColor = Color.DarkGoldenrod;
+            chartArea1.AxisY2.Maximum = 8D;
+            chartArea1.AxisY2.Minimum = 0D;
+            chartArea1.AxisY2.MinorGrid.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.AxisY2.MinorGrid.IntervalType = DateTimeIntervalType.Milliseconds;
+            chartArea1.AxisY2.TextOrientation = TextOrientation.Rotated270;
+            chartArea1.AxisY2.TitleFont = new Font("Microsoft Sans Serif", 13F);
+            chartArea1.AxisY2.TitleForeColor = Color.FromArgb(68, 68, 68);
+            chartArea1.BorderColor = Color.FromArgb(68, 68, 68);
+            chartArea1.CursorX.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.CursorX.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.CursorY.IntervalOffsetType = DateTimeIntervalType.Number;
+            chartArea1.CursorY.IntervalType = DateTimeIntervalType.Number;
+            chartArea1.Name = "ChartArea1";
+            this.chart.ChartAreas.Add(chartArea1);
+            this.chart.Dock = DockStyle.Fill;
+            this.chart.Location = new Point(0, 0);
+            this.chart.Margin = new Padding(0);
+            this.chart.Name = "chart";
+            series1.BorderColor = Color.Gray;
+            series1.ChartArea = "ChartArea1";
+            series1.Color = Color.FromArgb(235, 235, 255);
+            series1.CustomProperties = "DrawSideBySide=False, PointWidth=1";
+            series1.MarkerBorderWidth = 0;
+            series1.Name = "Base";
+            dataPoint1.Color = Color.FromArgb(240, 240, 255);
+            series1.Points.Add(dataPoint1);
+            series1.Points.Add(dataPoint2);
+            series1.Points.Add(dataPoint3);
+            series1.Points.Add(dataPoint4);
+            series1.Points.Add(dataPoint5);
+            series1.Points.Add(dataPoint6);
+            series1.Points.Add(dataPoint7);
+            series1.Points.Add(dataPoint8);
+            series1.Points.Add(dataPoint9);
+            series1.Points.Add(dataPoint10);
+            series1.Points.Add(dataPoint11);
+            series1.Points.Add(dataPoint12);
+            series1.Points.Add(dataPoint13);
+            series1.Points.Add(dataPoint14);
+            series1.Points.Add(dataPoint15);
+            series1.Points.Add(dataPoint16);
+            series1.Points.Add(dataPoint17);
+            series1.Points.Add(dataPoint18);
+            series1.Points.Add(dataPoint19);
+            series1.Points.Add(dataPoint20);
+            series1.XValueType = ChartValueType.Double;
+            series1.YValueType = ChartValueType.Double;
+            series2.BorderColor = Color.Gray;
+            series2.ChartArea = "ChartArea1";
+            series2.Color = Color.FromArgb(192, 192, 255);
+            series2.CustomProperties = "DrawSideBySide=False, PointWidth=1";
+            series2.MarkerBorderWidth = 0;
+            series2.Name = "Base2";
+            series2.Points.Add(dataPoint21);
+            series2.Points.Add(dataPoint22);
+            series2.Points.Add(dataPoint23);
+            series2.Points.Add(dataPoint24);
+            series2.Points.Add(dataPoint25);
+            series2.Points.Add(dataPoint26);
+            series2.Points.Add(dataPoint27);
+            series2.Points.Add(dataPoint28);
+            series2.Points.Add(dataPoint29);
+            series2.Points.Add(dataPoint30);
+            series2.Points.Add(dataPoint31);
+            series2.Points.Add(dataPoint32);
+            series2.Points.Add(dataPoint33);
+            series2.Points.Add(dataPoint34);
+            series2.Points.Add(dataPoint35);
+            series2.Points.Add(dataPoint36);
+            series2.Points.Add(dataPoint37);
+            series2.Points.Add(dataPoint38);
+            series2.Points.Add(dataPoint39);
+            series2.Points.Add(dataPoint40);
+            series2.XValueType = ChartValueType.Double;
+            series2.YValueType = ChartValueType.Double;
+            series3.BorderColor = Color.Silver;
+            series3.ChartArea = "ChartArea1";
+            series3.Color = Color.FromArgb(255, 128, 128);
+            series3.CustomProperties = "DrawSideBySide=False, PointWidth=1";
+            series3.MarkerBorderWidth = 0;
+            series3.MarkerColor = Color.Transparent;
+            series3.MarkerSize = 10;
+            series3.MarkerStyle = MarkerStyle.Circle;
+            series3.Name = "Selection";
+            dataPoint41.AxisLabel = "";
+            dataPoint41.IsValueShownAsLabel = false;
+            dataPoint41.Label = "Label: 888";
+            dataPoint41.LabelAngle = 0;
+            dataPoint41.LabelBackColor = Color.FromArgb(255, 255, 192);
+            dataPoint41.LabelBorderColor = Color.FromArgb(68, 68, 68);
+            dataPoint41.LabelForeColor = Color.FromArgb(68, 68, 68);
+            dataPoint41.MarkerColor = Color.Transparent;
+            series3.Points.Add(dataPoint41);
+            series3.ShadowColor = Color.FromArgb(255, 128, 128);
+            series4.BorderWidth = 3;
+            series4.ChartArea = "ChartArea1";
+            series4.ChartType = SeriesChartType.Line;
+            series4.Color = Color.Blue;
+            series4.LabelBackColor = Color.White;
+            series4.LabelBorderColor = Color.FromArgb(128, 128, 255);
+            series4.Name = "UserMark";
+            dataPoint42.LabelBackColor = Color.White;
+            dataPoint42.LabelBorderColor = Color.FromArgb(128, 128, 255);
+            dataPoint43.IsValueShownAsLabel = false;
+            dataPoint43.Label = "UserMark";
+            dataPoint43.LabelBackColor = Color.White;
+            dataPoint43.LabelBorderColor = Color.FromArgb(128, 128, 255);
+            dataPoint43.LabelFormat = "";
+            dataPoint43.LabelToolTip = "About UserMark";
+            series4.Points.Add(dataPoint42);
+            series4.Points.Add(dataPoint43);
+            this.chart.Series.Add(series1);
+            this.chart.Series.Add(series2);
+            this.chart.Series.Add(series3);
+            this.chart.Series.Add(series4);
+            this.chart.Size = new Size(286, 246);
+            this.chart.TabIndex = 47;
+            this.chart.VisibleChanged += new System.EventHandler(this.chart_VisibleChanged);
+            this.chart.Resize += new System.EventHandler(this.chart_Resize);
+            // 
+            // lornetroFrequencyDiagramCtl
+            // 
+            this.Controls.Add(this.chart);
+            this.Name = "lornetroFrequencyDiagramCtl";
+            this.Size = new Size(286, 246);
+            ((System.ComponentModel.ISupportInitialize)(this.chart)).EndInit();
+            this.ResumeLayout(false);
+        }
+
+        #endregion
+
+        private lornetroChartBaseCtl chart;
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace CalraTo {
+    [ComVisible(true)]
+    [Guid("41958F15-EB85-49F0-BA24-C27B62BDEF9C")]
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    // ReSharper disable once InconsistentNaming
+    public interface ICalcCore {
+        [DispId(1)]
+        bool Load();
+
+        [DispId(2)]
+        bool LoadFromFile(string path);
+
+        [DispId(3)]
+        double Calculate(int outParamIndex, params double[] inParams);
+
+        [DispId(4)]
+        double[] CalculateVector(params double[] inParams);
+
+        [DispId(5)]
+        double CalculateVar(int outParamIndex, object inParams);
+    }
+}

@@ -1,0 +1,623 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Net.Sockets;
+using System.Text;
+using System.Windows.Forms;
+using COMNtwrkHlprLibLib;
+using lornetroLog;
+using norteNo;
+using nmMUI;
+using nmOptimizerLib;
+using nmProjInfo;
+using nmShared;
+using nmSharedConst;
+
+namespace nmCore;
+
+public partial class nmCoreCls
+{
+	protected OptDataIn OptimizerGetDataInStruct(bool bFromRevogr)
+	{
+		OptDataIn result = default(OptDataIn);
+		if (m_ProjInfo == null)
+		{
+			return result;
+		}
+		nmTaskInfo selectedTask = m_ProjInfo.Tasks.SelectedTask;
+		if (selectedTask == null)
+		{
+			return result;
+		}
+		// Counters are checked against the protocol before iEndedCalcCnt and iEndedIter are copied
+		// into the task below. Any repair made there is what the optimizer receives.
+		CheckEndedCalcCount(selectedTask);
+		nmFileParamInfoCln @params = nmProjInfoHelper.GetParams(m_ProjInfo, IsInput: true, IsOutput: false, IsOuterOutput: false, IsLin: false, null, IncludeLogWrongNumType: false);
+		result.iInParamNum = ((CollectionBase)@params).Count;
+		AnalysisInputDef[] array = new AnalysisInputDef[((CollectionBase)@params).Count];
+		for (int i = 0; i < ((CollectionBase)@params).Count; i++)
+		{
+			AnalysisInputDef analysisInputDef = default(AnalysisInputDef);
+			nmFileParamInfo par = @params[i];
+			nmInTaskParamInfo inParam = selectedTask.InParams.Item(par.ID);
+			// IDs are offset by kind: inputs from 1000, responses from 5000, composites from
+			// 10000, plus the item's index in the task collection. The same offsets keep the kinds
+			// apart as long as each list stays below the next offset.
+			analysisInputDef.iID = 1000 + selectedTask.InParams.IndexOf(inParam);
+			if (inParam.Type == nmInTaskParamType.cstInParamDoseOrder)
+			{
+				analysisInputDef.iAnalysisInputType = 1;
+			}
+			else
+			{
+				analysisInputDef.iAnalysisInputType = 0;
+			}
+			// An enumerated dose-order input is sent as a position range: 0 up to the number of
+			// enum values. For example, 4 values give the range [0, 4].
+			if (inParam.Type == nmInTaskParamType.cstInParamDoseOrder && inParam.IsEnum)
+			{
+				analysisInputDef.dLower = 0.0;
+				analysisInputDef.dUpper = inParam.dArrEnumVals.Length;
+			}
+			else
+			{
+				analysisInputDef.dLower = inParam.LimitBottom;
+				analysisInputDef.dUpper = inParam.LimitTop;
+			}
+			array[i] = analysisInputDef;
+		}
+		result.arrAnalysisInputs = array;
+		@params = nmProjInfoHelper.GetParams(m_ProjInfo, IsInput: false, IsOutput: false, IsOuterOutput: true, IsLin: false, null, IncludeLogWrongNumType: false);
+		List<AnalysisResponseDef> list = new List<AnalysisResponseDef>();
+		for (int j = 0; j < ((CollectionBase)@params).Count; j++)
+		{
+			nmFileParamInfo par2 = @params[j];
+			nmOutTaskParamInfo nmOutTaskParamInfo = selectedTask.OutParams.Item(par2.ID);
+			int optOutType = GetOptOutType(nmOutTaskParamInfo);
+			// Above 150 responses plus composites, only responses with a non-zero optimizer type
+			// are declared; at 150 or fewer, all are declared. Example: 140 responses and 20
+			// composites gives 160, so type-zero responses are left out.
+			if (((CollectionBase)selectedTask.OutParams).Count + ((CollectionBase)selectedTask.SyntheticParams).Count <= 150 || optOutType != 0)
+			{
+				AnalysisResponseDef item = default(AnalysisResponseDef);
+				item.iID = 5000 + selectedTask.OutParams.IndexOf(nmOutTaskParamInfo);
+				item.iAnalysisResponseType = optOutType;
+				item.dImportance = nmOutTaskParamInfo.Significance;
+				item.dLower = nmOutTaskParamInfo.LimitBottom;
+				item.dUpper = nmOutTaskParamInfo.LimitTop;
+				list.Add(item);
+			}
+		}
+		result.iOutParamNum = list.Count;
+		result.arrAnalysisResponses = list.ToArray();
+		List<SyntheticDef> list2 = new List<SyntheticDef>();
+		for (int k = 0; k < ((CollectionBase)selectedTask.SyntheticParams).Count; k++)
+		{
+			SyntheticDef item2 = default(SyntheticDef);
+			nmSyntheticTaskParamInfo nmSyntheticTaskParamInfo = selectedTask.SyntheticParams.Item(k);
+			int optSyntType = GetOptSyntType(nmSyntheticTaskParamInfo);
+			if (((CollectionBase)selectedTask.OutParams).Count + ((CollectionBase)selectedTask.SyntheticParams).Count <= 150 || optSyntType != 0)
+			{
+				item2.iID = 10000 + selectedTask.SyntheticParams.IndexOf(nmSyntheticTaskParamInfo);
+				item2.iSyntheticType = optSyntType;
+				item2.dImportance = nmSyntheticTaskParamInfo.Significance;
+				item2.dLower = nmSyntheticTaskParamInfo.LimitBottom;
+				item2.dUpper = nmSyntheticTaskParamInfo.LimitTop;
+				list2.Add(item2);
+			}
+		}
+		result.iSyntheticsNum = list2.Count;
+		result.arrSynthetics = list2.ToArray();
+		if (m_ProjInfo.Type == nmProjDataExchangeType.cstCalcItself)
+		{
+			result.iExchangeType = 1;
+		}
+		else
+		{
+			result.iExchangeType = 0;
+		}
+		result.iOptCalcMaxTimeDay = selectedTask.ExecLimit.Days;
+		result.iOptCalcMaxTimeHours = selectedTask.ExecLimit.Hours;
+		result.iOptCalcMaxTimeMin = selectedTask.ExecLimit.Minutes;
+		result.iMaxIterCount = selectedTask.ExecLimit.Iterations;
+		result.dAccuracy = selectedTask.AccuracyOfSolution;
+		result.dAccuracyConstraintsObservation = selectedTask.AccuracyOfConstraintsObjective;
+		result.iParetoOptPntCount = selectedTask.ParetoPointNumber;
+		// When called with bFromRevogr, no initial points are assembled, so the completed-point
+		// buffer and the task's CompletedPoints are left untouched.
+		if (!bFromRevogr)
+		{
+			if (selectedTask.Algorithms.CurrentAlgID == nmTaskAlgorithms.LORNETROAlgID)
+			{
+				List<nmTaskInitialPointInfo> list3 = new List<nmTaskInitialPointInfo>();
+				// Completed points move from the task into the pending buffer and the task list is
+				// emptied. A second call adds nothing twice, because the task list is already
+				// empty; the buffer is cleared only when an input file arrives.
+				_alCompletedPoints.AddRange(selectedTask.CompletedPoints);
+				selectedTask.CompletedPoints.Clear();
+				if (_alCompletedPoints.Count > 0)
+				{
+					for (int l = 0; l < _alCompletedPoints.Count; l++)
+					{
+						AMDataOut aMDataOut = _alCompletedPoints[l];
+						nmTaskInitialPointInfo nmTaskInitialPointInfo = new nmTaskInitialPointInfo();
+						nmTaskInitialPointInfo.State = nmTaskInitialPointState.cstPointInitialPointCalculated;
+						nmTaskInitialPointInfo.bFullCalculatedPoint = true;
+						nmTaskInitialPointInfo.InParams = new object[aMDataOut.arrAnInVals.Length];
+						for (int m = 0; m < aMDataOut.arrAnInVals.Length; m++)
+						{
+							((object[])nmTaskInitialPointInfo.InParams)[m] = aMDataOut.arrAnInVals[m].dVal;
+						}
+						nmTaskInitialPointInfo.OutParams = new object[selectedTask.OutParams.Count];
+						for (int n = 0; n < ((object[])nmTaskInitialPointInfo.OutParams).Length; n++)
+						{
+							((object[])nmTaskInitialPointInfo.OutParams)[n] = ((aMDataOut.arrRespVals == null) ? nmMathHelper.GenerateAbnormalValueForOptimizer() : aMDataOut.arrRespVals[n].dVal);
+						}
+						if (selectedTask.SyntheticParams.Count > 0)
+						{
+							nmTaskInitialPointInfo.SyntheticParams = new object[selectedTask.SyntheticParams.Count];
+							for (int num = 0; num < ((object[])nmTaskInitialPointInfo.SyntheticParams).Length; num++)
+							{
+								((object[])nmTaskInitialPointInfo.SyntheticParams)[num] = ((aMDataOut.arrSentVals == null) ? nmMathHelper.GenerateAbnormalValueForOptimizer() : aMDataOut.arrSentVals[num].dVal);
+							}
+						}
+						list3.Add(nmTaskInitialPointInfo);
+						nmTaskInitialPointInfo.iIndex = list3.Count - 1;
+					}
+				}
+				for (int num2 = 0; num2 < ((CollectionBase)selectedTask.InitialPoints).Count; num2++)
+				{
+					nmTaskInitialPointInfo nmTaskInitialPointInfo2 = selectedTask.InitialPoints.Item(num2);
+					list3.Add(nmTaskInitialPointInfo2);
+					nmTaskInitialPointInfo2.iIndex = list3.Count - 1;
+				}
+				result.iInitialPointsCount = list3.Count;
+				result.arrInitialPoints = new InitialPoint[list3.Count];
+				// Initial points are sent in list order: completed points from the pending buffer
+				// first, then the task's own initial points, so each point's iIndex equals its
+				// slot in arrInitialPoints.
+				for (int num3 = 0; num3 < list3.Count; num3++)
+				{
+					nmTaskInitialPointInfo nmTaskInitialPointInfo3 = list3[num3];
+					// Input values are converted to doubles, then any enum input is mapped to its
+					// optimizer value. The mapping looks the input up by position, so the order of
+					// the parameter list must match the order of InParams.
+					double[] array2 = nmProjInfoHelper.ParamValuesToDoubleArr(nmProjInfoHelper.GetParams(m_ProjInfo, IsInput: true, IsOutput: false, IsOuterOutput: false, IsLin: false, null, IncludeLogWrongNumType: false), (object[])nmTaskInitialPointInfo3.InParams);
+					for (int num4 = 0; num4 < array2.Length; num4++)
+					{
+						nmInTaskParamInfo nmInTaskParamInfo = selectedTask.InParams.Item(num4);
+						if (nmInTaskParamInfo.IsEnum)
+						{
+							array2[num4] = nmInTaskParamInfo.ConvertEnumToValOptim(array2[num4]);
+						}
+					}
+					double[] array3 = null;
+					if (nmTaskInitialPointInfo3.State == nmTaskInitialPointState.cstPointInitialPointCalculated)
+					{
+						// When there are more than 150 responses and composites, only responses
+						// with a non-zero optimizer type were declared to the optimizer. Type-zero
+						// ones were dropped, so the full response vector must be cut down to match
+						// iOutParamNum, in declaration order.
+						if (((CollectionBase)selectedTask.OutParams).Count + ((CollectionBase)selectedTask.SyntheticParams).Count > 150 && result.iOutParamNum != ((CollectionBase)@params).Count)
+						{
+							double[] array4 = nmProjInfoHelper.ParamValuesToDoubleArr(@params, (object[])nmTaskInitialPointInfo3.OutParams);
+							array3 = new double[result.iOutParamNum];
+							int num5 = 0;
+							for (int num6 = 0; num6 < ((CollectionBase)@params).Count; num6++)
+							{
+								nmFileParamInfo par = @params[num6];
+								int optOutType = GetOptOutType(selectedTask.OutParams.Item(par.ID));
+								// This keeps values whose type is zero, while the declaration loop
+								// kept only non-zero types. The count written here can therefore
+								// differ from iOutParamNum.
+								if (optOutType == 0)
+								{
+									array3[num5] = array4[num6];
+									num5++;
+								}
+							}
+						}
+						else
+						{
+							array3 = nmProjInfoHelper.ParamValuesToDoubleArr(@params, (object[])nmTaskInitialPointInfo3.OutParams);
+						}
+					}
+					double[] array5 = null;
+					try
+					{
+						if (array3 == null)
+						{
+							array5 = null;
+						}
+						else if (((CollectionBase)selectedTask.OutParams).Count + ((CollectionBase)selectedTask.SyntheticParams).Count > 150 && result.iSyntheticsNum != ((CollectionBase)selectedTask.SyntheticParams).Count)
+						{
+							double[] array6 = nmTaskParamHelper.CalcTaskSyntheticParams(m_ProjInfo, selectedTask, (object[])nmTaskInitialPointInfo3.InParams, (object[])nmTaskInitialPointInfo3.OutParams);
+							array5 = new double[result.iSyntheticsNum];
+							int num7 = 0;
+							for (int num8 = 0; num8 < ((CollectionBase)selectedTask.SyntheticParams).Count; num8++)
+							{
+								int optSyntType = GetOptSyntType(selectedTask.SyntheticParams.Item(num8));
+								if (optSyntType != 0)
+								{
+									array5[num7] = array6[num8];
+									num7++;
+								}
+							}
+						}
+						else
+						{
+							array5 = nmTaskParamHelper.CalcTaskSyntheticParams(m_ProjInfo, selectedTask, (object[])nmTaskInitialPointInfo3.InParams, (object[])nmTaskInitialPointInfo3.OutParams);
+						}
+					}
+					catch (Exception ex)
+					{
+						throw new nmException(-2, nmMUISupport.nmMainCtlErr4Caption, ex.Message);
+					}
+					// If any composite value is abnormal, the whole composite vector is replaced
+					// with abnormal markers, so the optimizer never gets a partly valid set.
+					if (array5 != null && !nmTaskParamHelper.ParamsAreNotAbnormal(array5))
+					{
+						for (int num9 = 0; num9 < array5.Length; num9++)
+						{
+							array5[num9] = nmMathHelper.GenerateAbnormalValueForOptimizer();
+						}
+					}
+					// Only points in the calculated state carry responses. Other points go with
+					// null response and composite arrays and the not-calculated type.
+					result.arrInitialPoints[num3] = new InitialPoint((nmTaskInitialPointInfo3.State != nmTaskInitialPointState.cstPointInitialPointCalculated) ? InitialPoint.InitialPointTypes.cstPointInitialPointNotCalculated : InitialPoint.InitialPointTypes.cstPointInitialPointCalculated, array2, array3, array5);
+				}
+			}
+			else
+			{
+				result.iInitialPointsCount = 0;
+			}
+		}
+		result.iPlanPointsCount = ((selectedTask.OptData.arrPlanExperimentPoints == null) ? 0 : selectedTask.OptData.arrPlanExperimentPoints.Length);
+		result.iEndedCalcCnt = selectedTask.iEndedCalcCnt;
+		result.iEndedIter = selectedTask.iEndedIter;
+		LogClearVisual();
+		LogAddVisual("Задача оптимизации " + selectedTask.Name);
+		LogAddVisual("Стадия подготовки...");
+		result.iCalcNodeCount = CalcThreadCoreCount();
+		// The number of nodes announced to the optimizer is capped at 32, whatever the thread-core
+		// count is.
+		if (result.iCalcNodeCount > 32)
+		{
+			result.iCalcNodeCount = 32;
+		}
+		LogAddVisual("Задание для оптимизатора подготовленно, кол-во cpu ему объявлено: " + result.iCalcNodeCount.ToString());
+		return result;
+	}
+
+	/// <summary>
+	/// The invariant: protocol count minus iEndedCalcCnt minus the buffered completed points must
+	/// equal the task's CompletedPoints count. Returns true when it holds, and also in the logged
+	/// case of one ended call with an empty protocol. Otherwise it repairs the counters and returns
+	/// false.
+	/// </summary>
+	private bool CheckEndedCalcCount(nmTaskInfo task)
+	{
+		int count = ((CollectionBase)task.CalcProtocol).Count;
+		if (((CollectionBase)task.CalcProtocol).Count - task.iEndedCalcCnt - _alCompletedPoints.Count != m_ProjInfo.Tasks.SelectedTask.CompletedPoints.Count)
+		{
+			if (1 == task.iEndedCalcCnt && count == 0)
+			{
+				AddToLog("CheckEndedCalcCount: ситуация 1 == nmti.iEndedCalcCnt && 0 == iProtocolCount (убедитесь, что была модификация по второй радиокнопке, иначе это ошибка!)");
+				return true;
+			}
+			string text = $"WARNING! nmCoreCls.CheckEndedCalcCount: Количество обращений должно быть равно кол-ву точек в протоколе задачи. Иначе произошел какой-то сбой (iEndedCalcCnt != iProtocolCount). Значения: iEndedCalcCnt = {task.iEndedCalcCnt}, iProtocolCount = {count}, _alCompletedPoints.Count = {_alCompletedPoints.Count}, task.CompletedPoints.Count = {m_ProjInfo.Tasks.SelectedTask.CompletedPoints.Count}.\r\nКоличество точек будет принудительно синхронизировано (iEndedCalcCnt = iProtocolCount), количество итераций приведено к индексу последней итерации в протоколе";
+			AddToLog(text);
+			if (count == 0)
+			{
+				// An empty protocol resets both the call counter and the iteration counter to
+				// zero.
+				task.iEndedCalcCnt = (task.iEndedIter = 0);
+			}
+			else
+			{
+				nmCalcProtocolPoint item = task.CalcProtocol.GetItem(count - 1);
+				// Counters are rebuilt only when the last protocol point's call index equals the
+				// protocol length. Otherwise the mismatch is only logged and the counters are left
+				// as they are.
+				if (item.CallIndex != count)
+				{
+					text = $"ERROR! Индекс обращения последней точки протокола не совпадает с количеством точек в протоколе (iEndedCalcCnt != iProtocolCount). Значения: iEndedCalcCnt = {item.CallIndex}, iProtocolCount = {count}.";
+					AddToLog(text);
+				}
+				else
+				{
+					AddToLog($"WARNING! nmCoreCls.CheckEndedCalcCount: восстановлено по индексам вызова и итерации последней точки в протоколе.\r\n\tNew IterationIndex: {item.IterationIndex}, CallIndex: {item.CallIndex}\r\n\tOld IterationIndex: {task.iEndedIter}, CallIndex: {task.iEndedCalcCnt})");
+					// With completed points still pending, the iteration is set one below the last
+					// protocol iteration, so that iteration counts as not yet finished.
+					task.iEndedIter = ((task.CompletedPoints.Count != 0) ? (item.IterationIndex - 1) : item.IterationIndex);
+					// Calls not yet handed over as completed points are taken off. For example,
+					// CallIndex 10 with 2 task points and 1 buffered point gives 7.
+					task.iEndedCalcCnt = item.CallIndex - m_ProjInfo.Tasks.SelectedTask.CompletedPoints.Count - _alCompletedPoints.Count;
+				}
+			}
+			return false;
+		}
+		return true;
+	}
+
+	private void DeleteInAMFile()
+	{
+		// Retries for as long as the user answers Yes. Any other answer stops the run and leaves
+		// without deleting the file.
+		while (!m_nmoOptimizer.DeleteInAMFile())
+		{
+			if (DialogResult.Yes != ShowMessageBox(nmMUISupport.nmMainCtlDeleteInbinFileErr, nmMUISupport.nmMainCtlDelFileErrCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, true))
+			{
+				DoVerbBreakInternal(true);
+				return;
+			}
+		}
+	}
+
+	private void DeleteOutOptFile()
+	{
+		while (!m_nmoOptimizer.DeleteOutOptFile())
+		{
+			if (DialogResult.Yes != ShowMessageBox(nmMUISupport.nmMainCtlDelOutOptFileErr, nmMUISupport.nmMainCtlDelFileErrCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, true))
+			{
+				DoVerbBreakInternal(true);
+				return;
+			}
+		}
+	}
+
+	/// <summary>
+	/// On a failed conversion, shows an error, logs it and stops the run, but still returns 0.0.
+	/// Callers get no separate failure signal.
+	/// </summary>
+	public double ConvertWitchCheck(object objFrom)
+	{
+		double result = 0.0;
+		try
+		{
+			result = Convert.ToDouble(objFrom);
+		}
+		catch
+		{
+			ShowMessageBoxErr(string.Format(nmMUISupport.nmMainCtlDoubleConvertErr, Convert.GetTypeCode(objFrom).ToString(), Convert.ToString(objFrom)));
+			AddToLog("ошибка при попытке конвертации в double. Тип: " + Convert.GetTypeCode(objFrom).ToString() + "Значение: " + Convert.ToString(objFrom));
+			DoVerbBreakInternal(true);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Edit-mode trace only. The log is appended to each time and is not timestamped.
+	/// </summary>
+	private void LogParallel_TaskFile(OptDataIn optDataIn, AdditionalOptData optAddData)
+	{
+		if (ProjectMode != nmProjectMode.nmOptimizationEdit)
+		{
+			return;
+		}
+		nmLog nmLog = new nmLog("optim_task.txt", AddTime: false, LoadAtStart: false)
+		{
+			Locked = false
+		};
+		StringBuilder stringBuilder = new StringBuilder();
+		stringBuilder.AppendFormat("\r\n<< optDataIn (запрос на {0} ядра):\r\n", optDataIn.iCalcNodeCount);
+		stringBuilder.AppendFormat("Итерация {0}\r\n", m_ProjInfo.Tasks.SelectedTask.iEndedIter);
+		if (optDataIn.iInitialPointsCount == 0)
+		{
+			stringBuilder.Append("Начальных точек нет.\r\n");
+		}
+		else
+		{
+			stringBuilder.AppendFormat("Начальные точки ({0}), только in-параметры:\r\n", optDataIn.iInitialPointsCount);
+			for (int i = 0; i < optDataIn.arrInitialPoints.Length; i++)
+			{
+				stringBuilder.Append(i.ToString() + ".\t");
+				InitialPoint initialPoint = optDataIn.arrInitialPoints[i];
+				for (int j = 0; j < initialPoint.arrAnalysisInputsVals.Length; j++)
+				{
+					stringBuilder.Append(initialPoint.arrAnalysisInputsVals[j].ToString() + "\t");
+				}
+				stringBuilder.Append(((initialPoint.iInitialPointType != 0) ? "рассчитана" : "не рассчитана") + "\r\n");
+			}
+		}
+		if (optAddData.arrPlanExperimentPoints != null && optAddData.arrPlanExperimentPoints.Length != 0)
+		{
+			stringBuilder.AppendFormat("План эксперимента ({0}), только in-параметры:\r\n", optAddData.arrPlanExperimentPoints.Length);
+			for (int k = 0; k < optAddData.arrPlanExperimentPoints.Length; k++)
+			{
+				stringBuilder.Append(k.ToString() + ".\t");
+				PlanExperimentPoint planExperimentPoint = optAddData.arrPlanExperimentPoints[k];
+				for (int l = 0; l < planExperimentPoint.arrAnalysisInputsVals.Length; l++)
+				{
+					stringBuilder.Append(planExperimentPoint.arrAnalysisInputsVals[l].ToString() + "\t");
+				}
+				stringBuilder.Append("\r\n");
+			}
+		}
+		stringBuilder.AppendFormat("++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++\r\n");
+		nmLog.Add(stringBuilder.ToString(), null);
+	}
+
+	private void LogParallel_AmInFile(AMDataIn[] amdiInData)
+	{
+		if (ProjectMode != nmProjectMode.nmOptimizationEdit)
+		{
+			return;
+		}
+		nmLog nmLog = new nmLog("optim_indata.txt", AddTime: false, LoadAtStart: false)
+		{
+			Locked = false
+		};
+		StringBuilder stringBuilder = new StringBuilder();
+		stringBuilder.AppendFormat("\r\n<< AmInFile (оптимизатор ждет {0} точек):\r\n", OptimizerRetPointCount);
+		stringBuilder.AppendFormat("Итерация {0}\r\n", m_ProjInfo.Tasks.SelectedTask.iEndedIter);
+		for (int i = 0; i < amdiInData.Length; i++)
+		{
+			stringBuilder.Append(i.ToString() + ".\t");
+			AMDataIn aMDataIn = amdiInData[i];
+			for (int j = 0; j < aMDataIn.arrAnInVal.Length; j++)
+			{
+				stringBuilder.Append(aMDataIn.arrAnInVal[j].dVal.ToString() + "\t");
+			}
+			stringBuilder.Append("\r\n");
+		}
+		stringBuilder.AppendFormat("++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++\r\n");
+		nmLog.Add(stringBuilder.ToString(), null);
+	}
+
+	private void LogParallel_AmOutFile(AMDataOut[] amdiOutData)
+	{
+		if (ProjectMode != nmProjectMode.nmOptimizationEdit)
+		{
+			return;
+		}
+		nmLog nmLog = new nmLog("optim_outdata.txt", AddTime: false, LoadAtStart: false)
+		{
+			Locked = false
+		};
+		StringBuilder stringBuilder = new StringBuilder();
+		stringBuilder.AppendFormat("\r\n>> AmOutFile (только in-параметры, оптимизатор ждет {0} точек):\r\n", OptimizerRetPointCount);
+		stringBuilder.AppendFormat("Итерация {0}\r\n", m_ProjInfo.Tasks.SelectedTask.iEndedIter);
+		for (int i = 0; i < amdiOutData.Length; i++)
+		{
+			stringBuilder.Append(i.ToString() + ".\t");
+			AMDataOut aMDataOut = amdiOutData[i];
+			for (int j = 0; j < aMDataOut.arrAnInVals.Length; j++)
+			{
+				stringBuilder.Append(aMDataOut.arrAnInVals[j].dVal.ToString() + "\t");
+			}
+			stringBuilder.Append("\r\n");
+		}
+		stringBuilder.AppendFormat("++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++\r\n");
+		nmLog.Add(stringBuilder.ToString(), null);
+	}
+
+	private void LogParallel_RezFile(OptDataOut odoOutOptData)
+	{
+		if (ProjectMode != nmProjectMode.nmOptimizationEdit)
+		{
+			return;
+		}
+		nmLog nmLog = new nmLog("optim_rezdata.txt", AddTime: false, LoadAtStart: false)
+		{
+			Locked = false
+		};
+		StringBuilder stringBuilder = new StringBuilder();
+		// Only points added since the previous call are traced, using the length stored on the
+		// last call. That length is reset when the optimizer finishes, so each run starts counting
+		// again from zero.
+		stringBuilder.AppendFormat("\r\n<<<< OptDataOut (только in-параметры результатов оптимизации на текущей итерации, оптимизатор ждал {0} точек, в данных результатах {1} точек):\r\n", OptimizerRetPointCount, odoOutOptData.arrCalculatedPoints.Length - _old_odoOutOptData_arrCalculatedPoints_Length);
+		stringBuilder.AppendFormat("Итерация {0}\r\n", m_ProjInfo.Tasks.SelectedTask.iEndedIter);
+		for (int i = _old_odoOutOptData_arrCalculatedPoints_Length; i < odoOutOptData.arrCalculatedPoints.Length; i++)
+		{
+			stringBuilder.Append((i - _old_odoOutOptData_arrCalculatedPoints_Length).ToString() + ".\t");
+			CalculatedPoint calculatedPoint = odoOutOptData.arrCalculatedPoints[i];
+			for (int j = 0; j < calculatedPoint.arrAnalysisInputsVals.Length; j++)
+			{
+				stringBuilder.Append(calculatedPoint.arrAnalysisInputsVals[j].ToString() + "\t");
+			}
+			stringBuilder.Append("\r\n");
+		}
+		stringBuilder.AppendFormat("++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++\r\n");
+		nmLog.Add(stringBuilder.ToString(), null);
+		_old_odoOutOptData_arrCalculatedPoints_Length = odoOutOptData.arrCalculatedPoints.Length;
+	}
+
+	private void optimizer_OnOptFinished(object sender, nmOptimizer.StopContexts context)
+	{
+		// The reset comes first, so the next run's trace starts again from point zero even when
+		// waiting is not possible.
+		_old_odoOutOptData_arrCalculatedPoints_Length = 0;
+		if (CanWait())
+		{
+			DeleteInAMFile();
+			if (nmOptimizer.StopContexts.Completed == context)
+			{
+				// Only a normal completion restarts the optimizer in waiting mode. Other stop
+				// contexts just remove the input file.
+				StartOptimizer(WaitingForCompleate: true);
+			}
+		}
+	}
+
+	private void alCompletedPointsClear()
+	{
+		_alCompletedPoints.Clear();
+	}
+
+	private void alCompletedPointsCacheClear()
+	{
+		_alCompletedPointsCache.Clear();
+	}
+
+	private void optimizer_OnAMInFileAvailable(object sender, bool bError, nmOptimizerLibErrCodes iErrCode, string sErrUnknStr)
+	{
+		AddToLog("Вызвано событие OnAMInFileAvailable");
+		AddToLog2("optimizer_OnAMInFileAvailable");
+		if (bError)
+		{
+			string text = nmOptimizer.getOptLibErrMsgByCodes(WindowOwner, iErrCode, sErrUnknStr, m_Log);
+			AddToLog("OnAMInFileAvailable Error Произошла ошибка при работе оптимизатора.:" + text);
+			DoVerbBreakInternal(true);
+			return;
+		}
+		// The pending completed points are dropped once the optimizer asks for new points, because
+		// by this time they were sent as initial points.
+		alCompletedPointsClear();
+		AMDataIn[] amdiInData;
+		nmOptimizer optimizer = (nmOptimizer)sender;
+		try
+		{
+			AddToLog("OnAMInFileAvailable:Читаем In AM файл");
+			amdiInData = optimizer.LoadAMInFile();
+			AddToLog("OnAMInFileAvailable:Чтение In AM файла успешно");
+			LogParallel_AmInFile(amdiInData);
+		}
+		catch (SocketException ex2)
+		{
+			m_pmBraker.SetAddStatus(ProgrammStatus.cstoOptimizerLicenceServerNotAccess);
+			ShowMessageBoxErr(nmMUISupport.csCoreCls_LostConnectionToLicServer + " " + nmMUISupport.csErrAdditionalInfo + " " + ex2.Message);
+			AddToLog("разрыв связи с сервером лицензий :" + ex2.Message);
+			DoVerbBreakInternal(true);
+			return;
+		}
+		catch (Exception ex4)
+		{
+			ShowMessageBoxErr(nmMUISupport.nmMainCtlReadAMInFileErr + ex4.Message);
+			AddToLog("OnAMInFileAvailable Error Произошла ошибка при чтении In файла для AM: " + ex4.Message);
+			DoVerbBreakInternal(true);
+			return;
+		}
+		StatusUpdate(amdiInData);
+	}
+
+	private AMDataOut[] StatusUpdate(AMDataIn[] amdiInData)
+	{
+		try
+		{
+			return StatusUpdateInternal(amdiInData);
+		}
+		catch (Exception ex)
+		{
+			string text = "";
+			try
+			{
+				// The cast fails for exceptions that are not nmException. The empty catch then
+				// leaves the caption empty, and the generic caption is used instead.
+				nmException ex3 = (nmException)ex;
+				text = ex3.CaptionText;
+			}
+			catch
+			{
+			}
+			if (text.Length == 0)
+			{
+				text = nmMUISupport.nmMainCtlGenErrCaption;
+			}
+			ShowMessageBoxErr(text, nmMUISupport.nmMainCtlReadAMInFileErr + ex.Message);
+			AddToLog("OnAMInFileAvailable Error Произошла ошибка при вызове StatusUpdate после чтения In файла для AM: " + ex.Message);
+			DoVerbBreakInternal(true);
+			return null;
+		}
+	}
+}
