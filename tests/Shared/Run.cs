@@ -1,0 +1,39 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Tests
+{
+    /// <summary>Starts a program of the build under Mono, as its README command does.</summary>
+    public static class Run
+    {
+        public static readonly string BinDir = Path.GetDirectoryName(typeof(Run).Assembly.Location);
+
+        public static (int Code, string Output) Exe(string exeName, string args, string workDir = null)
+        {
+            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(BinDir, exeName) + "\" " + args)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                RedirectStandardInput = true,
+                WorkingDirectory = workDir ?? BinDir,
+            };
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var p = Process.Start(psi))
+            {
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                if (!p.WaitForExit(120000)) { p.Kill(); throw new TimeoutException(exeName); }
+                return (p.ExitCode, output);
+            }
+        }
+
+        public static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "tests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+}
