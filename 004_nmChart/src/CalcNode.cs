@@ -199,7 +199,7 @@ namespace nmChart
 			// _viewerButton stays null and the node never shows a viewer. It starts hidden until
 			// RefreshViewerButtonVisibleStatus finds the files. Tag lets button handlers reach
 			// this node.
-			if (viewerButton != null && _guidModelType == nmModelTypeGuides.flowVisionModel && iosoConnectionInfoHelper.IsLocalConnection(cpuDef.connection))
+			if (viewerButton != null && _guidModelType == nmModelTypeGuides.flowVisionModel && lornetroConnectionInfoHelper.IsLocalConnection(cpuDef.connection))
 			{
 				_viewerButton = viewerButton;
 				_viewerButton.Click += new EventHandler(btn_Click);

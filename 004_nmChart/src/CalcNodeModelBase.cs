@@ -142,7 +142,7 @@ namespace nmChart
             // it stays null and DrawNode and RefreshViewerButtonVisibleStatus skip it. cpuDef must
             // not be null here when a button is passed.
             if ((viewerButton != null) &&
-                (_guidModelType == nmModelTypeGuides.flowVisionModel) && nmShared.iosoConnectionInfoHelper.IsLocalConnection(cpuDef.connection))
+                (_guidModelType == nmModelTypeGuides.flowVisionModel) && nmShared.lornetroConnectionInfoHelper.IsLocalConnection(cpuDef.connection))
             {
                 _viewerButton = viewerButton;
                 _viewerButton.Click += new EventHandler(this.btn_Click);

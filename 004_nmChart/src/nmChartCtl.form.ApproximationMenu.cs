@@ -102,7 +102,7 @@ namespace nmChart
                                 mniShowModelGUI.Enabled = !mi.isLoop && !mi.isEmbedded;
                                 // When approximation is unavailable in settings, the section stays
                                 // hidden but the enable state is still computed.
-                                ApproximationMenuItemResetDisplayMode(iosoSettings.ApproximationIsAvailable, mi);
+                                ApproximationMenuItemResetDisplayMode(lornetroSettings.ApproximationIsAvailable, mi);
                                 if (modelEnable)
                                 {
                                     mniApproximationChangeModel.Enabled = true;

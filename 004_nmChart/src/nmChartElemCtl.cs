@@ -671,7 +671,7 @@ namespace nmChart
             // approximation to be available in settings; the menu does not.
             var visible = _m != null && !_m.isLoop && this.ElemID == _m.ID && _bProgressBarVisible;
             lblMenu.Visible = visible;
-            lblApproximationA.Visible = lblApproximationE.Visible = lblApproximationChecker.Visible = visible = visible && nmShared.iosoSettings.ApproximationIsAvailable;
+            lblApproximationA.Visible = lblApproximationE.Visible = lblApproximationChecker.Visible = visible = visible && nmShared.lornetroSettings.ApproximationIsAvailable;
 
             if (visible)
             {

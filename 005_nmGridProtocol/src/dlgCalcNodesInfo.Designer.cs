@@ -29,7 +29,7 @@ namespace nmGridProtocol
         private void InitializeComponent()
         {
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
-            this.dgvMain = new nmWinControls.iosoDataGridView();
+            this.dgvMain = new nmWinControls.lornetroDataGridView();
             this.pnlBottom = new System.Windows.Forms.Panel();
             this.chbxShowSeconds = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.dgvMain)).BeginInit();
@@ -106,7 +106,7 @@ namespace nmGridProtocol
 
         #endregion
 
-        private nmWinControls.iosoDataGridView dgvMain;
+        private nmWinControls.lornetroDataGridView dgvMain;
         private System.Windows.Forms.Panel pnlBottom;
         private System.Windows.Forms.CheckBox chbxShowSeconds;
     }

@@ -16,7 +16,7 @@ namespace nmNvgPnl
     /// The argument is the item ID, not a position.
     /// </summary>
     public delegate void EventHandlerInt(nmNvgState iButtonIndex);
-    public class nmCollectionOfButton : List<iosoNvgButton>
+    public class nmCollectionOfButton : List<lornetroNvgButton>
     {
     }
 
@@ -29,7 +29,7 @@ namespace nmNvgPnl
         private HelpProvider helpProvider;
 
         private ToolTip toolTip;
-        protected List<iosoNvgButton> m_clnBtn;
+        protected List<lornetroNvgButton> m_clnBtn;
         private ImageList imageList1;
         private NavBarControl navBarControl;
         /// <summary>
@@ -102,7 +102,7 @@ namespace nmNvgPnl
 #endregion
 
 #region BeforeButtonClick
-        public event iosoBeforeButtonClick BeforeButtonClick;
+        public event lornetroBeforeButtonClick BeforeButtonClick;
 
         /// <summary>
         /// With no subscriber the click is allowed. With several subscribers, only the last

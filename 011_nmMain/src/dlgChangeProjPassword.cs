@@ -58,9 +58,9 @@ namespace nmMain
             // empty password is hashed and stored as well.
             if (dfPassword.Text == dfPassword2.Text)
             {
-                // Only the hash is stored. dlgCheckProjPassword compares against iosoCrypto.Hash
+                // Only the hash is stored. dlgCheckProjPassword compares against lornetroCrypto.Hash
                 // of the typed text, so both dialogs must hash the same way.
-                nmProjInfo.nmProjInfoCls.ActiveProject.Password = iosoCrypto.Hash(dfPassword.Text);
+                nmProjInfo.nmProjInfoCls.ActiveProject.Password = lornetroCrypto.Hash(dfPassword.Text);
                 // Protected settings are hidden every time a password is set. The check box state
                 // is not consulted.
                 nmProjInfo.nmProjInfoCls.ActiveProject.ProtectedProjSettingsVisible = false;

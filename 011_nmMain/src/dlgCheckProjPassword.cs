@@ -49,10 +49,10 @@ namespace nmMain
         private void pbOk_Click(object sender, System.EventArgs e)
         {
             // Needs ActiveProject to be set. The stored hash is compared with the hash of the
-            // typed text, so it must use the same iosoCrypto.Hash as dlgChangeProjPassword.
+            // typed text, so it must use the same lornetroCrypto.Hash as dlgChangeProjPassword.
             // Because pbOk has no DialogResult, a wrong password leaves the dialog open; only
             // Cancel closes it without OK.
-            if (nmProjInfoCls.ActiveProject.Password == iosoCrypto.Hash(dfPassword.Text))
+            if (nmProjInfoCls.ActiveProject.Password == lornetroCrypto.Hash(dfPassword.Text))
                 this.DialogResult = DialogResult.OK;
             else
                 nmMessageBox.ShowError(this, nmMUI.nmMUISupport.csAgentSettings_dlgCheckProjPassword_Invalid_Err_Msg);

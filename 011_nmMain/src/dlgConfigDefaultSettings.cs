@@ -339,7 +339,7 @@ namespace nmMain
         }
 
 
-        private bool IsTaskGraphUnion(iosoNvgButton2 nvgBtn)
+        private bool IsTaskGraphUnion(lornetroNvgButton2 nvgBtn)
         {
             // Task and parametric slots are told apart only by this name prefix. Any button that
             // does not start with "nvgBtnViewGraph_Task" is treated as a parametric study slot, so
@@ -355,9 +355,9 @@ namespace nmMain
         {
             foreach (Control ct in pnlDecor_Diagrams_Indexes.Controls)
             {
-                if (ct is iosoNvgButton2)
+                if (ct is lornetroNvgButton2)
                 {
-                    var nvgBtn = (iosoNvgButton2)ct;
+                    var nvgBtn = (lornetroNvgButton2)ct;
                     if (nvgBtn.Pressed)
                     {
                         return IsTaskGraphUnion(nvgBtn);
@@ -368,7 +368,7 @@ namespace nmMain
             return false;
         }
 
-        private int GraphUnionIndexFromButtonName(iosoNvgButton2 nvgBtn)
+        private int GraphUnionIndexFromButtonName(lornetroNvgButton2 nvgBtn)
         {
             // Индекс есть последний символ в имени кнопки. Имена кнопок: nvgBtnViewGraph_Param1.
             // Например, буква "1" - она кодируется, как System.Text.Encoding.ASCII.GetBytes("1")[0] == 49 
@@ -390,9 +390,9 @@ namespace nmMain
                                            nmProjInfoCls.Default.Project.ParamStudioGraphSettings.Graps[numSelectedGrpu];
             foreach (Control ct in pnlDecor_Diagrams_Indexes.Controls)
             {
-                if (ct is iosoNvgButton2)
+                if (ct is lornetroNvgButton2)
                 {
-                    var nvgBtn = (iosoNvgButton2)ct;
+                    var nvgBtn = (lornetroNvgButton2)ct;
                     if (!nvgBtn.Pressed)
                     {
                         numSelectedGrpu = GraphUnionIndexFromButtonName(nvgBtn);
@@ -421,9 +421,9 @@ namespace nmMain
         {
             foreach (Control ct in pnlDecor_Diagrams_Indexes.Controls)
             {
-                if (ct is iosoNvgButton2)
+                if (ct is lornetroNvgButton2)
                 {
-                    var nvgBtn = (iosoNvgButton2)ct;
+                    var nvgBtn = (lornetroNvgButton2)ct;
                     if (nvgBtn.Pressed)
                     {
                         return GraphUnionIndexFromButtonName(nvgBtn);
@@ -669,7 +669,7 @@ namespace nmMain
         private void nvgBtnViewGraphs_OnPress(object sender, EventArgs e)
         {
             string sCaption;
-            if (IsTaskGraphUnion((iosoNvgButton2)sender))
+            if (IsTaskGraphUnion((lornetroNvgButton2)sender))
             {
                 sCaption = nmMUISupport.csConfigDefaultSettings_gbView_Tasks_Text_TaskResult;
             }
@@ -678,7 +678,7 @@ namespace nmMain
                 sCaption = gbView_Tasks.Text = nmMUISupport.csConfigDefaultSettings_gbView_Tasks_Text_ParamStudies;
             }
 
-            int i = GraphUnionIndexFromButtonName((iosoNvgButton2)sender);
+            int i = GraphUnionIndexFromButtonName((lornetroNvgButton2)sender);
 
             // Overwrites the text assigned together with the parametric caption above.
             gbView_Tasks.Text = String.Format(sCaption, i + 1);
@@ -817,19 +817,19 @@ namespace nmMain
             // 
             // Кнопки выбора диаграмм
             // 
-            iosoNvgButton2 b01 = nvgBtnViewGraph_Param1;
-            iosoNvgButton2 b02 = nvgBtnViewGraph_Param2;
-            iosoNvgButton2 b03 = nvgBtnViewGraph_Param3;
-            iosoNvgButton2 b04 = nvgBtnViewGraph_Param4;
-            iosoNvgButton2 b05 = nvgBtnViewGraph_Param5;
-            iosoNvgButton2 b06 = nvgBtnViewGraph_Param6;
+            lornetroNvgButton2 b01 = nvgBtnViewGraph_Param1;
+            lornetroNvgButton2 b02 = nvgBtnViewGraph_Param2;
+            lornetroNvgButton2 b03 = nvgBtnViewGraph_Param3;
+            lornetroNvgButton2 b04 = nvgBtnViewGraph_Param4;
+            lornetroNvgButton2 b05 = nvgBtnViewGraph_Param5;
+            lornetroNvgButton2 b06 = nvgBtnViewGraph_Param6;
             //
-            iosoNvgButton2 b11 = nvgBtnViewGraph_Task1;
-            iosoNvgButton2 b12 = nvgBtnViewGraph_Task2;
-            iosoNvgButton2 b13 = nvgBtnViewGraph_Task3;
-            iosoNvgButton2 b14 = nvgBtnViewGraph_Task4;
-            iosoNvgButton2 b15 = nvgBtnViewGraph_Task5;
-            iosoNvgButton2 b16 = nvgBtnViewGraph_Task6;
+            lornetroNvgButton2 b11 = nvgBtnViewGraph_Task1;
+            lornetroNvgButton2 b12 = nvgBtnViewGraph_Task2;
+            lornetroNvgButton2 b13 = nvgBtnViewGraph_Task3;
+            lornetroNvgButton2 b14 = nvgBtnViewGraph_Task4;
+            lornetroNvgButton2 b15 = nvgBtnViewGraph_Task5;
+            lornetroNvgButton2 b16 = nvgBtnViewGraph_Task6;
 
             // 
             // Выбор диаграммы доступен, только если настройки не применяются ко всем
@@ -1168,18 +1168,18 @@ namespace nmMain
             this.pbView_GridColorEnabled = new System.Windows.Forms.Button();
             this.panel1 = new System.Windows.Forms.Panel();
             this.pnlDecor_Diagrams_Indexes = new System.Windows.Forms.Panel();
-            this.nvgBtnViewGraph_Task1 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Param4 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Param1 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Param5 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Param2 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Task3 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Task4 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Param3 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Task2 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Task5 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Task6 = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnViewGraph_Param6 = new nmWinControls.iosoNvgButton2();
+            this.nvgBtnViewGraph_Task1 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Param4 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Param1 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Param5 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Param2 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Task3 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Task4 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Param3 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Task2 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Task5 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Task6 = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnViewGraph_Param6 = new nmWinControls.lornetroNvgButton2();
             this.chbxView_Graphs_ApplyToAll = new System.Windows.Forms.CheckBox();
             this.gbView_Tasks = new System.Windows.Forms.Label();
             this.pbView_GraphTypeCriteria = new System.Windows.Forms.Button();
@@ -1217,11 +1217,11 @@ namespace nmMain
             this.label6 = new System.Windows.Forms.Label();
             this.splitterMain = new System.Windows.Forms.Splitter();
             this.pnlNavigation = new System.Windows.Forms.Panel();
-            this.nvgBtnStorage = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnSnapshot = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnAdditional = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnDecor = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnGeneral = new nmWinControls.iosoNvgButton2();
+            this.nvgBtnStorage = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnSnapshot = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnAdditional = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnDecor = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnGeneral = new nmWinControls.lornetroNvgButton2();
             this.pnlTop = new System.Windows.Forms.Panel();
             this.pnlMain = new System.Windows.Forms.Panel();
             this.backgroundWorker1 = new System.ComponentModel.BackgroundWorker();
@@ -2470,22 +2470,22 @@ namespace nmMain
         private System.Windows.Forms.RadioButton rbErrors_UnknownHide;
         private System.Windows.Forms.RadioButton rbErrors_UnknownShow;
         private nmCalcPostProcessingCtl ctlAdditional_CalcPostProcessing;
-        private nmWinControls.iosoNvgButton2 nvgBtnAdditional;
-        private nmWinControls.iosoNvgButton2 nvgBtnDecor;
-        private nmWinControls.iosoNvgButton2 nvgBtnGeneral;
+        private nmWinControls.lornetroNvgButton2 nvgBtnAdditional;
+        private nmWinControls.lornetroNvgButton2 nvgBtnDecor;
+        private nmWinControls.lornetroNvgButton2 nvgBtnGeneral;
         private nmModelSafeFileRegAppCtl ctlAdditional_ExternalViewerSettings;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Param2;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Param6;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Param3;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Param1;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Param4;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Param5;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Task2;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Task6;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Task3;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Task1;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Task4;
-        private nmWinControls.iosoNvgButton2 nvgBtnViewGraph_Task5;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Param2;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Param6;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Param3;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Param1;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Param4;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Param5;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Task2;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Task6;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Task3;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Task1;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Task4;
+        private nmWinControls.lornetroNvgButton2 nvgBtnViewGraph_Task5;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.CheckBox chbxView_Graphs_ApplyToAll;
@@ -2506,7 +2506,7 @@ namespace nmMain
         private System.Windows.Forms.Panel pnlDecor_Diagrams_Indexes;
         private System.ComponentModel.BackgroundWorker backgroundWorker1;
         private System.Windows.Forms.Panel pnlSnapshot;
-        private nmWinControls.iosoNvgButton2 nvgBtnSnapshot;
+        private nmWinControls.lornetroNvgButton2 nvgBtnSnapshot;
         private nmSnapshotCtl nmSnapshotCtl;
         private System.Windows.Forms.Label lblnGeneral_Save;
         private System.Windows.Forms.Label lblGeneral_Interface;
@@ -2515,7 +2515,7 @@ namespace nmMain
         private System.Windows.Forms.Label lblnDecor_Grids;
         private System.Windows.Forms.Label lblnDecor_Graphs;
         private System.Windows.Forms.Label lblnDecor_Data;
-        private nmWinControls.iosoNvgButton2 nvgBtnStorage;
+        private nmWinControls.lornetroNvgButton2 nvgBtnStorage;
         private System.Windows.Forms.Panel pnlStorage;
         private System.Windows.Forms.Label label6;
         private System.Windows.Forms.Button pbSetPublicPath;

@@ -5,7 +5,7 @@ using nmProtocol.Helpers;
 using nmMUI.SplashWindow;
 using nmMath;
 using nmProjInfo;
-using lornetroLog;
+using iosoLog;
 
 
 

@@ -11,7 +11,7 @@ using nmWinControls;
 using System.Linq;
 
 using norteNo.LornetroProtDataObjects;
-using lornetroLog;
+using iosoLog;
 
 using nmProjSettings;
 using nmProjInfo;

@@ -18,7 +18,7 @@ using nmProjSettings.plm;
 using nmMUI;
 using nmNetworkTools;
 using nmShared2;
-using lornetroLog;
+using iosoLog;
 using static nmMUI.nmMUISupport;
 
 namespace nmMain

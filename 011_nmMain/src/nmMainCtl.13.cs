@@ -609,7 +609,7 @@ namespace nmMain
           // marked as used.
           m_ProjInfo._alCPUArr = new ArrayList();
           var cd = new nmCPUDef();
-          cd.connection = iosoTCPConnectionInfo.CreateDefault();
+          cd.connection = lornetroTCPConnectionInfo.CreateDefault();
           cd.bUsed = true;
           cd.CPUType = nmCPUType.eWin;
           m_ProjInfo._alCPUArr.Add(cd);

@@ -9,7 +9,7 @@ using System.Xml.Linq;
 using System.Xml.Schema;
 using WelbeVia;
 using norteNo;
-using lornetroLog;
+using iosoLog;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using nmCore;

@@ -302,7 +302,7 @@ namespace nmMain
 				for (int i = 1; i < xmlAlgSettings.CPUCount; i++)
 				{
 					var cpudef = new nmProjInfo.nmCPUDef();
-					cpudef.connection = iosoTCPConnectionInfo.CreateDefault();
+					cpudef.connection = lornetroTCPConnectionInfo.CreateDefault();
 					cpudef.bUsed = true;
 					cpudef.CPUType = nmProjInfo.nmCPUType.nmCPUTypeClient;
 					m_ProjInfo._alCPUArr.Add(cpudef);

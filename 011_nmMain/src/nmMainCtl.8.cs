@@ -592,7 +592,7 @@ namespace nmMain
         bool plmProject = PlmBeforeProjectLoading(ref sFileNameToOpen);
         try
         {
-          RaiseOnControlMessage(nmSharedConst.lornetroControlMessage.ProjLoadPrepare);
+          RaiseOnControlMessage(nmSharedConst.iosoControlMessage.ProjLoadPrepare);
           bResult = DoVerbProjOpenInternal(sFileNameToOpen, bIsImport, sInitialDirectory, restore);
         }
         catch (Exception exp)
@@ -603,7 +603,7 @@ namespace nmMain
         finally
         {
           // ProjLoadCancel is raised after every load attempt, successful or not.
-          RaiseOnControlMessage(nmSharedConst.lornetroControlMessage.ProjLoadCancel);
+          RaiseOnControlMessage(nmSharedConst.iosoControlMessage.ProjLoadCancel);
         }
         try
         {

@@ -56,7 +56,7 @@ namespace nmMain
                     // hash. A null password stays null.
                     if (null != projInfo.Password)
                     {
-                        projInfo.Password = iosoCrypto.Hash(projInfo.Password);
+                        projInfo.Password = lornetroCrypto.Hash(projInfo.Password);
                     }
                 }
 
@@ -316,7 +316,7 @@ namespace nmMain
                         {
                             // A standard model whose stored connection works in Exchange mode
                             // becomes a batch model.
-                            var connection = iosoConnectionInfoHelper.LoadConnection(model.connectionSettingsUID);
+                            var connection = lornetroConnectionInfoHelper.LoadConnection(model.connectionSettingsUID);
                             // стандартная модель с файлообменным соединением переводится в пакетную
                             if (nmProjInfo.nmModelTypeGuides.standartModel == model.ModelTypeGuid
                                 && IosoConnectionModes.Exchange == connection.ConnectionMode)
@@ -375,7 +375,7 @@ namespace nmMain
                             // вычисление MaxProcesses из пула
                             projInfo.ModelsProcesses.MaxProcesses = (projInfo._alCPUArr != null) && (projInfo._alCPUArr.Count > 0) ? projInfo._alCPUArr.Count : 1;
 
-                            var connections = iosoConnectionInfoHelper.LoadList();
+                            var connections = lornetroConnectionInfoHelper.LoadList();
                             foreach (nmModelInfo minf in projInfo.Models)
                             {
                                 iosoModelProcesses mp = new nmProjInfo.iosoModelProcesses();
@@ -399,7 +399,7 @@ namespace nmMain
                                     mlci.Checked = true;
                                     mlci.Processes = 1;
                                     if (connections.ContainsKey(minf.connectionSettingsUID))
-                                        mlci.Connection = (iosoNetworkConnectionInfo)connections[minf.connectionSettingsUID];
+                                        mlci.Connection = (lornetroNetworkConnectionInfo)connections[minf.connectionSettingsUID];
                                     else
                                         nmProjInfoCls.RestoreConnection(minf, mlci);
                                     mp.Connections.Add(mlci.Connection.GetUniqID(), mlci);
@@ -415,7 +415,7 @@ namespace nmMain
                                             // Pool entries are added once per connection UID.
                                             // Example: 3 entries where two share a connection give
                                             // 2 connections.
-                                            var connection = (iosoNetworkConnectionInfo)((nmCPUDef)projInfo._alCPUArr[ind]).connection;
+                                            var connection = (lornetroNetworkConnectionInfo)((nmCPUDef)projInfo._alCPUArr[ind]).connection;
                                             var connectionUID = connection.GetUniqID();
                                             if (!mp.Connections.ContainsKey(connectionUID))
                                             {
@@ -453,7 +453,7 @@ namespace nmMain
                         }
                     }
 
-                    var connections = iosoConnectionInfoHelper.LoadList();
+                    var connections = lornetroConnectionInfoHelper.LoadList();
 
                     // Projects below version 32 have their base connections mapped to connection
                     // IDs.

@@ -9,7 +9,7 @@ using System.Diagnostics;
 using nmShared;
 using nmMUI;
 using System.Threading;
-using lornetroLog;
+using iosoLog;
 using System.Data.Common;
 
 namespace nmThreadCore

@@ -483,7 +483,7 @@ namespace nmThreadCore
                     return false;
                 }
 
-                var ci = (iosoSSHCommandConnectionInfo)connection;
+                var ci = (lornetroSSHCommandConnectionInfo)connection;
 
 
                 /// Код управления записью XML-имени файла задачи

@@ -506,7 +506,7 @@ namespace nmThreadCore
                     // warning.
                     if (!IsTerminatedState)
                     {
-                        if (m_nClnt.Connected(iosoConnectionInfoHelper.IpFromUID(nmmiItem.connectionSettingsUID)))
+                        if (m_nClnt.Connected(lornetroConnectionInfoHelper.IpFromUID(nmmiItem.connectionSettingsUID)))
                         {
                             AddToLogAssert(string.Format("ERROR! Model: '{0}', id: {1}. RequestOutFile. Source: '{2}'.", 
                                 nmmiItem.Name,
@@ -565,7 +565,7 @@ namespace nmThreadCore
                 {
                     if (!IsTerminatedState)
                     {
-                        if (m_nClnt.Connected(iosoConnectionInfoHelper.IpFromUID(nmmiItem.connectionSettingsUID)))
+                        if (m_nClnt.Connected(lornetroConnectionInfoHelper.IpFromUID(nmmiItem.connectionSettingsUID)))
                         {
                             AddToLogAssert(string.Format("ERROR! Model: '{0}', id: {1}. RequestSafeFile. Source: '{2}'.",
                                 nmmiItem.Name,
@@ -734,9 +734,9 @@ namespace nmThreadCore
                         nmMUISupport.nmMainCtlRunModelErrCaption);
                     return false;
                 }
-                // The cached connection must be an iosoSSHCommandConnectionInfo. Otherwise the
+                // The cached connection must be an lornetroSSHCommandConnectionInfo. Otherwise the
                 // cast throws and the outer catch rethrows it.
-                iosoSSHCommandConnectionInfo cinfoSSH = (iosoSSHCommandConnectionInfo)connectionInfo;
+                lornetroSSHCommandConnectionInfo cinfoSSH = (lornetroSSHCommandConnectionInfo)connectionInfo;
                 var sshTask = sshScriptPippeline.CreateFromXmlString(cp_ssh_xml.value);
                 sshTask.ConnectionInfo = cinfoSSH;
                 // Общие переменные

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using nmProjInfo;
-using lornetroLog;
+using iosoLog;
 using nmSharedConst;
 using nmMUI;
 using nmShared;
@@ -295,7 +295,7 @@ namespace nmThreadCore
                 // without its extension.
                 runKeys = " \"" + System.IO.Path.GetFileNameWithoutExtension(pythonFile.value) + "\"";
             }
-            if (GetCashedConnection(nmmiItem.connectionSettingsUID).ConnectionMode == LornetroConnectionModes.Local)
+            if (GetCashedConnection(nmmiItem.connectionSettingsUID).ConnectionMode == IosoConnectionModes.Local)
             {
                 if ((nmModelTypeGuides.ANSYSModelW32 == nmmiItem.ModelTypeGuid)
                     || (nmModelTypeGuides.ANSYSModelW64 == nmmiItem.ModelTypeGuid)
@@ -672,7 +672,7 @@ namespace nmThreadCore
                                 return -1;
                             }
 
-                            if (conInfo.ConnectionMode == LornetroConnectionModes.Local)
+                            if (conInfo.ConnectionMode == IosoConnectionModes.Local)
                             {
                                 if ((nmModelTypeGuides.ANSYSModelW32 == m.ModelTypeGuid)
                                     || (nmModelTypeGuides.ANSYSModelW64 == m.ModelTypeGuid)

@@ -404,7 +404,7 @@ namespace nmThreadCore
             // Each connection is loaded once per ID and reused afterwards.
             if (!_connectionsCashe.TryGetValue(connectionID, out ci))
             {
-                ci = iosoConnectionInfoHelper.LoadConnection(connectionID);
+                ci = lornetroConnectionInfoHelper.LoadConnection(connectionID);
                 _connectionsCashe.Add(connectionID, ci);
             }
 

@@ -207,7 +207,7 @@ namespace nmThreadCore
                         // approximation executable, one requested file, the local connection and
                         // an empty ini section.
                         ctsr = m_nClnt.ConnectToModelServer2(session_id, (int)m.ID, 2,
-                                        m.ApproximationModel.ExeFile, 1, iosoConnectionInfoHelper.LoadLocalConnection(), "", m_ProjInfo.RunConditions.IgnoreSchedule);
+                                        m.ApproximationModel.ExeFile, 1, lornetroConnectionInfoHelper.LoadLocalConnection(), "", m_ProjInfo.RunConditions.IgnoreSchedule);
                     }
 
                     // Only an explicit error result fails the connection. Any other result

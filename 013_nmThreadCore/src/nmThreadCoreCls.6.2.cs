@@ -230,7 +230,7 @@ namespace nmThreadCore
                 }
                 // For a local agent the calc service is restarted and given three seconds to start
                 // before the next attempt.
-                if (iosoConnectionInfoHelper.IsLocalConnection(this.m_ProjInfo.Connections[model.connectionSettingsUID]))
+                if (lornetroConnectionInfoHelper.IsLocalConnection(this.m_ProjInfo.Connections[model.connectionSettingsUID]))
                 {
                   this.AddToLog("RunNextModels: ЗАПЛАТКА! Реактивация локального агента после неудачной попытки соединения, модель id:" + model.ID.ToString(), false);
                   nmCalcService.Start();
@@ -398,7 +398,7 @@ namespace nmThreadCore
     }
     private string ModelAbnormalIP(nmModelInfo m)
     {
-      return m.connectionSettingsUID != null ? iosoTCPConnectionInfo.IpFromUID(m.connectionSettingsUID) : m.IP;
+      return m.connectionSettingsUID != null ? lornetroTCPConnectionInfo.IpFromUID(m.connectionSettingsUID) : m.IP;
     }
     private int ModelAbnormalElapsedSeconds(nmModelInfo m)
     {

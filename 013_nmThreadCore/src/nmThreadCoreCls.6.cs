@@ -13,7 +13,7 @@ using nmProjInfo;
 using nmWinControls;
 using nmMUI;
 
-using lornetroLog;
+using iosoLog;
 
 namespace nmThreadCore
 {

@@ -443,7 +443,7 @@ namespace nmThreadCore
                         {
                             AddToLogAssert(String.Format("OnNtwrlErr 2: не соединиться с сервером и не найти модель по идентификатору " +
                                 $"iModelID = {iModelID}. Возможно, это сообщение не связано с конкретной моделью. ip = {ip}" ));
-                            ModelConnectionsUnlockOnError(iosoConnectionInfoHelper.MakeUID(sErrStr, m_ProjInfo.CPUMasterNodeDefPortVal));
+                            ModelConnectionsUnlockOnError(lornetroConnectionInfoHelper.MakeUID(sErrStr, m_ProjInfo.CPUMasterNodeDefPortVal));
                         }
 
                         return 0;

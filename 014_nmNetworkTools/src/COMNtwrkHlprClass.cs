@@ -140,7 +140,7 @@ namespace nmNetworkTools
 
                 // The prompt delegate runs only when no password is stored and the mode is not
                 // device cradle. Its result replaces the whole entry, including UserName.
-                if (Cdata.Password == "" && connection.ConnectionMode != LornetroConnectionModes.lornetroDeviceCradle 
+                if (Cdata.Password == "" && connection.ConnectionMode != IosoConnectionModes.lornetroDeviceCradle 
                     && connection.IsSupportAuthentication && connection.UserName.Length > 0 
                     && connection.UserPassword.Length == 0)
                 {

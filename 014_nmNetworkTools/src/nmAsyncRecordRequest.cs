@@ -8,7 +8,7 @@ using System.Threading;
 using nmWinControls;
 using nmShared;
 using nmSharedConst;
-using lornetroLog;
+using iosoLog;
 
 namespace nmNetworkTools
 {

@@ -157,7 +157,7 @@ namespace nmNetworkTools
             try
             {
                 ConnectionData data = COMNtwrkHlprClassSingleton.GetPreprocessedConnectionData(_connection);
-                nmShared.iosoSSHCommandConnectionInfo tempConnectorInfo = (nmShared.iosoSSHCommandConnectionInfo)_connection;
+                nmShared.lornetroSSHCommandConnectionInfo tempConnectorInfo = (nmShared.lornetroSSHCommandConnectionInfo)_connection;
                 tempConnectorInfo.UserName = data.UserName;
 
                 Renci.SshNet.ConnectionInfo connInfo = tempConnectorInfo.GetAsRenciConnectionInfo(data.Password);

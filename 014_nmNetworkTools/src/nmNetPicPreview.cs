@@ -11,7 +11,7 @@ using System.IO;
 using System.Globalization;
 
 using nmSharedConst;
-using lornetroLog;
+using iosoLog;
 using norteNo;
 
 namespace nmNetworkTools

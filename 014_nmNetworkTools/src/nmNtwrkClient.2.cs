@@ -508,14 +508,14 @@ namespace nmNetworkTools
 
                 if (connectionInfo.ConnectionMode == IosoConnectionModes.SSHCommand)
                 {
-                    iosoSSHCommandConnectionInfo conn = (iosoSSHCommandConnectionInfo)connectionInfo;
+                    lornetroSSHCommandConnectionInfo conn = (lornetroSSHCommandConnectionInfo)connectionInfo;
                     //Определяем значения локального relay-сервера
                     sIP = "127.0.0.1";
                     sPort = "3425";
                 }
                 else if (connectionInfo.ConnectionMode == IosoConnectionModes.TCP)
                 {
-                    iosoTCPConnectionInfo conn = (iosoTCPConnectionInfo)connectionInfo;
+                    lornetroTCPConnectionInfo conn = (lornetroTCPConnectionInfo)connectionInfo;
                     sIP = conn.IP;
                     // Any mode other than SSHCommand or TCP leaves sPort empty. Convert.ToUInt16
                     // then throws, and the catch below turns that into iosoCtmsr_Error.
@@ -634,7 +634,7 @@ namespace nmNetworkTools
             ConnectionData cd = COMNtwrkHlprClassSingleton.GetPreprocessedConnectionData(connectionInfo);
             // Only TCP connection info is accepted here. Any other type throws
             // InvalidCastException before the lock is taken.
-            iosoTCPConnectionInfo conn = (iosoTCPConnectionInfo)connectionInfo;
+            lornetroTCPConnectionInfo conn = (lornetroTCPConnectionInfo)connectionInfo;
             sIP = conn.IP;
             sPort = conn.Port.ToString();
 
@@ -692,7 +692,7 @@ namespace nmNetworkTools
                 string sIP = "";
                 string sPort = "";
                 ConnectionData cd = COMNtwrkHlprClassSingleton.GetPreprocessedConnectionData(connectionInfo);
-                iosoTCPConnectionInfo conn = (iosoTCPConnectionInfo)connectionInfo;
+                lornetroTCPConnectionInfo conn = (lornetroTCPConnectionInfo)connectionInfo;
                 sIP = conn.IP;
                 sPort = conn.Port.ToString();
 

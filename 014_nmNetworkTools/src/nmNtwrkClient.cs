@@ -410,14 +410,14 @@ namespace nmNetworkTools
             // SSH connections always target the fixed loopback address and port. Modes other than
             // SSH and TCP leave the port empty, so Convert.ToUInt16 throws FormatException and the
             // result is Error.
-            if (connectionInfo.ConnectionMode == nmShared.LornetroConnectionModes.LornetroConnectionModes_SSH)
+            if (connectionInfo.ConnectionMode == nmShared.IosoConnectionModes.LornetroConnectionModes_SSH)
             {
                 var command = (nmShared.lornetroSSHCommandConnectionInfo)connectionInfo;
                 ip = "127.0.0.1";
                 port = "3425";
             }
 
-            if (connectionInfo.ConnectionMode == nmShared.LornetroConnectionModes.LornetroConnectionModes_TCP)
+            if (connectionInfo.ConnectionMode == nmShared.IosoConnectionModes.LornetroConnectionModes_TCP)
             {
                 var connTCP = (nmShared.lornetroTCPConnectionInfo)connectionInfo;
                 ip = connTCP.IP;

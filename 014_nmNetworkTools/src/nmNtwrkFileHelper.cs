@@ -26,7 +26,7 @@ namespace nmNetworkTools
         public static byte[] GetBinaryFile(IConnectionInfo connectionInfo, string localFilePath)
         {
             byte[] rezFile = null;
-            if (iosoConnectionInfoHelper.IsLocalConnection(connectionInfo))
+            if (lornetroConnectionInfoHelper.IsLocalConnection(connectionInfo))
             {
                 rezFile = File.ReadAllBytes(localFilePath);
             }
@@ -91,7 +91,7 @@ namespace nmNetworkTools
         public static string GetText(IConnectionInfo connectionInfo, string localFilePath, nmFileEncoding encoding)
         {
             string textFile = null;
-            if (iosoConnectionInfoHelper.IsLocalConnection(connectionInfo))
+            if (lornetroConnectionInfoHelper.IsLocalConnection(connectionInfo))
             {
                 // Passing false turns off byte order mark detection, so the caller's encoding
                 // always decides how the text is decoded. The buffer size is 3,000,000 bytes.
@@ -122,7 +122,7 @@ namespace nmNetworkTools
 
         public static void SetText(string text, IConnectionInfo connectionInfo, string localFilePath, nmFileEncoding encoding)
         {
-            if (iosoConnectionInfoHelper.IsLocalConnection(connectionInfo))
+            if (lornetroConnectionInfoHelper.IsLocalConnection(connectionInfo))
             {
                 // Passing false overwrites any existing file instead of appending to it.
                 using (StreamWriter writer = new StreamWriter(localFilePath, false, nmFileHelper.GetEncoding(encoding), 3000000))

@@ -5,7 +5,7 @@ using System.Text;
 using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
-using lornetroLog;
+using iosoLog;
 using nmShared;
 
 namespace nmNetworkTools

@@ -68,7 +68,7 @@ namespace nmNetworkTools
         {
             // Only network mode is queried. Any other mode gets a timeout-coded error packet and
             // nothing is sent.
-            if(connectionInfo.ConnectionMode != nmShared.LornetroConnectionModes.lornetroNetwork)
+            if(connectionInfo.ConnectionMode != nmShared.IosoConnectionModes.lornetroNetwork)
             {
                 return new PathRecordAnswerPacket ("record request error", nmUDPErrors.ERROR_UDP_ANSWER_TIMEOUT);
             }

@@ -652,7 +652,7 @@ namespace nmParamStudies
 		private void InitializeComponent()
 		{
 			components = new Container();
-			dgLhParams = new iosoDataGridView();
+			dgLhParams = new lornetroDataGridView();
 			lblPoints = new Label();
 			nudPoints = new NumericUpDown();
 			lblSeed = new Label();

@@ -9,7 +9,6 @@ using System.Text;
 using System.Threading;
 
 using TFlex;
-using TFlex.Command;
 using TFlex.Model;
 using TFlex.Model.Model3D;
 using TFlex.Rest;

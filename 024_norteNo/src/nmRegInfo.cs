@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Runtime.InteropServices;
-using lornetroLog;
+using iosoLog;
 using System.Windows.Forms;
 using System.IO;
 using nmWinControls;

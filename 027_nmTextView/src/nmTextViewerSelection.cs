@@ -19,6 +19,7 @@ namespace nmTextView
         /// </summary>
         public nmTextViewerSelection(int iStartX, int iStartY, int iEndX, int iEndY, Color clrFore, Color clrBack) { Init(new Point(iStartX, iStartY), new Point(iEndX, iEndY), clrFore, clrBack, false, null); }
         public nmTextViewerSelection(Point ptStart, Point ptEnd, Color clrFore, Color clrBack, object tag) { Init(ptStart, ptEnd, clrFore, clrBack, false, tag); }
+        public nmTextViewerSelection(Point ptStart, Point ptEnd, Color clrFore, Color clrBack) { Init(ptStart, ptEnd, clrFore, clrBack, false, null); }
         private void Init(Point ptStart, Point ptEnd, Color clrFore, Color clrBack, bool bDropValueIfEqual, object tag)
         {
             nmTextViewerSelection.ResetSelectionBounds(ref ptStart, ref ptEnd, bDropValueIfEqual);
@@ -74,6 +75,35 @@ namespace nmTextView
         public void RemoveAt(int iIndex) { m_arrSelection.RemoveAt(iIndex); }
         public void Clear() { m_arrSelection.Clear(); }
         public int Count { get { return m_arrSelection.Count; } }
+        /// <summary>
+        /// The first range whose Tag is the same object as tag, or null.
+        /// </summary>
+        public nmTextViewerSelection FindFirstByTag(object tag)
+        {
+            foreach (nmTextViewerSelection sel in m_arrSelection)
+                if (sel.Tag == tag)
+                    return sel;
+            return null;
+        }
+        /// <summary>
+        /// For each line from iTopLine to iBottomLine, the ranges with this Tag that cover it.
+        /// </summary>
+        public System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<nmTextViewerSelection>> GetLineIndexByTag(object tag, int iTopLine, int iBottomLine)
+        {
+            var res = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<nmTextViewerSelection>>();
+            foreach (nmTextViewerSelection sel in m_arrSelection)
+            {
+                if (sel.Tag != tag)
+                    continue;
+                for (int i = System.Math.Max(iTopLine, sel.Start.Y); i <= System.Math.Min(iBottomLine, sel.End.Y); i++)
+                {
+                    if (!res.TryGetValue(i, out var list))
+                        res[i] = list = new System.Collections.Generic.List<nmTextViewerSelection>();
+                    list.Add(sel);
+                }
+            }
+            return res;
+        }
         private System.Collections.ArrayList m_arrSelection = new System.Collections.ArrayList();
     }
 }

@@ -29,8 +29,8 @@ namespace nmProjSettings
         private IConnectionInfo _connectionInfo;
 
 
-        private iosoTCPConnectionInfo _tcpConnectionCurrent;
-        private iosoSSHCommandConnectionInfo _SSHConnectionCurrent;
+        private lornetroTCPConnectionInfo _tcpConnectionCurrent;
+        private lornetroSSHCommandConnectionInfo _SSHConnectionCurrent;
 
 
         private bool _bSetConnectionInfo2UI;
@@ -53,8 +53,8 @@ namespace nmProjSettings
             InitializeComponent();
             InitHelpProvider();
             InitTextValuesdlgConnectionNew();
-            _tcpConnectionCurrent = iosoTCPConnectionInfo.CreateEmpty();
-            _SSHConnectionCurrent = iosoSSHCommandConnectionInfo.CreateDefault();
+            _tcpConnectionCurrent = lornetroTCPConnectionInfo.CreateEmpty();
+            _SSHConnectionCurrent = lornetroSSHCommandConnectionInfo.CreateDefault();
 
             pnlLocalColor.BackColor = clrLocal;
             pnlRemoteColor.BackColor = clrRemote;
@@ -130,7 +130,7 @@ namespace nmProjSettings
                 // designer.
                 if (connection.ConnectionMode == IosoConnectionModes.TcpRaw)
                 {
-                    var tcp = (iosoTCPConnectionInfo) connection;
+                    var tcp = (lornetroTCPConnectionInfo) connection;
                     dfConnectionName.Text = tcp.Name;
                     dfRawConnectionIpPort.Text = tcp.DefaultName;
                     lbHostNameOrIP.Visible =
@@ -150,7 +150,7 @@ namespace nmProjSettings
 
                 else if (IosoConnectionModes.SshTunnel == connection.ConnectionMode)
                 {
-                    var SSH = (iosoSSHCommandConnectionInfo) connection;
+                    var SSH = (lornetroSSHCommandConnectionInfo) connection;
                     dfConnectionName.Text = SSH.Name;
                     lbHostNameOrIP.Visible =
                         cbUseSSL.Visible =
@@ -229,8 +229,8 @@ namespace nmProjSettings
             var subItem = new ListViewItem.ListViewSubItem
             {
                 Text = connection.ConnectionMode == IosoConnectionModes.SshTunnel
-                    ? ((iosoSSHCommandConnectionInfo) connection).IP + ":" +
-                      ((iosoSSHCommandConnectionInfo) connection).SshPort
+                    ? ((lornetroSSHCommandConnectionInfo) connection).IP + ":" +
+                      ((lornetroSSHCommandConnectionInfo) connection).SshPort
                     : connection.GetUniqID()
             };
             item.SubItems.Add(subItem);
@@ -243,7 +243,7 @@ namespace nmProjSettings
             {
                 // TCP entries are coloured by whether they match one of the local connections
                 // passed to the constructor. SSH entries are always black.
-                if (iosoConnectionInfoHelper.IsLocalConnection(_LocalConnections, connection))
+                if (lornetroConnectionInfoHelper.IsLocalConnection(_LocalConnections, connection))
                 {
                     item.ForeColor = clrLocal;
                 }
@@ -267,13 +267,13 @@ namespace nmProjSettings
             {
                 // The cast holds because of the mode check above: a mode other than TcpRaw is
                 // assumed to be SshTunnel.
-                _SSHConnectionCurrent = (iosoSSHCommandConnectionInfo) ConnectionInfo;
+                _SSHConnectionCurrent = (lornetroSSHCommandConnectionInfo) ConnectionInfo;
                 ConnectionInfo = _tcpConnectionCurrent;
             }
 
             if (!rbRaw.Checked && ConnectionInfo.ConnectionMode != IosoConnectionModes.SshTunnel)
             {
-                _tcpConnectionCurrent = (iosoTCPConnectionInfo) ConnectionInfo;
+                _tcpConnectionCurrent = (lornetroTCPConnectionInfo) ConnectionInfo;
                 ConnectionInfo = _SSHConnectionCurrent;
             }
         }
@@ -289,7 +289,7 @@ namespace nmProjSettings
 
             // Cancel leaves the current connection untouched. Yes takes the host from the
             // locator's IP value, and OK takes the entered host name.
-            var localratorConnectionInfo = new iosoTCPConnectionInfo();
+            var localratorConnectionInfo = new lornetroTCPConnectionInfo();
 
 
             if (DialogResult.Yes == result)
@@ -327,7 +327,7 @@ namespace nmProjSettings
 
             if (_netFolderBrowser.ShowDialog(Handle) == DialogResult.OK)
             {
-                var netBrowserConnectionInfo = new iosoTCPConnectionInfo();
+                var netBrowserConnectionInfo = new lornetroTCPConnectionInfo();
                 var ip = _netFolderBrowser.DisplayName;
                 netBrowserConnectionInfo.IP = ip;
                 // The system browser gives only a machine name, so the port is always the standard
@@ -363,7 +363,7 @@ namespace nmProjSettings
             _connectionInfo.UserName = tbSSHUserName.Text;
             _connectionInfo.UserPassword = tbSSHPassword.Text;
             _connectionInfo.UseSSL = cbUseSSL.Checked;
-            ((iosoNetworkConnectionInfo) _connectionInfo).Name = dfConnectionName.Text;
+            ((lornetroNetworkConnectionInfo) _connectionInfo).Name = dfConnectionName.Text;
             // Only the SSH object carries host, port and key path in editable fields. For TCP the
             // address was already set by the locator, the network browser or the manual dialog.
             if (_connectionInfo.ConnectionMode != IosoConnectionModes.SshTunnel)
@@ -371,7 +371,7 @@ namespace nmProjSettings
                 return;
             }
 
-            var ssh = (iosoSSHCommandConnectionInfo) _connectionInfo;
+            var ssh = (lornetroSSHCommandConnectionInfo) _connectionInfo;
             ssh.IP = tbSSHHostName.Text;
             ssh.UserName = tbSSHUserName.Text;
             ssh.UserPassword = tbSSHPassword.Text;
@@ -437,8 +437,8 @@ namespace nmProjSettings
                         continue;
                     }
 
-                    var csi = (iosoSSHCommandConnectionInfo) connectioInfo;
-                    var csiToAdd = (iosoSSHCommandConnectionInfo) _connectionInfo;
+                    var csi = (lornetroSSHCommandConnectionInfo) connectioInfo;
+                    var csiToAdd = (lornetroSSHCommandConnectionInfo) _connectionInfo;
                     if (csi.Name != csiToAdd.Name)
                     {
                         continue;
@@ -485,7 +485,7 @@ namespace nmProjSettings
             var dlgManualSetIPorHost = new dlgManualSetIPorHost();
             // Changes the current TCP object in place. This menu belongs to the TCP-only button,
             // so the cast assumes TCP mode.
-            var connectionInfo = (iosoTCPConnectionInfo) ConnectionInfo;
+            var connectionInfo = (lornetroTCPConnectionInfo) ConnectionInfo;
             dlgManualSetIPorHost.IPorHostName = connectionInfo.IP;
             dlgManualSetIPorHost.PortValue = connectionInfo.Port.ToString();
             if (DialogResult.OK != dlgManualSetIPorHost.ShowDialog(this))

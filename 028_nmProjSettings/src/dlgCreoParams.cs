@@ -332,7 +332,7 @@ namespace nmProjSettings
           return;
         using (nmNetFileBrowser nmNetFileBrowser = new nmNetFileBrowser(nmProjInfoCls.ActiveProject.RunConditions.IgnoreSchedule))
         {
-          nmNetFileBrowser.Connection = iosoConnectionInfoHelper.LoadConnection(this._mi.connectionSettingsUID);
+          nmNetFileBrowser.Connection = lornetroConnectionInfoHelper.LoadConnection(this._mi.connectionSettingsUID);
           // Seeds the remote browser with the current path so it opens at the previous choice.
           nmNetFileBrowser.RemoteFullFileName = sFileName;
           if (DialogResult.OK != nmNetFileBrowser.ShowDialog((Control) this))

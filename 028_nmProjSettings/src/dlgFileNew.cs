@@ -535,7 +535,7 @@ namespace nmProjSettings
 				if ((dfFileAlias.TextLength == 0) && (m_FileType != nmProjInfo.nmFileType.nmFILE_TRANSFER))
 					dfFileAlias.Text = (m_FileType == nmProjInfo.nmFileType.nmFILE_IN) ? "Input Data" : "Output Data";
 
-				IConnectionInfo ci = iosoConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
+				IConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
 
 				// On an SSH model the path is typed only through the browse menus, because a
 				// remote path may need to be mapped to a local copy.
@@ -585,11 +585,11 @@ namespace nmProjSettings
 			// If the download or the write fails, the dialog stays open.
 			if (_bNeedLocalDeploy)
 			{
-				IConnectionInfo conInf = iosoConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
+				IConnectionInfo conInf = lornetroConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
 				// The connection data must be preprocessed before it is cast to the SSH type and
 				// used for SFTP.
 				COMNtwrkHlprClassSingleton.GetPreprocessedConnectionData(conInf);	// Should be called before switching to SSH from <Preprocess mode>
-				iosoSSHCommandConnectionInfo sshInfo = (iosoSSHCommandConnectionInfo)conInf;
+				lornetroSSHCommandConnectionInfo sshInfo = (lornetroSSHCommandConnectionInfo)conInf;
 				var errMessage = String.Empty;
 				var sFileText = String.Empty;
 				nmNetworkLibErrCodes iNetErr = sshHelper.GetFileTextBySFTP(_sRemoteDataFilePath,
@@ -662,7 +662,7 @@ namespace nmProjSettings
 		protected string GetDataFilePath(bool bForceLocal, bool isTransfer)
 		{
 			string retVal = GetDataFilePathInternal(bForceLocal, isTransfer);
-			IConnectionInfo ci = iosoConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
+			IConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
 			if (ci.ConnectionMode == IosoConnectionModes.iosoSSHConnectionMode)
 			{
 				string sRemoteMachinePath = m_nmmiCur.CustomProperties[nmCustomPropertiesNames.csRemoteWorkPath].value;
@@ -731,7 +731,7 @@ namespace nmProjSettings
 		protected string GetDataFilePathInternal(bool bForceLocal, bool isTransfer)
 		{
 			//get absolute working directory
-			IConnectionInfo ci = iosoConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
+			IConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
 			string workUri = m_sDefaultInitDir;
 			// SSH models browse the remote work folder, unless bForceLocal asks for the local
 			// mirror folder.
@@ -877,7 +877,7 @@ namespace nmProjSettings
 			set
 			{
 				m_nmmiCur = value;
-				IConnectionInfo ci = iosoConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
+				IConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
 				if (ci.ConnectionMode == IosoConnectionModes.iosoSSHConnectionMode)
 				{
 					// For SSH, the menu button takes the place of the plain browse button, shifted

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using iosoLinkLabel = nmWinControls.iosoLinkLabel;
+using iosoLinkLabel = nmWinControls.lornetroLinkLabel;
 using nmForm = nmWinControls.nmForm;
 
 namespace nmProjSettings

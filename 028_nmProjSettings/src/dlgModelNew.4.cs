@@ -11,7 +11,7 @@ using nmShared;
 using nmSharedConst;
 using nmProjInfo;
 using nmMUI;
-using lornetroLog;
+using iosoLog;
 
 using Renci.SshNet;
 
@@ -248,7 +248,7 @@ namespace nmProjSettings
 			IConnectionInfo connectionInfo = null;
 			foreach (var ci in conns.Values)
 			{
-				if (ci.ConnectionMode == LornetroConnectionModes.SSH)
+				if (ci.ConnectionMode == IosoConnectionModes.SSH)
 				{
 					connectionInfo = ci;
 					break;
@@ -331,7 +331,7 @@ namespace nmProjSettings
 				// Any previous SSH connection is swapped for the default TCP one unless the new
 				// type is the bash model, so only the bash kind keeps an SSH link; ANSYS L64 below
 				// asks for SSH again on its own.
-				if(_connectionInfo != null && _connectionInfo.ConnectionMode == LornetroConnectionModes.SSH && selTag != nmModelTypeGuides.bashModel)
+				if(_connectionInfo != null && _connectionInfo.ConnectionMode == IosoConnectionModes.SSH && selTag != nmModelTypeGuides.bashModel)
 				{
 					_connectionInfo = lornetroTCPConnectionInfo.CreateDefault();
 					cmbConnectionUpdate(_connectionInfo.GetUniqID());
@@ -376,7 +376,7 @@ namespace nmProjSettings
 					dfModelLocalPath.Enabled = true;
 					// The install path is asked of the remote agent only over TCP/IP; with any
 					// other mode the local path field keeps its old value.
-					if(_connectionInfo.ConnectionMode == LornetroConnectionModes.TCPIP)
+					if(_connectionInfo.ConnectionMode == IosoConnectionModes.TCPIP)
 					{
 						// A null or error answer leaves ModelLocalPath as it was, so the user must
 						// fill it in; this pattern repeats for every package type below.

@@ -40,7 +40,7 @@ namespace nmProjSettings
 			// Only connections of the current model's mode are listed. With no connection info
 			// yet, only TCP ones are listed, so an SSH entry can't be the first choice for a model
 			// with no connection.
-			foreach (IConnectionInfo connection in iosoConnectionInfoHelper.LoadList().Values)
+			foreach (IConnectionInfo connection in lornetroConnectionInfoHelper.LoadList().Values)
 			{
                 if (this.ModelConnectionInfo == null)
                 {
@@ -61,7 +61,7 @@ namespace nmProjSettings
         {
             _bIsLoaded = true;
 			chbxApproximationModelMode.Visible = false;
-			dfApproximationModel.Visible = pbSelectApproximationModel.Visible = rbUseApproximationModel.Visible = iosoSettings.ApproximationIsAvailable;
+			dfApproximationModel.Visible = pbSelectApproximationModel.Visible = rbUseApproximationModel.Visible = lornetroSettings.ApproximationIsAvailable;
 			cmbConnectionUpdate(this.ModelConnectionInfo.GetUniqID());
 			if (!_ShowModelTypeSelectUI)
 			{
@@ -91,7 +91,7 @@ namespace nmProjSettings
 					foreach (var elem in model_pair.Value.Connections)
 					{
 						var info = elem.Value;
-						if (!iosoConnectionInfoHelper.IpEquals(info.Connection.IP, ip, true))
+						if (!lornetroConnectionInfoHelper.IpEquals(info.Connection.IP, ip, true))
 							continue;
 						if (!info.UseLocalPath)
 							continue;
@@ -141,13 +141,13 @@ namespace nmProjSettings
 
 				if (connection.ConnectionMode == IosoConnectionModes.TCP)
 				{
-					ip = ((iosoTCPConnectionInfo) connection).IP;
-					port = ((iosoTCPConnectionInfo) connection).Port;
+					ip = ((lornetroTCPConnectionInfo) connection).IP;
+					port = ((lornetroTCPConnectionInfo) connection).Port;
 				}
 				else if (IosoConnectionModes.SSH == connection.ConnectionMode)
 				{
-					ip = ((iosoSSHCommandConnectionInfo) connection).IP;
-					port = ((iosoSSHCommandConnectionInfo) connection).Port;
+					ip = ((lornetroSSHCommandConnectionInfo) connection).IP;
+					port = ((lornetroSSHCommandConnectionInfo) connection).Port;
 				}
 
 				// здесь сначала проверяем конфликт на локальный каталог и запускаем диалог для его разрешения 
@@ -167,7 +167,7 @@ namespace nmProjSettings
 				this.gbSSHmodeFolders.Visible = IosoConnectionModes.SSH == connection.ConnectionMode;
 				ModelConnectionInfo = connection;
 
-				bool local = iosoConnectionInfoHelper.IsLocalConnection(this._LocalConnections, connection);
+				bool local = lornetroConnectionInfoHelper.IsLocalConnection(this._LocalConnections, connection);
 				this.pbDeleteConnection.Enabled = !local;
 				this.ShowNotAllModelSettingWarning();
 				// Stored only after every step above has succeeded, so a Cancel or an exception
@@ -187,7 +187,7 @@ namespace nmProjSettings
 
 		private void pbNewConnection_Click(object sender, EventArgs e)
 		{
-			Dictionary<string, IConnectionInfo> connections = iosoConnectionInfoHelper.LoadList();
+			Dictionary<string, IConnectionInfo> connections = lornetroConnectionInfoHelper.LoadList();
 
 			var dialog = new dlgConnectionNew(this._LocalConnections, connections, true);
 			if (DialogResult.OK != dialog.ShowDialog(this))
@@ -195,7 +195,7 @@ namespace nmProjSettings
 
 			IConnectionInfo cinfo = dialog.ConnectionInfo;
 			connections.Add(dialog.ConnectionInfo.GetUniqID(), cinfo);
-			iosoConnectionInfoHelper.SaveList(connections.Values.ToList());
+			lornetroConnectionInfoHelper.SaveList(connections.Values.ToList());
 			this.cmbConnectionUpdate(dialog.ConnectionInfo.GetUniqID());
 		}
 
@@ -215,7 +215,7 @@ namespace nmProjSettings
 			// highlighted state draws white text so it stays readable on the selection background.
 			if (connection.ConnectionMode == IosoConnectionModes.TCP)
 			{
-				if (iosoConnectionInfoHelper.IsLocalConnection(this._LocalConnections, connection))
+				if (lornetroConnectionInfoHelper.IsLocalConnection(this._LocalConnections, connection))
 					color = dlgConnectionNew.clrLocal;
 				else
 					color = dlgConnectionNew.clrRemote;
@@ -238,7 +238,7 @@ namespace nmProjSettings
 				this._tcpAsyncRequest.CloseConnections();
 			// закончили прерывание обновления 
 
-			Dictionary<string, IConnectionInfo> connections = iosoConnectionInfoHelper.LoadList();
+			Dictionary<string, IConnectionInfo> connections = lornetroConnectionInfoHelper.LoadList();
 			// The connection being edited is removed from the list passed to the editor, so its
 			// own unique ID is not reported as a duplicate of itself.
 			connections.Remove(_connectionInfo.GetUniqID());
@@ -253,16 +253,16 @@ namespace nmProjSettings
 			// dictionary key no longer matches it, but SaveList receives only the values.
 			connections[_connectionInfo.GetUniqID()] = cinfo;
 
-			iosoConnectionInfoHelper.SaveList(connections.Values.ToList());
+			lornetroConnectionInfoHelper.SaveList(connections.Values.ToList());
 			// Reselect by the new ID, since the editor may have changed what GetUniqID returns.
 			this.cmbConnectionUpdate(cinfo.GetUniqID());
 		}
 
 		private void pbDeleteConnection_Click(object sender, EventArgs e)
 		{
-			Dictionary<string, IConnectionInfo> connections = iosoConnectionInfoHelper.LoadList();
+			Dictionary<string, IConnectionInfo> connections = lornetroConnectionInfoHelper.LoadList();
 			connections.Remove(_connectionInfo.GetUniqID());
-			iosoConnectionInfoHelper.SaveList(connections.Values.ToList());
+			lornetroConnectionInfoHelper.SaveList(connections.Values.ToList());
 			// Reselects the first remaining saved connection. The list must still hold at least
 			// one entry, otherwise indexing [0] throws; local connections cannot be deleted (the
 			// button is disabled for them), which is what keeps the list from emptying.
@@ -608,7 +608,7 @@ namespace nmProjSettings
 			if (DialogResult.OK != dlg.ShowDialog(this))
 				return;
 
-			nmShared.sshScriptPippeline script = new nmShared.sshScriptPippeline((iosoSSHCommandConnectionInfo) _connectionInfo);
+			nmShared.sshScriptPippeline script = new nmShared.sshScriptPippeline((lornetroSSHCommandConnectionInfo) _connectionInfo);
 			// The template is read from default.sshs next to the executable, then gets the typed
 			// name and description and is reset to defaults.
 			script.ReadFromFile(Application.StartupPath + "\\default.sshs");
@@ -630,7 +630,7 @@ namespace nmProjSettings
 			if (DialogResult.OK != openFileDialog.ShowDialog(this))
 				return;
 
-			nmShared.sshScriptPippeline script = new nmShared.sshScriptPippeline((iosoSSHCommandConnectionInfo) _connectionInfo);
+			nmShared.sshScriptPippeline script = new nmShared.sshScriptPippeline((lornetroSSHCommandConnectionInfo) _connectionInfo);
 			script.ReadFromFile(openFileDialog.FileName);
 			this.tbSSHJobName.Text = script.Name;
 
@@ -744,7 +744,7 @@ namespace nmProjSettings
 
 		private void pbOpenPath_Click(object sender, EventArgs e)
 		{
-			if (iosoConnectionInfoHelper.IsLocalConnection(dfModelIP.Text))
+			if (lornetroConnectionInfoHelper.IsLocalConnection(dfModelIP.Text))
 			{
 				using (OpenFileDialog dlg = new OpenFileDialog())
 				{

@@ -510,7 +510,7 @@ namespace nmProjSettings
         {
             // Connections that are not network connections need no remote record; passing null
             // asks the update method to fill in the local list.
-            if (_connectionInfo.ConnectionMode != LornetroConnectionModes.imNetwork)
+            if (_connectionInfo.ConnectionMode != IosoConnectionModes.imNetwork)
             {
                 DoUpdateModelManagement(null);
                 return;
@@ -644,7 +644,7 @@ namespace nmProjSettings
 
             // With the filter on and a connection that is not a network connection, the list is
             // left as it is.
-            if(_connectionInfo.ConnectionMode == LornetroConnectionModes.imNetwork)
+            if(_connectionInfo.ConnectionMode == IosoConnectionModes.imNetwork)
             {            
                 // The model types list is fetched as the record keyed by the Excel model GUID; the
                 // answer is handled by DoUpdateModelTypesList the same way as the manager list.

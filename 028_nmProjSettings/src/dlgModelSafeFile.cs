@@ -407,7 +407,7 @@ namespace nmProjSettings
         {
             // A local connection uses the standard file dialog. Every other connection browses
             // through the model's stored connection settings.
-            if (nmShared.iosoConnectionInfoHelper.IsLocalConnection(_modelInfo.IP))
+            if (nmShared.lornetroConnectionInfoHelper.IsLocalConnection(_modelInfo.IP))
             {
                 using (OpenFileDialog dlg = new OpenFileDialog())
                 {
@@ -442,7 +442,7 @@ namespace nmProjSettings
             using (nmNetFileBrowser dlg = new nmNetFileBrowser())
             {
                 dlg.Multiselect = Multiselect;
-                 dlg.Connection = nmShared.iosoConnectionInfoHelper.LoadConnection(_modelInfo.connectionSettingsUID);
+                 dlg.Connection = nmShared.lornetroConnectionInfoHelper.LoadConnection(_modelInfo.connectionSettingsUID);
                  dlg.RemoteFullFileName = dfSource.Text;
                 if (DialogResult.OK != dlg.ShowDialog(this)) return new String[0];
                 if (String.IsNullOrWhiteSpace(_destinationFolder))
@@ -568,7 +568,7 @@ namespace nmProjSettings
             String WorkPath2 = "";
             String WorkPath1 = "";
             
-            nmShared.IConnectionInfo conInfo = iosoConnectionInfoHelper.LoadConnection(_modelInfo.connectionSettingsUID);
+            nmShared.IConnectionInfo conInfo = lornetroConnectionInfoHelper.LoadConnection(_modelInfo.connectionSettingsUID);
 
             if (conInfo.ConnectionMode == IosoConnectionModes.SSH)
             {
@@ -604,7 +604,7 @@ namespace nmProjSettings
 
         protected string GetDataFilePathInternal(Boolean bForceLocal, bool isTransfer)
         {
-            nmShared.IConnectionInfo conInfo = nmShared.iosoConnectionInfoHelper.LoadConnection(_modelInfo.connectionSettingsUID);
+            nmShared.IConnectionInfo conInfo = nmShared.lornetroConnectionInfoHelper.LoadConnection(_modelInfo.connectionSettingsUID);
             String workpath = "";
 
 

@@ -405,7 +405,7 @@ namespace nmProjSettings
 				using (var nfbBrowser = new nmNetFileBrowser(nmProjInfoCls.ActiveProject.RunConditions.IgnoreSchedule))
 				{
 					nfbBrowser.Connection =
-						nmShared.iosoConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID);
+						nmShared.lornetroConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID);
 					nfbBrowser.RemoteFullFileName = sFileName;
 					if (nfbBrowser.ShowDialog(this) != DialogResult.OK)
 						return;

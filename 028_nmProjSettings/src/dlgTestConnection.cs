@@ -73,7 +73,7 @@ namespace nmProjSettings
 			_curConnectionNum = _curConnectionNum + 1;
 			label1.Text = $"{nmMUISupportForm.nmProjSettings_dlgTestConnection_Label_label1_Text} {_curConnectionNum}/{_conNum}";
 			_tcpAsyncRequest.PreprocessConnection(_connectionInfo);
-			if (_connectionInfo.ConnectionMode == LornetroConnectionModes.TCP)
+			if (_connectionInfo.ConnectionMode == IosoConnectionModes.TCP)
 			{
 				string sIPv4 = ((lornetroTCPConnectionInfo)_connectionInfo).IP;
 				int nPort = (((lornetroTCPConnectionInfo)_connectionInfo).Port);
@@ -100,7 +100,7 @@ namespace nmProjSettings
 				lvConnectionStatus.Items.Add(_lviCurTCPTest);
 				_lviCurTCPTest.EnsureVisible();
 			}
-			else if (LornetroConnectionModes.SSHCommand == _connectionInfo.ConnectionMode)
+			else if (IosoConnectionModes.SSHCommand == _connectionInfo.ConnectionMode)
 			{
 				_lviCurSSHTest = new ListViewItem(nmMUISupportForm.nmProjSettings_dlgTestConnection_Label_lblSSH_Text);
 				_lviCurSSHTest.UseItemStyleForSubItems = false;
@@ -206,7 +206,7 @@ namespace nmProjSettings
 		/// </summary>
 		private void DoTestStageProcessing()
 		{
-			if (LornetroConnectionModes.SSHCommand == _connectionInfo.ConnectionMode)
+			if (IosoConnectionModes.SSHCommand == _connectionInfo.ConnectionMode)
 			{
 				SetWaitAnimation(_lviCurSSHTestResult);
 				return;

@@ -26,7 +26,7 @@ namespace nmProjSettings
 			this.splitContainer = new System.Windows.Forms.SplitContainer();
 			this.pnlDrawLeft = new System.Windows.Forms.Panel();
 			this.splitterLeft = new System.Windows.Forms.Splitter();
-			this.dgvLeft = new nmWinControls.iosoDataGridView();
+			this.dgvLeft = new nmWinControls.lornetroDataGridView();
 			this.colLeftModel = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colLeftSrc = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colLeftID = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -34,7 +34,7 @@ namespace nmProjSettings
 			this.modelDataTable = new nmProjSettings.iosoModelDataTableCtl();
 			this.pnlDrawRight = new System.Windows.Forms.Panel();
 			this.splitterRight = new System.Windows.Forms.Splitter();
-			this.dgvRight = new nmWinControls.iosoDataGridView();
+			this.dgvRight = new nmWinControls.lornetroDataGridView();
 			this.colRightID = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colRightDst = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colRightModel = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -446,7 +446,7 @@ namespace nmProjSettings
 		private System.Windows.Forms.DataGridViewTextBoxColumn colLeftID;
 		private System.Windows.Forms.Button pbMode;
 		private System.Windows.Forms.Button pbCopy;
-		private nmWinControls.iosoDataGridView dgvLeft;
-		private nmWinControls.iosoDataGridView dgvRight;
+		private nmWinControls.lornetroDataGridView dgvLeft;
+		private nmWinControls.lornetroDataGridView dgvRight;
 	}
 }

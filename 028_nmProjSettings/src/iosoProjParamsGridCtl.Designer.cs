@@ -37,7 +37,7 @@ namespace nmProjSettings {
       System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle24 = new System.Windows.Forms.DataGridViewCellStyle();
       System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle25 = new System.Windows.Forms.DataGridViewCellStyle();
       System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle26 = new System.Windows.Forms.DataGridViewCellStyle();
-      this.dgMain = new nmWinControls.iosoDataGridView();
+      this.dgMain = new nmWinControls.lornetroDataGridView();
       this.colNumber = new System.Windows.Forms.DataGridViewTextBoxColumn();
       this.colName = new System.Windows.Forms.DataGridViewTextBoxColumn();
       this.colStringID = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -131,7 +131,7 @@ namespace nmProjSettings {
       this.dgMain.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
       this.dgMain.Size = new System.Drawing.Size(1464, 227);
       this.dgMain.TabIndex = 6;
-      this.dgMain.InitNudEditor += new nmWinControls.iosoDataGridView.InitNudEditorEventHandler(this.dgMain_InitNudEditor);
+      this.dgMain.InitNudEditor += new nmWinControls.lornetroDataGridView.InitNudEditorEventHandler(this.dgMain_InitNudEditor);
       this.dgMain.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.dgMain_CellBeginEdit);
       this.dgMain.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgMain_CellContentClick);
       this.dgMain.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgMain_CellEndEdit);
@@ -418,7 +418,7 @@ namespace nmProjSettings {
     }
     #endregion
 
-    private nmWinControls.iosoDataGridView dgMain;
+    private nmWinControls.lornetroDataGridView dgMain;
     private System.Windows.Forms.DataGridViewTextBoxColumn colNumber;
     private System.Windows.Forms.DataGridViewTextBoxColumn colName;
     private System.Windows.Forms.DataGridViewTextBoxColumn colStringID;

@@ -303,14 +303,14 @@ namespace nmProjSettings
             i.Tag = connection;
 
             ListViewItem.ListViewSubItem si = new ListViewItem.ListViewSubItem();
-            si.Text = (connection.ConnectionMode == LornetroConnectionModes.Ssh ? 
+            si.Text = (connection.ConnectionMode == IosoConnectionModes.Ssh ? 
                 ((lornetroNetworkConnectionInfo)(lornetroSSHCommandConnectionInfo)connection).IP + ":" + ((lornetroSSHCommandConnectionInfo)connection).SshPort.ToString() : 
                 connection.GetUniqID());
             i.SubItems.Add(si);
 
-            if (connection.ConnectionMode == LornetroConnectionModes.Ssh)
+            if (connection.ConnectionMode == IosoConnectionModes.Ssh)
                 i.ForeColor = clrSSH;
-            if (connection.ConnectionMode == LornetroConnectionModes.Remote)
+            if (connection.ConnectionMode == IosoConnectionModes.Remote)
                 if (lornetroConnectionInfoHelper.IsLocalConnection(connection))
                     i.ForeColor = clrLocal;
                 else

@@ -23,7 +23,7 @@ namespace nmProjSettings {
 			this.tsmShowLocation = new System.Windows.Forms.ToolStripMenuItem();
 			this.tsmDelete = new System.Windows.Forms.ToolStripMenuItem();
 			this.pnlAutoScroll = new System.Windows.Forms.Panel();
-			this.pnlPicture = new nmWinControls.iosoPanelCtl();
+			this.pnlPicture = new nmWinControls.lornetroPanelCtl();
 			this.cmsPopupMenu.SuspendLayout();
 			this.pnlAutoScroll.SuspendLayout();
 			this.SuspendLayout();
@@ -142,6 +142,6 @@ namespace nmProjSettings {
 		private System.Windows.Forms.ToolStripMenuItem tsmShowLocation;
 		private System.Windows.Forms.ToolStripMenuItem tsmDelete;
 		private System.Windows.Forms.Panel pnlAutoScroll;
-		private nmWinControls.iosoPanelCtl pnlPicture;
+		private nmWinControls.lornetroPanelCtl pnlPicture;
 	}
 }

@@ -40,7 +40,7 @@ namespace nmProjSettings
 
 			// Built once per dialog and handed to every add/edit dialog as the set of local
 			// endpoints.
-			_LocalConnections = iosoConnectionInfoHelper.CreateDefaultLocalList();            
+			_LocalConnections = lornetroConnectionInfoHelper.CreateDefaultLocalList();            
 
 			RefreshConnections();
  
@@ -71,7 +71,7 @@ namespace nmProjSettings
 
 			// The list view is rebuilt from the persisted list each time, so it always mirrors
 			// what was last saved, not in-memory edits.
-			foreach (IConnectionInfo connection in iosoConnectionInfoHelper.LoadList().Values)
+			foreach (IConnectionInfo connection in lornetroConnectionInfoHelper.LoadList().Values)
 			{                
 				lvConfigurationItemsAdd(connection);
 			}
@@ -94,7 +94,7 @@ namespace nmProjSettings
 			// SSH tunnels show IP:SshPort; every other mode shows the unique ID, which is also the
 			// dictionary key.
 			subitem.Text        = connection.ConnectionMode == IosoConnectionModes.SshTunnel 
-								? ((iosoNetworkConnectionInfo)(iosoSSHCommandConnectionInfo)connection).IP + ":" + ((iosoSSHCommandConnectionInfo)connection).SshPort.ToString()
+								? ((lornetroNetworkConnectionInfo)(lornetroSSHCommandConnectionInfo)connection).IP + ":" + ((lornetroSSHCommandConnectionInfo)connection).SshPort.ToString()
 								: connection.GetUniqID();
 			item.SubItems.Add(subitem);  
 			if(connection.ConnectionMode == IosoConnectionModes.SshTunnel )
@@ -105,7 +105,7 @@ namespace nmProjSettings
 			// default colour.
 			if(connection.ConnectionMode == IosoConnectionModes.Direct)
 			{
-				if(iosoConnectionInfoHelper.IsLocalConnection(connection))
+				if(lornetroConnectionInfoHelper.IsLocalConnection(connection))
 				{
 					item.ForeColor = dlgConnectionNew.clrLocal;
 				}
@@ -119,7 +119,7 @@ namespace nmProjSettings
 
 		private void pbAddConnection_Click(object sender, System.EventArgs e)
 		{
-			var listConnections = iosoConnectionInfoHelper.LoadList();
+			var listConnections = lornetroConnectionInfoHelper.LoadList();
 
 			// The dialog gets the current list, so it can compare the new entry against existing
 			// ones.
@@ -135,7 +135,7 @@ namespace nmProjSettings
 			// Keyed by unique ID; Dictionary.Add throws if an entry with the same ID already
 			// exists.
 			listConnections.Add(dlg.ConnectionInfo.GetUniqID(), cnnInfo);			
-			iosoConnectionInfoHelper.SaveList(listConnections.Values.ToList());			
+			lornetroConnectionInfoHelper.SaveList(listConnections.Values.ToList());			
 			RefreshConnections();
 		}
 
@@ -148,7 +148,7 @@ namespace nmProjSettings
 			int editedItemIndex = item.Index;
 			IConnectionInfo selectedConn = (IConnectionInfo)item.Tag;
 			
-			var listConnections = iosoConnectionInfoHelper.LoadList();
+			var listConnections = lornetroConnectionInfoHelper.LoadList();
 			// The edited entry is taken out first so the dialog does not compare it against its
 			// own old copy.
 			listConnections.Remove(selectedConn.GetUniqID()); // Уберем текущее соединение из списка, так как его нужно поменять местами с редактируемым			
@@ -166,7 +166,7 @@ namespace nmProjSettings
 
 			// Stored under the old ID even if the edited connection now has a different unique ID.
 			listConnections[selectedConn.GetUniqID()] = cnnInfo;
-			iosoConnectionInfoHelper.SaveList(listConnections.Values.ToList());
+			lornetroConnectionInfoHelper.SaveList(listConnections.Values.ToList());
 			RefreshConnections();
 			// Reselects by position; the saved order may differ, so the selected row may be a
 			// different entry.
@@ -185,9 +185,9 @@ namespace nmProjSettings
 
 			IConnectionInfo cnnInfo = (IConnectionInfo)item.Tag;
 
-			var listConnections = iosoConnectionInfoHelper.LoadList();
+			var listConnections = lornetroConnectionInfoHelper.LoadList();
 			listConnections.Remove(cnnInfo.GetUniqID());
-			iosoConnectionInfoHelper.SaveList(listConnections.Values.ToList());			
+			lornetroConnectionInfoHelper.SaveList(listConnections.Values.ToList());			
 			RefreshConnections();
 
 			// After removal the same index selects the following entry; removing the last row

@@ -29,8 +29,8 @@ namespace nmProjSettings
         /// </summary>
         public static void Open(this nmModelInfo mi, Control parent, UpdateProject callbackUpdateProject)
         {
-            iosoConnectionInfo ci = iosoConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID);
-            bool islocalcon = iosoConnectionInfoHelper.IsLocalConnection(ci);
+            iosoConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID);
+            bool islocalcon = lornetroConnectionInfoHelper.IsLocalConnection(ci);
             // Only local connections are opened, because every branch below starts a program on
             // this machine.
             if (!islocalcon)

@@ -8,7 +8,7 @@ using nmShared;
 using nmShared.MathCalc;
 using nmShared2;
 using nmWinControls;
-using lornetroLog;
+using iosoLog;
 using System.Linq;
 using nmShared.Solvers;
 using System.Drawing;

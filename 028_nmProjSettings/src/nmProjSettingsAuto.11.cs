@@ -700,7 +700,7 @@ namespace nmProjSettings
       // not the task-settings root.
       bool paramRefPointVisible =
         !webBrowserVisible
-        && (m_ProjInfo.Connections[mi.connectionSettingsUID].ConnectionMode != LornetroConnectionModes.Autonomous)
+        && (m_ProjInfo.Connections[mi.connectionSettingsUID].ConnectionMode != IosoConnectionModes.Autonomous)
         && (nmTvMainHelper.IsFileDat(nd) || nmTvMainHelper.IsParam(nd) || nmTvMainHelper.IsArrayOut(nd));
       pnlRefPoints.Visible = paramRefPointVisible;
       splRefPoint.Visible = paramRefPointVisible;

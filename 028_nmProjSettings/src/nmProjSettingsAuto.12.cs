@@ -612,11 +612,11 @@ namespace nmProjSettings
             // up and merged.
             if (_aProjInfo.Connections.Count == 0)
             {
-                _aProjInfo.Connections = iosoConnectionInfoHelper.LoadList();
+                _aProjInfo.Connections = lornetroConnectionInfoHelper.LoadList();
             }
             if (_mProjInfoTmp.Connections.Count == 0)
             {
-                _mProjInfoTmp.Connections = iosoConnectionInfoHelper.LoadList();
+                _mProjInfoTmp.Connections = lornetroConnectionInfoHelper.LoadList();
             }
             nmModelInfo mi = null;
             try
@@ -647,7 +647,7 @@ namespace nmProjSettings
                 if (!_mProjInfoTmp.Connections.ContainsKey(mi.connectionSettingsUID))
                 {
                     nmProjInfo.nmProjInfoCls.AddToLogAssertIf("Идентификатор соединения модели не находится в списке существующих соединений проекта. Неоткуда взять соединение для этой модели. Подменяется на localhost", true);
-                    nmShared.iosoTCPConnectionInfo _mTcpLocalCon = (nmShared.iosoTCPConnectionInfo)iosoConnectionInfoHelper.CreateDefaultLocalConnection()["localhost"];
+                    nmShared.lornetroTCPConnectionInfo _mTcpLocalCon = (nmShared.lornetroTCPConnectionInfo)lornetroConnectionInfoHelper.CreateDefaultLocalConnection()["localhost"];
                     mi.connectionSettingsUID = _mTcpLocalCon.GetUniqID();
                     mi.IP = _mTcpLocalCon.IP;
                     mi.Port = _mTcpLocalCon.Port;
@@ -986,7 +986,7 @@ namespace nmProjSettings
                         }
                 // Explorer is started only for a local connection. A remote model's folder is not
                 // on this machine.
-                if (iosoConnectionInfoHelper.IsLocalConnection(iosoConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID)))
+                if (lornetroConnectionInfoHelper.IsLocalConnection(lornetroConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID)))
                 {
                     // The directory is wrapped in quotes so paths with spaces stay one argument.
                     // Any doubled quote that results is collapsed to one.
@@ -1023,7 +1023,7 @@ namespace nmProjSettings
                 nmModelInfo mi = nmTvMainHelper.ToModelInfo(m_ProjInfo, nmTvMainHelper.IsFileExe(nd) ? nd.Parent : nd);
                 // The text is written back to the model's LocalPath over the model's own
                 // connection, using the encoding it was read with.
-                nmNtwrkFileHelper.SetText(this.dfFileTextEditor.Text, iosoConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID),  mi.LocalPath,
+                nmNtwrkFileHelper.SetText(this.dfFileTextEditor.Text, lornetroConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID),  mi.LocalPath,
                     (nmSharedConst.nmFileEncoding)this.dfFileTextEditor.Tag,
                     m_ProjInfo.RunConditions.IgnoreSchedule);
                 // Editing is closed only after a successful write. On failure the message is shown

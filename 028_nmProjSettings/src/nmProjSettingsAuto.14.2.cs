@@ -47,7 +47,7 @@ namespace nmProjSettings
             mi.Port = nmLocalServerNetMachineInfo.ciLocalMachinePort;
             mi.ExeRunType = nmFileExeRunType.exrtCMD;
             mi.LocalPath = nmMUISupport.cs_NeedExeFilePath;
-            iosoTCPConnectionInfo connection = new iosoTCPConnectionInfo() { IP = mi.IP, Port = mi.Port };
+            lornetroTCPConnectionInfo connection = new lornetroTCPConnectionInfo() { IP = mi.IP, Port = mi.Port };
             // The UID is derived from IP and Port, so it matches an existing project connection
             // when one with the same address is already present.
             mi.connectionSettingsUID = connection.GetUniqID();
@@ -87,7 +87,7 @@ namespace nmProjSettings
 
                         // The first saved connection in SSH command mode is used. With none, the
                         // method returns and no drag happens for BASH.
-                        Dictionary<string, IConnectionInfo> connections = iosoConnectionInfoHelper.LoadList();
+                        Dictionary<string, IConnectionInfo> connections = lornetroConnectionInfoHelper.LoadList();
                         IConnectionInfo connection_ssh_task = null;
                         foreach (IConnectionInfo conn in connections.Values)
                         {
@@ -104,7 +104,7 @@ namespace nmProjSettings
                         // the model runs through the SSH task instead of the local TCP connection.
                         mi.connectionSettingsUID = connection_ssh_task.GetUniqID();
 
-                        sshScriptPippeline ssh_ppl = new sshScriptPippeline((iosoSSHCommandConnectionInfo)connection_ssh_task);
+                        sshScriptPippeline ssh_ppl = new sshScriptPippeline((lornetroSSHCommandConnectionInfo)connection_ssh_task);
                         // The default script is read from default.sshs next to the executable and
                         // stored as XML in the SSH task property.
                         ssh_ppl.ReadFromFile(Application.StartupPath + "\\default.sshs");

@@ -1,5 +1,5 @@
 using lornetroEditors;
-using lornetroLog;
+using iosoLog;
 using lornetroWebDesigns.RBDO;
 using lornetroWebServerCommon;
 using nmMUI;

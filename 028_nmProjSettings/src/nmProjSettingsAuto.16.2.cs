@@ -805,13 +805,13 @@ namespace nmProjSettings
             newModel.Port = nmLocalServerNetMachineInfo.ciLocalMachinePort;
             newModel.ExeRunType = nmFileExeRunType.nmfertVisualStandart;
             newModel.LocalPath = nmMUISupport.cs_NeedExeFilePath;
-            iosoTCPConnectionInfo iosoTCPConnectionInfo = new iosoTCPConnectionInfo();
-            iosoTCPConnectionInfo.IP = newModel.IP;
-            iosoTCPConnectionInfo.Port = newModel.Port;
-            newModel.connectionSettingsUID = iosoTCPConnectionInfo.GetUniqID();
+            lornetroTCPConnectionInfo lornetroTCPConnectionInfo = new lornetroTCPConnectionInfo();
+            lornetroTCPConnectionInfo.IP = newModel.IP;
+            lornetroTCPConnectionInfo.Port = newModel.Port;
+            newModel.connectionSettingsUID = lornetroTCPConnectionInfo.GetUniqID();
             // The connection is passed in only when its UID is not registered yet, so models on
             // the same address and port share one connection entry.
-            m_ProjInfo.AddModel(newModel, m_ProjInfo.Connections.ContainsKey(newModel.connectionSettingsUID) ? null : iosoTCPConnectionInfo);
+            m_ProjInfo.AddModel(newModel, m_ProjInfo.Connections.ContainsKey(newModel.connectionSettingsUID) ? null : lornetroTCPConnectionInfo);
             return newModel;
         }
 

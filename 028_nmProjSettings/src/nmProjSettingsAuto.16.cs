@@ -313,7 +313,7 @@ namespace nmProjSettings
             modelInfo.ExeRunType = nmFileExeRunType.csConsole;
             modelInfo.LocalPath = MUISupport.cs_NeedExeFilePath;
 
-            var conInfo = new iosoTCPConnectionInfo();
+            var conInfo = new lornetroTCPConnectionInfo();
             conInfo.IP = modelInfo.IP;
             conInfo.Port = modelInfo.Port;
             modelInfo.connectionSettingsUID = conInfo.GetUniqID();
@@ -341,7 +341,7 @@ namespace nmProjSettings
                     modelInfo.Name = MUISupport.csModelNewBashModelCaption;
                     modelInfo.ModelTypeGuid = nmModelTypeGuides.bashModel;
                     modelInfo.Description = MUISupport.cs_sBashDesc;
-                    var connections = iosoConnectionInfoHelper.LoadList();
+                    var connections = lornetroConnectionInfoHelper.LoadList();
                     nmShared.IConnectionInfo selCliConInfo = null;
                     foreach(var conInf in connections.Values)
                         if(conInf.ConnectionMode == IosoConnectionModes.CliSshC)
@@ -356,9 +356,9 @@ namespace nmProjSettings
                         return;
                     }
                     modelInfo.connectionSettingsUID = selCliConInfo.GetUniqID();
-                    // The connection found above must be an iosoSSHCommandConnectionInfo, or this
+                    // The connection found above must be an lornetroSSHCommandConnectionInfo, or this
                     // cast throws.
-                    sshScriptPippeline defaultScript = new sshScriptPippeline((iosoSSHCommandConnectionInfo)selCliConInfo);
+                    sshScriptPippeline defaultScript = new sshScriptPippeline((lornetroSSHCommandConnectionInfo)selCliConInfo);
 
 
                     // The default script is read from default.sshs in the application's startup

@@ -260,7 +260,7 @@ namespace nmProjSettings
             new_model.ExeRunType = nmProjInfo.nmFileExeRunType.LC_EXE;
             new_model.LocalPath = nmMUISupport.cs_NeedExeFilePath;
 
-            nmShared.iosoTCPConnectionInfo conInfo = new nmShared.iosoTCPConnectionInfo();
+            nmShared.lornetroTCPConnectionInfo conInfo = new nmShared.lornetroTCPConnectionInfo();
             conInfo.IP = new_model.IP;
             conInfo.Port = new_model.Port;
             new_model.connectionSettingsUID = conInfo.GetUniqID();

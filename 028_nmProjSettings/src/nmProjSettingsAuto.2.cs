@@ -16,7 +16,7 @@ using nmProjSettings.plugins.NX;
 using nmProjSettings.plugins.KOMPAS;
 using nmProjSettings.plugins.CONNECTIONAPI;
 
-using lornetroLog;
+using iosoLog;
 using lornetroIterators;
 using SWNative;
 using nmShared;

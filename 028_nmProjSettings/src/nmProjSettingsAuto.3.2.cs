@@ -576,7 +576,7 @@ namespace nmProjSettings
                 dlg.ModelType = nmModelTypeGuides.standartModel;
                 dlg.ModelName = nmMUISupport.nmProjSettingsAutoDefaultModelName;
                 dlg.ModelDescription = "";
-                dlg.ModelConnectionInfo = iosoTCPConnectionInfo.CreateDefault();
+                dlg.ModelConnectionInfo = lornetroTCPConnectionInfo.CreateDefault();
                 dlg.ModelPort = m_ProjInfo.CPUMasterNodeDefPortVal;
                 dlg.ModelIP = nmLocalServerNetMachineInfo.csLocalMachineIP;
                 dlg.ModelLocalPath = "";

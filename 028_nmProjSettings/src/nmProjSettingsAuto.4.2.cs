@@ -318,7 +318,7 @@ namespace nmProjSettings
                             if (DialogResult.Retry == DlgRes)
                             {
                                 new nmConnectionEditor().ShowDialog(this);
-                                m_ProjInfo.ModelsProcesses.UpdateConnectionNames(iosoConnectionInfoHelper.LoadList());
+                                m_ProjInfo.ModelsProcesses.UpdateConnectionNames(lornetroConnectionInfoHelper.LoadList());
                                 FillCpuListIfSelected();
                             }
                             if (DialogResult.OK != DlgRes)
@@ -631,7 +631,7 @@ namespace nmProjSettings
                             if (DialogResult.Retry == DlgRes)
                             {
                                 new nmConnectionEditor().ShowDialog(this);
-                                m_ProjInfo.ModelsProcesses.UpdateConnectionNames(iosoConnectionInfoHelper.LoadList());
+                                m_ProjInfo.ModelsProcesses.UpdateConnectionNames(lornetroConnectionInfoHelper.LoadList());
                                 FillCpuListIfSelected();
                             }
                             if (DialogResult.OK != DlgRes)

@@ -321,7 +321,7 @@ namespace nmProjSettings
                             {
                                 nmConnectionEditor nmCE = new nmConnectionEditor();
                                 nmCE.ShowDialog(this);
-                                m_ProjInfo.ModelsProcesses.UpdateConnectionNames(iosoConnectionInfoHelper.LoadList());
+                                m_ProjInfo.ModelsProcesses.UpdateConnectionNames(lornetroConnectionInfoHelper.LoadList());
                                 FillCpuListIfSelected();
                             }
                             // Any result other than OK, Retry included, ends the add after the
@@ -612,7 +612,7 @@ namespace nmProjSettings
                             {
                                 nmConnectionEditor nmCE = new nmConnectionEditor();
                                 nmCE.ShowDialog(this);
-                                m_ProjInfo.ModelsProcesses.UpdateConnectionNames(iosoConnectionInfoHelper.LoadList());
+                                m_ProjInfo.ModelsProcesses.UpdateConnectionNames(lornetroConnectionInfoHelper.LoadList());
                                 FillCpuListIfSelected();
                             }
                             if (DialogResult.OK != dr) return;

@@ -384,7 +384,7 @@ namespace nmProjSettings
 
                 // In co-simulation mode the model's local work path wins over both earlier choices
                 // of start folder.
-                if (nmShared.iosoConnectionInfoHelper.LoadConnection(nmi.connectionSettingsUID).ConnectionMode == nmShared.IosoConnectionModes.CoSimulation)
+                if (nmShared.lornetroConnectionInfoHelper.LoadConnection(nmi.connectionSettingsUID).ConnectionMode == nmShared.IosoConnectionModes.CoSimulation)
                 {
                     dlgFileNew.DefaultInitDir = nmi.CustomProperties[nmSharedConst.nmCustomPropertiesNames.csLocalWorkPath].value;
                 }

@@ -316,7 +316,7 @@ namespace nmProjSettings
                         dlg.DefaultInitDir = Path.GetDirectoryName(nmi.RunKeys.Substring(eqPos + 1).Trim(new char[] { '"' }));
                     }
                 }
-                if (iosoConnectionInfoHelper.LoadConnection(nmi.connectionSettingsUID).ConnectionMode == IosoConnectionModes.Local)
+                if (lornetroConnectionInfoHelper.LoadConnection(nmi.connectionSettingsUID).ConnectionMode == IosoConnectionModes.Local)
                 {
                     dlg.DefaultInitDir = nmi.CustomProperties[nmCustomPropertiesNames.csLocalWorkPath].value;
                 }

@@ -513,7 +513,7 @@ namespace nmProjSettings
                                     try
                                     {
                                         nmFileEncoding encoding;
-                                        dfFileTextEditor.Text = nmNtwrkFileHelper.GetTextAutodetectEncoding(iosoConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID), mi.LocalPath, out encoding);
+                                        dfFileTextEditor.Text = nmNtwrkFileHelper.GetTextAutodetectEncoding(lornetroConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID), mi.LocalPath, out encoding);
                                         dfFileTextEditor.Tag = encoding;
                                     }
                                     catch (Exception oError)

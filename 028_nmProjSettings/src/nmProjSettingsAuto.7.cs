@@ -491,7 +491,7 @@ namespace nmProjSettings
 								nmFileEncoding fileEncoding = default(nmFileEncoding);
 								try
 								{
-									dfFileTextEditor.Text = nmNtwrkFileHelper.GetTextAutodetectEncoding(iosoConnectionInfoHelper.LoadConnection(nmModelInfo.connectionSettingsUID), nmModelInfo.LocalPath, m_ProjInfo.RunConditions.IgnoreSchedule, ref fileEncoding);
+									dfFileTextEditor.Text = nmNtwrkFileHelper.GetTextAutodetectEncoding(lornetroConnectionInfoHelper.LoadConnection(nmModelInfo.connectionSettingsUID), nmModelInfo.LocalPath, m_ProjInfo.RunConditions.IgnoreSchedule, ref fileEncoding);
 									// Tag keeps the detected encoding of the script text.
 									dfFileTextEditor.Tag = fileEncoding;
 								}

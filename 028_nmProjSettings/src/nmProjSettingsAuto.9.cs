@@ -1,4 +1,4 @@
-using lornetroLog;
+using iosoLog;
 using nmGrid;
 using nmMUI;
 using nmProjInfo;

@@ -686,7 +686,7 @@ namespace nmProjSettings
             // mi.connectionSettingsUID must exist in Connections for data file and parameter nodes
             // of a model.
             bool isLocalPostprocessMode = !bIsUniversal && !isCMDorBAT && ((nmTvMainHelper.IsFileDat(nd) || nmTvMainHelper.IsParam(nd)) &&
-                                            m_ProjInfo.Connections[mi.connectionSettingsUID].ConnectionMode != LornetroConnectionModes.LocalPostprocess);
+                                            m_ProjInfo.Connections[mi.connectionSettingsUID].ConnectionMode != IosoConnectionModes.LocalPostprocess);
 
             pnlRefPoints.Visible = isLocalPostprocessMode;
             splRefPoint.Visible = isLocalPostprocessMode;

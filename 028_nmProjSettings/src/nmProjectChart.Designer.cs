@@ -31,7 +31,7 @@ namespace nmProjSettings
             this.tsmShowLocation = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmDelete = new System.Windows.Forms.ToolStripMenuItem();
             this.pnlAutoScroll = new System.Windows.Forms.Panel();
-            this.pnlPicture = new nmWinControls.iosoPanelCtl();
+            this.pnlPicture = new nmWinControls.lornetroPanelCtl();
             this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
             this.cmsPopupMenu.SuspendLayout();
             this.pnlAutoScroll.SuspendLayout();
@@ -179,7 +179,7 @@ namespace nmProjSettings
         private System.Windows.Forms.ToolStripMenuItem tsmShowLocation;
         private System.Windows.Forms.ToolStripMenuItem tsmDelete;
         private System.Windows.Forms.Panel pnlAutoScroll;
-        private nmWinControls.iosoPanelCtl pnlPicture;
+        private nmWinControls.lornetroPanelCtl pnlPicture;
         private System.Windows.Forms.ToolStripMenuItem tsmSettings;
         private System.Windows.Forms.ToolStripMenuItem tsmiLoadProject;
         private System.Windows.Forms.ToolStripMenuItem tsmiUpdateProject;

@@ -2177,7 +2177,7 @@ namespace nmProjSettings
         {
             // Saved so that a failed or cancelled load restores the current name.
             _sOldProjectName = tbProjectName.Text;
-            if (nmShared.iosoConnectionInfoHelper.IsLocalConnection(_mi.IP))
+            if (nmShared.lornetroConnectionInfoHelper.IsLocalConnection(_mi.IP))
             {
                 using (OpenFileDialog dlg = new OpenFileDialog())
                 {
@@ -2199,7 +2199,7 @@ namespace nmProjSettings
                     return;
                 using (nmNetworkTools.nmNetFileBrowser dlg = new nmNetworkTools.nmNetFileBrowser(_projInfo.RunConditions.IgnoreSchedule))
                 {
-                    dlg.Connection = nmShared.iosoConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID);
+                    dlg.Connection = nmShared.lornetroConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID);
                     dlg.RemoteFullFileName = tbProjectName.Text;
                     if (DialogResult.OK != dlg.ShowDialog(this))
                         return;

@@ -20,10 +20,10 @@ namespace nmProjSettings
 			System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.splitContainer1 = new System.Windows.Forms.SplitContainer();
-			this.dgvSrc = new nmWinControls.iosoDataGridView();
+			this.dgvSrc = new nmWinControls.lornetroDataGridView();
 			this.splitContainer2 = new System.Windows.Forms.SplitContainer();
 			this.pnlDraw = new System.Windows.Forms.Panel();
-			this.dgvDst = new nmWinControls.iosoDataGridView();
+			this.dgvDst = new nmWinControls.lornetroDataGridView();
 			this.colSrcModel = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colSrcItem = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colSrcID = new System.Windows.Forms.DataGridViewTextBoxColumn();

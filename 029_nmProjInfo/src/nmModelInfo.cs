@@ -455,7 +455,7 @@ namespace nmProjInfo {
                 copy.Port = this.Port;
                 copy.connectionSettingsUID = this.connectionSettingsUID;
             } else {
-                if (connection.ConnectionMode == LornetroConnectionModes.TCP) {
+                if (connection.ConnectionMode == IosoConnectionModes.TCP) {
                     var tcpConnectionInfo = (lornetroTCPConnectionInfo)connection;
                     copy.IP = tcpConnectionInfo.IP;
                     copy.Port = tcpConnectionInfo.Port;

@@ -9,7 +9,7 @@ using System.Xml.Linq;
 using nmShared;
 using nmSharedConst;
 using nmTextView;
-using lornetroLog;
+using iosoLog;
 
 namespace nmProjInfo
 {

@@ -70,7 +70,7 @@ namespace nmProjInfo
         public iosoAgentModelManagerInfo ModelManager = iosoAgentModelManagerInfo.CreateGeneral();
 
         //#NEW_MODEL
-        public string connectionSettingsUID = iosoTCPConnectionInfo.CreateDefault().GetUniqID();
+        public string connectionSettingsUID = lornetroTCPConnectionInfo.CreateDefault().GetUniqID();
 
         public Dictionary<uint, uint> LoopBackTransferParams = new Dictionary<uint, uint>();
         public Dictionary<uint, uint> LoopBackTransferFiles = new Dictionary<uint, uint>();
@@ -451,7 +451,7 @@ namespace nmProjInfo
                 if (connection.ConnectionMode == IosoConnectionModes.connectionModeTCP)
                 {
 
-                    iosoTCPConnectionInfo c = (iosoTCPConnectionInfo)connection;
+                    lornetroTCPConnectionInfo c = (lornetroTCPConnectionInfo)connection;
                     model.IP = c.IP;
                     model.Port = c.Port;
                 }
@@ -1280,7 +1280,7 @@ namespace nmProjInfo
             nmProjInfoCls.AddToLogAssertIf("LoadFromAcfgFile. Не указано кол-во выходных параметров в атрибуте Outputs или указано недопустимое кол-во: " + outputs, outputs <= 0);
             nmProjInfoCls.AddToLogAssertIf("LoadFromAcfgFile. Нет входных параметров. Всего параметров: " + xnds.Count() + ", из них выходных: " + outputs, outputs >= xnds.Count());
 
-            var model = iosoTCPConnectionInfo.CreateDefault();
+            var model = lornetroTCPConnectionInfo.CreateDefault();
             if (!projInfo.Connections.ContainsKey(connectionSettingsUID)) projInfo.Connections.Add(connectionSettingsUID, model);
             connectionSettingsUID = model.GetUniqID();
 
@@ -1583,7 +1583,7 @@ namespace nmProjInfo
                 case "connectionSettingsUID":
                     // Rebuilds the id from IP and Port as a TCP connection, so it depends on those
                     // fields having been read.
-                    iosoTCPConnectionInfo c = new iosoTCPConnectionInfo();
+                    lornetroTCPConnectionInfo c = new lornetroTCPConnectionInfo();
                     c.IP = IP;
                     c.Port = Port;
                     connectionSettingsUID = c.GetUniqID();

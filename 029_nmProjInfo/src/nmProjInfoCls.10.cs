@@ -12,7 +12,7 @@ using Microsoft.Scripting.Hosting;
 using IronPython.Runtime;
 using IronPython.Runtime.Operations;
 
-using lornetroLog;
+using iosoLog;
 using nmShared; //Ситуация достаточно обычная, так что шаред не отделял
 using nmWinControls;
 using nmMUI;
@@ -583,7 +583,7 @@ namespace nmProjInfo
             }
         }
 
-        public bool GenerateTmpToSendInFile(nmModelInfo nmmiItem, nmDataFileInfo nmdfiItem, Control windowOwner, lornetroLog.nmLog log,
+        public bool GenerateTmpToSendInFile(nmModelInfo nmmiItem, nmDataFileInfo nmdfiItem, Control windowOwner, iosoLog.nmLog log,
             nmEventHandlerParamValueTruncated paramValueTruncated, string filePath)
         {
             // Создаётся временный файл для отправки. Не трансфер, т.к. не отличает tranfer-raw-запись и является бессмысленным.

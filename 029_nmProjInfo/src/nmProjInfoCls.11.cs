@@ -12,7 +12,7 @@ using nmShared;
 using nmShared.EventsHelpers;
 using nmShared.lornetroMessaging;
 using nmSharedConst;
-using lornetroLog;
+using iosoLog;
 using lornetroProject;
 using lornetroUpdate;
 using LORNETROApproximationLimits;
@@ -392,7 +392,7 @@ namespace nmProjInfo
 		private static int _frostNotifyEventCounter = 0;
 
 		[NonSerialized]
-		private static lornetroLog.nmLog _log = null;
+		private static iosoLog.nmLog _log = null;
 
 		[NonSerialized]
 		private static FileStream _lockedProjFile = null;

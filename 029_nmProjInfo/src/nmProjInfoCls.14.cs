@@ -14,7 +14,7 @@ using System.Windows.Documents;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using nmShared;
-using lornetroLog;
+using iosoLog;
 
 namespace nmProjInfo
 {

@@ -340,8 +340,8 @@ namespace nmProjInfo
                                 var destinationPath = m.GetOpmxContainerModelPath(tmpDir);
                                 if (m.LocalPath != null)
                                 {
-                                    var connection = iosoConnectionInfoHelper.LoadConnection(m.connectionSettingsUID);
-                                    if (!iosoConnectionInfoHelper.IsLocalConnection(connection))
+                                    var connection = lornetroConnectionInfoHelper.LoadConnection(m.connectionSettingsUID);
+                                    if (!lornetroConnectionInfoHelper.IsLocalConnection(connection))
                                     {
                                         AddToLogAssertIf($"SaveToOpmxFile. Каталог модели '{m.Name}' не будет помещен в opmx-контейнер, поскольку модель размещена не на этом компьютере.", true);
                                         continue;
@@ -551,8 +551,8 @@ namespace nmProjInfo
                                     AddToLog($"Пропуск. Встроенная модель не может иметь файлы.");
                                     continue;
                                 }
-                                var connection = iosoConnectionInfoHelper.LoadConnection(m.connectionSettingsUID);
-                                if (!iosoConnectionInfoHelper.IsLocalConnection(connection))
+                                var connection = lornetroConnectionInfoHelper.LoadConnection(m.connectionSettingsUID);
+                                if (!lornetroConnectionInfoHelper.IsLocalConnection(connection))
                                 {
                                     AddToLog($"Пропуск. Модель не локальная, connection: {m.connectionSettingsUID}");
                                     continue;

@@ -373,8 +373,8 @@ namespace nmProjInfo
 
                             if (sourceModel.LocalPath != null)
                             {
-                                if (!iosoConnectionInfoHelper.IsLocalConnection(
-                                    iosoConnectionInfoHelper.LoadConnection(
+                                if (!lornetroConnectionInfoHelper.IsLocalConnection(
+                                    lornetroConnectionInfoHelper.LoadConnection(
                                         sourceModel.connectionSettingsUID)))
                                 {
                                     AddToLogAssertIf(
@@ -676,8 +676,8 @@ namespace nmProjInfo
                                     AddToLog("Пропуск. Встроенная модель не может иметь файлы.");
                                     continue;
                                 }
-                                if (!iosoConnectionInfoHelper.IsLocalConnection(
-                                    iosoConnectionInfoHelper.LoadConnection(model.connectionSettingsUID)))
+                                if (!lornetroConnectionInfoHelper.IsLocalConnection(
+                                    lornetroConnectionInfoHelper.LoadConnection(model.connectionSettingsUID)))
                                     {
                                     AddToLog("Пропуск. Модель не локальная, connection: " + model.connectionSettingsUID);
                                     continue;

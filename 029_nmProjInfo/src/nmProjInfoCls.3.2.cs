@@ -63,7 +63,7 @@ namespace nmProjInfo
 				case "_alCPUArr":
 					_alCPUArr									= new ArrayList();
 					nmCPUDef cpu								= new nmCPUDef();
-					cpu.connection								= iosoTCPConnectionInfo.CreateDefault();
+					cpu.connection								= lornetroTCPConnectionInfo.CreateDefault();
                     cpu.bUsed									= true;
 					cpu.CPUType									= nmCPUType.ctMaster;
 					_alCPUArr.Add(cpu);

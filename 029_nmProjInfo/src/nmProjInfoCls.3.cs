@@ -235,7 +235,7 @@ namespace nmProjInfo
                     // clean sys machine specific data from file!
                     _alCPUArr = new ArrayList();
                     nmCPUDef def = new nmCPUDef();
-                    def.connection = iosoTCPConnectionInfo.CreateDefault();
+                    def.connection = lornetroTCPConnectionInfo.CreateDefault();
                     def.bUsed = true;
                     def.CPUType = nmCPUType.ctMaster;
                     _alCPUArr.Add(def);

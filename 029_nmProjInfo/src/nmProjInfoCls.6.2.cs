@@ -18,7 +18,7 @@ namespace nmProjInfo
             // Null means nothing was fetched. The caller treats null the same as an empty file.
             if (nClnt == null || nmmi == null) return null;
 
-            Byte[] arrData = nClnt.RequestFile((int)nmmi.ID, iosoConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID), sLocalPath);
+            Byte[] arrData = nClnt.RequestFile((int)nmmi.ID, lornetroConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID), sLocalPath);
 
             if (arrData != null && arrData.Length > 0)
             {
@@ -62,9 +62,9 @@ namespace nmProjInfo
             sFileText = null;
             if (sLocalPath.Length > 0)
             {
-                IConnectionInfo iConnInfo = iosoConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
+                IConnectionInfo iConnInfo = lornetroConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
 
-                if (iosoConnectionInfoHelper.IsLocalConnection(iConnInfo) ||
+                if (lornetroConnectionInfoHelper.IsLocalConnection(iConnInfo) ||
                     iConnInfo.ConnectionMode == IosoConnectionModes.OWBPACK)
                 {
                     // A missing local file is not reported here. `sFileText` stays null and the
@@ -288,7 +288,7 @@ namespace nmProjInfo
                 return lConnections;
             }
 
-            Dictionary<string, IConnectionInfo> alConnInfo = iosoConnectionInfoHelper.LoadList();
+            Dictionary<string, IConnectionInfo> alConnInfo = lornetroConnectionInfoHelper.LoadList();
 
             // A single-copy project takes machines from the model connections. A multicore project
             // takes the checked connections that have processes, or that belong to unlimited
@@ -300,9 +300,9 @@ namespace nmProjInfo
                 {
                     if (alConnInfo[nmmi.connectionSettingsUID].ConnectionMode == IosoConnectionModes.IOSO_NET)
                     {
-                        iosoTCPConnectionInfo iNetConnInfo = (iosoTCPConnectionInfo)alConnInfo[nmmi.connectionSettingsUID];
+                        lornetroTCPConnectionInfo iNetConnInfo = (lornetroTCPConnectionInfo)alConnInfo[nmmi.connectionSettingsUID];
 
-                        string sMachineName = ((iosoNetworkConnectionInfo)iNetConnInfo).GetUniqID();
+                        string sMachineName = ((lornetroNetworkConnectionInfo)iNetConnInfo).GetUniqID();
                         if (lConnections.Find((string sToFind) => { return sToFind == sMachineName; }) == null)
                         {
                             lConnections.Add(sMachineName);
@@ -323,8 +323,8 @@ namespace nmProjInfo
                             {
                                 if (conn.Connection.ConnectionMode == IosoConnectionModes.IOSO_NET)
                                 {
-                                    iosoTCPConnectionInfo iNetConnTemp = (iosoTCPConnectionInfo)conn.Connection;
-                                    string sMachineName = ((iosoNetworkConnectionInfo)iNetConnTemp).GetUniqID();
+                                    lornetroTCPConnectionInfo iNetConnTemp = (lornetroTCPConnectionInfo)conn.Connection;
+                                    string sMachineName = ((lornetroNetworkConnectionInfo)iNetConnTemp).GetUniqID();
                                     if (lConnections.Find((string sToFind) => { return sToFind == sMachineName; }) == null)
                                     {
                                         lConnections.Add(sMachineName);

@@ -781,7 +781,7 @@ AddToLog("mniRecalcPoint_Click - " + e.Message + "\r\n" + e.StackTrace);
 					{
 						// Могут быть пути одинаковы для локального чтения
 						if (m1.IP.Equals(model.IP) || 
-							iosoConnectionInfoHelper.IsLocalConnection(m1.IP) && iosoConnectionInfoHelper.IsLocalConnection(model.IP))
+							lornetroConnectionInfoHelper.IsLocalConnection(m1.IP) && lornetroConnectionInfoHelper.IsLocalConnection(model.IP))
 						{
 							if (!iosoCAPIModelLibrary.IsCAPIModel(m1.ModelTypeGuid))
 							{
@@ -833,7 +833,7 @@ AddToLog("mniRecalcPoint_Click - " + e.Message + "\r\n" + e.StackTrace);
 			iosoModelProcesses.ConnectionInfo info = new iosoModelProcesses.ConnectionInfo();
 			info.Checked = true;
 			info.Processes = 1;
-			info.Connection = (nmShared.iosoNetworkConnectionInfo)connection;
+			info.Connection = (nmShared.lornetroNetworkConnectionInfo)connection;
 
 			// The process record is initialized before it and the model are registered, and
 			// connections are merged only after both are registered.

@@ -127,7 +127,7 @@ namespace nmProjInfo
             // A null client or model returns null before any request.
             if (null == nClnt || null == nmmi)
                 return null;
-            byte[] bArr = nClnt.RequestFile((int)nmmi.ID, iosoConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID), sLocalPath, false, this.RunConditions.IgnoreSchedule);
+            byte[] bArr = nClnt.RequestFile((int)nmmi.ID, lornetroConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID), sLocalPath, false, this.RunConditions.IgnoreSchedule);
             if (null != bArr && 0 < bArr.Length)
             {
                 int iByteOrderMarkLength = 0;
@@ -165,10 +165,10 @@ namespace nmProjInfo
             // An empty path skips loading and ends in the not-found message.
             if (sLocalPath.Length > 0)
             {
-                IConnectionInfo ci = iosoConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
+                IConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
                 // Local and shared-folder connections read straight from disk. ProgramNetwork goes
                 // through the network client, and any other mode leaves sFileText null.
-                if (iosoConnectionInfoHelper.IsLocalConnection(ci) ||
+                if (lornetroConnectionInfoHelper.IsLocalConnection(ci) ||
                     ci.ConnectionMode == IosoConnectionModes.SharedFolder)
                 {
                     // 1 файл проекта
@@ -335,7 +335,7 @@ namespace nmProjInfo
             // Manual data exchange projects need no agents and get an empty list.
             if (nmProjDataExchangeType.Manual == Type)
                 return lsAgs;
-            Dictionary<string, IConnectionInfo> connections = iosoConnectionInfoHelper.LoadList();
+            Dictionary<string, IConnectionInfo> connections = lornetroConnectionInfoHelper.LoadList();
             if (nmProjectMode.Parametric != Mode)
             {
                 foreach (nmModelInfo nmmi in Models)
@@ -345,9 +345,9 @@ namespace nmProjInfo
                     IConnectionInfo ci = connections[nmmi.connectionSettingsUID];
                     if (IosoConnectionModes.ProgramNetwork == ci.ConnectionMode)
                     {
-                        // ProgramNetwork connections must be iosoTCPConnectionInfo, otherwise the
+                        // ProgramNetwork connections must be lornetroTCPConnectionInfo, otherwise the
                         // cast throws.
-                        iosoTCPConnectionInfo on = (iosoTCPConnectionInfo)ci;
+                        lornetroTCPConnectionInfo on = (lornetroTCPConnectionInfo)ci;
                         string sAddedName = on.GetUniqID();
                         // Agents are de-duplicated by their unique ID and kept in first-seen
                         // order.
@@ -377,7 +377,7 @@ namespace nmProjInfo
                                 IConnectionInfo ci = nmProcInf.Connection;
                                 if (IosoConnectionModes.ProgramNetwork == ci.ConnectionMode)
                                 {
-                                    iosoTCPConnectionInfo on = (iosoTCPConnectionInfo)ci;
+                                    lornetroTCPConnectionInfo on = (lornetroTCPConnectionInfo)ci;
                                     string sAddedName = on.GetUniqID();
                                     if (null == lsAgs.Find(delegate(string sToFind)
                                                                {

@@ -536,7 +536,7 @@ namespace nmProjInfo
             _alCPUArr.Clear();
             {
                 nmCPUDef cpu                                 = new nmCPUDef();
-                cpu.connection                               = iosoTCPConnectionInfo.CreateDefault();
+                cpu.connection                               = lornetroTCPConnectionInfo.CreateDefault();
                 cpu.bUsed                                    = true;
                 cpu.CPUType                                  = nmCPUType.ctMaster;
                 _alCPUArr.Add( cpu );
@@ -546,7 +546,7 @@ namespace nmProjInfo
             for ( int i = 0; i < processes - 1; i++ )  // добавляем все остальные процессы
             {
                 nmCPUDef cpu                                 = new nmCPUDef();
-                cpu.connection                               = iosoTCPConnectionInfo.CreateDefault();
+                cpu.connection                               = lornetroTCPConnectionInfo.CreateDefault();
                 cpu.bUsed                                    = true;
                 cpu.CPUType                                  = nmCPUType.ctSlave;
                 _alCPUArr.Add( cpu );
@@ -585,7 +585,7 @@ namespace nmProjInfo
 
             if ( nmModelTypeGuides.bashModel == mi.ModelTypeGuid )
             {
-                ci.Connection                                = new iosoSSHCommandConnectionInfo();
+                ci.Connection                                = new lornetroSSHCommandConnectionInfo();
             }
             else if ( nmModelTypeGuides.Loop == mi.ModelTypeGuid )
             {
@@ -595,7 +595,7 @@ namespace nmProjInfo
             }
             else
             {
-                ci.Connection                                = new iosoTCPConnectionInfo();
+                ci.Connection                                = new lornetroTCPConnectionInfo();
             }
 
             if ( null == ci.Connection )
@@ -647,7 +647,7 @@ namespace nmProjInfo
                 {
                     connects.Add( uid );
                     nmCPUDef cpu                     = new nmCPUDef();
-                    cpu.connection                      = iosoTCPConnectionInfo.CreateDefault();
+                    cpu.connection                      = lornetroTCPConnectionInfo.CreateDefault();
                     cpu.bUsed                           = true;
                     cpu.CPUType                         = nmCPUType.ctMaster;
                     _alCPUArr.Add( cpu );
@@ -680,7 +680,7 @@ namespace nmProjInfo
             // entry.
             if ( null == cpui.Connection ) // Определяем настройки по умолчанию
             {
-                cpui.Connection                      = new iosoTCPConnectionInfo();
+                cpui.Connection                      = new lornetroTCPConnectionInfo();
                 cpui.Connection.IP                   = "localhost";
                 cpui.Connection.Port                 = nmLocalServerNetMachineInfo.ciLocalMachinePort;
                 

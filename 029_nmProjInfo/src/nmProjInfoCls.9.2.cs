@@ -179,7 +179,7 @@ namespace nmProjInfo
                 baseConnection = new iosoModelProcesses.ConnectionInfo();
                 baseConnection.Checked = false;
                 if (loadedConnections.ContainsKey(modelBaseConnUID))
-                    baseConnection.Connection = (iosoNetworkConnectionInfo)loadedConnections[modelBaseConnUID];
+                    baseConnection.Connection = (lornetroNetworkConnectionInfo)loadedConnections[modelBaseConnUID];
                 else
                     this.RestoreConnection(mi, baseConnection);
             }
@@ -215,7 +215,7 @@ namespace nmProjInfo
         {
             // Reads the saved connection list on every call. The other overload lets a caller load
             // it once and reuse it for many processes.
-            this.UpdateModelProcessBaseConnection(iosoConnectionInfoHelper.LoadList(), mp);
+            this.UpdateModelProcessBaseConnection(lornetroConnectionInfoHelper.LoadList(), mp);
         }
 
         public static bool ReadOnlyProj

@@ -41,7 +41,7 @@ namespace nmProjInfo
                 {
                     // The same address, or both local, means both models would run from one file
                     // on one machine.
-                    if (mi.IP.Equals(model.IP) || (iosoConnectionInfoHelper.IsLocalConnection(mi.IP) && iosoConnectionInfoHelper.IsLocalConnection(model.IP)))
+                    if (mi.IP.Equals(model.IP) || (lornetroConnectionInfoHelper.IsLocalConnection(mi.IP) && lornetroConnectionInfoHelper.IsLocalConnection(model.IP)))
                     {
                         // CAPI models are added without asking. Other duplicates need
                         // confirmation, and Cancel returns false before anything is changed.
@@ -89,7 +89,7 @@ namespace nmProjInfo
             iosoModelProcesses.ConnectionInfo ci = new iosoModelProcesses.ConnectionInfo();
             ci.Checked = true;
             ci.Processes = 1;
-            ci.Connection = (iosoNetworkConnectionInfo)connection;
+            ci.Connection = (lornetroNetworkConnectionInfo)connection;
 
             // The process entry's connection comes from the model's stored settings through
             // RestoreConnection, with localhost as the fallback.
@@ -1069,7 +1069,7 @@ namespace nmProjInfo
             this._alCPUArr.Clear();
 
             nmCPUDef cpu = new nmCPUDef();
-            cpu.connection = iosoTCPConnectionInfo.CreateDefault();
+            cpu.connection = lornetroTCPConnectionInfo.CreateDefault();
             cpu.bUsed = true;
             cpu.CPUType = nmCPUType.ctMaster;
             this._alCPUArr.Add(cpu);
@@ -1077,7 +1077,7 @@ namespace nmProjInfo
             for (int i = 0; i < processes - 1; i++)
             {
                 cpu = new nmCPUDef();
-                cpu.connection = iosoTCPConnectionInfo.CreateDefault();
+                cpu.connection = lornetroTCPConnectionInfo.CreateDefault();
                 cpu.bUsed = true;
                 cpu.CPUType = nmCPUType.ctSlave;
                 this._alCPUArr.Add(cpu);
@@ -1118,7 +1118,7 @@ namespace nmProjInfo
 
             if (nmModelTypeGuides.bashModel == mi.ModelTypeGuid)
             {
-                ci.Connection = new iosoSSHCommandConnectionInfo();
+                ci.Connection = new lornetroSSHCommandConnectionInfo();
             }
             else if (nmModelTypeGuides.Loop == mi.ModelTypeGuid)
             {
@@ -1127,7 +1127,7 @@ namespace nmProjInfo
             }
             else
             {
-                ci.Connection = new iosoTCPConnectionInfo();
+                ci.Connection = new lornetroTCPConnectionInfo();
             }
 
             if (ci.Connection == null)
@@ -1178,7 +1178,7 @@ namespace nmProjInfo
                 {
                     cons.Add(strConn);
                     nmCPUDef cpu = new nmCPUDef();
-                    cpu.connection = iosoTCPConnectionInfo.CreateDefault();
+                    cpu.connection = lornetroTCPConnectionInfo.CreateDefault();
                     cpu.bUsed = true;
                     cpu.CPUType = nmCPUType.ctMaster;
                     _alCPUArr.Add(cpu);
@@ -1211,7 +1211,7 @@ namespace nmProjInfo
             RestoreConnection(mi, ci);
             if (ci.Connection == null)
             {
-                ci.Connection = new iosoTCPConnectionInfo();
+                ci.Connection = new lornetroTCPConnectionInfo();
                 ci.Connection.IP = "localhost";
                 ci.Connection.Port = nmLocalServerNetMachineInfo.ciLocalMachinePort;
                 ci.Processes = 1;

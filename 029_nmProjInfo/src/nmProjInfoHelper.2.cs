@@ -319,7 +319,7 @@ namespace nmProjInfo
             if (nmModelTypeGuides.IronPYTHONModel == nmmi.ModelTypeGuid)
                 return null;
 
-            IConnectionInfo coi = iosoConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
+            IConnectionInfo coi = lornetroConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
             SharedLog.AddToLogAssertIf("FileGetText. Connection not found, ID == " + (string.IsNullOrEmpty(nmmi.connectionSettingsUID) ? "null" : nmmi.connectionSettingsUID), coi == null);
 
             // Binary files never keep template text; an empty template is stored instead.
@@ -327,7 +327,7 @@ namespace nmProjInfo
                 nmdfi.FileTempate = "";
             else
             if ((nmdfi.FileTempate == null || (nmdfi.FileTempate.Length <= 0 && !iosoCAPIModelLibrary.IsCAPIModel(nmmi.ModelTypeGuid) && nmmi.ModelTypeGuid != nmModelTypeGuides.ConnectionAPIModel)) || bForceReload ||
-                (bForceIsLocal && (iosoConnectionInfoHelper.IsLocalConnection(coi) || coi.ConnectionMode == IosoConnectionModes.LocalFilesPresented) && File.Exists(nmdfi.LocalPath) && nmmi.ModelTypeGuid == nmModelTypeGuides.standartModel))
+                (bForceIsLocal && (lornetroConnectionInfoHelper.IsLocalConnection(coi) || coi.ConnectionMode == IosoConnectionModes.LocalFilesPresented) && File.Exists(nmdfi.LocalPath) && nmmi.ModelTypeGuid == nmModelTypeGuides.standartModel))
             {
                 string strErr;
                 if (nmpiProj.FileLoad(nmmi, nmdfi, wndOwner, out strErr))

@@ -349,7 +349,7 @@ namespace nmProjInfo
             if (nmModelTypeGuides.IronPYTHONModel == nmmi.ModelTypeGuid) // IronPython
                 return null;
 
-            var connInfo = iosoConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
+            var connInfo = lornetroConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
             SharedLog.AddToLogAssertIf("FileGetText. Connection not found, ID == " + (string.IsNullOrEmpty(nmmi.connectionSettingsUID) ? "null" : nmmi.connectionSettingsUID), connInfo == null);
 
             // Undefined encoding clears the template without loading. In the test below, && binds
@@ -362,7 +362,7 @@ namespace nmProjInfo
                 nmdfi.FileTempate = "";
             }
             else if ( ( null == nmdfi.FileTempate || nmdfi.FileTempate.Length <= 0 && !iosoCAPIModelLibrary.IsCAPIModel(nmmi.ModelTypeGuid) && nmmi.ModelTypeGuid != nmModelTypeGuides.ConnectionAPIModel ) || 
-                bForceReload || (bForceIsLocal && ((iosoConnectionInfoHelper.IsLocalConnection(connInfo) || connInfo.ConnectionMode == IosoConnectionModes.Compound) && File.Exists(nmdfi.LocalPath) && nmmi.ModelTypeGuid == nmModelTypeGuides.standartModel)))
+                bForceReload || (bForceIsLocal && ((lornetroConnectionInfoHelper.IsLocalConnection(connInfo) || connInfo.ConnectionMode == IosoConnectionModes.Compound) && File.Exists(nmdfi.LocalPath) && nmmi.ModelTypeGuid == nmModelTypeGuides.standartModel)))
             {
                 string text;
                 // If loading fails, the template and the cache stay as they were.

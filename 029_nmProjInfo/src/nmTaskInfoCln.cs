@@ -15,7 +15,7 @@ using nmOptimizerLib;
 using lornetroProject.lornetroOptimizerEnumsConstants;
 using lornetroProject.lornetroFilterConstraint;
 
-using lornetroLog;
+using iosoLog;
 using lornetroProject.lornetroDESENMisc;
 
 namespace nmProjInfo

@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using norteNo;
-using lornetroLog;
+using iosoLog;
 using zalraVio;
 using nmGrid;
 using nmGridProtocol;

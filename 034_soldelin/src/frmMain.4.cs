@@ -15,7 +15,7 @@ using nmMUIMessageBox;
 using nmMUI;
 using nmRegMUIConst;
 
-using lornetroLog;
+using iosoLog;
 using norteNo;
 using nmMainCtl = nmMain.nmMainCtl;
 

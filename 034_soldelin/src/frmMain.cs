@@ -1,6 +1,6 @@
 using soldelin.nmEncryption;
 using norteNo;
-using lornetroLog;
+using iosoLog;
 using nmMUI;
 using nmNetworkTools;
 using nmProjInfo;

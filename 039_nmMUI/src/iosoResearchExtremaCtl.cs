@@ -13,7 +13,7 @@ namespace nmMUI
             /// Texts for the extrema research control: step grid, estimates of calculation count
             /// and time, tooltips, progress stages and the memory message.
             /// </summary>
-            public class iosoResearchExtremaCtl
+            public class lornetroResearchExtremaCtl
             {
                 #region Localizable Strings
 

@@ -5,11 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using nmMUI;
-using GraphsDF;
-using ComNtwrkHlpr;
-using ComLORNETRO;
-using COMDataFile;
-using ComNwtHlprLib;
 namespace nmMUI
 {
 	public partial class nmMUISupport : nmMUISupportForm

@@ -6,7 +6,7 @@ namespace nmMUI
     /// Const parts of resources.
     /// Константные части ресурсов.
     /// </summary>
-    public class nmMUISupport : nmMUISupportForm
+    public partial class nmMUISupport : nmMUISupportForm
     {
 
         /// <summary>
@@ -17,7 +17,7 @@ namespace nmMUI
         /// this with nmGrid_dlgUnhideColumn_Text, so renaming that inherited member breaks this
         /// class too.
         /// </summary>
-        public class Approximator
+        public partial class Approximator
         {
 
             #region Константы: алгоритмы и хинты UI

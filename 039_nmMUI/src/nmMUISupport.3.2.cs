@@ -38,7 +38,7 @@ public partial class nmMUISupport : nmMUISupportForm
 				/// than being written here.
 				/// </summary>
 				public static readonly string lblCopyright_Text = "© Example Software, 2018-" + csBuildYear + ". All rights reserved.";
-				public static readonly string lnkLinkToLornetroSite_Text = soldelin_frmAboutInProgDlg_LinkLabel_lnkLinkToLornetroSite_Text;
+				public static readonly string lnkLinkToIosoSite_Text = soldelin_frmAboutInProgDlg_LinkLabel_lnkLinkToIosoSite_Text;
 				public static readonly string lblProgIDText_Text = soldelin_frmAboutInProgDlg_LinkLabel_lblProgIDText_Text;
 				public static readonly string lblActCodeText_Text = soldelin_frmAboutInProgDlg_LinkLabel_lblActCodeText_Text;
 				public static readonly string pbActivate_Text = soldelin_frmAboutInProgDlg_pbActivate;
@@ -225,11 +225,11 @@ public partial class nmMUISupport : nmMUISupportForm
 				public static readonly string pbCopyToClipboard_ToolTipText = dlgToPow.pbCopyToClipboard_ToolTipText;
 			}
 
-			public class lornetroApproximationErrEstimateCtl
+			public class iosoApproximationErrEstimateCtl
 			{
 				#region Constructor
 
-				public lornetroApproximationErrEstimateCtl()
+				public iosoApproximationErrEstimateCtl()
 				{
 				}
 				#endregion

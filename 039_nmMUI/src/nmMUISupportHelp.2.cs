@@ -14,7 +14,7 @@ namespace nmMUI
     /// Keywords are paths of help pages relative to the help file root, sometimes with an anchor
     /// after '#'.
     /// </summary>
-    public class nmMUISupportHelp
+    public partial class nmMUISupportHelp
     {
     /// <summary>
     /// The empty public constructor allows an instance to be created. All members are static, so an

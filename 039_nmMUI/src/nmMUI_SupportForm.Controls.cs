@@ -12,8 +12,8 @@ namespace nmMUI {
       /// member is static, so the empty constructor adds nothing and no instance is needed to read
       /// them.
       /// </summary>
-      public class lornetroProjParamsGridCtl {
-        public lornetroProjParamsGridCtl() { }
+      public class iosoProjParamsGridCtl {
+        public iosoProjParamsGridCtl() { }
 
         #region " Public strings: Column headers "
         /// <summary>

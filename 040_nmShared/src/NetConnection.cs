@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using XICSM.nmShare.lornetroLog;
+using iosoLog;
 using System.Xml.Linq;
 using System.Security.Cryptography;
 using System.Security;
@@ -54,7 +54,7 @@ namespace nmShared
         /// <summary>
         /// Each subclass returns a fixed mode, which selects its text tag in the saved file.
         /// </summary>
-        public abstract LornetroConnectionModes ConnectionMode { get; }
+        public abstract IosoConnectionModes ConnectionMode { get; }
 
         public abstract string GetUniqID();
 
@@ -67,7 +67,7 @@ namespace nmShared
     public class lornetroTCPConnectionInfo: lornetroNetworkConnectionInfo
     {
         
-        public override LornetroConnectionModes ConnectionMode { get { return LornetroConnectionModes.TCPRaw; } }
+        public override IosoConnectionModes ConnectionMode { get { return IosoConnectionModes.TCPRaw; } }
         /// <summary>
         /// The ID is IP and port only, so it is also the dictionary key. Two entries with the same
         /// IP and port collide even if their names differ.
@@ -188,7 +188,7 @@ namespace nmShared
         public lornetroSSHCommandConnectionInfo()
         {
         }
-        public override LornetroConnectionModes ConnectionMode { get { return LornetroConnectionModes.SSHcommand; } }
+        public override IosoConnectionModes ConnectionMode { get { return IosoConnectionModes.SSHcommand; } }
 
         /// <summary>
         /// SSH connections never use the agent locator. The setter ignores assigned values, and the
@@ -290,10 +290,10 @@ namespace nmShared
         /// These strings are the ConnectionMode tags in saved files. SSHcommand is stored as
         /// "SSHTunnel", so changing either text stops existing files from loading that type.
         /// </summary>
-        public static Dictionary<LornetroConnectionModes, string> LornetroConnectionModes2Text = new Dictionary<LornetroConnectionModes, string>()
+        public static Dictionary<IosoConnectionModes, string> LornetroConnectionModes2Text = new Dictionary<IosoConnectionModes, string>()
             {
-                { LornetroConnectionModes.TCPRaw, "TCPRaw" },
-                { LornetroConnectionModes.SSHcommand, "SSHTunnel" }
+                { IosoConnectionModes.TCPRaw, "TCPRaw" },
+                { IosoConnectionModes.SSHcommand, "SSHTunnel" }
             };
         /// <summary>
         /// Fallback list used when no usable saved file exists: one local TCP entry and one SSH
@@ -383,7 +383,7 @@ namespace nmShared
         public static bool IsLocalConnection(Dictionary<string, IConnectionInfo> localConnectionList, IConnectionInfo connection)
         {
             SharedLog.AddToLogAssertIf("IsLocalConnection.", connection == null);
-            if (connection.ConnectionMode != LornetroConnectionModes.TCPRaw) return false;
+            if (connection.ConnectionMode != IosoConnectionModes.TCPRaw) return false;
             lornetroTCPConnectionInfo cni = (lornetroTCPConnectionInfo)connection;
             return IsLocalConnection(localConnectionList, cni.IP);
         }

@@ -1,4 +1,5 @@
 using System;
+using nmSharedConst;
 using System.Text;
 using System.Runtime.InteropServices;
 using System.IO;

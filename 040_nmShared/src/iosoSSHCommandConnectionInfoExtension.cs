@@ -9,7 +9,7 @@ namespace nmShared
         /// <summary>
         /// Uses the stored user password, which acts as the key passphrase when a key path is set.
         /// </summary>
-        public static ConnectionInfo GetAsRenciConnectionInfo(this iosoSSHCommandConnectionInfo connInfo)
+        public static ConnectionInfo GetAsRenciConnectionInfo(this lornetroSSHCommandConnectionInfo connInfo)
         {          
             return GetAsRenciConnectionInfo(connInfo, connInfo.UserPassword);            
         }
@@ -19,7 +19,7 @@ namespace nmShared
         /// unencrypted. Without a key, keyboard-interactive is offered before plain password auth,
         /// both using the same password.
         /// </summary>
-        public static ConnectionInfo GetAsRenciConnectionInfo(this iosoSSHCommandConnectionInfo connInfo,string password) 
+        public static ConnectionInfo GetAsRenciConnectionInfo(this lornetroSSHCommandConnectionInfo connInfo,string password) 
         {
             List<AuthenticationMethod> authMethods = new List<AuthenticationMethod>();
 

@@ -36,7 +36,7 @@ namespace nmShared
             return nmMUISupport.csErrAdditionalInfoCrLf + s;
         }
 
-        public static string getNetwLibErrMsgByCodes(Control wndOwner, nmNetworkLibErrCodes nlecErrCode, string sUnkMessage, lornetroLog.nmLog log)
+        public static string getNetwLibErrMsgByCodes(Control wndOwner, nmNetworkLibErrCodes nlecErrCode, string sUnkMessage, iosoLog.nmLog log)
         { return getNetwLibErrMsgByCodes(nlecErrCode, sUnkMessage, log); }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace nmShared
         /// text. NetNoErr and unlisted codes return a fixed text and are neither logged nor given
         /// the extra text.
         /// </summary>
-        public static string getNetwLibErrMsgByCodes(nmNetworkLibErrCodes nlecErrCode, string sUnkMessage, lornetroLog.nmLog log)
+        public static string getNetwLibErrMsgByCodes(nmNetworkLibErrCodes nlecErrCode, string sUnkMessage, iosoLog.nmLog log)
         {
             if (nlecErrCode == nmNetworkLibErrCodes.NetNoErr)
                 return nmMUISupport.nmLibErrCodesHelpergetNetwLibErrMsgByCodesEC_NO_ERR;
@@ -109,7 +109,7 @@ namespace nmShared
         /// <summary>
         /// A null log is allowed; the message is then only returned.
         /// </summary>
-        private static string LogAndReturnNetworkErrorMessage(string sErrString, lornetroLog.nmLog log)
+        private static string LogAndReturnNetworkErrorMessage(string sErrString, iosoLog.nmLog log)
         {
             if (log != null)
                 log.Add("Ошибка при работе расчетного модуля. " + sErrString);

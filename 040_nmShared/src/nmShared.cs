@@ -13,7 +13,7 @@ using System.Runtime.Remoting.Contexts;
 using System.Text;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using nmRegMUI;
+using nmRegMUIConst;
 using Windows7.DesktopIntegration;
 
 namespace nmShared

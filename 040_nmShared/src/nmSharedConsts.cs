@@ -1,4 +1,4 @@
-using nmMUISupport;
+using static nmMUI.nmMUISupport;
 using System;
 
 namespace nmShared

@@ -62,8 +62,8 @@ namespace nmShared
             return AddLogMessage(MessageCategory.Information, JournalType.StdError, messageLine, _curPrefix, "");
         }
         
-        static System.ServiceModel.ChannelFactory<lornetroLog.IUserLogInterface> _pipeFactory = null;
-        static lornetroLog.IUserLogInterface _pipeProxy = null;
+        static System.ServiceModel.ChannelFactory<IUserLogInterface> _pipeFactory = null;
+        static IUserLogInterface _pipeProxy = null;
 
         /// <summary>
         /// The factory and the proxy are each created only once. Later calls reuse them.
@@ -74,7 +74,7 @@ namespace nmShared
             {
                 var binding = new System.ServiceModel.NetNamedPipeBinding();
                 System.ServiceModel.EndpointAddress endpoint = new System.ServiceModel.EndpointAddress(address);
-                _pipeFactory = new System.ServiceModel.ChannelFactory<lornetroLog.IUserLogInterface>(binding, endpoint);
+                _pipeFactory = new System.ServiceModel.ChannelFactory<IUserLogInterface>(binding, endpoint);
             }
             if (_pipeProxy == null)
             {
@@ -671,7 +671,7 @@ namespace nmShared
                         // This is cleared before the work starts. Only the catch block or a repeat
                         // request sets it back to true.
                         reStart = false;
-                        currStep.InitStep(lornetroSSHCommandConnectionInfoExtension.GetAsRenciConnectionInfo(_lornetroConInfo), sshOperationTimeOut);
+                        currStep.InitStep(iosoSSHCommandConnectionInfoExtension.GetAsRenciConnectionInfo(_lornetroConInfo), sshOperationTimeOut);
 
                         // A step that returns false from PreProcess is not retried. The whole
                         // sequence ends with false.

@@ -25,9 +25,9 @@ namespace nmRegMUIConst
         public static string cs_MUIDirName = "\\MUI";
 
         public static string cs_sCurrentLanguage = "CurrentLanguage";
-        public static string cs_sCurrentIosoModeUndefined = "";
-        public static string cs_sCurrentIosoModeNM = "NM";
-        public static string cs_sCurrentIosoModePM = "PM";
+        public static string cs_sCurrentLornetroModeUndefined = "";
+        public static string cs_sCurrentLornetroModeNM = "NM";
+        public static string cs_sCurrentLornetroModePM = "PM";
 
         public static string cs_MUIUseLibName = "nmMUISupport";
         public static string cs_HelpUseFileName = cs_nmHelpFilePrefix;
@@ -53,5 +53,10 @@ namespace nmRegMUIConst
         public static String csDefaultUserFtpDirName = "/www/htdocs/ioso_updates";
         public static String csDefaultUserFtpLogin = "";
         public static String csDefaultUserFtpPassword = "";
+
+        /// <summary>
+        /// Languages of the MUI modules, named as their folders under cs_MUIDirName; the values are those of nmMUI.nmMUILanguage.
+        /// </summary>
+        public enum MUIDLLNames { English = 1, Russian = 2 }
     }
 }

@@ -26,5 +26,29 @@ namespace COMNtwrkHlprLibLib
 		System.Array CreateNetNodeActivation ([In] ref Guid Id) ; 
 		[DispId(0x00000005)]
 		void LicenseValidCheck () ; 
+		[DispId(0x00000006)]
+		System.Array AcademicLic { get; }
+		[DispId(0x00000007)]
+		int NumIndepVar { get; }
+		[DispId(0x00000008)]
+		int NumConstraints { get; }
+		[DispId(0x00000009)]
+		int NumCriteria { get; }
+		[DispId(0x0000000A)]
+		int NumCalcNode { get; }
+		[DispId(0x0000000B)]
+		bool IsTimeLimited { get; }
+		[DispId(0x0000000C)]
+		DateTime TimeLimit { get; }
+		[DispId(0x0000000D)]
+		bool IsLicServer { get; }
+		[DispId(0x0000000E)]
+		int GetLicType { get; }
+		[DispId(0x0000000F)]
+		int GetAproxType { get; }
+		[DispId(0x00000010)]
+		int GetLicOwnerType { get; }
+		[DispId(0x00000011)]
+		LicRequestParams LicParams { get; }
 	}
 }

@@ -15,6 +15,7 @@ namespace COMNtwrkHlprLibLib
 		/// <summary>
 		/// DispId must match IMathParser so calls through either type reach the same native slot.
 		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
 		[DispId(0x00000001)]
 		virtual public extern double ParseExpression ([In,MarshalAs(UnmanagedType.BStr)] string sExprToPars,[In,Out] ref bool bError) ;
 	}

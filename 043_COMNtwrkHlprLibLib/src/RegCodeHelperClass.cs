@@ -15,8 +15,10 @@ namespace COMNtwrkHlprLibLib
 		/// Returns a SAFEARRAY as System.Array, so callers must cast to the element type the native
 		/// side fills.
 		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
 		[DispId(0x00000001)]
 		virtual public extern System.Array GetRegCode () ; 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
 		[DispId(0x00000002)]
 		virtual public extern System.Array GetProgID () ; 
 	}

@@ -40,5 +40,89 @@ namespace COMNtwrkHlprLibLib
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(5)]
         public virtual extern void LicenseValidCheck();
+
+        [DispId(6)]
+        public virtual extern Array AcademicLic
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(7)]
+        public virtual extern int NumIndepVar
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(8)]
+        public virtual extern int NumConstraints
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(9)]
+        public virtual extern int NumCriteria
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(10)]
+        public virtual extern int NumCalcNode
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(11)]
+        public virtual extern bool IsTimeLimited
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(12)]
+        public virtual extern DateTime TimeLimit
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(13)]
+        public virtual extern bool IsLicServer
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(14)]
+        public virtual extern int GetLicType
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(15)]
+        public virtual extern int GetAproxType
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(16)]
+        public virtual extern int GetLicOwnerType
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(17)]
+        public virtual extern LicRequestParams LicParams
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
     }
 }

@@ -397,7 +397,7 @@ namespace SelteRex
       lblProgID = new Label();
       lblActCodeText = new Label();
       lblProgIDText = new Label();
-      lnkLinkToIosoSite = new iosoLinkLabel();
+      lnkLinkToIosoSite = new lornetroLinkLabel();
       lblCopyright = new Label();
       lbkAboutProg = new Label();
       pictureBox2 = new PictureBox();

@@ -743,7 +743,7 @@ namespace SelteRex
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(dlgAlgRbfProps));
             this.pbCancel = new System.Windows.Forms.Button();
             this.pbOk = new System.Windows.Forms.Button();
-            this.dgMain = new nmWinControls.iosoDataGridView();
+            this.dgMain = new nmWinControls.lornetroDataGridView();
             this.colNumber = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colAverageStep = new System.Windows.Forms.DataGridViewTextBoxColumn();

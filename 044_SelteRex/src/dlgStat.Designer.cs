@@ -37,7 +37,7 @@ namespace SelteRex
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle9 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle10 = new System.Windows.Forms.DataGridViewCellStyle();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(dlgStat));
-            dgMain = new nmWinControls.iosoDataGridView();
+            dgMain = new nmWinControls.lornetroDataGridView();
             colNumber = new System.Windows.Forms.DataGridViewTextBoxColumn();
             colName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             colMinVal = new System.Windows.Forms.DataGridViewTextBoxColumn();

@@ -7,7 +7,7 @@ using System.IO;
 using CalraTo;
 using System.Drawing;
 using norteNo;
-using lornetroLog;
+using iosoLog;
 using nmGraphs;
 using nmProjInfo;
 using System.Security.Cryptography;

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace WelvoFen
 {
-    [DataContract(Name = "RegisterNode", Namespace = "ZennoBex")]
+    [DataContract(Name = "RegisterNode", Namespace = "http://schemas.datacontract.org/2004/07/ZennoBex")]
     internal struct RegisterNode
     {
         [DataMember]

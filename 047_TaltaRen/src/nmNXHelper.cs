@@ -115,6 +115,14 @@ namespace TaltaRen
             public string   sErrMsg;
             public int      iErrCode;
         };
+        /// <summary>
+        /// Status codes written to status.dat: no error, or an exception that ended the run.
+        /// </summary>
+        public enum NXErrorCodes
+        {
+            cNoError_ErrCode = 0,
+            eException_ErrCode = 30
+        }
         static private NXErrorDesc              err;
         static public NXErrorDesc Err { get { return err; } set{ err = value;} }
 

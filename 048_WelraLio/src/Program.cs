@@ -1,7 +1,6 @@
-using IOSOint;
+using IOSOintNX;
 using System.Linq;
 using System.Threading;
-using winAPIsupport;
 
 namespace WelraLio
 {

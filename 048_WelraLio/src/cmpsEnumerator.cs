@@ -9,7 +9,6 @@ using System.Xml.Linq;
 using System.IO;
 using Kompas6API5;
 using System.Xml;
-using KompasConstants;
 
 namespace WelraLio
 {

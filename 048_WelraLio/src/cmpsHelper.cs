@@ -350,7 +350,7 @@ namespace WelraLio
 			{
 				// The API5 object must be created and its 3D module activated before the API7
 				// application is used for documents.
-				_kompas = ((KompasObject)Activator.CreateInstance(Type.GetTypeFromProgID("KOMPAS.Application.5")));
+				_kompas = ((KompasObject)Activator.CreateInstance(nmkmpsIntegratorUtils.cmpsComRoute.GetTypeFromProgID("KOMPAS.Application.5")));
 				if (_kompas != null)
 				{
 					_kompas.Visible = bVisible;
@@ -374,7 +374,7 @@ namespace WelraLio
 				// API5 object is recreated on every call.
 				if (_KompasApp == null)
 				{
-					_KompasApp = (_Application)Activator.CreateInstance(Type.GetTypeFromProgID("KOMPAS.Application.7"));
+					_KompasApp = (_Application)Activator.CreateInstance(nmkmpsIntegratorUtils.cmpsComRoute.GetTypeFromProgID("KOMPAS.Application.7"));
 					// Suppresses the application's message boxes so an unattended run is not
 					// blocked by a dialog.
 					_KompasApp.HideMessage = Kompas6Constants.ksHideMessageEnum.ksHideMessageYes;
@@ -425,13 +425,13 @@ namespace WelraLio
 			}
 			if (_KompasApp != null)
             {
-				Marshal.ReleaseComObject(_KompasApp);
+				nmkmpsIntegratorUtils.cmpsComRoute.ReleaseComObject(_KompasApp);
 				_KompasApp = null;
 			}
 			if (_kompas != null)
             {
 				_kompas.Quit();
-				Marshal.ReleaseComObject(_kompas);
+				nmkmpsIntegratorUtils.cmpsComRoute.ReleaseComObject(_kompas);
 				_kompas = null;
 				// Waits nine seconds after Quit, apparently so the application can exit before a
 				// new instance is started.

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Diagnostics;            // to run process
 using static WelraLio.cmpsHelper; // to use NXErrorDesc
+using IOSOintNX;
 
 namespace WelraLio
 {

@@ -867,6 +867,9 @@ namespace TelmeRix
         {
             ProcessStartInfo psi = new ProcessStartInfo();
             psi.FileName = sFullPathToExecFile;
+            // A .cmd script is not executable by itself under Mono on Linux: the shell runs it.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            { psi.FileName = "/bin/sh"; psi.Arguments = "\"" + sFullPathToExecFile.Replace('\\', '/') + "\""; }
 
             psi.WindowStyle = _bHiddenMode ? System.Diagnostics.ProcessWindowStyle.Hidden : System.Diagnostics.ProcessWindowStyle.Normal;
             psi.WorkingDirectory = Application.StartupPath;

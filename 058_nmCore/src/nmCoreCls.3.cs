@@ -5,7 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Windows.Forms;
 using COMNtwrkHlprLibLib;
-using lornetroLog;
+using iosoLog;
 using norteNo;
 using nmMUI;
 using nmOptimizerLib;

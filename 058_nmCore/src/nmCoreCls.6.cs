@@ -1,6 +1,6 @@
 namespace nmCore
 {
-	using lornetroLog;
+	using iosoLog;
 	using norteNo;
 	using nmNetworkTools;
 	using nmOptimizerLib;

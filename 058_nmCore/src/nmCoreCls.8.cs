@@ -14,7 +14,7 @@ using nmShared2;
 using nmSharedConst;
 using nmThreadCore;
 using nmWinControls;
-using lornetroLog;
+using iosoLog;
 using norteNo;
 
 namespace nmCore
@@ -155,7 +155,7 @@ namespace nmCore
         foreach (nmModelInfo model in m_ProjInfo.Models)
         {
           var allConnectionsInReg = allConnectionsInRResistered[model.connectionSettingsUID];
-          if (allConnectionsInReg.ConnectionMode == LornetroConnectionModes.LornetroConnectionModeLocal)
+          if (allConnectionsInReg.ConnectionMode == IosoConnectionModes.LornetroConnectionModeLocal)
             AppendCalcModuleVersionCheckInfoList(arrayList, model.ID, allConnectionsInReg);
         }
       }
@@ -167,7 +167,7 @@ namespace nmCore
           if (cpuDef.bUsed && cpuDef.CPUType == nmCPUType.CPU_Local)
           {
             var allConnectionsInReg = allConnectionsInRResistered[cpuDef.connection.GetUniqID()];
-            if (allConnectionsInReg.ConnectionMode == LornetroConnectionModes.LornetroConnectionModeLocal)
+            if (allConnectionsInReg.ConnectionMode == IosoConnectionModes.LornetroConnectionModeLocal)
               AppendCalcModuleVersionCheckInfoList(arrayList, -1L, allConnectionsInReg);
           }
         }

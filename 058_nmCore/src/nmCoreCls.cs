@@ -521,7 +521,7 @@ namespace nmCore
 		}
 		#endregion
 
-		private bool ConnectionSSLTest(nmShared.iosoTCPConnectionInfo connection)
+		private bool ConnectionSSLTest(nmShared.lornetroTCPConnectionInfo connection)
 		{
             string hostname = connection.IP;
 
@@ -554,14 +554,14 @@ namespace nmCore
 				return true;
 			}
 
-			List<iosoTCPConnectionInfo> sslChecklist = new List<iosoTCPConnectionInfo>();
+			List<lornetroTCPConnectionInfo> sslChecklist = new List<lornetroTCPConnectionInfo>();
 
 			RaiseBeforeCheckPing(this);
 			try
 			{
 				using (dlgPingAgentLocator pingDlg = new dlgPingAgentLocator())
 				{
-					Dictionary<string, IConnectionInfo> connections = iosoConnectionInfoHelper.LoadList();
+					Dictionary<string, IConnectionInfo> connections = lornetroConnectionInfoHelper.LoadList();
 					List<string> checklist = new List<string>();
 					// Outside approximation mode each model must name a known connection; only
 					// agent-locator connections are pinged, and only TCP ones get the SSL check.
@@ -577,7 +577,7 @@ namespace nmCore
 									checklist.Add(mModel.IP + ":" + mModel.Port.ToString());
 									if (ci.ConnectionMode == IosoConnectionModes.netTCP)
 									{
-										sslChecklist.Add((iosoTCPConnectionInfo)ci);
+										sslChecklist.Add((lornetroTCPConnectionInfo)ci);
 									}
 								}
 							}
@@ -602,7 +602,7 @@ namespace nmCore
 							}
 						}
 						
-						foreach (iosoTCPConnectionInfo ti in sslChecklist)
+						foreach (lornetroTCPConnectionInfo ti in sslChecklist)
 						{
 							if (!this.ConnectionSSLTest(ti))
 							{
@@ -627,12 +627,12 @@ namespace nmCore
 									string uId = ci.Connection.GetUniqID();
 									if (!lstMapped.ContainsKey(uId))
 									{
-										IConnectionInfo src = iosoConnectionInfoHelper.LoadConnection(uId);
+										IConnectionInfo src = lornetroConnectionInfoHelper.LoadConnection(uId);
 										if (null != src)
 										{
 											if (src.ConnectionMode == IosoConnectionModes.netTCP)
 											{
-												iosoTCPConnectionInfo tcpci = (iosoTCPConnectionInfo)src;
+												lornetroTCPConnectionInfo tcpci = (lornetroTCPConnectionInfo)src;
 												sslChecklist.Add(tcpci);
 											}
 
@@ -654,7 +654,7 @@ namespace nmCore
 								{
 									foreach (string cn in pingDlg.Badhost)
 									{
-										iosoNetworkConnectionInfo src1 = (iosoNetworkConnectionInfo)lstMapped[cn];
+										lornetroNetworkConnectionInfo src1 = (lornetroNetworkConnectionInfo)lstMapped[cn];
 										checkedUsedProcNames += src1.Name + "\n\r";
 									}
 								}
@@ -663,14 +663,14 @@ namespace nmCore
 								return false;
 							}
 
-							foreach (iosoTCPConnectionInfo ti in sslChecklist)
+							foreach (lornetroTCPConnectionInfo ti in sslChecklist)
 							{
 								// SSL is tested against the saved connection settings, not the
 								// copy loaded for this project; connections absent from the saved
 								// list are skipped.
 								if (connections.ContainsKey(ti.GetUniqID()))
 								{
-									if (!this.ConnectionSSLTest((iosoTCPConnectionInfo)connections[ti.GetUniqID()]))
+									if (!this.ConnectionSSLTest((lornetroTCPConnectionInfo)connections[ti.GetUniqID()]))
 									{
 										return false;
 									}

@@ -1,4 +1,4 @@
-using lornetroLog;
+using iosoLog;
 using Microsoft.Win32;
 using nmMUI;
 using nmMUI.Defaults;

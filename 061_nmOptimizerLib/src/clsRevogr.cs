@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
 using System.Threading;
-using lornetroLog;
+using iosoLog;
 using norteNo;
 using nmShared;
 using nmShared2;

@@ -328,8 +328,11 @@ namespace SigmaTcp
         {
             if ((_key != null) && (_key.Length != 0))
             {
+                // a 0 byte before the key is the other side's ping (PingConnected), not a packet
+                int first = _netStream.ReadByte();
+                if (first <= 0) return null;
                 // чтение ключа
-                byte[] keyCheck = Read(_key.Length);
+                byte[] keyCheck = new[] { (byte)first }.Concat(Read(_key.Length - 1)).ToArray();
                 if (keyCheck == null) return null;
 
                 if (!_key.SequenceEqual(keyCheck)) return null;
@@ -438,7 +441,7 @@ namespace SigmaTcp
                 Direction = direction;
                 RetKey = retKey;
             }
-            public PacketObject(int id, Object data, bool needReturn) : this(id, data, Directions.Forward, (needReturn) ? Guid.NewGuid().ToByteArray() : null)
+            public PacketObject(int id, Object data, bool needReturn = false) : this(id, data, Directions.Forward, (needReturn) ? Guid.NewGuid().ToByteArray() : null)
             { }
             public byte[] GetBytes()
             {

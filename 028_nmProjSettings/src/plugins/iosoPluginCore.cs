@@ -145,7 +145,7 @@ namespace nmProjSettings.plugins
 			_statusError = false;
 			Dictionary<string, string> inFiles = new Dictionary<string, string>();
 			Dictionary<string, string> outFiles = new Dictionary<string, string>();
-			_connection = nmShared.iosoConnectionInfoHelper.LoadConnection(connectionSettingsUID);
+			_connection = nmShared.lornetroConnectionInfoHelper.LoadConnection(connectionSettingsUID);
 			_projectPath = projectPath;
 			// The trailing backslash lets file names be appended directly. Example: local_path
 			// "C:\models\m.exe" gives _dir "C:\models\" and status key "C:\models\status.dat". For
@@ -264,7 +264,7 @@ namespace nmProjSettings.plugins
 			_statusError = false;
 			Dictionary<string, string> inFiles = new Dictionary<string, string>();
 			Dictionary<string, string> outFiles = new Dictionary<string, string>();
-			_connection = nmShared.iosoConnectionInfoHelper.LoadConnection(connectionSettingsUID);
+			_connection = nmShared.lornetroConnectionInfoHelper.LoadConnection(connectionSettingsUID);
 			_projectPath = projectPath;
 			_dir = System.IO.Path.GetDirectoryName(local_path) + @"\";
 			_integratorExeFileName = integratorExeFileName;
@@ -348,7 +348,7 @@ namespace nmProjSettings.plugins
 			_statusError = false;
 			Dictionary<string, string> inFiles = new Dictionary<string, string>();
 			Dictionary<string, string> outFiles = new Dictionary<string, string>();
-			_connection = nmShared.iosoConnectionInfoHelper.LoadConnection(connectionSettingsUID);
+			_connection = nmShared.lornetroConnectionInfoHelper.LoadConnection(connectionSettingsUID);
 			_projectPath = projectPath;
 			_dir = System.IO.Path.GetDirectoryName(local_path) + @"\";
 			_integratorExeFileName = integratorExeFileName;
@@ -435,7 +435,7 @@ namespace nmProjSettings.plugins
 			// Cleared before Run for the same reason as in InstallIntegrationModule.
 			_statusError = false;
 
-			_connection = nmShared.iosoConnectionInfoHelper.LoadConnection(connectionSettingsUID);
+			_connection = nmShared.lornetroConnectionInfoHelper.LoadConnection(connectionSettingsUID);
 			_projectPath = projectPath;
 			_dir = System.IO.Path.GetDirectoryName(local_path) + @"\";
 			_integratorExeFileName = integratorExeFileName;

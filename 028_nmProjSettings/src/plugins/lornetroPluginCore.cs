@@ -5,7 +5,7 @@ using nmNetworkTools;
 using nmShared;
 using nmSharedConst;
 using nmProjInfo;
-using lornetroLog;
+using iosoLog;
 using nmWinControls;
 
 

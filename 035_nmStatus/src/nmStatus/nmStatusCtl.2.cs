@@ -56,7 +56,7 @@ namespace nmStatus
             this.rbModelDataTableDisplayTaskParams = new System.Windows.Forms.RadioButton();
             this.pageDiagrams = new System.Windows.Forms.TabPage();
             this.splcGraphs = new System.Windows.Forms.SplitContainer();
-            this.linkSelectiveGraphImageSrc = new nmWinControls.iosoLinkLabel();
+            this.linkSelectiveGraphImageSrc = new nmWinControls.lornetroLinkLabel();
             this.graphTop = new nmGraphs.nmGraphCtl();
             this.graphBottom = new nmGraphs.nmGraphCtl();
             this.pnlCalcControlSingleCall = new System.Windows.Forms.Panel();
@@ -71,9 +71,9 @@ namespace nmStatus
             this.pbGotoParamStudy = new System.Windows.Forms.Button();
             this.pbGotoOptimTask = new System.Windows.Forms.Button();
             this.pbGotoParamStudies = new System.Windows.Forms.Button();
-            this.nvgBtnModeSelective = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnModeParam = new nmWinControls.iosoNvgButton2();
-            this.nvgBtnModeOptim = new nmWinControls.iosoNvgButton2();
+            this.nvgBtnModeSelective = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnModeParam = new nmWinControls.lornetroNvgButton2();
+            this.nvgBtnModeOptim = new nmWinControls.lornetroNvgButton2();
             this.pnlHTMLStatus = new System.Windows.Forms.Panel();
             this.webBrowser = new System.Windows.Forms.WebBrowser();
             this.chbDontUseLocator = new System.Windows.Forms.CheckBox();

@@ -227,7 +227,7 @@ namespace nmStatus
                             String strConnUID = ci.Connection.GetUniqID();
                             if (!cnInfos.ContainsKey(strConnUID))
                             {
-                                IConnectionInfo nmci = iosoConnectionInfoHelper.LoadConnection(strConnUID);
+                                IConnectionInfo nmci = lornetroConnectionInfoHelper.LoadConnection(strConnUID);
                                 if (nmci != null)
                                     cnInfos.Add(strConnUID, nmci);
                             }
@@ -242,7 +242,7 @@ namespace nmStatus
                 {
                     // Если данный процесс не загружен
                     if (!cnInfos.ContainsKey(nmmi.connectionSettingsUID))
-                        cnInfos.Add(nmmi.connectionSettingsUID, iosoConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID));
+                        cnInfos.Add(nmmi.connectionSettingsUID, lornetroConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID));
                 }
             }
 
@@ -375,7 +375,7 @@ namespace nmStatus
             if (_bDoAfterActivateControl)
                 return;
 
-            Dictionary<System.String, IConnectionInfo> cnInfos = iosoConnectionInfoHelper.LoadList();
+            Dictionary<System.String, IConnectionInfo> cnInfos = lornetroConnectionInfoHelper.LoadList();
             for (int i = 0; i < m_ProjInfo.Models.Count; ++i)
             {
                 nmModelInfo nmmi = m_ProjInfo.Models[i];
@@ -384,7 +384,7 @@ namespace nmStatus
                 // The checkbox means "don't use", so the stored flag is its inverse.
                 cnInfos[nmmi.connectionSettingsUID].UseAgentLocator = !chbDontUseLocator.Checked;
             }
-            iosoConnectionInfoHelper.SaveList(cnInfos.Values.ToList());
+            lornetroConnectionInfoHelper.SaveList(cnInfos.Values.ToList());
         }
 
         private void nmPrcssStatus_Resize(object sender, EventArgs e)

@@ -101,8 +101,8 @@ namespace nmStatus
         /// </summary>
         private Panel pnlTopModeBar;
         private Panel pnlNvgBtnsMode;
-        private iosoNvgButton2 nvgBtnModeOptim;
-        private iosoNvgButton2 nvgBtnModeParam;
+        private lornetroNvgButton2 nvgBtnModeOptim;
+        private lornetroNvgButton2 nvgBtnModeParam;
         private CheckBox chbDontUseLocator;
         private SplitContainer splcGraphs;
         private nmGraphCtl graphTop;
@@ -130,7 +130,7 @@ namespace nmStatus
         private Button pbAgentLocatorMover;
         private iosoModelLinksWithBtnsCtl modelLinksOptim;
         private SplitContainer splcModelLinks;
-        private iosoNvgButton2 nvgBtnModeSelective;
+        private lornetroNvgButton2 nvgBtnModeSelective;
         private Button pbSelectiveCalcControl;
         private Panel pnlCalcControlSingleCall;
         private iosoModelLinksWithBtnsCtl modelLinksParam;
@@ -140,7 +140,7 @@ namespace nmStatus
         private TabPage pageCurPointParams;
         private iosoModelDataTableCtl modelDataTable;
         private TabPage pageDiagrams;
-        private iosoLinkLabel linkSelectiveGraphImageSrc;
+        private lornetroLinkLabel linkSelectiveGraphImageSrc;
         private iosoCpuNodesCtl cpuNodes;
         private GroupBox gbxCpuNodes;
         private Splitter spltStatusBorderHiderRight;

@@ -1,9 +1,9 @@
-namespace belviRa
+namespace nmMUI
 {
     /// <summary>
     /// Explicit int values keep persisted or cast identifiers stable across reordering.
     /// </summary>
-    public enum belviRaLanguage : int
+    public enum nmMUILanguage : int
     {
         Russian = 2,
 

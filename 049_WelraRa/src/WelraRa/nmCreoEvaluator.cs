@@ -230,7 +230,7 @@ namespace WelraRa
                 }
                 return resultModel;
             }
-            else if (model.Type == (int)EpfcModelType.EpfcMDL_PART)
+            else if (model.Type == EpfcModelType.EpfcMDL_PART)
             {
                 // A part matches only if one more segment follows it, which is the item name;
                 // "\A.prt\d1" resolves to A.prt.

@@ -85,7 +85,7 @@ namespace pfcls
   [ComImport]
   [Guid("9B8B3A33-88D6-3DF3-9D4F-1DB684AA108B")]
   [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-  public interface IpfcParameter
+  public interface IpfcParameter : IpfcBaseParameter
   {
     IpfcUnit Units
     {

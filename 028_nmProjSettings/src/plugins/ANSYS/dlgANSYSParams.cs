@@ -320,7 +320,7 @@ namespace nmProjSettings.plugins.ANSYS
                 using(nmNetworkTools.nmNetFileBrowser dlg = 
                           new nmNetworkTools.nmNetFileBrowser(nmProjInfoCls.ActiveProject.RunConditions.IgnoreSchedule))
                 {                    
-                    dlg.Connection = iosoConnectionInfoHelper.LoadConnection (_mi.connectionSettingsUID);
+                    dlg.Connection = lornetroConnectionInfoHelper.LoadConnection (_mi.connectionSettingsUID);
                     dlg.RemoteFullFileName  = sFileName;
                     dlg.FolderSelectMode = true;
                     if (DialogResult.OK != dlg.ShowDialog((Control)this) )

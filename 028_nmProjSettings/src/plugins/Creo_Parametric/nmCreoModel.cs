@@ -775,7 +775,7 @@ namespace nmProjSettings.plugins.Creo_Parametric
         {
             // Local models are picked with the standard file dialog, and remote ones through the
             // network browser for the model's connection.
-            if (iosoConnectionInfoHelper.IsLocalConnection(_mi.IP))
+            if (lornetroConnectionInfoHelper.IsLocalConnection(_mi.IP))
             {
                 using (OpenFileDialog dlg = new OpenFileDialog())
                 {
@@ -808,7 +808,7 @@ namespace nmProjSettings.plugins.Creo_Parametric
                 }
                 using (nmNetFileBrowser dlg = new nmNetFileBrowser(_projInfo.RunConditions.IgnoreSchedule))
                 {
-                    dlg.Connection = iosoConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID );
+                    dlg.Connection = lornetroConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID );
                     dlg.RemoteFullFileName = tbProjectName.Text;
                     if (DialogResult.OK != dlg.ShowDialog(this))
                     {

@@ -708,7 +708,7 @@ namespace nmProjSettings.plugins.Flow3D
         using (nmNetFileBrowser nmNetFileBrowser = new nmNetFileBrowser(this._projInfo.RunConditions.IgnoreSchedule))
         {
           nmNetFileBrowser.DialogCaption = nmMUISupport.cs_nmProjSettings_ProjDataSelectFileF3DProjectRemote;
-          nmNetFileBrowser.Connection = iosoConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
+          nmNetFileBrowser.Connection = lornetroConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
           nmNetFileBrowser.RemoteFullFileName = nmmi.LocalPath;
           if (DialogResult.OK != nmNetFileBrowser.ShowDialog((Control) this))
             return "";

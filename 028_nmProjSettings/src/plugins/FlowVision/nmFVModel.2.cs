@@ -779,7 +779,7 @@ namespace nmProjSettings.plugins.FlowVision
                 using (nmNetFileBrowser fb = new nmNetFileBrowser())
                 {
                     fb.DialogCaption = nmMUI.nmMUISupport.cs_nmProjSettings_ProjDataSelectFileFVProjectRemote;
-                    fb.Connection = nmShared.iosoConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
+                    fb.Connection = nmShared.lornetroConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
                     fb.RemoteFullFileName = nmmi.LocalPath;
                     if (DialogResult.OK != fb.ShowDialog(this))
                     {

@@ -1134,7 +1134,7 @@ namespace nmProjSettings.plugins.FlowVision
             using (var nmProjOpen = new nmNetFileBrowser(_projInfo.RunConditions.IgnoreSchedule))
             {
                 nmProjOpen.DialogCaption = nmMUISupport.cs_nmProjSettings_ProjDataSelectFileFVProjectRemote;
-                nmProjOpen.Connection = iosoConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
+                nmProjOpen.Connection = lornetroConnectionInfoHelper.LoadConnection(nmmi.connectionSettingsUID);
                 // The remote browser opens at the model's current LocalPath.
                 nmProjOpen.RemoteFullFileName = nmmi.LocalPath;
                 if (nmProjOpen.ShowDialog(this) != DialogResult.OK)

@@ -378,7 +378,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
 					return;
 				using (nmNetFileBrowser m_probe = new nmNetFileBrowser(nmProjInfoCls.ActiveProject.RunConditions.IgnoreSchedule))
 				{
-					m_probe.Connection = iosoConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID);
+					m_probe.Connection = lornetroConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID);
 					m_probe.RemoteFullFileName = sFileName;
 					if (DialogResult.OK != m_probe.ShowDialog(this))
 						return;

@@ -192,7 +192,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
             this.pbOk = new System.Windows.Forms.Button();
             this.pbCancel = new System.Windows.Forms.Button();
             this.lblHelp = new System.Windows.Forms.Label();
-            this.linkLabel = new nmWinControls.iosoLinkLabel();
+            this.linkLabel = new nmWinControls.lornetroLinkLabel();
             this.pbApply = new System.Windows.Forms.Button();
             this.pbSetDefault = new System.Windows.Forms.Button();
             this.Properties = new nmPropertySettings();
@@ -332,7 +332,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
 		private System.Windows.Forms.Label lblHelp;
 		private System.Windows.Forms.Button pbApply;
         private System.Windows.Forms.Button pbSetDefault;
-        private nmWinControls.iosoLinkLabel linkLabel;
+        private nmWinControls.lornetroLinkLabel linkLabel;
 		#endregion
 	}
 }

@@ -1196,7 +1196,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
                 {
                     // Local connections use the standard file dialog; other connections browse the
                     // node remotely.
-                    if (nmShared.iosoConnectionInfoHelper.IsLocalConnection(_mi.IP))
+                    if (nmShared.lornetroConnectionInfoHelper.IsLocalConnection(_mi.IP))
                     {
                         using (OpenFileDialog fo = new OpenFileDialog())
                         {
@@ -1231,7 +1231,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
 
                         using (nmNetFileBrowser nfb = new nmNetFileBrowser(_projInfo.RunConditions.IgnoreSchedule))
                         {
-                            nfb.Connection = nmShared.iosoConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID);
+                            nfb.Connection = nmShared.lornetroConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID);
                             nfb.RemoteFullFileName = tbProjectName.Text;
                             nfb.ExtFilter = desc_project_filter;
                             if (DialogResult.OK != nfb.ShowDialog(this))

@@ -1059,7 +1059,7 @@ namespace nmProjSettings.plugins.NX
                 // already present.
                 if (this._bFullUpate || (this.tbProjectName.Text == ""))
                 {
-                    if (nmShared.iosoConnectionInfoHelper.IsLocalConnection(_mi.IP))
+                    if (nmShared.lornetroConnectionInfoHelper.IsLocalConnection(_mi.IP))
                     {
                         using (OpenFileDialog dlg = new OpenFileDialog())
                         {
@@ -1092,7 +1092,7 @@ namespace nmProjSettings.plugins.NX
 
                         using (nmNetFileBrowser nfsBrowser = new nmNetFileBrowser(this._projInfo.RunConditions.IgnoreSchedule))
                         {
-                            nfsBrowser.Connection   = nmShared.iosoConnectionInfoHelper.LoadConnection(this._mi.connectionSettingsUID);
+                            nfsBrowser.Connection   = nmShared.lornetroConnectionInfoHelper.LoadConnection(this._mi.connectionSettingsUID);
                             nfsBrowser.RemoteFullFileName = tbProjectName.Text;
                             if (DialogResult.OK != nfsBrowser.ShowDialog(this))
                             {

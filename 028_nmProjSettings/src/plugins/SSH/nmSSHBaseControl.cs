@@ -96,9 +96,9 @@ namespace nmProjSettings.plugins.SSH
             //may be we create pipelne starting from xml or creating from default settings
             if (_scriptPippeline == null)
             {
-                // The model's connection must be an iosoSSHCommandConnectionInfo, otherwise the
+                // The model's connection must be an lornetroSSHCommandConnectionInfo, otherwise the
                 // cast throws.
-                var c = (iosoSSHCommandConnectionInfo)_ProjInfo.Connections[_mi.connectionSettingsUID];
+                var c = (lornetroSSHCommandConnectionInfo)_ProjInfo.Connections[_mi.connectionSettingsUID];
                 _scriptPippeline = new sshScriptPippeline(c);
             }
 

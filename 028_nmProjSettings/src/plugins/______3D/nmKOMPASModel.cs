@@ -1088,7 +1088,7 @@ namespace nmProjSettings.plugins.КОМПАС3D
                 if (_bFullUpate || string.IsNullOrEmpty(curName))
                 {
 
-                    if (nmShared.iosoConnectionInfoHelper.IsLocalConnection(_mi.IP))
+                    if (nmShared.lornetroConnectionInfoHelper.IsLocalConnection(_mi.IP))
                     {
                         //если моделим на локальной машине можно воспользоваться обычным диалогом
                         using (OpenFileDialog ofd = new OpenFileDialog())
@@ -1126,7 +1126,7 @@ namespace nmProjSettings.plugins.КОМПАС3D
 
                         using (nmNetFileBrowser nfbDlg = new nmNetFileBrowser(_projInfo.RunConditions.IgnoreSchedule))
                         {
-                            nfbDlg.Connection = nmShared.iosoConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID);
+                            nfbDlg.Connection = nmShared.lornetroConnectionInfoHelper.LoadConnection(_mi.connectionSettingsUID);
                             nfbDlg.RemoteFullFileName = tbProjectName.Text;
                             if (DialogResult.OK != nfbDlg.ShowDialog(this))
                             {

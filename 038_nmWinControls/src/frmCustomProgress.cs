@@ -1,0 +1,13 @@
+namespace nmWinControls
+{
+    /// <summary>
+    /// Progress dialog; 044 (frmMain.6.cs) names its wait-action delegate.
+    /// </summary>
+    public class frmCustomProgress : nmForm
+    {
+        /// <summary>
+        /// The action a progress dialog waits for.
+        /// </summary>
+        public delegate void vbWaitAction();
+    }
+}

@@ -1,0 +1,12 @@
+using System.Runtime.InteropServices;
+namespace COMNtwrkHlprLibLib
+{
+	/// <summary>
+	/// Managed event interface of the network licence packet generator coclass; no caller subscribes to its events.
+	/// </summary>
+	[ComVisible(false)]
+	[TypeLibType(16)]
+	public interface _IsigmaNLPacketGeneratorEvents_Event
+	{
+	}
+}

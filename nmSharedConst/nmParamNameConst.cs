@@ -1,0 +1,8 @@
+// Part of nmSharedConst: shared constants read across the tree; members are the ones that callers use.
+namespace nmSharedConst
+{
+    public static class nmParamNameConst
+    {
+        public const string csNotSelected = "<not selected>";
+    }
+}

@@ -1,0 +1,369 @@
+/*
+ * Stand-in for the native in-process COM server COMNtwrkHlprLib.dll (network helper, licence engine,
+ * math parser) that the interop assembly COMNtwrkHlprLibLib (043) and the DllImport calls of 002 and
+ * 029 reach. Built with gcc as libCOMNtwrkHlprLib.so and served to Mono through the class registration
+ * of 043 (DllGetClassObject) and <dllmap>.
+ *  - MathParser: parses and evaluates expressions for real (numbers, pi, e, + - * / ^, comparisons,
+ *    and/or, sin ... max); FastParseExpression is the same parser as a plain export.
+ *  - StateManager keeps the state it is given; FontCOMHelper reports the ANSI character range.
+ *  - Licence classes (nmLicense, RegCodeHelper, DllFuncCallHpr, sigmaLicServerCore, sigmaLicClientCore,
+ *    and sigmaTaskGenerator/sigmaNLPacketGenerator that work under a licence) always refuse: their
+ *    class factory answers CLASS_E_NOTLICENSED, and RegisterIOSODefender/UnregisterIOSODefender fail.
+ *  - The network helper class (COMNtwrkHlprClass) is not served here.
+ */
+#define _GNU_SOURCE
+#include <stdint.h>
+#include <stdlib.h>
+#include <string.h>
+#include <ctype.h>
+#include <math.h>
+#include <locale.h>
+
+typedef int32_t HRESULT;
+typedef uint16_t WCHAR;
+typedef struct { uint32_t d1; uint16_t d2, d3; uint8_t d4[8]; } GUID;
+
+#define S_OK                        ((HRESULT)0)
+#define E_NOTIMPL                   ((HRESULT)0x80004001)
+#define E_NOINTERFACE               ((HRESULT)0x80004002)
+#define E_POINTER                   ((HRESULT)0x80004003)
+#define E_OUTOFMEMORY               ((HRESULT)0x8007000E)
+#define CLASS_E_NOAGGREGATION       ((HRESULT)0x80040110)
+#define CLASS_E_CLASSNOTAVAILABLE   ((HRESULT)0x80040111)
+#define CLASS_E_NOTLICENSED         ((HRESULT)0x80040112)
+
+static const GUID IID_IUnknown      = {0x00000000, 0x0000, 0x0000, {0xC0,0,0,0,0,0,0,0x46}};
+static const GUID IID_IDispatch     = {0x00020400, 0x0000, 0x0000, {0xC0,0,0,0,0,0,0,0x46}};
+static const GUID IID_IClassFactory = {0x00000001, 0x0000, 0x0000, {0xC0,0,0,0,0,0,0,0x46}};
+
+/* Coclasses (CLSID) and their default interfaces (IID), as in 043. */
+static const GUID CLSID_MathParser    = {0x650B1A26, 0x8C77, 0x4FB5, {0x8A,0x37,0x51,0x10,0xFE,0x88,0x78,0xDF}};
+static const GUID IID_IMathParser     = {0x1C559014, 0x6A1F, 0x4272, {0xB9,0x89,0xEF,0xBE,0x4C,0x44,0x57,0xB1}};
+static const GUID CLSID_StateManager  = {0x6947C8C9, 0x5CC2, 0x41BC, {0xB8,0x4C,0x3C,0xF3,0xD6,0x9B,0x66,0xEB}};
+static const GUID IID_IStateManager   = {0x808EFF4B, 0xD880, 0x4188, {0xBA,0xAC,0x5B,0xFB,0x35,0x78,0x92,0xB7}};
+static const GUID CLSID_FontCOMHelper = {0x5E461DCD, 0x20AE, 0x4A5E, {0x88,0x66,0x15,0x60,0xBA,0xEC,0xDD,0x8B}};
+static const GUID IID_IFontCOMHelper  = {0x1EA69454, 0xEA01, 0x43FF, {0xB6,0xC1,0x2D,0xEA,0x6C,0xBB,0xF7,0x16}};
+static const GUID CLSID_Licensed[] = {
+    {0x69AE4EEE, 0x698E, 0x44AB, {0xB3,0xFA,0x06,0x29,0x7A,0xAF,0x7C,0x5A}}, /* nmLicense */
+    {0x965E80B1, 0xF9E5, 0x48CD, {0xAA,0xA4,0x25,0x90,0x68,0xDB,0x13,0xE6}}, /* RegCodeHelper */
+    {0xCFFA50DB, 0xBF3C, 0x4FFC, {0xA4,0x44,0x28,0xF4,0xC0,0x49,0x59,0xEE}}, /* DllFuncCallHpr */
+    {0x45622554, 0x5E71, 0x45A6, {0x98,0x99,0x05,0xF2,0x99,0xC8,0xEE,0x5A}}, /* sigmaLicServerCore */
+    {0x0ED5E75F, 0x8585, 0x4571, {0xAD,0x9D,0xBB,0xAC,0xE5,0x93,0x84,0x9B}}, /* sigmaLicClientCore */
+    {0xDD97322A, 0x64D6, 0x40EB, {0xBA,0x1E,0x0E,0x84,0x73,0x91,0xAB,0x30}}, /* sigmaTaskGenerator */
+    {0xFDA7899B, 0xBBFF, 0x4584, {0x84,0xB5,0x1B,0xB9,0x5C,0x3B,0x31,0xED}}, /* sigmaNLPacketGenerator */
+};
+
+static int same_guid(const GUID *a, const GUID *b) { return memcmp(a, b, sizeof(GUID)) == 0; }
+
+/* ---------------------------------------------------------------- expression parser */
+
+typedef struct { const char *s; int err; } Parser;
+
+static void skip_ws(Parser *p) { while (*p->s == ' ' || *p->s == '\t') p->s++; }
+
+/* Takes the operator op if it comes next (whole word for "and"/"or"). */
+static int take(Parser *p, const char *op)
+{
+    size_t n = strlen(op);
+    skip_ws(p);
+    if (strncasecmp(p->s, op, n) != 0) return 0;
+    if (isalpha((unsigned char)op[0]) && (isalnum((unsigned char)p->s[n]) || p->s[n] == '_')) return 0;
+    p->s += n;
+    return 1;
+}
+
+static double parse_or(Parser *p);
+
+static double number(Parser *p)
+{
+    static locale_t c_locale;
+    char *end;
+    if (!c_locale) c_locale = newlocale(LC_NUMERIC_MASK, "C", (locale_t)0);
+    double v = strtod_l(p->s, &end, c_locale);   /* '.' whatever the process locale */
+    if (end == p->s) { p->err = 1; return 0; }
+    /* strtod also reads "inf", "nan" and hex; a number here is decimal digits only. */
+    for (const char *c = p->s; c < end; c++)
+        if (!(isdigit((unsigned char)*c) || *c == '.' || *c == 'e' || *c == 'E' || *c == '+' || *c == '-')) { p->err = 1; return 0; }
+    p->s = end;
+    return v;
+}
+
+static double call(const char *name, double *a, int n, int *err)
+{
+    if (n == 1) {
+        double x = a[0];
+        if (!strcasecmp(name, "sin")) return sin(x);
+        if (!strcasecmp(name, "cos")) return cos(x);
+        if (!strcasecmp(name, "tg")) return tan(x);
+        if (!strcasecmp(name, "ctg")) return 1.0 / tan(x);
+        if (!strcasecmp(name, "arcsin")) return asin(x);
+        if (!strcasecmp(name, "arccos")) return acos(x);
+        if (!strcasecmp(name, "arctg")) return atan(x);
+        if (!strcasecmp(name, "arcctg")) return M_PI / 2 - atan(x);
+        if (!strcasecmp(name, "sh")) return sinh(x);
+        if (!strcasecmp(name, "ch")) return cosh(x);
+        if (!strcasecmp(name, "th")) return tanh(x);
+        if (!strcasecmp(name, "cth")) return 1.0 / tanh(x);
+        if (!strcasecmp(name, "exp")) return exp(x);
+        if (!strcasecmp(name, "lg")) return log10(x);
+        if (!strcasecmp(name, "ln")) return log(x);
+        if (!strcasecmp(name, "sqrt")) return sqrt(x);
+        if (!strcasecmp(name, "abs")) return fabs(x);
+    }
+    if (n >= 1 && (!strcasecmp(name, "min") || !strcasecmp(name, "max"))) {
+        double r = a[0];
+        for (int i = 1; i < n; i++)
+            r = (!strcasecmp(name, "min")) ? (a[i] < r ? a[i] : r) : (a[i] > r ? a[i] : r);
+        return r;
+    }
+    *err = 1;
+    return 0;
+}
+
+static double primary(Parser *p)
+{
+    skip_ws(p);
+    char c = *p->s;
+    if (c == '(') {
+        p->s++;
+        double v = parse_or(p);
+        if (!take(p, ")")) p->err = 1;
+        return v;
+    }
+    /* A minus right before a number belongs to it: a value put in place of a parameter stays one value. */
+    if (c == '-' && (isdigit((unsigned char)p->s[1]) || p->s[1] == '.')) return number(p);
+    if (isdigit((unsigned char)c) || c == '.') return number(p);
+    if (isalpha((unsigned char)c)) {
+        char name[32];
+        int n = 0;
+        while (isalnum((unsigned char)*p->s) || *p->s == '_') {
+            if (n < 31) name[n++] = *p->s;
+            p->s++;
+        }
+        name[n] = 0;
+        if (!strcasecmp(name, "pi")) return M_PI;
+        if (!strcasecmp(name, "e")) return M_E;
+        if (!take(p, "(")) { p->err = 1; return 0; }
+        double args[64];
+        int na = 0;
+        do {
+            double v = parse_or(p);
+            if (na < 64) args[na++] = v;
+        } while (!p->err && (take(p, ",") || take(p, ";")));
+        if (!take(p, ")")) p->err = 1;
+        return p->err ? 0 : call(name, args, na, &p->err);
+    }
+    p->err = 1;
+    return 0;
+}
+
+static double unary(Parser *p);
+
+static double power(Parser *p)
+{
+    double b = primary(p);
+    if (take(p, "^")) return pow(b, unary(p));   /* right-associative: 2^3^2 = 2^9 */
+    return b;
+}
+
+static double unary(Parser *p)
+{
+    skip_ws(p);
+    if (p->s[0] == '-' && !(isdigit((unsigned char)p->s[1]) || p->s[1] == '.')) { p->s++; return -unary(p); }
+    if (take(p, "+")) return unary(p);
+    return power(p);
+}
+
+static double term(Parser *p)
+{
+    double v = unary(p);
+    for (;;) {
+        if (take(p, "*")) v *= unary(p);
+        else if (take(p, "/")) v /= unary(p);
+        else return v;
+    }
+}
+
+static double sum(Parser *p)
+{
+    double v = term(p);
+    for (;;) {
+        if (take(p, "+")) v += term(p);
+        else if (take(p, "-")) v -= term(p);
+        else return v;
+    }
+}
+
+static double compare(Parser *p)
+{
+    double v = sum(p);
+    for (;;) {
+        if (take(p, "==") || take(p, "=")) v = (v == sum(p));
+        else if (take(p, "!=") || take(p, "<>")) v = (v != sum(p));
+        else if (take(p, ">=")) v = (v >= sum(p));
+        else if (take(p, "<=")) v = (v <= sum(p));
+        else if (take(p, ">")) v = (v > sum(p));
+        else if (take(p, "<")) v = (v < sum(p));
+        else return v;
+    }
+}
+
+static double parse_and(Parser *p)
+{
+    double v = compare(p);
+    while (take(p, "&&") || take(p, "and")) { double r = compare(p); v = (v != 0 && r != 0); }
+    return v;
+}
+
+static double parse_or(Parser *p)
+{
+    double v = parse_and(p);
+    while (take(p, "||") || take(p, "or")) { double r = parse_and(p); v = (v != 0 || r != 0); }
+    return v;
+}
+
+/* Evaluates the whole text; *err is set for a syntax error, an unknown name or trailing text. */
+static double evaluate(const char *text, int *err)
+{
+    Parser p = { text, 0 };
+    double v = parse_or(&p);
+    skip_ws(&p);
+    if (*p.s != 0) p.err = 1;
+    *err = p.err;
+    return p.err ? 0 : v;
+}
+
+/* UTF-16 text (BSTR) to ASCII; a character outside ASCII makes the text unparsable. */
+static char *narrow(const WCHAR *w, int *err)
+{
+    size_t n = 0;
+    if (w) while (w[n]) n++;
+    char *s = malloc(n + 1);
+    for (size_t i = 0; i < n; i++) {
+        if (w[i] > 127) *err = 1;
+        s[i] = (char)w[i];
+    }
+    s[n] = 0;
+    return s;
+}
+
+/* double FastParseExpression(string str, ref bool bErr) of 029: the text comes as UTF-8. */
+double FastParseExpression(const char *str, int32_t *bErr)
+{
+    int err = 0;
+    double v = str ? evaluate(str, &err) : (err = 1, 0);
+    if (bErr) *bErr = err;
+    return v;
+}
+
+/* bool RegisterIOSODefender() / UnregisterIOSODefender() of 002: the protection is never registered. */
+int32_t RegisterIOSODefender(void) { return 0; }
+int32_t UnregisterIOSODefender(void) { return 0; }
+
+/* ---------------------------------------------------------------- COM objects */
+
+typedef struct Object {
+    void **vtbl;
+    int refs;
+    const GUID *iid;   /* the one interface the object serves besides IUnknown/IDispatch */
+} Object;
+
+static HRESULT obj_QueryInterface(Object *o, const GUID *riid, void **ppv)
+{
+    if (!ppv) return E_POINTER;
+    if (same_guid(riid, &IID_IUnknown) || same_guid(riid, &IID_IDispatch) || same_guid(riid, o->iid)) {
+        o->refs++;
+        *ppv = o;
+        return S_OK;
+    }
+    *ppv = NULL;
+    return E_NOINTERFACE;
+}
+static uint32_t obj_AddRef(Object *o) { return ++o->refs; }
+static uint32_t obj_Release(Object *o) { int r = --o->refs; if (r == 0) free(o); return r; }
+static HRESULT obj_NotImpl(void) { return E_NOTIMPL; }   /* IDispatch: calls come through the vtable */
+
+/* IMathParser.ParseExpression(BSTR sExprToPars, VARIANT_BOOL *bError, double *result) */
+static HRESULT mp_ParseExpression(Object *o, const WCHAR *sExpr, int16_t *bError, double *result)
+{
+    int err = 0;
+    char *s = narrow(sExpr, &err);
+    double v = err ? 0 : evaluate(s, &err);
+    free(s);
+    if (bError) *bError = err ? -1 : 0;
+    if (result) *result = v;
+    return S_OK;
+}
+
+static int32_t g_state;
+/* IStateManager.SetState(int State) */
+static HRESULT sm_SetState(Object *o, int32_t state) { g_state = state; return S_OK; }
+
+/* IFontCOMHelper.GetFontInfo(int varFont, out int FirstChar, out int LastChar): the ANSI range. */
+static HRESULT fh_GetFontInfo(Object *o, int32_t font, int32_t *first, int32_t *last)
+{
+    if (!first || !last) return E_POINTER;
+    *first = 0x20;
+    *last = 0xFF;
+    return S_OK;
+}
+
+#define DISPATCH_SLOTS obj_QueryInterface, obj_AddRef, obj_Release, obj_NotImpl, obj_NotImpl, obj_NotImpl, obj_NotImpl
+static void *vtbl_MathParser[] = { DISPATCH_SLOTS, mp_ParseExpression };
+static void *vtbl_StateManager[] = { DISPATCH_SLOTS, sm_SetState };
+static void *vtbl_FontCOMHelper[] = { DISPATCH_SLOTS, fh_GetFontInfo };
+
+/* Class factory: one static factory per served class. */
+typedef struct Factory {
+    void **vtbl;
+    void **obj_vtbl;     /* NULL: a licensed class that is refused */
+    const GUID *iid;
+} Factory;
+
+static HRESULT cf_QueryInterface(Factory *f, const GUID *riid, void **ppv)
+{
+    if (!ppv) return E_POINTER;
+    if (same_guid(riid, &IID_IUnknown) || same_guid(riid, &IID_IClassFactory)) { *ppv = f; return S_OK; }
+    *ppv = NULL;
+    return E_NOINTERFACE;
+}
+static uint32_t cf_AddRef(Factory *f) { return 2; }
+static uint32_t cf_Release(Factory *f) { return 1; }
+static HRESULT cf_CreateInstance(Factory *f, void *outer, const GUID *riid, void **ppv)
+{
+    if (!ppv) return E_POINTER;
+    *ppv = NULL;
+    if (outer) return CLASS_E_NOAGGREGATION;
+    if (!f->obj_vtbl) return CLASS_E_NOTLICENSED;
+    Object *o = malloc(sizeof(Object));
+    if (!o) return E_OUTOFMEMORY;
+    o->vtbl = f->obj_vtbl;
+    o->refs = 1;
+    o->iid = f->iid;
+    HRESULT hr = obj_QueryInterface(o, riid, ppv);
+    obj_Release(o);
+    return hr;
+}
+static HRESULT cf_LockServer(Factory *f, int32_t lock) { return S_OK; }
+static void *vtbl_Factory[] = { cf_QueryInterface, cf_AddRef, cf_Release, cf_CreateInstance, cf_LockServer };
+
+static Factory f_MathParser = { vtbl_Factory, vtbl_MathParser, &IID_IMathParser };
+static Factory f_StateManager = { vtbl_Factory, vtbl_StateManager, &IID_IStateManager };
+static Factory f_FontCOMHelper = { vtbl_Factory, vtbl_FontCOMHelper, &IID_IFontCOMHelper };
+static Factory f_Licensed = { vtbl_Factory, NULL, NULL };
+
+/* Standard entry of an in-process COM server. */
+HRESULT DllGetClassObject(const GUID *rclsid, const GUID *riid, void **ppv)
+{
+    Factory *f = NULL;
+    if (!ppv) return E_POINTER;
+    *ppv = NULL;
+    if (same_guid(rclsid, &CLSID_MathParser)) f = &f_MathParser;
+    else if (same_guid(rclsid, &CLSID_StateManager)) f = &f_StateManager;
+    else if (same_guid(rclsid, &CLSID_FontCOMHelper)) f = &f_FontCOMHelper;
+    else
+        for (size_t i = 0; i < sizeof(CLSID_Licensed) / sizeof(CLSID_Licensed[0]); i++)
+            if (same_guid(rclsid, &CLSID_Licensed[i])) f = &f_Licensed;
+    if (!f) return CLASS_E_CLASSNOTAVAILABLE;
+    return cf_QueryInterface(f, riid, ppv);
+}

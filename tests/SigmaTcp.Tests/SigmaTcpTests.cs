@@ -1,0 +1,43 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using SigmaTcp;
+using Xunit;
+using Packet = SigmaTcp.TcpClientManager.PacketObject;
+
+public class SigmaTcpTests
+{
+    [Fact]
+    public void RequestGetsItsAnswerByReturnKeyOverLoopback()
+    {
+        byte[] key = Encoding.ASCII.GetBytes("SIGMA_KEY");
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var client = new TcpClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+        TcpClient accepted = listener.AcceptTcpClient();
+        listener.Stop();
+
+        var server = new TcpClientManager();
+        server.Run2(accepted, key, (m, p) => new Packet(p.id, "re: " + p.Data, Packet.Directions.Return, p.RetKey));
+        var manager = new TcpClientManager();
+        manager.Run2(client, key, (m, p) => null);
+        try
+        {
+            System.Threading.Thread.Sleep(3000); // past the first pings of both sides
+            var send = Task.Run(() => manager.SendPacket(new Packet(5, "ping", true)));
+            Assert.True(send.Wait(10000));
+            Packet answer = send.Result;
+            Assert.Equal(5, answer.id);
+            Assert.Equal("re: ping", answer.Data);
+            Assert.Equal(Packet.Directions.Return, answer.Direction);
+        }
+        finally
+        {
+            manager.Stop();
+            server.Stop();
+            client.Close();
+            accepted.Close();
+        }
+    }
+}
