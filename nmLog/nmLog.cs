@@ -46,17 +46,25 @@ namespace iosoLog
             Add(sStr, (string)null);
         }
 
-        /// <summary>An assert line is also reported to the trace listeners.</summary>
+        /// <summary>
+        /// The line is an assertion: it is written (and reported to the trace listeners) only when
+        /// assert holds, as in AddToLogAssertIf(message, condition).
+        /// </summary>
         public void Add(string sStr, bool assert)
         {
+            if (!assert)
+                return;
             Add(sStr);
-            if (assert)
-                Trace.TraceError(sStr);
+            Trace.TraceError(sStr);
         }
 
+        /// <summary>The exception is always written; assert also reports it to the trace listeners.</summary>
         public void Add(string sStr, Exception e, bool assert = true)
         {
-            Add(e == null ? sStr : sStr + "\r\n" + e, assert);
+            string text = e == null ? sStr : sStr + "\r\n" + e;
+            Add(text);
+            if (assert)
+                Trace.TraceError(text);
         }
 
         /// <summary>alterLogFileName, when given, takes the line instead of this log's file.</summary>

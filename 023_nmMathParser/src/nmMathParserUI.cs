@@ -111,7 +111,7 @@ namespace nmMathParser
       _dlgCompleteWord.VisibleChanged += new EventHandler(_dlgCompleteWord_VisibleChanged);
       // Add any constructor code after InitializeComponent call
       m_sCurID = "";
-      m_LimitType = nmProjInfo.nmTaskParamLimitType.ptlNone;
+      m_LimitType = nmProjInfo.nmTaskParamLimitType.Unlimited;
     }
     #region Run-time text values
     private void InitTextValuesnmMathParsernmMathParserUI()
@@ -518,7 +518,7 @@ namespace nmMathParser
             {
               // The flag is set before parsing, so it stays set even when the first piece proves
               // to be a name.
-              tpltLimitType |= nmProjInfo.nmTaskParamLimitType.ptlNegativeInfinity;
+              tpltLimitType |= nmProjInfo.nmTaskParamLimitType.MinLimited;
               dblLower = Double.Parse(s);
               nIdx = 1;
             }
@@ -537,7 +537,7 @@ namespace nmMathParser
           case 2: // вторая граница
             try
             {
-              tpltLimitType |= nmProjInfo.nmTaskParamLimitType.ptlPositiveInfinity;
+              tpltLimitType |= nmProjInfo.nmTaskParamLimitType.MaxLimited;
               dblUpper = Double.Parse(s);
             }
             catch
@@ -572,8 +572,8 @@ namespace nmMathParser
       // && binds more tightly than ||, so an empty lower bound is an error only when the limit
       // type demands a lower bound. A text that cannot be converted is always an error.
       bError = bError || objNewLower == null
-               && (m_LimitType & nmProjInfo.nmTaskParamLimitType.ptlNegativeInfinity) ==
-               nmProjInfo.nmTaskParamLimitType.ptlNegativeInfinity;
+               && (m_LimitType & nmProjInfo.nmTaskParamLimitType.MinLimited) ==
+               nmProjInfo.nmTaskParamLimitType.MinLimited;
       if (bError)
       {
         nmWinControls.nmMessageBox.Show(this, nmMUI.nmMUISupport.nmMathParserUILowerIncorrectValue,
@@ -597,8 +597,8 @@ namespace nmMathParser
       }
 
       bError = bError || objNewUpper == null
-               && (m_LimitType & nmProjInfo.nmTaskParamLimitType.ptlPositiveInfinity) ==
-               nmProjInfo.nmTaskParamLimitType.ptlPositiveInfinity;
+               && (m_LimitType & nmProjInfo.nmTaskParamLimitType.MaxLimited) ==
+               nmProjInfo.nmTaskParamLimitType.MaxLimited;
       if (bError)
       {
         nmWinControls.nmMessageBox.Show(this, nmMUI.nmMUISupport.nmMathParserUIUpperIncorrectValue,
@@ -1098,21 +1098,21 @@ namespace nmMathParser
       List<string> outList = new List<string>();
       switch (paramType)
       {
-      case nmProjInfo.nmTaskParamType.VI:
+      case nmProjInfo.nmTaskParamType.In:
         foreach (nmProjInfo.nmInTaskParamInfo inParam in m_nmtiTask.InParams)
           outList.Add(string.Format(format, _projInfo.GetStringID(inParam), _projInfo.ParamGetDisplayName(inParam.RefID, true)));
         break;
 
-      case nmProjInfo.nmTaskParamType.VO:
-        if (CurrentParamType != nmProjInfo.nmTaskParamType.VI)
+      case nmProjInfo.nmTaskParamType.Out:
+        if (CurrentParamType != nmProjInfo.nmTaskParamType.In)
         {
           foreach (nmProjInfo.nmOutTaskParamInfo outParam in m_nmtiTask.OutParams)
             outList.Add(string.Format(format, _projInfo.GetStringID(outParam), _projInfo.ParamGetDisplayName(outParam.RefID, true)));
         }
         break;
 
-      case nmProjInfo.nmTaskParamType.VS:
-        if (CurrentParamType != nmProjInfo.nmTaskParamType.VI)
+      case nmProjInfo.nmTaskParamType.Synthetic:
+        if (CurrentParamType != nmProjInfo.nmTaskParamType.In)
         {
           foreach (nmProjInfo.nmSyntheticTaskParamInfo synParam in m_nmtiTask.SyntheticParams)
           {
@@ -1136,17 +1136,17 @@ namespace nmMathParser
       // The prefix is the last paramIdPrefixLen characters before the caret. With the caret at
       // position 5 and a length of 2, these are the characters at positions 3 and 4.
       string prefix = tbFormula.Text.Substring(pos - paramIdPrefixLen, paramIdPrefixLen);
-      if (CheckParamPrefixID(prefix, paramIdPrefixLen, nmProjInfo.nmTaskParamType.VI))
+      if (CheckParamPrefixID(prefix, paramIdPrefixLen, nmProjInfo.nmTaskParamType.In))
       {
-        return CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.VI, "{0}\t{1}");
+        return CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.In, "{0}\t{1}");
       }
-      else if (CurrentParamType != nmProjInfo.nmTaskParamType.VI && CheckParamPrefixID(prefix, paramIdPrefixLen, nmProjInfo.nmTaskParamType.VO))
+      else if (CurrentParamType != nmProjInfo.nmTaskParamType.In && CheckParamPrefixID(prefix, paramIdPrefixLen, nmProjInfo.nmTaskParamType.Out))
       {
-        return CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.VO, "{0}\t{1}");
+        return CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.Out, "{0}\t{1}");
       }
-      else if (CurrentParamType != nmProjInfo.nmTaskParamType.VI && CheckParamPrefixID(prefix, paramIdPrefixLen, nmProjInfo.nmTaskParamType.VS))
+      else if (CurrentParamType != nmProjInfo.nmTaskParamType.In && CheckParamPrefixID(prefix, paramIdPrefixLen, nmProjInfo.nmTaskParamType.Synthetic))
       {
-        return CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.VS, "{0}\t{1}");
+        return CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.Synthetic, "{0}\t{1}");
       }
       return null;
     }
@@ -1199,13 +1199,13 @@ namespace nmMathParser
       string stdPrefix = "";
       switch (paramType)
       {
-      case nmProjInfo.nmTaskParamType.VI:
+      case nmProjInfo.nmTaskParamType.In:
         stdPrefix = nmSharedConst.nmParamIdPrefix.In;
         break;
-      case nmProjInfo.nmTaskParamType.VO:
+      case nmProjInfo.nmTaskParamType.Out:
         stdPrefix = nmSharedConst.nmParamIdPrefix.Out;
         break;
-      case nmProjInfo.nmTaskParamType.VS:
+      case nmProjInfo.nmTaskParamType.Synthetic:
         stdPrefix = nmSharedConst.nmParamIdPrefix.Synthetic;
         break;
       }
@@ -1225,12 +1225,12 @@ namespace nmMathParser
         // logged and then throws.
         switch (_projInfo.IdToElemType(m_sCurID))
         {
-        case nmProjInfo.nmProjInfoElemType.prElemInTask:
-          return nmProjInfo.nmTaskParamType.VI;
-        case nmProjInfo.nmProjInfoElemType.prElemOutTask:
-          return nmProjInfo.nmTaskParamType.VO;
-        case nmProjInfo.nmProjInfoElemType.prElemSyntheticTask:
-          return nmProjInfo.nmTaskParamType.VS;
+        case nmProjInfo.nmProjInfoElemType.ModelFileInParam:
+          return nmProjInfo.nmTaskParamType.In;
+        case nmProjInfo.nmProjInfoElemType.ModelFileOutParam:
+          return nmProjInfo.nmTaskParamType.Out;
+        case nmProjInfo.nmProjInfoElemType.TaskSyntheticParam:
+          return nmProjInfo.nmTaskParamType.Synthetic;
         }
         nmProjInfo.nmProjInfoCls.AddToLogAssertIf("nmMathParserUI.CurrentParamType. Не найден параметр задачи с m_sCurID = " + m_sCurID, true);
         throw new Exception("Internal error. Parameter not found: " + m_sCurID);
@@ -1269,9 +1269,9 @@ namespace nmMathParser
                 {
                   // For an input parameter, the VO and VS calls return empty lists, so only input
                   // identifiers are shown.
-                  items = CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.VI);
-                  items.AddRange(CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.VO));
-                  items.AddRange(CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.VS));
+                  items = CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.In);
+                  items.AddRange(CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.Out));
+                  items.AddRange(CollectCompleteWordListItems(nmProjInfo.nmTaskParamType.Synthetic));
                   _paramIdPrefixLen = 0;
                 }
               }
@@ -1539,7 +1539,7 @@ namespace nmMathParser
       // Тут доступ к _projInfo уже нормальный.
       string stringId = _projInfo.GetStringID(p);
 
-      if (nmProjInfo.nmInTaskParamType.Formula == p.Type)
+      if (nmProjInfo.nmInTaskParamType.Dependent == p.Type)
       {
         UIMode = MathParserUIMode.frmlMode;
         SetFormula(paramName, stringId, p.Formula);
@@ -1551,9 +1551,9 @@ namespace nmMathParser
         this.EnumText = EnumToString(p.dArrEnumVals);
         this.UIMode = MathParserUIMode.bundMode;
         if (EnumMode)
-          SetMathBounds(paramName, stringId, p.LimitBottom, p.LimitTop, nmProjInfo.nmTaskParamLimitType.ptlNegativeInfinity | nmProjInfo.nmTaskParamLimitType.ptlPositiveInfinity);
+          SetMathBounds(paramName, stringId, p.LimitBottom, p.LimitTop, nmProjInfo.nmTaskParamLimitType.MinLimited | nmProjInfo.nmTaskParamLimitType.MaxLimited);
         else
-          SetMathBounds(paramName, stringId, p.LimitBottom, p.LimitTop, nmProjInfo.nmTaskParamLimitType.ptlNegativeInfinity | nmProjInfo.nmTaskParamLimitType.ptlPositiveInfinity);
+          SetMathBounds(paramName, stringId, p.LimitBottom, p.LimitTop, nmProjInfo.nmTaskParamLimitType.MinLimited | nmProjInfo.nmTaskParamLimitType.MaxLimited);
       }
       ResetEnabledOkButton();
     }
@@ -1567,7 +1567,7 @@ namespace nmMathParser
       string paramName = p != null ? _projInfo.IdToFileParamName(p.RefID) : "";
       if (p == null)
       {
-        SetMathBounds(paramName, "", null, null, nmProjInfo.nmTaskParamLimitType.ptlNone);
+        SetMathBounds(paramName, "", null, null, nmProjInfo.nmTaskParamLimitType.Unlimited);
         ResetEnabledOkButton();
         return;
       }
@@ -1577,20 +1577,20 @@ namespace nmMathParser
       UIMode = MathParserUIMode.bundMode;
       switch (p.LimitType)
       {
-      case nmProjInfo.nmOutTaskParamLimitType.ptlNone:
+      case nmProjInfo.nmOutTaskParamLimitType.Unlimited:
         // The output limit-type value is cast directly to the task limit type, so both enums rely
         // on having the same numeric values.
         SetMathBounds(paramName, stringId, null, null, (nmProjInfo.nmTaskParamLimitType)p.LimitType);
         break;
-      case nmProjInfo.nmOutTaskParamLimitType.ptlPositiveInfinity:
+      case nmProjInfo.nmOutTaskParamLimitType.MaxLimited:
         SetMathBounds(paramName, stringId, null, p.LimitTop, (nmProjInfo.nmTaskParamLimitType)p.LimitType);
         break;
-      case nmProjInfo.nmOutTaskParamLimitType.ptlNegativeInfinity:
+      case nmProjInfo.nmOutTaskParamLimitType.MinLimited:
         SetMathBounds(paramName, stringId, p.LimitBottom, null, (nmProjInfo.nmTaskParamLimitType)p.LimitType);
         break;
-      case nmProjInfo.nmOutTaskParamLimitType.ptlAll:
+      case nmProjInfo.nmOutTaskParamLimitType.MinMaxLimited:
         SetMathBounds(paramName, stringId, p.LimitBottom, p.LimitTop,
-          nmProjInfo.nmTaskParamLimitType.ptlNegativeInfinity | nmProjInfo.nmTaskParamLimitType.ptlPositiveInfinity);
+          nmProjInfo.nmTaskParamLimitType.MinLimited | nmProjInfo.nmTaskParamLimitType.MaxLimited);
         break;
       }
       ResetEnabledOkButton();
@@ -1606,7 +1606,7 @@ namespace nmMathParser
       if (p == null)
       {
         UIMode = MathParserUIMode.bundMode;
-        SetMathBounds(paramName, "", null, null, nmProjInfo.nmTaskParamLimitType.ptlNone);
+        SetMathBounds(paramName, "", null, null, nmProjInfo.nmTaskParamLimitType.Unlimited);
         ResetEnabledOkButton();
         return;
       }
@@ -1618,18 +1618,18 @@ namespace nmMathParser
       UIMode = MathParserUIMode.cmboMode;
       switch (p.LimitType)
       {
-      case nmProjInfo.nmSyntheticTaskParamLimitType.ptlNone:
+      case nmProjInfo.nmSyntheticTaskParamLimitType.Unlimited:
         SetMathBounds(paramName, stringId, null, null, (nmProjInfo.nmTaskParamLimitType)p.LimitType);
         break;
-      case nmProjInfo.nmSyntheticTaskParamLimitType.ptlPositiveInfinity:
+      case nmProjInfo.nmSyntheticTaskParamLimitType.MaxLimited:
         SetMathBounds(paramName, stringId, null, p.LimitTop, (nmProjInfo.nmTaskParamLimitType)p.LimitType);
         break;
-      case nmProjInfo.nmSyntheticTaskParamLimitType.ptlNegativeInfinity:
+      case nmProjInfo.nmSyntheticTaskParamLimitType.MinLimited:
         SetMathBounds(paramName, stringId, p.LimitBottom, null, (nmProjInfo.nmTaskParamLimitType)p.LimitType);
         break;
-      case nmProjInfo.nmSyntheticTaskParamLimitType.ptlAll:
+      case nmProjInfo.nmSyntheticTaskParamLimitType.MinMaxLimited:
         SetMathBounds(paramName, stringId, p.LimitBottom, p.LimitTop,
-          nmProjInfo.nmTaskParamLimitType.ptlNegativeInfinity | nmProjInfo.nmTaskParamLimitType.ptlPositiveInfinity);
+          nmProjInfo.nmTaskParamLimitType.MinLimited | nmProjInfo.nmTaskParamLimitType.MaxLimited);
         break;
       }
       SetFormula(paramName, stringId, p.Formula);

@@ -850,7 +850,8 @@ namespace nmTextView
         {
             get
             {
-                return m_posList.Text;
+                // Empty, not null, before any text is set: Mono's window creation reads Text.
+                return m_posList.Text ?? "";
             }
             set
             {

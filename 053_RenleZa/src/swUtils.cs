@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using SolidWorks.Interop.sldworks;
 
 namespace swUtils
@@ -9,12 +12,18 @@ namespace swUtils
     public static class swUtils
     {
         /// <summary>
-        /// Starts SolidWorks through its application object and gives back that object, with the id of the
-        /// SolidWorks process in pid.
+        /// Starts SolidWorks through its application object (ProgID "SldWorks.Application") and gives back that
+        /// object, with the id of the SolidWorks process in pid. Mono has no COM activation: there the class of
+        /// the API's assembly that carries that ProgID is created.
         /// </summary>
         public static object StartSwApp(ref int pid)
         {
-            SldWorks swApp = (SldWorks)Activator.CreateInstance(Type.GetTypeFromProgID("SldWorks.Application"));
+            const string progID = "SldWorks.Application";
+            Type swType;
+            try { swType = Type.GetTypeFromProgID(progID); }
+            catch (NotImplementedException) { swType = typeof(SldWorks).Assembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ProgIdAttribute>()?.Value == progID); }
+
+            SldWorks swApp = (SldWorks)Activator.CreateInstance(swType);
             pid = swApp.GetProcessID();
             return swApp;
         }

@@ -11,6 +11,7 @@ namespace nmLog.Tests
             string file = Path.Combine(global::Tests.Run.TempDir(), "IOSO_Log_Test.txt");
             var log = new iosoLog.nmLog(file, false, true);
             log.Add("first line");
+            log.Add("not failed", false);
             log.Add("second line", true);
             Assert.Equal("first line\r\nsecond line\r\n", File.ReadAllText(file));
         }
