@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using nmSharedConst;
-using nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using nmShared;
 
 namespace nmWinControls

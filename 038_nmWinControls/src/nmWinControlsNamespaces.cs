@@ -1,4 +1,4 @@
-// Namespaces and the static class that 038 (nmTreeView.cs), 010 (nmResultCtl.10.cs) and 028 (nmProjSettingsAuto.14/.19/.20.cs)
+// Namespaces and the static class that 010 (nmResultCtl.10.cs) and 028 (nmProjSettingsAuto.14/.19/.20.cs)
 // import from nmWinControls; no member of them is used in the tree.
 namespace nmWinControls
 {
@@ -35,10 +35,3 @@ namespace nmWinControls.nmTrackBar
     }
 }
 
-// nmTreeView.cs imports the namespace nmMUISupport (the strings themselves are in nmMUI.nmMUISupport).
-namespace nmMUISupport
-{
-    internal static class nmMUISupportNamespace
-    {
-    }
-}

@@ -86,7 +86,7 @@ namespace ZalraVio
 				MoveFile(sAppDir + sFileName, sNatoDir +sFileName, true);
 			}
 
-			nmRegMUIConst.nmMUIConst.MUIDLLNames DLLName = nmMuiSettings.Language;
+			nmRegMUIConst.nmMUIConst.MUIDLLNames DLLName = (nmRegMUIConst.nmMUIConst.MUIDLLNames)nmMuiSettings.Language;
 
 			return true;
 		}

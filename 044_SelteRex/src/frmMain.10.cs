@@ -464,7 +464,7 @@ namespace SelteRex
 
     #region EN-RU
 
-    private string CurrentLocale { get { return nmMUI.nmMuiSettings.Language == nmMUI.nmMUILanguage.ruRU ? "russian" : "english"; } }
+    private string CurrentLocale { get { return nmMUI.nmMuiSettings.Language == nmMUI.nmMUILanguage.Russian ? "russian" : "english"; } }
 
     #endregion EN-RU
 

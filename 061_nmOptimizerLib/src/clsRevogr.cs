@@ -123,7 +123,7 @@ namespace nmOptimizerLib
 
             string dir = m_sWorkingDirectory.Replace("\"", "").Replace("\\\"", "\"");
 
-            var language = nmMUI.nmMuiSettings.Language == nmMUILanguage.enLangRUS ? "rus" : "enu";
+            var language = nmMUI.nmMuiSettings.Language == nmMUILanguage.Russian ? "rus" : "enu";
 
             string st = string.Format("/Path=\"{0}\" /Lang={1}",dir, language);
 

@@ -797,7 +797,6 @@ public partial class alglib
     public static void rbfsetalgothinplatespline(rbfmodel s) { s.algo = 1; }
     public static void rbfsetalgobiharmonic(rbfmodel s) { s.algo = 2; }
     public static void rbfsetalgomultiquadricauto(rbfmodel s) { s.algo = 3; }
-    public static void rbfsetlinterm(rbfmodel s) { s.polyterm = 1; }
     public static void rbfsetconstterm(rbfmodel s) { s.polyterm = 2; }
     public static void rbfsetzeroterm(rbfmodel s) { s.polyterm = 3; }
 
@@ -1078,12 +1077,5 @@ public partial class alglib
         }
         state.c = c;
         state.f = sq(res);
-    }
-
-    public static void lsfitresults(lsfitstate state, out int info, out double[] c, out lsfitreport rep)
-    {
-        c = (double[])state.c.Clone();
-        rep = new lsfitreport { iterationscount = state.iterations, terminationtype = 2, rmserror = Math.Sqrt(state.f / Math.Max(1, state.py.Length)) };
-        info = 2;
     }
 }

@@ -9,7 +9,7 @@ public class IOSOintNXTests
     static string Project()
     {
         string dir = Run.TempDir();
-        foreach (string f in new[] { "IOSOintNX.exe", "IOSOintNX.exe.config", "TaltaRen.dll", "libkernel32ansys.so" })
+        foreach (string f in new[] { "IOSOintNX.exe", "IOSOintNX.exe.config", "TaltaRen.dll", "libkernel32shim.so" })
             File.Copy(Path.Combine(Run.BinDir, f), Path.Combine(dir, f));
         File.WriteAllLines(Path.Combine(dir, "bracket.prt"), new[] {
             "feature EXTRUDE(1)", "L = 100", "W = 40 // width", "feature", "H = 10", "Vol = L*W*H",

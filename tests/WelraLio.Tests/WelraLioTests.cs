@@ -8,7 +8,7 @@ public class WelraLioTests
     static string Project()
     {
         string dir = Run.TempDir();
-        foreach (string f in new[] { "WelraLio.exe", "WelraLio.exe.config", "KompasAPI.dll", "libkernel32ansys.so" })
+        foreach (string f in new[] { "WelraLio.exe", "WelraLio.exe.config", "KompasAPI.dll", "libkernel32shim.so" })
             File.Copy(Path.Combine(Run.BinDir, f), Path.Combine(dir, f));
         File.WriteAllLines(Path.Combine(dir, "plate.m3d"), new[] {
             "L = 100 // length", "W = 50", "H = 10", "V = L*W*H",

@@ -17,7 +17,7 @@ public class WelvoFenTests
     public void RsmNodeRegistersAndCoordinatorRunsTheJob()
     {
         string dir = Run.TempDir();
-        foreach (string f in new[] { "ZennoBex.exe", "ZennoBex.exe.config", "WelvoFen.exe", "WelvoFen.exe.config", "libkernel32ansys.so" })
+        foreach (string f in new[] { "ZennoBex.exe", "ZennoBex.exe.config", "WelvoFen.exe", "WelvoFen.exe.config", "libkernel32shim.so" })
             File.Copy(Path.Combine(Run.BinDir, f), Path.Combine(dir, f));
         string wb = Path.Combine(Run.BinDir, "RunWB2.exe");
         File.WriteAllText(Path.Combine(dir, "properties.ini"), "wb1|" + wb);

@@ -9,7 +9,7 @@ public class ZennoBexTests
     public static string Project()
     {
         string dir = Run.TempDir();
-        foreach (string f in new[] { "ZennoBex.exe", "ZennoBex.exe.config", "WelvoFen.exe", "WelvoFen.exe.config", "libkernel32ansys.so" })
+        foreach (string f in new[] { "ZennoBex.exe", "ZennoBex.exe.config", "WelvoFen.exe", "WelvoFen.exe.config", "libkernel32shim.so" })
             File.Copy(Path.Combine(Run.BinDir, f), Path.Combine(dir, f));
         File.WriteAllText(Path.Combine(dir, "properties.ini"), "wb1|" + Path.Combine(Run.BinDir, "RunWB2.exe"));
         File.WriteAllText(Path.Combine(dir, "beam.wbpj"), "P1|Length|Input|10\nP2|Width|Input|4\nP3|Area|Output|P1*P2\n");

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Reflection;
+using nmMathParser;
+using nmProjInfo;
+using nmShared;
+using Tests;
+using Xunit;
+
+public class nmMathParserTests
+{
+    static nmMathParserTests()
+    {
+        // The programs load the language module from MUI\<language>\.
+        AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+        {
+            string path = Path.Combine(Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
+            return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+        };
+    }
+
+    static nmTaskInfo TaskWithSynthetic(string stringId)
+    {
+        var task = new nmTaskInfo();
+        task.SyntheticParams.Add(new nmSyntheticTaskParamInfo { StringID = stringId });
+        return task;
+    }
+
+    [Fact]
+    public void SyntheticFormulaIsAcceptedByTheParser()
+    {
+        Assert.True(nmMathParserUI.ParseFormulaSynthetic(null, TaskWithSynthetic("VS1"), "2*SIN(PI/2)+MAX(VS1;3)^2", "VS2", null));
+    }
+
+    [Fact]
+    public void FormulaTheParserCannotParseIsRejected()
+    {
+        // Message boxes are answered without showing, and the last one is kept.
+        lornetroExternalManagement.Started = true;
+        lornetroExternalManagement.Visible = false;
+        lornetroExternalManagement.ReportFileCurrent = Path.Combine(Run.TempDir(), "report.txt");
+        try
+        {
+            Assert.False(nmMathParserUI.ParseFormulaSynthetic(null, TaskWithSynthetic("VS1"), "2*(VS1+3", "VS2", null));
+            Assert.Equal(nmMUI.nmMUISupport.nmMathParserUIInvalidSyntax, lornetroExternalManagement.LastMessage.Message);
+        }
+        finally
+        {
+            lornetroExternalManagement.Started = false;
+            lornetroExternalManagement.Visible = true;
+        }
+    }
+
+    [Fact]
+    public void EnumTextIsSortedAndNeedsTwoNumbers()
+    {
+        Assert.Equal(new[] { 1.0, 2.0, 3.0 }, nmMathParserUI.EnumFromString("3; 1,2"));
+        Assert.Null(nmMathParserUI.EnumFromString("5"));
+        Assert.Null(nmMathParserUI.EnumFromString("1,x"));
+    }
+}
