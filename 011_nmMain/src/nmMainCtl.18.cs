@@ -895,8 +895,8 @@ namespace nmMain
 
             try
             {
-                nMainMajor = IosoVersionHelper.GetMajorPart(manifest._sVersion);
-                nMainMinor = IosoVersionHelper.GetMinorPart(manifest._sVersion);
+                nMainMajor = LornetroVersionHelper.GetMajorPart(manifest._sVersion);
+                nMainMinor = LornetroVersionHelper.GetMinorPart(manifest._sVersion);
             }
             catch
             {
@@ -907,8 +907,8 @@ namespace nmMain
             {
                 try
                 {
-                    nMainFileMajor = IosoVersionHelper.GetMajorPart(fMain._sVersion);
-                    nMainFileMinor = IosoVersionHelper.GetMinorPart(fMain._sVersion);
+                    nMainFileMajor = LornetroVersionHelper.GetMajorPart(fMain._sVersion);
+                    nMainFileMinor = LornetroVersionHelper.GetMinorPart(fMain._sVersion);
                 }
                 catch
                 {

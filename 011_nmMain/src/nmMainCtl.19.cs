@@ -81,8 +81,8 @@ namespace nmMain
       // Читаем версию модуля
       try
       {
-        nCalcMajor = ZalraVio.IosoVersionHelper.GetMajorPart(manDesk._sVersion);
-        nCalcMinor = ZalraVio.IosoVersionHelper.GetMinorPart(manDesk._sVersion);
+        nCalcMajor = ZalraVio.LornetroVersionHelper.GetMajorPart(manDesk._sVersion);
+        nCalcMinor = ZalraVio.LornetroVersionHelper.GetMinorPart(manDesk._sVersion);
       }
       catch
       {
@@ -106,8 +106,8 @@ namespace nmMain
       {
         try
         {
-          nCalcFileMajor = ZalraVio.IosoVersionHelper.GetMajorPart(fCalc._sVersion);
-          nCalcFileMinor = ZalraVio.IosoVersionHelper.GetMinorPart(fCalc._sVersion);
+          nCalcFileMajor = ZalraVio.LornetroVersionHelper.GetMajorPart(fCalc._sVersion);
+          nCalcFileMinor = ZalraVio.LornetroVersionHelper.GetMinorPart(fCalc._sVersion);
         }
         catch
         {

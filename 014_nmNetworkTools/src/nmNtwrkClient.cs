@@ -12,7 +12,7 @@ using nmShared;
 using nmNetworkTools;
 using norteNo;
 using nmShared2;
-using nmMUISupport;
+using static nmMUI.nmMUISupport;
 using System.Runtime.InteropServices;
 
 namespace nmNetworkTools

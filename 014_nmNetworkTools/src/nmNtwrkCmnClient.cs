@@ -1,6 +1,6 @@
 using System;
 using iosoLog;
-using nmMUISupport;
+using static nmMUI.nmMUISupport;
 using nmShared;
 
 public delegate void nmEventHandlerTileSizeChanged(Object sender);
@@ -67,11 +67,12 @@ namespace nmNetworkTools
     }
 
     //  Agent server shutdown according to type
-    public enum IOSO_CLIENT_SHUTDOWN_TYPE
+    public enum LORNETRO_CLIENT_SHUTDOWN_TYPE
     {
-        iosoCst_DropConnection = 0,         //  Release connection only, don't shot down
-        iosoCst_Standart = 1,               //  Shut down according to ShutdownType of resource (killer or normal submit)
-        iosoCst_KillAll = 2,                //  Unconditional start kiling of all servers
+        DISCONNECT_ONLY = 0,         //  Release connection only, don't shot down
+        LORNETRO_SHUTDOWN_SHORT = 1,               //  Shut down according to ShutdownType of resource (killer or normal submit)
+        LORNETRO_SHUTDOWN_LONG = 2,                //  Unconditional start kiling of all servers
+        DISCONNECT_WITH_CLEAR_CACHE = 3,    //  Release connection only and clear the server's cache
     }
 
     //  Server state flags
@@ -82,31 +83,31 @@ namespace nmNetworkTools
     }
 
     //  Rezult of connection with Model Server
-    public enum IOSO_CONNECTTOMODELSERVER_REZULT
+    public enum LORNETRO_CONNECTTOMODELSERVER_REZULT
     {
         //  Some error occured while connecting the server.
         //  Use LastErrorInfo to get latest error information.
         //  You can't use this client to connect to another server now
         //  Create another client.
-        iosoCtmsr_Error = 0,
+        lornetroCtmsr_Error = 0,
         //  Connection established, go on to work with the server
         //  using this client
-        iosoCtmsr_Ok = 1,
+        lornetroCtmsr_Ok = 1,
         //  Connected otside of the network (executable or model was loaded to memory then it was reloaded from disk for some reason). 
         //  I this case your client should request files in server's case first of all to check is there a valid file or not
         //  and whether your client should send a new variant or not.
         //  Use IsServerReceivedShutdownCommand to check for cancelation if calculation usually takes a long time etc.
-        iosoCtmsr_Cache = 2
+        lornetroCtmsr_Cache = 2
     }
 
     /// <summary>
-    /// A three-state result, so that "not yet known" (iosoWrb_Undefined) stays distinct from false.
+    /// A three-state result, so that "not yet known" (lornetroWrb_Undefined) stays distinct from false.
     /// </summary>
-    enum IOSO_WAITING_REZULT_BOOL
+    enum LORNETRO_WAITING_REZULT_BOOL
     {
-        iosoWrb_Undefined = 0,
-        iosoWrb_True = 1,
-        iosoWrb_False = 2
+        lornetroWrb_Undefined = 0,
+        lornetroWrb_True = 1,
+        lornetroWrb_False = 2
     }
 
     /// <summary>

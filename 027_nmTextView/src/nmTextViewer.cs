@@ -38,7 +38,10 @@ namespace nmTextView
         #region TEXT SELECTION MODES
         public enum TextSelectMode
         {
-            None, Standart, Rect
+            None, Standart, Rect,
+            // The names 028 (nmProjSettingsAuto.7/.8) uses: stream selection of text, and the
+            // rectangular selection of columns and rows.
+            Text = Standart, Column = Rect, Row = Rect
         };
         #endregion
 

@@ -3,16 +3,17 @@ using System.Windows.Forms;
 namespace nmTextView
 {
     /// <summary>
-    /// Double-buffered panel for the text and the line numbers of nmTextViewer; window messages go
-    /// first to OnWindowProc, and a message it handled (true) goes no further.
+    /// Panel for the text and the line numbers of nmTextViewer. Window messages go first to
+    /// OnWindowProc, and a message it handled (true) goes no further. The panel paints no
+    /// background of its own: the viewer's paint covers the text panel and draws the line numbers
+    /// onto the other one.
     /// </summary>
     public class nmTextViewerPanel : Panel
     {
         public nmWindowProcDelegate OnWindowProc;
 
-        public nmTextViewerPanel()
+        protected override void OnPaintBackground(PaintEventArgs e)
         {
-            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.OptimizedDoubleBuffer, true);
         }
 
         protected override void WndProc(ref Message m)

@@ -7,8 +7,6 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 using System.Reflection;
-using lornetroLib;
-using lornetroLib.Units;
 using nmShared;
 using nmOptimizerLib;
 using System.Linq;

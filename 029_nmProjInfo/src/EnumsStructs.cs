@@ -1,5 +1,4 @@
 using nmOptimizerLib;
-using nmProjInfoCls;
 using nmShared;
 using nmSharedConst;
 using System;

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using iosoLog;
-using nmMUISupport;
 using nmOptimizerLib;
 using nmShared;
-using nmRegMUIConst = nmMUISupport.ModulesRegistrarMUIConstants;
 
 namespace nmProjInfo
 {

@@ -3,8 +3,6 @@ using System.Runtime.Serialization;
 using System.Reflection;
 
 using nmShared;
-using nmShared.Attributes;
-using nmShared.Nodes;
 
 namespace nmProjInfo
 {

@@ -1,4 +1,4 @@
-using CalraTo.Utils;
+using static CalraTo.Utils;
 using Microsoft.Win32;
 using nmNetworkTools;
 using nmShared;

@@ -1,4 +1,4 @@
-using CalraTo.Utils;
+using static CalraTo.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

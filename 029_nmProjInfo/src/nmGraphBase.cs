@@ -7,6 +7,7 @@ using nmMUI;
 
 namespace nmProjInfo
 {
+#if NMGRAPHBASE_OWN_DATASETTYPE // one copy: nmGraphDataSetType is built from EnumsStructs.cs
 	public enum nmGraphDataSetType
 	{
 		gdset2DCurve = 0,
@@ -14,6 +15,7 @@ namespace nmProjInfo
 		gdsetHistogram2D = 2,
 		gdsetNone = 3
 	}
+#endif
 
 	[Serializable()]
 	public class nmGraphBase

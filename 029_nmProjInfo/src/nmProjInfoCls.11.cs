@@ -1,30 +1,16 @@
 using nmMUI;
 using nmNetworkTools;
-using nmOptimizer;
 using nmOptimizerLib;
-using nmProjInfo.Settings;
-using nmProjInfo.Settings.Agents;
-using nmProjInfo.Settings.ProjInfo;
-using nmProjInfo.Settings.UILayout.ParametricStudies;
-using nmProjInfo.Settings.UILayout.ProjectTasks;
-using nmProjInfo.Settings.UILayout.ProjectTasksMC;
 using nmShared;
-using nmShared.EventsHelpers;
-using nmShared.lornetroMessaging;
 using nmSharedConst;
 using iosoLog;
-using lornetroProject;
-using lornetroUpdate;
-using LORNETROApproximationLimits;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Security.AccessControl;
-using nmProject;
 using System.Collections;
-using nmProjDataExchange;
 
 namespace nmProjInfo
 {

@@ -7,8 +7,6 @@ using nmSharedConst;
 using nmNetworkTools;
 using nmProjInfo;
 using nmShared;
-using nmShared.Debugging;
-using nmOptLib;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;

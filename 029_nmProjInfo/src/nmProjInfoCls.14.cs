@@ -1,4 +1,3 @@
-using nmCommonGUIRoutines;
 using nmOptimizerLib;
 using nmSharedConst;
 using nmTextView;

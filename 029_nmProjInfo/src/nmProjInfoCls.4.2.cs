@@ -10,9 +10,7 @@ using System.Security.Cryptography;
 using System.Xml.Schema;
 using nmShared;
 using nmSharedConst;
-using nmCtrls;
 using System.Linq;
-using nmOpt;
 
 namespace nmProjInfo
 {

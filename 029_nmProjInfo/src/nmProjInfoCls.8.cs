@@ -6,19 +6,8 @@ using System.Runtime.Serialization;
 using System.IO;
 using System.Xml.Linq;
 using System.Windows.Forms;
-using nm;
-using nm.Mvc;
-using nm.ExtensionsIo;
-using nm.Wnd;
-using nmCommon;
-using nmModelsInfo;
-using nmTaskSharedInfo;
 using nmShared;
 using nmSharedConst;
-using nmStudioInfo;
-using nmCalcCommon;
-using nmVersion;
-using static nmShared.GuidesDescriptor;
 
 namespace nmProjInfo
 {

@@ -5,10 +5,8 @@ using nmShared;
 using system = nmShared.nmConverter;
 using System.Runtime.Serialization;
 using nmSharedConst;
-using nmMUISupport;
 using nmWinControls;
 using nmOptimizerLib;
-using nmCmDllParams;
 using iosoLog;
 using System.Threading;
 using System.IO;
@@ -17,9 +15,7 @@ using nmRegMUIConst;
 using nmShared2;
 using CalraTo;
 using Newtonsoft.Json;
-using com.integral.nmnt;
 
-using nmProjRecMigration;
 
 namespace nmProjInfo
 {

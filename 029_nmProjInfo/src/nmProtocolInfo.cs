@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Collections;
 using System.Xml.Serialization;
 using System.Text;
-using nmSharedConst.MUI;
 using nmShared;
 using System.Collections.Generic;
 using nmShared2;

@@ -10,13 +10,9 @@ using System.Windows.Forms;
 using nmShared;
 using System.Collections.Generic;
 
-using lornetroProject;
 using nmOptimizerLib;
-using lornetroProject.lornetroOptimizerEnumsConstants;
-using lornetroProject.lornetroFilterConstraint;
 
 using iosoLog;
-using lornetroProject.lornetroDESENMisc;
 
 namespace nmProjInfo
 {

@@ -1,7 +1,5 @@
 using System;
 using iosoLog;
-using nmSerializationTrigger;
-using nmUserSyntheticFunctions;
 using nmMathParser;
 using nmOptimizerLib;
 using nmWinControls;

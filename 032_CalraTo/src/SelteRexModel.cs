@@ -13,7 +13,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 namespace CalraTo
 {
   //===========================================================================
-  public class SelteRexModel
+  public partial class SelteRexModel
   {
     //-------------------------------------------------------------------------
     public class Algorithms : Dictionary<String, Algorithms.Algorithm> // Контейнер для набора алгоритмов
@@ -1875,7 +1875,10 @@ namespace CalraTo
     public enum Modes
     {
       None,
-      Model
+      Model,
+      Interactive,
+      Batch,
+      Remote
     }
 
     public class ModelParamCount
@@ -3301,7 +3304,7 @@ namespace CalraTo
               alg.RBase = xmlNodeAlgorithm.GetAttributeDouble("RBase", 0);
               alg.NLayers = xmlNodeAlgorithm.GetAttributeInt("NLayers", 5);
               alg.LambdaNS = xmlNodeAlgorithm.GetAttributeDouble("LambdaNS", 0);
-              alg.UseS = xmlNodeAlgorithm.GetAttributeBool("UseS", alg.UseS);
+              alg.UseS = xmlNodeAlgorithm.GetAtributeBool("UseS", alg.UseS);
               alg.S = xmlNodeAlgorithm.GetAttributeDoubleArray("S", ";", null);
               // Scales read from the file are forced positive.
               alg.CorrectS();
@@ -3569,7 +3572,7 @@ namespace CalraTo
             // DefaultName falls back to an older "Default" attribute. LoadMap returns null without
             // a ParamValueMap, and callers treat null as no mapping.
             var paramEntry = new ParamEntry((UInt32)xmlNodeEntry.GetAttributeInt("ID"), vals,
-              null == xmlNodeNames ? false : xmlNodeNames.GetAttributeBool("Used"),
+              null == xmlNodeNames ? false : xmlNodeNames.GetAtributeBool("Used"),
               null == xmlNodeNames ? null : xmlNodeNames.GetAttribute("DefaultName", xmlNodeNames.GetAttribute("Default", null)));
             m.Add(xmlNodeEntry.GetAttributeInt("Index"), paramEntry);
           }

@@ -250,6 +250,11 @@ namespace CalraTo {
       return (double) (decimal) dbl;
     }
 
+    // True for a boxed double, the one value that the callers' (double) unboxing accepts.
+    public static bool IsNumber(object obj) {
+      return obj is double;
+    }
+
     public static string ToString(double dbl)
     {
       return dbl.ToString(SeventeenDecimalFormat);

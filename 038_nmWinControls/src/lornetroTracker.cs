@@ -29,7 +29,11 @@ namespace nmWinControls
         public enum DrawStyles
         {
             Contour,
-            Solid
+            Solid,
+            // The names 008 (nmGraphTracks) uses: big movable trackers are drawn as contours, the
+            // middle fixed ones solid.
+            Big = Contour,
+            Middle = Solid
         }
 
         public enum LineStyles

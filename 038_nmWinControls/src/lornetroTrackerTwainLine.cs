@@ -78,7 +78,9 @@ namespace nmWinControls
         public enum Styles
         {
             Horizontal = 1,
-            Vertical = 2
+            Vertical = 2,
+            // The name 008 (nmGraphTracks) uses for the horizontal twin markers.
+            SeparatedHorizontal = Horizontal
         }
 
         public double ValueUpper {

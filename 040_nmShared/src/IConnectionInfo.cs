@@ -14,6 +14,10 @@ namespace nmShared
         /// Через SSH-консоль
         /// </summary>
         SSHcommand = 1,
+        // The same two modes under the names that other callers read them by.
+        TCP = TCPRaw, Clss = TCPRaw, lornetroNetwork = TCPRaw, LornetroConnectionModes_TCP = TCPRaw,
+        SSH = SSHcommand, SSHCommand = SSHcommand, LornetroConnectionModes_SSH = SSHcommand,
+        lornetroDeviceCradle = 2,
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.IO;
+using System.IO.Compression;
 
 namespace ZalraVio
 {
@@ -25,7 +26,26 @@ namespace ZalraVio
 		}
 		static public void LoadFileToProgramTmpDirectory(ProgramFile pf, string sTmpPath, IFilesLocation fromLocation)
 		{
-			
+			// The file of the pack is written under its name; a compressed one is unpacked on the way.
+			string sFileName = sTmpPath + "\\" + pf._sFileName;
+			Stream strmFile = fromLocation.GetFile(pf._sFileName);
+			try
+			{
+				if(File.Exists(sFileName))
+					File.SetAttributes(sFileName, FileAttributes.Normal);
+				using(Stream strmDst = File.Create(sFileName))
+				{
+					if(pf._bCompressed)
+						using(ZipArchive zip = new ZipArchive(strmFile, ZipArchiveMode.Read))
+						using(Stream strmEntry = zip.Entries[0].Open())
+							strmEntry.CopyTo(strmDst);
+					else
+						strmFile.CopyTo(strmDst);
+				}
+			}
+			finally
+			{	strmFile.Close();
+			}
 		}
 
 		private static void CopyFiles(string sSrcPath, string sDestPath)
@@ -75,7 +95,11 @@ namespace ZalraVio
 
 		public static void CopyToZipFile(string sSourceFileName, string sDestFileName)
 		{
-
+			// One entry, named as the source file.
+			using(ZipArchive zip = new ZipArchive(File.Create(sDestFileName), ZipArchiveMode.Create))
+			using(Stream strmEntry = zip.CreateEntry(Path.GetFileName(sSourceFileName)).Open())
+			using(Stream strmSrc = File.OpenRead(sSourceFileName))
+				strmSrc.CopyTo(strmEntry);
 		}
 	}
 

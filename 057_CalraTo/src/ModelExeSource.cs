@@ -1,4 +1,4 @@
-public class ModelExeSource {
+public partial class ModelExeSource {
     public static readonly string AssemblyLogFileNamePlaceHolder = "<#AssemblyLogFileName#>";
 
     public static readonly string InFileNamePlaceHolder = "<#InFileName#>";
@@ -8,6 +8,6 @@ public class ModelExeSource {
     public static readonly string ResourceFilePlaceHolder = "<#ResourceFile#>";
 
     public static string Template {
-        get { return null; }
+        get { return BuildTemplate(); }
     }
 }

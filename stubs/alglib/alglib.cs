@@ -98,8 +98,8 @@ public partial class alglib
 
     static void SortXY(ref double[] x, ref double[] y)
     {
-        var idx = Enumerable.Range(0, x.Length).OrderBy(i => x[i]).ToArray();
         var xs = x; var ys = y;
+        var idx = Enumerable.Range(0, xs.Length).OrderBy(i => xs[i]).ToArray();
         x = idx.Select(i => xs[i]).ToArray();
         y = idx.Select(i => ys[i]).ToArray();
     }

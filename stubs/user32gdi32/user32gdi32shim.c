@@ -25,7 +25,6 @@ extern int GdipMeasureString(void *graphics, const WCHAR *s, int len, const void
 extern int GdipStringFormatGetGenericTypographic(void **format);
 extern int GdipCloneStringFormat(const void *format, void **clone);
 extern int GdipSetStringFormatFlags(void *format, int flags);
-extern int GdipGetFontHeight(const void *font, const void *graphics, float *height);
 extern int GdipGetDC(void *graphics, void **hdc);
 extern int GdipReleaseDC(void *graphics, void *hdc);
 
@@ -83,7 +82,13 @@ static int draw_text(void *hdc, const WCHAR *s, int n, RECT *rc, unsigned flags)
     RectF layout = { (float)rc->left, (float)rc->top, 100000.0f, 100000.0f }, box = { 0, 0, 0, 0 };
     if (!d->font) return 0;
     dc_unbusy(hdc);
-    GdipGetFontHeight(d->font, hdc, &h);
+    {
+        /* A line is as high as GDI+ measures "A" (truncated), which is the viewer's line height. */
+        static const WCHAR A[] = { 'A', 0 };
+        RectF zero = { 0, 0, 0, 0 }, a = { 0, 0, 0, 0 };
+        GdipMeasureString(hdc, A, 1, d->font, &zero, NULL, &a, NULL, NULL);
+        h = (float)(int)a.Height;
+    }
     if (n > 0) GdipMeasureString(hdc, s, n, d->font, &layout, string_format(), &box, NULL, NULL);
     if (flags & DT_CALCRECT) {
         rc->right = rc->left + (int)ceilf(box.Width);

@@ -29,6 +29,28 @@ public class nmWinControlsTests
     }
 
     [Fact]
+    public void HiddenExternalManagementAnswersWithoutABox()
+    {
+        nmShared.lornetroExternalManagement.Started = true;
+        nmShared.lornetroExternalManagement.Visible = false;
+        try
+        {
+            Assert.Equal(DialogResult.No, nmMessageBox.ShowQuestionYesNo(null, "Go on?", "Run"));
+            Assert.Equal(DialogResult.Cancel, nmMessageBox.ShowQuestionOkCancel("Stop?"));
+            Assert.Equal(DialogResult.Ignore, nmMessageBox.Show(null, "Retry?", "Run", MessageBoxButtons.AbortRetryIgnore));
+            nmMessageBox.ShowError("Model failed");
+            Assert.Equal(nmShared.lornetroExternalManagement.MessageCodes.Error, nmShared.lornetroExternalManagement.LastMessage.Code);
+            Assert.Equal("Model failed", nmShared.lornetroExternalManagement.LastMessage.Message);
+            Assert.Empty(Application.OpenForms);
+        }
+        finally
+        {
+            nmShared.lornetroExternalManagement.Started = false;
+            nmShared.lornetroExternalManagement.Visible = true;
+        }
+    }
+
+    [Fact]
     public void QuestionDialogShowsItsTextsAndAnswersTheChosenOption()
     {
         string caption = null, main = null, yes = null, ok = null;

@@ -5,8 +5,8 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
-using SelteRexModel;
-using SelteRexModel.Algorithms;
+using static CalraTo.SelteRexModel;
+using static CalraTo.SelteRexModel.Algorithms;
 
 namespace CalraTo
 {
@@ -15,7 +15,7 @@ namespace CalraTo
     /// late binding (IDispatch).
     /// </summary>
     [Guid("E2E5F643-DC3F-43E2-A72C-822DE0450454"), ClassInterface(ClassInterfaceType.None), ComVisible(true)]
-    public class CalcCore
+    public class CalcCore : ICalcCore
     {
 
         #region Consol
@@ -106,9 +106,12 @@ namespace CalraTo
         }
 
         private CommandArgs _args = new CommandArgs();
-        private SelteRexModel.SelteRexModel _model = new SelteRexModel.SelteRexModel();
+        private SelteRexModel _model = new SelteRexModel();
         List<Algorithm> _algorithmList= new List<Algorithm>();
         public CalcCore() {}
+
+        // Trial limit of the models built as .exe (SelteRexModel.Save with the trial flag); the approximator sets it before each build.
+        public static DateTime DT;
 
         /// <summary>
         /// Returns false if the model's Prepare throws; the algorithm list is rebuilt only after a
@@ -200,7 +203,7 @@ namespace CalraTo
                 try
                 {
                     // Export failures are ignored so the remaining steps still run.
-                    SelteRexModel.SelteRexModel.WriteFile(filename_amdl, amdl, System.Text.Encoding.UTF8);
+                    SelteRexModel.WriteFile(filename_amdl, amdl, System.Text.Encoding.UTF8);
                 }
                 catch(Exception) { }
             }
@@ -235,7 +238,7 @@ namespace CalraTo
 
             if (_args.acfg)
             {
-                _model.FileFormat = SelteRexModel.SelteRexModel.FileFormats.XmlConfig;
+                _model.FileFormat = SelteRexModel.FileFormats.XmlConfig;
                 string filename_acfg = filepath + ".acfg";
                 try
                 {
@@ -294,8 +297,8 @@ namespace CalraTo
         /// </summary>
         public bool Load(string amdl, bool prepare)
         {
-            _model = new SelteRexModel.SelteRexModel();
-            _model.Mode = SelteRexModel.SelteRexModel.Modes.Model;
+            _model = new SelteRexModel();
+            _model.Mode = SelteRexModel.Modes.Model;
 
             try
             {
@@ -304,7 +307,7 @@ namespace CalraTo
                     return false;
                 }
                 // Version 3 and later are accepted only in the LORNETRO XML model format.
-                if(_model.Version > 2 && _model.FileFormat != SelteRexModel.SelteRexModel.FileFormats.LORNETROXmlModel)
+                if(_model.Version > 2 && _model.FileFormat != SelteRexModel.FileFormats.LORNETROXmlModel)
                 {
                     return false;
                 }
@@ -342,7 +345,7 @@ namespace CalraTo
 
         double Calculate(Algorithm alg, int outParamIndex, params double[] inParams)
         {
-            return SelteRexModel.SelteRexModel.Calculate(alg, inParams, outParamIndex);
+            return SelteRexModel.Calculate(alg, inParams, outParamIndex);
         }
 
         public double Calculate(int outParamIndex, params double[] inParams)

@@ -1,0 +1,10 @@
+namespace nmShared
+{
+    public static class lornetroWindows
+    {
+        public static bool IsCurrentUserAdmin()
+        {
+            return nmUACSupport.IsAdmin;
+        }
+    }
+}
