@@ -180,11 +180,11 @@ namespace nmNetworkTools
 
         private static sshConnectionStatus StartSSHConnection(IConnectionInfo connection)
         {
-            ChannelFactory<lornetroSSHControlInterface> pipeFactory = null;
-            lornetroSSHControlInterface sshServiceChannel = null;
+            ChannelFactory<iosoSSHControlInterface> pipeFactory = null;
+            iosoSSHControlInterface sshServiceChannel = null;
 
             pipeFactory =
-                    new ChannelFactory<lornetroSSHControlInterface>(
+                    new ChannelFactory<iosoSSHControlInterface>(
                       new NetNamedPipeBinding(),
                       new EndpointAddress(
                         "net.pipe://localhost/lornetroSSHService"));
@@ -206,7 +206,7 @@ namespace nmNetworkTools
                     int BindPort = 0;
                     // This failure result is kept when neither branch below applies, for example
                     // when authentication is unsupported or the user name is empty.
-                    iConnerctionError = sshConnectionStatus.sshConnectFailToServerCProcess;
+                    iConnerctionError = sshConnectionStatus.otherNetworkError;
                     // With no stored password, the name and password gathered earlier are sent.
                     // With a stored one, the service uses its saved credentials.
                     if(connection.IsSupportAuthentication && connection.UserName.Length > 0 && connection.UserPassword.Length == 0)
@@ -222,7 +222,7 @@ namespace nmNetworkTools
                             Process.GetCurrentProcess().Id, nmSharedConst.nmLocalServerNetMachineInfo.ciLocalMachinePort, out BindPort);
                     }
 
-                    if (iConnerctionError == sshConnectionStatus.sshConnectOK)
+                    if (iConnerctionError == sshConnectionStatus.accessGranted)
                     {
                         ConData.lornetroAgentPortThroughSSH = BindPort;
                     }
@@ -244,7 +244,7 @@ namespace nmNetworkTools
                     {
                         // Each retry waits 500 ms. The check fails on the 22nd unreachable attempt
                         // (21 × 500 = 10500 > 10000), about 10.5 s in all.
-                        return sshConnectionStatus.sshConnectFailToServerCProcess;
+                        return sshConnectionStatus.otherNetworkError;
                     }
                     iCicles++;
 
@@ -257,11 +257,11 @@ namespace nmNetworkTools
 
         private static void StopSSHConnection(int lornetroAgentPortThroughSSH)
         {
-            ChannelFactory<lornetroSSHControlInterface> pipeFactory = null;
-            lornetroSSHControlInterface sshServiceChannel = null;
+            ChannelFactory<iosoSSHControlInterface> pipeFactory = null;
+            iosoSSHControlInterface sshServiceChannel = null;
 
             pipeFactory =
-                    new ChannelFactory<lornetroSSHControlInterface>(
+                    new ChannelFactory<iosoSSHControlInterface>(
                       new NetNamedPipeBinding()
         ,
                       new EndpointAddress(

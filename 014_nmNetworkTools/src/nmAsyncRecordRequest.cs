@@ -148,7 +148,7 @@ namespace nmNetworkTools
                 1,
                 curRequest.connectionInfo,
                 curRequest.stringRecordId,
-                COMNtwrkHlprLibLib.SyncRequestType.NMTYPE_SMPL_REQUEST_TYPE,
+                COMNtwrkHlprLibLib.SyncRequestType.srtRequestFileContent,
                 curRequest.ignoreSchedule);
          _currentID = curRequest.ID;
          _currentRequest = curRequest;
@@ -200,7 +200,7 @@ namespace nmNetworkTools
                   nmLibErrCodesHelper.getNetwLibErrMsgByCodes(
                   null,
                   (nmNetworkLibErrCodes)errorState.ErrCode,
-                  errorState.ErrStr),
+                  errorState.ErrStr, null),
                   errorState.ErrCode);
             }
             if (!_ErrorRequest.ContainsKey(this._currentRequest))

@@ -1,4 +1,5 @@
 using System;
+using nmShared;
 
 using System.ComponentModel;
 

@@ -370,7 +370,7 @@ namespace nmNetworkTools
       get { return _sessionID; }
       set { _sessionID = value; }
     }
-    public bool ConnectToModelServer(string sessionId, int modelId, int runType, string modelStringId, int outFilesCount, IConnectionInfo connectionInfo, bool ignoreSchedule) 
+    public bool ConnectToModelServer(string sessionId, int modelId, int runType, string modelStringId, int outFilesCount, IConnectionInfo connectionInfo, bool ignoreSchedule = false) 
     { 
         // Any non-zero result counts as connected, so Cache also returns true.
         return ((uint)ConnectToModelServer2(sessionId, modelId, runType, modelStringId, outFilesCount, connectionInfo, "", ignoreSchedule) != 0);
@@ -702,18 +702,18 @@ namespace nmNetworkTools
 
     public byte[] SynCommandExec(int iModelID, IConnectionInfo connectionInfo, string sPathToRequestFile, bool ignoreSchedule)
     {
-        return RequestFile(iModelID, connectionInfo, sPathToRequestFile, COMNtwrkHlprLibLib.SyncRequestType.SyncRequestType_SCEXEC, false, ignoreSchedule);
+        return RequestFile(iModelID, connectionInfo, sPathToRequestFile, COMNtwrkHlprLibLib.SyncRequestType.srtSyncCommand, false, ignoreSchedule);
     }
 
 
-    public byte[] RequestFile(int iModelID, IConnectionInfo connectionInfo, string sPathToRequestFile, bool bIsSystemRequest, bool ignoreSchedule)
+    public byte[] RequestFile(int iModelID, IConnectionInfo connectionInfo, string sPathToRequestFile, bool bIsSystemRequest = false, bool ignoreSchedule = false)
     {
-        return RequestFile(iModelID, connectionInfo, sPathToRequestFile, COMNtwrkHlprLibLib.SyncRequestType.SyncRequestType_FILE, bIsSystemRequest, ignoreSchedule);
+        return RequestFile(iModelID, connectionInfo, sPathToRequestFile, COMNtwrkHlprLibLib.SyncRequestType.srtRequestFileContent, bIsSystemRequest, ignoreSchedule);
     }
 
-    public byte[] RequestFileList(int iModelID, IConnectionInfo connectionInfo, string sPathToRequestFolder, bool ignoreSchedule)
+    public byte[] RequestFileList(int iModelID, IConnectionInfo connectionInfo, string sPathToRequestFolder, bool ignoreSchedule = false)
     {
-        return RequestFile(iModelID, connectionInfo, sPathToRequestFolder, COMNtwrkHlprLibLib.SyncRequestType.SyncRequestType_FILELIST, false, ignoreSchedule);
+        return RequestFile(iModelID, connectionInfo, sPathToRequestFolder, COMNtwrkHlprLibLib.SyncRequestType.srtRequestDirList, false, ignoreSchedule);
     }
 
     public byte[] RequestDirContent(int iModelID, IConnectionInfo connectionInfo, string sPathToRequestFolder, bool ignoreSchedule)

@@ -28,7 +28,7 @@ namespace nmNetworkTools
     public delegate void OnRequestFileContentAvailableEventHandler(Object sender, int iModelID, string sFileName, byte[] arrContent);
 
     public delegate bool AfterH2HItemCopyHandler(string sCopiedItemName);
-    public delegate bool CanDoActionHandler(Object sender, long nAction);
+    public delegate bool CanDoActionHandler(Object sender, long nAction, object data);
 
     /// <summary>
     /// Supplies the credentials used for the given connection.
@@ -73,6 +73,13 @@ namespace nmNetworkTools
         LORNETRO_SHUTDOWN_SHORT = 1,               //  Shut down according to ShutdownType of resource (killer or normal submit)
         LORNETRO_SHUTDOWN_LONG = 2,                //  Unconditional start kiling of all servers
         DISCONNECT_WITH_CLEAR_CACHE = 3,    //  Release connection only and clear the server's cache
+    }
+
+    //  Errors of the network helper core, as the HRESULT of its COM exceptions
+    public enum LORNETRO_CORE_ERRORS_LIST : uint
+    {
+        //  The result is not available yet (E_PENDING): an asynchronous request still runs
+        lornetroEL_CouldNotCompleteRequest = 0x8000000A,
     }
 
     //  Server state flags

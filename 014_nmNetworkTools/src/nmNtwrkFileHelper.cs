@@ -23,7 +23,7 @@ namespace nmNetworkTools
         /// Returns the raw file bytes. A remote failure is raised as an Exception carrying the
         /// network library's message, and only after the client is shut down and disposed.
         /// </summary>
-        public static byte[] GetBinaryFile(IConnectionInfo connectionInfo, string localFilePath)
+        public static byte[] GetBinaryFile(IConnectionInfo connectionInfo, string localFilePath, bool ignoreSchedule = false)
         {
             byte[] rezFile = null;
             if (lornetroConnectionInfoHelper.IsLocalConnection(connectionInfo))
@@ -35,7 +35,7 @@ namespace nmNetworkTools
                 nmNtwrkClient networkClient = new nmNtwrkClient(nmNtwrkClient.OBJECTS_ID_LIST.nmNtwrkFileHelperID, "NtwrkFileHelper_1");
                 networkClient.LogIsLocked = true;
 
-                rezFile = networkClient.RequestFile(1, connectionInfo, localFilePath);
+                rezFile = networkClient.RequestFile(1, connectionInfo, localFilePath, false, ignoreSchedule);
                 string strErrorInfo = null;
                 // A null or empty result is the sign of a failed request, so the client waits for
                 // the error to arrive before LastErrorInfo is read.

@@ -6,11 +6,12 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 using System.Threading;
 using CalraLio;
-using CalraLio.Methods;
+using static CalraLio.Methods;
 using System.IO;
 using SigmaTcp;
-using CalraLio.Events;
+using static CalraLio.Events;
 using COMNtwrkHlprLibLib;
+using LicenseInfo = CalraLio.LicenseInfo;
 
 namespace SIGMAlicServer
 {

@@ -50,7 +50,8 @@ namespace nmProjInfo
         Models = 2,
         ExeFile = 3,
         InputFile = 4,
-        OutputFile = 5
+        OutputFile = 5,
+        Group = 6 // a folder node of the template tree
     }
 
     [Serializable]
@@ -215,13 +216,15 @@ namespace nmProjInfo
         Integer,
         Float,
         Exponential,
-        String
+        String,
+        NotSpecified // no format type set
     }
     [Serializable, DefaultValueAttribute(nmFileParamLinkType.Free)]
     public enum nmFileParamLinkType
     {
         Free,
-        File
+        File,
+        None = Free // The same values under the names that other callers use.
     }
     [Serializable, DefaultValueAttribute(nmFileParamPosType.Free)]
     public enum nmFileParamPosType   
@@ -238,7 +241,8 @@ namespace nmProjInfo
     {
         In,
         Transfer,
-        Out
+        Out,
+        Real // compared against by the grid and protocol helpers
     }
 
     [Serializable, DefaultValueAttribute(nmFileDeploymentType.fdtFile)]
@@ -256,7 +260,8 @@ namespace nmProjInfo
         dftFLOW3DXML,
         dftStandartXML,
         dftPython,
-        dftConnectionAPI
+        dftConnectionAPI,
+        Text = dftStandart // The same values under the names that other callers use.
     }
 
     #endregion
@@ -276,14 +281,16 @@ namespace nmProjInfo
     public enum nmInTaskParamType
     {
         Independent,
-        Dependent
+        Dependent,
+        VariableParam = Independent, DoubleBounded = Independent, Value = Independent, Formula = Dependent // The same values under the names that other callers use.
     }
     [Serializable, DefaultValueAttribute(nmOutTaskParamType.Uncontrolled)]
     public enum nmOutTaskParamType
     {
         Uncontrolled,
         Maximized,
-        Minimized
+        Minimized,
+        NoType = Uncontrolled, None = Uncontrolled, NoneValue = Uncontrolled // The same values under the names that other callers use.
     }
     /// <summary>
     /// Numbered like nmTaskParamLimitType and nmSyntheticTaskParamLimitType: Unlimited is 0 through
@@ -295,7 +302,8 @@ namespace nmProjInfo
         Unlimited,
         MaxLimited,
         MinLimited,
-        MinMaxLimited
+        MinMaxLimited,
+        NoneLimits = Unlimited, NotLimited = Unlimited, NoneValue = Unlimited // The same values under the names that other callers use.
     }
     [DefaultValueAttribute(nmTaskParamType.In)]
     public enum nmTaskParamType
@@ -311,7 +319,8 @@ namespace nmProjInfo
         Unlimited,
         MaxLimited,
         MinLimited,
-        MinMaxLimited
+        MinMaxLimited,
+        NotLimited = Unlimited, NoneValue = Unlimited // The same values under the names that other callers use.
     }
 
     [Serializable, DefaultValueAttribute(nmSyntheticTaskParamType.Uncontrolled)]
@@ -319,7 +328,8 @@ namespace nmProjInfo
     {
         Uncontrolled,
         Maximized,
-        Minimized
+        Minimized,
+        None = Uncontrolled, NoneValue = Uncontrolled // The same values under the names that other callers use.
     }
 
     [Serializable, DefaultValueAttribute(nmSyntheticTaskParamLimitType.Unlimited)]
@@ -328,7 +338,8 @@ namespace nmProjInfo
         Unlimited,
         MaxLimited,
         MinLimited,
-        MinMaxLimited
+        MinMaxLimited,
+        NoneValue = Unlimited // The same values under the names that other callers use.
     }
     [Serializable, DefaultValueAttribute(nmTaskInitialPointState.NonCaclulated)]
     public enum nmTaskInitialPointState
@@ -380,7 +391,8 @@ namespace nmProjInfo
         Undefined = 0,
         ParetoSet = 1,
         ObjectiveImprovement = 2,
-        History = 3,    
+        History = 3,
+        Protocol = History // The same values under the names that other callers use.    
     }
 
     [Serializable, DefaultValueAttribute(nmColumnFillType.Solid)]

@@ -13,7 +13,7 @@ namespace nmProjInfo
 		public ResultCurrentTab CurrentTab = ResultCurrentTab.rctHistory;
 		public RestCurVisPresentation CurrentPresentation = RestCurVisPresentation.rcvpTableGraph;
 		public int CurrentGraphGridSplitPosition = -1;
-		public lornetroGraphUnionStoredSettings GraphSettings = new lornetroGraphUnionStoredSettings(true);
+		public iosoGraphUnionStoredSettings GraphSettings = new iosoGraphUnionStoredSettings(true);
 
 		//common settings for all result renderers
 		public nmGridStoredSettings Pareto = null;
@@ -68,7 +68,7 @@ namespace nmProjInfo
 				// If GraphSettings cannot be read, a fresh default is built and slot 0 is filled
 				// from an nmGraphSettings populated through the same SerializationInfo.
 				case "GraphSettings":
-					this.GraphSettings = new lornetroGraphUnionStoredSettings(true);
+					this.GraphSettings = new iosoGraphUnionStoredSettings(true);
 					nmGraphSettings gs = new nmGraphSettings();
 					nmSerializeHelper.Serialize(gs, info, context, null);
 					this.GraphSettings.Graps[0] = gs.GetCopy();

@@ -47,7 +47,7 @@ namespace nmProjInfo {
 		/// false is always returned.
 		/// </summary>
 		public virtual bool AfterOperation(nmSerializeDirection enuDirection, object obj, SerializationInfo info, StreamingContext context, System.Reflection.FieldInfo fi, Exception e) {
-			if (enuDirection != nmSerializeDirection.Read || e == null) {
+			if (enuDirection != nmSerializeDirection.Deserialize || e == null) {
 				return false;
 			}
 			switch (fi.Name) {
@@ -60,7 +60,7 @@ namespace nmProjInfo {
 				case "_parameters":
 					break;
 				case "AutoUpdate":
-					AutoUpdate = new iosoAutoUpdate();
+					AutoUpdate = new lornetroAutoUpdate();
 					break;
 				case "CalcMode":
 					CalcMode = CalcModes.External;
@@ -126,7 +126,7 @@ namespace nmProjInfo {
 
 		private List<String> _parameters = new List<string>();
 
-		public iosoAutoUpdate AutoUpdate = new iosoAutoUpdate();
+		public lornetroAutoUpdate AutoUpdate = new lornetroAutoUpdate();
 
 		private int _pointsCount, _inParamsCount, _outParamsCount;
 		public int Version = 0;

@@ -7,7 +7,7 @@ namespace nmProjInfo
     /// Класс для хранения данных об отрисовке множества Парето
     /// </summary>
     [Serializable]
-    public class lornetroParetoStorage
+    public class iosoParetoStorage
     {
         public List<int> Added = new List<int>();
         public List<int> Removed = new List<int>();
@@ -18,9 +18,9 @@ namespace nmProjInfo
         [NonSerialized]
         public List<int> Data = new List<int>();
 
-        public lornetroParetoStorage CreateCopy()
+        public iosoParetoStorage CreateCopy()
         {
-            lornetroParetoStorage result = new lornetroParetoStorage();
+            iosoParetoStorage result = new iosoParetoStorage();
             // New lists are made so the copy and the original never share list instances.
             result.Removed = new List<int>(Removed);
             result.Added = new List<int>(Added);

@@ -6,7 +6,7 @@ using nmShared;
 namespace nmProjInfo
 {
     [Serializable]
-    public class lornetroResultViewerInfo
+    public class iosoResultViewerInfo
     {
         public bool Used;
         public string ExeName;
@@ -14,10 +14,10 @@ namespace nmProjInfo
         public string ParamString;
         public string Name;
 
-        public lornetroResultViewerInfo()
+        public iosoResultViewerInfo()
         { }
 
-        public lornetroResultViewerInfo(bool used, string exeName,   string extName,string paramString, string name)
+        public iosoResultViewerInfo(bool used, string exeName,   string extName,string paramString, string name)
         {
 			Used = used;
 			ExeName = exeName;
@@ -55,7 +55,7 @@ namespace nmProjInfo
 		/// Each attribute missing from the element keeps the current value, so FromXml updates this
 		/// object in place.
 		/// </summary>
-		public lornetroResultViewerInfo FromXml(XElement xnd)
+		public iosoResultViewerInfo FromXml(XElement xnd)
         {
 			Used= XElementExtension.GetAttributeBool(xnd,"used",Used);
 			ExeName = XElementExtension.GetAttributeString(xnd, "exe", ExeName);

@@ -10,7 +10,7 @@ namespace nmProjInfo
 {
     // Структура, которая хранит информацию об одном агенте
     [Serializable]
-    public class lornetroAgentInfo
+    public class iosoAgentInfo
     {
         /// <summary>
         /// Address also serves as the key for the stored credentials of this agent.
@@ -19,9 +19,9 @@ namespace nmProjInfo
         public int UseSsl;
 
 
-        public lornetroAgentInfo() { }
+        public iosoAgentInfo() { }
 
-        public lornetroAgentInfo(string address, int useSsl, int useLogin)
+        public iosoAgentInfo(string address, int useSsl, int useLogin)
         {
             Address = address;
             UseSsl = useSsl;
@@ -32,7 +32,7 @@ namespace nmProjInfo
         /// Address is assigned before Login and Password because their setters look up the entry by
         /// Address.
         /// </summary>
-        public lornetroAgentInfo(string address, int useSsl, int useLogin, string login, string password)
+        public iosoAgentInfo(string address, int useSsl, int useLogin, string login, string password)
         {
             Address = address;
             UseSsl = useSsl;

@@ -70,7 +70,7 @@ namespace nmProjInfo
         /// </summary>
         bool InmSerializeHelperSite.AfterOperation(nmSerializeDirection enuDirection, object obj, SerializationInfo info, StreamingContext context, System.Reflection.FieldInfo fi, Exception e)
         {
-            if (enuDirection == nmSerializeDirection.nmDeserialization && e != null)
+            if (enuDirection == nmSerializeDirection.Deserialize && e != null)
             {
                 switch (fi.Name)
                 {

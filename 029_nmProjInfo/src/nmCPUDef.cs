@@ -98,7 +98,7 @@ namespace nmProjInfo
                                 StreamingContext context, FieldInfo fi, Exception e)
         {
             // Only failed field reads during deserialization are repaired.
-            if (nmSerializeDirection.Deserialization != enuDirection || null == e)
+            if (nmSerializeDirection.Deserialize != enuDirection || null == e)
                 return false;
             switch (fi.Name)
             {

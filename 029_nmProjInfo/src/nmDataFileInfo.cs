@@ -184,7 +184,7 @@ namespace nmProjInfo
         /// </summary>
         public virtual bool AfterOperation(nmSerializeDirection enuDirection, object obj, System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context, System.Reflection.FieldInfo fi, Exception e)
         {
-            if (nmSerializeDirection.Deserialization != enuDirection || e == null)
+            if (nmSerializeDirection.Deserialize != enuDirection || e == null)
                 return false;
 
             switch (fi.Name)

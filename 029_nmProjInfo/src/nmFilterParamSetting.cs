@@ -124,7 +124,7 @@ namespace nmProjInfo
             // Acts only on deserialization errors. When a stream lacks UseObjectivePrecision or
             // ShowFilteredOnly, the failed field is reset to its declared default, true or false.
             // Other failed fields keep whatever value they had.
-            if (nmSerializeDirection.enmSerializeDirectionDeserialize != enuDirection)
+            if (nmSerializeDirection.Deserialize != enuDirection)
                 return false;
             if (e == null)
                 return false;

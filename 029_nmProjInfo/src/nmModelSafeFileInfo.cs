@@ -58,7 +58,7 @@ namespace nmProjInfo
                 SerializationInfo info, StreamingContext context,
                 FieldInfo fi, Exception e)
         {
-            if (nmSerializeDirection.eGetFromSerInfo == enuDirection)
+            if (nmSerializeDirection.Deserialize == enuDirection)
             {
                 if (e != null)
                 {

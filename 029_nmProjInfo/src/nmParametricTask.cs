@@ -36,7 +36,7 @@ namespace nmProjInfo
 
         // для хранения настроек ПАРАМЕТРИЧЕСКОГО ИССЛЕДОВАНИЯ ВЫЧИСЛИТЕЛЬНОГО ПРИНТА. ТИПа ГРАФИК
         // будеет храниться массив из нескольких гарфиков. Но этот регион будет активным
-        public lornetroGraphUnionStoredSettings ParamStudioGraphSettings = new lornetroGraphUnionStoredSettings(false);
+        public iosoGraphUnionStoredSettings ParamStudioGraphSettings = new iosoGraphUnionStoredSettings(false);
 
 
         // для хранения фильтра протокола ПАРАМЕТРИЧЕСКОГО ИССЛЕДОВАНИЯ ВЫЧИСЛИТЕЛЬНОГО ПРИНТА
@@ -85,7 +85,7 @@ namespace nmProjInfo
         bool InmSerializeHelperSite.AfterOperation(   nmSerializeDirection enuDirection, object obj, SerializationInfo info,
                                 StreamingContext context, FieldInfo fi, Exception e)
         {
-            if (nmSerializeDirection.Deserialization != enuDirection
+            if (nmSerializeDirection.Deserialize != enuDirection
                 || null == e)
                 return false;
             switch ( fi.Name )
@@ -93,7 +93,7 @@ namespace nmProjInfo
                 // When graph settings fail to load, a single graph is read from the older flat
                 // field layout and placed in slot 0.
                 case "ParamStudioGraphSettings":
-                    ParamStudioGraphSettings = new lornetroGraphUnionStoredSettings(false);
+                    ParamStudioGraphSettings = new iosoGraphUnionStoredSettings(false);
                     nmGraphSettings gs = new nmGraphSettings();
                     nmSerializeHelper.Serialize(gs, info, context);
                     ParamStudioGraphSettings.Graps[ 0 ] = gs.GetCopy();

@@ -26,7 +26,7 @@ namespace nmProjInfo
     [DebuggerDisplay("{Name}")]
     public class nmModelInfo : nmSerializeHelperSiteImpl, InmSerializeHelperSite, ISerializable
     {
-        public enum ReadinessStages { None, Ready, CalculationRequired }
+        public enum ReadinessStages { None, Ready, CalculationRequired, Undefined = None, PostCalculateDone = Ready }
         public ReadinessStages Stage = ReadinessStages.None;
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace nmProjInfo
         public nmModelSafeFileInfo[] SafeFiles = new nmModelSafeFileInfo[0];
         public nmModelCompletion Completion = new nmModelCompletion();
 
-        public nmModelDividerType DividerType = nmModelDividerType.dtAgentIgnore;
+        public nmModelDividerType DividerType = nmModelDividerType.mdtSystem;
 
         public iosoApproximationModelClient ApproximationModel = new iosoApproximationModelClient();
 
@@ -448,7 +448,7 @@ namespace nmProjInfo
             }
             else
             {
-                if (connection.ConnectionMode == IosoConnectionModes.connectionModeTCP)
+                if (connection.ConnectionMode == IosoConnectionModes.TCP)
                 {
 
                     lornetroTCPConnectionInfo c = (lornetroTCPConnectionInfo)connection;
@@ -1290,7 +1290,7 @@ namespace nmProjInfo
             {
                 Sign = nmModelCompletionSign.OutputDataFileUnlocking
             };
-            DividerType = nmModelDividerType.dtAgentIgnore;
+            DividerType = nmModelDividerType.mdtSystem;
             // The description is the INFO text followed by one "name = value" line per attribute
             // of the Algorithm element.
             Description = (xndinf != null ? xndinf.Value + "\r\n" : "") + string.Join("\r\n", algInfo);
@@ -1563,7 +1563,7 @@ namespace nmProjInfo
         {
             // Acts only when receiving binary data and the field failed. It resets that field to
             // its default and always returns false.
-            if (nmSerializeDirection.ResieveBinary != enuDirection || e == null) return false;
+            if (nmSerializeDirection.Deserialize != enuDirection || e == null) return false;
 
             switch (fi.Name)
             {
@@ -1601,7 +1601,7 @@ namespace nmProjInfo
                     ApproximationModel = new iosoApproximationModelClient();
                     break;
                 case "DividerType":
-                    DividerType = nmModelDividerType.dtAgentIgnore;
+                    DividerType = nmModelDividerType.mdtSystem;
                     break;
             }
 

@@ -336,14 +336,14 @@ namespace nmProjInfo
 				LoadMatrix(file, section + "_Matrix", graphSettings);
 			}
 
-			private static void Load(lornetroIniFile file, string section, lornetroAgentInfo agent)
+			private static void Load(lornetroIniFile file, string section, iosoAgentInfo agent)
 			{
 				agent.Address = file.Read(section, "Address", agent.Address);
 				agent.UseLogin = file.Read(section, "UseLogin", agent.UseLogin);
 				agent.UseSsl = file.Read(section, "UseSsl", agent.UseSsl);
 			}
 
-			private static void Load(lornetroIniFile file, string section, lornetroResultViewerInfo viewer)
+			private static void Load(lornetroIniFile file, string section, iosoResultViewerInfo viewer)
 			{
 				viewer.Used = file.Read(section, "Used", viewer.Used);
 				viewer.ExeName = file.Read(section, "ExeName", viewer.ExeName);
@@ -472,14 +472,14 @@ namespace nmProjInfo
 			bIsProtocolFullUpdateIsRequired = true;
 		}
 
-		public lornetroProjectDataPoint GenerateDefaultDataPoint()
+		public iosoProjectDataPoint GenerateDefaultDataPoint()
 		{
-			return lornetroProjectDataPoint.GenerateDefaultDataPoint(this);
+			return iosoProjectDataPoint.GenerateDefaultDataPoint(this);
 		}
 
 		public nmCalcProtocolPoint GenerateDefaultCalcPoint(nmTaskInfo task)
 		{
-			lornetroProjectDataPoint dataPoint = GenerateDefaultDataPoint();
+			iosoProjectDataPoint dataPoint = GenerateDefaultDataPoint();
 			nmCalcProtocolPoint calcPoint = new nmCalcProtocolPoint();
 			// The point reuses the protocol of a default data point; synthetics are then computed
 			// in place on it.

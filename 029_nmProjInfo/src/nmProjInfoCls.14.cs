@@ -439,7 +439,7 @@ namespace nmProjInfo
                     }
 
                     XElement new_ProgramXmlNode = new XElement("result_viewers");
-                    foreach (lornetroResultViewerInfo resultViewer in ResultViewers)
+                    foreach (iosoResultViewerInfo resultViewer in ResultViewers)
                         resultViewer.ToXml(new_ProgramXmlNode, "result_viewer");
                     new_XmlNode.Add(new_ProgramXmlNode);
                     XElement new_PostProcess = new XElement("post_processing");
@@ -624,7 +624,7 @@ namespace nmProjInfo
                     {
                         foreach (var xndResultViewer in xndResultViewers.Elements("result_viewer"))
                         {
-                            ResultViewers.Add(new lornetroResultViewerInfo().FromXml(xndResultViewer));
+                            ResultViewers.Add(new iosoResultViewerInfo().FromXml(xndResultViewer));
                         }
                     }
 

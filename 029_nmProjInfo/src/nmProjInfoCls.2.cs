@@ -126,7 +126,7 @@ namespace nmProjInfo
             set { _sharedSynchronizedTask = value; }
         }
 
-        public iosoModelProcessesList ModelsProcesses = new iosoModelProcessesList();
+        public lornetroModelProcessesList ModelsProcesses = new lornetroModelProcessesList();
 
         public DateTime Date = new DateTime(0);
 

@@ -15,7 +15,6 @@ using nmTextView;
 using nmNetworkTools;
 using nmOptimizerLib;
 using iosoLog;
-using calraTo;
 using System.Windows.Forms;
 
 namespace nmProjInfo
@@ -57,7 +56,7 @@ namespace nmProjInfo
             #endregion
 
             // Only reading is customised; on output every field goes through standard processing.
-            if(nmShared.nmSerializeDirection.Input != enuDirection)
+            if(nmShared.nmSerializeDirection.Deserialize != enuDirection)
             {
                 return false; // not processed
             }
@@ -82,7 +81,7 @@ namespace nmProjInfo
                         m_uiIdCurMaxValue = (uint)info.GetValue(fi.Name, fi.FieldType);    
                         break;
                     case "ModelsProcesses":
-                        ModelsProcesses = (iosoModelProcessesList)info.GetValue(fi.Name, fi.FieldType);
+                        ModelsProcesses = (lornetroModelProcessesList)info.GetValue(fi.Name, fi.FieldType);
                         break;
                     case "_sharedSynchronizedTask":
                         SharedSynchronizedTask = (nmTaskInfo)info.GetValue(fi.Name, fi.FieldType);
@@ -106,7 +105,7 @@ namespace nmProjInfo
                                                             SerializationInfo info,
                                                             StreamingContext context, System.Reflection.FieldInfo fi, Exception e)
         {
-            if (nmShared.nmSerializeDirection.Input != enuDirection)
+            if (nmShared.nmSerializeDirection.Deserialize != enuDirection)
             {
                 return false; // not processed
             }

@@ -60,20 +60,20 @@ namespace nmProjInfo
             // culture as is.
             var format = Thread.CurrentThread.CurrentCulture;
             if (nmmiModel.ModelTypeGuid == nmModelTypeGuides.standartModel
-                && nmmiModel.DividerType != nmModelDividerType.Native)
+                && nmmiModel.DividerType != nmModelDividerType.mdtSystem)
             {
-                if (nmmiModel.DividerType == nmModelDividerType.Regional)
+                if (nmmiModel.DividerType == nmModelDividerType.mdtSystem)
                 {
                     format = CultureInfo.CurrentUICulture;
                 }
                 else
                 {
                     format = (CultureInfo) Thread.CurrentThread.CurrentCulture.Clone();
-                    if (nmmiModel.DividerType == nmModelDividerType.Point)
+                    if (nmmiModel.DividerType == nmModelDividerType.mdtDot)
                     {
                         format.NumberFormat.NumberDecimalSeparator = ".";
                     }
-                    else if (nmmiModel.DividerType == nmModelDividerType.Comma)
+                    else if (nmmiModel.DividerType == nmModelDividerType.mdtComma)
                     {
                         format.NumberFormat.NumberDecimalSeparator = ",";
                     }
@@ -92,7 +92,7 @@ namespace nmProjInfo
 
                     nmParamValue nmpvNew = new nmParamValue {RefID = info.ID};
                     nmpvNew.Val = nmVariantHelper.Parse(info.PredefinedValue, format);
-                    nmpvNew.Val.vt = nmVarType.vt_double;
+                    nmpvNew.Val.vt = nmVarType.Double;
 
                     nmpvRes.Add(nmpvNew);
                 }
@@ -256,7 +256,7 @@ namespace nmProjInfo
                             nmfpParam.TrimFieldGetValue(ref sVal);
                         nmpvNew.Val = nmVariantHelper.Parse(sVal, format);
                         if (nmFileParamFormatType.String != nmfpParam.Format.FormatType
-                            && nmVarType.vt_empty == nmpvNew.Val.vt)
+                            && nmVarType.Empty == nmpvNew.Val.vt)
                         {
                             // The error message names the parameter kind as input, output or, for
                             // any other type, transfer.
@@ -288,14 +288,14 @@ namespace nmProjInfo
 
                             // With the check off, an unparsed non-string value is kept and tagged
                             // vt_array instead of failing.
-                            nmpvNew.Val.vt = nmVarType.vt_array;
+                            nmpvNew.Val.vt = nmVarType.Object;
                         }
                     }
                     else // входящий массив
                     {
                         // This only logs; execution continues.
                         AddToLogAssertIf("ParamsFromFileTextInternal: null == ai", null == nmaiArr);
-                        nmpvNew.Val.vt = nmVarType.vt_arrayval;
+                        nmpvNew.Val.vt = nmVarType.Object;
                         char cDeli, cMultiDeli;
                         // Array text is read from the start of the line holding the array's first
                         // character, not from the array's own start offset.
@@ -364,7 +364,7 @@ namespace nmProjInfo
                     nmpvNew.RefID = param.ID;
                     if (param.isString)
                     {
-                        nmpvNew.Val.vt = nmVarType.vt_string;
+                        nmpvNew.Val.vt = nmVarType.String;
                         // A whitespace-only line leaves a string parameter null.
                         nmpvNew.Val.s = (!(values.Length > 0)) ? null : values[0];
                     }
@@ -380,7 +380,7 @@ namespace nmProjInfo
                             { ModelName = nmmiModel.Name, ParamName = param.Name };
                         }
 
-                        nmpvNew.Val.vt = nmVarType.vt_double;
+                        nmpvNew.Val.vt = nmVarType.Double;
                     }
                     nmpvRes.Add(nmpvNew);
                 }
@@ -776,10 +776,10 @@ namespace nmProjInfo
 
             // Native keeps the thread culture. Any other divider works on a clone, with "." for
             // Point and "," for every other type, Regional included.
-            CultureInfo ciCurFormat = nmmiModel.DividerType == nmModelDividerType.Native ? Thread.CurrentThread.CurrentCulture : (CultureInfo)Thread.CurrentThread.CurrentCulture.Clone();
-            if (nmmiModel.DividerType != nmModelDividerType.Native)
+            CultureInfo ciCurFormat = nmmiModel.DividerType == nmModelDividerType.mdtSystem ? Thread.CurrentThread.CurrentCulture : (CultureInfo)Thread.CurrentThread.CurrentCulture.Clone();
+            if (nmmiModel.DividerType != nmModelDividerType.mdtSystem)
             {
-                if (nmmiModel.DividerType == nmModelDividerType.Point)
+                if (nmmiModel.DividerType == nmModelDividerType.mdtDot)
                 {
                     ciCurFormat.NumberFormat.NumberDecimalSeparator = ".";
                 }
@@ -818,7 +818,7 @@ namespace nmProjInfo
                     {
                         // String values are kept raw, without trimming.
                         nmpvCurr.Val.s = nmA[1];
-                        nmpvCurr.Val.vt = nmVarType.vt_string;
+                        nmpvCurr.Val.vt = nmVarType.String;
                     }
                     else
                     {

@@ -212,7 +212,7 @@ namespace nmProjInfo
                     }
                     nmThreadHlpr.GCCollect();
                 }
-                else if (ci.ConnectionMode == IosoConnectionModes.ProgramNetwork)
+                else if (ci.ConnectionMode == IosoConnectionModes.TCP)
                 {
                     // 2 файл на инетерсет-ресурсе
                     try { 
@@ -341,7 +341,7 @@ namespace nmProjInfo
                     // Every model's connectionSettingsUID must be in the saved connection list, or
                     // the indexer throws KeyNotFoundException.
                     IConnectionInfo ci = connections[nmmi.connectionSettingsUID];
-                    if (IosoConnectionModes.ProgramNetwork == ci.ConnectionMode)
+                    if (IosoConnectionModes.TCP == ci.ConnectionMode)
                     {
                         // ProgramNetwork connections must be lornetroTCPConnectionInfo, otherwise the
                         // cast throws.
@@ -359,11 +359,11 @@ namespace nmProjInfo
             }
             else // режим параметрии и многопоточности в режиме параметрии
             {
-                foreach (KeyValuePair<int, iosoModelProcesses> kv in ModelsProcesses.List)
+                foreach (KeyValuePair<int, lornetroModelProcesses> kv in ModelsProcesses.List)
                 {
-                    foreach (KeyValuePair<string, iosoModelProcesses.ConnectionInfo> kv2 in kv.Value.Connections)
+                    foreach (KeyValuePair<string, lornetroModelProcesses.ConnectionInfo> kv2 in kv.Value.Connections)
                     {
-                        iosoModelProcesses.ConnectionInfo nmProcInf = kv2.Value;
+                        lornetroModelProcesses.ConnectionInfo nmProcInf = kv2.Value;
                         if (nmProcInf.Checked)
                         {
                             // A checked connection counts when it has processes assigned or the
@@ -373,7 +373,7 @@ namespace nmProjInfo
                                 !kv.Value.ProcessesLimited)
                             {
                                 IConnectionInfo ci = nmProcInf.Connection;
-                                if (IosoConnectionModes.ProgramNetwork == ci.ConnectionMode)
+                                if (IosoConnectionModes.TCP == ci.ConnectionMode)
                                 {
                                     lornetroTCPConnectionInfo on = (lornetroTCPConnectionInfo)ci;
                                     string sAddedName = on.GetUniqID();

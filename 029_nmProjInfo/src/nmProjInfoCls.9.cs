@@ -79,10 +79,10 @@ namespace nmProjInfo
                 }
             }            
 
-            iosoModelProcesses mp = new iosoModelProcesses();
+            lornetroModelProcesses mp = new lornetroModelProcesses();
             mp.RefID = (int)model.ID;
             mp.ProcessesLimited = false;
-            iosoModelProcesses.ConnectionInfo ci = new iosoModelProcesses.ConnectionInfo();
+            lornetroModelProcesses.ConnectionInfo ci = new lornetroModelProcesses.ConnectionInfo();
             ci.Checked = true;
             ci.Processes = 1;
             ci.Connection = (lornetroNetworkConnectionInfo)connection;
@@ -1041,9 +1041,9 @@ namespace nmProjInfo
         {
             System.Collections.Generic.Dictionary<int, int> modelsProcesses = new System.Collections.Generic.Dictionary<int, int>();
 
-            foreach (System.Collections.Generic.KeyValuePair<int, iosoModelProcesses> pair in ModelsProcesses.List)
+            foreach (System.Collections.Generic.KeyValuePair<int, lornetroModelProcesses> pair in ModelsProcesses.List)
             {
-                iosoModelProcesses mp = pair.Value;
+                lornetroModelProcesses mp = pair.Value;
                 int iRes = ProcessesCount(mp);
                 // Keyed by model ID, so Dictionary.Add throws if two entries share a RefID.
                 modelsProcesses.Add(mp.RefID, iRes);
@@ -1051,7 +1051,7 @@ namespace nmProjInfo
 
             return modelsProcesses;
         }
-        public int ProcessesCount(iosoModelProcesses mp)
+        public int ProcessesCount(lornetroModelProcesses mp)
         {
             // NetMachine mode passes 1 instead of the project-wide MaxProcesses.
             return mp.ProcessesCount(Mode == nmProjectMode.NetMachine ? 1 : ModelsProcesses.MaxProcesses);
@@ -1096,7 +1096,7 @@ namespace nmProjInfo
             Dirty |= DirtyFlags.ModelSettings;
         }
 
-        public static bool RestoreConnection(nmModelInfo mi, iosoModelProcesses.ConnectionInfo ci)
+        public static bool RestoreConnection(nmModelInfo mi, lornetroModelProcesses.ConnectionInfo ci)
         {
             // The UID is read as "host:port". Any other number of colon-separated parts, or a port
             // that does not parse, falls back to the model's own IP and Port.
@@ -1164,7 +1164,7 @@ namespace nmProjInfo
             // share a CPU entry.
             foreach (nmModelInfo mi in Models)
             {
-                iosoModelProcesses mps = new iosoModelProcesses();
+                lornetroModelProcesses mps = new lornetroModelProcesses();
                 InitModelProcessNM(mi, mps);
 
                 // InitModelProcessNM always adds exactly one connection, so element 0 is this
@@ -1196,11 +1196,11 @@ namespace nmProjInfo
             }
         }
 
-        public static void InitModelProcessNM(nmModelInfo mi, iosoModelProcesses mps)
+        public static void InitModelProcessNM(nmModelInfo mi, lornetroModelProcesses mps)
         {
             mps.ProcessesLimited = false;
             mps.RefID = (int)mi.ID;
-            iosoModelProcesses.ConnectionInfo ci = new iosoModelProcesses.ConnectionInfo();
+            lornetroModelProcesses.ConnectionInfo ci = new lornetroModelProcesses.ConnectionInfo();
 
             // The return value is ignored. A failed restore already leaves a localhost connection,
             // and only Loop models come back with none.

@@ -96,7 +96,7 @@ namespace nmProjInfo
             if (nmFileParamLinkType.None == fpi.LinkType)
                 return dOptVal;
 
-            string strConverted = nmVariantHelper.ToString(new nmVariant() { dbl = dOptVal, vt = nmVarType.double_ }, System.Globalization.CultureInfo.CurrentCulture);
+            string strConverted = nmVariantHelper.ToString(new nmVariant() { dbl = dOptVal, vt = nmVarType.Double }, System.Globalization.CultureInfo.CurrentCulture);
             bool fixedLen = nmFileParamPosType.Fixed == fpi.PosType;
 
             // With no format length the value's own length is used, so a fixed-width parameter
@@ -724,9 +724,9 @@ namespace nmProjInfo
                     // Assumes each value's parameter is in lsParamsInfo; a value with no matching
                     // parameter gives index -1 and throws.
                     int iIx = lsParamsInfo.IndexOf(fpi);
-                    if (nmVarType.string_ == lsParamsValues.Item(i).Val.vt)
+                    if (nmVarType.String == lsParamsValues.Item(i).Val.vt)
                         arrVal[iIx] = lsParamsValues.Item(i).Val.s;
-                    else if (nmVarType.int_ == lsParamsValues.Item(i).Val.vt)
+                    else if (nmVarType.Integer == lsParamsValues.Item(i).Val.vt)
                         arrVal[iIx] = Math.Round(lsParamsValues.Item(i).Val.dbl);
                     else
                         arrVal[iIx] = lsParamsValues.Item(i).Val.Value;

@@ -65,7 +65,7 @@ namespace nmProjInfo
         {
             // Only a failed deserialization step is handled here; writes and successful reads pass
             // through untouched.
-            if (nmSerializeDirection.sdDeserialize != enuDirection || null == e)
+            if (nmSerializeDirection.Deserialize != enuDirection || null == e)
                 return false;
 
             // The field is matched by its name as text, so renaming bFullProtocolFilter silently
@@ -997,7 +997,7 @@ namespace nmProjInfo
                                                StreamingContext context, FieldInfo fi, Exception e)
         {
             // Only a failed deserialization step is handled here.
-            if (nmSerializeDirection.sdDeserialize != enuDirection || null == e)
+            if (nmSerializeDirection.Deserialize != enuDirection || null == e)
                 return false;
 
             

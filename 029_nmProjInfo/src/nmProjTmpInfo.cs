@@ -133,7 +133,7 @@ namespace nmProjInfo
                             else OutParams.AddNew(uiId, Convert.ToDouble(v));
                             break;
                         case nmProjInfoElemType.ModelFileOutArray:
-                            OutParams.AddNew(uiId, v, nmVarType.VT_NMARRAYVAL);
+                            OutParams.AddNew(uiId, v, nmVarType.Object);
                             break;
                         default:
                             nmShared.SharedLog.AddToLogAssert(

@@ -123,14 +123,14 @@ namespace nmProjInfo
             // NaN is stored as an unknown type rather than as a number, so it reads as having no
             // value.
             Val.vt = double.IsNaN(val)
-                ? nmShared.nmVarType.VT_UNKNOWN
-                : nmShared.nmVarType.VT_R8;
+                ? nmShared.nmVarType.Empty
+                : nmShared.nmVarType.Double;
         }
         public nmParamValue(uint refID, string str)
         {
             RefID = refID;
             Val.s = str;
-            Val.vt = nmShared.nmVarType.VT_BSTR;
+            Val.vt = nmShared.nmVarType.String;
         }
         public nmParamValue(uint refID, string val, IFormatProvider provider)
         {
@@ -198,13 +198,13 @@ namespace nmProjInfo
             return AddNew(uiID, nmVariantHelper.Parse(sVal, provider));
         }
         public nmParamValue AddNew(uint uiID, string sVal)
-            => AddNew(uiID, sVal, nmVarType.VT_BSTR);
+            => AddNew(uiID, sVal, nmVarType.String);
         public nmParamValue AddNew(uint uiID, double dbl)
-            => AddNew(uiID, dbl, nmVarType.VT_R8);
+            => AddNew(uiID, dbl, nmVarType.Double);
         public nmParamValue AddNew(uint uiID, int i)
-            => AddNew(uiID, i, nmVarType.VT_I4);
+            => AddNew(uiID, i, nmVarType.Integer);
         public nmParamValue AddNew(uint uiID, bool b)
-            => AddNew(uiID, new nmVariant() { dbl = b ? -1 : 0, vt = nmVarType.VT_BOOL });
+            => AddNew(uiID, new nmVariant() { dbl = b ? -1 : 0, vt = nmVarType.Boolean });
         public void AddRange(nmParamValueCln nmpvCln)
         {
             if (null == nmpvCln) return;

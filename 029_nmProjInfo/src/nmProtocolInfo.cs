@@ -195,6 +195,7 @@ namespace nmProjInfo
             OutputAbnormal,
             ///<summary>Ненормально рассчитан хотя бы один синтетический параметр.</summary>
             SynteticAbnormal,
+            PointIsNormal = Normal // The same values under the names that other callers use.
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace nmProjInfo
     /// by the constructor when a task is loaded.
     /// </summary>
     [Serializable]
-    public class nmTaskInfo: nmSerializeHelperSiteImpl, ISerializable
+    public class nmTaskInfo: nmSerializeHelperSiteImpl, InmSerializeHelperSite, ISerializable
     {
         /// <summary>
         /// Количество точек сводки по умолчанию
@@ -486,7 +486,7 @@ namespace nmProjInfo
             // This acts only on deserialization (Der) when the field actually failed. Every other
             // call passes through untouched. Each case puts back the same default the field gets
             // at declaration or in the constructor.
-            if (nmSerializeDirection.Der != enuDirection || null == e) return false;
+            if (nmSerializeDirection.Deserialize != enuDirection || null == e) return false;
 
             switch (fi.Name)
             {
@@ -1180,8 +1180,8 @@ namespace nmProjInfo
                 nmRowCheckRetValInfo check;
                 check.In = nmGridRowChecker.GetCellValueStatus(ref ip.InParams);
                 check.Out = nmGridRowChecker.GetCellValueStatus(ref ip.OutParams);
-                if (nmRowCheckRetVal.FilledInStandard != check.In) return false;
-                if (nmRowCheckRetVal.FilledInStandard != check.Out && nmRowCheckRetVal.Empty != check.Out)
+                if (nmRowCheckRetVal.Full != check.In) return false;
+                if (nmRowCheckRetVal.Full != check.Out && nmRowCheckRetVal.Empty != check.Out)
                     return false;
             }
 

@@ -66,7 +66,7 @@ namespace nmProjInfo
         {
             // Only failed field reads during deserialization are repaired; writes and successful
             // reads leave fields untouched.
-            if (nmSerializeDirection.Deserialization != enuDirection
+            if (nmSerializeDirection.Deserialize != enuDirection
                 || null == e)
                 return false;
             // Each case puts back the default of a field that older stored data may lack, so such

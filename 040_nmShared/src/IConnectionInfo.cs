@@ -18,6 +18,7 @@ namespace nmShared
         TCP = TCPRaw, Clss = TCPRaw, lornetroNetwork = TCPRaw, LornetroConnectionModes_TCP = TCPRaw,
         SSH = SSHcommand, SSHCommand = SSHcommand, LornetroConnectionModes_SSH = SSHcommand,
         lornetroDeviceCradle = 2,
+        SharedFolder = 3, LocalFilesPresented = 4, // files reached straight from disk (read by nmProjInfo)
     }
 
     /// <summary>

@@ -10,6 +10,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using WelvoFen;
+using IOSOintNX;
 
 namespace ZennoBex
 {
@@ -724,7 +725,7 @@ namespace ZennoBex
 
                 try
                 {
-                    if (winAPIsupport.GenerateConsoleCtrlEvent(winAPIsupport.CTRL_BREAK_EVENT, (uint)wbProcess.Id))
+                    if (winAPIsupport.GenerateConsoleCtrlEvent((uint)winAPIsupport.EventTypes.CTRL_BREAK_EVENT, (uint)wbProcess.Id))
                     {
                         // Waits up to 60 s for a clean shutdown after the break event.
                         if (!wbProcess.WaitForExit(60000)) { sFailInfo = "Fail on timeout step..."; return false; }
