@@ -20,7 +20,7 @@ namespace nmNvgPnl
     {
     }
 
-    public class NavigationPanelControl : UserControl
+    public class nmNvgPnlCtl : UserControl
     {
 
 
@@ -116,7 +116,7 @@ namespace nmNvgPnl
         }
 #endregion
 
-        public NavigationPanelControl()
+        public nmNvgPnlCtl()
         {
             InitializeComponent();
 
@@ -152,7 +152,7 @@ namespace nmNvgPnl
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NavigationPanelControl));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(nmNvgPnlCtl));
             this.pnlMain = new System.Windows.Forms.Panel();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);

@@ -412,7 +412,7 @@ namespace nmGrid
         private object[,] m_arrValues = null;
         private nmGridColumnInfo[] m_ColumnArr = null;
         private bool m_bGridUpdateViewOnRedraw = false;
-        private nmGridHeaderOrientation m_nmghoHeaderOrientation = nmGridHeaderOrientation.vertical;
+        private nmGridHeaderOrientation m_nmghoHeaderOrientation = nmGridHeaderOrientation.Vertical;
         private int m_iCurRow;
         private int m_iCurCol;
         private Color m_cCurBackColor;
@@ -431,7 +431,7 @@ namespace nmGrid
                 m_bError = true;
                 return 0;
             }
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 for (int i = 0; i < m_arrRowsIndexs.Count; i++)
                 {
@@ -456,7 +456,7 @@ namespace nmGrid
                 m_bError = true;
                 return 0;
             }
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 for (int i = 0; i < m_arrColsIndexs.Count; i++)
                 {
@@ -481,7 +481,7 @@ namespace nmGrid
                 m_bError = true;
                 return -1;
             }
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 if (iGridIndex <= m_iTwbFastGrdFixedRows
                     && m_iTwbFastGrdRows == m_iTwbFastGrdFixedRows)
@@ -510,7 +510,7 @@ namespace nmGrid
                 m_bError = true;
                 return 0;
             }
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 if (iGridIndex < m_iTwbFastGrdFixedCols
                     && m_iTwbFastGrdCols == m_iTwbFastGrdFixedCols)
@@ -560,11 +560,11 @@ namespace nmGrid
         public int BottomRow => m_iTwbFastGrdBottomRow;
         public ArrayList UserVisibleColsArray
         {
-            get => m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_arrColsIndexs : m_arrRowsIndexs;
+            get => m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_arrColsIndexs : m_arrRowsIndexs;
         }
         public ArrayList UserVisibleRowsArray
         {
-            get => m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_arrRowsIndexs : m_arrColsIndexs;
+            get => m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_arrRowsIndexs : m_arrColsIndexs;
         }
         public ArrayList VisibleColsArray => m_arrListColIndexs;
         public int RightCol
@@ -776,7 +776,7 @@ namespace nmGrid
             {
                 try
                 {
-                    bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+                    bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
                     // Maps the cursor's display position to a data column. In horizontal mode the
                     // cursor row plays that role.
                     int iCol = (int)m_arrListColIndexs[bVert ? m_iTwbFastGrdCol : m_iTwbFastGrdRow];
@@ -796,7 +796,7 @@ namespace nmGrid
                     try { oVal = Convert.ToInt32(value); } catch { oVal = value; }
                 }
 
-                bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+                bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
                 int iListPos = bVert ? m_iTwbFastGrdCol : m_iTwbFastGrdRow;
                 if(m_arrValues == null || m_arrListColIndexs == null || iListPos < 0 || iListPos >= m_arrListColIndexs.Count)
                 {
@@ -848,7 +848,7 @@ namespace nmGrid
         {
             if (m_iArrColWidth == null) return;
             if (m_iArrColWidth.Length <= iColIndex || iColIndex < 0) return;
-            int iVal = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? (int)m_arrListColIndexs[iColIndex] : iColIndex;
+            int iVal = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? (int)m_arrListColIndexs[iColIndex] : iColIndex;
             m_iArrColWidth[iVal] = iNewWidth;
             InitGridScrollBars();
             if (get_ColIsVisible(iColIndex)) GridUpdateView();
@@ -866,7 +866,7 @@ namespace nmGrid
             try
             {
                 int iCnt = m_iTwbFastGrdLeftCol;
-                bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+                bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
                 if (iCnt <= iColIndex || (!bVert && iColIndex == 0))
                 {
                     int iFrom = !bVert && iColIndex == 0 || m_iTwbFastGrdFixedCols - 1 == iColIndex ? 0 : iCnt;
@@ -916,7 +916,7 @@ namespace nmGrid
             try
             {
                 int iCnt = m_iTwbFastGrdTopRow;
-                bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+                bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
                 if (iCnt <= iRowIndex || m_iTwbFastGrdFixedRows - 1 == iRowIndex)
                 {
                     int iFrom = ArrayRowIndexToGridRowIndex(iRowIndex);
@@ -963,7 +963,7 @@ namespace nmGrid
         public bool get_RowIsVisible(int iRowIndex)
         {
             if (iRowIndex < 0) return false;
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 if (m_arrRowsIndexs == null) return false;
                 for (int i = 0; i < m_arrRowsIndexs.Count; i++)
@@ -995,7 +995,7 @@ namespace nmGrid
         public bool get_ColIsVisible(int iColIndex)
         {
             if (iColIndex < 0) return false;
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 if (m_arrColsIndexs == null) return false;
                 if (m_ColumnArr == null) return false;
@@ -1025,7 +1025,7 @@ namespace nmGrid
             try
             {
                 if (m_iArrColWidth == null) return 0;
-                bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+                bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
                 return m_iArrColWidth[bVert ? (int)m_arrListColIndexs[iIndex] : iIndex];
             }
             catch
@@ -1038,7 +1038,7 @@ namespace nmGrid
             try
             {
                 int iArrayIndex = ArrayRowIndexToGridRowIndex(iIndex);
-                bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+                bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
                 if (!m_bError)
                 {
                     return m_iArrRowHeight[bVert ? (int)m_arrRowsIndexs[iArrayIndex] : (int)m_arrColsIndexs[iArrayIndex]];
@@ -1213,7 +1213,7 @@ namespace nmGrid
             int iMinW = 10000000;
             ArrayList listInt = new ArrayList();
             if (m_iArrColWidth.Length != 0) listInt.Add(0);
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 for (int i = 0; i < m_iArrColWidth.Length; i++)
                 {
@@ -1241,7 +1241,7 @@ namespace nmGrid
             listInt = new ArrayList();
             int iMinH = 10000000;
             if (m_iArrRowHeight.Length != 0) listInt.Add(0);
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 for (int i = 0; i < m_iArrRowHeight.Length; i++)
                 {
@@ -1279,7 +1279,7 @@ namespace nmGrid
             // The client area can be zero-sized while minimized or before layout. Dividing the bar
             // range by it would be meaningless, so nothing more is done.
             if (iWidth <= 0 || iHeight <= 0) return;
-            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
             // All columns fit, so the bar is disabled and the view snaps back to the first
             // displayed column.
             if (iWidth > m_iColWidthSum)
@@ -1349,7 +1349,7 @@ namespace nmGrid
         /// </summary>
         private void InitHeaderHeight(ref object[,] arrValues, ref nmGridColumnInfo[] ColumnArr)
         {
-            if (!m_bArrRowAutoHeight[0] || m_nmghoHeaderOrientation != nmGridHeaderOrientation.vertical) return;
+            if (!m_bArrRowAutoHeight[0] || m_nmghoHeaderOrientation != nmGridHeaderOrientation.Vertical) return;
             float fMaxHeight = 0;
             int iLen = ColumnArr.Length;
             for (int i = 0; i < iLen; ++i)
@@ -1698,7 +1698,7 @@ namespace nmGrid
             {
                 if (!bOnlyWidth)
                 {
-                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     {
                         // An auto-height row only ever grows. A fixed-height row is set only while
                         // it is still unset (-1).
@@ -1719,7 +1719,7 @@ namespace nmGrid
                 // width is converted to twips.
                 if (cInfo.Width < 0)
                 {
-                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     {
                         if (m_iArrColWidth[iColumnArrIndex] != iWidth)
                         {
@@ -1737,7 +1737,7 @@ namespace nmGrid
                 else
                 {
                     int iCnfgWidth = (int)(cInfo.Width * nmFastGridCtl.TWIP_PER_INCH / dpiX);
-                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     {
                         if (iCnfgWidth != m_iArrColWidth[iColumnArrIndex])
                         {
@@ -1777,7 +1777,7 @@ namespace nmGrid
             int iHeight = (int)(sz.Height * 1440f / _graphics.DpiY);
             if (!bOnlyWidth)
             {
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                 {
                     if ((m_bArrRowAutoHeight[iRow] && (iHeight > m_iArrRowHeight[iRow])) || (!m_bArrRowAutoHeight[iRow] && m_iArrRowHeight[iRow] == -1))
                     {
@@ -1796,7 +1796,7 @@ namespace nmGrid
             {
                 if (cInfo.Width < 0)
                 {
-                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     {
                         if (m_iArrColWidth[iColumnArrIndex] != iWidth)
                         {
@@ -1816,7 +1816,7 @@ namespace nmGrid
                 else
                 {
                     int iCnfgWidth = (int)(cInfo.Width * nmFastGridCtl.TWIP_PER_INCH / _graphics.DpiX);
-                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     {
                         if (iCnfgWidth != m_iArrColWidth[iColumnArrIndex])
                         {
@@ -1888,7 +1888,7 @@ namespace nmGrid
             iRowCount = arrValues.GetLength(0);
             iColCount = arrValues.GetLength(1);
 
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 // Without existing size arrays a partial init cannot work, so the init is upgraded
                 // to a full one.
@@ -1973,7 +1973,7 @@ namespace nmGrid
             iRowCount = arrValues.GetLength(0);
             iColCount = arrValues.GetLength(1);
 
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 if (igtInitType == InitGridType.FullInit || igtInitType == InitGridType.AllColumnWidth)
                 {
@@ -2213,7 +2213,7 @@ namespace nmGrid
                 // Redraw is turned off around the cell-by-cell fill so the grid paints once. The
                 // finally block restores it even if the fill throws.
                 GridRedraw = false;
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     GridUpdateView(m_iTwbFastGrdTopRow, m_iTwbFastGrdLeftCol);
                 else GridUpdateView(m_iTwbFastGrdLeftCol, m_iTwbFastGrdTopRow);
             }
@@ -2331,7 +2331,7 @@ namespace nmGrid
             m_ColumnArr = ColumnArr;
             m_nmghoHeaderOrientation = nmghoHeaderOrientation;
             bool bFire = false;
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 if (m_iArrRowHeight == null || m_iArrColWidth == null ||
                     m_iArrRowHeight.Length != arrValues.GetLength(0) ||
@@ -2361,7 +2361,7 @@ namespace nmGrid
             int iRows;
             int iCols;
             int iLen;
-            if (this.m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (this.m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 if (m_iTwbFastGrdFixedCols <= 0) return;
                 iLen = m_iTwbFastGrdFixedCols;
@@ -2378,12 +2378,12 @@ namespace nmGrid
             iRows = arrRowsIndexs.Count;
             iCols = arrColsIndexs.Count;
             string sTemp = null;
-            int iFCols = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_iTwbFastGrdFixedCols : m_iTwbFastGrdFixedRows;
+            int iFCols = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_iTwbFastGrdFixedCols : m_iTwbFastGrdFixedRows;
             for (int iCol = 0; iCol < iFCols; iCol++)
             {
                 int i = (int)arrColsIndexs[iCol];
                 nmGridColumnInfo cInfo = m_ColumnArr[i];
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                 {
                     // Selecting the whole column range lets the following Cell* assignments style
                     // it in one call, because GridUpdateView sets FillStyle to repeat.
@@ -2413,7 +2413,7 @@ namespace nmGrid
                 grdMain.CellFontSize = cInfo.Font.Size;
                 grdMain.CellFontStrikeThrough = cInfo.Font.Strikeout;
                 grdMain.CellFontUnderline = cInfo.Font.Underline;
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                 {
                     grdMain.set_ColWidth(iCol, m_iArrColWidth[i]);
                 }
@@ -2451,7 +2451,7 @@ namespace nmGrid
                     {
                         sTemp = Format(ValueToString(m_arrValues[iInd, i]), cInfo.Format);
                     }
-                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     {
                         grdMain.set_TextMatrix(iRow, iCol, sTemp);
                     }
@@ -2514,7 +2514,7 @@ namespace nmGrid
         /// </summary>
         public void GridUpdateFixedRow(ArrayList arrColsIndexs, ArrayList arrRowsIndexs)
         {
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 if (m_iTwbFastGrdFixedRows <= 0) return;
             }
@@ -2528,7 +2528,7 @@ namespace nmGrid
             {
                 int i = (int)arrColsIndexs[iCol];
                 nmGridColumnInfo cInfo = m_ColumnArr[i];
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                 {
                     grdMain.Row = 0;
                     grdMain.Col = iCol;
@@ -2567,7 +2567,7 @@ namespace nmGrid
                     grdMain.CellPicture = null;
                 }
 
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                 {
                     grdMain.set_ColWidth(iCol, m_iArrColWidth[i]);
                 }
@@ -2575,7 +2575,7 @@ namespace nmGrid
                 {
                     grdMain.set_RowHeight(iCol, m_iArrRowHeight[iCol]);
                 }
-                int iFRows = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_iTwbFastGrdFixedRows : m_iTwbFastGrdFixedCols;
+                int iFRows = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_iTwbFastGrdFixedRows : m_iTwbFastGrdFixedCols;
                 for (int iRow = 0; iRow < iFRows; iRow++)
                 {
                     int iInd = (int)arrRowsIndexs[iRow];
@@ -2616,7 +2616,7 @@ namespace nmGrid
                             sTemp = Format(ValueToString(m_arrValues[iInd, i]), cInfo.Format);
                         }
                     }
-                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     {
                         grdMain.set_TextMatrix(iRow, iCol, sTemp);
                     }
@@ -2624,7 +2624,7 @@ namespace nmGrid
                     {
                         grdMain.set_TextMatrix(iCol, iRow, sTemp);
                     }
-                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     {
                         grdMain.set_RowHeight(iRow, m_iArrRowHeight[(int)arrRowsIndexs[iRow]]);
                     }
@@ -2646,10 +2646,10 @@ namespace nmGrid
             ArrayList arrList = new ArrayList();
             int iStrWidth = 0;
             int iFrom = 0;
-            int iFixedCols = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_iTwbFastGrdFixedCols : m_iTwbFastGrdFixedRows;
+            int iFixedCols = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_iTwbFastGrdFixedCols : m_iTwbFastGrdFixedRows;
             for (; iFrom < iFixedCols; iFrom++)
             {
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     iStrWidth += m_iArrColWidth[iFrom];
                 else iStrWidth += m_iArrRowHeight[iFrom];
                 arrList.Add(iFrom);
@@ -2664,7 +2664,7 @@ namespace nmGrid
                 iGridIndex = m_ColumnArr[iFrom].GridIndex;
                 if (m_ColumnArr[iFrom].Visible)
                 {
-                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                         iStrWidth += m_iArrColWidth[iFrom];
                     else iStrWidth += m_iArrRowHeight[iFrom];
                     arrList.Add(iFrom);
@@ -2695,20 +2695,20 @@ namespace nmGrid
             ArrayList arrList = new ArrayList();
             int iStrHeight = 0;
             int iFrom = 0;
-            int iFixedRows = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_iTwbFastGrdFixedRows : m_iTwbFastGrdFixedCols;
+            int iFixedRows = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_iTwbFastGrdFixedRows : m_iTwbFastGrdFixedCols;
             for (; iFrom < iFixedRows; iFrom++)
             {
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     iStrHeight += m_iArrRowHeight[iFrom];
                 else iStrHeight += m_iArrColWidth[iFrom];
                 arrList.Add(iFrom);
                 if (iStrHeight > iGridHeight) return arrList;
             }
             if (iFrom < iFromRow) iFrom = iFromRow;
-            iFixedRows = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_iArrRowHeight.Length : m_iArrColWidth.Length;
+            iFixedRows = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_iArrRowHeight.Length : m_iArrColWidth.Length;
             for (; iFrom < iFixedRows; iFrom++)
             {
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     iStrHeight += m_iArrRowHeight[iFrom];
                 else iStrHeight += m_iArrColWidth[iFrom];
                 arrList.Add(iFrom);
@@ -2732,7 +2732,7 @@ namespace nmGrid
         
         public void UpdateIndexes()
         {
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                 UpdateIndexes(m_iTwbFastGrdTopRow, m_iTwbFastGrdLeftCol);
             else UpdateIndexes(m_iTwbFastGrdLeftCol, m_iTwbFastGrdTopRow);
         }
@@ -2749,7 +2749,7 @@ namespace nmGrid
             int iWidth = PixelToTwipH(((Control)grdMain).ClientRectangle.Width);
             int iHeight = PixelToTwipV(((Control)grdMain).ClientRectangle.Height);
             ArrayList arrCol = null, arrRow = null;
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 arrCol = GetVisibleColumns(iFromCol, iWidth);
                 arrRow = GetVisibleRows(iFromRow, iHeight);
@@ -2761,7 +2761,7 @@ namespace nmGrid
             }
             m_arrColsIndexs = arrCol;
             m_arrRowsIndexs = arrRow;
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 if (m_arrRowsIndexs.Count > 0)
                     m_iTwbFastGrdBottomRow = (int)m_arrRowsIndexs[m_arrRowsIndexs.Count - 1];
@@ -2852,7 +2852,7 @@ namespace nmGrid
                 int iArrRowsIndexsCount = m_arrRowsIndexs.Count;
                 int iArrColsIndexsCount = m_arrColsIndexs.Count;
                 grdMain.Clear();
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                 {
                     m_iTwbFastGrdCols = iArrColsIndexsCount;
                     grdMain.Cols = iArrColsIndexsCount;
@@ -2878,12 +2878,12 @@ namespace nmGrid
                 {
                     RestoreCursorFromVoidArea();
                     grdMain.FillStyle = MSFlexGridLib.FillStyleSettings.flexFillRepeat;
-                    int iStart = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_iTwbFastGrdFixedCols : m_iTwbFastGrdFixedRows;
+                    int iStart = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_iTwbFastGrdFixedCols : m_iTwbFastGrdFixedRows;
                     for (int iCol = iStart; iCol < m_arrColsIndexs.Count; iCol++)
                     {
                         int i = (int)m_arrColsIndexs[iCol];
                         nmGridColumnInfo cInfo = m_ColumnArr[i];
-                        if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                        if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                         {
                             grdMain.Col = iCol;
                             if (grdMain.Rows > m_iTwbFastGrdFixedRows)
@@ -2918,16 +2918,16 @@ namespace nmGrid
                         grdMain.CellFontStrikeThrough = cInfo.Font.Strikeout;
                         grdMain.CellFontUnderline = cInfo.Font.Underline;
 
-                        if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                        if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                             grdMain.set_ColWidth(iCol, m_iArrColWidth[i]);
                         else grdMain.set_RowHeight(iCol, m_iArrRowHeight[i]);
-                        int iStart1 = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_iTwbFastGrdFixedRows : m_iTwbFastGrdFixedCols;
+                        int iStart1 = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_iTwbFastGrdFixedRows : m_iTwbFastGrdFixedCols;
                         for (int iRow = iStart1; iRow < iArrRowsIndexsCount; iRow++)
                         {
                             int nDataRow = (int)m_arrRowsIndexs[iRow];
                             string s = GetCellText(i, nDataRow);
 
-                            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                             {
                                 grdMain.set_TextMatrix(iRow, iCol, s);
                             }
@@ -2941,7 +2941,7 @@ namespace nmGrid
                     // column.
                     for (int iRow = 0; iRow < iArrRowsIndexsCount; iRow++)
                     {
-                        if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                        if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                         {
                             grdMain.set_RowHeight(iRow, m_iArrRowHeight[(int)m_arrRowsIndexs[iRow]]);
                         }
@@ -2955,7 +2955,7 @@ namespace nmGrid
                     // visible.
                     int iLeftCol = m_arrColsIndexs != null && m_arrColsIndexs.Count > 1 ?
                         (int)m_arrColsIndexs[grdMain.FixedCols] : 0;
-                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                    if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                     {
                         if (!_bSkipFireEvent) FirehAfterMPntBeforeSlctPnt(iFromRow, iLeftCol, m_iTwbFastGrdBottomRow, m_iTwbFastGrdRightCol);
                     }
@@ -2998,7 +2998,7 @@ namespace nmGrid
                 SizeF sz = _graphics.MeasureString(sVal, cInfo.Font);
                 int iWidth = (int)(sz.Width * 1440f / _graphics.DpiX);
                 int iHeight = (int)(sz.Height * 1440f / _graphics.DpiY);
-                int indToTest = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? iArrColIndex : iArrRowIndex;
+                int indToTest = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? iArrColIndex : iArrRowIndex;
                 int iDefault = (int)m_iArrColWidth[indToTest];
                 if (iDefault < iWidth)
                 {
@@ -3080,7 +3080,7 @@ namespace nmGrid
         {
             if (!get_RowIsVisible(m_iTwbFastGrdRow)) return;
             if (!get_ColIsVisible(m_iTwbFastGrdCol)) return;
-            bool bVertical = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+            bool bVertical = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
             int iRow = ArrayRowIndexToGridRowIndex(bVertical ?
                 m_iTwbFastGrdRow :
                 (int)m_arrListColIndexs[m_iTwbFastGrdRow]);
@@ -3162,7 +3162,7 @@ namespace nmGrid
         /// </summary>
         private void DrawCursorCell()
         {
-            bool bVert = nmGridHeaderOrientation.vertical == HeaderOrientation;
+            bool bVert = nmGridHeaderOrientation.Vertical == HeaderOrientation;
             if (bVert && m_iTwbFastGrdRow == 0 ||
                 !bVert && m_iTwbFastGrdCol == 0)
             {
@@ -3191,7 +3191,7 @@ namespace nmGrid
         /// </summary>
         private void DrawSelectCells(ArrayList arrColsIndexs, ArrayList arrRowsIndexs)
         {
-            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
             int iArrRowsIndexsCount = arrRowsIndexs.Count;
             int iArrColsIndexsCount = arrColsIndexs.Count;
             int iColCur, iColSel, iRowCur, iRowSel;
@@ -3209,7 +3209,7 @@ namespace nmGrid
                 iRowCur = m_iTwbFastGrdCol;
                 iRowSel = m_iTwbFastGrdColSel;
             }
-            int iFixed = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_iTwbFastGrdFixedCols : m_iTwbFastGrdFixedRows;
+            int iFixed = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_iTwbFastGrdFixedCols : m_iTwbFastGrdFixedRows;
             for (int iCol = iFixed; iCol < arrColsIndexs.Count; iCol++)
             {
                 int i = (int)arrColsIndexs[iCol];
@@ -3222,7 +3222,7 @@ namespace nmGrid
                     continue;
                 }
                 int iFirstVert = -1, iSecondVert = -1;
-                int iFixedRows = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? m_iTwbFastGrdFixedRows : m_iTwbFastGrdFixedCols;
+                int iFixedRows = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? m_iTwbFastGrdFixedRows : m_iTwbFastGrdFixedCols;
                 for (int iRow = iFixedRows;
                         iRow < iArrRowsIndexsCount; iRow++)
                 {
@@ -3243,7 +3243,7 @@ namespace nmGrid
                 {
                     iSecondVert = iFirstVert;
                 }
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                 {
                     grdMain.Row = iFirstVert;
                     grdMain.Col = iCol;
@@ -3300,7 +3300,7 @@ namespace nmGrid
             }
             bool bOldRedraw = GridRedraw;
             bool bSetBorders = true;
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 iArrCol = GetTWBFastGridIndex(iArrCol);
                 if (iArrCol == 0 && m_iTwbFastGrdFixedCols > 0) return true; // А так заколебало пытаться выделить пустой столбец
@@ -3364,7 +3364,7 @@ namespace nmGrid
             int iArrCol = GridColIndexToArrayColIndex(iCol);
             if (m_bError) return;
             bool bOldRedraw = GridRedraw;
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 iArrCol = GetTWBFastGridIndex(iArrCol);
                 if (iArrCol == 0 && m_iTwbFastGrdFixedCols > 0) return; // А так заколебало пытаться выделить пустой столбец
@@ -3426,7 +3426,7 @@ namespace nmGrid
             int iHeight = 0;
             int iRow = iBottomRow;
             int iRowLast = 0;
-            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
             while (iHeight < iGridHeight && (bUp ? iRow >= 0 : iRow < Rows))
             {
                 iHeight += get_RowHeight(iRow);
@@ -3496,7 +3496,7 @@ namespace nmGrid
                 RowSel++;
             }
             int iGridHeight = PixelToTwipV(((Control)grdMain).ClientRectangle.Height);
-            int iGridRow = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical ? ArrayRowIndexToGridRowIndex(RowSel) :
+            int iGridRow = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical ? ArrayRowIndexToGridRowIndex(RowSel) :
                 ArrayRowIndexToGridRowIndex((int)m_arrListColIndexs[GetTWBFastNextPrevArrayVisibleIndex(RowSel, false)]);
             if (!get_RowIsVisible(RowSel) ||
                 grdMain.get_RowPos(iGridRow) + grdMain.get_RowHeight(iGridRow) > 
@@ -3521,7 +3521,7 @@ namespace nmGrid
         }
         public void MoveSelCurRight()
         {
-            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
             if (m_iTwbFastGrdRows - m_iTwbFastGrdFixedRows <= 0) return;
             if (m_iTwbFastGrdRow - m_iTwbFastGrdFixedRows < 0) return;
             if (Col + 1 <= Cols - 1)
@@ -3554,7 +3554,7 @@ namespace nmGrid
             int iWidth = 0;
             int iCol = iRightCol;
             int iColLast = 0;
-            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
             while (iWidth < iGridWidth && iCol >= 0)
             {
                 iWidth += get_ColWidth(iCol);
@@ -3585,7 +3585,7 @@ namespace nmGrid
         }
         public void MoveSelCurDown()
         {
-            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
             if (m_iTwbFastGrdRows - m_iTwbFastGrdFixedRows <= 0) return;
             if (m_iTwbFastGrdRow < Rows - 1)
             {
@@ -3616,7 +3616,7 @@ namespace nmGrid
             int iHeight = 0;
             int iRow = iBottomRow;
             int iRowLast = 0;
-            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical;
+            bool bVert = m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical;
             while (iHeight < iGridHeight && iRow >= 0)
             {
                 iHeight += get_RowHeight(iRow);
@@ -3649,7 +3649,7 @@ namespace nmGrid
                 {
                     return iCol;
                 }
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical)
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical)
                 {
                     if (m_ColumnArr[iCol].Visible)
                     {
@@ -3671,7 +3671,7 @@ namespace nmGrid
                 {
                     return iRow;
                 }
-                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.vertical) iHeight += m_iArrRowHeight[iRow];
+                if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Vertical) iHeight += m_iArrRowHeight[iRow];
                 else
                 {
                     if (m_ColumnArr[iRow].Visible) iHeight += m_iArrRowHeight[iRow];
@@ -3727,7 +3727,7 @@ namespace nmGrid
         public bool ColorToRow(int iArrRowIndex,
             Color clrBackColor, Color clrForeColor)
         {
-            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.horizontal)
+            if (m_nmghoHeaderOrientation == nmGridHeaderOrientation.Horizontal)
             {
                 int i = ArrayColIndexToGridColIndex(iArrRowIndex);
                 if (m_bError) return false;

@@ -118,7 +118,7 @@ namespace nmGrid
                 // The moved block is selected again at its new place. A column is a grid column in
                 // vertical orientation and a grid row in horizontal orientation, so the selection
                 // axes are swapped.
-                if (HeaderOrientation == nmShared.nmGridHeaderOrientation.hoVertical)
+                if (HeaderOrientation == nmShared.nmGridHeaderOrientation.Vertical)
                 {
                     Grid.Row = 1;
                     Grid.Col = rememberedNewVisibleColIndex;
@@ -250,7 +250,7 @@ namespace nmGrid
         /// </summary>
         public bool CellUpdate(int iArrRow, int iArrCol)
         {
-            bool bH = m_HeaderOrientation == nmGridHeaderOrientation.hoHorizontal;
+            bool bH = m_HeaderOrientation == nmGridHeaderOrientation.Horizontal;
             nmGridColumnInfo columnInfo = m_ColumnArr[iArrCol];
             if(columnInfo == null)
             {
@@ -326,7 +326,7 @@ namespace nmGrid
                     if(columnInfo.Visible == false)
                         iValueArrColDimCount--;
 
-                if(m_HeaderOrientation == nmGridHeaderOrientation.hoHorizontal)
+                if(m_HeaderOrientation == nmGridHeaderOrientation.Horizontal)
                 {
                     grdMain.Cols = iValueArrRowDimCount;
                     grdMain.Rows = iValueArrColDimCount;
@@ -370,7 +370,7 @@ namespace nmGrid
         /// </summary>
         private bool ColumnUpdate(int iArrCol, int iRowFrom, int iRowTo)
         {
-            bool bH = m_HeaderOrientation == nmGridHeaderOrientation.hoHorizontal;
+            bool bH = m_HeaderOrientation == nmGridHeaderOrientation.Horizontal;
             nmGridColumnInfo columnInfo = m_ColumnArr[iArrCol];
             if(columnInfo == null)
             {
@@ -456,7 +456,7 @@ namespace nmGrid
 
             bool bHColHeader = (2 & (int)(m_HeaderStyle)) != 0;
             bool bHRowHeader = (1 & (int)(m_HeaderStyle)) != 0;
-            bool bIsHorizontal = m_HeaderOrientation == nmGridHeaderOrientation.hoHorizontal;
+            bool bIsHorizontal = m_HeaderOrientation == nmGridHeaderOrientation.Horizontal;
 
             bool bColVisHeader = bIsHorizontal ? bHRowHeader : bHColHeader;
             bool bRowVisHeader = bIsHorizontal ? bHColHeader : bHRowHeader;
@@ -497,7 +497,7 @@ namespace nmGrid
         /// </summary>
         protected Point GridIndexToArrayIndex(Point ptGridIndex)
         {
-            bool bHor = m_HeaderOrientation == nmGridHeaderOrientation.hoHorizontal;
+            bool bHor = m_HeaderOrientation == nmGridHeaderOrientation.Horizontal;
             Point ptData = new Point();
 
             int iGridColIndex = bHor ? ptGridIndex.Y : ptGridIndex.X;
@@ -517,7 +517,7 @@ namespace nmGrid
 
         protected Point GridIndexFromArrayIndex(Point ptArrIndex)
         {
-            bool bHor = m_HeaderOrientation == nmGridHeaderOrientation.hoHorizontal;
+            bool bHor = m_HeaderOrientation == nmGridHeaderOrientation.Horizontal;
             Point pt = new Point();
 
             int iData = ptArrIndex.X;
@@ -605,7 +605,7 @@ namespace nmGrid
         {
             get
             {
-                int iCurVisIndex = m_HeaderOrientation == nmGridHeaderOrientation.hoHorizontal ? grdMain.RowSel : grdMain.ColSel;
+                int iCurVisIndex = m_HeaderOrientation == nmGridHeaderOrientation.Horizontal ? grdMain.RowSel : grdMain.ColSel;
                 if(m_ColumnArr == null || iCurVisIndex < 0)
                     return null;
 
@@ -938,7 +938,7 @@ namespace nmGrid
                     }
                 }
 
-                bool bH = this.m_HeaderOrientation == nmGridHeaderOrientation.hoHorizontal;
+                bool bH = this.m_HeaderOrientation == nmGridHeaderOrientation.Horizontal;
                 // A selection that starts on a header line is moved onto the first data line. Bit
                 // 2 marks a header row in horizontal orientation and a header column in vertical
                 // orientation.
@@ -1079,7 +1079,7 @@ namespace nmGrid
             //fill clipboard
             System.Text.StringBuilder sBuilder = new System.Text.StringBuilder(iBufCapacity);
 
-            if(m_HeaderOrientation == nmGridHeaderOrientation.hoVertical)
+            if(m_HeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 for(int row = iRowSelStart; row <= iRowSelEnd; row ++) 
                 {
@@ -1127,7 +1127,7 @@ namespace nmGrid
             //fill clipboard
             System.Text.StringBuilder sBuilder = new System.Text.StringBuilder(iBufCapacity);
 
-            if(m_HeaderOrientation == nmGridHeaderOrientation.hoVertical)
+            if(m_HeaderOrientation == nmGridHeaderOrientation.Vertical)
             {
                 for(int row = iRowSelStart; row <= iRowSelEnd; row ++) 
                 {

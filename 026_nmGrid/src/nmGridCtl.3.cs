@@ -9,16 +9,12 @@ using System.IO;
 using System.ComponentModel;
 using System.Data.SqlTypes;
 using nmShared;
-using nmWinGui;
 using nmWinControls;
-using nmDBConst;
 using nmSharedConst;
 using nmShared2;
 using static nmMUI.nmMUISupport;
-using nmDBCompare;
 using MSFlexGridLib;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.Compatibility.VB6;
 using Microsoft.Win32;
 
 namespace nmGrid
@@ -46,7 +42,7 @@ namespace nmGrid
             // With headers across the width, grid rows hold array columns and grid columns hold
             // array rows, so the start and end pairs are swapped into array terms before anything
             // else uses them.
-            if (m_HeaderOrientation == nmGridHeaderOrientation.ghoInWidth)
+            if (m_HeaderOrientation == nmGridHeaderOrientation.Horizontal)
             {
                 int iFake = iColSelStart;
                 iColSelStart = iRowSelStart;
@@ -157,7 +153,7 @@ namespace nmGrid
             using (FileStream fsInfMessage = new FileStream(sPathToFile, FileMode.Create, FileAccess.Write, FileShare.Write))
             {
                 Encoding enc = Encoding.GetEncoding(1251);
-                if (m_HeaderOrientation == nmGridHeaderOrientation.ghoInHeight)
+                if (m_HeaderOrientation == nmGridHeaderOrientation.Vertical)
                     for (int iRowIndex = iRowSelStart; iRowIndex <= iRowSelEnd; iRowIndex++)
                     {
                         StringBuilder sbInfMessage = new StringBuilder();
@@ -658,7 +654,7 @@ namespace nmGrid
                         {
                             if (oCurrField == m_ValueArr[i, 0])
                             {
-                                    if (nmGridHeaderOrientation.ghoInHeight == HeaderOrientation)
+                                    if (nmGridHeaderOrientation.Vertical == HeaderOrientation)
                                     grdMain.Row = i;
                                     else
                                 grdMain.Col = i;
@@ -814,7 +810,7 @@ namespace nmGrid
                 FireColumnResize(iColIndex, iNewWidth);
                 // A user width is stored in the column info only in height orientation; there grid
                 // columns are array columns, so the index lines up.
-                if (!m_CellAutoWidth && nmGridHeaderOrientation.ghoInHeight == m_HeaderOrientation &&
+                if (!m_CellAutoWidth && nmGridHeaderOrientation.Vertical == m_HeaderOrientation &&
                     m_ColumnArr != null && iColIndex < m_ColumnArr.Length && iColIndex >= 0)
                 {
                     m_ColumnArr[iColIndex].Default = false;
@@ -866,7 +862,7 @@ namespace nmGrid
                 return -1F;
             // In width orientation the visible row index is mapped through the column mapping,
             // because grid rows then hold array columns.
-            int iArrRowIndex = m_HeaderOrientation == nmGridHeaderOrientation.ghoInHeight ? 
+            int iArrRowIndex = m_HeaderOrientation == nmGridHeaderOrientation.Vertical ? 
                 iVisibleGridRowIndex : ArrFromVisibleColIndex(iVisibleGridRowIndex);
                 
             return grdMain.PixelFromTwipVFloat(grdMain.get_RowHeight(iArrRowIndex));
@@ -895,7 +891,7 @@ namespace nmGrid
                 int iOldHeight = grdMain.get_RowHeight(iVisibleGridRowIndex);
                 if (iNewHeight == iOldHeight)
                     return iNewHeight;
-                int iArrRowIndex = m_HeaderOrientation == nmGridHeaderOrientation.ghoInHeight ?
+                int iArrRowIndex = m_HeaderOrientation == nmGridHeaderOrientation.Vertical ?
                     iVisibleGridRowIndex : ArrFromVisibleColIndex(iVisibleGridRowIndex);
                 if (iNewHeight < grdMain.PixelToTwipV(ciMinRowHeight))
                     iNewHeight = grdMain.PixelToTwipV(ciMinRowHeight);
@@ -915,7 +911,7 @@ namespace nmGrid
             if (iVisibleGridRowIndex < 0 ||
                 iVisibleGridRowIndex >= grdMain.Rows)
                 return -1;
-            int iArrRowIndex = m_HeaderOrientation == nmGridHeaderOrientation.ghoInHeight ?
+            int iArrRowIndex = m_HeaderOrientation == nmGridHeaderOrientation.Vertical ?
                 iVisibleGridRowIndex : ArrFromVisibleColIndex(iVisibleGridRowIndex);
             return grdMain.PixelFromTwipV(grdMain.get_RowPos(iArrRowIndex));
         }
@@ -925,7 +921,7 @@ namespace nmGrid
             if (iVisibleGridRowIndex < 0 ||
                 iVisibleGridRowIndex >= grdMain.Rows)
                 return -1;
-            int iArrRowIndex = m_HeaderOrientation == nmGridHeaderOrientation.ghoInHeight ?
+            int iArrRowIndex = m_HeaderOrientation == nmGridHeaderOrientation.Vertical ?
                 iVisibleGridRowIndex : ArrFromVisibleColIndex(iVisibleGridRowIndex);
             return grdMain.PixelFromTwipV(grdMain.get_RowPos(iArrRowIndex) +
                 grdMain.get_RowHeight(iArrRowIndex));
@@ -955,7 +951,7 @@ namespace nmGrid
                 // columns still reads the cursor.
                 if (grdMain.Cols <= 0 && grdMain.Rows <= 0)
                     return -1;
-                return ArrFromVisibleColIndex(nmGridHeaderOrientation.ghoInHeight == m_HeaderOrientation ? grdMain.Col : grdMain.Row);
+                return ArrFromVisibleColIndex(nmGridHeaderOrientation.Vertical == m_HeaderOrientation ? grdMain.Col : grdMain.Row);
             }
         }
 
@@ -965,14 +961,14 @@ namespace nmGrid
             {
                 if (grdMain.Cols <= 0 && grdMain.Rows <= 0)
                     return 0;
-                return ArrFromVisibleColIndex(nmGridHeaderOrientation.ghoInHeight == m_HeaderOrientation ? grdMain.ColSel : grdMain.RowSel);
+                return ArrFromVisibleColIndex(nmGridHeaderOrientation.Vertical == m_HeaderOrientation ? grdMain.ColSel : grdMain.RowSel);
             }
         }
         
         private System.Drawing.Point ArrFromGridIndexs(int iCol, int iRow)
         {
-            return new System.Drawing.Point(ArrFromVisibleColIndex(nmGridHeaderOrientation.ghoInHeight == m_HeaderOrientation ? iCol : iRow),
-                nmGridHeaderOrientation.ghoInHeight == m_HeaderOrientation ? iRow : iCol);
+            return new System.Drawing.Point(ArrFromVisibleColIndex(nmGridHeaderOrientation.Vertical == m_HeaderOrientation ? iCol : iRow),
+                nmGridHeaderOrientation.Vertical == m_HeaderOrientation ? iRow : iCol);
         }
 
         public int CurrentRowIndex

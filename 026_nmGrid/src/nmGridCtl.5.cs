@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using nmShared;
 using nmSharedConst;
-using nmMUISupport;
 
 
 namespace nmGrid

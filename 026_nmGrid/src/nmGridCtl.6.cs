@@ -16,26 +16,6 @@ using nmShared;
 
 namespace nmGrid
 {
-    /// <summary>
-    /// Handlers return false to forbid deleting the row range; with no handler attached deletion is
-    /// allowed.
-    /// </summary>
-    public delegate bool nmEventHandlerRowsDeleteIsEnabled(object sender, int iRowIndexFrom, int iRowIndexTo);
-    public delegate void nmEventHandlerBeforeUserInterfaceOperation(object sender);
-    public delegate void nmEventHandlerDoSpecFunc(object sender, int iRowIndexFrom, int iRowIndexTo);
-    public delegate void nmEventHandlerDoAddRow(object sender);
-    public delegate void nmEventHandlerAfterUserInterfaceOperation(object sender);
-    public delegate void nmEventHandlerModifyMenuBeforePopUp(object sender, ContextMenu menu);
-    public delegate void nmEventHandlerAfterPaint(object sender, int iTop, int iLeft, int iBottom, int iRight);
-    public delegate void nmEventHandlerShowFilters(object sender);
-    public delegate string nmEventHandlerQueryTableString(object sender);
-    public delegate nmGridCtl nmEventHandlerQueryFilterGrid(object sender);
-    public delegate bool nmEventHandlerGridMouseMoveLogical(object sender, int iRow, int iCol);
-    /// <summary>
-    /// The handler sets bHandled to true when its return value should decide the menu item's
-    /// enabled state; otherwise the grid applies its own default rule.
-    /// </summary>
-    public delegate bool nmEventHandlerIsMainVerbEnabled(object sender, nmMainVerbs nmVerb, out bool bHandled);
 
     public partial class nmGridCtl : UserControl
     {
@@ -901,7 +881,7 @@ namespace nmGrid
                 bool deleteRowsAllowed = isr1;
                 
                 int flagsOfUserOperationsEnabled = this.FlagsOfUserOperationsEnabled;
-                bool isOrientedNormal = this.HeaderOrientation == nmGridHeaderOrientation.nmGridHeaderDefault;
+                bool isOrientedNormal = this.HeaderOrientation == nmGridHeaderOrientation.Vertical;
 
                 // Visibility comes from the m_FlagsOfUserOperationsEnabled field, and enabled
                 // state comes from the IsMainVerbEnabled handler, falling back to the local

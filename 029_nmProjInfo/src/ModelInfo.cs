@@ -80,7 +80,7 @@ namespace nmProjInfo
             if (Delay <= 0)
                 return true;
 
-            var ts = new DateTime().NowUTC().Subtract(_lastAuto);
+            var ts = DateTimeExtension.NowUTC().Subtract(_lastAuto);
             if (ts.TotalMinutes < Delay)
                 return false;
 
@@ -92,7 +92,7 @@ namespace nmProjInfo
         /// </summary>
         public void CommitAutoUpdate()
         {
-            ResetAutoUpdateLastDate(new DateTime().NowUTC());
+            ResetAutoUpdateLastDate(DateTimeExtension.NowUTC());
 
         }
 

@@ -638,7 +638,7 @@ namespace nmProjInfo {
 		}
 
 		public string ChooseModel() {
-			using (OpenFileDialog fd = new OpenFileDialog()) {
+			using (System.Windows.Forms.OpenFileDialog fd = new System.Windows.Forms.OpenFileDialog()) {
 				fd.Title = nmMessageBox.WrapCaption(nmMUISupport.cs_OpenFileDialog_Caption);
 				fd.CheckPathExists = true;
 				fd.CheckFileExists = true;

@@ -23,11 +23,11 @@ namespace nmProjInfo
         /// </summary>
         private static void XmlAppendParamCln (System.Xml.XmlNode nodeParent, nmParamValueCln cln, string clnName)
         {
-            System.Xml.XmlNode nodeCln = nmShared.XmlHelper.XmlAppendNode(nodeParent.OwnerDocument, nodeParent, clnName);
+            System.Xml.XmlNode nodeCln = nmShared.XmlHelper.XmlAppendNode(nodeParent.OwnerDocument, nodeParent, clnName, null);
 
             foreach (nmParamValue pv in cln)
             {
-                System.Xml.XmlNode nodeItem = nmShared.XmlHelper.XmlAppendNode(nodeParent.OwnerDocument, nodeCln, "Item");
+                System.Xml.XmlNode nodeItem = nmShared.XmlHelper.XmlAppendNode(nodeParent.OwnerDocument, nodeCln, "Item", null);
                 nmShared.XmlHelper.XmlAppendAtribute(nodeParent.OwnerDocument, nodeItem, "RefID", pv.RefID.ToString());
                 // Values are written with the current thread culture, and XmlFillParamCln reads
                 // them back with the same culture. Changing the culture between save and load can
@@ -45,11 +45,11 @@ namespace nmProjInfo
             if (arr == null)
                 return;
 
-            System.Xml.XmlNode nodeCln = nmShared.XmlHelper.XmlAppendNode(nodeParent.OwnerDocument, nodeParent, clnName);
+            System.Xml.XmlNode nodeCln = nmShared.XmlHelper.XmlAppendNode(nodeParent.OwnerDocument, nodeParent, clnName, null);
 
             foreach (nmOptimizerLib.AMAnInVal pv in arr)
             {
-                System.Xml.XmlNode nodeItem = nmShared.XmlHelper.XmlAppendNode(nodeParent.OwnerDocument, nodeCln, "Item");
+                System.Xml.XmlNode nodeItem = nmShared.XmlHelper.XmlAppendNode(nodeParent.OwnerDocument, nodeCln, "Item", null);
                 nmShared.XmlHelper.XmlAppendAtribute(nodeParent.OwnerDocument, nodeItem, "ID", pv.iID.ToString());
                 nmShared.XmlHelper.XmlAppendAtribute(nodeParent.OwnerDocument, nodeItem, "Val", pv.dVal.ToString(System.Threading.Thread.CurrentThread.CurrentCulture));
             }
@@ -148,13 +148,13 @@ namespace nmProjInfo
                     objXmlDoc.CreateProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-8\"");
                     objXmlDoc.AppendChild(procInstruction);
 
-                    System.Xml.XmlNode nodeRoot = nmShared.XmlHelper.XmlAppendNode(objXmlDoc, objXmlDoc, "Root");
+                    System.Xml.XmlNode nodeRoot = nmShared.XmlHelper.XmlAppendNode(objXmlDoc, objXmlDoc, "Root", null);
 
                     // Входные условия
                     XmlAppendParamCln(nodeRoot, projInfo.InData.arrAnInVal, "AmInData");
 
                     // Закешировали временые входы...
-                    System.Xml.XmlNode  nodeTmpProjInfo = nmShared.XmlHelper.XmlAppendNode(objXmlDoc, nodeRoot, "TmpProjInfo");
+                    System.Xml.XmlNode  nodeTmpProjInfo = nmShared.XmlHelper.XmlAppendNode(objXmlDoc, nodeRoot, "TmpProjInfo", null);
 
                     XmlAppendParamCln(nodeTmpProjInfo, projInfo.TmpProjInfo.InParams, "InParams");
 
@@ -163,13 +163,13 @@ namespace nmProjInfo
                     // Кешируемые модели
                     {
                         // Массив вызываемых моделей
-                        System.Xml.XmlNode  nodeModels = nmShared.XmlHelper.XmlAppendNode(objXmlDoc, nodeRoot, "Models");
+                        System.Xml.XmlNode  nodeModels = nmShared.XmlHelper.XmlAppendNode(objXmlDoc, nodeRoot, "Models", null);
                         // For each model this stores its ID, connection UID and CalculationState
                         // as an int. LoadCurrentCall skips a model whose ID is 0 or whose
                         // ConnectionID is empty.
                         foreach (nmModelInfo model in projInfo.Models)
                         {
-                            System.Xml.XmlNode  nodeModel = nmShared.XmlHelper.XmlAppendNode(nodeModels, "Model");
+                            System.Xml.XmlNode  nodeModel = nmShared.XmlHelper.XmlAppendNode(nodeModels, "Model", null);
                             nmShared.XmlHelper.XmlAppendAtribute(nodeModel, "ID", model.ID.ToString());
                             nmShared.XmlHelper.XmlAppendAtribute(nodeModel, "ConnectionID", model.connectionSettingsUID);
                             nmShared.XmlHelper.XmlAppendAtribute(nodeModel, "CalculationState", ((int)(model.CalculationState)).ToString());
@@ -185,7 +185,7 @@ namespace nmProjInfo
                                 {
                                     if (nodeFilesRoot == null)
                                     {
-                                        nodeFilesRoot = nmShared.XmlHelper.XmlAppendNode(nodeModel, "Files");
+                                        nodeFilesRoot = nmShared.XmlHelper.XmlAppendNode(nodeModel, "Files", null);
                                     }
 
                                     // Each File element holds the transfer path as text and
@@ -405,9 +405,9 @@ namespace nmProjInfo
             commonXml.CreateProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-8\"");
             commonXml.AppendChild(procInstruction);
 
-            System.Xml.XmlNode nodeRoot = nmShared.XmlHelper.XmlAppendNode(commonXml, commonXml, "Root");
+            System.Xml.XmlNode nodeRoot = nmShared.XmlHelper.XmlAppendNode(commonXml, commonXml, "Root", null);
 
-            System.Xml.XmlNode nodeCommon = nmShared.XmlHelper.XmlAppendNode(commonXml, nodeRoot, "CommonInfo");
+            System.Xml.XmlNode nodeCommon = nmShared.XmlHelper.XmlAppendNode(commonXml, nodeRoot, "CommonInfo", null);
             nmShared.XmlHelper.XmlAppendAtribute(nodeCommon.OwnerDocument, nodeCommon, "CoreId", coreId);
             // isTask is written as "True" or "False", the form bool.TryParse accepts when
             // LoadCommonInfo reads it.

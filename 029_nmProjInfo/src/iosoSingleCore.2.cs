@@ -274,13 +274,13 @@ namespace nmProjInfo
             {
                 if (_time_CanDoAction_InitModel.Ticks == 0)
                 {
-                    _time_CanDoAction_InitModel = default(DateTime).NowUTC();
+                    _time_CanDoAction_InitModel = DateTimeExtension.NowUTC();
                 }
                 else
                 {
                     // Seconds is only the seconds component of the span, not the total, so the
                     // comparison resets every whole minute.
-                    if ((default(DateTime).NowUTC() - _time_CanDoAction_InitModel).Seconds > 5)
+                    if ((DateTimeExtension.NowUTC() - _time_CanDoAction_InitModel).Seconds > 5)
                     {
                         return false;
                     }

@@ -83,7 +83,7 @@ namespace nmProjInfo
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
 
-            nmSerializeHelper.Serialize(this, info, context);
+            nmSerializeHelper.Serialize(this, info, context, this as InmSerializeHelperSite);
 
 
         }

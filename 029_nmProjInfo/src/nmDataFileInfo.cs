@@ -167,7 +167,7 @@ namespace nmProjInfo
         {
             // Field initializers have already run, so members missing from the stream keep their
             // defaults.
-            nmSerializeHelper.Deserialize(this, info, context);
+            nmSerializeHelper.Deserialize(this, info, context, this as InmSerializeHelperSite);
         }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace nmProjInfo
         /// </summary>
         void System.Runtime.Serialization.ISerializable.GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            nmSerializeHelper.Serialize(this, info, context);
+            nmSerializeHelper.Serialize(this, info, context, this as InmSerializeHelperSite);
         }
 
         /// <summary>

@@ -310,7 +310,7 @@ namespace nmProjInfo
             // Clearing the list leaves the new arrAddParam in place; only the per-parameter
             // entries are rebuilt.
             m_FilterSettings.Clear();
-            System.Collections.Generic.List<nmFileParamInfo> fparamsFileModInputs = nmProjInfoHelper.GetFileParams(ProjInfo, false);
+            System.Collections.Generic.List<nmFileParamInfo> fparamsFileModInputs = new System.Collections.Generic.List<nmFileParamInfo>(nmProjInfoHelper.GetFileParams(ProjInfo, false).ToArray());
             foreach (nmFileParamInfo fparamOneInput in fparamsFileModInputs)
             {
                 nmFilterParamSetting fpsTmp = new nmFilterParamSetting();

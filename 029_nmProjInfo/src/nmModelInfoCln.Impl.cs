@@ -13,6 +13,9 @@ namespace nmProjInfo
     [Serializable]
     public class nmModelInfoCln : CollectionBase
     {
+        // Typed enumeration for the callers that walk the models with foreach (var m in Models).
+        public new IEnumerator<nmModelInfo> GetEnumerator() { foreach (nmModelInfo m in List) yield return m; }
+
         public nmModelInfo this[int index]
         {
             get { return GetItem(index); }

@@ -53,13 +53,13 @@ namespace nmProjInfo
         protected nmParametricTask(SerializationInfo info, StreamingContext context)
             : this()
         {
-            nmSerializeHelper.Deserialize(this, info, context);
+            nmSerializeHelper.Deserialize(this, info, context, this as InmSerializeHelperSite);
         }
 
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
 
-            nmSerializeHelper.Serialize(this, info, context);
+            nmSerializeHelper.Serialize(this, info, context, this as InmSerializeHelperSite);
 
 
         }
@@ -95,7 +95,7 @@ namespace nmProjInfo
                 case "ParamStudioGraphSettings":
                     ParamStudioGraphSettings = new iosoGraphUnionStoredSettings(false);
                     nmGraphSettings gs = new nmGraphSettings();
-                    nmSerializeHelper.Serialize(gs, info, context);
+                    nmSerializeHelper.Serialize(gs, info, context, gs as InmSerializeHelperSite);
                     ParamStudioGraphSettings.Graps[ 0 ] = gs.GetCopy();
                     break;
                 case "LastCalcTime":

@@ -108,7 +108,7 @@ namespace nmProjInfo
 					// A null sArr starts a new one-element array. Each match grows the array by
 					// one, so the returned reference can differ from the one passed in.
 					int iNewLength = sArr == null ? 1 : sArr.Length + 1;
-					nmArrayHelper.Redim<string>(ref sArr, iNewLength, true);
+					nmArrayHelper.Redim(ref sArr, iNewLength, true);
 					sArr[iNewLength - 1] = GetGridFormatColumn(nmfpi);
 				}
 			}

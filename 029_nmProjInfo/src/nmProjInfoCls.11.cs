@@ -119,7 +119,7 @@ namespace nmProjInfo
 						// This branch is logged as one that should not be reached. It still yields
 						// a copy of the active project with a single task: the selected one, or
 						// the first.
-						AddToLog("Сюда попадать не должно!", bOutput: false);
+						AddToLog("Сюда попадать не должно!", false);
 						Project = ActiveProject.CreateCopy();
 						if (Project.Tasks.Count > 1)
 						{
@@ -141,14 +141,14 @@ namespace nmProjInfo
 			/// Every Read below passes the current value as its default, so keys missing from the
 			/// INI file leave settings unchanged.
 			/// </summary>
-			private static void Load(lornetroIniFile file, string section, nmLine line)
+			private static void Load(iosoIniFile file, string section, nmLine line)
 			{
 				line.Type = (nmLineType)file.Read(section, "Type", (int)line.Type);
 				line.Size.Width = file.Read(section, "Thickness", line.Size.Width);
 				line.Color = file.Read(section, "Color", line.Color);
 			}
 
-			private static void Load(lornetroIniFile file, string section, nmHistColumn col)
+			private static void Load(iosoIniFile file, string section, nmHistColumn col)
 			{
 				col.FillType = (nmColumnFillType)file.Read(section, "FillType", (int)col.FillType);
 				col.hs = (HatchStyle)file.Read(section, "Pattern", (int)col.hs);
@@ -156,7 +156,7 @@ namespace nmProjInfo
 				Load(file, section + "_Border", col.ColumnLine);
 			}
 
-			private static void Load(lornetroIniFile file, string section, nmFont nmfnt)
+			private static void Load(iosoIniFile file, string section, nmFont nmfnt)
 			{
 				System.Drawing.Font netFont = nmfnt.GetNetFont();
 				string familyName = file.Read(section, "Name", netFont.Name);
@@ -190,7 +190,7 @@ namespace nmProjInfo
 				nmfnt.SetFont(font);
 			}
 
-			private static void Load(lornetroIniFile file, string section, nmAxisDivisionDigital digit)
+			private static void Load(iosoIniFile file, string section, nmAxisDivisionDigital digit)
 			{
 				digit.bRenderDig = file.Read(section, "Show", digit.bRenderDig);
 				digit.Frequance = file.Read(section, "Frequance", digit.Frequance);
@@ -199,14 +199,14 @@ namespace nmProjInfo
 				Load(file, section + "_Font", digit.nmfnt);
 			}
 
-			private static void Load(lornetroIniFile file, string section, nmDivisionBase divMajor)
+			private static void Load(iosoIniFile file, string section, nmDivisionBase divMajor)
 			{
 				divMajor.bDivRender = file.Read(section, "Show", divMajor.bDivRender);
 				Load(file, section + "_Line", divMajor.DivisionLine);
 				Load(file, section + "_Digital", divMajor.Digital);
 			}
 
-			private static void Load(lornetroIniFile file, string section, nmAxisMajorDivision divMajor)
+			private static void Load(iosoIniFile file, string section, nmAxisMajorDivision divMajor)
 			{
 				divMajor.bAutomaticalSetting = file.Read(section, "Auto", divMajor.bAutomaticalSetting);
 				divMajor.iAutomaticalDivNum = file.Read(section, "AutoCount", divMajor.iAutomaticalDivNum);
@@ -215,13 +215,13 @@ namespace nmProjInfo
 				Load(file, section, (nmDivisionBase)divMajor);
 			}
 
-			private static void Load(lornetroIniFile file, string section, nmAxisMinorDivision divMinor)
+			private static void Load(iosoIniFile file, string section, nmAxisMinorDivision divMinor)
 			{
 				divMinor.CountByInterval = file.Read(section, "Count", divMinor.CountByInterval);
 				Load(file, section, (nmDivisionBase)divMinor);
 			}
 
-			private static void Load(lornetroIniFile file, string section, nmLabelInfo label)
+			private static void Load(iosoIniFile file, string section, nmLabelInfo label)
 			{
 				label.bDrawLabel = file.Read(section, "Show", label.bDrawLabel);
 				label.Color = file.Read(section, "Color", label.Color);
@@ -229,7 +229,7 @@ namespace nmProjInfo
 				Load(file, section + "_Font", label.nmfnt);
 			}
 
-			private static void Load(lornetroIniFile file, string section, nmAxis axis)
+			private static void Load(iosoIniFile file, string section, nmAxis axis)
 			{
 				axis.ResizingMode = (nmGraphResizingMode)file.Read(section, "ResizingMode", (int)axis.ResizingMode);
 				axis.FilterBounds.DrawBound = file.Read(section, "ShowFilterBounds", axis.FilterBounds.DrawBound);
@@ -245,7 +245,7 @@ namespace nmProjInfo
 				Load(file, section + "_TickMarks_Minor_Line", axis.GridLineMinor);
 			}
 
-			private static void Load(lornetroIniFile file, string section, nmPointMarker marker)
+			private static void Load(iosoIniFile file, string section, nmPointMarker marker)
 			{
 				marker.Used = file.Read(section, "Used", marker.Used);
 				marker.Color = file.Read(section, "Color", marker.Color);
@@ -255,13 +255,13 @@ namespace nmProjInfo
 				Load(file, section + "_Font", marker.MarkerFont);
 			}
 
-			private static void Load(lornetroIniFile file, string section, nmPointMarker markerFore, nmPointMarker markerBack)
+			private static void Load(iosoIniFile file, string section, nmPointMarker markerFore, nmPointMarker markerBack)
 			{
 				Load(file, section + "_Fore", markerFore);
 				Load(file, section + "_Back", markerBack);
 			}
 
-			public static void LoadHistogram(lornetroIniFile file, string section, nmGraphSettings graphSettings)
+			public static void LoadHistogram(iosoIniFile file, string section, nmGraphSettings graphSettings)
 			{
 				graphSettings.bHistAutoRedraw = file.Read(section, "AutoRedraw", graphSettings.bHistAutoRedraw);
 				graphSettings.bHistPercent = file.Read(section, "Percentage", graphSettings.bHistPercent);
@@ -281,7 +281,7 @@ namespace nmProjInfo
 				Load(file, section + "_Filters_UpperBound_Line", graph.m_nmlUpperBound);
 			}
 
-			public static void LoadXYPlot(lornetroIniFile file, string section, nmGraphSettings graphSettings)
+			public static void LoadXYPlot(iosoIniFile file, string section, nmGraphSettings graphSettings)
 			{
 				graphSettings.bXYAutoRedraw = file.Read(section, "AutoRedraw", graphSettings.bXYAutoRedraw);
 				graphSettings.m_bUseFilters = file.Read(section, "OnlyPassingThrowTheFilter", graphSettings.m_bUseFilters);
@@ -302,7 +302,7 @@ namespace nmProjInfo
 				Load(file, section + "_AxisY2_Line", graph.Axises.nmaRight.GridLineAxis);
 			}
 
-			public static void LoadObjectives(lornetroIniFile file, string section, nmGraphSettings graphSettings)
+			public static void LoadObjectives(iosoIniFile file, string section, nmGraphSettings graphSettings)
 			{
 				nmGraph3 graphCriteriaZoom = graphSettings.GraphCriteriaZoom;
 				graphCriteriaZoom.BackColor = file.Read(section, "BackColor", graphCriteriaZoom.BackColor);
@@ -317,7 +317,7 @@ namespace nmProjInfo
 				Load(file, section + "GraphLabel", graphCriteriaZoom.nmfGraphLabel);
 			}
 
-			public static void LoadMatrix(lornetroIniFile file, string section, nmGraphSettings graphSettings)
+			public static void LoadMatrix(iosoIniFile file, string section, nmGraphSettings graphSettings)
 			{
 				nmGraph2 graphMatrixZoom = graphSettings.GraphMatrixZoom;
 				graphMatrixZoom.BackColor = file.Read(section, "BackColor", graphMatrixZoom.BackColor);
@@ -327,7 +327,7 @@ namespace nmProjInfo
 			/// Section names nest by suffix: for section "G", the histogram X axis label font is
 			/// read from "G_Histogram_AxisX_Label_Font".
 			/// </summary>
-			private static void Load(lornetroIniFile file, string section, nmGraphSettings graphSettings)
+			private static void Load(iosoIniFile file, string section, nmGraphSettings graphSettings)
 			{
 				graphSettings.grType = (GraphType)file.Read(section, "CurrentType", (int)graphSettings.grType);
 				LoadHistogram(file, section + "_Histogram", graphSettings);
@@ -336,14 +336,14 @@ namespace nmProjInfo
 				LoadMatrix(file, section + "_Matrix", graphSettings);
 			}
 
-			private static void Load(lornetroIniFile file, string section, iosoAgentInfo agent)
+			private static void Load(iosoIniFile file, string section, iosoAgentInfo agent)
 			{
 				agent.Address = file.Read(section, "Address", agent.Address);
 				agent.UseLogin = file.Read(section, "UseLogin", agent.UseLogin);
 				agent.UseSsl = file.Read(section, "UseSsl", agent.UseSsl);
 			}
 
-			private static void Load(lornetroIniFile file, string section, iosoResultViewerInfo viewer)
+			private static void Load(iosoIniFile file, string section, iosoResultViewerInfo viewer)
 			{
 				viewer.Used = file.Read(section, "Used", viewer.Used);
 				viewer.ExeName = file.Read(section, "ExeName", viewer.ExeName);
@@ -503,7 +503,7 @@ namespace nmProjInfo
 
 		public void SaveNewProjByTask(int taskIndex)
 		{
-			FreezeNotifyEvents(bFreeze: true);
+			FreezeNotifyEvents(true);
 			try
 			{
 				// One-based suffix: for "C:\p\Proj.opm" and taskIndex 0 the new file is
@@ -554,13 +554,13 @@ namespace nmProjInfo
 			finally
 			{
 				// Notify events are unfrozen even when a save, load or copy throws.
-				FreezeNotifyEvents(bFreeze: false);
+				FreezeNotifyEvents(false);
 			}
 		}
 
 		public void SaveNewProjByStudies()
 		{
-			FreezeNotifyEvents(bFreeze: true);
+			FreezeNotifyEvents(true);
 			try
 			{
 				// For "C:\p\Proj.opm" the new file is "C:\p\Proj_ParamStudies.opm".
@@ -602,7 +602,7 @@ namespace nmProjInfo
 			}
 			finally
 			{
-				FreezeNotifyEvents(bFreeze: false);
+				FreezeNotifyEvents(false);
 			}
 		}
 

@@ -91,7 +91,7 @@ namespace nmProjInfo
                     throw new nmException(-1, nmMUISupport.csErrMsg_DemoVersionProjectLoad);
             }
             //Если это запись - передаем управление дальше
-            if (nmSerializeDirection.SerializeObject == enuDirection) return false;
+            if (nmSerializeDirection.Serialize == enuDirection) return false;
             //Если поле public - передаем управление дальше
             if (fi.IsPublic) return false;
 
@@ -104,7 +104,7 @@ namespace nmProjInfo
                         m_uiIdCurMaxValue = (uint)info.GetValue(fi.Name, fi.FieldType);
                         break;
                     case "ModelsProcesses":
-                        ModelsProcesses = (iosoModelProcessesList)info.GetValue(fi.Name, fi.FieldType);
+                        ModelsProcesses = (lornetroModelProcessesList)info.GetValue(fi.Name, fi.FieldType);
                         break;
                 }
             }
@@ -140,7 +140,7 @@ namespace nmProjInfo
         private Dictionary<uint, Dictionary<uint, string>> _transfer_target_model_cache = new Dictionary<uint, Dictionary<uint, string>>();
         public ThreadSafeSharedValueManager _ps_shared_values = new ThreadSafeSharedValueManager();
         //архив процессов, запущенных для моделей, данные сохраняются в проект (чтобы данные можно было получить в разных окнах)
-        public iosoModelProcessesList ModelsProcesses = new iosoModelProcessesList();
+        public lornetroModelProcessesList ModelsProcesses = new lornetroModelProcessesList();
         //дата создания проекта
         public DateTime Date = new DateTime(0);
         public Dictionary<string, string> ExProperties = new Dictionary<string, string>();

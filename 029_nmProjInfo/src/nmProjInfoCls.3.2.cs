@@ -20,7 +20,7 @@ namespace nmProjInfo
 		/// </summary>
 		bool InmSerializeHelperSite.AfterOperation(nmSerializeDirection enuDirection, object obj, SerializationInfo info, StreamingContext context, System.Reflection.FieldInfo fi, Exception e)
 		{
-			if (nmSerializeDirection.o2s != enuDirection || e==null)
+			if (nmSerializeDirection.Serialize != enuDirection || e==null)
 				return false;
 			switch (fi.Name )
 			{
@@ -977,7 +977,7 @@ namespace nmProjInfo
             // also returned to the caller.
             nmti.InParams = nmtpicln;
             nmti.OutParams = nmotpicln;
-            int r = nmti.CheckProtocolParams();
+            int r = (int)nmti.CheckProtocolParams();
             if (r < 0 && System.Windows.Forms.DialogResult.Yes == nmWinControls.nmMessageBox.Show(null,
                 String.Format("Checking protocol params error ({0}) by task \"{1}\"!\r\nPlease clear all protocols, otherwise the program may become unstable.\r\nDo clear the protocols now?", r, nmti.Name),
                 "Critical Error", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Hand))

@@ -1077,7 +1077,7 @@ namespace nmProjInfo
                     nmModelInfo ii = IdToModel(modelID);
                     if (ii == null)
                     {
-                        this.AddToLogAssert($"AppendLoopBackAncorModels. В списке loopBackTransfers остался ID от модели, которой больше нет в проекте (ID: {modelID}). Будет подчищено принудительно.");
+                        AddToLogAssert($"AppendLoopBackAncorModels. В списке loopBackTransfers остался ID от модели, которой больше нет в проекте (ID: {modelID}). Будет подчищено принудительно.");
                         continue;
                     }
                     if (!loopBackAncorModels.ContainsKey(ii.ID))

@@ -374,7 +374,7 @@ namespace nmProjInfo
         protected nmSyntheticTaskParamInfo(SerializationInfo info, StreamingContext context)
             : this()
         {
-            nmSerializeHelper.Deserialize(this, info, context);
+            nmSerializeHelper.Deserialize(this, info, context, this as InmSerializeHelperSite);
         }
 
         //--------------------------------------------------------------------------------
@@ -382,7 +382,7 @@ namespace nmProjInfo
         //--------------------------------------------------------------------------------
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            nmSerializeHelper.Serialize(this, info, context);
+            nmSerializeHelper.Serialize(this, info, context, this as InmSerializeHelperSite);
         }
 
         //--------------------------------------------------------------------------------
@@ -685,7 +685,7 @@ namespace nmProjInfo
         protected nmOutTaskParamInfo(SerializationInfo info, StreamingContext context)
             : this()
         {
-            nmSerializeHelper.Deserialize(this, info, context);
+            nmSerializeHelper.Deserialize(this, info, context, this as InmSerializeHelperSite);
         }
 
         //--------------------------------------------------------------------------------
@@ -693,7 +693,7 @@ namespace nmProjInfo
         //--------------------------------------------------------------------------------
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            nmSerializeHelper.Serialize(this, info, context);
+            nmSerializeHelper.Serialize(this, info, context, this as InmSerializeHelperSite);
         }
 
         //--------------------------------------------------------------------------------
@@ -957,7 +957,7 @@ namespace nmProjInfo
         protected nmInTaskParamInfo(SerializationInfo info, StreamingContext context)
             : this()
         {
-            nmSerializeHelper.Deserialize(this, info, context);
+            nmSerializeHelper.Deserialize(this, info, context, this as InmSerializeHelperSite);
         }
 
         //--------------------------------------------------------------------------------
@@ -965,7 +965,7 @@ namespace nmProjInfo
         //--------------------------------------------------------------------------------
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            nmSerializeHelper.Serialize(this, info, context);
+            nmSerializeHelper.Serialize(this, info, context, this as InmSerializeHelperSite);
         }
 
         //--------------------------------------------------------------------------------

@@ -617,7 +617,7 @@ namespace nmProjInfo
 		{
 			String path = "";
 
-			using (OpenFileDialog dlg = new OpenFileDialog())
+			using (System.Windows.Forms.OpenFileDialog dlg = new System.Windows.Forms.OpenFileDialog())
 			{
 				dlg.Title = nmMUISupportForm.nmProjSettings_nmProjSettingsAuto_dlgOpen_Title;
 				dlg.CheckPathExists = true;
@@ -676,7 +676,7 @@ namespace nmProjInfo
 		{
 			String path = "";
 
-			using (SaveFileDialog dlg = new SaveFileDialog())
+			using (System.Windows.Forms.SaveFileDialog dlg = new System.Windows.Forms.SaveFileDialog())
 			{
 				dlg.Title = nmMUISupportForm.nmProjSettings_nmProjSettingsAuto_dlgSave_Title;
 				dlg.FileName = Path.GetFileNameWithoutExtension(iosoProjTemplateHelper.RegTemplateFile) + "." + nmMUISupportForm.nmProjSettings_nmProjSettingsAuto_FilePackage_Ext;

@@ -254,7 +254,7 @@ namespace nmProjInfo
         bool InmSerializeHelperSite.AfterOperation(nmSerializeDirection enuDirection, object obj, System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context, System.Reflection.FieldInfo fi, Exception e)
         {
             // Reacts only to a failure while loading; saving and successful loads are left alone.
-            if (nmSerializeDirection.Load != enuDirection || e == null) return false;
+            if (nmSerializeDirection.Deserialize != enuDirection || e == null) return false;
             if ("EnumParams" == fi.Name)
             {
                 // при ошибке загрузки перечисления сбрасываются в null,
@@ -806,6 +806,9 @@ namespace nmProjInfo
     [DebuggerDisplay("Count = {Count}")]
     public class nmCalcProtocolPointCln : CollectionBase
     {
+        // Typed enumeration for the callers that walk the points with foreach (var call in ...).
+        public new IEnumerator<nmCalcProtocolPoint> GetEnumerator() { foreach (nmCalcProtocolPoint p in List) yield return p; }
+
         #region Doolbox
 
         /// <summary>

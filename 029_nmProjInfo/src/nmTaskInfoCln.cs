@@ -351,7 +351,7 @@ namespace nmProjInfo
                 formatter.Serialize(strm, (int)internalProjectVersion);
 
                 foreach (nmTaskInfo task in this)
-                    task.ParetoDynamicList.Save(strm);
+                    iosoParetoList.Save(task.ParetoDynamicList, strm);
 
                 formatter.Serialize(strm, currentStorageID);
 

@@ -97,7 +97,7 @@ namespace nmProjInfo
             string sStringID = nmstpi.StringID;
             return sStringID + " = " + nmstpi.Formula + "<br>" +
                   (bShowObject ? nmstpi.Type.ToString() + "<br>" : "") +
-                  (bShowBounds ? (nmstpi.LimitType == nmOutTaskParamLimitType.NotLimited) ? "" :
+                  (bShowBounds ? (nmstpi.LimitType == nmSyntheticTaskParamLimitType.Unlimited) ? "" :
                     BoundsToString(sStringID, (object)nmstpi.LimitBottom, (object)nmstpi.LimitTop, (nmTaskParamLimitType)nmstpi.LimitType) : "");
         }
     }

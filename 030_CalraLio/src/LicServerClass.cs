@@ -116,6 +116,14 @@ namespace CalraLio
             }
         }
 
+        /// <summary>The licence engine's answer: its message, if any, and its HRESULT.</summary>
+        private static string EngineAnswer(Exception ex)
+        {
+            COMException com = ex as COMException;
+            if (com == null) return ex.Message;
+            return (string.IsNullOrEmpty(com.Message) ? "" : com.Message + " ") + string.Format("(license engine error 0x{0:X8})", com.ErrorCode);
+        }
+
         /// <summary>The licence type of a licence, by its limits "vars/constraints/criteria/nodes", in the form of the history info.</summary>
         public static string GetLicType(string sOptDesc)
         {
@@ -225,7 +233,7 @@ namespace CalraLio
                 {
                     int iErrCode;
                     if (!nmActivationHelper.LoadActivationCode(_licFile, out iErrCode))
-                        reason = string.Format("The license engine refused the license file: {0} (0x{1:X8}).", Marshal.GetExceptionForHR(iErrCode)?.Message, iErrCode);
+                        reason = "The license engine refused the license file: " + EngineAnswer(new COMException("", iErrCode));
                     else if (nmActivationHelper.ActivationIsInvalid(true))
                         reason = "The activation of the License Server has expired.";
                     else if (!nmActivationHelper.IsLicServerActivation())
@@ -234,7 +242,7 @@ namespace CalraLio
             }
             catch (Exception ex)
             {
-                reason = "The license engine refused the license file: " + ex.Message;
+                reason = "The license engine refused the license file: " + EngineAnswer(ex);
             }
             return reason == null;
         }
@@ -267,7 +275,7 @@ namespace CalraLio
                 catch (Exception ex)
                 {
                     ReleaseCore();
-                    WriteLog("Activation", "The license engine refused the License Server: " + ex.Message);
+                    WriteLog("Activation", "The license engine refused the License Server: " + EngineAnswer(ex));
                     return false;
                 }
                 foreach (LicenseData ld in _project._licences)
@@ -282,7 +290,7 @@ namespace CalraLio
                     }
                     catch (Exception ex)
                     {
-                        AddHistory((int)ld.licID, "load", ex.Message, "", ld);
+                        AddHistory((int)ld.licID, "load", EngineAnswer(ex), "", ld);
                     }
                 }
                 return true;
@@ -345,7 +353,7 @@ namespace CalraLio
             catch (Exception ex)
             {
                 arg.ProgID = "";
-                WriteDebugLog("RegInfo: ProgID: " + ex.Message);
+                WriteDebugLog("RegInfo: ProgID: " + EngineAnswer(ex));
             }
             arg.Result = IsActivated();
             arg.ActivationIsInvalid = !arg.Result;
@@ -396,7 +404,7 @@ namespace CalraLio
                     }
                     catch (Exception ex)
                     {
-                        info = new LicenseInfo(ex.Message, -1);
+                        info = new LicenseInfo(EngineAnswer(ex), -1);
                     }
                     licenses[ld] = info;
                 }
@@ -426,8 +434,8 @@ namespace CalraLio
             }
             catch (Exception ex)
             {
-                AddHistory(-1, "add", ex.Message, Path.GetFileName(filePath), ld);
-                ShowMessage("The license " + filePath + " is not added: " + ex.Message);
+                AddHistory(-1, "add", EngineAnswer(ex), Path.GetFileName(filePath), ld);
+                ShowMessage("The license " + filePath + " is not added: " + EngineAnswer(ex));
             }
         }
 
@@ -447,8 +455,8 @@ namespace CalraLio
                 }
                 catch (Exception ex)
                 {
-                    AddHistory((int)ld.licID, "delete", ex.Message, "", ld);
-                    ShowMessage("The license " + ld.licID + " is not deleted: " + ex.Message);
+                    AddHistory((int)ld.licID, "delete", EngineAnswer(ex), "", ld);
+                    ShowMessage("The license " + ld.licID + " is not deleted: " + EngineAnswer(ex));
                 }
             }
             Send(EventIds.UpdateLicenses, new CalraLio.Events.UpdateLicenses.Args() { LicensesInfo = GetLicenses() });
@@ -531,7 +539,7 @@ namespace CalraLio
                     catch (Exception ex)
                     {
                         answerType = sigmaSimpleLicNetPacketTypes.packetAnswerErrMsg;
-                        answer = Encoding.UTF8.GetBytes(ex.Message);
+                        answer = Encoding.UTF8.GetBytes(EngineAnswer(ex));
                     }
                     sigmaNetworkHelper.SendAnswer(stream, answerType, answer);
                 }

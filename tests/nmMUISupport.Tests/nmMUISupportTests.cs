@@ -17,9 +17,20 @@ namespace nmMUISupportTests
     {
         static string _sLangName;
 
+        static string GetCurrentMUIPath()
+        {
+            return AppDomain.CurrentDomain.BaseDirectory + nmMUIConst.cs_MUIDirName + "\\" + _sLangName + "\\";
+        }
+
         static string GetCurrentMUIModulePath()
         {
-            return AppDomain.CurrentDomain.BaseDirectory + nmMUIConst.cs_MUIDirName + "\\" + _sLangName + "\\" + nmMUIConst.cs_MUIUseLibName + ".dll";
+            return GetCurrentMUIPath() + nmMUIConst.cs_MUIUseLibName + ".dll";
+        }
+
+        static void CurrentDomain_AssemblyLoad(object sender, AssemblyLoadEventArgs args)
+        {
+            if (-1 != args.LoadedAssembly.FullName.IndexOf(nmMUIConst.cs_MUIUseLibName))
+                nmMUI.nmMuiSettings.sPathToCurrentLang = GetCurrentMUIPath();
         }
 
         public static int Main(string[] args)
@@ -33,6 +44,7 @@ namespace nmMUISupportTests
             }
             AppDomain.CurrentDomain.AssemblyResolve += (s, a) =>
                 a.Name.IndexOf(nmMUIConst.cs_MUIUseLibName) != -1 ? Assembly.LoadFrom(GetCurrentMUIModulePath()) : null;
+            AppDomain.CurrentDomain.AssemblyLoad += new AssemblyLoadEventHandler(CurrentDomain_AssemblyLoad);
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             Console.WriteLine(Read());
             Console.WriteLine(string.Join(" ", BadTexts()));
@@ -41,7 +53,8 @@ namespace nmMUISupportTests
 
         static string Read()
         {
-            return nmMUI.nmMuiSettings.Language + "|" + nmMUI.nmMUISupport.Approximator.dlgStat.Text + "|" + typeof(nmMUI.nmMuiSettings).Assembly.Location;
+            return nmMUI.nmMuiSettings.Language + "|" + nmMUI.nmMUISupport.Approximator.dlgStat.Text + "|" + typeof(nmMUI.nmMuiSettings).Assembly.Location
+                + "|" + nmMUI.nmMuiSettings.GetPathToCurrentLang();
         }
 
         /// <summary>Names of the module's texts that string.Format or a file dialog would refuse.</summary>
@@ -76,7 +89,8 @@ namespace nmMUISupportTests
             string[] res = r.Output.Split('\n')[0].Split('|');
             Assert.Equal(language, res[0]);
             Assert.StartsWith(statCaption, res[1]);
-            Assert.Equal(Path.Combine(Tests.Run.BinDir, "MUI", language.ToUpper(), "nmMUISupport.dll"), res[2].Trim().Replace('\\', '/').Replace("//", "/"));
+            Assert.Equal(Path.Combine(Tests.Run.BinDir, "MUI", language.ToUpper(), "nmMUISupport.dll"), res[2].Replace('\\', '/').Replace("//", "/"));
+            Assert.Equal(Path.Combine(Tests.Run.BinDir, "MUI", language.ToUpper(), "Ioso.chm"), res[3].Trim().Replace('\\', '/').Replace("//", "/"));
             Assert.DoesNotContain("BAD:", r.Output);
         }
 

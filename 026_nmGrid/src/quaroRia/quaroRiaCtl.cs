@@ -9,9 +9,9 @@ using nmShared;
 using nmSharedConst;
 using nmWinControls;
 
-namespace quaroRia
+namespace nmGrid
 {
-	public partial class quaroRiaCtl : System.Windows.Forms.UserControl
+	public partial class nmGridCtl : System.Windows.Forms.UserControl
     {
         #region ReInitGrid
         /// <summary>
@@ -25,7 +25,7 @@ namespace quaroRia
             {
                 // Editors are disposed before the column array is dropped, because nothing else
                 // holds them afterwards.
-                foreach (quaroRiaColumnInfo gci in m_ColumnArr)
+                foreach (nmGridColumnInfo gci in m_ColumnArr)
                 {
                     if (gci.Editor != null)
                     {
@@ -136,7 +136,7 @@ namespace quaroRia
 
         private void GenerateVisibleColIndexs()
         {
-            foreach (quaroRiaColumnInfo gc in m_ColumnArr)
+            foreach (nmGridColumnInfo gc in m_ColumnArr)
             {
                 // Every column's visible position is refreshed from its current grid index; the
                 // column array must be non-null here.
@@ -217,7 +217,7 @@ namespace quaroRia
             }
             // With a horizontal header, value-array rows are drawn as grid columns and value-array
             // columns as grid rows, so each count is clamped against the other grid axis.
-            if (m_HeaderOrientation == quaroRiaHeaderOrientation.Horz)
+            if (m_HeaderOrientation == nmGridHeaderOrientation.Horizontal)
             {
                 if (iRowStartIndex + iRowCount > grdMain.Cols)
                 {
@@ -342,7 +342,7 @@ namespace quaroRia
                 {
                     // A new value-array row becomes a new grid column when the header is
                     // horizontal, and a new grid row otherwise.
-                    if (m_HeaderOrientation == quaroRiaHeaderOrientation.Horz)
+                    if (m_HeaderOrientation == nmGridHeaderOrientation.Horizontal)
                         grdMain.Cols = grdMain.Cols + 1;
                     else
                         grdMain.Rows = grdMain.Rows + 1;
@@ -354,7 +354,7 @@ namespace quaroRia
                 }
                 else
                 {
-                    if (m_HeaderOrientation == quaroRiaHeaderOrientation.Horz)
+                    if (m_HeaderOrientation == nmGridHeaderOrientation.Horizontal)
                         grdMain.Cols = grdMain.Cols + 1;
                     else
                         grdMain.Rows = grdMain.Rows + 1;
@@ -365,7 +365,7 @@ namespace quaroRia
 
                 if (bScroll)
                 {
-                    if (m_HeaderOrientation == quaroRiaHeaderOrientation.Horz)
+                    if (m_HeaderOrientation == nmGridHeaderOrientation.Horizontal)
                     {
                         if (grdMain.Cols > 0)
                         {
@@ -807,8 +807,8 @@ namespace quaroRia
             if (arrValues == null)
                 return null;
             System.Text.StringBuilder sReport = new System.Text.StringBuilder();
-            int iArrRowCount = nmArrayHelper.Count(arrValues, quaroRiaConst.ciArrDimRow);
-            int iArrColCount = nmArrayHelper.Count(arrValues, quaroRiaConst.ciArrDimCol);
+            int iArrRowCount = nmArrayHelper.Count(arrValues, nmGridConst.ciArrDimRow);
+            int iArrColCount = nmArrayHelper.Count(arrValues, nmGridConst.ciArrDimCol);
 
             if (iArrRowCount <= 0 || iArrColCount <= 0)
                 return null;
@@ -843,8 +843,8 @@ namespace quaroRia
         {
             if (arrValues == null)
                 return null;
-            int iArrRowCount = nmArrayHelper.Count(arrValues, quaroRiaConst.ciArrDimRow);
-            int iArrColCount = nmArrayHelper.Count(arrValues, quaroRiaConst.ciArrDimCol);
+            int iArrRowCount = nmArrayHelper.Count(arrValues, nmGridConst.ciArrDimRow);
+            int iArrColCount = nmArrayHelper.Count(arrValues, nmGridConst.ciArrDimCol);
             if (iArrRowCount <= 0 || iArrColCount <= 0)
                 return null;
             return ArrayToString(arrValues, 0, iArrRowCount, 0, iArrColCount);
@@ -854,7 +854,7 @@ namespace quaroRia
         {
             if (arrValues == null)
                 return null;
-            int iArrColCount = nmArrayHelper.Count(arrValues, quaroRiaConst.ciArrDimCol);
+            int iArrColCount = nmArrayHelper.Count(arrValues, nmGridConst.ciArrDimCol);
             // Checks the requested row count rather than the array's row count; the start and
             // count are not checked against the array bounds.
             if (iRowCount <= 0 || iArrColCount <= 0)
@@ -901,8 +901,8 @@ namespace quaroRia
             if (m_arrClipBoardValues == null)
                 return false;
 
-            int iRowCount = nmArrayHelper.Count(m_arrClipBoardValues, quaroRiaConst.ciArrDimRow);
-            int iColCount = nmArrayHelper.Count(m_arrClipBoardValues, quaroRiaConst.ciArrDimCol);
+            int iRowCount = nmArrayHelper.Count(m_arrClipBoardValues, nmGridConst.ciArrDimRow);
+            int iColCount = nmArrayHelper.Count(m_arrClipBoardValues, nmGridConst.ciArrDimCol);
 
             if (iRowCount == 0 || iColCount == 0)
                 return false;
@@ -917,8 +917,8 @@ namespace quaroRia
             if (arrClipBoardValues == null)
                 return false;
 
-            iArrRowCount = nmArrayHelper.Count(arrClipBoardValues, quaroRiaConst.ciArrDimRow);
-            iArrColCount = nmArrayHelper.Count(arrClipBoardValues, quaroRiaConst.ciArrDimCol);
+            iArrRowCount = nmArrayHelper.Count(arrClipBoardValues, nmGridConst.ciArrDimRow);
+            iArrColCount = nmArrayHelper.Count(arrClipBoardValues, nmGridConst.ciArrDimCol);
 
             if (iArrRowCount == 0 || iArrColCount == 0)
                 return false;
@@ -1010,11 +1010,11 @@ namespace quaroRia
         /// Correcting wrong and duplicated indexes.
         /// </summary>
         /// <returns>If correct indexes already - returns false.</returns>
-        public static bool CorrectGridIndexes_PATCH(quaroRiaColumnInfo[] columnArr)
+        public static bool CorrectGridIndexes_PATCH(nmGridColumnInfo[] columnArr)
         {
             if (columnArr == null || columnArr.Length == 0)
                 return false;
-            foreach (quaroRiaColumnInfo gci in columnArr)
+            foreach (nmGridColumnInfo gci in columnArr)
             {
                 // Out-of-range GridIndex values are clamped first, so the bucket step below never
                 // indexes past the list; clamping can itself create duplicates, which the later
@@ -1030,7 +1030,7 @@ namespace quaroRia
             gridIndAr.AddRange(new List<int>[columnArr.Length]);
             for (int i = 0; i < columnArr.Length; i++)
             {
-                quaroRiaColumnInfo colInfo = columnArr[i];
+                nmGridColumnInfo colInfo = columnArr[i];
                 // Each slot collects the positions in columnArr of the columns claiming that grid
                 // index; a slot left null means no column claims it.
                 List<int> c = gridIndAr[colInfo.GridIndex];
