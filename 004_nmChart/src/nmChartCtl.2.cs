@@ -6,7 +6,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections;
 using nmChart.Properties;
 using nmProjInfo;
-using nmChartElems;
 using System.Runtime.Serialization.Formatters;
 using System.Drawing.Drawing2D;
 

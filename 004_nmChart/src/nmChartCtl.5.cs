@@ -18,6 +18,7 @@ namespace nmChart
 
 	public partial class nmChartCtl : System.Windows.Forms.UserControl
 	{
+#if false // Repeats of nmChartCtl.4.cs, which is built; only SaveChartToBitmap (below) is built from this file.
 		//--------------------------------------------------------------------------
 		protected void DrawLineBetweenTransferFiles(nmChartElemCtl from, nmChartElemCtl to)
 		{
@@ -887,6 +888,7 @@ namespace nmChart
 				bmp.Save(saveFileDialog.FileName, System.Drawing.Imaging.ImageFormat.Bmp);
 		}
 
+#endif
 		public Bitmap SaveChartToBitmap(bool currentState)
 		{
 			IntPtr hBitmap;

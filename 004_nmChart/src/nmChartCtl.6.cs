@@ -927,6 +927,7 @@ namespace nmChart
             return m.ApproximationModel.ChooseModel();
         }
 
+#if false // Repeated in nmChart.cs, which is built.
         public void UpdateApproximationView(uint idModel)
         {
             // The element for idModel is expected to exist on the chart.
@@ -934,6 +935,7 @@ namespace nmChart
         }
 
 
+#endif
         private bool IsRunning
         {
             get
@@ -952,6 +954,7 @@ namespace nmChart
         }
 
 
+#if false // Repeated in nmChart.cs, which is built.
         private void ChangeModelShowGui(nmChartElemCtl currentChartElem, bool newVal)
         {
             nmModelInfo mi = (nmModelInfo)nmProjInfoCls.ActiveProject.ElemFromIndex(currentChartElem.ElemIndex);
@@ -991,5 +994,6 @@ namespace nmChart
             nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.miscModelDescription;
             RaiseShowModelGUIChanded(mi.ID, mi.ShowGUI);
         }
+#endif
     }
 }

@@ -3,7 +3,7 @@ namespace nmGridProtocol
     /// <summary>
     /// Specifies the type of grid update
     /// </summary>
-    public enum lornetroGridUpdateMode
+    public enum iosoGridUpdateMode
     {
         /// <summary>
         /// Update full display

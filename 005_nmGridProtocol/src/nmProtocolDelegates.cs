@@ -60,4 +60,9 @@ namespace nmGridProtocol
     /// Delegate for the 'RedrawRow' event
     /// </summary>
     public delegate bool nmEventHandlerGridProtocolRedrawRow(object sender, nmGridCtl grdColorReset, int iRowIndex, int iLeft, int iRight, ref nmRowCheckRetValInfo status, ref Color foreColor, ref Color backColor);
+
+    /// <summary>
+    /// Delegate for the 'CurrentCallIndexChanged' event
+    /// </summary>
+    public delegate void CurrentCallIndexChangedEventHandler(object sender, int callIndex);
 }

@@ -1,4 +1,4 @@
-using iosoGraphUnionCtl;
+using static nmGraphs.iosoGraphUnionCtl;
 using nmGrid;
 using nmProjInfo;
 using nmShared;

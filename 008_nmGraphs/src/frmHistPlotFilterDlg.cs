@@ -873,11 +873,11 @@ namespace nmGraphs
 
             if (m_bUseTask)
             {
-                nmGraphPainterCtl1.SetHistPlotParamDraw(GetParamNameByIndex(m_iCurParamSelectedIndex), "", m_iCurParamSelectedIndex, m_nmtiItem, _callIndexes, true, _selectedCallIndex);
+                nmGraphPainterCtl1.SetHistPlotParamDraw(GetParamNameByIndex(m_iCurParamSelectedIndex), "", m_iCurParamSelectedIndex, m_nmtiItem, _callIndexes, true, _selectedCallIndex, false);
             }
             else
             {
-                nmGraphPainterCtl1.SetHistPlotParamDraw(GetParamNameByIndex(m_iCurParamSelectedIndex), "", m_iCurParamSelectedIndex, _callIndexes, true, _selectedCallIndex);
+                nmGraphPainterCtl1.SetHistPlotParamDraw(GetParamNameByIndex(m_iCurParamSelectedIndex), "", m_iCurParamSelectedIndex, _callIndexes, true, _selectedCallIndex, false);
             }
             nmGraphPainterCtl1.ZoomReset();
             pnlSliders.Refresh();
@@ -1739,7 +1739,7 @@ namespace nmGraphs
 
             #region Заполнение
             // Column 0 of the grid holds the row titles, so column i maps to filter setting i - 1.
-            object[,] _objInfo = nmProjGridHelper.GetGridColumn(nmpi, true, true, 1);
+            object[,] _objInfo = nmProjGridHelper.GetGridColumn(nmpi, true, true, 1, false);
             if (_objInfo == null)
             {
                 return null;

@@ -1,4 +1,4 @@
-using iosoGraphUnionCtl;
+using static nmGraphs.iosoGraphUnionCtl;
 using nmProjInfo;
 
 namespace nmGraphs

@@ -1,11 +1,12 @@
+extern alias nmProjSettingsAsm;
 using System;
 using System.Drawing;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using nmProjSettings;
-using nmProjSettings.plm;
+using nmProjSettingsAsm::nmProjSettings;
+using nmProjSettingsAsm::nmProjSettings.plm;
 using nmProjInfo;
 using nmShared;
 using nmGraphs.GraphsDlgs;
@@ -4074,7 +4075,7 @@ namespace nmGraphs
 				RadarParam param = _RadarParams[i];
 				// map[i] is paired with radar parameter i by position. Parameters without a PLM
 				// link keep their previous requirement.
-				PlmParamLink link = links.Find(p => null != p.LornetroParam && p.LornetroParam.ID == map[i].ID);
+				PlmParamLink link = links.Find(p => null != p.IosoParam && p.IosoParam.ID == map[i].ID);
 				if (null != link)
 				{
 					PlmParameter plmParam = link.PlmParam;

@@ -709,7 +709,7 @@ namespace nmGraphs
 						{
 							int i1 = iDataRealIndex - this._outParamCount - this._inParamCount;
 							nmSyntheticTaskParamInfo tpInfo = _nmti.SyntheticParams.Item(i1);
-							bool isPrognosisType = _nmti == null || tpInfo.Type != nmSyntheticParamType.Prognosis;
+							bool isPrognosisType = _nmti == null || tpInfo.Type != nmSyntheticTaskParamType.Prognosis;
 							trackLine.ForeColor1 = isPrognosisType ? nmDrawColumnFromTaskDataHelper.clrCol_CritOutParam : nmDrawColumnFromTaskDataHelper.clrCol_OutSynParam;
 							trackLine.ContourBackColor1 = isPrognosisType ? nmDrawColumnFromTaskDataHelper.clrCol_OutSynParam_ContourBack : nmDrawColumnFromTaskDataHelper.clrCol_CritOutParam_ContourBack;
 						}

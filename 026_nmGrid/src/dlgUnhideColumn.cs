@@ -234,7 +234,7 @@ namespace nmGrid
 			if(m_grd.ColCount <= 0)
 				return;
 			// there can be no hidden columns when we have one W_COL_NUM column
-			if(1 == m_grd.ColCount && ((int)(m_grd.HeaderStyle) & (int)(nmGridHeaderComponent.ghcColumnRowHeader)) != 0)
+			if(1 == m_grd.ColCount && ((int)(m_grd.HeaderStyle) & (int)(nmGridHeaderStyle.Col)) != 0)
 				return;
 				
 			int iColCount = m_grd.ColCount;

@@ -1908,7 +1908,8 @@ namespace nmGrid
                     bool bOnlyWidth = igtInitType == InitGridType.AllColumnWidth;
                     // Each iteration writes its own column width. Row heights are written from
                     // several iterations.
-                    Parallel.For(0, iColCount, (iCol, loopState) =>
+                    // Under Mono the text measuring of libgdiplus is not thread-safe, so the columns are measured one at a time there.
+                    Parallel.For(0, iColCount, new ParallelOptions { MaxDegreeOfParallelism = Type.GetType("Mono.Runtime") != null ? 1 : -1 }, (iCol, loopState) =>
                     {
                         InitColumnWidthAndHeight(arrValues, ColumnArr, iCol, iRowCount, bOnlyWidth, dpiX, dpiY);
                     });
@@ -2057,38 +2058,38 @@ namespace nmGrid
         {
             switch (nmgaAlignment)
             {
-                case nmGridAlingnment.taCenterTop:
+                case nmGridAlingnment.CenterTop:
                     return MSFlexGridLib.AlignmentSettings.flexAlignCenterTop;
-                case nmGridAlingnment.taCenterBottom:
+                case nmGridAlingnment.CenterBottom:
                     return MSFlexGridLib.AlignmentSettings.flexAlignCenterBottom;
-                case nmGridAlingnment.taCenterCenter:
+                case nmGridAlingnment.CenterCenter:
                     return MSFlexGridLib.AlignmentSettings.flexAlignCenterCenter;
-                case nmGridAlingnment.taRightTop:
+                case nmGridAlingnment.RightTop:
                     return MSFlexGridLib.AlignmentSettings.flexAlignRightTop;
-                case nmGridAlingnment.taRightBottom:
+                case nmGridAlingnment.RightBottom:
                     return MSFlexGridLib.AlignmentSettings.flexAlignRightBottom;
-                case nmGridAlingnment.taRightCenter:
+                case nmGridAlingnment.RightCenter:
                     return MSFlexGridLib.AlignmentSettings.flexAlignRightCenter;
-                case nmGridAlingnment.taLeftTop:
+                case nmGridAlingnment.LeftTop:
                     return MSFlexGridLib.AlignmentSettings.flexAlignLeftTop;
-                case nmGridAlingnment.taLeftBottom:
+                case nmGridAlingnment.LeftBottom:
                     return MSFlexGridLib.AlignmentSettings.flexAlignLeftBottom;
-                case nmGridAlingnment.taLeftCenter:
+                case nmGridAlingnment.LeftCenter:
                     return MSFlexGridLib.AlignmentSettings.flexAlignLeftCenter;
                 default:
                     switch ((nmGridAlingnmentBase)nmgaAlignment)
                     {
-                        case nmGridAlingnmentBase.taTop:
+                        case nmGridAlingnmentBase.Top:
                             return MSFlexGridLib.AlignmentSettings.flexAlignLeftTop;
-                        case nmGridAlingnmentBase.taBottom:
+                        case nmGridAlingnmentBase.Bottom:
                             return MSFlexGridLib.AlignmentSettings.flexAlignLeftBottom;
-                        case nmGridAlingnmentBase.taCenter:
+                        case nmGridAlingnmentBase.CenterV:
                             return MSFlexGridLib.AlignmentSettings.flexAlignLeftCenter;
-                        case nmGridAlingnmentBase.taLeft:
+                        case nmGridAlingnmentBase.Left:
                             return MSFlexGridLib.AlignmentSettings.flexAlignLeftCenter;
-                        case nmGridAlingnmentBase.taRight:
+                        case nmGridAlingnmentBase.Right:
                             return MSFlexGridLib.AlignmentSettings.flexAlignRightCenter;
-                        case nmGridAlingnmentBase.taVCenter:
+                        case nmGridAlingnmentBase.CenterH:
                             return MSFlexGridLib.AlignmentSettings.flexAlignCenterCenter;
                         default:
                             return MSFlexGridLib.AlignmentSettings.flexAlignLeftCenter;

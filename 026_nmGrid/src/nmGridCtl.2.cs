@@ -451,7 +451,7 @@ namespace nmGrid
             if(grdMain.Rows <= 0 || grdMain.Cols <= 0)
                 return false;
 
-            if(nmGridHeaderStyle.hsNoHeader == m_HeaderStyle)
+            if(nmGridHeaderStyle.None == m_HeaderStyle)
                 return false;
 
             bool bHColHeader = (2 & (int)(m_HeaderStyle)) != 0;
@@ -634,7 +634,7 @@ namespace nmGrid
             if(editor == null)
                 return;
 
-            if((m_FlagsOfUserOperationsEnabled & (int)nmGridUserOperationsEnabled.uoeEditCell) == 0)
+            if((m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Edit) == 0)
                 return;
 
             // A grid that consists only of its single fixed header row or column has no data cell
@@ -1066,7 +1066,7 @@ namespace nmGrid
 
         protected void ClipBoardValuesFromGrid(int iRowSelStart, int iRowSelEnd, int iColSelStart, int iColSelEnd, bool bIsCut, bool bFireEvent)
         {
-            ValuesFromGrid(iRowSelStart, iRowSelEnd, iColSelStart, iColSelEnd, bIsCut ? ValuesFromGridOperationType.vgotCut : ValuesFromGridOperationType.vgotCopy, "", bFireEvent);
+            ValuesFromGrid(iRowSelStart, iRowSelEnd, iColSelStart, iColSelEnd, bIsCut ? ValuesFromGridOperationType.vfgCut : ValuesFromGridOperationType.vfgCopy, "", bFireEvent);
         }
 
         /// <summary>

@@ -647,7 +647,7 @@ namespace nmGrid
                         // are different boxed objects will not match.
                         object oCurrField = m_ValueArr[CurrentRowIndex, 0];
                         nmArrayHelper.Sort(m_ValueArr, 1, m_iSortColumnIndex,
-                            m_SortDirection == nmGridSortDirection.gsdAscending, 1);
+                            m_SortDirection == nmGridSortDirection.Ascendent, 1);
                         // In width orientation the records are grid columns, so the matching index
                         // is written to Col instead of Row.
                         for (int i = 1; i < RowCount; i++)
@@ -740,8 +740,8 @@ namespace nmGrid
                 if (value)
                 {
                     pnlLblParent.Visible = true;
-                    pbAddRow.Visible = (m_FlagsOfUserOperationsEnabled & (int)UserOperationsEnabledFlags.uoeAdd) != 0 &&
-                        (m_FlagsOfUserOperationsEnabled & (int)UserOperationsEnabledFlags.uoeDelete) != 0;
+                    pbAddRow.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Insert) != 0 &&
+                        (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Delete) != 0;
                 }
                 else
                     pnlLblParent.Visible = false;
@@ -938,8 +938,8 @@ namespace nmGrid
                 m_FlagsOfUserOperationsEnabled = value;
                 // Any change to these flags also turns off user resizing inside the grid.
                 grdMain.AllowUserResizing = MSFlexGridLib.AllowUserResizeSettings.flexResizeNone;
-                pbAddRow.Visible = (m_FlagsOfUserOperationsEnabled & (int)UserOperationsEnabledFlags.uoeAdd) != 0 &&
-                    (m_FlagsOfUserOperationsEnabled & (int)UserOperationsEnabledFlags.uoeDelete) != 0;
+                pbAddRow.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Insert) != 0 &&
+                    (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Delete) != 0;
             }
         }
         
@@ -1070,7 +1070,7 @@ namespace nmGrid
             // A grid without fixed headers has no header row to keep, so it is always cleared
             // completely.
             if (bWithHeaders ||
-                nmGridHeaderStyle.ghsWithoutFixed == (nmGridHeaderStyle.ghsWithFixed & m_HeaderStyle))
+                nmGridHeaderStyle.None == (nmGridHeaderStyle.Both & m_HeaderStyle))
             {
                 ValueArr = null;
                 ColumnArr = null;

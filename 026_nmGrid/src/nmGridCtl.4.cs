@@ -21,7 +21,7 @@ namespace nmGrid
     {
         public void MenuGridSort(nmGridSortDirection nmgsDirection)
         {
-            if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfSortAvailable)) == 0)
+            if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.Sort)) == 0)
                 return;
             if (this.ColCount <= 0)
                 return;
@@ -33,7 +33,7 @@ namespace nmGrid
         }
         public void MenuGridChangeColWidth(int iColWidthDelta)
         {
-            if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfResizeColOrRowAvailable)) == 0)
+            if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.Resize)) == 0)
                 return;
             if (ColCount <= 0)
                 return;
@@ -63,7 +63,7 @@ namespace nmGrid
         }
         public void MenuGridChangeRowHeight(int iRowHeightDelta)
         {
-			if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfResizeColOrRowAvailable)) == 0)
+			if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.Resize)) == 0)
                 return;
             if (ColCount <= 0)
                 return;
@@ -84,7 +84,7 @@ namespace nmGrid
         }
 		public void MenuGridCopy(bool bFireEvent)
 		{
-			if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfCopyToClip)) == 0)
+			if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.Copy)) == 0)
 				return;
 			if (ColCount <= 0)
 				return;
@@ -106,7 +106,7 @@ namespace nmGrid
 		}
 		public void MenuGridCut(bool bFireEvent)
         {
-			if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfCopyToClip)) == 0)
+			if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.Copy)) == 0)
                 return;
             if (ColCount <= 0)
                 return;
@@ -137,7 +137,7 @@ namespace nmGrid
 		public int MenuGridPaste(bool bFireEvent, out int iRowCountCopied)
         {
             iRowCountCopied = 0;
-            if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfPaste)) == 0)
+            if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.Paste)) == 0)
                 return 0;
             if (ColCount <= 0)
                 return 0;
@@ -160,7 +160,7 @@ namespace nmGrid
 		}
 		public bool MenuGridRowAdd(bool bFireEvent, bool bFireRowAdd)
 		{
-			if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfRowAddAvailable)) == 0)
+			if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.Insert)) == 0)
 				return false;
 			if (ColCount <= 0)
 				return false;
@@ -179,7 +179,7 @@ namespace nmGrid
 		}
 		public void MenuGridRowDelete(bool bFireEvent)
         {
-            if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfRowDeleteAvailable)) == 0)
+            if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.Delete)) == 0)
                 return;
             if (ColCount <= 0)
                 return;
@@ -190,7 +190,7 @@ namespace nmGrid
 				return;
             // With a pseudo header, array row 0 holds the header captions and must never be
             // deleted.
-            if (iRowVal == 0 && (m_HeaderStyle & nmGridHeaderStyle.gfPseudoHeader) != 0)
+            if (iRowVal == 0 && (m_HeaderStyle & nmGridHeaderStyle.UserDefined) != 0)
                 return;
 
             //delete line!
@@ -205,7 +205,7 @@ namespace nmGrid
         }
 		public bool MenuGridRowsDeleteIsEnabled()
 		{
-			if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfRowsDeleteAvailable)) == 0)
+			if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.RowsDelete)) == 0)
 				return false;
 			if (ColCount <= 0)
 				return false;
@@ -238,7 +238,7 @@ namespace nmGrid
 		}
 		public void MenuGridRowsDelete(bool bFireEvent)
         {
-            if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfRowsDeleteAvailable)) == 0)
+            if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.RowsDelete)) == 0)
                 return;
             if (ColCount <= 0)
                 return;
@@ -387,7 +387,7 @@ namespace nmGrid
         }
         public void MenuGridColumns()
 		{
-			if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfModifyColumnVisibleAvailable)) == 0)
+			if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.Columns)) == 0)
 				return;
 			if (ColCount <= 0)
 				return;
@@ -403,7 +403,7 @@ namespace nmGrid
 				using (nmGridColumnsPP2 dlg = new nmGridColumnsPP2(this))
 				{
                     dlg.CommonFormatGrid = _commonFormatGrid;
-					if ((m_FlagsOfUserOperationsEnabled & ((int)nmGridCmdAvailableFlags.gfModifyColumnVisibleBackColorNotAvailable)) != 0)
+					if ((m_FlagsOfUserOperationsEnabled & ((int)nmFlagsOfUserOperationsEnabled.HideBackColor)) != 0)
 					{
 						dlg.HideBackColorPage();
 					}
@@ -501,12 +501,12 @@ namespace nmGrid
         private void DeleteRowsByUser()
         {
 			// Range delete takes precedence over single-row delete when both permissions are set.
-			if ((int)nmGridCmdAvailableFlags.gfRowsDeleteAvailable == ((int)nmGridCmdAvailableFlags.gfRowsDeleteAvailable & m_FlagsOfUserOperationsEnabled))
+			if ((int)nmFlagsOfUserOperationsEnabled.RowsDelete == ((int)nmFlagsOfUserOperationsEnabled.RowsDelete & m_FlagsOfUserOperationsEnabled))
 			{
 				MenuGridRowsDelete(true);
 				return;
 			}
-			if ((int)nmGridCmdAvailableFlags.gfRowDeleteAvailable == ((int)nmGridCmdAvailableFlags.gfRowDeleteAvailable & m_FlagsOfUserOperationsEnabled))
+			if ((int)nmFlagsOfUserOperationsEnabled.Delete == ((int)nmFlagsOfUserOperationsEnabled.Delete & m_FlagsOfUserOperationsEnabled))
 			{
 				MenuGridRowDelete(true);
 				return;
@@ -652,7 +652,7 @@ namespace nmGrid
 		}
 		protected bool CanDoColOrRowResize()
 		{
-			if ((int)nmGridCmdAvailableFlags.gfResizeColOrRowAvailable != ((int)nmGridCmdAvailableFlags.gfResizeColOrRowAvailable & m_FlagsOfUserOperationsEnabled))
+			if ((int)nmFlagsOfUserOperationsEnabled.Resize != ((int)nmFlagsOfUserOperationsEnabled.Resize & m_FlagsOfUserOperationsEnabled))
 				return false;
 			return true;
 		}
@@ -678,8 +678,8 @@ namespace nmGrid
                 pnlFalseHeader.Paint += pnlFalseHeader_Paint;
             }
 
-            bool gfRowHeaderCaptions = (((int)(m_HeaderStyle & nmGridHeaderStyle.gfRowAndColHeaderCaptions)) != 0);
-            bool gfHowRowHeaderCaptions = (((int)(m_HeaderStyle & nmGridHeaderStyle.gfPseudoHeader)) != 0);
+            bool gfRowHeaderCaptions = (((int)(m_HeaderStyle & nmGridHeaderStyle.Both)) != 0);
+            bool gfHowRowHeaderCaptions = (((int)(m_HeaderStyle & nmGridHeaderStyle.UserDefined)) != 0);
             bool bHeaderVert = m_HeaderOrientation == (nmGridHeaderOrientation)0;
             // The filler is shown for caption headers in orientation 0, or for a pseudo header in
             // the other orientation.

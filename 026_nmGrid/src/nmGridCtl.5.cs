@@ -292,28 +292,28 @@ namespace nmGrid
 					// other cells always get a full rectangle.
 					if(iColOrRowIndex == 1)// WriteFrame on cell
 					{
-						if((((int) dcb) & (int) (DrawCellBound.ShowLeft | DrawCellBound.ShowRight |
-															   DrawCellBound.ShowTop | DrawCellBound.ShowBottom))
-															   == ((int) (DrawCellBound.ShowLeft | DrawCellBound.ShowRight |
-															   DrawCellBound.ShowTop | DrawCellBound.ShowBottom)))
+						if((((int) dcb) & (int) (DrawCellBound.dcbLeft | DrawCellBound.dcbRight |
+															   DrawCellBound.dcbTop | DrawCellBound.dcbBottom))
+															   == ((int) (DrawCellBound.dcbLeft | DrawCellBound.dcbRight |
+															   DrawCellBound.dcbTop | DrawCellBound.dcbBottom)))
 						{// everywhere a line
 							g.DrawRectangle(m_pn, fLeft, fTop, fCellWidth, fRowH);
 						}
 						else
 						{// no complete Rect
-							if((((int) dcb) &(int) DrawCellBound.ShowTop) == ((int) DrawCellBound.ShowTop))
+							if((((int) dcb) &(int) DrawCellBound.dcbTop) == ((int) DrawCellBound.dcbTop))
 							{// Draw Top
 								g.DrawLine(m_pn, fLeft, fTop, fLeft + fCellWidth, fTop);
 							}
-							if(((((int) dcb) &(int) DrawCellBound.ShowBottom) == ((int) DrawCellBound.ShowBottom)) || bLastLine == true)
+							if(((((int) dcb) &(int) DrawCellBound.dcbBottom) == ((int) DrawCellBound.dcbBottom)) || bLastLine == true)
 							{// Draw Bottom
 								g.DrawLine(m_pn, fLeft, fTop + fRowH, fLeft + fCellWidth, fTop + fRowH);
 							}
-							if((((int) dcb) &(int) DrawCellBound.ShowLeft) == ((int) DrawCellBound.ShowLeft))
+							if((((int) dcb) &(int) DrawCellBound.dcbLeft) == ((int) DrawCellBound.dcbLeft))
 							{// Draw Left
 								g.DrawLine(m_pn, fLeft, fTop, fLeft, (fTop + fRowH));
 							}
-							if((((int) dcb) &(int) DrawCellBound.ShowRight) == ((int) DrawCellBound.ShowRight))
+							if((((int) dcb) &(int) DrawCellBound.dcbRight) == ((int) DrawCellBound.dcbRight))
 							{// Draw Right
 								g.DrawLine(m_pn, fLeft + fCellWidth, fTop, fLeft + fCellWidth, (fTop + fRowH));
 							}
@@ -430,7 +430,7 @@ namespace nmGrid
 									fMaxHeight2 = sizeStringFormat1.Height;
 							}
 						}
-						this.grdMain.m_iArrRowHeight[iRow] = (int) System.Math.Round(this.PixelToTwipV(fMaxHeight2 + 3));
+						this.grdMain.m_iArrRowHeight[iRow] = (int) System.Math.Round((double)this.PixelToTwipV(fMaxHeight2 + 3));
 						this.grdMain.m_bArrRowAutoHeight[iRow] = false;
 					}
 					this.grdMain.InitGrid(ref this.m_ValueArr, ref this.m_ColumnArr, this.m_HeaderOrientation);

@@ -886,46 +886,46 @@ namespace nmGrid
                 // Visibility comes from the m_FlagsOfUserOperationsEnabled field, and enabled
                 // state comes from the IsMainVerbEnabled handler, falling back to the local
                 // default only when the handler did not claim the verb.
-                mniGridSortAsc.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoDoSort) != 0;
+                mniGridSortAsc.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Sort) != 0;
                 mniGridSortAsc.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbDoSortAsc, out handled);
                 if (!handled)
                     mniGridSortAsc.Enabled = deleteRowsAllowed;
 
-                mniGridSortDesc.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoDoSort) != 0;
+                mniGridSortDesc.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Sort) != 0;
                 mniGridSortDesc.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbDoSortDesc, out handled);
                 if (!handled)
                     mniGridSortDesc.Enabled = deleteRowsAllowed;
 
-                mniGridWidthLess.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoDataOnlyChange) != 0;
+                mniGridWidthLess.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Resize) != 0;
                 mniGridWidthLess.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbCellSizeSmallerLeft, out handled);
                 if (!handled)
                     mniGridWidthLess.Enabled = deleteRowsAllowed;
 
-                mniGridWidthMore.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoDataOnlyChange) != 0;
+                mniGridWidthMore.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Resize) != 0;
                 mniGridWidthMore.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbCellSizeBiggerRight, out handled);
                 if (!handled)
                     mniGridWidthMore.Enabled = deleteRowsAllowed;
 
-                mniGridHeightLess.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoDataOnlyChange) != 0;
+                mniGridHeightLess.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Resize) != 0;
                 mniGridHeightLess.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbCellSizeSmallerUp, out handled);
                 if (!handled)
                     mniGridHeightLess.Enabled = deleteRowsAllowed;
 
-                mniGridHeightMore.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoDataOnlyChange) != 0;
+                mniGridHeightMore.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Resize) != 0;
                 mniGridHeightMore.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbCellSizeBiggerDown, out handled);
                 if (!handled)
                     mniGridHeightMore.Enabled = deleteRowsAllowed;
 
-                mniGridCopyRow.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoCopy) != 0;
+                mniGridCopyRow.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Copy) != 0;
                 mniGridCopyRow.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbCopy, out handled);
                 if (!handled)
                     mniGridCopyRow.Enabled = deleteRowsAllowed;
 
                 // Cut is shown when the cut flag is clear or the copy flag is set. It is hidden
                 // only when the cut flag is set and copy is not allowed.
-                bool isCutVisible = ((m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoCut) == 0
+                bool isCutVisible = ((m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Delete) == 0
                         ||
-                        (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoCopy) != 0);
+                        (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Copy) != 0);
                 mniGridCutRow.Visible = isCutVisible;
                 mniGridCutRow.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbCut, out handled);
                 if (!handled)
@@ -933,49 +933,49 @@ namespace nmGrid
 
                 // Paste needs its flag both in the field and in the FlagsOfUserOperationsEnabled
                 // property, unlike the other items, which read only the field.
-                mniGridPasteRow.Visible = ((flagsOfUserOperationsEnabled & m_FlagsOfUserOperationsEnabled) & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoPaste) != 0;
+                mniGridPasteRow.Visible = ((flagsOfUserOperationsEnabled & m_FlagsOfUserOperationsEnabled) & (int)nmFlagsOfUserOperationsEnabled.Paste) != 0;
                 mniGridPasteRow.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbPaste, out handled);
                 if (!handled)
                     mniGridPasteRow.Enabled = irColsExist;
 
-                mniGridAddRow.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoAdd) != 0;
+                mniGridAddRow.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Insert) != 0;
                 mniGridAddRow.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbDoAdd, out handled);
                 if (!handled)
                     mniGridAddRow.Enabled = irColsExist;
 
-                mniGridDeleteRow.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoDelete) != 0
-                        || (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoClear) != 0;
+                mniGridDeleteRow.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Delete) != 0
+                        || (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.RowsDelete) != 0;
                 mniGridDeleteRow.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbDoDelete, out handled);
                 if (!handled)
                     mniGridDeleteRow.Enabled = deleteRowsAllowed;
 
-                mniGridOrientationSwitch.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoHeaderOrientation) != 0;
+                mniGridOrientationSwitch.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Orientation) != 0;
                 mniGridOrientationSwitch.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbGridHeaderOrientationSwitch, out handled);
                 if (!handled)
                     mniGridOrientationSwitch.Enabled = true;
 
-                mniGridColumns.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoColChanges2Grid) != 0;
+                mniGridColumns.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Columns) != 0;
                 mniGridColumns.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbGridColumnsSelect, out handled);
                 if (!handled)
                     mniGridColumns.Enabled = irx && isOrientedNormal;
 
-                mniGridShowFilters.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoShowFilters) != 0;
+                mniGridShowFilters.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Filters) != 0;
                 mniGridShowFilters.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbShowFilters, out handled);
                 if (!handled)
                     mniGridShowFilters.Enabled = true;
 
-                mniGridColHide.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoColChanges2Data) != 0;
+                mniGridColHide.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Hide) != 0;
                 mniGridColHide.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbGridColumnsHide, out handled);
                 if (!handled)
                     mniGridColHide.Enabled = irx && isOrientedNormal;
 
-                mniGridColUnhide.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoColChanges2Data) != 0;
+                mniGridColUnhide.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Hide) != 0;
                 mniGridColUnhide.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbGridColumnsUnhide, out handled);
                 if (!handled)
                     mniGridColUnhide.Enabled = irColCountBiggerThan0 && isOrientedNormal;
 
                 bool movingAbilityTempS = false;
-                mniGridColMove.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmGridFlagsOfUserOperationsEnabled.nmgrfuoColMove) != 0;
+                mniGridColMove.Visible = (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Move) != 0;
                 // Move is enabled if either direction is. When the left query returns true, the
                 // right one is short-circuited, so movingAbilityTempS stays false. When the
                 // handler claims neither direction, the item also needs a current column.
@@ -1028,7 +1028,7 @@ namespace nmGrid
             FireBeforeUserInterfaceOperation();
             try
             {
-                MenuGridSort(nmGridSortDirection.nmGridSortAsc);
+                MenuGridSort(nmGridSortDirection.Ascendent);
             }
             finally
             {
@@ -1041,7 +1041,7 @@ namespace nmGrid
             FireBeforeUserInterfaceOperation();
             try
             {
-                MenuGridSort(nmGridSortDirection.nmGridSortDesc);
+                MenuGridSort(nmGridSortDirection.Descendent);
             }
             finally
             {

@@ -55,6 +55,10 @@ namespace nmGrid
     /// save using Excel
     /// </summary>
     vfgSaveToExcelFile = 3,
+    /// <summary>
+    /// any operation (raises the copy event like copy)
+    /// </summary>
+    vfgAny = 4,
   } // end - ValuesFromGridOperationType -
 
   #region Definition der Events und Delegates

@@ -539,7 +539,7 @@ namespace nmGrid
                 result[iCount].BackColor = bFixed ? GridBackColorFixed : GridBackColor;
                 result[iCount].ForeColor = bFixed ? GridForeColorFixed : GridForeColor;
                 result[iCount].Font = GridFont;
-                result[iCount].TextAlign = nmGridAlingnment.CENTER_RIGHT;
+                result[iCount].TextAlign = nmGridAlingnment.RightCenter;
                 result[iCount].Format = ((m_sFormats != null) && (iCount < m_sFormats.Length) && (m_sFormats[iCount] != null) && (m_sFormats[iCount] != "")) ? m_sFormats[iCount] : "F10";
                 if ((m_sFormats != null) && (iCount < m_sFormats.Length) && (m_sFormats[iCount] == null))
                     result[iCount].Format = "F0";
@@ -680,38 +680,38 @@ namespace nmGrid
         {
             switch (nmgaAlignment)
             {
-                case nmGridAlingnment.BOTTOM_CENTER:
+                case nmGridAlingnment.CenterBottom:
                     return AlignmentSettings.flexAlignCenterBottom;
-                case nmGridAlingnment.CENTER_CENTER:
+                case nmGridAlingnment.CenterCenter:
                     return AlignmentSettings.flexAlignCenterCenter;
-                case nmGridAlingnment.TOP_CENTER:
+                case nmGridAlingnment.CenterTop:
                     return AlignmentSettings.flexAlignCenterTop;
-                case nmGridAlingnment.BOTTOM_LEFT:
+                case nmGridAlingnment.LeftBottom:
                     return AlignmentSettings.flexAlignLeftBottom;
-                case nmGridAlingnment.CENTER_LEFT:
+                case nmGridAlingnment.LeftCenter:
                     return AlignmentSettings.flexAlignLeftCenter;
-                case nmGridAlingnment.TOP_LEFT:
+                case nmGridAlingnment.LeftTop:
                     return AlignmentSettings.flexAlignLeftTop;
-                case nmGridAlingnment.BOTTOM_RIGHT:
+                case nmGridAlingnment.RightBottom:
                     return AlignmentSettings.flexAlignRightBottom;
-                case nmGridAlingnment.CENTER_RIGHT:
+                case nmGridAlingnment.RightCenter:
                     return AlignmentSettings.flexAlignRightCenter;
-                case nmGridAlingnment.TOP_RIGHT:
+                case nmGridAlingnment.RightTop:
                     return AlignmentSettings.flexAlignRightTop;
             }
             switch ((nmGridAlingnmentBase)nmgaAlignment)
             {
-                case nmGridAlingnmentBase.LEFT:
+                case nmGridAlingnmentBase.Left:
                     return AlignmentSettings.flexAlignLeftCenter;
-                case nmGridAlingnmentBase.HOR_CENTER:
+                case nmGridAlingnmentBase.CenterH:
                     return AlignmentSettings.flexAlignCenterCenter;
-                case nmGridAlingnmentBase.RIGHT:
+                case nmGridAlingnmentBase.Right:
                     return AlignmentSettings.flexAlignRightCenter;
-                case nmGridAlingnmentBase.TOP:
+                case nmGridAlingnmentBase.Top:
                     return AlignmentSettings.flexAlignRightTop;
-                case nmGridAlingnmentBase.VER_CENTER:
+                case nmGridAlingnmentBase.CenterV:
                     return AlignmentSettings.flexAlignRightCenter;
-                case nmGridAlingnmentBase.BOTTOM:
+                case nmGridAlingnmentBase.Bottom:
                     return AlignmentSettings.flexAlignRightBottom;
                 default:
                     return AlignmentSettings.flexAlignRightCenter;

@@ -91,7 +91,7 @@ namespace nmGrid
         private bool m_bLoaded = false;
 
         private nmGridHeaderOrientation m_HeaderOrientation = nmGridHeaderOrientation.Horizontal;
-        private nmGridHeaderStyle m_HeaderStyle = nmGridHeaderStyle.Standard;
+        private nmGridHeaderStyle m_HeaderStyle = nmGridHeaderStyle.Row;
         /// <summary>
         /// -1 means no column is sorted yet.
         /// </summary>

@@ -6,7 +6,6 @@ using nmProjInfo;
 
 using iosoLog; // Служба для сбора и обработки сообщений -liosoLog.dll
 
-using nm_WindowTools_Mui;
 
 namespace nmProjSettings
 {
@@ -52,6 +51,7 @@ namespace nmProjSettings
 	public delegate RunCoreResults EventHandlerProjSettingsParamCalcNeed(object sender, nmProjInfoCls projForParamCalc,
 		out List<string> currentPointFilesTmpDirs);
 	public delegate void EventHandlerProjSettingsViewInfo(object sender, nmProjSettingsViewInfo e);
+	public delegate void OnResetModelProjectEventHandler(object sender, nmModelInfo m);
 
 	#endregion //	 Декларации-прототипы
 

@@ -9,7 +9,6 @@ using nmOptimizerLib;
 using nmThreadCore;
 using nmWinControls;
 using nmMUI;
-using nmMUI.nmCompleteness;
 using System.IO;
 using System.Linq;
 

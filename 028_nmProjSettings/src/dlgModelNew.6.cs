@@ -9,17 +9,10 @@ namespace nmProjSettings
 	using System.Text;
 	using System.Windows.Forms;
 
-	using nmDataFieldForm;
-	using nmDataGrid;
-	using nmFileTools;
-	using nmMathTools;
 	using nmMUI;
 	using nmNetworkTools;
 	using nmProjInfo;
-	using nmProjSettings.plugins.OleBrowser;
-	using nmProjSettings.plugins.XML;
 	using nmShared;
-	using nmShared.localresource;
 	using nmSharedConst;
 	using nmWinControls;
 	using Renci.SshNet;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ioso2;
 using nmMUI;
 using nmProjInfo;
 using nmProjSettings.Properties;

@@ -7,7 +7,6 @@ using nmShared;
 using nmThreadCore;
 using nmProjInfo;
 using nmWinControls;
-using nmProjectChart;
 using nmSharedConst;
 using nmNetworkTools;
 

@@ -1,4 +1,3 @@
-using ExpandableGridView;
 using nmMUI;
 using nmProjInfo;
 using nmShared;

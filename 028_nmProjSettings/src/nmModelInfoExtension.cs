@@ -12,7 +12,6 @@ using nmWinControls;
 using nmNetworkTools;
 using nmShared;
 using nmProjInfo;
-using nmProjectChart;
 using nmSharedConst;
 
 namespace nmProjSettings

@@ -5,12 +5,10 @@ using System.IO;
 using System.Windows.Forms;
 using nmProjInfo;
 using nmShared;
-using nmShared.MathCalc;
 using nmShared2;
 using nmWinControls;
 using iosoLog;
 using System.Linq;
-using nmShared.Solvers;
 using System.Drawing;
 
 namespace nmProjSettings

@@ -1,13 +1,10 @@
-using ExpandableGridView;
 using iosoLog;
 using Microsoft.Win32;
 using nmGrid;
 using nmMUI;
-using nmMathcadParams;
 using nmNetworkTools;
 using nmProjInfo;
 using nmShared;
-using nmTransferLinkEditor;
 using nmWinControls;
 using ScintillaNET;
 using System;

@@ -12,7 +12,6 @@ using nmProjSettings.plugins.FlowVision;
 using nmProjSettings.plugins.КОМПАС3D;
 using nmProjSettings.plugins.ModelConnectionAPI;
 using nmProjSettings.plugins.NX;
-using nmProjSettings.plugins.SolidWorks;
 using nmShared;
 using nmSharedConst;
 using nmWinControls;

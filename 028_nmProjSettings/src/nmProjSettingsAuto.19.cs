@@ -9,8 +9,6 @@ using System.Xml.Linq;
 using nmShared;
 using nmProjInfo;
 
-using nmDataBus;
-using nmNetSocketInterface;
 
 using nmThreadCore;
 
@@ -19,29 +17,21 @@ using nmSharedConst;
 
 using nmOptimizerLib;
 using System.Windows.Input;
-using NetFwTypeLib;
 
 using iosoLog;
 using System.Web;
 using Cursors = System.Windows.Forms.Cursors;
 using nmProjSettings.plugins.КОМПАС3D;
-using iosoDeSerializeDBConvert;
-using nmProjInfo.Upgrades;
-using nmexchange;
-using nmCollections;
 using nmNetworkTools;
 using nmProjSettings.plugins.ModelConnectionAPI;
-using nmStandartUserIODesc;
-using static nmSharedForms.nmExceptionHandlerDlg;
 using static nmWinControls.nmComboBoxUtils;
-using nmSharedForms;
-using nmTaskSetting.optimizerSettings;
 using nmMUI;
 
 namespace nmProjSettings
 {
     public partial class nmProjSettingsAuto : UserControl, nmShared.IDetailControl
     {
+#if false // the members up to #endif are built from their alternative version in nmProjSettingsAuto.16.2.cs
         #region member
 
         public class iosoProjTemplateTreeNodeTag
@@ -301,6 +291,7 @@ namespace nmProjSettings
 
 
         #endregion
+#endif
 
         #region nmModelSafeFileList Events Handlers
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Soap;
 using System.Drawing;
-using ConcurrentPriorityQueue.Threads;
 using nmChart;
 using nmGrid;
 
@@ -13,11 +12,7 @@ using nmOptimizerLib;
 using nmProjInfo;
 using nmShared;
 using nmSharedConst;
-using nmSharedConst.Resources;
 using nmWinControls;
-using nmthread;
-using nmProjSettings.ExternalPathes;
-using nmProjSettings.BaseTemplates;
 using iosoLog;
 using static nmMUI.nmMUISupport;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 using nmShared;
-using nmTaskSetting.nmParameters;
 using System.Xml.Linq;
 using nmProjInfo;
 using nmNetworkTools;
@@ -164,7 +163,7 @@ namespace nmProjSettings
             this.ExcelEditor = new nmProjSettings.nmExcelParamsCtl();
             this.SWEditor = new nmProjSettings.nmSWParamsCtl();
             this.nmCreoModel = new nmProjSettings.plugins.Creo_Parametric.nmCreoModel();
-            this.LoopEditor = new nmProjSettings.plugins.Loop.iosoLoopEditor();
+            this.LoopEditor = new nmProjSettings.plugins.Loop.lornetroLoopEditor();
             this.nmMATLABctl = new nmProjSettings.plugins.MATLAB.nmMATLABctl();
             this.nmMathcadParamsCtl = new nmProjSettings.plugins.Mathcad.nmMathcadParamsCtl();
             this.splEditors = new System.Windows.Forms.Splitter();
@@ -182,7 +181,7 @@ namespace nmProjSettings
             this.tbpTask = new System.Windows.Forms.TabPage();
             this.taskSettings = new nmTaskSetting.nmTaskSettingCtl();
             this.tbpCPU = new System.Windows.Forms.TabPage();
-            this.modelsProcesses = new nmProjSettings.iosoModelsProcessesCtl();
+            this.modelsProcesses = new nmProjSettings.lornetroModelsProcessesCtl();
             this.panel6 = new System.Windows.Forms.Panel();
             this.splitterCPU = new System.Windows.Forms.Splitter();
             this.pnlLocator = new System.Windows.Forms.Panel();
@@ -1786,7 +1785,7 @@ namespace nmProjSettings
             this.modelsProcesses.MaxProcessesLimitChanged += new System.EventHandler(this.modelsProcesses_MaxProcessesLimitChanged);
             this.modelsProcesses.ProjInfoChanged += new System.EventHandler(this.modelsProcesses_ProjInfoChanged);
             this.modelsProcesses.SelectedConnectionChanged += new System.EventHandler(this.modelsProcesses_SelectedConnectionChanged);
-            this.modelsProcesses.SelectedModelChanged += new nmProjSettings.iosoModelsProcessesCtl.SelectedModelChangedEventHandler(this.modelsProcesses_SelectedModelChanged);
+            this.modelsProcesses.SelectedModelChanged += new nmProjSettings.lornetroModelsProcessesCtl.SelectedModelChangedEventHandler(this.modelsProcesses_SelectedModelChanged);
             // 
             // panel6
             // 

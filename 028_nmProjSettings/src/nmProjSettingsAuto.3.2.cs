@@ -14,15 +14,10 @@ using nmWinControls;
 using nmProjSettings;
 using nmOptimizerLib;
 using nmGrid;
-using nmModelPropertiesTypes;
-using nmMatlab;
-using nmPythonNET;
-using nmCompletion;
 using nmMUI;
 using nmNetworkTools;
 using System.IO.Compression;
 
-using clnmMathcad;
 
 namespace nmProjSettings
 {

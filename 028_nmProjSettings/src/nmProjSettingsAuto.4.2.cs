@@ -19,10 +19,8 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 using iosoLog;
 using nmNetworkTools;
-using nmSharedGUI;
 using nmMUI;
 using nmWinControls;
-using nmProjInfo.Kernel;
 
 
 namespace nmProjSettings

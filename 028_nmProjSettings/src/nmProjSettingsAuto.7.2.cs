@@ -17,15 +17,11 @@ using nmShared2;
 using nmSharedConst;
 using nmNetworkTools;
 using nmWinControls;
-using io.file;
 using nmGrid;
-using nmPluginContract;
 using nmMUISupport = nmMUI.nmMUISupport;
 using nmProjSettings.plugins.SSH;
 using nmProjSettings.plugins.MATLAB;
 using nmProjSettings.plugins.NX;
-using nmSystem;
-using io.file.tools;
 using nmProjSettings.plugins.КОМПАС3D;
 using nmProjSettings.plugins.PYTHON;
 using System.Net.Security;
@@ -611,7 +607,6 @@ namespace nmProjSettings
 
             }
 
-            delegate void CloseDialog_Delegate();
             private void CloseDialog_Safe()
             {
                 if (m_waitDlg != null)

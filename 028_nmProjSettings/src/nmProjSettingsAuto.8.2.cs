@@ -6,17 +6,12 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Collections.Generic;
 using nmProjInfo;
-using nmProjSettings.properties;
 using nmProjSettings;
 using iosoLog;
-using nmReportMaker;
 using nmShared;
 using nmWinControls;
 using nmTextView;
 using System.Globalization;
-using nmControllerFactory;
-using nmSweep;
-using nmTvMainExHelpers;
 
 
 namespace nmProjSettings

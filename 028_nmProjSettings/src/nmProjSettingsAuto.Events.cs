@@ -71,7 +71,7 @@ namespace nmProjSettings
 
         }
 
-        private bool RaiseBeforeProjParamCalc(lornetroModelLinksWithBtnsCtl.CalculateModes calcMode)
+        private bool RaiseBeforeProjParamCalc(iosoModelLinksWithBtnsCtl.CalculateModes calcMode)
         {
             if (BeforeProjParamCalc != null)
                 return BeforeProjParamCalc(this, calcMode);
@@ -94,7 +94,7 @@ namespace nmProjSettings
 
         public event EventHandlerProjSettingsParamCalcNeed ProjParamCalcNeed;
 
-        public event lornetroModelLinksWithBtnsCtl.EventHandlerBeforeProjParamCalc BeforeProjParamCalc;
+        public event iosoModelLinksWithBtnsCtl.EventHandlerBeforeProjParamCalc BeforeProjParamCalc;
 
         protected RunCoreResults FireProjParamCalcNeed(nmProjInfo.nmProjInfoCls projForParamCalc, out List<string> currentPointFilesTmpDirs)
         {

@@ -3,13 +3,14 @@ using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Soap;
 
 using Microsoft.Win32;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 using ScintillaNET;
 
 using iosoLog;
 using nmNetworkTools;
 using nmOptimizerLib;
-using iosoLogCtl;
 using nmTaskSetting;
 using nmThreadCore;
 using nmShared2;
@@ -18,14 +19,13 @@ using nmProjSettings.plugins.FlowVision;
 using nmProjSettings.plugins.Flow3D;
 using nmProjSettings.plugins.Loop;
 using nmProjSettings.plugins.ANSYS;
-using nmProjSettings.dialogs;
 using nmProjSettings.plugins.Creo_Parametric;
 using nmProjSettings.plugins.NX;
 using nmProjSettings.plugins.КОМПАС3D;
 using nmProjSettings.plugins.MATLAB;
 using nmProjSettings.plugins.SSH;
 using nmProjSettings.plugins.PYTHON;
-using nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using System.ComponentModel.Design;
 using nmWinControls;
 using nmProjInfo;
@@ -34,7 +34,6 @@ using nmGrid;
 using System.Security.Policy;
 using System.Drawing.Drawing2D;
 using nmProjSettings.plugins.Mathcad;
-using nmTranslIf;
 using nmSharedConst;
 using nmShared;
 using nmProjSettings.plugins.ModelConnectionAPI;
@@ -118,7 +117,7 @@ namespace nmProjSettings
     private nmSWParamsCtl SWEditor;
     private System.ComponentModel.IContainer components;
     private nmExcelParamsCtl ExcelEditor;
-    private nmProjSettings.plugins.Loop.iosoLoopEditor LoopEditor;
+    private nmProjSettings.plugins.Loop.lornetroLoopEditor LoopEditor;
     private nmModelSafeFileListCtl modelSafeFileList;
     private Panel pnlPlugins;
     private Splitter splRefPoint;
@@ -230,7 +229,7 @@ namespace nmProjSettings
     private RadioButton rbAllParamsOnlyIn;
     private TabPage tbpTransferLinks;
     private nmTransferLinkEditor transLinkEditor;
-    private iosoModelsProcessesCtl modelsProcesses;
+    private lornetroModelsProcessesCtl modelsProcesses;
     private Panel panel6;
     private Button pbShowSpecialSymbols;
     private Label lblFileTemplateInfoLeftOffset;

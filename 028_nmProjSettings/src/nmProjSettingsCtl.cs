@@ -8,9 +8,7 @@ using System.Windows.Forms;
 using nmShared;
 using Microsoft.Win32;
 using nmProjInfo;
-using nmPrimitives;
 using nmOptimizerLib;
-using nmScriptExporter;
 using nmMUI;
 
 namespace nmProjSettings

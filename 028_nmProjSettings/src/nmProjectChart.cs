@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using nmChart;
 using nmProjInfo;
+using ModelsLoops = nmProjSettings;
 
 namespace nmProjSettings
 {

@@ -210,7 +210,7 @@ namespace nmProjInfo
                 Locale cLoc = mm.CurrentLocale;
                 if (cLoc != null)
                 {
-                    d.LoadPropertiesFromIOSOOptDescString(cLoc.Template);
+                    d.LoadPropertiesFromLORNETROOptDescString(cLoc.Template);
                     mm.Properties = d.GetAlgProperties("{0}={1}\n");
                 }
             }

@@ -13,6 +13,10 @@ namespace nmProjInfo
     /// </summary>
     public class iosoCAPIModelLibrary
     {
+        // Model-type ids of the T-FLEX CAD 17 and 18 connections (checked by nmModelInfo.isTFlexType).
+        public static readonly Guid CadTFlexModelType17 = new Guid("6f1c3a17-0000-4a17-9e17-7f1e00000017");
+        public static readonly Guid CadTFlexModelType18 = new Guid("6f1c3a18-0000-4a18-9e18-7f1e00000018");
+
         /// <summary>
         /// Хранилище данных об установленных и найденных в системе кликовских моделях
         /// </summary>

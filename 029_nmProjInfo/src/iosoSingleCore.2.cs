@@ -19,7 +19,7 @@ namespace nmProjInfo
     /// </summary>
     public class iosoSingleCore
     {
-        private nmNtwrkClient _client = new nmNtwrkClient(nmNtwrkClient.OBJECTS_ID_LIST.iosoSingleCoreID, "SingleCore");
+        private nmNtwrkClient _client = new nmNtwrkClient(nmNtwrkClient.OBJECTS_ID_LIST.lornetroSingleCoreID, "SingleCore");
 
         private iosoSingleCallInfo _callInfo = new iosoSingleCallInfo();
 
@@ -102,7 +102,7 @@ namespace nmProjInfo
             inputs.Add(sInFile, inputFileContent);
             Dictionary<string, string> outputs = new Dictionary<string, string>();
             outputs.Add(sOutFile, "");
-            nmNetErrorInfo err = Run(connection, "iosoSingleCall.exe", command, parameters, nmMMExecMode.Silent, true,
+            nmNetErrorInfo err = Run(connection, "iosoSingleCall.exe", command, parameters, nmMMExecMode.mmemRun, true,
                                      inputs, outputs, nmFileEncoding.Default);
             if (err.ErrCode != 0)
             {
@@ -169,7 +169,7 @@ namespace nmProjInfo
                 _client.DropShutdowningFlag();
 
                 // Any nonzero return counts as a successful connection.
-                flStart = _client.ConnectToModelServer2(nmSessionId.New("SingleCall"), modelID, 0, _callInfo.Model, _callInfo.OutputFiles.Count, _callInfo.connection, _callInfo.settings) != 0;
+                flStart = _client.ConnectToModelServer2(nmSessionId.New("SingleCall"), modelID, 0, _callInfo.Model, _callInfo.OutputFiles.Count, _callInfo.connection, _callInfo.settings, false) != 0;
                 if (flStart)
                 {
                     flStart = RaiseStarted();
@@ -205,7 +205,7 @@ namespace nmProjInfo
                     {
                         // Parameters are appended after a single space only when non-blank, e.g.
                         // command "calc" with "-v" gives "calc -v".
-                        flStart = _client.RunModel(modelID, (int)_callInfo.RunType, _callInfo.Model, _callInfo.Command + (!string.IsNullOrWhiteSpace(_callInfo.Parameters) ? " " + _callInfo.Parameters : ""), _callInfo.Show, _callInfo.RunType == nmMMExecMode.Silent ? 1 : 0, 0d);
+                        flStart = _client.RunModel(modelID, (int)_callInfo.RunType, _callInfo.Model, _callInfo.Command + (!string.IsNullOrWhiteSpace(_callInfo.Parameters) ? " " + _callInfo.Parameters : ""), _callInfo.Show, _callInfo.RunType == nmMMExecMode.mmemRun ? 1 : 0, 0d);
                     }
 
                     if (flStart)
@@ -268,9 +268,9 @@ namespace nmProjInfo
 
 
 
-        private bool _client_CanDoAction(object sender, long nAction)
+        private bool _client_CanDoAction(object sender, long nAction, object data)
         {
-            if (nAction == (int)nmServerActionEnum.NMOSA_INIT_MODEL)
+            if (nAction == (int)IOSO_AGENT_CURRENT_ACTION.iosoAca_InitModel)
             {
                 if (_time_CanDoAction_InitModel.Ticks == 0)
                 {

@@ -15,6 +15,8 @@ namespace nmProjInfo
     [Serializable]
     public class nmDataFileInfoCln : CollectionBase
     {
+        // Typed enumeration for the callers that walk the items with foreach (var x in ...).
+        public new System.Collections.Generic.IEnumerator<nmDataFileInfo> GetEnumerator() { foreach (nmDataFileInfo x in List) yield return x; }
 
         /// <summary>
         /// item at position indicated

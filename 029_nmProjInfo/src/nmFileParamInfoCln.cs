@@ -13,6 +13,8 @@ namespace nmProjInfo
     [Serializable]
     public class nmFileParamInfoCln : CollectionBase
     {
+        // Typed enumeration for the callers that walk the items with foreach (var x in ...).
+        public new System.Collections.Generic.IEnumerator<nmFileParamInfo> GetEnumerator() { foreach (nmFileParamInfo x in List) yield return x; }
 
         /// <summary>
         /// item at position indicated

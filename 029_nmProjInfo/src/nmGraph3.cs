@@ -166,7 +166,7 @@ namespace nmProjInfo
 			int delta;
 			nmAxis ax;
 			SizeF sz;
-			nmAxisLabel lbl;
+			nmLabelInfo lbl;
 
 			int deltaX, deltaY;
 
@@ -385,7 +385,7 @@ namespace nmProjInfo
 						nmColumnFillType FilType = ColumnFore.FillType;
 						ColumnFore.FillType = nmColumnFillType.Gradient;
 
-						ColumnFore.fAngle = (arrCrit[i].cmmType == CrtiteriaCommand.Minimize) ? 0 : 180;
+						ColumnFore.fAngle = (arrCrit[i].cmmType == CrtiteriaMinMax.Min) ? 0 : 180;
 						ColumnFore.Draw (g, cnv, 5, dempty, cnv.Real2WinX (70*dfilled) - cnv.Real2WinX (0), cnv.Real2WinY (dempty + dColSize) - cnv.Real2WinY (dempty));
 
 						ColumnFore.FillType = FilType;
@@ -419,7 +419,7 @@ namespace nmProjInfo
 				DrawText (g, cnv, fCRFnt, clrColumnLabelColor, new PointF ((float)cnv.Real2WinX (82), (float)cnv.Real2WinY (dempty + dColSize)), arrCrit[i].sName);
 
 				// € º¿—Õ . ÷…» €
-				sLastString =  arrCrit[i].cmmType == CrtiteriaCommand.Minimize ? nmMUISupport.nmGraph3Minimize : nmMUISupport.nmGraph3Maximize;
+				sLastString =  arrCrit[i].cmmType == CrtiteriaMinMax.Min ? nmMUISupport.nmGraph3Minimize : nmMUISupport.nmGraph3Maximize;
 				szTxtMin = MeasureText (g, cnv, this.nmfColumnLabel.GetNetFont(), sLastString);
 				DrawText (g, cnv, this.nmfColumnLabel.GetNetFont(), clrColumnLabelColor, new PointF ((float)cnv.Real2WinX (82), (float)cnv.Real2WinY (dempty) + szTxtMin.Height - 10), sLastString);
 

@@ -14,7 +14,7 @@ namespace nmProjInfo
     /// settings.
     /// </summary>
     [Serializable]
-    public class nmParametricTask : InmSerializeHelperSite, ISerializable
+    public partial class nmParametricTask : InmSerializeHelperSite, ISerializable
     {
         public const string StudyName_Default = "Default study";
         public const string StudyName_Recalculation = "Recalculation";

@@ -695,7 +695,7 @@ namespace nmProjInfo
             xnd.Add(new XAttribute("trim", this.TrimField));
             xnd.Add(new XAttribute("predefined", this.PredefinedValue));
             xnd.Add(new XAttribute("link_type", (int)this.LinkType));
-            xnd.Add(new XAttribute("default", defaultValue.Serialize()));
+            xnd.Add(new XAttribute("default", XElementExtension.Serialize(defaultValue)));
 
             // Written as a child named "format". FromXml looks it up by that name, so saving under
             // another name breaks reloading.

@@ -116,14 +116,14 @@ namespace nmProjInfo
                 // Any type attribute other than exactly "Independent", case included, is read as
                 // Dependent. Dependent inputs get no bounds and keep the default dLower and
                 // dUpper.
-                curAnalysisInputParam.iAnalysisInputType = (element.Attribute("type").Value == "Independent") ? nmTaskParamType.Independent : nmTaskParamType.Dependent; 
+                curAnalysisInputParam.iAnalysisInputType = (element.Attribute("type").Value == "Independent") ? nmOptIOInputType.Independent : nmOptIOInputType.Dependent; 
                 arrAnalysisInputNames[i]=element.Attribute("name").Value;
 
                 TaskLogWork_("\t"+ element.Attribute("index").Value,false);
                 TaskLogWork_("/" + arrAnalysisInputNames[i],false);
                 TaskLogWork_("/" + element.Attribute("type").Value,false);
 
-                if (curAnalysisInputParam.iAnalysisInputType == nmTaskParamType.Independent)
+                if (curAnalysisInputParam.iAnalysisInputType == nmOptIOInputType.Independent)
                 {
                     iIndependent++;
 

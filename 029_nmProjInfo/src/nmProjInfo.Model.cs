@@ -510,7 +510,7 @@ namespace nmProjInfo
             for (int i = 0; i < ModelDeploymentInfo.DedploymentFiles.Count; i++)
             {
                 var deployedFile = ModelDeploymentInfo.DedploymentFiles[i];
-                sb.Append(deployedFile.FileType == nmDeployedFileType.File ? "1|" : "2|");
+                sb.Append(deployedFile.FileType == nmFileDeploymentType.fdtFile ? "1|" : "2|");
                 sb.AppendLine(deployedFile.FileSrcPath);
             }
 

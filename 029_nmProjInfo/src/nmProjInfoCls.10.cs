@@ -675,7 +675,7 @@ namespace nmProjInfo
                         {
                             if(useDefaults)
                             {
-                                cachedValues.Add(p.ID, p.defaultValue.DefaultToCellValue());
+                                cachedValues.Add(p.ID, nmConverter.DefaultToCellValue(p.defaultValue));
                                 checkVal = true;
                             }
                             else if(errorOnEmptyParams)

@@ -40,7 +40,7 @@ namespace nmProjInfo
             if (ResultViewers == null)
                 ResultViewers = new List<iosoResultViewerInfo>();
 
-            ResultViewerAdd(_bUseResultViewer, _sResultViewerExeName, _sResultViewerExtName, _sResultViewerParamString);
+            ResultViewerAdd(_bUseResultViewer, _sResultViewerExeName, _sResultViewerExtName, _sResultViewerParamString, null);
 
             //Очищаем старые данные настроек программы просмотра результатов
             _bUseResultViewer = false;
@@ -1098,7 +1098,7 @@ namespace nmProjInfo
         /// Точка и её данные для ParamStudySelection
         /// </summary>
         [NonSerialized]
-        public iosoProjectDataPoint CurrentPoint = iosoProjectDataPoint.GenerateDefaultCurrentPoint();
+        public iosoProjectDataPoint CurrentPoint = new iosoProjectDataPoint();
 
         #endregion ##################################################################################################### Свойства
 

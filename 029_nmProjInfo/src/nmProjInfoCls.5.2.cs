@@ -297,7 +297,7 @@ namespace nmProjInfo
                     string sToolTip = "</b><br>" + nmTaskParamInfoHelper.TaskParamToolTipText(nmpiProj,
                                                                                                nmti,
                                                                                                nmitpi);
-                    if (nmitpi.Type == nmVariableType.Independent)
+                    if (nmitpi.Type == nmInTaskParamType.Independent)
                     {
                         clnVarsIndependent.Add("<b>" + nmfpi.Name + sToolTip);
                     }
@@ -338,9 +338,9 @@ namespace nmProjInfo
                         }
                     }
                     // One output can appear both as a constraint and as an objective.
-                    if (nmotpi.Type == nmCriterionType.Minimum
+                    if (nmotpi.Type == nmOutTaskParamType.Minimized
                         ||
-                        nmotpi.Type == nmCriterionType.Maximum)
+                        nmotpi.Type == nmOutTaskParamType.Maximized)
                     {
                         string sToolTip = "</b><br>" + nmTaskParamInfoHelper.TaskParamToolTipText(nmpiProj,
                                                                                                    nmti,
@@ -366,9 +366,9 @@ namespace nmProjInfo
                     }
                     clnConstraints.Add("<b>" + nmstpi.Name + sToolTip);
                 }
-                if (nmstpi.Type == nmCriterionType.Minimum
+                if (nmstpi.Type == nmSyntheticTaskParamType.Minimized
                     ||
-                    nmstpi.Type == nmCriterionType.Maximum)
+                    nmstpi.Type == nmSyntheticTaskParamType.Maximized)
                 {
                     string sToolTip = "</b><br>" + nmTaskParamInfoHelper.TaskParamToolTipText(nmti,
                                                                                                nmstpi, false, true);
@@ -488,7 +488,7 @@ namespace nmProjInfo
                 nmFileParamInfo nmfpi = (nmFileParamInfo)nmpiProj.ElemFromID(nmitpi.RefID);
                 if (nmfpi != null)
                 {
-                    if (nmitpi.Type == nmVariableType.Independent)
+                    if (nmitpi.Type == nmInTaskParamType.Independent)
                     {
                         // The mode chooses what goes into the lists: the project file parameter,
                         // its name, or (in any other mode) the task-level parameter object.
@@ -552,9 +552,9 @@ namespace nmProjInfo
 
                         clnConstraints.Add(obj);
                     }
-                    if (nmotpi.Type == nmCriterionType.Minimum
+                    if (nmotpi.Type == nmOutTaskParamType.Minimized
                         ||
-                        nmotpi.Type == nmCriterionType.Maximum)
+                        nmotpi.Type == nmOutTaskParamType.Maximized)
                     {
                         clnObjectives.Add(obj);
                     }
@@ -583,9 +583,9 @@ namespace nmProjInfo
                     }
                     clnConstraints.Add(obj);
                 }
-                if (nmstpi.Type == nmCriterionType.Minimum
+                if (nmstpi.Type == nmSyntheticTaskParamType.Minimized
                     ||
-                    nmstpi.Type == nmCriterionType.Maximum)
+                    nmstpi.Type == nmSyntheticTaskParamType.Maximized)
                 {
                     clnObjectives.Add(obj);
                 }

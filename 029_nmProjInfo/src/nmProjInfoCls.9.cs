@@ -529,7 +529,7 @@ namespace nmProjInfo
                             }
                         }
 
-                        if (nmCalcErrorCode.ceNoError != cpp1.Protocol.IsAbnormal(true))
+                        if (nmProtocolPoint.State.Normal != cpp1.Protocol.IsAbnormal(true))
                         {
                             continue;
                         }
@@ -573,7 +573,7 @@ namespace nmProjInfo
                             }
                         }
 
-                        if (nmCalcErrorCode.ceNoError != protocol.IsAbnormal(true))
+                        if (nmProtocolPoint.State.Normal != protocol.IsAbnormal(true))
                         {
                             continue;
                         }

@@ -497,13 +497,13 @@ namespace nmProjInfo
             switch (RunType)
             {
                 case nmFileExeRunType.RunToEveryCall:
-                    return nmNetworkTools.nmMMExecMode.nmMMEM_RunToEveryCall;
+                    return nmNetworkTools.nmMMExecMode.mmemRun;
                 case nmFileExeRunType.AlreadyRuning:
-                    return nmNetworkTools.nmMMExecMode.nmMMEM_AlreadyRuning;
+                    return nmNetworkTools.nmMMExecMode.mmemAlreadyExct;
                 case nmFileExeRunType.RunToFirstCall:
-                    return nmNetworkTools.nmMMExecMode.nmMMEM_RunToFirstCall;
+                    return nmNetworkTools.nmMMExecMode.mmemRunAndWait;
             }
-            return nmNetworkTools.nmMMExecMode.nmMMEM_RunToEveryCall;
+            return nmNetworkTools.nmMMExecMode.mmemRun;
         }
 
         /// <summary>

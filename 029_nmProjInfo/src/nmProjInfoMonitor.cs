@@ -21,6 +21,8 @@ namespace nmProjInfo
 
         public Color clrForeColor = nmMUI.nmMUISupport.clrForeColorDefault;
         public Color clrBackColor = nmMUI.nmMUISupport.clrBackColorDefault;
+        // Per text row (key: row index) the (start, length) pieces of an element that spans rows.
+        public System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<(int, int)>> Fragments = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<(int, int)>>();
     }
     public class nmElemTextPosCln : System.Collections.CollectionBase
     {

@@ -1,6 +1,5 @@
 using System;
 using iosoLog;
-using nmMathParser;
 using nmOptimizerLib;
 using nmWinControls;
 using nmMUI;

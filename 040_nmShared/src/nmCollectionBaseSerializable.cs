@@ -57,5 +57,30 @@ namespace nmShared
     public virtual void OnDeserialization()
     {
     }
+
+    // Lookups that the derived collections of nmProjInfo build from their items (id of each item).
+    protected System.Collections.Generic.Dictionary<uint, T> ToDictionary<T>(Func<T, uint> key)
+    {
+      System.Collections.Generic.Dictionary<uint, T> result = new System.Collections.Generic.Dictionary<uint, T>();
+      foreach (T item in this.InnerList)
+        result[key(item)] = item;
+      return result;
+    }
+
+    protected System.Collections.Generic.Dictionary<uint, int> ToMap(Func<int, uint> id)
+    {
+      System.Collections.Generic.Dictionary<uint, int> result = new System.Collections.Generic.Dictionary<uint, int>();
+      for (int i = 0; i < this.Count; i++)
+        result[id(i)] = i;
+      return result;
+    }
+
+    protected System.Collections.Generic.List<uint> ToIds(Func<int, uint> id)
+    {
+      System.Collections.Generic.List<uint> result = new System.Collections.Generic.List<uint>();
+      for (int i = 0; i < this.Count; i++)
+        result.Add(id(i));
+      return result;
+    }
   }
 }

@@ -9,6 +9,12 @@ namespace nmShared
     /// </summary>
     public class nmConverter
     {
+        // True for a boxed double, the number kind that callers unbox with (double)obj.
+        public static bool IsNumber(object obj)
+        {
+            return obj is double;
+        }
+
         public static bool CanConvertToDouble(object obj, bool abnormalIsCorrectValue = false)
         {
             double dbl;

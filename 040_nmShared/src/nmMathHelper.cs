@@ -112,7 +112,7 @@ namespace nmShared
     /// rounded to int first, because "D" is not valid for doubles. Strings that parse as numbers or
     /// dates are formatted again, while multi-line strings are returned unchanged.
     /// </summary>
-    public static string Format(object objData, string sFormat, string sAbnormalPoint)
+    public static string Format(object objData, string sFormat, string sAbnormalPoint = "ERROR!")
     {
       if (sFormat == null)
         sFormat = "";

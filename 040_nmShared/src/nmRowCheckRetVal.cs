@@ -23,7 +23,17 @@ namespace nmShared
         /// <summary>
         /// Усеченные строки, либо вырожденная строка
         /// </summary>
-        Abnormal
+        Abnormal,
+
+        /// <summary>
+        /// No cell checked yet (the start value of a row check)
+        /// </summary>
+        Ok,
+
+        /// <summary>
+        /// The row index or the columns do not allow a check
+        /// </summary>
+        InvalidParameters
     }
 
     /// <summary>

@@ -701,7 +701,7 @@ namespace nmShared
         /// automatic precision. Otherwise the digits after the first character, as in "F2", cap the
         /// precision, so 12.5 with "F2" gives "12.50".
         /// </summary>
-        public static string GetFormatedValue(double dTestValue, string format)
+        public static string GetFormatedValue(this double dTestValue, string format)
         {
             if (format == null)
                 return "";

@@ -13,6 +13,7 @@ using nmMUI;
 using System.Reflection;
 using CalraTo;
 using COMNtwrkHlprLibLib;
+using nmSharedConst;
 
 namespace nmOptimizerLib
 {
@@ -411,7 +412,7 @@ namespace nmOptimizerLib
 
     public static class AnalysisInputDefExtensions
     {
-        public static void ReadFromStream(ref AnalysisInputDef aid, BinaryReader br)
+        public static void ReadFromStream(this ref AnalysisInputDef aid, BinaryReader br)
         {
             aid.iID = br.ReadInt32();
             aid.iAnalysisInputType = br.ReadInt32();
@@ -433,7 +434,7 @@ namespace nmOptimizerLib
 
     public static class AnalysisResponseDefExtension
     {
-        public static void ReadFromStream(ref AnalysisResponseDef ard, BinaryReader br)
+        public static void ReadFromStream(this ref AnalysisResponseDef ard, BinaryReader br)
         {
             ard.iID = br.ReadInt32();
             ard.iAnalysisResponseType = br.ReadInt32();
@@ -476,7 +477,7 @@ namespace nmOptimizerLib
     }
     public static class SyntheticDefExtension
     {
-        public static void ReadFromStream(ref SyntheticDef sd, BinaryReader br)
+        public static void ReadFromStream(this ref SyntheticDef sd, BinaryReader br)
         {
             sd.iID = br.ReadInt32();
             sd.iSyntheticType = br.ReadInt32();

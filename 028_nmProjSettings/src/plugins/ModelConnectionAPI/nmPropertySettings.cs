@@ -2,7 +2,6 @@ using nmShared;
 using nmNetworkTools;
 using nmProjInfo;
 using nmWinControls;
-using nmCommon;
 
 using System.Linq;
 using System.Data;

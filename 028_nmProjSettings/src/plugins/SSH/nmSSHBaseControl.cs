@@ -1,7 +1,6 @@
 using iosoLog;
 using nmMUI;
 using nmProjInfo;
-using nmProjSettings.ScenarioParametrs;
 using nmShared;
 using nmSharedConst;
 using nmShared2;

@@ -1,0 +1,254 @@
+// Members of nmProjInfoCls that its built files call and that none of them holds (or that stand only
+// in a version of a file left out of the build). Written from what the callers do with them.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
+using nmShared;
+
+namespace nmProjInfo
+{
+    public partial class nmProjInfoCls
+    {
+        // Schedule conditions of the current run (not stored with the project).
+        [NonSerialized]
+        public iosoRunConditions RunConditions = new iosoRunConditions();
+
+        /// <summary>
+        /// A deep copy of the project, made by a binary round trip through the serializer.
+        /// </summary>
+        public nmProjInfoCls CreateCopy()
+        {
+            using (MemoryStream ms = new MemoryStream())
+            {
+                BinaryFormatter bf = new BinaryFormatter();
+                bf.Serialize(ms, this);
+                ms.Position = 0;
+                nmProjInfoCls copy = (nmProjInfoCls)bf.Deserialize(ms);
+                copy.ProjFilePath = ProjFilePath;
+                return copy;
+            }
+        }
+
+        public bool TransferDestinationExistsForSource(uint idSrc)
+        {
+            return IdExistsRef(idSrc);
+        }
+
+        public uint getTransferSourceID(uint refId)
+        {
+            nmFileParamInfo src = getTransferSource(refId);
+            return (src == null) ? 0 : src.ID;
+        }
+
+        public string GetStringID(object obj)
+        {
+            if (obj is nmFileParamInfo) return GetStringID((nmFileParamInfo)obj);
+            if (obj is nmArrayInfo) return GetStringID(((nmArrayInfo)obj).ID);
+            return null;
+        }
+
+        /// <summary>
+        /// Sets the in-task parameter from the predefined value of its file parameter: the value
+        /// (formula) and, when asked, the limits widened to hold it.
+        /// </summary>
+        public void ResetPredefinedValue(nmInTaskParamInfo p, bool resetValue = true, bool resetLimits = true)
+        {
+            nmFileParamInfo fp = IdToFileParam(p.RefID);
+            if (fp == null) return;
+            double d;
+            object def = fp.defaultValue;
+            bool isNumber = def is double ? true : double.TryParse(string.IsNullOrEmpty(fp.PredefinedValue) ? Convert.ToString(def, CultureInfo.InvariantCulture) : fp.PredefinedValue,
+                NumberStyles.Float, CultureInfo.InvariantCulture, out d);
+            if (def is double) d = (double)def;
+            if (!isNumber) return;
+            if (resetValue)
+                p.Formula = d.ToString(CultureInfo.InvariantCulture);
+            if (resetLimits)
+            {
+                if (d < p.LimitBottom) p.LimitBottom = d;
+                if (d > p.LimitTop) p.LimitTop = d;
+            }
+        }
+
+        public void ResetPredefinedValues(nmTaskInfo task, bool resetValue, bool resetLimits)
+        {
+            foreach (nmInTaskParamInfo p in task.InParams)
+                ResetPredefinedValue(p, resetValue, resetLimits);
+        }
+
+        public int GetParametricStudioCalculatedProtocolPointCount(nmProtocolPointCln protocol)
+        {
+            int count = 0;
+            foreach (nmProtocolPoint p in protocol)
+                if (p.IsFullCalculatedPoint()) count++;
+            return count;
+        }
+
+        public int GetParametricStudioCalculatedProtocolPointCount()
+        {
+            return GetParametricStudioCalculatedProtocolPointCount(ParamStudioProtocol);
+        }
+
+        public void MainProtocolAddPoint(nmCalcProtocolPoint point)
+        {
+            lock (CalcProtocol)
+                CalcProtocol.Add(point);
+        }
+
+        public void TmpProjInfoInParamsSetRange(nmParamValueCln values, int callIndex)
+        {
+            lock (TmpProjInfo)
+                TmpProjInfo.InParams.SetRange(values);
+        }
+
+        public void TmpProjInfoOutParamsSetRange(nmParamValueCln values, int callIndex)
+        {
+            lock (TmpProjInfo)
+                TmpProjInfo.OutParams.SetRange(values);
+        }
+
+        /// <summary>
+        /// Puts the connection of each model into the project's connection list once.
+        /// </summary>
+        public void CheckAndMergeConnectionsIfNeed()
+        {
+            foreach (nmModelInfo m in Models)
+            {
+                if (string.IsNullOrEmpty(m.connectionSettingsUID) || Connections.ContainsKey(m.connectionSettingsUID))
+                    continue;
+                IConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(m.connectionSettingsUID);
+                if (ci != null)
+                    Connections[m.connectionSettingsUID] = ci;
+            }
+        }
+
+        /// <summary>
+        /// The values that the model's current file holds for the parameters of the file.
+        /// </summary>
+        public List<nmParamValue> GetPredefinedValues(nmModelInfo m, nmDataFileInfo f)
+        {
+            string text = nmProjInfoHelper.FileGetText(this, m, f, true, null, false);
+            nmParamValueCln values = ParamsFromFileText(m, f, text);
+            List<nmParamValue> result = new List<nmParamValue>();
+            for (int i = 0; i < values.Count; i++)
+                result.Add(values.Item(i));
+            return result;
+        }
+
+        /// <summary>
+        /// FlowVision XML files: a PARAMETER node's ID is the name of the reference point of the
+        /// template parameter.
+        /// </summary>
+        public static nmFileParamInfo GetParamByRefPointIDForFVXMLFile(nmFileParamInfoCln prms, nmRefPointCln refPoints, string sRefPointID)
+        {
+            for (int i = 0; i < refPoints.Count; i++)
+            {
+                nmRefPoint rp = refPoints.Item(i);
+                if (rp.Name != sRefPointID) continue;
+                foreach (nmFileParamInfo p in prms)
+                    if (p.RefPointID == rp.ID) return p;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Reads the rows of an array from the text from position startPos on: each line is split at
+        /// the array's column delimiters, starting at its first column; FixedRows rows, or up to the
+        /// first line that gives no value.
+        /// </summary>
+        public static List<object[]> GetArrayStrings(string caller, string text, int startPos, nmArrayInfo ai, out char cDeli, out char cMultiDeli)
+        {
+            cDeli = ai.ColDelimiters.Length > 0 ? ai.ColDelimiters[0] : ' ';
+            cMultiDeli = ai.MultiDelimiters ? cDeli : '\0';
+            List<object[]> rows = new List<object[]>();
+            if (string.IsNullOrEmpty(text) || startPos < 0 || startPos >= text.Length) return rows;
+            string[] lines = text.Substring(startPos).Replace("\r\n", "\n").Split('\n');
+            int cols = ai.Columns.Count;
+            foreach (string line in lines)
+            {
+                if (ai.FixedRows >= 0 && rows.Count >= ai.FixedRows) break;
+                string[] fields = line.Split(ai.ColDelimiters, ai.MultiDelimiters ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None);
+                int first = Math.Max(0, ai.StartingColumn);
+                if (fields.Length <= first) { if (ai.FixedRows < 0) break; else continue; }
+                int n = cols > 0 ? Math.Min(cols, fields.Length - first) : fields.Length - first;
+                object[] row = new object[n];
+                for (int i = 0; i < n; i++) row[i] = fields[first + i];
+                rows.Add(row);
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// The text of the model's input file with the current values written in: each parameter of
+        /// the file takes the place that the template gives it, formatted by its format (length,
+        /// precision, justification, leading plus). Values come from TmpProjInfo (in-parameters by ID,
+        /// transfer parameters by their source). A value longer than the field is reported through
+        /// paramValueTruncated; when that returns false no text is made (null).
+        /// </summary>
+        public string FileTextFromData(nmModelInfo m, nmDataFileInfo f, string templateText, nmEventHandlerParamValueTruncated paramValueTruncated)
+        {
+            if (templateText == null) return null;
+            CultureInfo format = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            if (m.DividerType == nmModelDividerType.mdtComma)
+                format.NumberFormat.NumberDecimalSeparator = ",";
+            else if (m.DividerType == nmModelDividerType.mdtSystem)
+                format = CultureInfo.CurrentCulture;
+
+            TemplateLinesCash lines = nmRichEditHelper.GetLinesCash(templateText);
+            nmElemTextPosCln refPointPos = nmRichEditHelper.RefPointPosClnGet(lines, f.RefPoints);
+            List<KeyValuePair<nmElemTextPos, string>> places = new List<KeyValuePair<nmElemTextPos, string>>();
+            foreach (nmFileParamInfo p in f.Params)
+            {
+                if (p.LinkType != nmFileParamLinkType.File || p.Type == nmFileParamType.Out) continue;
+                nmParamValue v;
+                lock (TmpProjInfo)
+                {
+                    v = TmpProjInfo.InParams.Item(p.Type == nmFileParamType.Transfer ? p.RefID : p.ID);
+                    if (v == null && p.Type == nmFileParamType.Transfer) v = TmpProjInfo.OutParams.Item(p.RefID);
+                }
+                if (v == null) continue;
+                nmElemTextPos pos = nmRichEditHelper.ParamPosGet(lines, refPointPos, f.RefPoints, p);
+                if (pos == null || pos.iStart < 0) continue;
+                string s = FormatValue(p, v.Val.Value, format);
+                int len = p.Format.Length > 0 ? p.Format.Length : pos.iLen;
+                if (len > 0 && s.Length > len)
+                {
+                    if (paramValueTruncated != null && !paramValueTruncated(m, len, p, f)) return null;
+                    s = s.Substring(0, len);
+                }
+                if (len > 0 && s.Length < len)
+                    s = p.Format.LeftJustify ? s.PadRight(len) : s.PadLeft(len);
+                places.Add(new KeyValuePair<nmElemTextPos, string>(pos, s));
+            }
+            places.Sort((a, b) => b.Key.iStart.CompareTo(a.Key.iStart));
+            StringBuilder sb = new StringBuilder(templateText);
+            foreach (KeyValuePair<nmElemTextPos, string> place in places)
+            {
+                int start = Math.Min(place.Key.iStart, sb.Length);
+                int oldLen = Math.Max(0, Math.Min(place.Key.iLen, sb.Length - start));
+                sb.Remove(start, oldLen).Insert(start, place.Value);
+            }
+            return sb.ToString();
+        }
+
+        private static string FormatValue(nmFileParamInfo p, object value, CultureInfo format)
+        {
+            if (value == null) return "";
+            if (!(value is double) && !(value is int)) return Convert.ToString(value, format);
+            double d = Convert.ToDouble(value, CultureInfo.InvariantCulture);
+            string s;
+            switch (p.Format.FormatType)
+            {
+                case nmFileParamFormatType.Integer: s = Math.Round(d).ToString("F0", format); break;
+                case nmFileParamFormatType.Exponential: s = d.ToString("E" + Math.Max(0, p.Format.Precision), format); break;
+                case nmFileParamFormatType.Float: s = d.ToString("F" + Math.Max(0, p.Format.Precision), format); break;
+                default: s = d.ToString("R", format); break;
+            }
+            if (p.Format.LeadingPlus && d >= 0) s = "+" + s;
+            return s;
+        }
+    }
+}
