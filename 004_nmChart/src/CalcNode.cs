@@ -174,7 +174,7 @@ namespace nmChart
 		private string _max_node_width;
 		public string ConnectionSettingsUID;
 
-		public nmModelModeStatus Status = nmModelModeStatus.WaitMode;
+		public nmModelModeStatus Status = nmModelModeStatus.mcmWaiting;
 
 		public CalcNodeModelBase(uint iModelID, uint iCoreID, string sHostName,
             Color clrBackGround, Color clrForeGround, Font fntTextFont, string sText,

@@ -215,7 +215,7 @@ namespace nmChart
 								// lines.
 								if( j > 2)
 								{
-									if( line2.ToControl.ElemIndex.Type == nmProjInfoElemType.EL_ELEMENT)
+									if( line2.ToControl.ElemIndex.Type == nmProjInfoElemType.Model)
 									{
 										SecondBegin.X -= iShift;
 										SecondEnd.X -= iShift;
@@ -228,7 +228,7 @@ namespace nmChart
 								} // if( j > 2)
 								else
 								{
-									if( line2.Type == PolyLineType.FromFile)
+									if( line2.Type == PolyLineType.In2In)
 									{
 										SecondBegin.X -= iShift;
 										SecondEnd.X -= iShift;

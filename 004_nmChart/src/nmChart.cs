@@ -157,7 +157,7 @@ namespace nmChart
 				return;
 
 			// A model with UiMode None never gets ShowGUI true, even when the menu asked for it.
-			newVal = newVal && currModelInfo.UiMode != UiModes.None;
+			newVal = newVal && currModelInfo.UiMode != nmModelInfo.UiModes.None;
 
 			object elemFromIndex = m_ProjInfo.ElemFromIndex(currentChartElem.ElemIndex);
 			SharedLog.AddToLogAssertIf(
@@ -182,14 +182,14 @@ namespace nmChart
 
 			// For non-batch models the new window mode applies only after a restart, so the user
 			// is warned while a run is in progress.
-			if (currModelInfo.ExeRunType != nmFileExeRunType.Batch && IsRunning)
+			if (currModelInfo.ExeRunType != nmFileExeRunType.RunToEveryCall && IsRunning)
 			{
 				nmMessageBox.ShowWarning(string.Format(nmMUISupport.cs_nmChart_NeedRestartOnChangeShowGuiMode, currModelInfo.ExeTypeName));
 			}
 
 			currentChartElem.UpdateView();
 
-			nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.Models;
+			nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.ModelSettings;
 
 			RaiseShowModelGUIChanded(currModelInfo.ID, currModelInfo.ShowGUI);
 		}
@@ -278,7 +278,7 @@ namespace nmChart
 								// existing approximation model.
 								mniApproximationActivate.Enabled = mniApproximationOpenModel.Enabled = mniApproximationUpdate.Enabled = mi.ApproximationModel.Exists();
 								this.mniApproximationCalcMode.Enabled = mi.ApproximationModel.Exists() && mi.ModelTypeGuid != nmModelTypeGuides.IronPYTHONModel;
-								this.mniApproximationCalcMode.Checked = lornetroApproximationModelClient.CalcModes.Base == mi.ApproximationModel.CalcMode;
+								this.mniApproximationCalcMode.Checked = iosoApproximationModelClient.CalcModes.Internal == mi.ApproximationModel.CalcMode;
 								// Disconnect is offered whenever a path is stored, even if that
 								// file no longer exists.
 								this.mniApproximationDisconnect.Enabled = !string.IsNullOrWhiteSpace(mi.ApproximationModel.ModelPath);
@@ -295,7 +295,7 @@ namespace nmChart
 								break;
 							}
 
-							mniShowModelGUI.Checked = mi.ShowGUI && mi.UiMode != UiModes.None;
+							mniShowModelGUI.Checked = mi.ShowGUI && mi.UiMode != nmModelInfo.UiModes.None;
 							break;
 						}
 					}
@@ -349,7 +349,7 @@ namespace nmChart
 
 			if (_currentChartElemForMenu.SetAproximationChecked(mniApproximationActivate.Checked, true))
 			{
-				RaiseElemPropertyChanged((uint)_currentChartElemForMenu.ElemID, (int)nmPropertyIDs.model_AproximationChecked);
+				RaiseElemPropertyChanged((uint)_currentChartElemForMenu.ElemID, (int)nmChartElemCtl.Properties.AproximationUse);
 			}
 		}
 
@@ -437,8 +437,8 @@ namespace nmChart
 			{
 				// Сохраняем всё в папку аппроксиматора, чтобы не смешивать рабочие проекты.
 				string logfilename = Guid.NewGuid().ToString("N") + ".log";
-				string apprLogFilePath = Path.Combine(lornetroApproximationModelClient.ApproximatorFolder, logfilename);
-				nmProjInfoCls.ActiveProject.RaiseNeedRunApproximizer(this, new nmProjInfoCls.NeedRunApproximizerEventArgs(runKeys + string.Format(" -{0}:{1}", lornetroApproximationModelClient.CommandLineArgument_logfile, logfilename), true,
+				string apprLogFilePath = Path.Combine(iosoApproximationModelClient.ApproximatorFolder, logfilename);
+				nmProjInfoCls.ActiveProject.RaiseNeedRunApproximizer(this, new nmProjInfoCls.NeedRunApproximizerEventArgs(runKeys + string.Format(" -{0}:{1}", iosoApproximationModelClient.CommandLineArgument_logfile, logfilename), true,
 					(object obj) =>
 					{
                          // проверяем есть ли файл
@@ -547,7 +547,7 @@ namespace nmChart
 		{
 			// Gives the element ID as the model argument and quotes the project path so spaces
 			// survive.
-			RunApproximizer(lornetroApproximationModelClient.CurrentCommandLineArguments + string.Format(" -{0}:{1} \"{2}\"", lornetroApproximationModelClient.CommandLineArgument_model,
+			RunApproximizer(iosoApproximationModelClient.CurrentCommandLineArguments + string.Format(" -{0}:{1} \"{2}\"", iosoApproximationModelClient.CommandLineArgument_model,
 				_currentChartElemForMenu.ElemID, ProjInfo.ProjFilePath));
 			RaiseProjInfoChanged();
 		}
@@ -572,7 +572,7 @@ namespace nmChart
 				return;
 			nmModelInfo modelInfo = (nmModelInfo)m_ProjInfo.ElemFromIndex(_currentChartElemForMenu.ElemIndex);
 
-			RaiseElemVerb(modelInfo.ID, (int)Verbs.verbShowApproximationCompareDialog);
+			RaiseElemVerb(modelInfo.ID, (int)nmChartElemCtl.Verbs.Compare);
 
 			_currentChartElemForMenu.UpdateApproximationViewFromBaseModel();
 		}
@@ -584,7 +584,7 @@ namespace nmChart
 
 			nmModelInfo mi = (nmModelInfo)m_ProjInfo.ElemFromIndex(_currentChartElemForMenu.ElemIndex);
 
-			RaiseElemVerb(mi.ID, (int)Verbs.verbAutoUpdateSettings);
+			RaiseElemVerb(mi.ID, (int)nmChartElemCtl.Verbs.AutoUpdate);
 
 			_currentChartElemForMenu.UpdateApproximationViewFromBaseModel();
 		}
@@ -657,12 +657,12 @@ namespace nmChart
 				}
 
 				mi.ApproximationModel.CalcMode = mniApproximationCalcMode.Checked
-					? lornetroApproximationModelClient.CalcModes.Base
-					: lornetroApproximationModelClient.CalcModes.Disable;
+					? iosoApproximationModelClient.CalcModes.Internal
+					: iosoApproximationModelClient.CalcModes.External;
 
 				_currentChartElemForMenu.UpdateApproximationViewFromBaseModel();
 
-				nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.Models;
+				nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.ModelSettings;
 			}
 			catch (Exception)
 			{
@@ -742,7 +742,7 @@ namespace nmChart
 				return _imgCheckOn;
 			}
 
-			if (chartElem != null && nmModelInfo.ReadinessStages.Error == chartElem.Stage)
+			if (chartElem != null && nmModelInfo.ReadinessStages.CalculationRequired == chartElem.Stage)
 			{
 				return _imgCheckOff;
 		    }

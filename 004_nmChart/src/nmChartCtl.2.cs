@@ -51,7 +51,7 @@ namespace nmChart
                             if (dfi.nmdfiTransferFile != null &&
                                 m_ProjInfo.DataFileInfoToModelInfo(dfi.nmdfiTransferFile, out nmftFileType).ID == CtlModel.ElemID)
                             {
-                                if ((i != j + 1) || (nmProjInfo.nmFileType.nmftInputFile == nmftFileType))
+                                if ((i != j + 1) || (nmProjInfo.nmFileType.In == nmftFileType))
                                 {
                                     ++iCount;
 
@@ -104,7 +104,7 @@ namespace nmChart
                             {
 								nmProjInfo.nmFileType nmftFileType;
 
-                                if (nmProjInfo.nmFileParamType.nmfptAssignment == nmfpi.Type)
+                                if (nmProjInfo.nmFileParamType.Transfer == nmfpi.Type)
                                 {
                                     nmProjInfo.nmFileParamInfo offset = (nmProjInfo.nmFileParamInfo)m_ProjInfo.ElemFromID(nmfpi.RefID);
 									nmProjInfo.nmDataFileInfo dfi2 = FindFileByParameter(offset);
@@ -148,7 +148,7 @@ namespace nmChart
                         {
                             foreach (nmProjInfo.nmFileParamInfo nmfpi in dfi.Params)
                             {
-                                if (nmProjInfo.nmFileParamType.nmfptAssignment == nmfpi.Type)
+                                if (nmProjInfo.nmFileParamType.Transfer == nmfpi.Type)
                                 {
 									nmProjInfo.nmFileType nmftFileType;
 
@@ -307,7 +307,7 @@ namespace nmChart
 
                 foreach (nmChartElemCtl contr in arrModelControls)
                 {
-                    if (nmProjInfo.nmProjInfoElemType.nmpietModel == contr.ElemIndex.Type)
+                    if (nmProjInfo.nmProjInfoElemType.Model == contr.ElemIndex.Type)
                     {
                         contr.RightExpanderVisible = true;
                         contr.LeftExpanderVisible = true;
@@ -323,7 +323,7 @@ namespace nmChart
                             // the shift. Input files stay where they were placed.
                             if ((innerContr.ElemIndex.Indexes != null) && (contr.ElemIndex.Indexes != null) &&
                                 innerContr.ElemIndex.Indexes[0] == contr.ElemIndex.Indexes[0] &&
-                                innerContr.ElemIndex.Type == nmProjInfo.nmProjInfoElemType.nmpietOutputFile)
+                                innerContr.ElemIndex.Type == nmProjInfo.nmProjInfoElemType.ModelFileOut)
                             {
                                 innerContr.Left += d;
                             }
@@ -351,7 +351,7 @@ namespace nmChart
                 {
                     nmChartElemCtl nmctl = (nmChartElemCtl)ctl;
 
-                    if(nmctl.ElemIndex.Type == nmProjInfo.nmProjInfoElemType.nmpietModel)
+                    if(nmctl.ElemIndex.Type == nmProjInfo.nmProjInfoElemType.Model)
                     {
                         nmctl.TextWidth = _iMaxModelWidth;
                     }
@@ -433,7 +433,7 @@ namespace nmChart
 
             nmProjInfo.nmProjInfoElemType elType = this.m_ProjInfo.IdToElemType(uiElemID);
 
-            if ((nmProjInfo.nmProjInfoElemType.nmpietInput == elType) || (nmProjInfo.nmProjInfoElemType.nmpietOutput == elType))
+            if ((nmProjInfo.nmProjInfoElemType.ModelFileInParam == elType) || (nmProjInfo.nmProjInfoElemType.ModelFileOutParam == elType))
             {
                 nmProjInfo.nmModelInfo nmmi;
                 nmProjInfo.nmDataFileInfo nmfi;
@@ -450,11 +450,11 @@ namespace nmChart
                 
                 // An input parameter needs the model's left side expanded and a log parameter its
                 // right side. The scan above only selects a visible control.
-                if ((nmProjInfo.nmFileParamType.nmfptInput == nmfpi.Type) &&
+                if ((nmProjInfo.nmFileParamType.In == nmfpi.Type) &&
                     (false == ctlModel.LeftExpanded))
                     ctlModel.LeftExpanded = true;
 
-                if ((nmProjInfo.nmFileParamType.nmfptLog == nmfpi.Type) &&
+                if ((nmProjInfo.nmFileParamType.Out == nmfpi.Type) &&
                     (false == ctlModel.RightExpanded))
                     ctlModel.RightExpanded = true;
 
@@ -465,8 +465,8 @@ namespace nmChart
                 
             }
 
-			if ((nmProjInfo.nmProjInfoElemType.nmpietInputFile == elType) ||
-                (nmProjInfo.nmProjInfoElemType.nmpietOutputFile == elType))
+			if ((nmProjInfo.nmProjInfoElemType.ModelFileIn == elType) ||
+                (nmProjInfo.nmProjInfoElemType.ModelFileOut == elType))
             {
 				nmProjInfo.nmDataFileInfo nmdfi = (nmProjInfo.nmDataFileInfo)m_ProjInfo.ElemFromID(uiElemID);
 				nmProjInfo.nmModelInfo nmmi = this.m_ProjInfo.DataFileInfoToModelInfo(nmdfi);
@@ -717,7 +717,7 @@ namespace nmChart
         /// </summary>
         protected int GetColumnEdge(nmChartElemCtl ctlModel)
         {
-            if (nmProjInfo.nmProjInfoElemType.nmpietInputFile == ctlModel.ElemIndex.Type )
+            if (nmProjInfo.nmProjInfoElemType.ModelFileIn == ctlModel.ElemIndex.Type )
             {
                 return ctlModel.Left;
             }
@@ -807,7 +807,7 @@ namespace nmChart
             bool retVal = false;
             foreach (nmProjInfo.nmFileParamInfo nmfpi in nmdfi.Params)
 			{
-				if (nmProjInfo.nmFileParamType.nmfptAssignment == nmfpi.Type)
+				if (nmProjInfo.nmFileParamType.Transfer == nmfpi.Type)
 				{
 					retVal = true;
 					break;

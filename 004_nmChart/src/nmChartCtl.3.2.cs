@@ -21,14 +21,14 @@ namespace nmChart
 
 			// For nmperModelFileForward the layout is mirrored: the model goes on the left and the
 			// file on its right. Otherwise the file is placed left of the model.
-			bool bReverse = nmProjInfoElemType.nmperModelFileForward == nmpieiIndex.Type;
+			bool bReverse = nmProjInfoElemType.ModelFileOut == nmpieiIndex.Type;
 			Point pntBasePoint = new Point(_iOffsetLarge, _iOffsetLarge + tbrToolBar.Height);
 
 			int y = pntBasePoint.Y; // not include empty space for lines
 			int lWidth = 0;
 
 			nmProjInfoElemIndex nmpieiModelIndex = new nmProjInfoElemIndex();
-			nmpieiModelIndex.Type = nmProjInfoElemType.nmperModelAlone;
+			nmpieiModelIndex.Type = nmProjInfoElemType.Model;
 			// A model index keeps only Indexes[0]; slots 1 and 2 are set to -1 to select the model
 			// itself.
 			nmpieiModelIndex.Indexes = new int[3];
@@ -66,19 +66,19 @@ namespace nmChart
 			nmFileParamInfo nmfpiFileParam = (nmFileParamInfo) m_ProjInfo.ElemFromIndex(nmpieiIndex);
 
 			uint uiFileParamID = m_ProjInfo.IdFromIndex(nmpieiIndex);
-			bool bReverse = nmProjInfoElemType.nmperModelFileParamForward == nmpieiIndex.Type;
+			bool bReverse = nmProjInfoElemType.ModelFileOutParam == nmpieiIndex.Type;
 
 			// Draw a main node
 			nmChartElemCtl leFileParam = AddElem(uiFileParamID, false, 
-				(nmFileParamType.nmfptOneFile == nmfpiFileParam.Type 
-				|| nmFileParamType.nmfptOutput == nmfpiFileParam.Type) 
+				(nmFileParamType.Transfer == nmfpiFileParam.Type 
+				|| nmFileParamType.Out == nmfpiFileParam.Type) 
 					? nmChartElemArrows.Left : nmChartElemArrows.None, false);
 
 			// Draw a file node
 			nmProjInfoElemIndex nmpieiFileIndex = new nmProjInfoElemIndex();
 			nmpieiFileIndex.Type = bReverse ? 
-				nmProjInfoElemType.nmperModelFileForward : 
-				nmProjInfoElemType.nmperModelFileBack;
+				nmProjInfoElemType.ModelFileOut : 
+				nmProjInfoElemType.ModelFileIn;
 			nmpieiFileIndex.Indexes = new int[3];
 			nmpieiIndex.Indexes.CopyTo(nmpieiFileIndex.Indexes, 0);
 			// Setting slot 2 to -1 drops the parameter part, so the index points at the file that
@@ -105,14 +105,14 @@ namespace nmChart
 			// A one-file parameter that refers to another model's file also shows that file at the
 			// far left. The parameter and the file are then shifted right by its width plus one
 			// offset.
-			if (nmFileParamType.nmfptOneFile == nmfpiFileParam.Type 
+			if (nmFileParamType.Transfer == nmfpiFileParam.Type 
 				&& !IsTransferParamOneFile(nmpieiIndex))
 			{
 				nmpieiFileIndex = m_ProjInfo.IdToIndex(nmfpiFileParam.RefID);
 				// The referenced index is turned from a parameter type into the matching file type
 				// before Indexes[2] is cleared.
-				nmpieiFileIndex.Type = nmProjInfoElemType.nmperModelFileParamForward == nmpieiFileIndex.Type ? 
-					nmProjInfoElemType.nmperModelFileForward : nmProjInfoElemType.nmperModelFileBack;
+				nmpieiFileIndex.Type = nmProjInfoElemType.ModelFileOutParam == nmpieiFileIndex.Type ? 
+					nmProjInfoElemType.ModelFileOut : nmProjInfoElemType.ModelFileIn;
 				nmpieiFileIndex.Indexes[2] = -1;
 
 				nmChartElemCtl leFileFile = AddElem(m_ProjInfo.IdFromIndex(nmpieiFileIndex)
@@ -163,7 +163,7 @@ namespace nmChart
 					for (int iRow = 0; iRow < cols.Length; iRow++)
 					{
 						nmChartElemCtl current = cols[iRow];
-						if (current.ElemIndex.Type == nmProjInfoElemType.nmperModelAlone)
+						if (current.ElemIndex.Type == nmProjInfoElemType.Model)
 						{
 							nmModelInfo mi = m_ProjInfo.ModelFromIndex(current.ElemIndex);
 							if (mi.isLoop)
@@ -238,27 +238,21 @@ namespace nmChart
 			m_bRedrawIsGoing = true;
 			switch (m_nmpieiIndex.Type)
 			{
-				case nmProjInfoElemType.nmperProject:
+				case nmProjInfoElemType.Proj:
 					RedrawLinesProj(g);
 					break;
-				case nmProjInfoElemType.nmperModelAlone:
+				case nmProjInfoElemType.Model:
 					RedrawLinesModel(g, null);
 					break;
-				case nmProjInfoElemType.nmperModelFileBack:
-				case nmProjInfoElemType.nmperModelFileForward:
+				case nmProjInfoElemType.ModelFileIn:
+				case nmProjInfoElemType.ModelFileOut:
 					RedrawLinesModelFile(g);
 					break;
-				case nmProjInfoElemType.nmperModelFileParamBack:
-				case nmProjInfoElemType.nmperModelFileParamForward:
+				case nmProjInfoElemType.ModelFileInParam:
+				case nmProjInfoElemType.ModelFileOutParam:
 					RedrawLinesModelFileParam(g);
 					break;
-				case nmProjInfoElemType.nmperUndef:
-					break;
-				case nmProjInfoElemType.nmperRunAlone:
-					break;
-				case nmProjInfoElemType.nmperRunsBunch:
-					break;
-				case nmProjInfoElemType.nmperRunsBunchFile:
+				case nmProjInfoElemType.Unknown:
 					break;
 			}
 			m_bRedrawIsGoing = bOldRedraw;
@@ -288,10 +282,10 @@ namespace nmChart
 				{
 					foreach (nmFileParamInfo nfpiCur in dfiCur.Params)
 					{
-						if (nmFileParamType.nmfptOneFile == nfpiCur.Type)
+						if (nmFileParamType.Transfer == nfpiCur.Type)
 						{
 							nmFileParamInfo tmp = (nmFileParamInfo) m_ProjInfo.ElemFromID(nfpiCur.RefID);
-							if (nmFileParamType.nmfptOutput == tmp.Type)
+							if (nmFileParamType.Out == tmp.Type)
 							{
 								nmProjInfoElemIndex index = m_ProjInfo.IdToIndex(nfpiCur.RefID);
 								foreach (nmChartElemCtl cec1Cur in pnlMain.Controls)
@@ -321,7 +315,7 @@ namespace nmChart
 				{
 					c = (nmChartElemCtl) c1;
 					nmProjInfoElemIndex index = c.ElemIndex;
-					if (nmProjInfoElemType.nmperModelAlone == index.Type)
+					if (nmProjInfoElemType.Model == index.Type)
 					{
 						if (curModelIndex != null)
 						{
@@ -331,7 +325,7 @@ namespace nmChart
 						else
 							ModelParent = c;
 					}
-					else if (nmProjInfoElemType.nmperModelFileBack == index.Type)
+					else if (nmProjInfoElemType.ModelFileIn == index.Type)
 					{
 						if (curModelIndex != null)
 						{
@@ -341,7 +335,7 @@ namespace nmChart
 						else
 							FilesLeft.Add(c);
 					}
-					else if (nmProjInfoElemType.nmperModelFileForward == index.Type)
+					else if (nmProjInfoElemType.ModelFileOut == index.Type)
 					{
 						if (curModelIndex != null)
 						{
@@ -422,9 +416,9 @@ namespace nmChart
 				// && binds tighter than ||. The line leaves from the right edge when it is a model
 				// line that already heads right, or when it starts from a forward file. Otherwise
 				// it leaves from the left edge.
-				if (line.FromControl.ElemIndex.Type == nmProjInfoElemType.nmperModelAlone 
+				if (line.FromControl.ElemIndex.Type == nmProjInfoElemType.Model 
 					&& line[0].X < line[1].X 
-					|| line.FromControl.ElemIndex.Type == nmProjInfoElemType.nmperModelFileForward)
+					|| line.FromControl.ElemIndex.Type == nmProjInfoElemType.ModelFileOut)
 				{ // draw line steped
 					pnt = line[0];
 					pnt.X = LeftModel.Right - pnlMain.AutoScrollPosition.X;
@@ -555,7 +549,7 @@ namespace nmChart
 					if (c is nmChartElemCtl)
 					{
 						nmChartElemCtl leCont = (nmChartElemCtl) c;
-						if (leCont.ElemIndex.Type == nmProjInfoElemType.nmperModelAlone)
+						if (leCont.ElemIndex.Type == nmProjInfoElemType.Model)
 						{
 							FilesInLeft.Clear();
 							FilesInRight.Clear();
@@ -564,7 +558,7 @@ namespace nmChart
 							{
 								foreach (nmFileParamInfo fpi in transferFileInfoCur.Params)
 								{
-									if (nmFileParamType.nmfptOneFile == fpi.Type)
+									if (nmFileParamType.Transfer == fpi.Type)
 									{
 										nmFileParamInfo tmp = (nmFileParamInfo) m_ProjInfo.ElemFromID(fpi.RefID);
 										nmProjInfoElemIndex index = m_ProjInfo.IdToIndex(fpi.RefID);
@@ -801,7 +795,7 @@ namespace nmChart
 				if (c is nmChartElemCtl)
 				{
 					current = (nmChartElemCtl) c;
-					if (current.ElemIndex.Type == nmProjInfoElemType.nmperModelAlone)
+					if (current.ElemIndex.Type == nmProjInfoElemType.Model)
 					{
 						if (pntMaxRight.X < current.Right)
 							pntMaxRight.X = current.Right;

@@ -55,7 +55,7 @@ namespace nmChart
         /// </summary>
         private nmDataFileInfo FindFileByParameter(nmFileParamInfo FileParamInfo)
         {
-            if (FileParamInfo.Type == nmProjInfo.nmFileParamType.ptInFileLink || FileParamInfo.Type == nmProjInfo.nmFileParamType.ptLinkToParam)
+            if (FileParamInfo.Type == nmProjInfo.nmFileParamType.In || FileParamInfo.Type == nmProjInfo.nmFileParamType.Transfer)
             {
                 foreach (nmModelInfo mi in m_ProjInfo.Models)
                 {
@@ -65,7 +65,7 @@ namespace nmChart
                                 return dfi;
                 }
             }
-            else if (nmProjInfo.nmFileParamType.ptOutFileLink == FileParamInfo.Type)
+            else if (nmProjInfo.nmFileParamType.Out == FileParamInfo.Type)
             {
                 foreach (nmModelInfo mi in m_ProjInfo.Models)
                 {
@@ -228,7 +228,7 @@ namespace nmChart
             {
                 foreach (PolyLine l in m_Lines)
                 {
-                    if (l.FromControl == model && l.Type == PolyLineType.In2Out)
+                    if (l.FromControl == model && l.Type == PolyLineType.In2In)
                     {
                         // Transfer-width lines are moved to the transfer source file of their
                         // target file.
@@ -243,13 +243,13 @@ namespace nmChart
                             // that first match.
                             foreach (nmFileParamInfo fpi in ((nmDataFileInfo)m_ProjInfo.ElemFromIndex(l.ToControl.ElemIndex)).Params)
                             {
-                                if (fpi.Type == nmFileParamType.ptLinkToParam)
+                                if (fpi.Type == nmFileParamType.Transfer)
                                 {
                                     nmFileParamInfo fileParamInfo = (nmFileParamInfo)m_ProjInfo.ElemFromID(fpi.RefID);
                                     nmDataFileInfo dataFileInfo = FindFileByParameter(fileParamInfo);
                                     nmFileType ft;
                                     m_ProjInfo.DataFileInfoToModelInfo(dataFileInfo, out ft);
-                                    if (ft == nmFileType.ftInFile)
+                                    if (ft == nmFileType.In)
                                     {
                                         nmChartElemCtl inFile = ElemByID((int)dataFileInfo.ID);
                                         RepositionLineToFile(l, inFile);
@@ -265,13 +265,13 @@ namespace nmChart
                                 // to this model is taken.
                                 foreach (nmFileParamInfo fpi in ((nmDataFileInfo)m_ProjInfo.ElemFromIndex(l.ToControl.ElemIndex)).Params)
                                 {
-                                    if (fpi.Type == nmFileParamType.ptLinkToParam)
+                                    if (fpi.Type == nmFileParamType.Transfer)
                                     {
                                         nmFileParamInfo fileParamInfo = (nmFileParamInfo)m_ProjInfo.ElemFromID(fpi.RefID);
                                         nmDataFileInfo dataFileInfo = FindFileByParameter(fileParamInfo);
                                         nmFileType ft;
                                         nmModelInfo MI = m_ProjInfo.DataFileInfoToModelInfo(dataFileInfo, out ft);
-                                        if (ft == nmFileType.ftInFile && MI.ID == model.ElemID)
+                                        if (ft == nmFileType.In && MI.ID == model.ElemID)
                                         {
                                             nmChartElemCtl outFileCtl = ElemByID((int)dataFileInfo.ID);
                                             l.FromControl = outFileCtl;
@@ -299,7 +299,7 @@ namespace nmChart
                         {
                             foreach (nmFileParamInfo fpi in ((nmDataFileInfo)m_ProjInfo.ElemFromIndex(l.ToControl.ElemIndex)).Params)
                             {
-                                if (fpi.Type == nmFileParamType.ptLinkToParam)
+                                if (fpi.Type == nmFileParamType.Transfer)
                                 {
                                     nmFileParamInfo fileParamInfo = (nmFileParamInfo)m_ProjInfo.ElemFromID(fpi.RefID);
                                     nmDataFileInfo dataFileInfo = FindFileByParameter(fileParamInfo);
@@ -308,7 +308,7 @@ namespace nmChart
                                     // The test compares against l.FromControl.ElemID.
                                     // RepositionLineToFile changes l.FromControl, so later
                                     // parameters are checked against the new start.
-                                    if (ft == nmFileType.ftOutFile && (int)mi.ID == l.FromControl.ElemID)
+                                    if (ft == nmFileType.Out && (int)mi.ID == l.FromControl.ElemID)
                                     {
                                         nmChartElemCtl outFileCtl = ElemByID((int)dataFileInfo.ID);
                                         RepositionLineToFile(l, outFileCtl);
@@ -359,7 +359,7 @@ namespace nmChart
                     }
                     foreach (PolyLine line1 in FindLineByFromControl(inFileCtl))
                     {
-                        if (line1.ToControl.ElemIndex.Type != nmProjInfoElemType.mStartOut)
+                        if (line1.ToControl.ElemIndex.Type != nmProjInfoElemType.Model)
                             MoveLineBeginToModel(line1, model);
                         else
                             linesToDelete.Add(line1);
@@ -375,7 +375,7 @@ namespace nmChart
                     nmChartElemCtl outFileCtl = ElemByID((int)m.OutFiles[i].ID);
                     foreach (PolyLine line1 in FindLineByFromControl(outFileCtl))
                     {
-                        if (line1.ToControl.ElemIndex.Type != nmProjInfoElemType.mStartOut)
+                        if (line1.ToControl.ElemIndex.Type != nmProjInfoElemType.Model)
                             MoveLineBeginToModel(line1, model);
                         else
                             linesToDelete.Add(line1);
@@ -446,7 +446,7 @@ namespace nmChart
                 if (!_tempLines.Contains(line))
                     SetSpaceBetweenControls(line, true);
 
-                if (type == PolyLineType.In2Out)
+                if (type == PolyLineType.In2In)
                 {
                     // In2Out leaves from the left edge of the left control and other types from
                     // its right edge. The stub is half of nDeltaStep in that direction.
@@ -571,7 +571,7 @@ namespace nmChart
                 // A left control of type mEndOut is left from its right edge and any other type
                 // from its left edge. The stub here is RectangleOffset long, not half of
                 // nDeltaStep.
-                if (leftCtl.ElemIndex.Type == nmProjInfoElemType.mEndOut)
+                if (leftCtl.ElemIndex.Type == nmProjInfoElemType.ModelFileOut)
                 {
                     start.X = leftCtl.Left + leftCtl.Width;
                     deltaHorPoint.X = start.X + deltaHor;
@@ -758,14 +758,14 @@ namespace nmChart
             nmProjInfoElemIndex nmpieiFile = ctlFile.ElemIndex;
             // bTransferSrc holds when the selected element is a link-to-param parameter whose
             // referenced parameter lies in another file.
-            if (nmProjInfo.nmProjInfoElemType.mFileLink == m_nmpieiIndex.Type)
+            if (nmProjInfo.nmProjInfoElemType.ModelFileInParam == m_nmpieiIndex.Type)
             {
-                bTransferSrc = nmFileParamType.ptLinkToParam == ((nmFileParamInfo)m_ProjInfo.ElemFromIndex(m_nmpieiIndex)).Type &&
+                bTransferSrc = nmFileParamType.Transfer == ((nmFileParamInfo)m_ProjInfo.ElemFromIndex(m_nmpieiIndex)).Type &&
                     !IsTransferParamOneFile(m_nmpieiIndex);
             }
 
             pnlMain.SuspendLayout();
-            if (nmChartElemArrows.None != ctlFile.Arrows && !bTransferSrc && m_nmpieiIndex.Type != nmProjInfoElemType.mEndOut)
+            if (nmChartElemArrows.None != ctlFile.Arrows && !bTransferSrc && m_nmpieiIndex.Type != nmProjInfoElemType.ModelFileOut)
             {
                 ArrowsVisibleSet(ctlFile, nmChartElemArrows.None);
             }
@@ -779,7 +779,7 @@ namespace nmChart
                 if (c is nmChartElemCtl)
                 {
                     nmChartElemCtl ctl = (nmChartElemCtl)c;
-                    if (ctl.ElemIndex.IndexEquals(nmpieiFile, 2) && ctl.ElemIndex.Type != nmProjInfoElemType.mLastOut && ctl.ElemIndex.Type != nmProjInfoElemType.mEndOut)
+                    if (ctl.ElemIndex.IndexEquals(nmpieiFile, 2) && ctl.ElemIndex.Type != nmProjInfoElemType.ModelFileIn && ctl.ElemIndex.Type != nmProjInfoElemType.ModelFileOut)
                     {
                         if (!bTransferSrc || !ctl.ElemIndex.IndexEquals(m_nmpieiIndex)) //не удаляем параметр назначения
                             nmcElemCtls.Add(ctl);
@@ -881,11 +881,11 @@ namespace nmChart
         /// </summary>
         protected bool IsTransferParamOneFile(nmProjInfoElemIndex nmpieiTransferTarget)
         {
-            if (nmProjInfoElemType.mFileLink != nmpieiTransferTarget.Type)
+            if (nmProjInfoElemType.ModelFileInParam != nmpieiTransferTarget.Type)
                 return false;
 
             nmFileParamInfo nmfpi = (nmFileParamInfo)m_ProjInfo.ElemFromIndex(nmpieiTransferTarget);
-            if (nmFileParamType.ptLinkToParam != nmfpi.Type)
+            if (nmFileParamType.Transfer != nmfpi.Type)
                 return false;
 
             return nmpieiTransferTarget.IndexEquals(m_ProjInfo.IdToIndex(nmfpi.RefID), 2);
@@ -908,7 +908,7 @@ namespace nmChart
             // A copy is made so ctlFile.ElemIndex is not changed. The lookup for the start-out
             // element may return null.
             nmProjInfoElemIndex nmpieiStartOut = ctlFile.ElemIndex.CreateCopy();
-            nmpieiStartOut.Type = nmProjInfoElemType.mStartOut;
+            nmpieiStartOut.Type = nmProjInfoElemType.Model;
             nmpieiStartOut.Indexes[1] = -1;
             nmChartElemCtl nectlStartOut = ElemByIndex(nmpieiStartOut);
 
@@ -916,12 +916,12 @@ namespace nmChart
             // rest.
             CollapsFile(ctlFile, true);
             nmFileParamInfo nmfpiTransferTarget = null;
-            if (nmProjInfoElemType.mFileLink == m_nmpieiIndex.Type)
+            if (nmProjInfoElemType.ModelFileInParam == m_nmpieiIndex.Type)
             {
                 nmfpiTransferTarget = (nmFileParamInfo)m_ProjInfo.ElemFromIndex(m_nmpieiIndex);
             }
 
-            bool bTransferSrc = nmfpiTransferTarget != null && nmFileParamType.ptLinkToParam == nmfpiTransferTarget.Type;
+            bool bTransferSrc = nmfpiTransferTarget != null && nmFileParamType.Transfer == nmfpiTransferTarget.Type;
             bool bTransferTargetInside = false, bTransferTargetOutside = false;
             nmProjInfoElemIndex nmpieiTransferSrc = nmfpiTransferTarget == null ? new nmProjInfoElemIndex() :
                 m_ProjInfo.IdToIndex(nmfpiTransferTarget.RefID);
@@ -942,7 +942,7 @@ namespace nmChart
 
             pnlMain.SuspendLayout();
             // && binds before ||, so this reads (mEndOut and not outside) or inside.
-            bool bMoveRight = nmProjInfoElemType.mEndOut == nmpieiFile.Type && !bTransferTargetOutside || bTransferTargetInside;
+            bool bMoveRight = nmProjInfoElemType.ModelFileOut == nmpieiFile.Type && !bTransferTargetOutside || bTransferTargetInside;
 
             nmChartElemCtl[] ctlNewElems = new nmChartElemCtl[dfiFile.Params.Count];
             for (int i = 0; i < ctlNewElems.Length; i++)
@@ -959,9 +959,9 @@ namespace nmChart
                         continue;
                     }
                 }
-                ctlNewElems[i] = AddElem(dfiFile.Params[i].ID, false, fpiTmp.Type == nmFileParamType.ptOutFileLink ? nmChartElemArrows.Right : nmChartElemArrows.None, false);
+                ctlNewElems[i] = AddElem(dfiFile.Params[i].ID, false, fpiTmp.Type == nmFileParamType.Out ? nmChartElemArrows.Right : nmChartElemArrows.None, false);
             }
-            if (!bTransferTargetInside && m_nmpieiIndex.Type != nmProjInfoElemType.mStartIn)
+            if (!bTransferTargetInside && m_nmpieiIndex.Type != nmProjInfoElemType.ModelFileOut)
             {
                 ArrowsVisibleSet(ctlFile, nmChartElemArrows.Left);
             }

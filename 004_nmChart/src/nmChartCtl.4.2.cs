@@ -69,14 +69,14 @@ namespace nmChart
           {
             ctlModel = nmce;
           }
-          else if ((nmProjInfo.nmProjInfoElemType.InFile == nmpiei.Type) ||
-            (nmProjInfo.nmProjInfoElemType.OutFile == nmpiei.Type)
+          else if ((nmProjInfo.nmProjInfoElemType.ModelFileIn == nmpiei.Type) ||
+            (nmProjInfo.nmProjInfoElemType.ModelFileOut == nmpiei.Type)
             )
           {
             ctlModelTransfer = nmce;
           }
-          else if ((nmProjInfo.nmProjInfoElemType.InFileParam == nmpiei.Type) ||
-            (nmProjInfo.nmProjInfoElemType.OutFileParam == nmpiei.Type))
+          else if ((nmProjInfo.nmProjInfoElemType.ModelFileInParam == nmpiei.Type) ||
+            (nmProjInfo.nmProjInfoElemType.ModelFileOutParam == nmpiei.Type))
           {
             ctlsIn.Add(nmce);
           }
@@ -116,7 +116,7 @@ namespace nmChart
 
     protected void RedrawLinesModelFileParamIn(System.Drawing.Graphics g, nmProjInfo.nmProjInfoElemIndex nmpieiIndex)
     {
-      if ((nmProjInfo.nmProjInfoElemType.InFile != nmpieiIndex.Type) && (nmProjInfo.nmProjInfoElemType.InFileParam != nmpieiIndex.Type))
+      if ((nmProjInfo.nmProjInfoElemType.ModelFileIn != nmpieiIndex.Type) && (nmProjInfo.nmProjInfoElemType.ModelFileInParam != nmpieiIndex.Type))
       {
         return;
       }
@@ -128,7 +128,7 @@ namespace nmChart
         {
           nmChartElemCtl nmce = (nmChartElemCtl)oControl;
           nmProjInfo.nmProjInfoElemIndex nmpiei = nmce.ElemIndex;
-          if ((nmProjInfo.nmProjInfoElemType.InFile == nmpiei.Type) && (nmpieiIndex.IndexEquals(nmpiei,(int)nmProjInfo.nmProjInfoElemType.Model)))
+          if ((nmProjInfo.nmProjInfoElemType.ModelFileIn == nmpiei.Type) && (nmpieiIndex.IndexEquals(nmpiei,(int)nmProjInfo.nmProjInfoElemType.Model)))
           {
             ctlModelParam = nmce;
             break;
@@ -148,7 +148,7 @@ namespace nmChart
         {
           nmChartElemCtl nmce = (nmChartElemCtl)oControl;
           nmProjInfo.nmProjInfoElemIndex nmpiei = nmce.ElemIndex;
-          if ((nmProjInfo.nmProjInfoElemType.InFileParam == nmpiei.Type) && (nmpieiIndex.IndexEquals(nmpiei, (int)nmProjInfo.nmProjInfoElemType.Model)))
+          if ((nmProjInfo.nmProjInfoElemType.ModelFileInParam == nmpiei.Type) && (nmpieiIndex.IndexEquals(nmpiei, (int)nmProjInfo.nmProjInfoElemType.Model)))
           {
             ctlsInFileParam.Add(nmce);
           }
@@ -219,7 +219,7 @@ namespace nmChart
         DrawLineBetween(g, nmceModelParam, nmceFileParamFrom);
       }
 
-      if (nmProjInfo.nmProjInfoElemType.InFile == nmceFileParamFrom.ElemIndex.Type)
+      if (nmProjInfo.nmProjInfoElemType.ModelFileIn == nmceFileParamFrom.ElemIndex.Type)
       {
         this.RedrawLinesModelFileParamIn(g, nmceFileParamFrom.ElemIndex);
       }
@@ -228,7 +228,7 @@ namespace nmChart
         this.RedrawLinesModelFileParamOut(g, nmceFileParamFrom.ElemIndex);
       }
 
-      if (nmProjInfo.nmProjInfoElemType.InFile == nmceFileParamTo.ElemIndex.Type)
+      if (nmProjInfo.nmProjInfoElemType.ModelFileIn == nmceFileParamTo.ElemIndex.Type)
       {
         this.RedrawLinesModelFileParamIn(g, nmceFileParamTo.ElemIndex);
       }
@@ -240,7 +240,7 @@ namespace nmChart
 
     protected void RedrawLinesModelFileParamOut(System.Drawing.Graphics g, nmProjInfo.nmProjInfoElemIndex nmpieiIndex)
     {
-      if ((nmProjInfo.nmProjInfoElemType.OutFile != nmpieiIndex.Type) && (nmProjInfo.nmProjInfoElemType.OutFileParam != nmpieiIndex.Type))
+      if ((nmProjInfo.nmProjInfoElemType.ModelFileOut != nmpieiIndex.Type) && (nmProjInfo.nmProjInfoElemType.ModelFileOutParam != nmpieiIndex.Type))
       {
         return;
       }
@@ -252,7 +252,7 @@ namespace nmChart
         {
           nmChartElemCtl nmce = (nmChartElemCtl)oControl;
           nmProjInfo.nmProjInfoElemIndex nmpiei = nmce.ElemIndex;
-          if ((nmProjInfo.nmProjInfoElemType.OutFile == nmpiei.Type) && (nmpieiIndex.IndexEquals(nmpiei,(int)nmProjInfo.nmProjInfoElemType.Model)))
+          if ((nmProjInfo.nmProjInfoElemType.ModelFileOut == nmpiei.Type) && (nmpieiIndex.IndexEquals(nmpiei,(int)nmProjInfo.nmProjInfoElemType.Model)))
           {
             ctlModelParam = nmce;
             break;
@@ -272,7 +272,7 @@ namespace nmChart
         {
           nmChartElemCtl nmce = (nmChartElemCtl)oControl;
           nmProjInfo.nmProjInfoElemIndex nmpiei = nmce.ElemIndex;
-          if ((nmProjInfo.nmProjInfoElemType.OutFileParam == nmpiei.Type) && (nmpieiIndex.IndexEquals(nmpiei, (int)nmProjInfo.nmProjInfoElemType.Model)))
+          if ((nmProjInfo.nmProjInfoElemType.ModelFileOutParam == nmpiei.Type) && (nmpieiIndex.IndexEquals(nmpiei, (int)nmProjInfo.nmProjInfoElemType.Model)))
           {
             ctlsOutFileParam.Add(nmce);
           }
@@ -361,7 +361,7 @@ namespace nmChart
         if (oControl is nmChartElemCtl)
         {
           nmce = (nmChartElemCtl)oControl;
-          if (nmce.ElemIndex.Type == nmProjInfo.nmProjInfoElemType.InFile
+          if (nmce.ElemIndex.Type == nmProjInfo.nmProjInfoElemType.ModelFileIn
             && ((nmProjInfo.nmDataFileInfo)m_ProjInfo.ElemFromIndex(nmce.ElemIndex)).nmdfiTransferFile != null
             && nmce.LeftExpanderVisible && nmce.Display && nmce.LeftExpanded != bShow) nmce.LeftExpanded = bShow;
         }
@@ -558,7 +558,7 @@ namespace nmChart
               }
             }
           }
-          else if (nmce.ElemIndex.Type == nmProjInfo.nmProjInfoElemType.InFile
+          else if (nmce.ElemIndex.Type == nmProjInfo.nmProjInfoElemType.ModelFileIn
             && ((nmProjInfo.nmDataFileInfo)m_ProjInfo.ElemFromIndex(nmce.ElemIndex)).nmdfiTransferFile == null
             && nmce.LeftExpanderVisible && nmce.Display && nmce.LeftExpanded != Show) nmce.LeftExpanded = Show;
         }

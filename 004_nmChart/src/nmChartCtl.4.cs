@@ -31,7 +31,7 @@ namespace nmChart
             line.FromControl = from;
             // The type comes from the original source, before the swap or model substitution: an
             // input file gives In2In, anything else Out2In.
-            line.Type = from.ElemIndex.Type == nmProjInfoElemType.mitDInpFile ? PolyLineType.In2In : PolyLineType.Out2In;
+            line.Type = from.ElemIndex.Type == nmProjInfoElemType.ModelFileIn ? PolyLineType.In2In : PolyLineType.Out2In;
 
             // from must be a data file element, or this cast throws.
             nmDataFileInfo nmParam = (nmDataFileInfo)m_ProjInfo.ElemFromIndex(from.ElemIndex);
@@ -49,13 +49,13 @@ namespace nmChart
             bool bExpanded = false;
 
             // если это вход и его модель не развернута, то будем отрисовывать линию от модели
-            if (from.ElemIndex.Type == nmProjInfoElemType.mitDInpFile)
+            if (from.ElemIndex.Type == nmProjInfoElemType.ModelFileIn)
             {
                 bExpanded = !m.LeftExpanded;
             }
             else
                 // если это выход и его модель не развернута, то будем отрисовывать линию от модели
-                if (from.ElemIndex.Type == nmProjInfoElemType.mitDOutFile)
+                if (from.ElemIndex.Type == nmProjInfoElemType.ModelFileOut)
             {
                 bExpanded = !m.RightExpanded;
             }
@@ -296,8 +296,8 @@ namespace nmChart
 
             object obj;
 
-            if (node.line.ToControl.ElemIndex.Type == nmProjInfoElemType.mitDInpFile &&
-                node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.mitModel)
+            if (node.line.ToControl.ElemIndex.Type == nmProjInfoElemType.ModelFileIn &&
+                node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.Model)
             {
                 obj = m_ProjInfo.ElemFromIndex(node.line.ToControl.ElemIndex);
                 if (obj == null) return;
@@ -331,7 +331,7 @@ namespace nmChart
                     // A file input parameter is listed when its RefID points into the source model
                     // (same first index). The referenced element must also fit the line type: an
                     // input parameter for In2In, an output parameter for Out2In.
-                    if (nmFileParamType.Input == fpi.Type) // нашли входной параметр
+                    if (nmFileParamType.In == fpi.Type) // нашли входной параметр
                         if (node.line.FromControl.ElemIndex.Indexes[0] == m_ProjInfo.IdToIndex(fpi.RefID).Indexes[0])
                         {
                             // если это входной параметр файла, то он должен ссылаться на выходной
@@ -344,13 +344,13 @@ namespace nmChart
                                 // находится в файле ввода или это вывод из выхода и искомый		
                                 // параметр находится в файле вывода, то он нам нужен
 
-                                if ((line.Type == PolyLineType.In2In && nmProjInfoElemType.mitInpParam == iindex.Type) ||
-                                     (PolyLineType.Out2In == line.Type && nmProjInfoElemType.mitOutParam == iindex.Type))
+                                if ((line.Type == PolyLineType.In2In && nmProjInfoElemType.ModelFileInParam == iindex.Type) ||
+                                     (PolyLineType.Out2In == line.Type && nmProjInfoElemType.ModelFileOutParam == iindex.Type))
                                 {
                                     nmFileParamInfo fpiOut = (nmFileParamInfo)m_ProjInfo.ElemFromID(fpi.RefID);
                                     // The display name comes from the file's own parameter, the
                                     // description from the parameter it references.
-                                    VarListForm.AddVariable(m_ProjInfo.ElemGetDisplayName(fpi, false), fpiOut.Description);
+                                    VarListForm.AddVariable(m_ProjInfo.ParamGetDisplayName(fpi, false), fpiOut.Description);
                                 }
                             }
                         }
@@ -360,9 +360,9 @@ namespace nmChart
 
             //==============================================================
 
-            if (node.line.ToControl.ElemIndex.Type == nmProjInfoElemType.mitDInpFile || node.line.ToControl.ElemIndex.Type == nmProjInfoElemType.mitDOutFile)
+            if (node.line.ToControl.ElemIndex.Type == nmProjInfoElemType.ModelFileIn || node.line.ToControl.ElemIndex.Type == nmProjInfoElemType.ModelFileOut)
             {
-                if (node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.mitDInpFile || node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.mitDOutFile)
+                if (node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.ModelFileIn || node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.ModelFileOut)
                 {
                     obj = m_ProjInfo.ElemFromIndex(node.line.ToControl.ElemIndex);
                     if (obj == null)
@@ -378,7 +378,7 @@ namespace nmChart
                     //------------------------------------------------------------
                     // Определяем обозначение и направление стрелки передачи переменных
 
-                    if (node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.mitDInpFile) // ввод - файл
+                    if (node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.ModelFileIn) // ввод - файл
                     {
                         VarListForm.Title = nmMUISupport.cs_nmChart_VarListForm_Title_In2In;
                         VarListForm.Arrow = ArrowType.DoubleArrow;
@@ -392,7 +392,7 @@ namespace nmChart
                     // смотрим параметры файла назначения
                     foreach (nmFileParamInfo fpi in DFromInfo.Params)
                     {
-                        if (nmFileParamType.Input == fpi.Type) // нашли входной параметр
+                        if (nmFileParamType.In == fpi.Type) // нашли входной параметр
                         {
                             // For file-to-file lines, the referenced parameter must match the
                             // source file's first two index levels. Its kind must also fit the
@@ -407,11 +407,11 @@ namespace nmChart
                                 // находится в файле ввода или это вывод из выхода и искомый		
                                 // параметр находится в файле вывода, то он нам нужен
 
-                                if ((node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.mitDInpFile && iindex.Type == nmProjInfoElemType.mitInpParam) ||
-                                     (node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.mitDOutFile && iindex.Type == nmProjInfoElemType.mitOutParam))
+                                if ((node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.ModelFileIn && iindex.Type == nmProjInfoElemType.ModelFileInParam) ||
+                                     (node.line.FromControl.ElemIndex.Type == nmProjInfoElemType.ModelFileOut && iindex.Type == nmProjInfoElemType.ModelFileOutParam))
                                 {
                                     nmFileParamInfo fpiOut = (nmFileParamInfo)m_ProjInfo.ElemFromID(fpi.RefID);
-                                    VarListForm.AddVariable(m_ProjInfo.ElemGetDisplayName(fpi, false), fpiOut.Description);
+                                    VarListForm.AddVariable(m_ProjInfo.ParamGetDisplayName(fpi, false), fpiOut.Description);
                                 }
                             }
                         }
@@ -576,7 +576,7 @@ namespace nmChart
                 {
                     state = nmChartState.Normal;
                     m_nmpieiIndex = new nmProjInfoElemIndex();
-                    m_nmpieiIndex.Type = nmProjInfoElemType.mitModels;
+                    m_nmpieiIndex.Type = nmProjInfoElemType.Proj;
                     DrawProj(m_nmpieiIndex);
                     AlignCenterModels();
                     RuleTransferLines();
@@ -632,7 +632,7 @@ namespace nmChart
                     return;
                 }
 
-                Redraw(null);
+                Redraw();
             }
             finally
             {

@@ -113,7 +113,7 @@ namespace nmChart
                     // Reset the stored index to the Null type before rebuilding, so no element
                     // index from the previous chart is carried over.
                     m_nmpieiIndex = new nmProjInfoElemIndex();
-                    m_nmpieiIndex.Type = nmProjInfoElemType.Null;
+                    m_nmpieiIndex.Type = nmProjInfoElemType.Unknown;
 
                     m_uiSelectedID = (uint)value;
                     // Controls are recreated before SelectElem, because selection looks up
@@ -198,7 +198,7 @@ namespace nmChart
             {
                 // Outside the whole-project view, a source or target file expands on its own;
                 // inside that view, only models expand their file columns here.
-                if (state != nmChartState.WholeVisible && (nmProjInfoElemType.Src == index.Type || nmProjInfoElemType.Target == index.Type))
+                if (state != nmChartState.WholeVisible && (nmProjInfoElemType.ModelFileIn == index.Type || nmProjInfoElemType.ModelFileOut == index.Type))
                     ExpandFile((nmChartElemCtl)elem);
                 if (nmProjInfoElemType.Model == index.Type && state == nmChartState.WholeVisible)
                 {
@@ -218,7 +218,7 @@ namespace nmChart
                     RepositionLines();
                     AdjustScrollArea();
                 }
-                if ((nmProjInfoElemType.Src == index.Type || nmProjInfoElemType.Target == index.Type) &&
+                if ((nmProjInfoElemType.ModelFileIn == index.Type || nmProjInfoElemType.ModelFileOut == index.Type) &&
                     state == nmChartState.WholeVisible)
                     TransferTargetExpand((nmChartElemCtl)elem);
                 // Expanding recreates or moves controls, so the stored selection is applied again.
@@ -357,7 +357,7 @@ namespace nmChart
             SetRedraw(false);
             try
             {
-                if (state != nmChartState.WholeVisible && (nmProjInfoElemType.Src == index.Type || nmProjInfoElemType.Target == index.Type))
+                if (state != nmChartState.WholeVisible && (nmProjInfoElemType.ModelFileIn == index.Type || nmProjInfoElemType.ModelFileOut == index.Type))
                 {
                     CollapsFile((nmChartElemCtl)elem, false);
                 }
@@ -377,7 +377,7 @@ namespace nmChart
                     RepositionLines();
                     AdjustScrollArea();
                 }
-                if ((nmProjInfoElemType.Src == index.Type || nmProjInfoElemType.Target == index.Type) &&
+                if ((nmProjInfoElemType.ModelFileIn == index.Type || nmProjInfoElemType.ModelFileOut == index.Type) &&
                     state == nmChartState.WholeVisible)
                 {
                     Point prevPoint = ((nmChartElemCtl)elem).Location;

@@ -60,38 +60,34 @@ namespace nmChart
 
             switch (nmpietType)
             {
-                case nmProjInfoElemType.nmProjInfoElemTypeModel:
+                case nmProjInfoElemType.Model:
                     nmModelInfo nmmi = (nmModelInfo)objElem;
                     return nmModelInfo.getModelImageIndex(nmmi.ModelTypeGuid);
-                case nmProjInfoElemType.nmProjInfoElemTypeFileIn:
+                case nmProjInfoElemType.ModelFileIn:
                     nmDataFileInfo nmdfi = (nmDataFileInfo)objElem;
                     // A file with a transfer source gets the transfer icon instead of the
                     // input-file icon.
                     if (nmdfi.nmdfiTransferFile != null)
                         return nmSharedConst.nmTvModelIcon.ciImgIndexFileTransfer;
                     return nmSharedConst.nmTvModelIcon.ciImgIndexFileDatIn;
-                case nmProjInfoElemType.nmProjInfoElemTypeFileOut:
+                case nmProjInfoElemType.ModelFileOut:
                     return nmSharedConst.nmTvModelIcon.ciImgIndexFileDatOut;
-                case nmProjInfoElemType.nmProjInfoElemTypeParamIn:
+                case nmProjInfoElemType.ModelFileInParam:
                     nmFileParamInfo nmpfi = (nmFileParamInfo)objElem;
                     // Transfer parameters are checked before the text format, so they keep the
                     // transfer icon whatever their format.
-                    if (nmFileParamType.nmFileParamTypeTransferFromOut == nmpfi.Type)
+                    if (nmFileParamType.Transfer == nmpfi.Type)
                         return nmSharedConst.nmTvModelIcon.ciImgIndexParamTransferFromOut;
-                    if (nmFileParamFormatType.nmffptText == nmpfi.Format.FormatType)
+                    if (nmFileParamFormatType.String == nmpfi.Format.FormatType)
                         return nmSharedConst.nmTvModelIcon.ciImgIndexParamInText;
                     return nmSharedConst.nmTvModelIcon.ciImgIndexParamIn;
-                case nmProjInfoElemType.nmProjInfoElemTypeParamOut:
+                case nmProjInfoElemType.ModelFileOutParam:
                     return nmSharedConst.nmTvModelIcon.ciImgIndexParamOut;
-                case nmProjInfoElemType.nmProjInfoElemTypeArrayOut:
+                case nmProjInfoElemType.ModelFileOutArray:
                     return nmSharedConst.nmTvModelIcon.ciImgIndexArrayOut;
 
-                case nmProjInfoElemType.nmProjInfoElemTypeUnknown:
-                case nmProjInfoElemType.nmProjInfoElemTypeScheme:
-                case nmProjInfoElemType.nmProjInfoElemTypeRoot:
-                case nmProjInfoElemType.nmProjInfoElemTypeLegend:
-                case nmProjInfoElemType.nmProjInfoElemTypeLink:
-                case nmProjInfoElemType.nmProjInfoElemTypeArrayIn:
+                case nmProjInfoElemType.Unknown:
+                case nmProjInfoElemType.Proj:
                     return -1;
                 default:
                     return -1;
@@ -116,7 +112,7 @@ namespace nmChart
 
             switch (nmpietType)
             {
-                case nmProjInfoElemType.nmProjInfoElemTypeModel:
+                case nmProjInfoElemType.Model:
                     var nmmi = (nmModelInfo)objElem;
 
                     // For loop models the condition parameter's Separator holds up to two lines,
@@ -138,24 +134,20 @@ namespace nmChart
                         (nmmi.LoopConditionParam.PredefinedValue + (string.IsNullOrWhiteSpace(value1) ? "" : "\r\n" + value1)) : text;
 
                     return shortText;
-                case nmProjInfoElemType.nmProjInfoElemTypeFileIn:
-                case nmProjInfoElemType.nmProjInfoElemTypeFileOut:
+                case nmProjInfoElemType.ModelFileIn:
+                case nmProjInfoElemType.ModelFileOut:
                     fullText = ((nmDataFileInfo)objElem).Name;
                     return TrimTextByLen(fullText, nmChartElemCtl.MAX_MODEL_TEXT_LEN);
-                case nmProjInfoElemType.nmProjInfoElemTypeParamIn:
-                case nmProjInfoElemType.nmProjInfoElemTypeParamOut:
+                case nmProjInfoElemType.ModelFileInParam:
+                case nmProjInfoElemType.ModelFileOutParam:
                     // Parameter names are returned untrimmed, so the shown text equals the full
                     // text and no tooltip is set.
                     return fullText = ((nmFileParamInfo)objElem).Name;
 
 
-                case nmProjInfoElemType.nmProjInfoElemTypeUnknown:
-                case nmProjInfoElemType.nmProjInfoElemTypeScheme:
-                case nmProjInfoElemType.nmProjInfoElemTypeRoot:
-                case nmProjInfoElemType.nmProjInfoElemTypeLegend:
-                case nmProjInfoElemType.nmProjInfoElemTypeLink:
-                case nmProjInfoElemType.nmProjInfoElemTypeArrayIn:
-                case nmProjInfoElemType.nmProjInfoElemTypeArrayOut:
+                case nmProjInfoElemType.Unknown:
+                case nmProjInfoElemType.Proj:
+                case nmProjInfoElemType.ModelFileOutArray:
                     return null;
                 default:
                     return null;
@@ -174,7 +166,7 @@ namespace nmChart
             // least as long as the full text and get no tooltip. Example: a 20-character full text
             // is shown as 21 characters with the prefix, and 21 - 3 = 18 < 20, so the tooltip is
             // set. For model elements ElemFromIndex must return an nmModelInfo.
-            int loopOffset = m_Elem.Type == nmProjInfoElemType.nmProjInfoElemTypeModel && ((nmModelInfo)m_ProjInfo.ElemFromIndex(m_Elem)).isLoop ? LOOP_PREFIX.Length : 0;
+            int loopOffset = m_Elem.Type == nmProjInfoElemType.Model && ((nmModelInfo)m_ProjInfo.ElemFromIndex(m_Elem)).isLoop ? LOOP_PREFIX.Length : 0;
             // A tooltip is set only when the shown text is shorter than the full text; otherwise
             // null clears it.
             var tooltipText = shortText != null && fullText != null && shortText.Length - loopOffset < fullText.Length ? fullText : null;
@@ -220,7 +212,7 @@ namespace nmChart
 
             switch (m_Elem.Type)
             {
-                case nmProjInfoElemType.nmProjInfoElemTypeModel:
+                case nmProjInfoElemType.Model:
                     // Host and file labels autosize, so their text is set before the width is
                     // measured from them.
                     UpdateLabelHostText();
@@ -292,8 +284,8 @@ namespace nmChart
                             lblFileName.Location = new Point((pnlMain.Width - lblFileName.Width) / 2, lblIcon.Height + lblHost.Height + lblText.Height + 10);
                     }
                     break;
-                case nmProjInfoElemType.nmProjInfoElemTypeFileIn:
-                case nmProjInfoElemType.nmProjInfoElemTypeFileOut:
+                case nmProjInfoElemType.ModelFileIn:
+                case nmProjInfoElemType.ModelFileOut:
                     UpdateLabelFileOrTimeText();
                     this.Width = arrowsWidth + (lblText.Width > lblIcon.Width ? lblText.Width : lblIcon.Width) + 10 + lblRightBorder.Width + lblLeftBorder.Width;
                     this.Height = lblText.Height + lblIcon.Height + lblFileName.Height + 15;
@@ -301,7 +293,7 @@ namespace nmChart
                     lblText.Location = new Point((pnlMain.Width - lblText.Width) / 2, lblIcon.Height + 10);
                     lblFileName.Location = new Point((pnlMain.Width - lblFileName.Width) / 2, lblIcon.Height + lblText.Height + 15);
                     break;
-                case nmProjInfoElemType.nmProjInfoElemTypeParamIn:
+                case nmProjInfoElemType.ModelFileInParam:
                     this.Width = arrowsWidth + lblText.Width + lblIcon.Width + 15;
                     this.Height = (lblText.Height > lblIcon.Height ? lblText.Height : lblIcon.Height) + 10;
                     // Input parameters put the icon to the right of the text. The taller of the
@@ -311,7 +303,7 @@ namespace nmChart
                     lblIcon.Location = new Point(lblText.Width + 5, lblText.Height > lblIcon.Height ? (lblText.Height - lblIcon.Height) / 2 : 5);
                     lblText.Location = new Point(5, lblText.Height > lblIcon.Height ? 5 : (lblIcon.Height - lblText.Height) / 2);
                     break;
-                case nmProjInfoElemType.nmProjInfoElemTypeParamOut:
+                case nmProjInfoElemType.ModelFileOutParam:
                     this.Width = arrowsWidth + lblText.Width + lblIcon.Width + 15;
                     this.Height = (lblText.Height > lblIcon.Height ? lblText.Height : lblIcon.Height) + 10;
                     // Output parameters mirror this, with the icon on the left.
@@ -374,16 +366,16 @@ namespace nmChart
             pnlMain.ElemType = m_Elem.Type;
             switch (m_Elem.Type)
             {
-                case nmProjInfoElemType.nmProjInfoElemTypeFileIn:
+                case nmProjInfoElemType.ModelFileIn:
                     BackColor = Color.DarkSeaGreen;
                     break;
-                case nmProjInfoElemType.nmProjInfoElemTypeFileOut:
+                case nmProjInfoElemType.ModelFileOut:
                     BackColor = Color.SandyBrown;
                     break;
-                case nmProjInfoElemType.nmProjInfoElemTypeParamIn:
+                case nmProjInfoElemType.ModelFileInParam:
                     BackColor = Color.LightGreen;
                     break;
-                case nmProjInfoElemType.nmProjInfoElemTypeParamOut:
+                case nmProjInfoElemType.ModelFileOutParam:
                     BackColor = Color.Salmon;
                     break;
                 default:
@@ -407,8 +399,8 @@ namespace nmChart
 
         private void UpdateFileToolTip()
         {
-            if (m_Elem.Type != nmProjInfoElemType.nmProjInfoElemTypeFileIn &&
-                m_Elem.Type != nmProjInfoElemType.nmProjInfoElemTypeFileOut) return;
+            if (m_Elem.Type != nmProjInfoElemType.ModelFileIn &&
+                m_Elem.Type != nmProjInfoElemType.ModelFileOut) return;
 
             object elem = m_ProjInfo.ElemFromIndex(m_Elem);
             if (elem == null) return;
@@ -419,7 +411,7 @@ namespace nmChart
             {
                 // Each parameter's display name goes on its own line, padded with spaces. A file
                 // with no parameters gets an empty tooltip.
-                sb.Append(" " + m_ProjInfo.ElemGetDisplayName((object)nmdfi.Params[i], false) + " \n");
+                sb.Append(" " + m_ProjInfo.ParamGetDisplayName(nmdfi.Params[i], false) + " \n");
             }
 
             string tooltipText = sb.ToString();
@@ -439,22 +431,22 @@ namespace nmChart
 
         protected bool IsFileNameVisible()
         {
-            return m_Elem.Type == nmProjInfoElemType.nmProjInfoElemTypeModel ||
-                   m_Elem.Type == nmProjInfoElemType.nmProjInfoElemTypeFileIn ||
-                   m_Elem.Type == nmProjInfoElemType.nmProjInfoElemTypeFileOut;
+            return m_Elem.Type == nmProjInfoElemType.Model ||
+                   m_Elem.Type == nmProjInfoElemType.ModelFileIn ||
+                   m_Elem.Type == nmProjInfoElemType.ModelFileOut;
         }
 
         protected string GetFileNameText()
         {
-            if (m_Elem.Type == nmProjInfoElemType.nmProjInfoElemTypeModel)
+            if (m_Elem.Type == nmProjInfoElemType.Model)
             {
                 // The first component of a model element's index is its position in Models.
                 var model = m_ProjInfo.Models[m_Elem.Indexes[0]];
                 return model != null ? Path.GetFileName(model.LocalPath) : "";
             }
 
-            if (m_Elem.Type != nmProjInfoElemType.nmProjInfoElemTypeFileIn &&
-                m_Elem.Type != nmProjInfoElemType.nmProjInfoElemTypeFileOut) return "";
+            if (m_Elem.Type != nmProjInfoElemType.ModelFileIn &&
+                m_Elem.Type != nmProjInfoElemType.ModelFileOut) return "";
 
             object elem = m_ProjInfo.ElemFromIndex(m_Elem);
             if (elem == null) return "";
@@ -465,7 +457,7 @@ namespace nmChart
 
         protected bool IsHostVisible()
         {
-            return m_Elem.Type == nmProjInfoElemType.nmProjInfoElemTypeModel;
+            return m_Elem.Type == nmProjInfoElemType.Model;
         }
 
         protected string GetHostText()
@@ -478,8 +470,8 @@ namespace nmChart
         {
             switch (nmpieIndex.Type)
             {
-                case nmProjInfoElemType.nmProjInfoElemTypeFileIn:
-                case nmProjInfoElemType.nmProjInfoElemTypeFileOut:
+                case nmProjInfoElemType.ModelFileIn:
+                case nmProjInfoElemType.ModelFileOut:
                     // Only files with at least one parameter get an expander. The element must
                     // resolve to an nmDataFileInfo.
                     return ((nmDataFileInfo)m_ProjInfo.ElemFromIndex(nmpieIndex)).Params.Count > 0;
@@ -561,13 +553,13 @@ namespace nmChart
         const int SelectedBorderWidth = 3;
         const short MAX_RUNNING_TIME_ARRAY_LENGTH = 100;
 
-        private nmModelInfo.ReadinessStages _readinessStage = nmModelInfo.ReadinessStages.Unknown;
+        private nmModelInfo.ReadinessStages _readinessStage = nmModelInfo.ReadinessStages.None;
 
         #region Public Fields
         /// <summary>
         /// Values start at 1 and reach ElemVerb handlers as ints, so their order matters.
         /// </summary>
-        public enum Verbs { Verb1 = 1, Verb2, ApproximationShowCompareDialog, ShowMenu };
+        public enum Verbs { Verb1 = 1, Verb2, ApproximationShowCompareDialog, ShowMenu, Run = Verb1, Compare = ApproximationShowCompareDialog, AutoUpdate = ShowMenu };
         #endregion
 
         #region Constructors and Dispose
@@ -855,7 +847,7 @@ namespace nmChart
             this.pnlMain.Controls.Add(this.lblApproximationChecker);
             this.pnlMain.Controls.Add(this.lblApproximationA);
             this.pnlMain.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.pnlMain.ElemType = nmProjInfo.nmProjInfoElemType.nmProjInfoElemTypeUnknown;
+            this.pnlMain.ElemType = nmProjInfo.nmProjInfoElemType.Unknown;
             this.pnlMain.Location = new System.Drawing.Point(18, 0);
             this.pnlMain.ModelType = new System.Guid("0f5efff5-d8bc-4bdb-845d-217baa6f08b9");
             this.pnlMain.Name = "pnlMain";
@@ -905,7 +897,7 @@ namespace nmChart
             // 
             // lblLeftExpander
             // 
-            this.lblLeftExpander.ElemType = nmProjInfo.nmProjInfoElemType.nmProjInfoElemTypeUnknown;
+            this.lblLeftExpander.ElemType = nmProjInfo.nmProjInfoElemType.Unknown;
             this.lblLeftExpander.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.lblLeftExpander.Location = new System.Drawing.Point(6, 6);
             this.lblLeftExpander.ModelType = new System.Guid("0f5efff5-d8bc-4bdb-845d-217baa6f08b9");
@@ -960,7 +952,7 @@ namespace nmChart
             // lblRightExpander
             // 
             this.lblRightExpander.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblRightExpander.ElemType = nmProjInfo.nmProjInfoElemType.nmProjInfoElemTypeUnknown;
+            this.lblRightExpander.ElemType = nmProjInfo.nmProjInfoElemType.Unknown;
             this.lblRightExpander.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.lblRightExpander.Location = new System.Drawing.Point(144, 6);
             this.lblRightExpander.ModelType = new System.Guid("0f5efff5-d8bc-4bdb-845d-217baa6f08b9");
@@ -1313,7 +1305,7 @@ namespace nmChart
                 if (_m != null && nmModelTypeGuides.Loop == _m.ModelTypeGuid) return;
 
                 picVerb2.Visible = _bElemVerb2Visible = value;
-                SetVerbEnabled(Verbs.Verb2, _m != null && nmModelInfo.UiModes.ModeUserGui == _m.UiMode);
+                SetVerbEnabled(Verbs.Verb2, _m != null && nmModelInfo.UiModes.CanUI == _m.UiMode);
             }
         }
 
@@ -2291,7 +2283,7 @@ namespace nmChart
                     break;
                 case Verbs.Verb2:
                     // Verb2 also needs the model to be in user-GUI mode.
-                    picVerb2.Enabled = enabled && _m != null && nmModelInfo.UiModes.ModeUserGui == _m.UiMode;
+                    picVerb2.Enabled = enabled && _m != null && nmModelInfo.UiModes.CanUI == _m.UiMode;
                     break;
                 case Verbs.ShowMenu:
                     lblMenu.Enabled = enabled;
@@ -2306,9 +2298,14 @@ namespace nmChart
         }
         #endregion
 
+        private bool _backColorChangedRunning;
         private void nmChartElemCtl_BackColorChanged(object sender, EventArgs e)
         {
-            UpdateView();
+            // UpdateView sets BackColor itself (the approximation colour, then the element type's colour),
+            // which raises this event again; without the guard the two colours alternate without end.
+            if (_backColorChangedRunning) return;
+            _backColorChangedRunning = true;
+            try { UpdateView(); } finally { _backColorChangedRunning = false; }
         }
 
         /// <summary>
@@ -2327,8 +2324,8 @@ namespace nmChart
                 return;
             }
             if (pnlMain.ModelType != nmModelTypeGuides.Loop &&
-                m_Elem.Type != nmProjInfoElemType.nmProjInfoElemTypeFileIn &&
-                m_Elem.Type != nmProjInfoElemType.nmProjInfoElemTypeFileOut)
+                m_Elem.Type != nmProjInfoElemType.ModelFileIn &&
+                m_Elem.Type != nmProjInfoElemType.ModelFileOut)
             {
                 e.Cancel = true;
                 return;
@@ -2463,7 +2460,7 @@ namespace nmChart
 
         private void CalcPanelRegion()
         {
-            RectangleF rect = this.ClientRectangle;
+            Rectangle rect = this.ClientRectangle;
             GraphicsPath gp = nmGDIPlusHelper.CreateRoundRect(rect, 10);
             Region reg = new Region(gp);
         }

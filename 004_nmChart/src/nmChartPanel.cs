@@ -97,11 +97,11 @@ namespace nmChart
 			Brush br;
 			Color color = BackColor;
 
-            if (m_Type == nmProjInfoElemType.et_Loop)
+            if (m_Type == nmProjInfoElemType.Model)
 			{
 				br = new LinearGradientBrush(ClientRectangle, BackColor, color, 180.0f);
 			}
-			else if (m_Type == nmProjInfoElemType.et_Hide)
+			else if (m_Type == nmProjInfoElemType.Unknown)
 			{
 				br = new SolidBrush(BackColor);
 			}

@@ -266,7 +266,7 @@ namespace nmChart
                     string maxName = "";
                     // Longest name among the checked connections of this model; stays empty when
                     // none is checked.
-                    foreach (iosoModelProcesses.ConnectionInfo ci in m_ProjInfo.ModelsProcesses.List[(int)mi.ID].Connections.Values)
+                    foreach (lornetroModelProcesses.ConnectionInfo ci in m_ProjInfo.ModelsProcesses.List[(int)mi.ID].Connections.Values)
                     {
                         if (ci.Checked && ci.Connection.Name.Length > maxName.Length)
                         {

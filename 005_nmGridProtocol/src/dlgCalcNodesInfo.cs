@@ -107,7 +107,7 @@ namespace nmGridProtocol
 		{
 			// ProjInfo must be set before this runs, because the lock is taken before
 			// GetCurrentProtocol checks for null.
-			_projInfo.LockObject.Lock(nmProjInfoLockType.Read);
+			_projInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 			try
 			{
 				ClearGrid();
@@ -127,13 +127,13 @@ namespace nmGridProtocol
 			{
 				// The read lock is released around the log call and taken again, so the single
 				// Unlock in finally still balances the Lock above.
-				_projInfo.LockObject.Unlock(nmProjInfoLockType.Read);
+				_projInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
 				nmShared.SharedLog.AddToLog("dlgCalcNodeInfo.UpdateView", exc, true);
-				_projInfo.LockObject.Lock(nmProjInfoLockType.Read);
+				_projInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 			}
 			finally
 			{
-				_projInfo.LockObject.Unlock(nmProjInfoLockType.Read);
+				_projInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
 			}
 		}
 
@@ -226,12 +226,12 @@ namespace nmGridProtocol
 								// The same unlock, log and relock pattern keeps the lock count
 								// balanced. The duplicate entry is skipped and the first one for
 								// this CallIndex stays.
-								_projInfo.LockObject.Unlock(nmProjInfoLockType.Read);
+								_projInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
 								nmShared.SharedLog.AddToLogAssert(String.Format(
 									"dlgCalcNodeInfo.UpdateView. Уже добавлено описание для CallIndex: {0}, модель: {1}, соединение: '{2}'",
 												point.CallIndex, pmodel.ID, pmodel.ConnectionID));
 
-								_projInfo.LockObject.Lock(nmProjInfoLockType.Read);
+								_projInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
 								continue;
 							}
@@ -439,11 +439,11 @@ namespace nmGridProtocol
 			{
 				if (currentCallIndex >= dgvMain.Rows.Count)
 				{
-					_projInfo.LockObject.Unlock(nmProjInfoLockType.Read);
+					_projInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
 					nmShared.SharedLog.AddToLogAssert(
 						String.Format("nmCalcNodesInfo.UpdateView. Указан номер обращения ({0}), отсутствующий в таблице (всего строк {1}) .",
 							currentCallIndex, dgvMain.Rows.Count));
-					_projInfo.LockObject.Lock(nmProjInfoLockType.Read);
+					_projInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 					currentCallIndex = dgvMain.Rows.Count;
 				}
 
@@ -551,11 +551,11 @@ namespace nmGridProtocol
 
 						if (key3_dict.TryGetValue(point.CallIndex, out var model1))
 						{
-							_projInfo.LockObject.Unlock(nmProjInfoLockType.Read);
+							_projInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
 								nmShared.SharedLog.AddToLogAssert(String.Format(
 									"dlgCalcNodeInfo.UpdateView. Уже добавлено описание для CallIndex: {0}, модель: {1}, соединение: '{2}'",
 												point.CallIndex, model1.ID, model1.ConnectionID));
-							_projInfo.LockObject.Lock(nmProjInfoLockType.Read);
+							_projInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 						}
 						else
 						{

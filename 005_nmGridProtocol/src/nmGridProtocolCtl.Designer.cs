@@ -146,8 +146,8 @@ namespace nmGridProtocol
             this.grdSynthetic.GridFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdSynthetic.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdSynthetic.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdSynthetic.HeaderOrientation = nmShared.nmGridHeaderOrientation.nmghoHorizontal;
-            this.grdSynthetic.HeaderStyle = nmShared.nmGridHeaderStyle.nmghsMultiLine;
+            this.grdSynthetic.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
+            this.grdSynthetic.HeaderStyle = nmShared.nmGridHeaderStyle.Both;
             ((Control)this.grdSynthetic).Location = new System.Drawing.Point(615, 0);
             this.grdSynthetic.Maxs = null;
             this.grdSynthetic.MenuImageList = null;
@@ -158,7 +158,7 @@ namespace nmGridProtocol
             this.grdSynthetic.ScrollPosV = 0;
             ((Control)this.grdSynthetic).Size = new System.Drawing.Size(386, 473);
             this.grdSynthetic.SortColumnIndex = -1;
-            this.grdSynthetic.SortDirection = nmShared.nmGridSortDirection.nmgsdAscending;
+            this.grdSynthetic.SortDirection = nmShared.nmGridSortDirection.Ascendent;
             ((Control)this.grdSynthetic).TabIndex = 2;
             this.grdSynthetic.TextCaption = "Синтетические параметры";
             this.grdSynthetic.TextVisible = true;
@@ -494,8 +494,8 @@ namespace nmGridProtocol
             this.grdOutput.GridFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdOutput.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdOutput.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdOutput.HeaderOrientation = nmShared.nmGridHeaderOrientation.nmghoHorizontal;
-            this.grdOutput.HeaderStyle = nmShared.nmGridHeaderStyle.nmghsMultiLine;
+            this.grdOutput.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
+            this.grdOutput.HeaderStyle = nmShared.nmGridHeaderStyle.Both;
             ((Control)this.grdOutput).Location = new System.Drawing.Point(337, 0);
             this.grdOutput.Maxs = null;
             this.grdOutput.MenuImageList = null;
@@ -506,7 +506,7 @@ namespace nmGridProtocol
             this.grdOutput.ScrollPosV = 0;
             ((Control)this.grdOutput).Size = new System.Drawing.Size(274, 473);
             this.grdOutput.SortColumnIndex = -1;
-            this.grdOutput.SortDirection = nmShared.nmGridSortDirection.nmgsdAscending;
+            this.grdOutput.SortDirection = nmShared.nmGridSortDirection.Ascendent;
             ((Control)this.grdOutput).TabIndex = 1;
             this.grdOutput.TextCaption = "Отклики";
             this.grdOutput.TextVisible = true;
@@ -565,8 +565,8 @@ namespace nmGridProtocol
             this.grdInput.GridFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdInput.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdInput.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdInput.HeaderOrientation = nmShared.nmGridHeaderOrientation.nmghoHorizontal;
-            this.grdInput.HeaderStyle = nmShared.nmGridHeaderStyle.nmghsMultiLine;
+            this.grdInput.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
+            this.grdInput.HeaderStyle = nmShared.nmGridHeaderStyle.Both;
             ((Control)this.grdInput).Location = new System.Drawing.Point(0, 0);
             this.grdInput.Maxs = null;
             this.grdInput.MenuImageList = null;
@@ -577,7 +577,7 @@ namespace nmGridProtocol
             this.grdInput.ScrollPosV = 0;
             ((Control)this.grdInput).Size = new System.Drawing.Size(333, 473);
             this.grdInput.SortColumnIndex = -1;
-            this.grdInput.SortDirection = nmShared.nmGridSortDirection.nmgsdAscending;
+            this.grdInput.SortDirection = nmShared.nmGridSortDirection.Ascendent;
             ((Control)this.grdInput).TabIndex = 0;
             this.grdInput.TextCaption = "Входные параметры";
             this.grdInput.TextVisible = true;

@@ -542,14 +542,14 @@ namespace nmGridProtocol
             if (_menuGridSort_called) return true;
             // Each handler holds the project's GridProtocol lock while it runs and releases it in
             // finally. Without a project, no lock is taken.
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 return FireBeforeSort(sender);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -584,7 +584,7 @@ namespace nmGridProtocol
 
         private void grds_AfterRowEditEnd(System.Object sender, int iRowIndex, int iColIndex, System.Object objVal)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 AfterRowEdited(iRowIndex, (nmGrid.nmGridCtl)sender);
@@ -595,7 +595,7 @@ namespace nmGridProtocol
                 // Unlike most handlers, this does not restore the previous redraw state. It turns
                 // redraw on unconditionally, to pair with the switch-off in grds_BeforeRowEditEnd.
                 GridsRedraw = true;
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -605,14 +605,14 @@ namespace nmGridProtocol
         /// </summary>
         private void grdSynthetic_Enter(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 OnGridSetFocus(grdSynthetic);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -623,7 +623,7 @@ namespace nmGridProtocol
         private bool grds_BeforeRowEditEnd(System.Object sender, int iRowIndex, int iColIndex, System.Object objValOld,
                                            ref System.Object objValNew)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             // Redraw is switched off from the start of the edit commit until grds_AfterRowEditEnd
             // turns it back on in its finally block. This keeps the three grids from being painted
             // while they disagree.
@@ -638,7 +638,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -648,28 +648,28 @@ namespace nmGridProtocol
         /// </summary>
         private void grds_RowResize(object sender, int iRowIndex, int iNewHeight)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 FireRowResize(sender, iRowIndex, iNewHeight);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
 
         private void grds_ColumnResize(object sender, int iColIndex, int iNewWidth, bool bMouseResize)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 FireColumnResize(sender, iColIndex, iNewWidth, bMouseResize);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -679,7 +679,7 @@ namespace nmGridProtocol
         /// </summary>
         private bool grds_BeforeRowDelete(object sender, int iRowIndex)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 // Deleting the matching row in the two sibling grids raises BeforeRowDelete on
@@ -717,7 +717,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -727,14 +727,14 @@ namespace nmGridProtocol
         /// </summary>
         private bool grds_BeforeRowAdd(object sender)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 return FireBeforeRowAdd(sender);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -743,7 +743,7 @@ namespace nmGridProtocol
         /// </summary>
         private void grds_Scroll(object sender, ScrollEventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 if (m_bScrollAutoSynchronize) ScrollSynchronize((nmGrid.nmGridCtl)sender);
@@ -751,7 +751,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -760,14 +760,14 @@ namespace nmGridProtocol
         /// </summary>
         private bool grds_GridClipBoardDataCheck(object sender, ref bool bRetVal)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 return FireGridClipBoardDataCheck(sender, ref bRetVal);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -779,14 +779,14 @@ namespace nmGridProtocol
             // This is the counterpart of the check in grds_BeforeSort. During a menu sort,
             // MenuGridSort raises AfterSort itself, so the grid's own AfterSort is dropped here.
             if (_menuGridSort_called) return;
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 FireAfterSort(sender);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -799,28 +799,28 @@ namespace nmGridProtocol
         //----------------------------------
         private System.Boolean grd_BeforeRowEditBegin(object sender, int iRowIndex, int iColIndex, ref object objValOld)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 return FireBeforeRowEditBegin(sender, iRowIndex, iColIndex, objValOld);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
 
         private nmGrid.nmGridCtl grds_QueryFilterGrid(object sender)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 return GetFilterGrid();
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         /// <summary>
@@ -828,27 +828,27 @@ namespace nmGridProtocol
         /// </summary>
         private void grds_ColumnInfoChange(object sender)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 FireColumnInfoChange(sender);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private void grgs_ShowFilters(System.Object sender)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 RaiseShowFilters();
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -859,7 +859,7 @@ namespace nmGridProtocol
         /// </summary>
         private System.Boolean grds_GridPaste(System.Object sender, int iRowSelStart, int iRowSelEnd, int iColSelStart, int iColSelEnd)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 if (bPasteInProcess) return true;
@@ -875,7 +875,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
 
 
@@ -885,14 +885,14 @@ namespace nmGridProtocol
 
         private string grdSynthetic_QueryTableString(System.Object sender)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 return GetGridProtocolString() + nmMUISupport.nmGridProtocolCtlgrdSynthetic_GetTableStringSynTable;
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -901,7 +901,7 @@ namespace nmGridProtocol
         /// </summary>
         private void grds_AfterRowDelete(System.Object sender)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 if (m_grds_BeforeRowDelete || m_grds_AfterRowDelete) return;
@@ -915,7 +915,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -925,7 +925,7 @@ namespace nmGridProtocol
         //----------------------------------
         private System.Boolean grds_GridCopy(System.Object sender, int iRowSelStart, int iRowSelEnd, int iColSelStart, int iColSelEnd)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 if (bCopyInProcess) return true;
@@ -940,7 +940,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         private void AddNewProtocolPoint()
@@ -955,7 +955,7 @@ namespace nmGridProtocol
                 // starting from the new call number.
                 nmProjInfoCls.ShiftCallIndexesApproximationMap(m_ProjInfo.ParamStudioProtocol.ApproximationMap,
                     index,
-                    nmProjInfoCls.IndexShiftDirection.up,
+                    nmProjInfoCls.IndexShiftDirection.Increase,
                     1);
             }
         }
@@ -1004,7 +1004,7 @@ namespace nmGridProtocol
         /// </summary>
         private void grds_AfterRowAdd(System.Object sender, System.Int32 iRowIndex)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 // Adding the matching row to the sibling grids raises AfterRowAdd on them as well.
@@ -1048,7 +1048,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1058,7 +1058,7 @@ namespace nmGridProtocol
         /// </summary>
         private void grds_CellEnter(System.Object sender, int iRowIndex, int iColIndex, System.Object objVal)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 // This is a parameter index that runs across grids, with column 0 of each grid
@@ -1088,7 +1088,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1102,7 +1102,7 @@ namespace nmGridProtocol
         /// </summary>
         private void mnuGrid_Popup(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 #region Actual popup
@@ -1280,7 +1280,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1290,7 +1290,7 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridWidthMore_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 if (!ColumnExists()) return;
@@ -1298,7 +1298,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1308,7 +1308,7 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridWidthLess_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 if (!ColumnExists()) return;
@@ -1316,7 +1316,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -1327,7 +1327,7 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridHeightMore_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 if (!ColumnExists()) return;
@@ -1335,7 +1335,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1344,7 +1344,7 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridHeightLess_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 if (!ColumnExists()) return;
@@ -1352,7 +1352,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1362,11 +1362,11 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridCopyRow_Click(object sender, EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try { Copy((nmGrid.nmGridCtl)mnuGrid.SourceControl); }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1376,11 +1376,11 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridCutRow_Click(object sender, EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try { Cut((nmGrid.nmGridCtl)mnuGrid.SourceControl); }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1390,11 +1390,11 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridPasteRow_Click(object sender, EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try { Paste((nmGrid.nmGridCtl)mnuGrid.SourceControl); }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1404,7 +1404,7 @@ namespace nmGridProtocol
         /// </summary>
         private void AddRowInternal()
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             bool bRedraw = GridsRedraw;
             GridsRedraw = false;
             try
@@ -1418,7 +1418,7 @@ namespace nmGridProtocol
             finally
             {
                 GridsRedraw = bRedraw;
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -1433,7 +1433,7 @@ namespace nmGridProtocol
         //----------------------------------
         private void mniGridDeleteRow_Click(object sender, EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 if (!ColumnExists()) return;
@@ -1471,7 +1471,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1481,7 +1481,7 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridColumns_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 if (!ColumnExists()) return;
@@ -1489,21 +1489,21 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
 
         private void mniGridShowFilters_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 RaiseShowFilters();
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1513,14 +1513,14 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridColHide_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 ((nmGrid.nmGridCtl)mnuGrid.SourceControl).MenuGridColHide();
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1530,14 +1530,14 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridColUnhide_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 ((nmGrid.nmGridCtl)mnuGrid.SourceControl).MenuGridColUnhide();
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1547,14 +1547,14 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridColMove_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 ((nmGrid.nmGridCtl)mnuGrid.SourceControl).MenuGridColMove();
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1564,14 +1564,14 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridAutoWidth_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 ((nmGrid.nmGridCtl)mnuGrid.SourceControl).MenuGridAutoWidth();
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -1581,7 +1581,7 @@ namespace nmGridProtocol
         /// </summary>
         private void mniGridAutoHeight_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 nmGrid.nmGridCtl grd = (nmGrid.nmGridCtl)mnuGrid.SourceControl;
@@ -1597,21 +1597,21 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
 
         private void mniCopySelectedRows_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 CopySelectedRows(mnuGrid.SourceControl);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1621,14 +1621,14 @@ namespace nmGridProtocol
         /// </summary>
         private void mniSelectRows_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 ((nmGrid.nmGridCtl)mnuGrid.SourceControl).MenuGridSelectRows();
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1638,14 +1638,14 @@ namespace nmGridProtocol
         /// </summary>
         private void mniSelectAll_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 ((nmGrid.nmGridCtl)mnuGrid.SourceControl).MenuGridSelectAll();
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -1656,7 +1656,7 @@ namespace nmGridProtocol
 
         private void splGrids_SplitterMoved(object sender, SplitterEventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 ScrollSynchronize(grdInput);
@@ -1677,7 +1677,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -1686,14 +1686,14 @@ namespace nmGridProtocol
 
         private void grds_RowsDelete(object sender, int iRowIndexFrom, int iRowIndexTo)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 FireRowsDelete(iRowIndexFrom, iRowIndexTo);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1702,14 +1702,14 @@ namespace nmGridProtocol
         /// </summary>
         private void grdOutput_Enter(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 OnGridSetFocus(grdOutput);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -1718,21 +1718,21 @@ namespace nmGridProtocol
         /// </summary>
         private System.String grdOutput_QueryTableString(System.Object sender)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 return GetGridProtocolString() + nmMUISupport.nmGridProtocolCtlgrdOutput_GetTableStringOutputTable;
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
 
         private System.Boolean grds_RowsDeleteIsEnabled(System.Object sender, int iRowIndexFrom, int iRowIndexTo)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 // Deletion is allowed only when both bounds lie below the header row and at least
@@ -1741,7 +1741,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1752,7 +1752,7 @@ namespace nmGridProtocol
         {
             // Focus handling is skipped once the grids are flagged as disposing.
             if (Disposing_PATCH) return;
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 OnGridSetFocus(grdInput);
@@ -1761,7 +1761,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1773,7 +1773,7 @@ namespace nmGridProtocol
         //----------------------------------
         private void grds_AfterPaint(System.Object sender, System.Int32 iTop, System.Int32 iLeft, System.Int32 iBottom, System.Int32 iRight)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 nmGrid.nmGridCtl grd = (nmGrid.nmGridCtl)sender;
@@ -1788,21 +1788,21 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
 
         private System.String grdInput_QueryTableString(System.Object sender)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 return GetGridProtocolString() + nmMUISupport.nmGridProtocolCtlgrdInput_GetTableStringInputTable;
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         #endregion
@@ -1831,7 +1831,7 @@ namespace nmGridProtocol
         {
             // Visibility changes during project closing are ignored and take no lock.
             if( nmProjInfoCls.ProjClosing) return;
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 ScrollHImulate();
@@ -1841,7 +1841,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1850,14 +1850,14 @@ namespace nmGridProtocol
         /// </summary>
         private void nmGridProtocolCtl_Resize(object sender, EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 ScrollSynchronize(grdInput);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1867,14 +1867,14 @@ namespace nmGridProtocol
         /// </summary>
         private void nmGridProtocolCtl_Load(object sender, EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 InitSplitters();
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //----------------------------------
@@ -1945,7 +1945,7 @@ namespace nmGridProtocol
         /// </summary>
         public void DoExport()
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 saveFileDialog.Filter = nmMUISupport.nmGridCtlExportFormat;
@@ -2009,7 +2009,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         private void mniExport_Click(object sender, System.EventArgs e)
@@ -2037,27 +2037,27 @@ namespace nmGridProtocol
 
         private void mniGridSortAsc_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
-                MenuGridSort(nmShared.nmGridSortDirection.nmgsdAscending);
+                MenuGridSort(nmShared.nmGridSortDirection.Ascendent);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private void mniGridSortDesc_Click(object sender, System.EventArgs e)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
-                MenuGridSort(nmShared.nmGridSortDirection.nmgsdDescending);
+                MenuGridSort(nmShared.nmGridSortDirection.Descendent);
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -2077,7 +2077,7 @@ namespace nmGridProtocol
         /// </summary>
         private bool grd_GridMouseMoveLogical(System.Object sender, int iArrRowIndex, int iArrColIndex)
         {
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GridProtocol);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 nmGrid.nmGridCtl grd = (nmGrid.nmGridCtl)sender;
@@ -2135,7 +2135,7 @@ namespace nmGridProtocol
             }
             finally
             {
-                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GridProtocol);
+                if (m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         private int m_iArrColToolTipIndex = cs_iArrColToolTipIndexInit;
@@ -2363,7 +2363,7 @@ namespace nmGridProtocol
 
         protected void ProtocolChangedInternal()
         {
-            nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.Protocol;
+            nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.TaskProtocol;
             // The dirty flag is always set. Only the notification waits until a running paste has
             // finished.
             if (!m_bPasteRuning) FireProtocolChanged();
@@ -2434,15 +2434,15 @@ namespace nmGridProtocol
                 // With points {0, 2, 3} shown, the rows are numbered 1, 3, 4.
                 values[row, 0] = pointIndex + 1;
                 int col = 1;
-                if (nmProjInfoElemType.nmpietInParams == nmpietType)
+                if (nmProjInfoElemType.ModelFileInParam == nmpietType)
                     col = nmProjGridHelper.GridParamValuesFill(m_ProjInfo, values, (object[])p.InParams, row, col);
-                else if (nmProjInfoElemType.nmpietOutParams == nmpietType)
+                else if (nmProjInfoElemType.ModelFileOutParam == nmpietType)
                     col = nmProjGridHelper.GridParamValuesFill(m_ProjInfo, values, (object[])p.OutParams, row, col);
                 else
                     col = nmProjGridHelper.GridParamValuesFill(m_ProjInfo, values, (object[])p.SyntheticParams, row, col);
                 // If an input or output point yields no parameter columns, the whole array is
                 // discarded and the grid gets no data. Criteria may be empty.
-                if (1 == col && nmProjInfoElemType.nmpietSyntheticParams != nmpietType) return null;
+                if (1 == col && nmProjInfoElemType.TaskSyntheticParam != nmpietType) return null;
                 row++;
             }
             return values;
@@ -2453,13 +2453,13 @@ namespace nmGridProtocol
             object[,] captions = null;
             switch (nmpietType)
             {
-                case nmProjInfoElemType.nmpietInParams:
+                case nmProjInfoElemType.ModelFileInParam:
                     captions = nmProjGridHelper.GetGridColumn(m_ProjInfo, true, false, 1, false);
                     break;
-                case nmProjInfoElemType.nmpietOutParams:
+                case nmProjInfoElemType.ModelFileOutParam:
                     captions = nmProjGridHelper.GetGridColumn(m_ProjInfo, false, true, 1, false);
                     break;
-                case nmProjInfoElemType.nmpietSyntheticParams:
+                case nmProjInfoElemType.TaskSyntheticParam:
                     if (m_bSynParamsGridVisible)
                     {
                         nmTaskInfo task = CurrentTask;
@@ -2512,9 +2512,9 @@ namespace nmGridProtocol
                     status.In = nmGridRowChecker.GetCellValueStatus(ref p.InParams);
                     // Outputs are judged only when the inputs are Ok. Abnormal inputs mark the
                     // outputs abnormal too, and any other input status marks the outputs empty.
-                    status.Out = status.In == nmRowCheckRetVal.nmrcrvOk
+                    status.Out = status.In == nmRowCheckRetVal.Full
                         ? nmGridRowChecker.GetCellValueStatus(ref p.OutParams)
-                        : status.In == nmRowCheckRetVal.nmrcrvAbnormal ? nmRowCheckRetVal.nmrcrvAbnormal : nmRowCheckRetVal.nmrcrvEmpty;
+                        : status.In == nmRowCheckRetVal.Abnormal ? nmRowCheckRetVal.Abnormal : nmRowCheckRetVal.Empty;
                     _listRowStatus.Add(status);
                 }
             }
@@ -2530,15 +2530,15 @@ namespace nmGridProtocol
             string[] formats = null;
             switch (nmpietType)
             {
-                case nmProjInfoElemType.nmpietInParams:
+                case nmProjInfoElemType.ModelFileInParam:
                     grd = grdInput;
                     formats = grd.FormatsArr != null ? grd.FormatsArr : nmProjGridHelper.GetGridFormatColumns(m_ProjInfo, true, false, 1);
                     break;
-                case nmProjInfoElemType.nmpietOutParams:
+                case nmProjInfoElemType.ModelFileOutParam:
                     grd = grdOutput;
                     formats = grd.FormatsArr != null ? grd.FormatsArr : nmProjGridHelper.GetGridFormatColumns(m_ProjInfo, false, true, 1);
                     break;
-                case nmProjInfoElemType.nmpietSyntheticParams:
+                case nmProjInfoElemType.TaskSyntheticParam:
                     grd = grdSynthetic;
                     break;
             }
@@ -2580,9 +2580,9 @@ namespace nmGridProtocol
         protected bool CheckCaptionUpdateNeed()
         {
             // This is true only when all three grids report a caption change.
-            return grdInput.CheckCaptionUpdateNeed(GetColCaptions(nmProjInfoElemType.nmpietInParams))
-                && grdOutput.CheckCaptionUpdateNeed(GetColCaptions(nmProjInfoElemType.nmpietOutParams))
-                && grdSynthetic.CheckCaptionUpdateNeed(GetColCaptions(nmProjInfoElemType.nmpietSyntheticParams));
+            return grdInput.CheckCaptionUpdateNeed(GetColCaptions(nmProjInfoElemType.ModelFileInParam))
+                && grdOutput.CheckCaptionUpdateNeed(GetColCaptions(nmProjInfoElemType.ModelFileOutParam))
+                && grdSynthetic.CheckCaptionUpdateNeed(GetColCaptions(nmProjInfoElemType.TaskSyntheticParam));
         }
 
         private void UpdateFilteredPoints()
@@ -2616,7 +2616,7 @@ namespace nmGridProtocol
                     // dependents to its left that have already been recomputed in this pass.
                     double[] values = nmArrayHelper.ToDoubleArray(
                         (object[])nmProjGridHelper.ParamValuesFromGridArrRow((object[,])grdInput.ValueArr, rowIndex, ref bFull));
-                    nmTaskParamHelper.CalcFormula(m_ProjInfo, CurrentTask, param, values, ref value, false);
+                    nmTaskParamHelper.CalcFormula(m_ProjInfo, CurrentTask, param, values, out value, false);
                     values[col - 1] = value;
                     // A NaN result is stored as an empty cell, not as NaN.
                     grdInput.ValueToCell(rowIndex, col, false, double.IsNaN(value) ? null : (object)value);
@@ -2684,9 +2684,9 @@ namespace nmGridProtocol
                 Point ptSynScroll = grdSynthetic.GridCurScrollPosGet();
                 UpdateRowStatusList();
 
-                FillGrid(nmProjInfoElemType.nmpietInParams, updateMode);
-                FillGrid(nmProjInfoElemType.nmpietOutParams, updateMode);
-                FillGrid(nmProjInfoElemType.nmpietSyntheticParams, updateMode);
+                FillGrid(nmProjInfoElemType.ModelFileInParam, updateMode);
+                FillGrid(nmProjInfoElemType.ModelFileOutParam, updateMode);
+                FillGrid(nmProjInfoElemType.TaskSyntheticParam, updateMode);
                 ResetReadonlyFormulaCols();
                 int iInRows = grdInput.RowCount;
                 int iOutRows = grdOutput.RowCount;
@@ -2768,7 +2768,7 @@ namespace nmGridProtocol
                 // InParams item c - 1, and a column is read-only only for a dependent parameter
                 // with a formula.
                 nmInTaskParamInfo param = m_ProjInfo.SharedSynchronizedTask.InParams.Item(col - 1);
-                grdInput.ColumnArr[col].ReadOnly = nmInTaskParamType.nmitptDependent == param.Type && m_ProjInfo.isFormula(param.Formula);
+                grdInput.ColumnArr[col].ReadOnly = nmInTaskParamType.Dependent == param.Type && m_ProjInfo.isFormula(param.Formula);
                 if (grdInput.ColumnArr[col].ReadOnly)
                 {
                     grdInput.ColumnArr[col].BackColor = iosoColor.BackDisabled;
@@ -2814,15 +2814,15 @@ namespace nmGridProtocol
         {
             switch (status)
             {
-                case nmRowCheckRetVal.nmrcrvError:
+                case nmRowCheckRetVal.Partial:
                     foreColor = bReadOnly ? nmGridConst.ForeColorDisabled : Color.Red;
                     backColor = bReadOnly ? nmGridConst.BackColorDisabled : nmGridConst.BackColorEnabled;
                     break;
-                case nmRowCheckRetVal.nmrcrvEmpty:
+                case nmRowCheckRetVal.Empty:
                     foreColor = bReadOnly ? nmGridConst.ForeColorDisabled : nmGridConst.ForeColorValueTextChanged;
                     backColor = bReadOnly ? nmGridConst.BackColorDisabled : nmGridConst.BackColorEnabled;
                     break;
-                case nmRowCheckRetVal.nmrcrvOk:
+                case nmRowCheckRetVal.Full:
                     break;
                 // Every status other than error, empty and ok gets the abnormal colour pair.
                 default:
@@ -3427,7 +3427,7 @@ namespace nmGridProtocol
                 {
                     nmProjInfoCls.ShiftCallIndexesApproximationMap(m_ProjInfo.ParamStudioProtocol.ApproximationMap,
                         CallFromRowIndex(iRowSelStart),
-                        nmProjInfoCls.IndexShiftDirection.up,
+                        nmProjInfoCls.IndexShiftDirection.Increase,
                         iRowEnd - iRowSelStart);
                 }
                 AddNewProtocolPoint(iAddedRowCount);

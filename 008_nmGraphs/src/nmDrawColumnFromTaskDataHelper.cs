@@ -501,7 +501,7 @@ namespace nmGraphs
 
             // In IOSO mode, the half of the column toward the optimum is shaded. It starts in the
             // inner colour at the end and fades to white at the middle.
-            if (nmGraphTracks.IsIOSO)
+            if (nmGraphTracks.IsLORNETRO)
             {
                 g.FillRectangle(new SolidBrush(Color.White), rcColumn);
 

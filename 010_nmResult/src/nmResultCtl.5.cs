@@ -62,7 +62,7 @@ namespace nmResult
                     default: tabMain.SelectedTab = tabInfo; break;
                 }
 
-                ((IiosoDataViewSupport)this).GraphUnionMode = (lornetroGraphUnionCtl.Mode)nmti.GraphSettings.ViewMode;
+                ((IiosoDataViewSupport)this).GraphUnionMode = (iosoGraphUnionCtl.Mode)nmti.GraphSettings.ViewMode;
 
                 UpdateViewType(nmti.CurrentPresentation, nmti.CurrentTracksVisible);
 
@@ -232,7 +232,7 @@ namespace nmResult
                 // the union always shows grid and graph, with chart 0 on Pareto and chart 1 on
                 // History. ActiveCharts needs at least two entries here.
                 tsbViewModeGridGraph.Checked = true;
-                ((IiosoDataViewSupport)this).GraphUnionMode = lornetroGraphUnionCtl.Mode.GridGraph;
+                ((IiosoDataViewSupport)this).GraphUnionMode = iosoGraphUnionCtl.Mode.GridGraph;
                 graphUnion.ActiveCharts[0].DataSetType = nmGraphDataSetType.Pareto;
                 graphUnion.ActiveCharts[1].DataSetType = nmGraphDataSetType.History;
                 UpdateGraphUnion(true);

@@ -926,7 +926,7 @@ namespace nmResult {
 		/// <summary>
 		/// Переключение режима(текущей и следующей) графиков
 		/// </summary>
-		private void graphUnion_ViewModeChanged(object sender, lornetroGraphUnionCtl.Mode oldViewMode, lornetroGraphUnionCtl.Mode newViewMode)
+		private void graphUnion_ViewModeChanged(object sender, iosoGraphUnionCtl.Mode oldViewMode, iosoGraphUnionCtl.Mode newViewMode)
 		{
 			UpdateGraphUnion(true);
 		}

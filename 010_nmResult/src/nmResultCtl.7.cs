@@ -881,7 +881,7 @@ namespace nmResult
     /// <summary>
     /// предоставляет объект с интерфейсом IiosoGraphUnion, реализующим выбор режима отображения графика
     /// </summary>
-    nmGraphs.lornetroGraphUnionCtl.Mode nmGraphs.IiosoDataViewSupport.GraphUnionMode
+    nmGraphs.iosoGraphUnionCtl.Mode nmGraphs.IiosoDataViewSupport.GraphUnionMode
     {
       get { return graphUnion.ViewMode; }
       set

@@ -844,15 +844,15 @@ namespace nmMain {
                     return DoVerbDataViewModeTracks();
 
                 case nmMainVerbs.mnDataViewModeJSGrid_Calc:
-                    return DoVerbGraphUnionMode(lornetroGraphUnionCtl.Mode.auto);
+                    return DoVerbGraphUnionMode(iosoGraphUnionCtl.Mode.auto);
                 case nmMainVerbs.mnDataViewModeJSGrid_1:
-                    return DoVerbGraphUnionMode(lornetroGraphUnionCtl.Mode.one);
+                    return DoVerbGraphUnionMode(iosoGraphUnionCtl.Mode.one);
                 case nmMainVerbs.mnDataViewModeJSGrid_All:
-                    return DoVerbGraphUnionMode(lornetroGraphUnionCtl.Mode.all);
+                    return DoVerbGraphUnionMode(iosoGraphUnionCtl.Mode.all);
                 case nmMainVerbs.mnDataViewModeJSGrid_3x3:
-                    return DoVerbGraphUnionMode(lornetroGraphUnionCtl.Mode.nineCell);
+                    return DoVerbGraphUnionMode(iosoGraphUnionCtl.Mode.nineCell);
                 case nmMainVerbs.mnDataViewModeJSGrid_2x2:
-                    return DoVerbGraphUnionMode(lornetroGraphUnionCtl.Mode.fourCell);
+                    return DoVerbGraphUnionMode(iosoGraphUnionCtl.Mode.fourCell);
 
 
                 case nmMainVerbs.mnFlowVisionViewersSetting:

@@ -297,7 +297,7 @@ namespace nmMain
 
         private void ResetGraphUnionModePushButtonStatus()
         {
-            nmGraphs.lornetroGraphUnionCtl.Mode md;
+            nmGraphs.iosoGraphUnionCtl.Mode md;
 
             // Outside these three states every mode button is unchecked.
             if ((nmSharedConst.nmNvgState.RadarnayaDiagrammaPokaz == nmDetailCtl1.CurrentNvgStatus)
@@ -308,11 +308,11 @@ namespace nmMain
                 // Assumes the control for these three states implements IiosoDataViewSupport. A
                 // failed cast is caught by the caller's handler.
                 md = ((nmGraphs.IiosoDataViewSupport)nmDetailCtl1.ControlByIndex(nmDetailCtl1.CurrentNvgStatus)).GraphUnionMode;
-                tbbGraphMode1.Checked = getUsed(tbbGraphMode1) && md == nmGraphs.lornetroGraphUnionCtl.Mode.Mode1;
-                tbbGraphMode2.Checked = getUsed(tbbGraphMode2) && md == nmGraphs.lornetroGraphUnionCtl.Mode.Mode2;
-                tbbGraphMode3.Checked = getUsed(tbbGraphMode3) && md == nmGraphs.lornetroGraphUnionCtl.Mode.Mode3;
-                tbbGraphMode4.Checked = getUsed(tbbGraphMode4) && md == nmGraphs.lornetroGraphUnionCtl.Mode.Mode4;
-                tbbGraphMode6.Checked = getUsed(tbbGraphMode6) && md == nmGraphs.lornetroGraphUnionCtl.Mode.Mode6;
+                tbbGraphMode1.Checked = getUsed(tbbGraphMode1) && md == nmGraphs.iosoGraphUnionCtl.Mode.Mode1;
+                tbbGraphMode2.Checked = getUsed(tbbGraphMode2) && md == nmGraphs.iosoGraphUnionCtl.Mode.Mode2;
+                tbbGraphMode3.Checked = getUsed(tbbGraphMode3) && md == nmGraphs.iosoGraphUnionCtl.Mode.Mode3;
+                tbbGraphMode4.Checked = getUsed(tbbGraphMode4) && md == nmGraphs.iosoGraphUnionCtl.Mode.Mode4;
+                tbbGraphMode6.Checked = getUsed(tbbGraphMode6) && md == nmGraphs.iosoGraphUnionCtl.Mode.Mode6;
             }
             else
             {

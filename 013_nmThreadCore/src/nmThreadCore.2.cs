@@ -90,7 +90,7 @@ namespace nmThreadCore
     {
         public static ConcurrentDictionary<uint, ConcurrentDictionary<string, iosoMatchingResultCalcPoint>> ModelInputProtocolMap = new ConcurrentDictionary<uint, ConcurrentDictionary<string, iosoMatchingResultCalcPoint>>();
 
-        public static iosoModelProcessesList ModelsProcessesCurrent = null;
+        public static lornetroModelProcessesList ModelsProcessesCurrent = null;
 
         public static Dictionary<Int32, Int32> ModelsNextConnections = new Dictionary<int, int>();
 
@@ -98,7 +98,7 @@ namespace nmThreadCore
 
         private static object _lockObject_DeleteDirIfEmpty = new object();
 
-        private string GetProtocolPointUniqName(nmProtocolPoint p, int coreNumber)
+        private static string GetProtocolPointUniqName(nmProtocolPoint p, int coreNumber)
         {
             if (p == null)
                 return "EMPTY_" + coreNumber;

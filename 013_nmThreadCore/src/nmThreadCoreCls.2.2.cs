@@ -95,7 +95,7 @@ namespace nmThreadCore
 			{
 				if (CanDoAction != null)
 				{
-					return CanDoAction(this, nAction);
+					return CanDoAction(this, nAction, null);
 				}
 				return true;
 			}
@@ -192,19 +192,19 @@ namespace nmThreadCore
 				objPV = m_ProjInfo.TmpProjInfo.InParams.Item(objFilePI.ID);
 			}
 
-			string sFormatForErrMsg = objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.ptInteger    ?	nmMUISupport.csParamFormatForErrMsg_Integer :
-									  objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.ptFloat      ?	nmMUISupport.csParamFormatForErrMsg_Float     :
-									  objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.ptExponential ?	nmMUISupport.csParamFormatForErrMsg_Exponential :
+			string sFormatForErrMsg = objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.Integer    ?	nmMUISupport.csParamFormatForErrMsg_Integer :
+									  objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.Float      ?	nmMUISupport.csParamFormatForErrMsg_Float     :
+									  objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.Exponential ?	nmMUISupport.csParamFormatForErrMsg_Exponential :
 																														nmMUISupport.csParamFormatForErrMsg_String;
 
 			string sNumericFormat = null;
-			if (objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.ptFloat)
+			if (objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.Float)
 			{
 				// Float precision becomes an "F" format. For example, precision 3 turns 1.23456
 				// into "1.235".
 				sNumericFormat = "F" + objFilePI.Format.Precision.ToString();
 			}
-			else if (objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.ptExponential)
+			else if (objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.Exponential)
 			{
 				sNumericFormat = "E" + objFilePI.Format.Precision.ToString();
 			}
@@ -215,35 +215,35 @@ namespace nmThreadCore
 				sNumericFormat = "D" + objFilePI.Format.Length.ToString();
 			}
 			string sValueForErrMsg = null;
-			if (objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.ptInteger)
+			if (objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.Integer)
 			{
 				// The double is rounded before the cast so that the message shows the value as an
 				// integer field would hold it.
 				sValueForErrMsg = ((int)Math.Round(objPV.Val.dbl)).ToString(sNumericFormat);
 			}
-			else if (objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.ptExponential || objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.ptFloat)
+			else if (objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.Exponential || objFilePI.Format.FormatType == nmProjInfo.nmFileParamFormatType.Float)
 			{
 				sValueForErrMsg = objPV.Val.dbl.ToString(sNumericFormat);
 			}
 			else
 			{
-				sValueForErrMsg = objPV.Val.s.CorrectStringValue();
+				sValueForErrMsg = nmVariantHelper.CorrectStringValue(objPV.Val.s);
 			}
-			string sTypeForErrMsg = objFilePI.Type == nmProjInfo.nmFileParamType.ptInput  ? nmMUISupport.csParamTypeForErrMsg_Input  :
-									objFilePI.Type == nmProjInfo.nmFileParamType.ptOutput ? nmMUISupport.csParamTypeForErrMsg_Output : nmMUISupport.csParamTypeForErrMsg_Transfer;
+			string sTypeForErrMsg = objFilePI.Type == nmProjInfo.nmFileParamType.In  ? nmMUISupport.csParamTypeForErrMsg_Input  :
+									objFilePI.Type == nmProjInfo.nmFileParamType.Out ? nmMUISupport.csParamTypeForErrMsg_Output : nmMUISupport.csParamTypeForErrMsg_Transfer;
 			string sMessage = "";
 			switch (objFilePI.Format.FormatType)
 			{
-				case nmProjInfo.nmFileParamFormatType.ptInteger:
+				case nmProjInfo.nmFileParamFormatType.Integer:
 					sMessage = nmMUISupport.csParamValueTruncErr_Integer;
 					break;
-				case nmProjInfo.nmFileParamFormatType.ptFloat:
+				case nmProjInfo.nmFileParamFormatType.Float:
 					sMessage = nmMUISupport.csParamValueTruncErr_Float;
 					break;
-				case nmProjInfo.nmFileParamFormatType.ptExponential:
+				case nmProjInfo.nmFileParamFormatType.Exponential:
 					sMessage = nmMUISupport.csParamValueTruncErr_Exponential;
 					break;
-				case nmProjInfo.nmFileParamFormatType.ptString:
+				case nmProjInfo.nmFileParamFormatType.String:
 					// String parameters have no truncation template, so the message stays empty
 					// and the Format call below returns it unchanged.
 					break;
@@ -601,10 +601,10 @@ namespace nmThreadCore
 		    // an earlier point.
 		    ProjTmpInfoClear();
 
-		    var cacheFolder = nmProjInfo.lornetroCache.FindCoreCache(m_ProjInfo.ProjFilePath, CoreNumber);
+		    var cacheFolder = nmProjInfo.iosoCache.FindCoreCache(m_ProjInfo.ProjFilePath, CoreNumber);
 		    if (cacheFolder != null)
 		    {
-		        var loaded = nmProjInfo.lornetroCache.LoadCurrentCall(m_ProjInfo, cacheFolder, m_Log);
+		        var loaded = nmProjInfo.iosoCache.LoadCurrentCall(m_ProjInfo, cacheFolder, m_Log);
                 // Transfer parameters are filled again from the loaded inputs, so values passed
                 // between models match the cached call.
                 m_ProjInfo.ProjTransferParamsFill(0,-1);
@@ -618,7 +618,7 @@ namespace nmThreadCore
 
 		void ClearCache()
 		{
-			var path = nmProjInfo.lornetroCache.FindCoreCache(m_ProjInfo.ProjFilePath, CoreNumber);
+			var path = nmProjInfo.iosoCache.FindCoreCache(m_ProjInfo.ProjFilePath, CoreNumber);
 			if (path == null)
 				return;
 			nmPath.DirectoryDelete(path, true);
@@ -628,7 +628,7 @@ namespace nmThreadCore
 		{
 			// An existing cache folder for this core is reused. Otherwise a new path is built from
 			// the call index and core number.
-			var cacheFolder = nmProjInfo.lornetroCache.FindCoreCache(m_ProjInfo.ProjFilePath, CoreNumber) ?? nmProjInfo.lornetroCache.getCacheCorePath(m_ProjInfo.ProjFilePath, CallIndex, CoreNumber);
+			var cacheFolder = nmProjInfo.iosoCache.FindCoreCache(m_ProjInfo.ProjFilePath, CoreNumber) ?? nmProjInfo.iosoCache.getCacheCorePath(m_ProjInfo.ProjFilePath, CallIndex, CoreNumber);
             m_nClnt.Init(cacheFolder);
         }
 
@@ -798,9 +798,9 @@ namespace nmThreadCore
 					AddToLog("StartCalcInternal. Clear model run status and call OnCalcModel event " + (isAbnormal?" and unlock connections (abnormal).":"(normal)."));
 					foreach (nmProjInfo.nmModelInfo model in m_ProjInfo.Models)
 					{
-						if (nmProjInfo.lornetroModelCalculationState.InProgress == model.CalculationState)
+						if (nmProjInfo.iosoModelCalculationState.Started == model.CalculationState)
 						{
-							model.CalculationState = nmProjInfo.lornetroModelCalculationState.NotRun;
+							model.CalculationState = nmProjInfo.iosoModelCalculationState.None;
 							RaiseOnCalcModel((int)model.ID);
 						}
 					    // After an abnormal point every model's connection is unlocked, because
@@ -920,7 +920,7 @@ namespace nmThreadCore
 		protected bool FillProtocol(int iProtocolPointIndex)
 		{
 			AddToLog(string.Format("ProtocolFillByParametricStudio: iProtocolPointIndex = {0}", iProtocolPointIndex));
-			var f = new lornetroMatchingResultCalcPoint();
+			var f = new iosoMatchingResultCalcPoint();
 			f.CoreNumber = CoreNumber;
             // For an abnormal point, index 0 is passed as the second argument, and -1 otherwise.
             f.cpp = m_ProjInfo.ProtocolFillByParametricStudio(iProtocolPointIndex, isAbnormal?0:-1);
@@ -944,7 +944,7 @@ namespace nmThreadCore
 					}
 					else
 						ModelInputProtocolMap.GetOrAdd(m.ID,
-							modelId => new ConcurrentDictionary<string, lornetroMatchingResultCalcPoint>())
+							modelId => new ConcurrentDictionary<string, iosoMatchingResultCalcPoint>())
 							.GetOrAdd(key, f);
 
 				}
@@ -1048,7 +1048,7 @@ namespace nmThreadCore
 
 					Terminate();
 
-					if (!bSilent && m_ProjInfo.Type != nmProjInfo.nmProjDataExchangeType.SelfSubmodel)
+					if (!bSilent && m_ProjInfo.Type != nmProjInfo.nmProjDataExchangeType.OPTIMAWEB)
 					{
 						AddToLog("DoVerbBreakInternal: Вычисления закончены, пришло " + m_iOutFilesCnt.ToString() + " файлов");
 					}
@@ -1077,7 +1077,7 @@ namespace nmThreadCore
             }
 
             // Self-submodel projects have no external models to terminate.
-            if (m_ProjInfo.Type != nmProjInfo.nmProjDataExchangeType.SelfSubmodel)
+            if (m_ProjInfo.Type != nmProjInfo.nmProjDataExchangeType.OPTIMAWEB)
             {
                 AddToLog("DoVerbBreakInternal before TerminateAllModels()");
 

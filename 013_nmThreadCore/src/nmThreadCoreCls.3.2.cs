@@ -224,7 +224,7 @@ namespace nmThreadCore
                 string var_name = GetStringIdCached(pr);
                 var pv = new nmParamValue();
                 pv.RefID = pr.ID;
-                pv.Val.vt = nmVarType.NM_VT_DOUBLE;
+                pv.Val.vt = nmVarType.Double;
                 // Dictionary.Add throws on a duplicate key. A parameter string ID that equals a
                 // shared value's StringID therefore fails here.
                 py_values_names.Add(var_name, pv);
@@ -235,7 +235,7 @@ namespace nmThreadCore
             {
                 var pv = new nmParamValue();
                 pv.RefID = sv.RefID;
-                pv.Val.vt = nmVarType.NM_VT_DOUBLE;
+                pv.Val.vt = nmVarType.Double;
                 py_values_names.Add(sv.StringID, pv);
             }
             return py_values_names;
@@ -454,7 +454,7 @@ namespace nmThreadCore
                 bool noTaskXml = true;
                 // Connection modes other than TASK_STRING need no task file, so the method returns
                 // true and sending goes on normally.
-                if (connection.ConnectionMode != IosoConnectionModes.TASK_STRING)
+                if (connection.ConnectionMode != IosoConnectionModes.SSHcommand)
                 {
                     return true;
                 }
@@ -574,7 +574,7 @@ namespace nmThreadCore
                 AddToLog("GetFilePathToSendInFile:: after GetCurrentPointTmpFileName. New path: " + srcFilePath);
 
                 return m_ProjInfo.GenerateTmpToSendInFile(nmmiItem, nmdfiItem,
-                                                            _callIndex, this.WindowOwner, m_Log,
+                                                            this.WindowOwner, m_Log,
                                                             ParamValueTruncated, srcFilePath);
             }
         }

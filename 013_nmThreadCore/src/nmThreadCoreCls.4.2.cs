@@ -138,22 +138,22 @@ namespace nmThreadCore
                    !ignoreTerminateAllModelsRuningOnDestroyEngine && m_bTerminateAllModelsRuning)
                 {//успеть выполнить все остановки mdl
                     AddToLog("DestroyEngines: TermAllModels", false);
-                    nmProjInfoCls.RaiseNotify(this, nmProjInfoCls.NotifyCodes.GlobalProjectFinished, null);
+                    nmProjInfoCls.RaiseNotify(this, nmProjInfoCls.NotifyCodes.BeforeAbnormalTermination, null);
                     foreach (nmModelInfo nmmi in m_ProjInfo.Models)
                     {//остановка всех, т.к. m_nClnt.TermAllModels это делает
                         // Ready and paused models are marked finished before TermAllModels,
                         // because they have no running process that would report completion.
-                        if ((lornetroModelCalculationState.ReadyForPreparation == nmmi.CalculationState)
-                            || (lornetroModelCalculationState.Paused == nmmi.CalculationState))
+                        if ((iosoModelCalculationState.None == nmmi.CalculationState)
+                            || (iosoModelCalculationState.Cached == nmmi.CalculationState))
                         {
                             AddToLog("Model " + nmmi.ID + " Finished 3, " + this.CoreName, false);
-                            nmmi.CalculationState = lornetroModelCalculationState.Finished;
+                            nmmi.CalculationState = iosoModelCalculationState.Finished;
                         }
                     }
 
                     m_nClnt.TermAllModels(isAbnormal ? 
-                        nmNetworkTools.nmNtwrkClient.KillModelModes.TerminateAfterInit :
-                        nmNetworkTools.nmNtwrkClient.KillModelModes.Terminate);
+                        nmNetworkTools.nmNtwrkClient.KillModelModes.Immediately :
+                        nmNetworkTools.nmNtwrkClient.KillModelModes.Default);
                     ///// terminate python model //////////////////
                     _pyt_engine.StopAll();                    
                     
@@ -183,10 +183,10 @@ namespace nmThreadCore
                                 AddToLog("WARNING! DestroyEngines. Some models are active. Set Finished status to all models and wait if not abnormal.", false);
                                 foreach (nmModelInfo nmmi in m_ProjInfo.Models)
                                 {//остановка всех, т.к. m_nClnt.TermAllModels это делает
-                                    if (lornetroModelCalculationState.Finished != nmmi.CalculationState)
+                                    if (iosoModelCalculationState.Finished != nmmi.CalculationState)
                                     {
                                         AddToLog("Model " + nmmi.ID + " Finished 4, " + this.CoreName, false);
-                                        nmmi.CalculationState = lornetroModelCalculationState.Finished;
+                                        nmmi.CalculationState = iosoModelCalculationState.Finished;
                                     }
                                 }
 
@@ -211,7 +211,7 @@ namespace nmThreadCore
 
                     if (bSendAbnormalEvent)
                     {
-                        nmProjInfoCls.RaiseNotify(this, nmProjInfoCls.NotifyCodes.Abnormal, null);
+                        nmProjInfoCls.RaiseNotify(this, nmProjInfoCls.NotifyCodes.AfterAbnormalTermination, null);
                     }
                 } // if (NeedClearCache || isAbnormal) -> 
             } // if (waitingForModels && !ProjAllModelsFinished()) -> 
@@ -295,7 +295,7 @@ namespace nmThreadCore
                 // without its extension.
                 runKeys = " \"" + System.IO.Path.GetFileNameWithoutExtension(pythonFile.value) + "\"";
             }
-            if (GetCashedConnection(nmmiItem.connectionSettingsUID).ConnectionMode == IosoConnectionModes.Local)
+            if (GetCashedConnection(nmmiItem.connectionSettingsUID).ConnectionMode == IosoConnectionModes.TCPRaw)
             {
                 if ((nmModelTypeGuides.ANSYSModelW32 == nmmiItem.ModelTypeGuid)
                     || (nmModelTypeGuides.ANSYSModelW64 == nmmiItem.ModelTypeGuid)
@@ -412,7 +412,7 @@ namespace nmThreadCore
                     return true;
                 }
 
-                if (lornetroModelCalculationState.Paused != m.CalculationState)
+                if (iosoModelCalculationState.Cached != m.CalculationState)
                 {
                     // For any model that is not paused, the old connection is forgotten so that a
                     // fresh one is chosen. If a stale UID were kept, the unlock step would later
@@ -456,7 +456,7 @@ namespace nmThreadCore
                             // because its cached state lives there. So the loop keeps re-checking
                             // that one connection and never picks another, and the UID is kept at
                             // the start for this reason.
-                            if (lornetroModelCalculationState.Paused == m.CalculationState)
+                            if (iosoModelCalculationState.Cached == m.CalculationState)
                             {
                                 ci = mpCurrent.Connections[m.connectionSettingsUID];
                             }
@@ -630,7 +630,7 @@ namespace nmThreadCore
 
                     string sessionId = nmSessionId.SessionFromThreadCoreId(this.CpuDef.SessionId, this.CheckCalcSessionMark);
 
-                    LORNETRO_CONNECTTOMODELSERVER_REZULT csmr_ret = LORNETRO_CONNECTTOMODELSERVER_REZULT.lornetroCtmsr_NoCache;
+                    LORNETRO_CONNECTTOMODELSERVER_REZULT csmr_ret = LORNETRO_CONNECTTOMODELSERVER_REZULT.lornetroCtmsr_Ok;
                     if (!m.ApproximationModel.Use)
                     {
                         // IronPython models run in the embedded engine and never go through
@@ -672,7 +672,7 @@ namespace nmThreadCore
                                 return -1;
                             }
 
-                            if (conInfo.ConnectionMode == IosoConnectionModes.Local)
+                            if (conInfo.ConnectionMode == IosoConnectionModes.TCPRaw)
                             {
                                 if ((nmModelTypeGuides.ANSYSModelW32 == m.ModelTypeGuid)
                                     || (nmModelTypeGuides.ANSYSModelW64 == m.ModelTypeGuid)
@@ -730,9 +730,9 @@ namespace nmThreadCore
                             {
                                 extraModelParams += "log_file_paths=log.dat\n";
                             }
-                            else if (lornetroCAPIModelLibrary.IsCAPIModel(m.ModelTypeGuid))
+                            else if (iosoCAPIModelLibrary.IsCAPIModel(m.ModelTypeGuid))
                             {
-                                var param = lornetroCAPIModelLibrary.GetLogsFileNames(m.ModelTypeGuid);
+                                var param = iosoCAPIModelLibrary.GetLogsFileNames(m.ModelTypeGuid);
                                 if (!string.IsNullOrEmpty(param))
                                 {
                                     extraModelParams += "log_file_paths=" + param + "\n";
@@ -777,7 +777,7 @@ namespace nmThreadCore
                                         m.LocalPath,
                                         m.RequestingFilesCount(m_ProjInfo),
                                         GetCashedConnection(m.connectionSettingsUID),
-                                        extraModelParams);
+                                        extraModelParams, false);
                         }
                     } 
                     else
@@ -788,7 +788,7 @@ namespace nmThreadCore
                                     m.ApproximationModel.ExeFile,
                                     1,
                                     lornetroConnectionInfoHelper.LoadLocalConnection(),
-                                    "");
+                                    "", false);
                     }
 
                     if (csmr_ret == LORNETRO_CONNECTTOMODELSERVER_REZULT.lornetroCtmsr_Error)
@@ -796,16 +796,16 @@ namespace nmThreadCore
                         AddToLogAssertIf("ERROR! LORNETRO_CONNECTTOMODELSERVER_REZULT.lornetroCtmsr_Error.", !this.IsTerminatedState);
                         return -1;
                     }
-                    else if (LORNETRO_CONNECTTOMODELSERVER_REZULT.lornetroCtmsr_Success == csmr_ret)
+                    else if (LORNETRO_CONNECTTOMODELSERVER_REZULT.lornetroCtmsr_Cache == csmr_ret)
                     {
                         AddToLog("Agent cache exists. Model: " + m.Name + ", id: " + m.ID + ", core: " + this.CoreName, false);
                         // If the agent kept a cache, the model is switched to Paused so that it
                         // resumes instead of recomputing.
-                        if (lornetroModelCalculationState.Paused != m.CalculationState)
+                        if (iosoModelCalculationState.Cached != m.CalculationState)
                         {
                             AddToLog("WARNING! No client cache, but agent cached.", false);
-                            AddToLogAssertIf("Model state: " + (int)m.CalculationState, (uint)m.CalculationState != (uint)lornetroModelCalculationState.ReadyForPreparation);
-                            m.CalculationState = lornetroModelCalculationState.Paused;
+                            AddToLogAssertIf("Model state: " + (int)m.CalculationState, (uint)m.CalculationState != (uint)iosoModelCalculationState.None);
+                            m.CalculationState = iosoModelCalculationState.Cached;
                         }
                     }
                     else
@@ -813,9 +813,9 @@ namespace nmThreadCore
                         AddToLog("No agent cache. Model: " + m.Name + ", id: " + m.ID + ", core: " + this.CoreName, false);
                         // If the agent has no cache, a paused model can only restart from scratch,
                         // and only if the user agrees. Answering No aborts with -1.
-                        if (lornetroModelCalculationState.ReadyForPreparation != m.CalculationState)
+                        if (iosoModelCalculationState.None != m.CalculationState)
                         {
-                            if (lornetroModelCalculationState.Paused == m.CalculationState)
+                            if (iosoModelCalculationState.Cached == m.CalculationState)
                             {
                                 AddToLog("WARNING! Client cached, but no agent cache.", false);
                                 if (System.Windows.Forms.DialogResult.Yes != ShowMessageBox("Невозможно переподключиться к считающей модели с сохраненными данными, поскольку отстуствуют сохраненные данные в агенте.\r\nПродолжить расчет, пересчитав модель заново?\r\n\"Да\" - пересчитать модель заново;\r\n\"Нет\" - прервать расчет.",
@@ -832,7 +832,7 @@ namespace nmThreadCore
                             {
                                 AddToLogAssertIf("Model state: " + (int)m.CalculationState, true);
                             }
-                            m.CalculationState = lornetroModelCalculationState.ReadyForPreparation;
+                            m.CalculationState = iosoModelCalculationState.None;
                         }
                     }
 

@@ -75,7 +75,7 @@ namespace nmThreadCore
 					try
 					{
 						double retV = calcA.Calculate(xVals);
-						outParamVals.Add(oParam.ID, retV);
+						outParamVals.AddNew(oParam.ID, new nmVariant(retV));
 					}
 					catch (Exception e)
 					{
@@ -257,7 +257,7 @@ namespace nmThreadCore
 
 				// The key is built from the model and its input values, so only points with the
 				// same inputs match.
-				if (modelDict.TryGetValue(m_ProjInfo.GetModelInputsDataKey(m, inputs), out cp))
+				if (modelDict.TryGetValue(m_ProjInfo.GetModelInputsDataKey(m, inputs.Cast<object>().ToArray()), out cp))
 				{
 					return cp;
 				}
@@ -431,7 +431,7 @@ namespace nmThreadCore
 					else
 					{
 						string xtrRK = getModelRunKeys(m);
-						if (!m_nClnt.RunModel((int)m.ID, (int)nmShared.nmProjInfoHelper.ExeRunTypeToExecMode(m.ExeRunType), m.LocalPath, xtrRK, m.ShowGUI,
+						if (!m_nClnt.RunModel((int)m.ID, (int)nmProjInfoHelper.ExeRunTypeToExecMode(m.ExeRunType), m.LocalPath, xtrRK, m.ShowGUI,
 							(int)m.Completion.Sign,
 							m.Completion.IsDelay ? m.Completion.Delay : 0)) return -1;
 					}
@@ -448,7 +448,7 @@ namespace nmThreadCore
 
 			AddToLog("RunNextModels: succeeded finish");
             // The time-limit check is reset only after the run request has been sent.
-            ChangeModelCheckCalcTimeLimitStatus((int)m.ID, CFG.ModelCheckCalcTimeLimitStatus.NotActivated);
+            ChangeModelCheckCalcTimeLimitStatus((int)m.ID, 0);
 			return 0;
 		}
 
@@ -473,7 +473,7 @@ namespace nmThreadCore
 			foreach (var py in loopModels)
 			{
 				nmModelInfo m = py.Value;
-				allModelsChecked = iosoModelCalculationState.Checked == m.CalculationState;
+				allModelsChecked = iosoModelCalculationState.Finished == m.CalculationState;
 				if (!allModelsChecked)
 				{
 					break;
@@ -624,7 +624,7 @@ namespace nmThreadCore
 					nmParamValue pv = m_ProjInfo.TmpProjInfoParamGet(ptpi.RefID);
 					// Non-numeric or missing values are written as "none", so each row keeps the
 					// same column count as the header.
-					sb.AppendFormat("{0}\t", pv != null && pv.Val != null && (pv.Val.vt == nmVarType.Float || pv.Val.vt == nmVarType.Double)
+					sb.AppendFormat("{0}\t", pv != null && pv.Val != null && (pv.Val.vt == nmVarType.Double || pv.Val.vt == nmVarType.Double)
 						? nmVariantHelper.ToString(pv.Val, CultureInfo.CurrentCulture)
 						: "none");
 
@@ -645,7 +645,7 @@ namespace nmThreadCore
 				{
 					nmFileParamInfo pi = m_ProjInfo.IdToFileParam(ptpi.RefID);
 					nmParamValue pv = m_ProjInfo.TmpProjInfoParamGet(ptpi.RefID);
-					sb.AppendFormat("{0}\t", pv != null && pv.Val != null && (pv.Val.vt == nmVarType.Float || pv.Val.vt == nmVarType.Double)
+					sb.AppendFormat("{0}\t", pv != null && pv.Val != null && (pv.Val.vt == nmVarType.Double || pv.Val.vt == nmVarType.Double)
 							? nmVariantHelper.ToString(pv.Val, CultureInfo.CurrentCulture)
 							: "none");
 

@@ -31,7 +31,7 @@ namespace nmThreadCore
       for (int index = 0; index < selectedTask.InParams.Count; ++index)
       {
         nmInTaskParamInfo inParam = selectedTask.InParams.Item(index);
-        if (inParam.Type == nmInTaskParamType.Param)
+        if (inParam.Type == nmInTaskParamType.Independent)
         {
           nmModelInfo nmModelInfo = m_ProjInfo.IdToModel(m_ProjInfo.IdToFileParam(inParam.RefID).ID);
           // The loop iterator's formula is rewritten as the current integer value from the
@@ -47,7 +47,7 @@ namespace nmThreadCore
       for (int index = 0; index < selectedTask.InParams.Count; ++index)
       {
         nmInTaskParamInfo inParam = selectedTask.InParams.Item(index);
-        if (inParam.Type == nmInTaskParamType.Param)
+        if (inParam.Type == nmInTaskParamType.Independent)
         {
           bool flag = false;
           foreach (KeyValuePair<uint, nmModelInfo> loopModel in loopModels)
@@ -147,7 +147,7 @@ namespace nmThreadCore
       // The loop element is marked Completed and reported through the after-calc handler, as a
       // normal model would be, so models that depend on it can start.
       this.AddToLog("Model " + loopElem.ID.ToString() + " Finished 5, " + this.CoreName, false);
-      loopElem.CalculationState = iosoModelCalculationState.Completed;
+      loopElem.CalculationState = iosoModelCalculationState.Finished;
       this.m_nClnt_AfterCalcModel((object) null, (int) loopElem.ID);
       return 0;
     }
@@ -245,12 +245,12 @@ namespace nmThreadCore
             if (iosoModelCalculationState.Cached == model.CalculationState)
             {
               this.AddToLog("Model " + model.ID.ToString() + " cached. skip model run. Core: " + this.CoreName + ". Connection: " + model.connectionSettingsUID, false);
-              model.CalculationState = iosoModelCalculationState.Run;
+              model.CalculationState = iosoModelCalculationState.Started;
             }
             else
             {
               this.AddToLog("Model " + model.ID.ToString() + " Model run. Core: " + this.CoreName + ". Connection: " + model.connectionSettingsUID, false);
-              model.CalculationState = iosoModelCalculationState.Run;
+              model.CalculationState = iosoModelCalculationState.Started;
               // The start tick is stored so elapsed time can be measured later;
               // ModelAbnormalElapsedSeconds expects it to have been made negative by then.
               model.TimeTicksTracker = DateTime.Now.Ticks;
@@ -385,7 +385,7 @@ namespace nmThreadCore
     }
     protected bool WaitGuiCalcProtocolLoadUnlock()
     {
-      while (this.m_ProjInfo.LockObject.IsLocked(nmProjInfoLockType.CalcProtocol))
+      while (this.m_ProjInfo.LockObject.IsLocked(nmProjInfoLockType.GuiCalcProtocolLoad))
       {
         if (!this.CanWait())
         {
@@ -482,8 +482,8 @@ namespace nmThreadCore
       string sModelName,
       string sFileName,
       string sParamName,
-      string sRefPoint,
-      string sTaskInfo)
+      string sRefPoint = null,
+      string sTaskInfo = null)
     {
       return this.DialogConfirmAbnormalPoint(iErrorCode, sCaption, sMessage, sModelName, sFileName, sParamName, sRefPoint, sTaskInfo, true, (Dictionary<string, string>) null);
     }

@@ -273,7 +273,7 @@ namespace nmThreadCore
                 {
                     // The reason priority is: a user break first, then an abnormal state,
                     // otherwise normal completion.
-                    MTDelegate.Invoke(OnTerminateAllModels, this, m_bIsTerm ? TerminateAllModelsReasons.BreakFromSystem : isAbnormal ? TerminateAllModelsReasons.FatalError : TerminateAllModelsReasons.NormalCompletion);
+                    MTDelegate.Invoke(OnTerminateAllModels, this, m_bIsTerm ? TerminateAllModelsReasons.StopComputation : isAbnormal ? TerminateAllModelsReasons.Abnormal : TerminateAllModelsReasons.TermForRestart);
                 }
                 AddToLog("ThreadCore: after RaiseOnTerminateAllModels", false);
             }
@@ -804,7 +804,7 @@ namespace nmThreadCore
         {
             foreach (nmModelInfo m in m_ProjInfo.Models)
             {
-                if (iosoModelCalculationState.Calculating == m.CalculationState)
+                if (iosoModelCalculationState.Started == m.CalculationState)
                     return false;
             }
             return true;
@@ -825,7 +825,7 @@ namespace nmThreadCore
 
 
 
-        bool m_nClnt_CanDoAction(object sender, long nAction)
+        bool m_nClnt_CanDoAction(object sender, long nAction, object data)
         {
             return CanWait() && RaiseCanDoAction(nAction);
         }
@@ -850,7 +850,7 @@ namespace nmThreadCore
                     return;
                 }
 
-                if (m.CalculationState != iosoModelCalculationState.Calculating)
+                if (m.CalculationState != iosoModelCalculationState.Started)
                 {
                     string sErrMsg = string.Format("WARNING! m_nClnt_ModelTerminated, Model(id: {0}; name: \"{1}\") statis({2}) is not Started. Ignored.", iModelID, m.Name, (int)m.CalculationState);
                     AddToLog(sErrMsg, false);
@@ -941,8 +941,8 @@ namespace nmThreadCore
                         AddToLog(string.Format("\"{0}\" (ID:{1}) - {2}", item.Name, item.ID, item.CalculationState), false);
                         // Models that were mid-run are stored as NotCalculated so a restart runs
                         // them again, while Finished models keep their results.
-                        if (iosoModelCalculationState.Calculating == item.CalculationState)
-                            item.CalculationState = iosoModelCalculationState.NotCalculated;
+                        if (iosoModelCalculationState.Started == item.CalculationState)
+                            item.CalculationState = iosoModelCalculationState.None;
                     }
                     
                     //Формируем копию, в папку точки прерывания

@@ -118,7 +118,7 @@ namespace iosoProjStarter
 
             try
             {
-                iosoSdsLoader oSdsLoader = new iosoSdsLoader();
+                lornetroSdsLoader oSdsLoader = new lornetroSdsLoader();
                 oSdsLoader.Convert(sFilePath);
             }
             catch (Exception ex)

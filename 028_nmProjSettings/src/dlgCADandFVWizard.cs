@@ -137,20 +137,20 @@ namespace nmProjSettings
 
             // CheckNextEnabled above has already picked a default format, so these checks must
             // come after it to override it with the caller's format.
-            if(format == geometry_formats.geom_VRML)
+            if(format == geometry_formats.vrlm)
                 this.rbVRML.Checked = true;
-            if (format == geometry_formats.geom_PARASOLID)
+            if (format == geometry_formats.parasolid)
                 rbParasolid.Checked = true;
-            if (format == geometry_formats.geom_IGES)
+            if (format == geometry_formats.iges)
                 rbIGES.Checked = true;
 
-            if (format == geometry_formats.geom_STEP)
+            if (format == geometry_formats.step)
                 rbStep.Checked = true;
 
-            if (format == geometry_formats.geom_C3D)
+            if (format == geometry_formats.c3d)
                 rbC3D.Checked = true;
 
-            if (format == geometry_formats.geom_STL)
+            if (format == geometry_formats.stl)
                 rbSTL.Checked = true;
         }
 
@@ -199,14 +199,14 @@ namespace nmProjSettings
            
             get {
                 
-                if(this.rbVRML.Checked)         return geometry_formats.geom_VRML;
-                if(this.rbParasolid.Checked)    return geometry_formats.geom_PARASOLID;
-                if(this.rbIGES.Checked)         return geometry_formats.geom_IGES;
-                if(this.rbStep.Checked)         return geometry_formats.geom_STEP;
-                if(this.rbC3D.Checked)          return geometry_formats.geom_C3D;
+                if(this.rbVRML.Checked)         return geometry_formats.vrlm;
+                if(this.rbParasolid.Checked)    return geometry_formats.parasolid;
+                if(this.rbIGES.Checked)         return geometry_formats.iges;
+                if(this.rbStep.Checked)         return geometry_formats.step;
+                if(this.rbC3D.Checked)          return geometry_formats.c3d;
                     
 
-                return geometry_formats.geom_STL;
+                return geometry_formats.stl;
             }
         }
 
@@ -463,11 +463,11 @@ namespace nmProjSettings
             string geomPath = Path.GetDirectoryName(_CADProjectPAth) + "\\" + Path.GetFileNameWithoutExtension(_CADProjectPAth);
             switch (this.Geometry_format)
             {
-                case geometry_formats.geom_VRML:    geomPath += ".wrl"; break;
-                case geometry_formats.geom_IGES:    geomPath += ".igs"; break;
-                case geometry_formats.geom_PARASOLID:  geomPath += ".x_t"; break;
-                case geometry_formats.geom_STEP: geomPath += ".stp"; break;
-                case geometry_formats.geom_STL: geomPath += ".stl"; break;
+                case geometry_formats.vrlm:    geomPath += ".wrl"; break;
+                case geometry_formats.iges:    geomPath += ".igs"; break;
+                case geometry_formats.parasolid:  geomPath += ".x_t"; break;
+                case geometry_formats.step: geomPath += ".stp"; break;
+                case geometry_formats.stl: geomPath += ".stl"; break;
             }
 
             

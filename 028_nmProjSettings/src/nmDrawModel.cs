@@ -63,7 +63,7 @@ namespace nmProjSettings
         /// </summary>
         int _focusedElem = -1;
         int _selectedElem =-1;
-        public nmDrawModel(nmModelInfo hostModel, Image image, bool IsAlgorithmMode, string caption, Image captionImage)
+        public nmDrawModel(nmModelInfo hostModel, Image image, bool IsAlgorithmMode, string caption = null, Image captionImage = null)
         {
             HostModel = hostModel;
             _image = image;

@@ -247,11 +247,11 @@ namespace nmProjSettings
             string params_neutral_create = "";
             // Only the last matching format is used; an unlisted format adds no output option.
             // Output names are the project's base name plus the format's extension.
-            if (neutral_format == geometry_formats.VRML) params_neutral_create = @" /VRML =""" + file_no_ext + ".wrl" + @"""";
-            if (neutral_format == geometry_formats.IGES) params_neutral_create = @" /IGES=""" + file_no_ext + ".igs" + @"""";
-            if (neutral_format == geometry_formats.STEP_AP203) params_neutral_create = @" /STP=""" + file_no_ext + ".stp" + @"""";
-            if (neutral_format == geometry_formats.STL_BINARY) params_neutral_create = @" /STL=""" + file_no_ext + ".stl" + @"""";
-            if (neutral_format == geometry_formats.C3D) params_neutral_create = @" /C3D=""" + file_no_ext + ".c3d" + @"""";
+            if (neutral_format == geometry_formats.vrlm) params_neutral_create = @" /VRML =""" + file_no_ext + ".wrl" + @"""";
+            if (neutral_format == geometry_formats.iges) params_neutral_create = @" /IGES=""" + file_no_ext + ".igs" + @"""";
+            if (neutral_format == geometry_formats.step) params_neutral_create = @" /STP=""" + file_no_ext + ".stp" + @"""";
+            if (neutral_format == geometry_formats.stl) params_neutral_create = @" /STL=""" + file_no_ext + ".stl" + @"""";
+            if (neutral_format == geometry_formats.c3d) params_neutral_create = @" /C3D=""" + file_no_ext + ".c3d" + @"""";
 
             string args = @"/ngprj=""" + path_project + @"""" + params_neutral_create;
             return new ProcessStartInfo(converter_path, args);

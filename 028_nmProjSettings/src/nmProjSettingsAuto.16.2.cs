@@ -392,7 +392,7 @@ namespace nmProjSettings
         /// The checks are separate ifs, not else-ifs, so every matching editor runs; a type
         /// matching none of them only changes the tab.
         /// </summary>
-        public void UpdateModelFromProject(uint id, bool bFull, bool bSuspendUpdateFileControll, string project_name = "", geometry_formats required_format = geometry_formats.geometry_formats_idle)
+        public void UpdateModelFromProject(uint id, bool bFull, bool bSuspendUpdateFileControll, string project_name = "", geometry_formats required_format = geometry_formats.not_used)
         {
             if (m_ProjInfo == null)
             {
@@ -424,7 +424,7 @@ namespace nmProjSettings
 
         public void PlmTableDlgUpdate(bool onlyIfVisible = true)
         {
-            PlmTableDlg.ActiveDialog.UpdateData(m_ProjInfo, nmMUISupportForm.nmProjSettings_PlmTableDlg_Text_PlmIoso, PlmTableCtl.Modes.PlmIoso, null, onlyIfVisible);
+            PlmTableDlg.ActiveDialog.UpdateData(m_ProjInfo, nmMUISupportForm.nmProjSettings_PlmTableDlg_Text_PlmIoso, PlmTableModes.PlmIoso, null, onlyIfVisible);
         }
 
         private bool nmProjectChart_ElemModelDblClick(object sender, object elem, uint id)
@@ -580,7 +580,7 @@ namespace nmProjSettings
                 {
                     // The analysis model is added with no geometry format, so no geometry file is
                     // requested from it.
-                    nmModelInfo = AddCAPI_Model(CAE_Type, CAEProjectPath, geometry_formats.geometry_formats_idle, out var _);
+                    nmModelInfo = AddCAPI_Model(CAE_Type, CAEProjectPath, geometry_formats.not_used, out var _);
                 }
 
                 if (nmModelInfo == null)

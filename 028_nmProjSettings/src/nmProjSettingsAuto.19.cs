@@ -145,7 +145,7 @@ namespace nmProjSettings
             tabMain.SelectedTab = tbpDataExchangeFile;
 
             ConnectionAPIEditor.UpdateModelByFilePoject(false, false, cadProjectPath, Geometry_format, true);
-            if (Geometry_format != geometry_formats.off)
+            if (Geometry_format != geometry_formats.not_used)
             {
                 cad_file_src = ConnectionAPIEditor.GetGeometryFile(Geometry_format);
                 // A failed build only warns the user. The model stays in the project and is still

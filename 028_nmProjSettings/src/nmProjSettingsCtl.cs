@@ -597,7 +597,7 @@ namespace nmProjSettings
         /// Off the UI thread, the call is marshalled with Invoke, which blocks the caller until the
         /// update finishes. The defaults are an empty project name and geometry off.
         /// </summary>
-        public void UpdateModelFromProject(uint id, bool bFull, bool bSuspendUpdateFileControll, string project_name = "", geometry_formats required_format = geometry_formats.off)
+        public void UpdateModelFromProject(uint id, bool bFull, bool bSuspendUpdateFileControll, string project_name = "", geometry_formats required_format = geometry_formats.not_used)
         {
             if (this.InvokeRequired)
             {

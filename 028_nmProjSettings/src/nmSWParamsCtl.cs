@@ -1811,7 +1811,7 @@ namespace nmProjSettings
         /// <summary>
         /// Вызывается только для обновления из SW файла!!
         /// </summary>
-        public void UpdateModelByFilePoject(bool bFull, bool bSuspendUpdateFileControll, string project_name, nmProjInfo.geometry_formats required_format = nmProjInfo.geometry_formats.csNA)
+        public void UpdateModelByFilePoject(bool bFull, bool bSuspendUpdateFileControll, string project_name, nmProjInfo.geometry_formats required_format = nmProjInfo.geometry_formats.not_used)
         {
             // Sets the load options and then runs the same load as the Load button, synchronously.
             // An empty project_name keeps the current text. Any required_format other than csNA
@@ -2251,13 +2251,13 @@ namespace nmProjSettings
             var params1 = ReadAdditionalParamsData();
             switch (format)
             {
-                case nmProjInfo.geometry_formats.csVRML:
+                case nmProjInfo.geometry_formats.vrlm:
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, params1.sWrlFilePath);
-                case nmProjInfo.geometry_formats.csIges:
+                case nmProjInfo.geometry_formats.iges:
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, params1.sIGESFilePath);
-                case nmProjInfo.geometry_formats.csParasolid:
+                case nmProjInfo.geometry_formats.parasolid:
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, params1.sParasolidFilePath);
-                case nmProjInfo.geometry_formats.csSTLText:
+                case nmProjInfo.geometry_formats.stl:
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, params1.sSTLTextFilePath);
             }
             return null;
@@ -2430,7 +2430,7 @@ namespace nmProjSettings
                 enResult.bUseSaveProject_mode = false;
                 // For a new model, csNA and csVRML both turn VRML on. Any other format turns on
                 // only that export, and a screenshot is always requested.
-                if (required_format == nmProjInfo.geometry_formats.csVRML || required_format == nmProjInfo.geometry_formats.csNA)
+                if (required_format == nmProjInfo.geometry_formats.vrlm || required_format == nmProjInfo.geometry_formats.not_used)
                 {
                     enResult.bSaveWRL_mode = true;
                     enResult.sWrlFilePath = sFNotEx + ".wrl";
@@ -2440,11 +2440,11 @@ namespace nmProjSettings
                     enResult.bSaveWRL_mode = false;
                     enResult.sWrlFilePath = "";
                 }
-                enResult.bSaveParaSolid_mode = required_format == nmProjInfo.geometry_formats.csParasolid;
+                enResult.bSaveParaSolid_mode = required_format == nmProjInfo.geometry_formats.parasolid;
                 enResult.sParasolidFilePath = enResult.bSaveParaSolid_mode ? sFNotEx + ".x_t" : "";
-                enResult.bSaveSTLText_mode = required_format == nmProjInfo.geometry_formats.csSTLText;
+                enResult.bSaveSTLText_mode = required_format == nmProjInfo.geometry_formats.stl;
                 enResult.sSTLTextFilePath = enResult.bSaveSTLText_mode ? sFNotEx + ".stl" : "";
-                enResult.bSaveIGES_mode = required_format == nmProjInfo.geometry_formats.csIges;
+                enResult.bSaveIGES_mode = required_format == nmProjInfo.geometry_formats.iges;
                 enResult.sIGESFilePath = enResult.bSaveIGES_mode ? sFNotEx + ".igs" : "";
                 enResult.bUseDesignTable = false;
                 enResult.bSaveScreenShoot = true;
@@ -2454,7 +2454,7 @@ namespace nmProjSettings
             }
 
             // Only csNA asks the user; a specific required format is applied without a dialog.
-            if (required_format == nmProjInfo.geometry_formats.csNA)
+            if (required_format == nmProjInfo.geometry_formats.not_used)
             {
                 dlgSWParams dlg = new dlgSWParams();
                 dlg.Model = _mi;

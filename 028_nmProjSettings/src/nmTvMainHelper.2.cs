@@ -106,7 +106,7 @@ namespace nmProjSettings
             return AddChild(ndParent, sText, iImageIndex, uiID, nmpietElemType);
         }
 
-        public static TreeNode AddChild(TreeNode ndParent, string sText, int iImageIndex, uint uiID, nmProjInfoElemType nmpietElemType = nmProjInfoElemType.nmProjInfoNone)
+        public static TreeNode AddChild(TreeNode ndParent, string sText, int iImageIndex, uint uiID, nmProjInfoElemType nmpietElemType = nmProjInfoElemType.Unknown)
         {
             TreeNode ndNew = AddChild(ndParent.Nodes, sText, iImageIndex, uiID, nmpietElemType);
             // Expanding the parent keeps each newly added child visible.
@@ -125,7 +125,7 @@ namespace nmProjSettings
         /// <param name="uiID">id объекта nmProjInfoCls</param>
         /// <param name="nmpietElemType">тип элемента</param>
         /// <returns></returns>
-        public static TreeNode AddChild(IList nodes, string sText, int iImageIndex, uint uiID, nmProjInfoElemType nmpietElemType = nmProjInfoElemType.nmProjInfoNone)
+        public static TreeNode AddChild(IList nodes, string sText, int iImageIndex, uint uiID, nmProjInfoElemType nmpietElemType = nmProjInfoElemType.Unknown)
         {
             // IList.Add returns the new index, and the node is read back at that index so the
             // method works for both TreeNodeCollection and a plain list.
@@ -138,7 +138,7 @@ namespace nmProjSettings
             nd.Name = uiID.ToString();
             // When no type is given, it is resolved from the active project. With no active
             // project the node keeps the default font and colour.
-            if (nmpietElemType == nmProjInfoElemType.nmProjInfoNone && nmProjInfoCls.ActiveProject != null)
+            if (nmpietElemType == nmProjInfoElemType.Unknown && nmProjInfoCls.ActiveProject != null)
             {
                 nmpietElemType = nmProjInfoCls.ActiveProject.IdToElemType(uiID);
             }
@@ -237,7 +237,7 @@ namespace nmProjSettings
                             }
                             // Type None makes AddChild resolve the element type from the active
                             // project, which sets the parameter font and colour.
-                            AddChild(ndFile, displayName, ParamImageIndexFromInfo(fpi.ID, fpi.Type, fpi.Format.FormatType, nmpiProj, fpi), (uint)fpi.ID, nmProjInfoElemType.nmProjInfoNone);
+                            AddChild(ndFile, displayName, ParamImageIndexFromInfo(fpi.ID, fpi.Type, fpi.Format.FormatType, nmpiProj, fpi), (uint)fpi.ID, nmProjInfoElemType.Unknown);
                         }
                     }
                 }
@@ -406,7 +406,7 @@ namespace nmProjSettings
                 if (nmmi.SafeFiles != null && nmmi.SafeFiles.Length > 0)
                 {
                     // The folder node has id 0 and is recognised only by its icon.
-                    var nodeSafeFiles = AddChildUnique(nmpiProj, ndMod, nmMUISupportForm.nmProjSettings_lornetroModelDataTableCtl_dgParams_colValue_SafeFiles, nmProjInfoElemType.nmProjInfoNone, nmTvModelIcon.ciImgIndexRootSafeFiles, 0);
+                    var nodeSafeFiles = AddChildUnique(nmpiProj, ndMod, nmMUISupportForm.nmProjSettings_lornetroModelDataTableCtl_dgParams_colValue_SafeFiles, nmProjInfoElemType.Unknown, nmTvModelIcon.ciImgIndexRootSafeFiles, 0);
                     foreach (var sf in nmmi.SafeFiles)
                     {
                         AddChildUnique(nmpiProj, nodeSafeFiles, Path.GetFileName(sf.Destination), nmProjInfoElemType.nmProjInfoDataFileSafe, nmTvModelIcon.ciImgIndexDataFileSafe, sf.ID);

@@ -135,7 +135,8 @@ namespace nmProjInfo
         None = 0,
         Plm = 1,
         PlmIoso = 2,
-        PlmIosoVals = 3
+        PlmIosoVals = 3,
+        PlmIosoValsEdit = 4
     }
     public enum nmMarkAbnormalPoint
     {
@@ -189,7 +190,8 @@ namespace nmProjInfo
     {
         AlreadyRuning,
         RunToEveryCall,
-        RunToFirstCall
+        RunToFirstCall,
+        Terminal = RunToEveryCall // The same values under the names that other callers use.
     }
 
     /// <summary>
@@ -217,7 +219,8 @@ namespace nmProjInfo
         Float,
         Exponential,
         String,
-        NotSpecified // no format type set
+        NotSpecified, // no format type set
+        Double = Float // The same value under the name that the SDS converter uses.
     }
     [Serializable, DefaultValueAttribute(nmFileParamLinkType.Free)]
     public enum nmFileParamLinkType
@@ -230,7 +233,8 @@ namespace nmProjInfo
     public enum nmFileParamPosType   
     {
         Free,
-        Fixed
+        Fixed,
+        Zero = Free // The same values under the names that other callers use.
     }
     /// <summary>
     /// Implicit order puts Transfer between In and Out, unlike nmFileType where it comes last, so
@@ -242,7 +246,8 @@ namespace nmProjInfo
         In,
         Transfer,
         Out,
-        Real // compared against by the grid and protocol helpers
+        Real, // compared against by the grid and protocol helpers
+        InFile = In, OutParamInDataFile = Transfer, OutFile = Out // The same values under the names that other callers use.
     }
 
     [Serializable, DefaultValueAttribute(nmFileDeploymentType.fdtFile)]
@@ -290,7 +295,7 @@ namespace nmProjInfo
         Uncontrolled,
         Maximized,
         Minimized,
-        NoType = Uncontrolled, None = Uncontrolled, NoneValue = Uncontrolled // The same values under the names that other callers use.
+        NoType = Uncontrolled, None = Uncontrolled, NoneValue = Uncontrolled, Maximize = Maximized, Minimize = Minimized // The same values under the names that other callers use.
     }
     /// <summary>
     /// Numbered like nmTaskParamLimitType and nmSyntheticTaskParamLimitType: Unlimited is 0 through
@@ -303,7 +308,7 @@ namespace nmProjInfo
         MaxLimited,
         MinLimited,
         MinMaxLimited,
-        NoneLimits = Unlimited, NotLimited = Unlimited, NoneValue = Unlimited // The same values under the names that other callers use.
+        NoneLimits = Unlimited, NotLimited = Unlimited, NoneValue = Unlimited, None = Unlimited, NotLess = MinLimited, NotMore = MaxLimited // The same values under the names that other callers use.
     }
     [DefaultValueAttribute(nmTaskParamType.In)]
     public enum nmTaskParamType
@@ -366,7 +371,9 @@ namespace nmProjInfo
     public enum nmProjDataExchangeType
     {
         Automatic, 
-        Manual
+        Manual,
+        OPTIMAWEB, // exchange through the web service, not through files
+        BASIC = Automatic // the file exchange under the name that ProjInfoDirConverter uses
     }
 
     [Serializable, DefaultValueAttribute(nmGraphResizingMode.Automatic)]

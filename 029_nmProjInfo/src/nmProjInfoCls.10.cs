@@ -623,7 +623,7 @@ namespace nmProjInfo
                 try
                 {
                     // The text is written with the data file's own encoding.
-                    File.WriteAllBytes(filePath, sTextNewContent.StringToByteArray(nmdfiItem.Encoding));
+                    File.WriteAllBytes(filePath, nmDataConvert.StringToByteArray(sTextNewContent, nmdfiItem.Encoding));
                 }
                 catch(Exception exp)
                 {

@@ -60,10 +60,9 @@ namespace nmProjInfo
             if (fp == null) return;
             double d;
             object def = fp.defaultValue;
-            bool isNumber = def is double ? true : double.TryParse(string.IsNullOrEmpty(fp.PredefinedValue) ? Convert.ToString(def, CultureInfo.InvariantCulture) : fp.PredefinedValue,
-                NumberStyles.Float, CultureInfo.InvariantCulture, out d);
             if (def is double) d = (double)def;
-            if (!isNumber) return;
+            else if (!double.TryParse(string.IsNullOrEmpty(fp.PredefinedValue) ? Convert.ToString(def, CultureInfo.InvariantCulture) : fp.PredefinedValue,
+                NumberStyles.Float, CultureInfo.InvariantCulture, out d)) return;
             if (resetValue)
                 p.Formula = d.ToString(CultureInfo.InvariantCulture);
             if (resetLimits)

@@ -26,6 +26,10 @@ namespace nmShared
         dcbBottom = 0x02,
         dcbLeft = 0x04,
         dcbRight = 0x08,
-        dcbAll = 0x0F //dcbTop | dcbBottom | dcbLeft | dcbRight
+        dcbAll = 0x0F, //dcbTop | dcbBottom | dcbLeft | dcbRight
+        /// <summary>
+        /// Thin inner lines between the cells (set by the table printing beside the sides)
+        /// </summary>
+        dcbSmallCenter = 0x10
     }
 }

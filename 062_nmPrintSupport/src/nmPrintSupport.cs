@@ -615,7 +615,7 @@ namespace nmPrintSupport
 		{
 			if (null == m_FromGrid) return null;
 			#region config
-			Boolean cbVertical = (nmShared.nmGridHeaderOrientation.ghoVert == m_FromGrid.HeaderOrientation);
+			Boolean cbVertical = (nmShared.nmGridHeaderOrientation.Vertical == m_FromGrid.HeaderOrientation);
 
 			// With horizontal headers, the grid's rows and columns swap roles for printing.
 			Object cnRowCount = (cbVertical) ? m_FromGrid.RowCount : m_FromGrid.ColCount;

@@ -66,6 +66,9 @@ public class SIGMAlicServerTests
             var client = Get<LicServerClient>(form, "_client");
             string message = null;
             client.ShowMessage += (s, m, c, b, i) => message = m;
+            var closer = new Timer() { Interval = 200 };   // the window shows the message in a message box
+            closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms) if (f != form) { f.Close(); break; } };
+            closer.Start();
 
             client.SendAddLicense(lic);
             PumpUntil(() => message != null);
@@ -73,6 +76,7 @@ public class SIGMAlicServerTests
             Assert.Equal("The license " + lic + " is not added: (license engine error 0x80040112)", message);
             Assert.Contains("|add|(license engine error 0x80040112)|", client.RequestStatictics());
             Assert.Empty(Get<ListView>(form, "lvLicenses").Items);
+            closer.Stop();
         });
     }
 

@@ -165,7 +165,7 @@ namespace nmProjSettings.plm
             this.plmTable.Dock = System.Windows.Forms.DockStyle.Fill;
             this.plmTable.ImageList = null;
             this.plmTable.Location = new System.Drawing.Point(0, 28);
-            this.plmTable.Mode = nmProjInfo.PlmTableModes.PlmOnly;
+            this.plmTable.Mode = nmProjInfo.PlmTableModes.Plm;
             this.plmTable.Name = "plmTable";
             this.plmTable.Padding = new System.Windows.Forms.Padding(5, 0, 5, 0);
             this.plmTable.PlmOnlyEnabledParamsVisible = false;

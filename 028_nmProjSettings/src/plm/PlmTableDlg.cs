@@ -276,10 +276,10 @@ namespace nmProjSettings.plm
             {
                 plmTable.Mode = value;
                 // PlmIosoValsEdit shows neither button panel.
-                pnlButtonsModePlm.Visible = (PlmTableModes.PlmOnly == Mode);
+                pnlButtonsModePlm.Visible = (PlmTableModes.Plm == Mode);
                 pnlButtonsModePlmIosoVals.Visible = (PlmTableModes.PlmIosoVals == Mode);
 
-                lblSelected.Text = PlmTableModes.PlmOnly == Mode
+                lblSelected.Text = PlmTableModes.Plm == Mode
                     ? "Свободные"
                     : "Избранные";
                 // Edit buttons appear only in PlmIosoVals.
@@ -549,7 +549,7 @@ namespace nmProjSettings.plm
         private void plmTable_PlmRowDoubleClick(object sender, EventArgs e)
         {
             // A double-click acts as OK only when OK itself is enabled.
-            if (PlmTableModes.PlmOnly == Mode && pbOk.Enabled)
+            if (PlmTableModes.Plm == Mode && pbOk.Enabled)
                 DialogResult = DialogResult.OK;
         }
 
@@ -588,7 +588,7 @@ namespace nmProjSettings.plm
             {
                 // In PlmOnly the labels switch the enabled-only filter. In the other modes they
                 // switch the favourites-only filter.
-                case PlmTableModes.PlmOnly:
+                case PlmTableModes.Plm:
                     plmTable.PlmOnlyEnabledParamsVisible = false;
                     break;
                 case PlmTableModes.PlmIosoVals:
@@ -604,7 +604,7 @@ namespace nmProjSettings.plm
             ActivateLabel(lblSelected, true);
             switch (Mode)
             {
-                case PlmTableModes.PlmOnly:
+                case PlmTableModes.Plm:
                     plmTable.PlmOnlyEnabledParamsVisible = true;
                     break;
                 case PlmTableModes.PlmIosoVals:

@@ -430,6 +430,8 @@ namespace welbeVia
 
 			// Creates the task's in and out parameters from the models; the Fill* methods below
 			// only change existing ones.
+			// The task's parameters are synchronized against the default project's task: a program that has not loaded its defaults gets them here.
+			if (nmProjInfoCls.Default.Task == null) nmProjInfoCls.Default.Load();
 			_proj.SynchronizeModels();
 			ResetPredefinedValues(nmTask);
 

@@ -837,7 +837,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
 
         private bool _bFullUpate = true;
         private bool _bSuspendUpdateFileControll = false;
-        private geometry_formats _required_format =  geometry_formats.gf_unknown;
+        private geometry_formats _required_format =  geometry_formats.not_used;
         private bool _bCritical = true;
 
         /// <summary>
@@ -845,7 +845,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
         /// a file dialog. pbLoad_Click resets the full-update and suspend flags after the load.
         /// _required_format is not reset and applies to later loads.
         /// </summary>
-        public void UpdateModelByFilePoject(bool bFull, bool bSuspendUpdateFileControll, string project_name, geometry_formats required_format = geometry_formats.gf_unknown, Boolean bCritical = true)
+        public void UpdateModelByFilePoject(bool bFull, bool bSuspendUpdateFileControll, string project_name, geometry_formats required_format = geometry_formats.not_used, Boolean bCritical = true)
         {
             _bFullUpate = bFull;
             _bSuspendUpdateFileControll = bSuspendUpdateFileControll;
@@ -1101,18 +1101,18 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
 
                 // A required geometry format switches on the matching export property on top of
                 // the project defaults; gf_unknown leaves the defaults as they are.
-                if (_required_format != geometry_formats.gf_unknown)
+                if (_required_format != geometry_formats.not_used)
                 {
                     Dictionary<string, string> alg_properties = nmCAPIPropertiesDescriptor.ParseAlgProperties(sPropFileValues);
-                    if (_required_format == geometry_formats.gf_step)
+                    if (_required_format == geometry_formats.step)
                         alg_properties["stp"] = "true";
-                    if (_required_format == geometry_formats.gf_igs)
+                    if (_required_format == geometry_formats.iges)
                         alg_properties["igs"] = "true";
-                    if (_required_format == geometry_formats.gf_stl)
+                    if (_required_format == geometry_formats.stl)
                         alg_properties["stl"] = "true";
-                    if (_required_format == geometry_formats.gf_vrml)
+                    if (_required_format == geometry_formats.vrlm)
                         alg_properties["vrml"] = "true";
-                    if (_required_format == geometry_formats.gf_unigraphics)
+                    if (_required_format == geometry_formats.parasolid)
                         alg_properties["prsld"] = "true";
 
                     sPropFileValues = nmCAPIPropertiesDescriptor.JoinAlgProperties(alg_properties);
@@ -1656,23 +1656,23 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
         {
             try
             {
-                if (format == geometry_formats.gf_vrml)
+                if (format == geometry_formats.vrlm)
                 {
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, "test.wrl");
                 }
-                else if (format == geometry_formats.gf_igs)
+                else if (format == geometry_formats.iges)
                 {
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, "test.igs");
                 }
-                else if (format == geometry_formats.gf_step)
+                else if (format == geometry_formats.step)
                 {
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, "test.stp");
                 }
-                else if (format == geometry_formats.gf_stl)
+                else if (format == geometry_formats.stl)
                 {
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, "test.stl");
                 }
-                else if (format == geometry_formats.gf_unigraphics)
+                else if (format == geometry_formats.parasolid)
                 {
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, "test.x_t");
                 }

@@ -1718,17 +1718,17 @@ namespace nmProjSettings.plugins.NX
 
             // Returns the registered out file for the requested export, or null for any other
             // format.
-            if (format == geometry_formats.IGES)
+            if (format == geometry_formats.iges)
             {
                 return IntegratorSafeFileHelper.FindGeometryFile(_mi, swapParams.sIGESFilePath);
             }
 
-            if (format == geometry_formats.STP)
+            if (format == geometry_formats.step)
             {
                 return IntegratorSafeFileHelper.FindGeometryFile(_mi, swapParams.sSTLBinaryFilePath);
             }
 
-            if (format == geometry_formats.Parasolid)
+            if (format == geometry_formats.parasolid)
             {
                 return IntegratorSafeFileHelper.FindGeometryFile(_mi, swapParams.sParasolidFilePath);
             }
@@ -1916,8 +1916,8 @@ namespace nmProjSettings.plugins.NX
                 newParams.bUseSaveProject_mode = false;
 
                 // For a new model, IGES is on when IGES is asked for, or when no format is given.
-                if (required_format == geometry_formats.IGES 
-                    || required_format == geometry_formats.Unknown)
+                if (required_format == geometry_formats.iges 
+                    || required_format == geometry_formats.not_used)
                 {
                     newParams.bSaveIGES_mode = true;
                     newParams.sIGESFilePath = sFileName + ".igs";
@@ -1927,13 +1927,13 @@ namespace nmProjSettings.plugins.NX
                     newParams.bSaveIGES_mode = false;
                     newParams.sIGESFilePath = "";
                 }
-                newParams.bSaveParaSolid_mode = required_format == geometry_formats.Parasolid;
+                newParams.bSaveParaSolid_mode = required_format == geometry_formats.parasolid;
                 newParams.sParasolidFilePath = newParams.bSaveParaSolid_mode ? sFileName + ".x_t" : "";
 
                 newParams.bSaveSTLBinary_mode = false; // нету смысла использовать не stp
                 newParams.sSTLBinaryFilePath = "";
 
-                newParams.bSaveSTLBinary_mode = required_format == geometry_formats.STP;
+                newParams.bSaveSTLBinary_mode = required_format == geometry_formats.step;
                 newParams.sSTLBinaryFilePath = newParams.bSaveSTLBinary_mode ? sFileName + ".stp" : "";
 
                 // A new model always gets a screenshot named after the project.
@@ -1945,7 +1945,7 @@ namespace nmProjSettings.plugins.NX
 
             // The dialog is shown only when no format was asked for; a caller that names a format
             // gets the defaults silently.
-            if (required_format == geometry_formats.Unknown)
+            if (required_format == geometry_formats.not_used)
             {
                 dlgNXParams frmPrms = new dlgNXParams();
 

@@ -57,7 +57,7 @@ namespace nmProjSettings.plugins.КОМПАС3D
         /// <summary>
         /// Set per load by UpdateModelByFilePoject.
         /// </summary>
-        nmProjInfo.geometry_formats _required_format = nmProjInfo.geometry_formats.NOT_DEFINED;
+        nmProjInfo.geometry_formats _required_format = nmProjInfo.geometry_formats.not_used;
         bool _skipUserGUISetStep = false;
 
         // Перв имя проект
@@ -1049,7 +1049,7 @@ namespace nmProjSettings.plugins.КОМПАС3D
         /// model is set), these flags stay set for the next load. _required_format is never reset
         /// there and keeps its last value until the next call.
         /// </summary>
-        public void UpdateModelByFilePoject(bool bFull, bool bSuspendUpdateFileControll, string project_name, geometry_formats required_format = nmProjInfo.geometry_formats.NOT_DEFINED, bool skipUserGUISetStep = false)
+        public void UpdateModelByFilePoject(bool bFull, bool bSuspendUpdateFileControll, string project_name, geometry_formats required_format = nmProjInfo.geometry_formats.not_used, bool skipUserGUISetStep = false)
         {
             _bFullUpate = bFull;
             _bSuspendUpdateFileControll = bSuspendUpdateFileControll;
@@ -1800,23 +1800,23 @@ namespace nmProjSettings.plugins.КОМПАС3D
             {
                 AdditCMPSParams parseParams = ReadAdditionalParamsData();
 
-                if (format == geometry_formats.VRML)
+                if (format == geometry_formats.vrlm)
                 {
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, parseParams.sVRMLFilePath);
                 }
-                if (format == geometry_formats.IGES)
+                if (format == geometry_formats.iges)
                 {
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, parseParams.sIGESFilePath);
                 }
-                if (format == geometry_formats.STEP)
+                if (format == geometry_formats.step)
                 {
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, parseParams.sSTEPFilePath);
                 }
-                if (format == geometry_formats.STL)
+                if (format == geometry_formats.stl)
                 {
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, parseParams.sSTLFilePath);
                 }
-                if (format == geometry_formats.C3D)
+                if (format == geometry_formats.c3d)
                 {
                     return IntegratorSafeFileHelper.FindGeometryFile(_mi, parseParams.sC3DFilePath);
                 }
@@ -2033,31 +2033,31 @@ namespace nmProjSettings.plugins.КОМПАС3D
                 newParameters.sC3DFilePath = oldParameters.bSaveC3D_mode ? sProjectFileNameWOE + ".c3d" : "";
                 newParameters.bIgnoreWarning = oldParameters.bIgnoreWarning;
                 //для интерпретации использовать те файлы, что определены вычислителем
-                if (required_format != geometry_formats.NOT_DEFINED)
+                if (required_format != geometry_formats.not_used)
                 {
                     // A required format is switched on in addition to the kept ones; nothing is
                     // switched off here.
-                    if (required_format == geometry_formats.STEP)
+                    if (required_format == geometry_formats.step)
                     {
                         newParameters.bSaveSTEP_mode = true;
                         newParameters.sSTEPFilePath = sProjectFileNameWOE + ".stp";
                     }
-                    if (required_format == geometry_formats.IGES)
+                    if (required_format == geometry_formats.iges)
                     {
                         newParameters.bSaveIGES_mode = true;
                         newParameters.sIGESFilePath = sProjectFileNameWOE + ".igs";
                     }
-                    if (required_format == geometry_formats.STL)
+                    if (required_format == geometry_formats.stl)
                     {
                         newParameters.bSaveSTL_mode = true;
                         newParameters.sSTLFilePath = sProjectFileNameWOE + ".stl";
                     }
-                    if (required_format == geometry_formats.VRML)
+                    if (required_format == geometry_formats.vrlm)
                     {
                         newParameters.bSaveVRML_mode = true;
                         newParameters.sVRMLFilePath = sProjectFileNameWOE + ".wrl";
                     }
-                    if (required_format == geometry_formats.C3D)
+                    if (required_format == geometry_formats.c3d)
                     {
                         newParameters.bSaveC3D_mode = true;
                         newParameters.sC3DFilePath = sProjectFileNameWOE + ".c3d";
@@ -2073,18 +2073,18 @@ namespace nmProjSettings.plugins.КОМПАС3D
                 string sProjectFileNameWOE = Path.GetFileNameWithoutExtension(tbProjectName.Text);
                 newParameters.sProjectFileName = tbProjectName.Text;
                 newParameters.bUseSaveProject_mode = false;
-                newParameters.bSaveSTEP_mode = required_format == geometry_formats.STEP ? true : false;
+                newParameters.bSaveSTEP_mode = required_format == geometry_formats.step ? true : false;
                 newParameters.sSTEPFilePath = (newParameters.bSaveSTEP_mode == true) ? sProjectFileNameWOE + ".stp" : "";
-                newParameters.bSaveIGES_mode = required_format == geometry_formats.IGES  ? true : false;
+                newParameters.bSaveIGES_mode = required_format == geometry_formats.iges  ? true : false;
                 newParameters.sIGESFilePath = (newParameters.bSaveIGES_mode == true) ? sProjectFileNameWOE + ".igs" : "";
-                newParameters.bSaveSTL_mode = required_format == geometry_formats.STL ? true : false;
+                newParameters.bSaveSTL_mode = required_format == geometry_formats.stl ? true : false;
                 newParameters.sSTLFilePath = (newParameters.bSaveSTL_mode == true) ? sProjectFileNameWOE + ".stl" : "";
-                newParameters.bSaveC3D_mode = required_format == geometry_formats.C3D ? true : false;
+                newParameters.bSaveC3D_mode = required_format == geometry_formats.c3d ? true : false;
                 newParameters.sC3DFilePath = (newParameters.bSaveC3D_mode == true) ? sProjectFileNameWOE + ".c3d" : "";
                 newParameters.bSaveScreenShoot = true;
                 newParameters.bIgnoreWarning = true;
                 newParameters.sScreenShootFileName = sProjectFileNameWOE + ".png";
-                if (required_format == geometry_formats.VRML || required_format == geometry_formats.NOT_DEFINED)
+                if (required_format == geometry_formats.vrlm || required_format == geometry_formats.not_used)
                 {
                     newParameters.bSaveVRML_mode = true;
                     newParameters.sVRMLFilePath = sProjectFileNameWOE + ".wrl";
@@ -2098,7 +2098,7 @@ namespace nmProjSettings.plugins.КОМПАС3D
             }
             
             //для интерпретации c Excel создание неинтерактивное
-            if (required_format == geometry_formats.NOT_DEFINED && !skipUserGUISetStep) //ответ, что расчет идет без нашего участия
+            if (required_format == geometry_formats.not_used && !skipUserGUISetStep) //ответ, что расчет идет без нашего участия
             {
                 // Shown only when no format was required and the user step was not skipped. Invoke
                 // is used because this normally runs off the UI thread.

@@ -1,0 +1,12 @@
+namespace nmChart
+{
+	/// <summary>
+	/// Missing from the first commit: the values nmChartCtl.2.cs writes to nmChartElemCtl.ElemVerb3State
+	/// (an int), 1 for a saved file that exists and 0 for one that does not, as nmChartCtl.2.2.cs writes them.
+	/// </summary>
+	internal static class FileAvailability
+	{
+		public const int Deleted = 0;
+		public const int Available = 1;
+	}
+}

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Reflection;
+using nmProjInfo;
+using Tests;
+using Xunit;
+
+public class nmProjInfoTests
+{
+    static nmProjInfoTests()
+    {
+        // The MUI library lies in bin/MUI/English, where the programs find it.
+        AppDomain.CurrentDomain.AssemblyResolve += (o, e) =>
+        {
+            string path = Path.Combine(Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
+            return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+        };
+    }
+
+    /// <summary>A project with one model (an input and an output file) and a task, as the program builds it.</summary>
+    public static nmProjInfoCls MakeProject(string dir, string modelPath, string inPath, string outPath)
+    {
+        // The host loads the default settings first (missing files: built-in defaults).
+        nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
+        nmProjInfoCls p = new nmProjInfoCls();
+        nmProjInfoCls.ActiveProject = p;
+        nmModelInfo m = p.Models.AddNew();
+        m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = modelPath;
+        nmDataFileInfo fin = m.InFiles.AddNew();
+        fin.ID = p.IdNew(); fin.Name = "in"; fin.LocalPath = inPath; fin.FileTempate = "W = 1\r\nH = 2";
+        foreach (string name in new[] { "W", "H" })
+        {
+            nmFileParamInfo x = fin.Params.AddNew();
+            x.ID = p.IdNew(); x.Name = name; x.Type = nmFileParamType.In;
+        }
+        nmDataFileInfo fout = m.OutFiles.AddNew();
+        fout.ID = p.IdNew(); fout.Name = "out"; fout.LocalPath = outPath; fout.FileTempate = "Mass = 0";
+        nmFileParamInfo mass = fout.Params.AddNew();
+        mass.ID = p.IdNew(); mass.Name = "Mass"; mass.Type = nmFileParamType.Out;
+        nmTaskInfo t = p.Tasks.AddNew();
+        t.ID = p.IdNew(); t.Name = "Lightest";
+        p.Tasks.Selected = 0;
+        p.SynchronizeModels();
+        t.InParams.Item(1).LimitBottom = 0.5; t.InParams.Item(1).LimitTop = 4;
+        t.OutParams.Item(0).Type = nmOutTaskParamType.Minimized;
+        return p;
+    }
+
+    [Fact]
+    public void SavedProjectLoadsBackWithModelsFilesParamsAndTask()
+    {
+        string dir = Run.TempDir(), path = Path.Combine(dir, "beam.opm");
+        MakeProject(dir, "beam.exe", "in.txt", "out.txt").SaveToBinaryFile(path, false);
+
+        nmProjInfoCls q = nmProjInfoCls.LoadFromBinaryFile(path);
+        nmModelInfo m = q.Models[0];
+        Assert.Equal("beam.exe", m.LocalPath);
+        Assert.Equal("W = 1\r\nH = 2", m.InFiles[0].FileTempate);
+        Assert.Equal("H", m.InFiles[0].Params[1].Name);
+        Assert.Equal("Mass", m.OutFiles[0].Params[0].Name);
+        nmTaskInfo t = q.Tasks.SelectedTask;
+        Assert.Equal("Lightest", t.Name);
+        Assert.Equal(m.InFiles[0].Params[1].ID, t.InParams.Item(1).RefID);
+        Assert.Equal(4, t.InParams.Item(1).LimitTop);
+        Assert.Equal(nmOutTaskParamType.Minimized, t.OutParams.Item(0).Type);
+    }
+}
