@@ -958,7 +958,7 @@ namespace nmChart
 									// Control locations include the scroll offset; removing it
 									// places each part at its unscrolled chart position.
 									pos.Offset(-pnlMain.AutoScrollPosition.X, -pnlMain.AutoScrollPosition.Y);
-									grBmp.DrawImageUnscaled(bmpPart, pos.X, pos.Y, 0, 0);
+									grBmp.DrawImageUnscaled(bmpPart, pos.X, pos.Y);
 
 
 									nmWin32.DeleteObject(hBitmapPart);
@@ -1007,7 +1007,7 @@ namespace nmChart
 							{
 								ctrl.DrawControlOnImage(bmpPart, true);
 
-								grBmp.DrawImageUnscaled(bmpPart, pos.X, pos.Y, 0, 0);
+								grBmp.DrawImageUnscaled(bmpPart, pos.X, pos.Y);
 
 								pos.Y += ctrl.Height + 2 * _iOffsetLarge;
 							}

@@ -5,7 +5,8 @@ namespace nmProjInfo
         /// <summary>
         /// cstDontShow is pinned to 0, so a default-initialized value means "don't show".
         /// </summary>
-        cstDontShow = 0, cstIsNotCrit, cstMinCrit, cstMaxCrit
+        cstDontShow = 0, cstIsNotCrit, cstMinCrit, cstMaxCrit,
+        cstShowGraphical, по_умолчанию = cstDontShow // the names that nmGraphs uses
     }
 
     public enum AxisBoundType

@@ -98,7 +98,8 @@ namespace nmProjInfo
         Dash = 2,
         Point = 3,
         PointDash = 4,
-        PointDashPoint = 5
+        PointDashPoint = 5,
+        ltNone = Hidden, nmLTNone = Hidden, LINE_NONE = Hidden, Clear = Hidden, Dashed = Dash, Dotted = Point, FineDashed = PointDash, FineDotted = PointDashPoint // The same values under the names that nmGraphs uses.
     }
 
     [Serializable]
@@ -115,7 +116,13 @@ namespace nmProjInfo
         gpMatrix = 2,
         gpCriter = 3,
         gpPicture = 4,
-        gpRadar = 5
+        gpRadar = 5,
+        nmGTNone = -1,
+        XY = gpXYPlot, gtXYChart = gpXYPlot, nmgt_XYPlot = gpXYPlot, Grid_Params = gpXYPlot,
+        Histogram = gpHistogramPlot, gtHistogram = gpHistogramPlot, nmgt_HistogramPlot = gpHistogramPlot, nmGTHistPlot = gpHistogramPlot,
+        Matrix = gpMatrix, gtMatrix = gpMatrix, Grid_Matrix = gpMatrix,
+        Criteria = gpCriter, Criterium = gpCriter, gtCriteries = gpCriter, nmgt_Criteries = gpCriter,
+        Picture = gpPicture, gtPicture = gpPicture, Radar = gpRadar, gtRadar = gpRadar // The same values under the names that nmGraphs uses.
     }
     public enum GraphAxisType
     {
@@ -247,7 +254,8 @@ namespace nmProjInfo
         Transfer,
         Out,
         Real, // compared against by the grid and protocol helpers
-        InFile = In, OutParamInDataFile = Transfer, OutFile = Out // The same values under the names that other callers use.
+        InFile = In, OutParamInDataFile = Transfer, OutFile = Out, // The same values under the names that other callers use.
+        Double = Real // The same values under the names that nmGraphs uses.
     }
 
     [Serializable, DefaultValueAttribute(nmFileDeploymentType.fdtFile)]
@@ -287,7 +295,8 @@ namespace nmProjInfo
     {
         Independent,
         Dependent,
-        VariableParam = Independent, DoubleBounded = Independent, Value = Independent, Formula = Dependent // The same values under the names that other callers use.
+        VariableParam = Independent, DoubleBounded = Independent, Value = Independent, Formula = Dependent, // The same values under the names that other callers use.
+        CaptionOnly = 2 // a parameter shown by its caption only (nmGraphs)
     }
     [Serializable, DefaultValueAttribute(nmOutTaskParamType.Uncontrolled)]
     public enum nmOutTaskParamType
@@ -295,7 +304,8 @@ namespace nmProjInfo
         Uncontrolled,
         Maximized,
         Minimized,
-        NoType = Uncontrolled, None = Uncontrolled, NoneValue = Uncontrolled, Maximize = Maximized, Minimize = Minimized // The same values under the names that other callers use.
+        NoType = Uncontrolled, None = Uncontrolled, NoneValue = Uncontrolled, Maximize = Maximized, Minimize = Minimized, // The same values under the names that other callers use.
+        Unknowm = Uncontrolled, Hide = Uncontrolled, MINMAX = Uncontrolled, nmOTPTObservable = Uncontrolled, PrognosisType = Uncontrolled, Max = Maximized, nmOTPTMaximin = Maximized, nmOTPTMinimax = Minimized // The same values under the names that nmGraphs uses.
     }
     /// <summary>
     /// Numbered like nmTaskParamLimitType and nmSyntheticTaskParamLimitType: Unlimited is 0 through
@@ -308,7 +318,8 @@ namespace nmProjInfo
         MaxLimited,
         MinLimited,
         MinMaxLimited,
-        NoneLimits = Unlimited, NotLimited = Unlimited, NoneValue = Unlimited, None = Unlimited, NotLess = MinLimited, NotMore = MaxLimited // The same values under the names that other callers use.
+        NoneLimits = Unlimited, NotLimited = Unlimited, NoneValue = Unlimited, None = Unlimited, NotLess = MinLimited, NotMore = MaxLimited, // The same values under the names that other callers use.
+        LimNone = Unlimited, Upper = MaxLimited, Lower = MinLimited, Double = MinMaxLimited // The same values under the names that nmGraphs uses.
     }
     [DefaultValueAttribute(nmTaskParamType.In)]
     public enum nmTaskParamType
@@ -334,7 +345,8 @@ namespace nmProjInfo
         Uncontrolled,
         Maximized,
         Minimized,
-        None = Uncontrolled, NoneValue = Uncontrolled // The same values under the names that other callers use.
+        None = Uncontrolled, NoneValue = Uncontrolled, // The same values under the names that other callers use.
+        Unknowm = Uncontrolled, Hide = Uncontrolled, COEFF = Uncontrolled, nmSTPTObservable = Uncontrolled, Prognosis = Uncontrolled, Max = Maximized, nmSTPTMaximin = Maximized, nmSTPTMinimax = Minimized // The same values under the names that nmGraphs uses.
     }
 
     [Serializable, DefaultValueAttribute(nmSyntheticTaskParamLimitType.Unlimited)]
@@ -344,7 +356,8 @@ namespace nmProjInfo
         MaxLimited,
         MinLimited,
         MinMaxLimited,
-        NoneValue = Unlimited // The same values under the names that other callers use.
+        NoneValue = Unlimited, // The same values under the names that other callers use.
+        LimNone = Unlimited, Upper = MaxLimited, Lower = MinLimited, Double = MinMaxLimited // The same values under the names that nmGraphs uses.
     }
     [Serializable, DefaultValueAttribute(nmTaskInitialPointState.NonCaclulated)]
     public enum nmTaskInitialPointState
@@ -380,7 +393,8 @@ namespace nmProjInfo
     public enum nmGraphResizingMode
     {
         Automatic,
-        Manual    
+        Manual,
+        Auto = Automatic, nmAutomaticalResizingMode = Automatic, nmgrmAutoAdjust = Automatic, nmManualResizingMode = Manual, nmgrmFixed = Manual // The same values under the names that nmGraphs uses.
     }
 
     [Serializable, DefaultValueAttribute(ResultCurrentTab.rctPareto)]
@@ -399,7 +413,8 @@ namespace nmProjInfo
         ParetoSet = 1,
         ObjectiveImprovement = 2,
         History = 3,
-        Protocol = History // The same values under the names that other callers use.    
+        Protocol = History, // The same values under the names that other callers use.
+        dstNoDefinition = Undefined, Fixed = Undefined, dstPareto = ParetoSet, PARETO = ParetoSet, All = ParetoSet, dstObjImpr = ObjectiveImprovement, dstHistory = History, EQUAL_TIME = History, ParetoFilteredMarked = History // The same values under the names that nmGraphs uses.
     }
 
     [Serializable, DefaultValueAttribute(nmColumnFillType.Solid)]
@@ -409,7 +424,9 @@ namespace nmProjInfo
         Solid,
         Hatch,
         Gradient,
-        HistPlotGradient
+        HistPlotGradient,
+        FILL_NONE = None, nmCFillNone = None, nmNone = None, FILL_SOLID = Solid, nmCFillSolid = Solid, nmSolid = Solid,
+        FILL_BY_TEMPLATE = Hatch, nmCFillHatch = Hatch, nmHatch = Hatch // The same values under the names that nmGraphs uses.
     }
 
     /// <summary>
@@ -439,7 +456,8 @@ namespace nmProjInfo
     public enum nmProjInfoLockType
     {
         CoreCalcProtocolChange,
-        GuiCalcProtocolLoad
+        GuiCalcProtocolLoad,
+        Lock_CanUse, GraphCtr // Kinds that nmGraphs names; the locker knows only the two above.
     }
 
     /// <summary>
@@ -453,7 +471,9 @@ namespace nmProjInfo
         current_value,
         PLM,
         user,
-        not_set
+        not_set,
+        Default = default_value, ResultsProfiles = default_value, Mark = current_marker, Marker = current_marker,
+        Current = current_value, SelectedPoint = current_value, Plm = PLM, User = user // The same values under the names that nmGraphs uses.
     }
     #endregion
 

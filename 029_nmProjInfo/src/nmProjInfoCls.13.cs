@@ -444,7 +444,8 @@ namespace nmProjInfo
         {
             OnlyNames,
             ProjParam,
-            TaskParam
+            TaskParam,
+            ProtocolNameLimited = 4, WithSynthetics = 8 // the flags that nmGraphs passes; GetSortedParams gives task parameters for them
         }
 
         public enum TransfersCollectСonditions

@@ -6,12 +6,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
+using nmFunc;
 using System.Drawing;
 using nmShared;
 using iosoLog;
 using norteNo;
 using nmMUI;
+using iosoMIPGA;
 using System.Text;
+using soldeLinShared2Serializer;
 using nmRegMUIConst;
 using nmSharedConst;
 using System.Drawing.Imaging;
@@ -126,7 +129,7 @@ namespace nmProjInfo
             set { _sharedSynchronizedTask = value; }
         }
 
-        public lornetroModelProcessesList ModelsProcesses = new lornetroModelProcessesList();
+        public iosoModelProcessesList ModelsProcesses = new iosoModelProcessesList();
 
         public DateTime Date = new DateTime(0);
 

@@ -15,6 +15,7 @@ using nmTextView;
 using nmNetworkTools;
 using nmOptimizerLib;
 using iosoLog;
+using calraTo;
 using System.Windows.Forms;
 
 namespace nmProjInfo
@@ -56,7 +57,7 @@ namespace nmProjInfo
             #endregion
 
             // Only reading is customised; on output every field goes through standard processing.
-            if(nmShared.nmSerializeDirection.Deserialize != enuDirection)
+            if(nmShared.nmSerializeDirection.Input != enuDirection)
             {
                 return false; // not processed
             }
@@ -81,7 +82,7 @@ namespace nmProjInfo
                         m_uiIdCurMaxValue = (uint)info.GetValue(fi.Name, fi.FieldType);    
                         break;
                     case "ModelsProcesses":
-                        ModelsProcesses = (lornetroModelProcessesList)info.GetValue(fi.Name, fi.FieldType);
+                        ModelsProcesses = (iosoModelProcessesList)info.GetValue(fi.Name, fi.FieldType);
                         break;
                     case "_sharedSynchronizedTask":
                         SharedSynchronizedTask = (nmTaskInfo)info.GetValue(fi.Name, fi.FieldType);
@@ -105,7 +106,7 @@ namespace nmProjInfo
                                                             SerializationInfo info,
                                                             StreamingContext context, System.Reflection.FieldInfo fi, Exception e)
         {
-            if (nmShared.nmSerializeDirection.Deserialize != enuDirection)
+            if (nmShared.nmSerializeDirection.Input != enuDirection)
             {
                 return false; // not processed
             }

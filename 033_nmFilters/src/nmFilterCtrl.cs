@@ -132,8 +132,8 @@ namespace nmFilters
 			nmGridCtl1.GridFont = new Font("Microsoft Sans Serif", (float)8.25, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204)));
 			nmGridCtl1.GridForeColor = SystemColors.WindowText;
 			nmGridCtl1.GridForeColorFixed = SystemColors.ControlText;
-			nmGridCtl1.HeaderOrientation = nmGridHeaderOrientation.ColumnsButtons;
-			nmGridCtl1.HeaderStyle = nmGridHeaderStyle.RowsAndColumns;
+			nmGridCtl1.HeaderOrientation = nmGridHeaderOrientation.Vertical;
+			nmGridCtl1.HeaderStyle = nmGridHeaderStyle.Both;
 			nmGridCtl1.Location = new Point(8, 8);
 			nmGridCtl1.Name = "nmGridCtl1";
 			nmGridCtl1.Redraw = true;
@@ -142,7 +142,7 @@ namespace nmFilters
 			helpProvider.SetShowHelp((Control)nmGridCtl1, true);
 			nmGridCtl1.Size = new Size(344, 248);
 			nmGridCtl1.SortColumnIndex = -1;
-			nmGridCtl1.SortDirection = nmGridSortDirection.Asc;
+			nmGridCtl1.SortDirection = nmGridSortDirection.Ascendent;
 			nmGridCtl1.TabIndex = 1;
 			nmGridCtl1.TextCaption = "";
 			nmGridCtl1.TextVisible = false;

@@ -14,6 +14,7 @@ namespace nmShared
         /// <summary>
         /// Горизонтальная
         /// </summary>
-        Horizontal = 1
+        Horizontal = 1,
+        nmGHOTop = Vertical // the name that nmGraphs uses
     }
 }

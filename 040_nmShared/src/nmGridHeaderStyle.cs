@@ -28,5 +28,6 @@ namespace nmShared
         /// Создается с параметрами игнорирования по умолчанию
         /// </summary>
         UserDefined = 4, //0100
+        nmGHSMultiColumn = Col, nmGHSColSpan = Col // the names that nmGraphs uses
     }
 }

@@ -12,5 +12,6 @@ namespace nmShared
         /// </summary>
         Ascendent = 0,
         Descendent = 1,
+        nmGSDAscend = Ascendent // the name that nmGraphs uses
     }
 }

@@ -37,34 +37,6 @@ namespace nmCore
     /// </summary>
     public partial class nmCoreCls
     {
-        #region Остановка одной задачи при избыточности ядер при смене состава станций
-
-        /// <summary>
-        /// Логические типы модификаций.
-        /// </summary>
-        public enum RvgrType
-        {
-            /// <summary>
-            /// Неизвестный, задается при инициализации.
-            /// </summary>
-            rtUnknown = 0,
-            /// <summary>
-            /// Модификация через полное удаление.
-            /// </summary>
-            rtTotalRemove
-            ,
-            /// <summary>
-            /// Модификация через частичное удаление.
-            /// </summary>
-            rtPartRemove
-            ,
-            /// <summary>
-            /// Модификация через пересмотр.
-            /// </summary>
-            rtRevize
-        } // RvgrType
-
-        #endregion
 
 
         private bool DoVerbTaskRunInternal(Control wndOwner)
@@ -301,8 +273,6 @@ namespace nmCore
             return true;
         } // AbnormalModel
 
-        private enum iosoCalculateSyntheticParameterResult
-        { Ok, Abnormal, Terminated }
 
         private iosoCalculateSyntheticParameterResult CalculateSyntheticParameter(nmProjInfo.nmProtocolPoint p, int syntheticParamIndex, out double syntheticParamValue)
         {

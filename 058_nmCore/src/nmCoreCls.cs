@@ -46,12 +46,6 @@ namespace nmCore
 
 		protected int m_iCallNum;
 
-		protected enum RvgrType
-		{
-			Normal, 
-			Iterative,
-			ParallelRework
-		}
 
 		protected RvgrType m_CurRvgrType;
 

@@ -921,7 +921,6 @@ public partial class nmCoreCls{
     return nmMessageBox.Show(ctrl, sMsg, sCaption, mbiButton, mbiIcon);
   }
 
-  public delegate DialogResult MessageBoxSafeDelegate(Control ctrl, string sMsg, string sCaption, MessageBoxButtons mbiButton, MessageBoxIcon mbiIcon);
 
   private DialogResult MessageBoxSafe(Control ctrl, string sMsg, string sCaption, MessageBoxButtons mbiButton, MessageBoxIcon mbiIcon)
   {

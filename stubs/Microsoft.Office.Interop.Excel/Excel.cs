@@ -5,7 +5,8 @@
 //   <cell> = <number or text>           a value, e.g.  A1 = 2
 //   <cell> = =<formula>                 a formula of cells (A1, Sheet2!B3) and numbers, e.g.  C1 = =A1*B1+1
 //   macro <name>: <cell> = <formula>    a macro; running it stores the formula's value in the cell
-// Reading Value2 of a formula cell computes it from the current cells.
+// Reading Value2 of a formula cell computes it from the current cells. Cell formats (fill colour, borders, bold)
+// are kept in memory only; the file holds the values.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -88,6 +89,16 @@ namespace Microsoft.Office.Interop.Excel
             _app.ActiveWorkbook = book;
             return book;
         }
+
+        /// <summary>A new workbook of one empty sheet, Sheet1.</summary>
+        public Workbook Add(object Template)
+        {
+            var book = new Workbook(_app);
+            _app.Open.Add(book);
+            _app.Projects.Add(book.VBProject);
+            _app.ActiveWorkbook = book;
+            return book;
+        }
     }
 
     public class AddIns
@@ -139,8 +150,18 @@ namespace Microsoft.Office.Interop.Excel
                     int colon = left.IndexOf(':');
                     _macros[left.Substring(6, colon - 6).Trim()] = new KeyValuePair<string, string>(left.Substring(colon + 1).Trim(), right);
                 }
-                else (sheet ?? AddSheet("Sheet1")).Cells[left.ToUpperInvariant()] = right;
+                else (sheet ?? AddSheet("Sheet1")).CellText[left.ToUpperInvariant()] = right;
             }
+            Worksheets = new Sheets(this);
+            VBProject.VBComponents.AddModule("Module1", _macros.Keys);
+        }
+
+        internal Workbook(ApplicationClass app)
+        {
+            _app = app;
+            FullName = "Book1";
+            VBProject = new VBProject(app.Vbe);
+            AddSheet("Sheet1");
             Worksheets = new Sheets(this);
         }
 
@@ -168,13 +189,28 @@ namespace Microsoft.Office.Interop.Excel
                 foreach (string n in _order)
                 {
                     lines.Add("[" + n + "]");
-                    lines.AddRange(SheetsByName[n].Cells.Select(c => c.Key + " = " + c.Value));
+                    lines.AddRange(SheetsByName[n].CellText.Select(c => c.Key + " = " + c.Value));
                 }
                 lines.AddRange(_macros.Select(m => "macro " + m.Key + ": " + m.Value.Key + " = " + m.Value.Value));
                 File.WriteAllLines(FullName, lines);
             }
             _app.Open.Remove(this);
             _app.Projects.Remove(VBProject);
+        }
+
+        /// <summary>Writes the cells and macros into Filename, in the workbook file format.</summary>
+        public void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended,
+            object CreateBackup, XlSaveAsAccessMode AccessMode, object ConflictResolution, object AddToMru, object TextCodepage,
+            object TextVisualLayout, object Local)
+        {
+            var lines = new List<string>();
+            foreach (string n in _order)
+            {
+                lines.Add("[" + n + "]");
+                lines.AddRange(SheetsByName[n].CellText.Select(c => c.Key + " = " + c.Value));
+            }
+            lines.AddRange(_macros.Select(m => "macro " + m.Key + ": " + m.Value.Key + " = " + m.Value.Value));
+            File.WriteAllLines(Convert.ToString(Filename), lines);
         }
 
         internal void RunMacro(string name)
@@ -185,7 +221,7 @@ namespace Microsoft.Office.Interop.Excel
             string cell = m.Key;
             int bang = cell.IndexOf('!');
             if (bang >= 0) { sheet = SheetsByName[cell.Substring(0, bang)]; cell = cell.Substring(bang + 1); }
-            sheet.Cells[cell.ToUpperInvariant()] = Convert.ToString(sheet.Eval(m.Value, new HashSet<string>()), CultureInfo.InvariantCulture);
+            sheet.CellText[cell.ToUpperInvariant()] = Convert.ToString(sheet.Eval(m.Value, new HashSet<string>()), CultureInfo.InvariantCulture);
         }
     }
 
@@ -203,9 +239,12 @@ namespace Microsoft.Office.Interop.Excel
     public class Worksheet
     {
         internal readonly Workbook Book;
-        internal readonly Dictionary<string, string> Cells = new Dictionary<string, string>();
+        internal readonly Dictionary<string, string> CellText = new Dictionary<string, string>();
+        internal readonly Dictionary<string, object> Formats = new Dictionary<string, object>();
         internal Worksheet(Workbook book, string name) { Book = book; Name = name; Range = new RangeIndexer(this); }
         public string Name { get; }
+        /// <summary>All cells of the sheet; Cells[row, column] is one cell (1-based).</summary>
+        public Range Cells { get { return new Range(this, 1, 1, 1048576, 16384); } }
         /// <summary>Range["A1"], Range["A1:B2"].</summary>
         public RangeIndexer Range { get; }
 
@@ -232,7 +271,7 @@ namespace Microsoft.Office.Interop.Excel
         internal object Value(string cell, HashSet<string> path)
         {
             string v;
-            if (!Cells.TryGetValue(cell, out v) || v.Length == 0) return null;
+            if (!CellText.TryGetValue(cell, out v) || v.Length == 0) return null;
             if (v.StartsWith("=")) return Eval(v.Substring(1), path);
             double d;
             return double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (object)d : v;
@@ -265,6 +304,30 @@ namespace Microsoft.Office.Interop.Excel
         /// <summary>Resize[rows, columns] from the top left cell.</summary>
         public ResizeIndexer Resize { get; }
 
+        /// <summary>The cell at RowIndex, ColumnIndex (1-based) counted from the top left cell.</summary>
+        public object this[object RowIndex, object ColumnIndex]
+        {
+            get { return new Range(_sheet, _row + Convert.ToInt32(RowIndex) - 1, _col + Convert.ToInt32(ColumnIndex) - 1, 1, 1); }
+        }
+
+        public Interior Interior { get { return new Interior(this); } }
+        public Borders Borders { get { return new Borders(this, null); } }
+        public Font Font { get { return new Font(this); } }
+
+        /// <summary>A format of the top left cell (null when unset); setting it formats every cell.</summary>
+        internal object GetFormat(string name)
+        {
+            object v;
+            return _sheet.Formats.TryGetValue(Excel.Name(_row, _col) + "|" + name, out v) ? v : null;
+        }
+
+        internal void SetFormat(string name, object value)
+        {
+            for (int r = 0; r < _rows; r++)
+                for (int c = 0; c < _cols; c++)
+                    _sheet.Formats[Excel.Name(_row + r, _col + c) + "|" + name] = value;
+        }
+
         public class ResizeIndexer
         {
             readonly Range _r;
@@ -294,11 +357,56 @@ namespace Microsoft.Office.Interop.Excel
                     for (int c = 0; c < _cols; c++)
                     {
                         object v = a == null ? value : a[a.GetLowerBound(0) + r, a.GetLowerBound(1) + c];
-                        _sheet.Cells[Excel.Name(_row + r, _col + c)] = v == null ? "" : Convert.ToString(v, CultureInfo.InvariantCulture);
+                        _sheet.CellText[Excel.Name(_row + r, _col + c)] = v == null ? "" : Convert.ToString(v, CultureInfo.InvariantCulture);
                     }
             }
         }
     }
+
+    public class Interior
+    {
+        readonly Range _r;
+        internal Interior(Range r) { _r = r; }
+        public object ColorIndex { get { return _r.GetFormat("Interior.ColorIndex"); } set { _r.SetFormat("Interior.ColorIndex", value); } }
+    }
+
+    public class Font
+    {
+        readonly Range _r;
+        internal Font(Range r) { _r = r; }
+        public object Bold { get { return _r.GetFormat("Font.Bold"); } set { _r.SetFormat("Font.Bold", value); } }
+    }
+
+    /// <summary>The four edges of the cells (Index null), or one edge.</summary>
+    public class Borders
+    {
+        readonly Range _r;
+        readonly XlBordersIndex? _index;
+        internal Borders(Range r, XlBordersIndex? index) { _r = r; _index = index; }
+        public Border this[XlBordersIndex Index] { get { return new Border(new Borders(_r, Index)); } }
+        public object LineStyle { get { return Get("LineStyle"); } set { Set("LineStyle", value); } }
+        public object Weight { get { return Get("Weight"); } set { Set("Weight", value); } }
+
+        static readonly XlBordersIndex[] Edges = { XlBordersIndex.xlEdgeLeft, XlBordersIndex.xlEdgeTop, XlBordersIndex.xlEdgeBottom, XlBordersIndex.xlEdgeRight };
+        internal object Get(string what) { return _r.GetFormat("Borders." + (_index ?? XlBordersIndex.xlEdgeLeft) + "." + what); }
+        internal void Set(string what, object value)
+        {
+            foreach (XlBordersIndex e in _index.HasValue ? new[] { _index.Value } : Edges) _r.SetFormat("Borders." + e + "." + what, value);
+        }
+    }
+
+    public class Border
+    {
+        readonly Borders _b;
+        internal Border(Borders b) { _b = b; }
+        public object LineStyle { get { return _b.Get("LineStyle"); } set { _b.Set("LineStyle", value); } }
+        public object Weight { get { return _b.Get("Weight"); } set { _b.Set("Weight", value); } }
+    }
+
+    public enum XlBordersIndex { xlEdgeLeft = 7, xlEdgeTop = 8, xlEdgeBottom = 9, xlEdgeRight = 10 }
+    public enum XlLineStyle { xlContinuous = 1, xlLineStyleNone = -4142 }
+    public enum XlBorderWeight { xlThin = 2, xlMedium = -4138, xlThick = 4 }
+    public enum XlSaveAsAccessMode { xlNoChange = 1, xlShared = 2, xlExclusive = 3 }
 
     static class Excel
     {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using nmChart;
@@ -34,14 +33,12 @@ public class nmChartTests
     }
 
     [Fact]
-    public void ChartOfTwoLinkedModelsIsDrawnAndExportedAsBmp()
+    public void ChartOfTwoLinkedModelsShowsTheTransferAndIsExportedAsBmp()
     {
-        // Two models; B's input parameter takes A's output parameter (a transfer link).
+        // Two models; A's output file is transferred to B as its input file.
         var proj = new nmProjInfoCls();
         nmModelInfo a = Model(proj, "ModelA"), b = Model(proj, "ModelB");
-        nmFileParamInfo link = b.InFiles[0].Params[0];
-        link.Type = nmFileParamType.Transfer;
-        link.RefID = a.OutFiles[0].Params[0].ID;
+        b.InFiles[0].nmdfiTransferFile = a.OutFiles[0];
         proj.Models.Add(a);
         proj.Models.Add(b);
         nmProjInfoCls.ActiveProject = proj;
@@ -50,39 +47,38 @@ public class nmChartTests
         var form = new Form { Width = 900, Height = 500 };
         var chart = new nmChartCtl { Dock = DockStyle.Fill };
         form.Controls.Add(chart);
-        string[] shown = null;
         form.Shown += (s, e) =>
         {
             try
             {
                 chart.ProjInfoUpdate(proj);
+                // The user presses the tool bar's transfer button (the third one).
+                ToolBar toolBar = (ToolBar)chart.Controls.Find("tbrToolBar", true)[0];
+                ToolBarButton transfer = toolBar.Buttons[2];
+                transfer.Pushed = true;
+                typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(toolBar, new object[] { new ToolBarButtonClickEventArgs(transfer) });
                 Application.DoEvents();
-                shown = AllControls(chart).OfType<nmChartElemCtl>().Where(c => c.Visible).Select(c => c.Text).ToArray();
                 chart.SaveChartToBitmap(true).Save(bmpPath, ImageFormat.Bmp);
             }
             finally { form.Close(); }
         };
         Application.Run(form);
 
-        // Both models are on the chart, and the export is a picture of the chart with something drawn on it.
-        Assert.Equal(2, shown.Count(t => t.StartsWith("Model")));
+        // The export shows the six boxes (two models, their files) and the red transfer line between them.
         using (var bmp = new Bitmap(bmpPath))
         {
-            Assert.True(bmp.Width > 100 && bmp.Height > 50, bmp.Size.ToString());
-            int dark = 0;
-            for (int x = 0; x < bmp.Width; x += 2)
-                for (int y = 0; y < bmp.Height; y += 2)
-                    if (bmp.GetPixel(x, y).GetBrightness() < 0.5f) dark++;
-            Assert.True(dark > 20, "dark pixels: " + dark);
-        }
-    }
-
-    static System.Collections.Generic.IEnumerable<Control> AllControls(Control c)
-    {
-        foreach (Control child in c.Controls)
-        {
-            yield return child;
-            foreach (Control inner in AllControls(child)) yield return inner;
+            int dark = 0, red = 0;
+            for (int x = 0; x < bmp.Width; x++)
+                for (int y = 0; y < bmp.Height; y++)
+                {
+                    Color c = bmp.GetPixel(x, y);
+                    if (c.GetBrightness() < 0.3f) dark++;
+                    if (c.R > 200 && c.G < 60 && c.B < 60) red++;
+                }
+            Assert.True(bmp.Width > 6 * 160, bmp.Size.ToString());
+            Assert.True(dark > 6 * 400, "dark pixels: " + dark);
+            Assert.True(red > 50, "red pixels: " + red);
         }
     }
 }
