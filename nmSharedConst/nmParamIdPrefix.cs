@@ -3,10 +3,10 @@ namespace nmSharedConst
 {
     public static class nmParamIdPrefix
     {
-        public const string In = "in";
-        public const string Out = "out";
+        public const string In = "VI";
+        public const string Out = "VO";
         public const string OutArr = "outarr";
         public const string Shared = "shared";
-        public const string Synthetic = "syn";
+        public const string Synthetic = "VS";
     }
 }

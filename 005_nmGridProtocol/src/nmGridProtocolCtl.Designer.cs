@@ -146,7 +146,7 @@ namespace nmGridProtocol
             this.grdSynthetic.GridFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdSynthetic.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdSynthetic.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdSynthetic.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
+            this.grdSynthetic.HeaderOrientation = nmShared.nmGridHeaderOrientation.Vertical;
             this.grdSynthetic.HeaderStyle = nmShared.nmGridHeaderStyle.Both;
             ((Control)this.grdSynthetic).Location = new System.Drawing.Point(615, 0);
             this.grdSynthetic.Maxs = null;
@@ -494,7 +494,7 @@ namespace nmGridProtocol
             this.grdOutput.GridFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdOutput.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdOutput.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdOutput.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
+            this.grdOutput.HeaderOrientation = nmShared.nmGridHeaderOrientation.Vertical;
             this.grdOutput.HeaderStyle = nmShared.nmGridHeaderStyle.Both;
             ((Control)this.grdOutput).Location = new System.Drawing.Point(337, 0);
             this.grdOutput.Maxs = null;
@@ -565,7 +565,7 @@ namespace nmGridProtocol
             this.grdInput.GridFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdInput.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdInput.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdInput.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
+            this.grdInput.HeaderOrientation = nmShared.nmGridHeaderOrientation.Vertical;
             this.grdInput.HeaderStyle = nmShared.nmGridHeaderStyle.Both;
             ((Control)this.grdInput).Location = new System.Drawing.Point(0, 0);
             this.grdInput.Maxs = null;

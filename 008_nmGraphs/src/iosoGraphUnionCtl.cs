@@ -72,13 +72,14 @@ namespace nmGraphs
                 chart.GraphIndex = i;
                 Panel panel = new Panel();
                 panel.Name = "pnlGraph" + (i + 1);
-                panel.Padding = new Padding(1);
+                panel.Padding = new Padding(2);
                 panel.Controls.Add(chart);
                 Controls.Add(panel);
                 _panels[i] = panel;
                 _charts[i] = chart;
 
                 int index = i;
+                panel.Paint += (s, e) => PaintBorder(e.Graphics, index);
                 chart.Click += (s, e) => SelectedIndex = index;
                 chart.Enter += (s, e) => SelectedIndex = index;
                 chart.OnShowFilter += s => { if (OnShowFilter != null) OnShowFilter(this); };
@@ -207,20 +208,24 @@ namespace nmGraphs
 
         void UpdateBorders()
         {
-            for (int i = 0; i < ChartCount; i++)
-                _panels[i].BackColor = (i == _selectedIndex && ActiveChartCount > 1) ? SelectedBorderColor : BackColor;
+            foreach (Panel panel in _panels)
+                panel.Invalidate();
+        }
+
+        /// <summary>The selected chart is framed when more than one is shown.</summary>
+        void PaintBorder(Graphics g, int index)
+        {
+            if (index != _selectedIndex || ActiveChartCount <= 1)
+                return;
+            Rectangle r = _panels[index].ClientRectangle;
+            using (Pen pen = new Pen(SelectedBorderColor, 2))
+                g.DrawRectangle(pen, r.X + 1, r.Y + 1, r.Width - 2, r.Height - 2);
         }
 
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
             ArrangeCharts();
-        }
-
-        protected override void OnBackColorChanged(EventArgs e)
-        {
-            base.OnBackColorChanged(e);
-            UpdateBorders();
         }
 
         #endregion
@@ -316,12 +321,6 @@ namespace nmGraphs
         {
             if (Selected.m_GraphSettings != null)
                 Selected.SetGraphSettings(Selected.m_GraphSettings);
-        }
-
-        public void RaiseSettingChanged(string name)
-        {
-            if (SettingChanged != null)
-                SettingChanged(this, name);
         }
 
         #endregion

@@ -28,7 +28,7 @@ namespace nmMathParser
   // комбинированный - с правой коробкой;
   // для формулы - без границ, это окно не возникает;
   // для выражения.
-  public enum MathParserUIMode { cmboMode, bundMode, frmlMode };
+  public enum MathParserUIMode { cmboMode, bundMode, frmlMode, ModeFormula = frmlMode, mpuimEditor = bundMode }; // The names after frmlMode: those that nmTaskSetting uses.
 
   public class nmMathParserUI : System.Windows.Forms.UserControl
   {

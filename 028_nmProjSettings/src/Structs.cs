@@ -10,7 +10,6 @@ using nmProjSettings.plugins.PYTHON;
 using nmProjSettings.plugins.КОМПАС3D;
 
 using Microsoft.Vbe.Interop;
-using nmChart;
 using System.Xml.Serialization;
 
 namespace nmProjSettings

@@ -16,7 +16,7 @@ namespace nmProjSettings
            
             {
                 // Must stay the first CAD entry, since SetFixedKompasCAD selects index 0.
-                var sw_record = new sw_record(nmProjInfo.nmModelTypeGuides.KOMPAS3DModel, "КОМПАС-3D", "KOMPAS-3D part and assembly files (*.m3d, *.a3d)|*.m3d;*.a3d");
+                var sw_record = new nmProjSettings.sw_record(nmProjInfo.nmModelTypeGuides.KOMPAS3DModel, "КОМПАС-3D", "KOMPAS-3D part and assembly files (*.m3d, *.a3d)|*.m3d;*.a3d");
                 sw_record.IsSupportPARASOLID = false;
                 sw_record.IsSupportC3D = true;
                 this.cbCADType.Items.Add(sw_record);
@@ -28,11 +28,11 @@ namespace nmProjSettings
 
             {
                 //  Варианты CAD - если есть КАПИ 17
-                var t17 = lornetroCAPIModelLibrary.CadTFlexModelType17;
-                if (lornetroCAPIModelLibrary.IsCAPIModel(t17))
+                var t17 = iosoCAPIModelLibrary.CadTFlexModelType17;
+                if (iosoCAPIModelLibrary.IsCAPIModel(t17))
                 {
-                    var d = lornetroCAPIModelLibrary.GetDescData(t17);
-                    var sw_record = new sw_record(t17, d.SoftName, d.install_prj_format);                    
+                    var d = iosoCAPIModelLibrary.GetDescData(t17);
+                    var sw_record = new nmProjSettings.sw_record(t17, d.SoftName, d.install_prj_format);                    
                     sw_record.IsSupportC3D = false;
                     this.cbCADType.Items.Add(sw_record);
                 }       
@@ -44,7 +44,7 @@ namespace nmProjSettings
             {
                 
                 
-                var sw_record = new sw_record(
+                var sw_record = new nmProjSettings.sw_record(
                     nmProjInfo.nmModelTypeGuides.flowVisionModel,
                     "FlowVision",
                     nmMUI.nmMUISupport.cs_nmProjSettings_ProjDataFileFVProjectFilter);
@@ -59,10 +59,10 @@ namespace nmProjSettings
             }
             {
                 var t17 = Guid.Parse("1f91587a-f130-458f-bfc1-08002be10318");
-                if (lornetroCAPIModelLibrary.IsCAPIModel(t17))
+                if (iosoCAPIModelLibrary.IsCAPIModel(t17))
                 {
-                    var d = lornetroCAPIModelLibrary.GetDescData(t17);
-                    var sw_record = new sw_record(t17, d.SoftName, d.install_prj_format);
+                    var d = iosoCAPIModelLibrary.GetDescData(t17);
+                    var sw_record = new nmProjSettings.sw_record(t17, d.SoftName, d.install_prj_format);
                     // Every format flag is cleared first so that C3D is the only format this CAE
                     // type offers.
                     sw_record.SetAllSupportToFalse();
@@ -212,7 +212,7 @@ namespace nmProjSettings
 
         private void pbGetCADFile_Click(object sender, EventArgs e)
         {
-            var sw_record =  (sw_record)this.cbCADType.SelectedItem;
+            var sw_record =  (nmProjSettings.sw_record)this.cbCADType.SelectedItem;
             this.picBoxCAD.BringToFront();
 
             openFileDialog.InitialDirectory = string.IsNullOrEmpty(_CADProjectPAth) ? "" : Path.GetDirectoryName(_CADProjectPAth);
@@ -234,7 +234,7 @@ namespace nmProjSettings
         private void pbGetCAEFile_Click(object sender, EventArgs e)
         {   
 
-            var sw_record    = (sw_record)this.cbCAEType.SelectedItem;
+            var sw_record    = (nmProjSettings.sw_record)this.cbCAEType.SelectedItem;
             this.picBoxFV.BringToFront();
 
             openFileDialog.InitialDirectory = string.IsNullOrEmpty(_CAEProjectPAth) ? "" : Path.GetDirectoryName(_CAEProjectPAth);
@@ -260,7 +260,7 @@ namespace nmProjSettings
 
             // Input files are listed only for Connection API projects. For other CAE types the
             // combo is emptied and hidden.
-            if (this.CAE_Type == nmModelTypeGuides.ConnectionAPIModel || lornetroCAPIModelLibrary.IsCAPIModel(CAE_Type))
+            if (this.CAE_Type == nmModelTypeGuides.ConnectionAPIModel || iosoCAPIModelLibrary.IsCAPIModel(CAE_Type))
             {
                 var desc = DescData.Load(_CAEProjectPAth);
 
@@ -364,7 +364,7 @@ namespace nmProjSettings
         private void cbCADType_SelectedIndexChanged(object sender, EventArgs e)
         {
            
-            var sw_record = (sw_record)(this.cbCADType.SelectedItem);
+            var sw_record = (nmProjSettings.sw_record)(this.cbCADType.SelectedItem);
             SetRadioByCad_recodr();                
             // A new CAD type has a different file filter, so the previously chosen file is
             // dropped.
@@ -378,7 +378,7 @@ namespace nmProjSettings
         private void cbCAEType_SelectedIndexChanged(object sender, EventArgs e)
         {
             SetRadioByCad_recodr();
-            var sw_record = (sw_record)(this.cbCAEType.SelectedItem);
+            var sw_record = (nmProjSettings.sw_record)(this.cbCAEType.SelectedItem);
 
             // The CAE path is reset and the input-file list is hidden until a project of the new
             // type is chosen.
@@ -409,9 +409,9 @@ namespace nmProjSettings
                 Process.Start(desc_proc);
             }
 
-            if(lornetroCAPIModelLibrary.IsCAPIModel(CAE_Type))
+            if(iosoCAPIModelLibrary.IsCAPIModel(CAE_Type))
             {
-                var desk = lornetroCAPIModelLibrary.GetDescData(CAE_Type);
+                var desk = iosoCAPIModelLibrary.GetDescData(CAE_Type);
                 var ext = Path.GetExtension(CAEProjectPath);
                 // For a .desc file, the ProjectFile stored in it replaces the one from the library
                 // description before the project is opened.
@@ -437,7 +437,7 @@ namespace nmProjSettings
             if(CAD_Type!= nmProjInfo.nmModelTypeGuides.KOMPAS3DModel)
             {
               
-                var sw_record  = (sw_record)(this.cbCADType.SelectedItem);
+                var sw_record  = (nmProjSettings.sw_record)(this.cbCADType.SelectedItem);
                 MessageBox.Show(this, "Не установлено ПО " + sw_record._name, "Ошибка запуска CAD", MessageBoxButtons.OK);
                 return;
             }

@@ -432,10 +432,10 @@ namespace nmProjSettings
 							// "D:\m\wing.amdl" gives "wing".
 							if (String.Compare(scheme, ".amdl", true) == 0)
 							{
-								lornetroApproximationModelClient Client = new lornetroApproximationModelClient();
+								iosoApproximationModelClient Client = new iosoApproximationModelClient();
 
 								dfApproximationModel.Text = Client.ModelPath = dfModelLocalPath.Text;
-								dfModelLocalPath.Text = lornetroApproximationModelClient.ApproximatorExeFile;
+								dfModelLocalPath.Text = iosoApproximationModelClient.ApproximatorExeFile;
 								dfModelRunKeys.Text = Client.RunKeys;
 								ModelExeRunType = nmFileExeRunType.nmctNeedUserLogon;
 								dfModelName.Text = Path.GetFileNameWithoutExtension(Client.ModelPath);

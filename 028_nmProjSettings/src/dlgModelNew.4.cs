@@ -23,18 +23,18 @@ namespace nmProjSettings
 		/// Maps the check box to the approximation mode: checked means Offline, unchecked means
 		/// Online. The setter treats any value other than Offline as Online.
 		/// </summary>
-		public nmProjInfo.lornetroApproximationModelClient.CalcModes ApproximationModelMode 
+		public nmProjInfo.iosoApproximationModelClient.CalcModes ApproximationModelMode 
 		{
 			get
 			{
 				if(chbxApproximationModelMode.Checked == false)
-					return nmProjInfo.lornetroApproximationModelClient.CalcModes.Online;
+					return nmProjInfo.iosoApproximationModelClient.CalcModes.Online;
 				else
-					return nmProjInfo.lornetroApproximationModelClient.CalcModes.Offline;
+					return nmProjInfo.iosoApproximationModelClient.CalcModes.Offline;
 			}
 			set
 			{
-				if(nmProjInfo.lornetroApproximationModelClient.CalcModes.Offline == value)
+				if(nmProjInfo.iosoApproximationModelClient.CalcModes.Offline == value)
 					chbxApproximationModelMode.Checked = true;
 				else
 					chbxApproximationModelMode.Checked = false;
@@ -164,7 +164,7 @@ namespace nmProjSettings
 
 			// This is a separate if, not part of the chain above, so a type that also counts as a
 			// CAPI model still has these settings applied after its own branch.
-			if(ModelType == nmProjInfo.nmModelTypeGuides.ConnectionAPIModel || nmProjInfo.lornetroCAPIModelLibrary.IsCAPIModel(ModelType))
+			if(ModelType == nmProjInfo.nmModelTypeGuides.ConnectionAPIModel || nmProjInfo.iosoCAPIModelLibrary.IsCAPIModel(ModelType))
 			{
 				cmbModelExeRunType.Enabled = !bIsUsedApproximationModel && !bMXML && !bACFG;
 				dfModelRunKeys.Enabled = false;
@@ -507,12 +507,12 @@ namespace nmProjSettings
 						ModelLocalPath = p.FilePath;
 					}
 				}
-				else if(selTag == nmModelTypeGuides.ConnectionAPIModel || nmProjInfo.lornetroCAPIModelLibrary.IsCAPIModel(selTag))
+				else if(selTag == nmModelTypeGuides.ConnectionAPIModel || nmProjInfo.iosoCAPIModelLibrary.IsCAPIModel(selTag))
 				{
-					if(nmProjInfo.lornetroCAPIModelLibrary.IsCAPIModel(selTag))
+					if(nmProjInfo.iosoCAPIModelLibrary.IsCAPIModel(selTag))
 					{
-						ModelDescription = nmProjInfo.lornetroCAPIModelLibrary.GetDescription(selTag);
-						ModelName = nmProjInfo.lornetroCAPIModelLibrary.GetCaption(selTag);
+						ModelDescription = nmProjInfo.iosoCAPIModelLibrary.GetDescription(selTag);
+						ModelName = nmProjInfo.iosoCAPIModelLibrary.GetCaption(selTag);
 					}
 					else
 					{

@@ -6,7 +6,6 @@ using nmNetworkTools;
 using nmProjInfo;
 using nmTextView;
 using nmOptimizerLib;
-using nmThreadCore;
 using nmWinControls;
 using nmMUI;
 using System.IO;
@@ -465,8 +464,8 @@ namespace nmProjSettings
                 return nmMUISupport.csModelNewBashModelCaption;
             if (gdModelType == nmProjInfo.nmModelTypeGuides.ConnectionAPIModel)
                 return nmMUISupport.csModelNewConnectionAPICaption;
-            if (nmProjInfo.lornetroCAPIModelLibrary.IsCAPIModel(gdModelType))
-                return nmProjInfo.lornetroCAPIModelLibrary.GetCaption(gdModelType);
+            if (nmProjInfo.iosoCAPIModelLibrary.IsCAPIModel(gdModelType))
+                return nmProjInfo.iosoCAPIModelLibrary.GetCaption(gdModelType);
 
             return "неизвестная модель";
         }
@@ -529,7 +528,7 @@ namespace nmProjSettings
                 }
                 if (sProfileSettingsStrArray.Length > 21)
                 {
-                    ApproximationModelMode = (lornetroApproximationModelClient.CalcModes)Convert.ToInt32(sProfileSettingsStrArray[21]);
+                    ApproximationModelMode = (iosoApproximationModelClient.CalcModes)Convert.ToInt32(sProfileSettingsStrArray[21]);
                 }
             }
             catch (Exception)
@@ -753,7 +752,7 @@ namespace nmProjSettings
         /// throws. Setting SelectedItem raises SelectedIndexChanged, which assigns this property
         /// again. The equality check at the top stops that loop.
         /// </summary>
-        public nmProjInfo.lornetroAgentModelManagerInfo ModelManager
+        public nmProjInfo.iosoAgentModelManagerInfo ModelManager
         {
             get
             {
@@ -765,7 +764,7 @@ namespace nmProjSettings
                     return;
 
                 this._modelManager = value;
-                foreach (nmProjInfo.lornetroAgentModelManagerInfo modelManager in this.cmbModelManagement.Items)
+                foreach (nmProjInfo.iosoAgentModelManagerInfo modelManager in this.cmbModelManagement.Items)
                 {
                     if (string.Compare(this._modelManager.Name, modelManager.Name, true) == 0)
                     {                        
@@ -820,9 +819,9 @@ namespace nmProjSettings
         /// Properties onto it. Returns null and leaves the selection unchanged when no name
         /// matches.
         /// </summary>
-        private nmProjInfo.lornetroAgentModelManagerInfo cmbModelManagementSelect(nmProjInfo.lornetroAgentModelManagerInfo modelManager)
+        private nmProjInfo.iosoAgentModelManagerInfo cmbModelManagementSelect(nmProjInfo.iosoAgentModelManagerInfo modelManager)
         {
-            foreach (nmProjInfo.lornetroAgentModelManagerInfo mm in this.cmbModelManagement.Items)
+            foreach (nmProjInfo.iosoAgentModelManagerInfo mm in this.cmbModelManagement.Items)
             {
                 if (string.Compare(modelManager.Name, mm.Name, true) == 0)
                 {
@@ -840,7 +839,7 @@ namespace nmProjSettings
         /// </summary>
         private void cmbModelManagement_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.ModelManager = (nmProjInfo.lornetroAgentModelManagerInfo)this.cmbModelManagement.SelectedItem;
+            this.ModelManager = (nmProjInfo.iosoAgentModelManagerInfo)this.cmbModelManagement.SelectedItem;
             this.pbModelManagement.Enabled = this.ModelManager.Name != "General";
         }
 
@@ -851,8 +850,8 @@ namespace nmProjSettings
         /// </summary>
         private void pbModelManagement_Click(object sender, EventArgs e)
         {
-            nmProjInfo.lornetroAgentModelManagerInfo modelManager = (nmProjInfo.lornetroAgentModelManagerInfo)this.cmbModelManagement.SelectedItem;
-            nmProjInfo.lornetroAgentModelManagerInfo.Locale lcl = modelManager.CurrentLocale;
+            nmProjInfo.iosoAgentModelManagerInfo modelManager = (nmProjInfo.iosoAgentModelManagerInfo)this.cmbModelManagement.SelectedItem;
+            nmProjInfo.iosoAgentModelManagerInfo.Locale lcl = modelManager.CurrentLocale;
             if (null == lcl || string.IsNullOrWhiteSpace(lcl.Template))
                 return;
 

@@ -209,7 +209,7 @@ namespace nmProjSettings
         /// <summary>
         /// Менеджер моделей по умолчанию (GENERAL)
         /// </summary>
-        private nmProjInfo.lornetroAgentModelManagerInfo _modelManager = null;
+        private nmProjInfo.iosoAgentModelManagerInfo _modelManager = null;
 
         /// <summary>
         /// Подключение
@@ -316,7 +316,7 @@ namespace nmProjSettings
 
             // Runs last, after the removals, so library model types are added to the trimmed list
             // and to _standartItems.
-            nmProjInfo.lornetroCAPIModelLibrary.UpdateModelNewListViewFromMdlLib(ref lvModelTypes, ref _standartItems);
+            nmProjInfo.iosoCAPIModelLibrary.UpdateModelNewListViewFromMdlLib(ref lvModelTypes, ref _standartItems);
         }
 
         /// <summary>
@@ -327,7 +327,7 @@ namespace nmProjSettings
         { 
             cmbModelManagement.Items.Clear();
 
-            nmProjInfo.lornetroAgentModelManagerInfo defManager = nmProjInfo.lornetroAgentModelManagerInfo.CreateGeneral();
+            nmProjInfo.iosoAgentModelManagerInfo defManager = nmProjInfo.iosoAgentModelManagerInfo.CreateGeneral();
             cmbModelManagement.Items.Add(defManager);
             
             // The current manager is added only when its name differs from the general one, so the
@@ -376,9 +376,9 @@ namespace nmProjSettings
 
             // Library model types are grouped by their soft-type flags: Item1 means CAD, Item2
             // means CAE, and if neither is set the type falls through to the general model group.
-            if (nmProjInfo.lornetroCAPIModelLibrary.IsCAPIModel(id))
+            if (nmProjInfo.iosoCAPIModelLibrary.IsCAPIModel(id))
             {
-                var softtype = nmProjInfo.lornetroCAPIModelLibrary.GetSoftType(id);
+                var softtype = nmProjInfo.iosoCAPIModelLibrary.GetSoftType(id);
                 if(softtype.Item1) 
                     return grpCAD;
                 else if(softtype.Item2)

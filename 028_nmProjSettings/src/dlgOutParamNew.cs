@@ -6,7 +6,6 @@ using System.Data;
 using System.Drawing;
 using nmSharedConst;
 using nmProjInfo;
-using nmChart;
 using nmShared;
 using nmTextView;
 

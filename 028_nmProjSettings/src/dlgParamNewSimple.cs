@@ -1294,7 +1294,7 @@ namespace nmProjSettings
                         default_value = "0";
                     }
                     else if (m_nmmiCur.ModelTypeGuid == nmModelTypeGuides.ConnectionAPIModel
-                        || nmProjInfo.lornetroCAPIModelLibrary.IsCAPIModel(m_nmmiCur.ModelTypeGuid)
+                        || nmProjInfo.iosoCAPIModelLibrary.IsCAPIModel(m_nmmiCur.ModelTypeGuid)
                         )
                     {
                         default_value = GetConnectionAPIDefValue();

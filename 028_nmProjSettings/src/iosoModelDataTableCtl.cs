@@ -42,7 +42,7 @@ namespace nmProjSettings
             public bool isFile { get { return Tag is nmDataFileInfo; } }
             public nmDataFileInfo asFile { get { return Tag as nmDataFileInfo; } }
             public bool isArray { get { return Tag is nmArrayInfo; } }
-            public bool isTaskSynParam { get { return Tag is nmTaskParamInfo; } }
+            public bool isTaskSynParam { get { return Tag is nmSyntheticTaskParamInfo; } }
 
             public override string ToString()
             {

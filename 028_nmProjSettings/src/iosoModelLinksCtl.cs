@@ -12,7 +12,6 @@ namespace nmProjSettings
 	using System.Timers;
 	using nmProjInfo;
 	using nmSharedConst;
-	using nmChart;
 	using nmShared;
 	using nmMUI;
 

@@ -1,4 +1,5 @@
 using System;
+using nmShared;
 using System.Collections.Generic;
 using System.Text;
 using System.Drawing;

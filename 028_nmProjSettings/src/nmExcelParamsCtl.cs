@@ -8,9 +8,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-using nmTaskSetting;
 using nmShared;
-using nmThreadCore;
 using System.IO;
 using nmWinControls;
 using nmProjInfo;

@@ -719,7 +719,6 @@ namespace nmProjSettings
         }
 
         // Событие осуществляет запрос на возможность добавления параметра в список.
-        public delegate bool BeforeAddParamEventHandler(nmProjInfo.nmDataFileInfo nmdfi, nmProjInfo.nmFileParamInfo fpiNew);
         public event BeforeAddParamEventHandler hBeforeAddParam;
 
         /// <summary>
@@ -733,7 +732,6 @@ namespace nmProjSettings
         }
 
         // Событие, оповещающее внешний объект об окончательном добавлении параметра.
-        public delegate void AfterAddParamEventHandler(nmProjInfo.nmDataFileInfo nmdfi, nmProjInfo.nmFileParamInfo fpiNew);
         public event AfterAddParamEventHandler hAfterAddParam;
 
         public void RaiseAfterAddParam(nmProjInfo.nmDataFileInfo nmdfi, nmProjInfo.nmFileParamInfo fpiNew)
@@ -744,7 +742,6 @@ namespace nmProjSettings
             }
         }
 
-        public delegate bool BeforeRemoveParamsEventHandler(nmProjInfo.nmDataFileInfo nmdfi);
         public event BeforeRemoveParamsEventHandler hBeforeRemoveParams;
 
         /// <summary>
@@ -755,7 +752,6 @@ namespace nmProjSettings
             return hBeforeRemoveParams == null || (bool)nmShared.MTDelegate.Invoke(hBeforeRemoveParams, nmdfi);
         }
 
-        public delegate bool BeforeAddParamsEventHandler(nmProjInfo.nmDataFileInfo nmdfi);
         public event BeforeAddParamsEventHandler hBeforeAddParams;
 
         /// <summary>
@@ -767,7 +763,6 @@ namespace nmProjSettings
         }
 		  
         // Событие осуществляет запрос на возможность удаления параметра из списка.
-        public delegate bool BeforeRemoveParamEventHandler(nmProjInfo.nmDataFileInfo nmdfi, nmProjInfo.nmFileParamInfo fpiRemove);
         public event BeforeRemoveParamEventHandler hBeforeRemoveParam;
 
         /// <summary>
@@ -779,7 +774,6 @@ namespace nmProjSettings
         }
 
         // Событие, оповещающее внешний объект об окончательном удалении параметра.
-        public delegate void AfterRemoveParamEventHandler(nmProjInfo.nmDataFileInfo nmdfi, nmProjInfo.nmFileParamInfo fpiRemove, bool bSkipUpdate);
         public event AfterRemoveParamEventHandler hAfterRemoveParam;
 
         public void RaiseAfterRemoveParam(nmProjInfo.nmDataFileInfo nmdfi, nmProjInfo.nmFileParamInfo fpiRemove, bool bSkipUpdate)

@@ -13,6 +13,7 @@ using nmNetworkTools;
 using nmShared;
 using nmProjInfo;
 using nmSharedConst;
+using static nmProjSettings.nmProjectChart;
 
 namespace nmProjSettings
 {

@@ -5,6 +5,7 @@ using nmMUI;
 using nmNetworkTools;
 using nmProjInfo;
 using nmShared;
+using static nmProjSettings.nmTransferLinkEditor;
 using nmWinControls;
 using ScintillaNET;
 using System;

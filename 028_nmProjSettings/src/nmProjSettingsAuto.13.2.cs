@@ -11,10 +11,12 @@ using System.Xml.Serialization;
 using Newtonsoft.Json;
 using nmShared;
 using nmProjInfo;
+using lornetroProjTemplateType = nmProjInfo.iosoProjTemplateType;
+using lornetroProjTemplateTreeNodeTag = nmProjSettings.nmProjSettingsAuto.iosoProjTemplateTreeNodeTag;
+using lornetroProjTemplateHelper = nmProjInfo.iosoProjTemplateHelper;
 using nmSharedConst;
 using nmWinControls;
 using nmTextView;
-using nmChart;
 using nmGrid;
 using nmMUI;
 using ScintillaNET;
@@ -559,7 +561,7 @@ namespace nmProjSettings
         {
             if (this._curDragNode_trvMain == null || ((e.Button & MouseButtons.Right) != MouseButtons.Right)) return;
 
-            nmProjInfo.lornetroProjTemplateData prj = new nmProjInfo.lornetroProjTemplateData();
+            nmProjInfo.iosoProjTemplateData prj = new nmProjInfo.iosoProjTemplateData();
             prj.Source = "trvMain";
 
             TreeNode curNode = trvMain.SelectedNode;
@@ -647,7 +649,7 @@ namespace nmProjSettings
             if ((e.Button & MouseButtons.Right) != MouseButtons.Right) return;
             if (_curDragNode_trvTemplates == null) return;
 
-            nmProjInfo.lornetroProjTemplateData prj = new nmProjInfo.lornetroProjTemplateData();
+            nmProjInfo.iosoProjTemplateData prj = new nmProjInfo.iosoProjTemplateData();
             prj.Source = "trvTemplates";
 
             if (_curDragNode_trvTemplates.Tag != null)

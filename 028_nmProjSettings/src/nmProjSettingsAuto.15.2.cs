@@ -4,6 +4,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using nmMUI;
 using nmProjInfo;
+using lornetroProjTemplateType = nmProjInfo.iosoProjTemplateType;
+using lornetroProjTemplateTreeNodeTag = nmProjSettings.nmProjSettingsAuto.iosoProjTemplateTreeNodeTag;
+using lornetroProjTemplateHelper = nmProjInfo.iosoProjTemplateHelper;
+using lornetroProjTemplate = nmProjInfo.iosoProjTemplate;
+using lornetroProjParamsGridCtl = nmProjSettings.iosoProjParamsGridCtl;
+using lornetroProjTemplateTreeNode = nmProjInfo.iosoProjTemplateTreeNode;
 using nmShared;
 using nmSharedConst;
 using nmWinControls;
@@ -85,7 +91,7 @@ namespace nmProjSettings
                         nmTvModelIcon.ciImgIndexBash == imgIndex ||
                         nmTvModelIcon.ciImgIndexPython == imgIndex ||
                         nmTvModelIcon.ciImgIndexConnectionAPI == imgIndex ||
-                        lornetroCAPIModelLibrary.IsCAPIModelMainIndex(imgIndex))
+                        iosoCAPIModelLibrary.IsCAPIModelMainIndex(imgIndex))
                         pttn.Info.Type = lornetroProjTemplateType.TaskSet;
                     else if (nmTvModelIcon.ciImgIndexFileExe == imgIndex) pttn.Info.Type = lornetroProjTemplateType.ProcFile;
                     else if (nmTvModelIcon.ciImgIndexFileDatIn == imgIndex || nmTvModelIcon.ciImgIndexDataFileGeomIn == imgIndex) pttn.Info.Type = lornetroProjTemplateType.DataIn;
@@ -340,7 +346,7 @@ namespace nmProjSettings
             try
             {
                 TreeNode node = null;
-                nmProjInfo.lornetroProjTemplateType type = lornetroProjTemplateType.None;
+                nmProjInfo.iosoProjTemplateType type = lornetroProjTemplateType.None;
                 // A single imported model becomes a TaskSet template named and iconed after the
                 // model; several models become a Project template with a name prefix and the root
                 // icon. A null node means the create step was cancelled, so nothing is inserted.
@@ -439,7 +445,7 @@ namespace nmProjSettings
             // does not mark the project dirty.
             if (_projInfoUpdateLoaded) return;
             m_ProjInfo.CoresLoadMode = cbxCoreLoadModeAdaptive.Checked ? nmProjInfo.CoresLoadModes.Adaptive : nmProjInfo.CoresLoadModes.Fixed;
-            SetDirty((nmProjInfoCls.DirtyFlags)(int)lornetroControlDirtyFlags.Project);
+            SetDirty(nmProjInfoCls.DirtyFlags.Other);
             FireProjInfoChanged();
         }
         public void ShowCPUSettingsPage()

@@ -10,7 +10,6 @@ using nmShared;
 using nmProjInfo;
 
 
-using nmThreadCore;
 
 using nmGrid;
 using nmSharedConst;

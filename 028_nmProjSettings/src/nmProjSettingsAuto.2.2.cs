@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Soap;
 using System.Drawing;
-using nmChart;
 using nmGrid;
 
 using nmMUI;
@@ -153,7 +152,7 @@ namespace nmProjSettings
             ExcelEditor.hBeforeAddParams += new BeforeAddParamsEventHandler(SWEditor_hBeforeAddParams);
             ExcelEditor.hBeforeRemoveParams += new BeforeRemoveParamsEventHandler(SWEditor_hBeforeRemoveParams);
             ExcelEditor.hBeforeAddDataFile += new BeforeAddDataFileEventHandler(SWEditor_hBeforeAddDataFile);
-            ExcelEditor.hBeforeChangeOrRemoveDataFile += new nmProjInfo.BeforeChangeOrRemoveDataFileEventHandler(this.ExcelEditor_hBeforeChangeOrRemoveDataFile);
+            ExcelEditor.hBeforeChangeOrRemoveDataFile += new BeforeChangeOrRemoveDataFileEventHandler(this.ExcelEditor_hBeforeChangeOrRemoveDataFile);
 
             #endregion
 

@@ -10,7 +10,6 @@ using System.Threading;
 using nmShared;
 using nmSharedConst;
 using nmGrid;
-using nmChart;
 using nmProjInfo;
 using nmProjSettings.plm;
 using nmProjSettings.plugins.PYTHON;

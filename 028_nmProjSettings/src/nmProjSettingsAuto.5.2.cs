@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 
-using nmThreadCore;
 using nmNetworkTools;
 
 using nmMUI;

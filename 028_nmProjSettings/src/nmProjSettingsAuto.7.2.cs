@@ -18,6 +18,7 @@ using nmSharedConst;
 using nmNetworkTools;
 using nmWinControls;
 using nmGrid;
+using nmTextView;
 using nmMUISupport = nmMUI.nmMUISupport;
 using nmProjSettings.plugins.SSH;
 using nmProjSettings.plugins.MATLAB;
@@ -26,7 +27,6 @@ using nmProjSettings.plugins.КОМПАС3D;
 using nmProjSettings.plugins.PYTHON;
 using System.Net.Security;
 using System.Threading;
-using nmThreadCore;
 using nmProjSettings.plugins.ModelConnectionAPI;
 using nmProjSettings.plugins.Flow3D;
 

@@ -531,7 +531,7 @@ namespace nmProjSettings
             // Connection API models and library-registered CAPI models share one editor, and the
             // text view is not synced for them.
             if (nmModelTypeGuides.ConnectionAPIModel == mi.ModelTypeGuid ||
-                lornetroCAPIModelLibrary.IsCAPIModel(mi.ModelTypeGuid))
+                iosoCAPIModelLibrary.IsCAPIModel(mi.ModelTypeGuid))
             {
                 SelectParamCurrentConnectModelAPI();
                 return;

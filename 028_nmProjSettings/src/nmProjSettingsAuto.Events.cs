@@ -586,7 +586,7 @@ namespace nmProjSettings
                         return;
                     }
                     else if (nmProjInfo.nmModelTypeGuides.ConnectionAPIModel == mi.ModelTypeGuid ||
-                             nmProjInfo.lornetroCAPIModelLibrary.IsCAPIModel(mi.ModelTypeGuid))
+                             nmProjInfo.iosoCAPIModelLibrary.IsCAPIModel(mi.ModelTypeGuid))
                     {
                         SetCurrentProjectDataEditor_ConnectionAPI(nd, mi);
                         return;

@@ -11,8 +11,6 @@ using ScintillaNET;
 using iosoLog;
 using nmNetworkTools;
 using nmOptimizerLib;
-using nmTaskSetting;
-using nmThreadCore;
 using nmShared2;
 using nmProjSettings.plugins;
 using nmProjSettings.plugins.FlowVision;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using nmChart;
 using nmProjInfo;
 using ModelsLoops = nmProjSettings;
 

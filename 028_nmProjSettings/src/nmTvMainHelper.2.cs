@@ -1,5 +1,6 @@
 using nmMUI;
 using nmProjInfo;
+using lornetroProjTemplateType = nmProjInfo.iosoProjTemplateType;
 using nmShared;
 using nmSharedConst;
 using System;
@@ -940,7 +941,7 @@ namespace nmProjSettings
                     || nmTvModelIcon.ciImgIndexModelANSYSLinux == nd.ImageIndex
                     || nmTvModelIcon.ciImgIndexModelANSYS == nd.ImageIndex
                     || nmTvModelIcon.ciImgIndexConnectionAPI == nd.ImageIndex
-                    || nmProjInfo.lornetroCAPIModelLibrary.IsCAPIModelMainIndex(nd.ImageIndex)
+                    || nmProjInfo.iosoCAPIModelLibrary.IsCAPIModelMainIndex(nd.ImageIndex)
                     )
                 {
                     return true;

@@ -17,7 +17,8 @@ namespace nmProjInfo
     public enum CoresLoadModes
     {
         Standart = 0,
-        Adaptive = 1
+        Adaptive = 1,
+        Fixed = Standart, adaptive = Adaptive // The same values under the names that nmProjSettings uses.
     }
 
     public enum CheckNewParamNameResult
@@ -26,6 +27,7 @@ namespace nmProjInfo
         InParam = 1,
         OutParam = 2,
         SynParam = 3,
-        Error = 4
+        Error = 4,
+        COMMON = NotExists, Unique = NotExists // The same values under the names that nmProjSettings uses.
     }
 }

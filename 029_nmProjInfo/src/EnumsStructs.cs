@@ -12,13 +12,15 @@ namespace nmProjInfo
         unknown = 0,
         input = 1,
         output = 2,
-        report = 3
+        report = 3,
+        level_0 = input, level_1 = output // The same values under the names that nmProjSettings uses.
     }
 
     public enum data_format
     {
         double_type = 0,
-        string_type = 1
+        string_type = 1,
+        tb_none = 2 // Values that nmProjSettings uses.
     }
 
     /// <summary>
@@ -51,7 +53,9 @@ namespace nmProjInfo
         ExeFile = 3,
         InputFile = 4,
         OutputFile = 5,
-        Group = 6 // a folder node of the template tree
+        Group = 6, // a folder node of the template tree
+        standart = 10, standard2 = 11, standard2MultiSolve = 12, CAEOne = 13, OptiSpace = 14, ittConnection = 15,
+        ittNone = None, Default = None, lornetroProject = Project, frmNuMetaDox = Project, All = Project, TaskSet = Models, nmModelInfo = Models, ittModel = Models, Server = Models, prjTemplateTypeAgent = Models, ProcFile = ExeFile, nmFileExeInfo = ExeFile, ittStartupParams = ExeFile, DataIn = InputFile, nmDataFileInfoDatIn = InputFile, ittInput = InputFile, DataOut = OutputFile, nmDataFileInfoDatOut = OutputFile, ittOutput = OutputFile, plm = Group, nmptxtMixed = Group // The same values under the names that nmProjSettings uses.
     }
 
     [Serializable]
@@ -143,7 +147,8 @@ namespace nmProjInfo
         Plm = 1,
         PlmIoso = 2,
         PlmIosoVals = 3,
-        PlmIosoValsEdit = 4
+        PlmIosoValsEdit = 4,
+        PlmTableDone = PlmIoso // The names that nmTaskSetting uses.
     }
     public enum nmMarkAbnormalPoint
     {
@@ -198,7 +203,8 @@ namespace nmProjInfo
         AlreadyRuning,
         RunToEveryCall,
         RunToFirstCall,
-        Terminal = RunToEveryCall // The same values under the names that other callers use.
+        Terminal = RunToEveryCall, // The same values under the names that other callers use.
+        exrtCMD = RunToEveryCall, CosoleIO = RunToEveryCall, Local = RunToEveryCall, LocalFile = RunToEveryCall, OnFiles = RunToEveryCall, ExeOuter = RunToEveryCall, nmfertVisualStandart = RunToEveryCall, exrtCMDT = RunToFirstCall, ExeInner = RunToFirstCall, nmctNeedUserLogon = RunToFirstCall, manWaitSaveFiles = AlreadyRuning // The same values under the names that nmProjSettings uses.
     }
 
     /// <summary>
@@ -209,7 +215,9 @@ namespace nmProjInfo
     public enum nmModelCompletionSign
     {
         OutputDataFileUnlocking,
-        ProcessTermination
+        ProcessTermination,
+        manuallyly = 2,
+        waitAllFilesClosed = OutputDataFileUnlocking, ContinuationIfMessage = ProcessTermination // The same values under the names that nmProjSettings uses.
     }
 
     [Serializable, DefaultValueAttribute(nmFileType.In)]
@@ -217,7 +225,8 @@ namespace nmProjInfo
     {
         In,
         Out,
-        Transfer
+        Transfer,
+        DataFileIn = In, Input = In, nmFILE_IN = In, nmftInputFile = In, vtIn = In, Template = In, DataFileOut = Out, Output = Out, nmFILE_OUT = Out, vtOut = Out, DataFileTransfer = Transfer, nmFILE_TRANSFER = Transfer, Telegram = Transfer // The same values under the names that nmProjSettings uses.
     }
     [Serializable, DefaultValueAttribute(nmFileParamFormatType.String)]
     public enum nmFileParamFormatType
@@ -227,21 +236,29 @@ namespace nmProjInfo
         Exponential,
         String,
         NotSpecified, // no format type set
-        Double = Float // The same value under the name that the SDS converter uses.
+        Double = Float, // The same value under the name that the SDS converter uses.
+        MessageToPrj = 10, DateTime = 11, Matrix = 12,
+        INTEGER = Integer, Int = Integer, nmFPFT_Int = Integer, nmFileParamFormatTypeInt = Integer, nmFileParamFormatTypeInteger = Integer, nmInteger = Integer, nmTypeInt = Integer, nmfpfInteger = Integer, nppFormatTypeInteger = Integer, Number = Float, Real = Float, fptFloat = Float, nmDouble = Float, nmFPFT_Real = Float, nmFileParamFormatTypeFloat = Float, nmParamFormatFloat = Float, nmTypeFloat = Float, nmfpfReal = Float, nppFormatTypeFloat = Float, prfFloat = Float, tpReal = Float, VALUE = Float, nmFileParamFormatTypeExponential = Exponential, nppFormatTypeExponential = Exponential, Char = String, Text = String, UnicodeString = String, Dat_FormatType_Text = String, ffText = String, fptText = String, fvParamFormatTxt = String, nmFPFT_String = String, nmFileParamFormatTypeStr = String, nmFileParamFormatTypeString = String, nmTypeString = String, nmfpfString = String, nppFormatTypeText = String, paramPredefinedText = String, pformatText = String, prfString = String, text = String, Unknown = NotSpecified, ffUnknown = NotSpecified, prfUnknown = NotSpecified, tpNone = NotSpecified, Flexible = NotSpecified, pformatGeneral = NotSpecified, Const = NotSpecified, ConstFormat = NotSpecified, ffDatetime = DateTime, tpJuliDateTime = DateTime, nmfpftMatrix = Matrix, // The same values under the names that nmProjSettings uses.
+        Command = 20, Embedded = 21, FreeText = 22 // The names that nmTaskSetting uses.
     }
     [Serializable, DefaultValueAttribute(nmFileParamLinkType.Free)]
     public enum nmFileParamLinkType
     {
         Free,
         File,
-        None = Free // The same values under the names that other callers use.
+        None = Free, // The same values under the names that other callers use.
+        Integrator = 10,
+        LINK = File, nmpfltLinksTo = File, nppLinkMake = File, SERVER2SERVER = File, Sql = File, nppLinkBreak = Free, nmFileParamLinkTypeNone = Free, fparamLinkManual = Free, Value = Free, LINK_CONSTANT = Free, fvlntIntegrator = Integrator, // The same values under the names that nmProjSettings uses.
+        nmfplLinked = File, ReferensFromModelFilesFixedName = File // The names that nmTaskSetting uses.
     }
     [Serializable, DefaultValueAttribute(nmFileParamPosType.Free)]
     public enum nmFileParamPosType   
     {
         Free,
         Fixed,
-        Zero = Free // The same values under the names that other callers use.
+        Zero = Free, // The same values under the names that other callers use.
+        Line = 2, RefPoint = 3,
+        FixedField = Fixed, nmFileParamPosFixed = Fixed, nmFileParamPosTypeFixed = Fixed, nppFixed = Fixed, fparamPosByChar = Fixed, FileFromPos = Fixed, nmFPPT_ByPosition = Fixed, DELIMITER = Free, FreeField = Free, nmFileParamPosTypeFree = Free, nppDelim = Free, nmfppNameTab = Free, nmFPPT_ByName = Free, fpKey = Free, fppTable = Free, nmPosCustom = Free, nmPosExcelVal = Free, fprNone = Free, FileLine = Line, SpecifyLineNum = Line, fpLine = Line, fppLine = Line, nmfppLineNumber = Line, fppRefPoint = RefPoint, fprRefPoint = RefPoint // The same values under the names that nmProjSettings uses.
     }
     /// <summary>
     /// Implicit order puts Transfer between In and Out, unlike nmFileType where it comes last, so
@@ -255,14 +272,17 @@ namespace nmProjInfo
         Out,
         Real, // compared against by the grid and protocol helpers
         InFile = In, OutParamInDataFile = Transfer, OutFile = Out, // The same values under the names that other callers use.
-        Double = Real // The same values under the names that nmGraphs uses.
+        Double = Real, // The same values under the names that nmGraphs uses.
+        InFileLink = 10, TransferDestination = 11, Const = 12, nmFileParamTypeDef = 13, nmFileParamTypeLabel = 14, Parameter = 15,
+        FILEPARAM = In, IN = In, INPUTPARAM = In, INVAR = In, Input = In, SensParam = In, Special = In, Start = In, Variable = In, fparamTypeIn = In, fptInput = In, ftInput = In, fvpIn = In, inParam = In, ioso_in = In, nmFileParamIn = In, nmFileParamTypeIn = In, nmFileParamTypeInCal = In, nmFileParamTypeInParam = In, nmFileParamTypeOther = In, nmInput = In, nmInputParam = In, nmfptInput = In, nmptExternal = In, nppFileIn = In, OUT = Out, OUTVAR = Out, OutFileVar = Out, OutParam = Out, Output = Out, Refer = Out, Reference = Out, Responce = Out, fparamTypeOut = Out, fptOutput = Out, ftOutput = Out, fvpOut = Out, ioso_out = Out, nmFileParamOut = Out, nmFileParamTypeOut = Out, nmFileParamTypeOutCal = Out, nmFileParamTypeOutParam = Out, nmFileParamTypeOutput = Out, nmOutput = Out, nmOutputAvgScalarParam = Out, nmfptOutput = Out, nppFileOut = Out, outParam = Out, Inner = Transfer, TRANSFER = Transfer, TransferParam = Transfer, ftLoopBackTransfer = Transfer, nmFileParamTransfer = Transfer, nmTransfer = Transfer, nmptLinkedFrom = Transfer, fparamTypeInOut = Transfer, nppTransferLink = InFileLink, Constant = Const // The same values under the names that nmProjSettings uses.
     }
 
     [Serializable, DefaultValueAttribute(nmFileDeploymentType.fdtFile)]
     public enum nmFileDeploymentType
     {
         fdtFile,
-        fdtFolder
+        fdtFolder,
+        fdtSpesifiedFile = fdtFile // The same values under the names that nmProjSettings uses.
     }
 
     [Serializable, DefaultValueAttribute(nmDataFileFormat.dftStandart)]
@@ -274,7 +294,8 @@ namespace nmProjInfo
         dftStandartXML,
         dftPython,
         dftConnectionAPI,
-        Text = dftStandart // The same values under the names that other callers use.
+        Text = dftStandart, // The same values under the names that other callers use.
+        Ascii = dftStandart, ParamText = dftStandart, SIMPLE = dftStandart, TemplateText = dftStandart, nmDFF_TEXT = dftStandart, nmDataFileAscii = dftStandart, nmDataFileFormatStandart = dftStandart, Binary = dftStandart, Cplx = dftStandart, FVXML = dftFVXML, fvDT = dftFVXML, nmDFF_FVDT = dftFVXML, nmDataFileFormatFVXml = dftFVXML, FLOW3D = dftFLOW3DXML, Flow3d = dftFLOW3DXML, nmDataFileFormatFlow3DXml = dftFLOW3DXML, XML = dftStandartXML, Xml = dftStandartXML, iosoXML = dftStandartXML, nmDFF_XML = dftStandartXML, nmDataFileFormatXmlTempl = dftStandartXML, nmDataFileXml = dftStandartXML, dffPythonCodeParser = dftPython, fm_project = dftConnectionAPI, nmDataFileCorbaNative = dftConnectionAPI // The same values under the names that nmProjSettings uses.
     }
 
     #endregion
@@ -296,7 +317,9 @@ namespace nmProjInfo
         Independent,
         Dependent,
         VariableParam = Independent, DoubleBounded = Independent, Value = Independent, Formula = Dependent, // The same values under the names that other callers use.
-        CaptionOnly = 2 // a parameter shown by its caption only (nmGraphs)
+        CaptionOnly = 2, // a parameter shown by its caption only (nmGraphs)
+        Aggregate = Dependent, // The same values under the names that nmProjSettings uses.
+        Math = Dependent, control = Dependent, nmInDependent = Dependent, nmitptIndependent = Independent, VariableLimit = Independent, Predefined = 3 // The names that nmTaskSetting uses.
     }
     [Serializable, DefaultValueAttribute(nmOutTaskParamType.Uncontrolled)]
     public enum nmOutTaskParamType
@@ -305,7 +328,8 @@ namespace nmProjInfo
         Maximized,
         Minimized,
         NoType = Uncontrolled, None = Uncontrolled, NoneValue = Uncontrolled, Maximize = Maximized, Minimize = Minimized, // The same values under the names that other callers use.
-        Unknowm = Uncontrolled, Hide = Uncontrolled, MINMAX = Uncontrolled, nmOTPTObservable = Uncontrolled, PrognosisType = Uncontrolled, Max = Maximized, nmOTPTMaximin = Maximized, nmOTPTMinimax = Minimized // The same values under the names that nmGraphs uses.
+        Unknowm = Uncontrolled, Hide = Uncontrolled, MINMAX = Uncontrolled, nmOTPTObservable = Uncontrolled, PrognosisType = Uncontrolled, Max = Maximized, nmOTPTMaximin = Maximized, nmOTPTMinimax = Minimized, // The same values under the names that nmGraphs uses.
+        tqOutStart = Maximized, tqOutNotExist = Uncontrolled, NotUsed = Uncontrolled, IgnoredParam = Uncontrolled // The names that nmTaskSetting uses.
     }
     /// <summary>
     /// Numbered like nmTaskParamLimitType and nmSyntheticTaskParamLimitType: Unlimited is 0 through
@@ -319,14 +343,16 @@ namespace nmProjInfo
         MinLimited,
         MinMaxLimited,
         NoneLimits = Unlimited, NotLimited = Unlimited, NoneValue = Unlimited, None = Unlimited, NotLess = MinLimited, NotMore = MaxLimited, // The same values under the names that other callers use.
-        LimNone = Unlimited, Upper = MaxLimited, Lower = MinLimited, Double = MinMaxLimited // The same values under the names that nmGraphs uses.
+        LimNone = Unlimited, Upper = MaxLimited, Lower = MinLimited, Double = MinMaxLimited, // The same values under the names that nmGraphs uses.
+        limitfree = Unlimited, limitedbottom = MinLimited, limitedtop = MaxLimited, limitedbottomtop = MinMaxLimited, nmotpltNoLimits = Unlimited, nmotpltMin = MinLimited, nmotpltMax = MaxLimited, nmotpltMinMax = MinMaxLimited // The names that nmTaskSetting uses.
     }
     [DefaultValueAttribute(nmTaskParamType.In)]
     public enum nmTaskParamType
     {
         In,
         Out,
-        Synthetic
+        Synthetic,
+        nmtptInParam = In, nmtptInput = In, nmtptOutParam = Out, nmtptResponse = Out, nmtptSyntheticParam = Synthetic, nmtptSynthetic = Synthetic // The names that nmTaskSetting uses.
     }
 
     [Serializable, DefaultValueAttribute(nmTaskParamLimitType.Unlimited)]
@@ -336,7 +362,8 @@ namespace nmProjInfo
         MaxLimited,
         MinLimited,
         MinMaxLimited,
-        NotLimited = Unlimited, NoneValue = Unlimited // The same values under the names that other callers use.
+        NotLimited = Unlimited, NoneValue = Unlimited, // The same values under the names that other callers use.
+        Top = MaxLimited, Bottom = MinLimited, MinMax = MinMaxLimited, nmtpltMax = MaxLimited, nmtpltMinMax = MinMaxLimited, limited = MinMaxLimited, nmSoft = MinMaxLimited, CheckFixed = MinMaxLimited // The names that nmTaskSetting uses.
     }
 
     [Serializable, DefaultValueAttribute(nmSyntheticTaskParamType.Uncontrolled)]
@@ -346,7 +373,8 @@ namespace nmProjInfo
         Maximized,
         Minimized,
         None = Uncontrolled, NoneValue = Uncontrolled, // The same values under the names that other callers use.
-        Unknowm = Uncontrolled, Hide = Uncontrolled, COEFF = Uncontrolled, nmSTPTObservable = Uncontrolled, Prognosis = Uncontrolled, Max = Maximized, nmSTPTMaximin = Maximized, nmSTPTMinimax = Minimized // The same values under the names that nmGraphs uses.
+        Unknowm = Uncontrolled, Hide = Uncontrolled, COEFF = Uncontrolled, nmSTPTObservable = Uncontrolled, Prognosis = Uncontrolled, Max = Maximized, nmSTPTMaximin = Maximized, nmSTPTMinimax = Minimized, // The same values under the names that nmGraphs uses.
+        stqStart = Maximized, stqNotExist = Uncontrolled, NotUsed = Uncontrolled, IgnoredParam = Uncontrolled, stptFreeForAll = Uncontrolled, nmstpltConstantValue = Uncontrolled // The names that nmTaskSetting uses.
     }
 
     [Serializable, DefaultValueAttribute(nmSyntheticTaskParamLimitType.Unlimited)]
@@ -357,7 +385,8 @@ namespace nmProjInfo
         MinLimited,
         MinMaxLimited,
         NoneValue = Unlimited, // The same values under the names that other callers use.
-        LimNone = Unlimited, Upper = MaxLimited, Lower = MinLimited, Double = MinMaxLimited // The same values under the names that nmGraphs uses.
+        LimNone = Unlimited, Upper = MaxLimited, Lower = MinLimited, Double = MinMaxLimited, // The same values under the names that nmGraphs uses.
+        limitfree = Unlimited, limitedbottom = MinLimited, limitedtop = MaxLimited, limitedbottomtop = MinMaxLimited, nmstpltNoLimits = Unlimited, nmstpltMin = MinLimited, nmstpltMax = MaxLimited, nmstpltMinMax = MinMaxLimited, sltpTunPrm = Unlimited // The names that nmTaskSetting uses.
     }
     [Serializable, DefaultValueAttribute(nmTaskInitialPointState.NonCaclulated)]
     public enum nmTaskInitialPointState
@@ -367,7 +396,9 @@ namespace nmProjInfo
         /// attribute agree.
         /// </summary>
         NonCaclulated,
-        Caclulated
+        Caclulated,
+        Current = NonCaclulated, // The same values under the names that nmProjSettings uses.
+        Full = Caclulated, TIPSFullCalculatedPoint = Caclulated, nmpsFullPoint = Caclulated, Simple = NonCaclulated, TIPSLinearityPoint = NonCaclulated, nmpsPartialPoint = NonCaclulated // The names that nmTaskSetting uses.
     }
 
     /// <summary>
@@ -386,7 +417,8 @@ namespace nmProjInfo
         Automatic, 
         Manual,
         OPTIMAWEB, // exchange through the web service, not through files
-        BASIC = Automatic // the file exchange under the name that ProjInfoDirConverter uses
+        BASIC = Automatic, // the file exchange under the name that ProjInfoDirConverter uses
+        File = Automatic, maReadiosoExchangeFile = Manual, maWriteiosoExchangeFile = Manual // The same values under the names that nmProjSettings uses.
     }
 
     [Serializable, DefaultValueAttribute(nmGraphResizingMode.Automatic)]
@@ -450,7 +482,10 @@ namespace nmProjInfo
         TaskSyntheticParam,
         Parametric,
         ModelFileSafe,
-        ModelFileOutArray
+        ModelFileOutArray,
+        DataFile = 15, Dataset = 16, DatasetParam = 17,
+        Project = Proj, nmProjInfoElemData = Proj, nmProjInfoElemModel = Model, nmProjInfoModel = Model, petModel = Model, nmProjInfoFileExe = ModelFileExe, DataIn = ModelFileIn, nmProjInfoDataFileIn = ModelFileIn, nmProjInfoElemInputFile = ModelFileIn, pietInFile = ModelFileIn, DataOut = ModelFileOut, OutFile = ModelFileOut, nmProjInfoDataFileOut = ModelFileOut, nmProjInfoElemOutputFile = ModelFileOut, pietOutFile = ModelFileOut, PI_PARAM = ModelFileInParam, etFileParam = ModelFileInParam, nmProjInfoParamIn = ModelFileInParam, nmpieFileParam = ModelFileInParam, ModelParam = ModelFileInParam, etFileParamOut = ModelFileOutParam, nmProjInfoParamOut = ModelFileOutParam, PI_RP = ModelFileInRefPoint, Reference = ModelFileInRefPoint, PI_OUTRP = ModelFileOutRefPoint, nmProjInfoDataFileSafe = ModelFileSafe, pietUnknown = Unknown, Template = Unknown, petDataFile = DataFile, nmProjInfoElemFile = DataFile, SrcFile = DataFile, DstFile = DataFile, // The same values under the names that nmProjSettings uses.
+        FileParam = ModelFileInParam // The names that nmTaskSetting uses.
     }
 
     public enum nmProjInfoLockType

@@ -60,7 +60,7 @@ namespace nmProjInfo {
 				case "_parameters":
 					break;
 				case "AutoUpdate":
-					AutoUpdate = new lornetroAutoUpdate();
+					AutoUpdate = new iosoAutoUpdate();
 					break;
 				case "CalcMode":
 					CalcMode = CalcModes.External;
@@ -97,7 +97,9 @@ namespace nmProjInfo {
 		}
 		public enum CalcModes {
 			External,
-			Internal
+			Internal,
+			DoNothing = 2,
+			Online = Internal, Offline = External // The same values under the names that nmProjSettings uses.
 		}
 
 		public bool Use;
@@ -126,7 +128,7 @@ namespace nmProjInfo {
 
 		private List<String> _parameters = new List<string>();
 
-		public lornetroAutoUpdate AutoUpdate = new lornetroAutoUpdate();
+		public iosoAutoUpdate AutoUpdate = new iosoAutoUpdate();
 
 		private int _pointsCount, _inParamsCount, _outParamsCount;
 		public int Version = 0;

@@ -12,7 +12,8 @@ namespace nmProjInfo
             Unknown = 0,
             Default = 1,
             Optimization = 2,
-            Parametric = 3
+            Parametric = 3,
+            NotSelected = Unknown // The same values under the names that nmProjSettings uses.
         };
 
         public nmProtocolPoint Protocol = null;

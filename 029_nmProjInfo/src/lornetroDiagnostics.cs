@@ -21,6 +21,7 @@ namespace nmProjInfo
                 Warning = 1 << 1,
                 Information = 1 << 2,
                 All = Error | Warning | Information,
+                Err = Error // The same values under the names that nmProjSettings uses.
             }
 
             public enum Categories
@@ -34,6 +35,7 @@ namespace nmProjInfo
                 /// </summary>
                 model_params = 4,
                 other,
+                Files = model_files, Parameter = model_params, ProjectSettings = model_project // The same values under the names that nmProjSettings uses.
             }
 
             public string Text;

@@ -252,6 +252,17 @@ namespace nmProjInfo
 			Axises.InitLabels(g, cnv, sXLabelText, false);
 			Axises.InitLabels(g, cnv, sYLabelText, true);
 			Axises.SetMinMaxValues(cnv, iMinY, iMaxY, false, iMinX, iMaxX, false);
+			// The margins come from the digits measured in the previous draw; the first draw
+			// measures them first.
+			if (bDraw && Axises.nmaLeft.DivisionMajor.Digital.m_iPixelLen == 0)
+			{
+				Axises.InitDigitSize(g, cnv, rBox, sFormatX ?? "", sFormatY ?? "");
+				rBox = RecalcDrawRect(rRealBox);
+				cnv.Init(rBox);
+				Axises.InitLabels(g, cnv, sXLabelText, false);
+				Axises.InitLabels(g, cnv, sYLabelText, true);
+				Axises.SetMinMaxValues(cnv, iMinY, iMaxY, false, iMinX, iMaxX, false);
+			}
 
 			Matrix mtrx = new Matrix(1, 0, 0, -1, 0, 0);
 			g.Transform = mtrx;

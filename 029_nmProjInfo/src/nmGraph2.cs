@@ -173,6 +173,17 @@ namespace nmProjInfo
 			Axises.InitLabels(g, cnv, sXLabelText, false);
 			Axises.InitLabels(g, cnv, sYLabelText, true);
 			Axises.SetMinMaxValues(cnv, dMinY, dMaxY, false, dMinX, dMaxX, false);
+			// The margins come from the digits measured in the previous draw; the first draw
+			// measures them first.
+			if (bDraw && Axises.nmaLeft.DivisionMajor.Digital.m_iPixelLen == 0)
+			{
+				Axises.InitDigitSize(g, cnv, rBox, sFormat ?? "", "G");
+				rBox = RecalcDrawRect(rRealBox);
+				cnv.Init(rBox);
+				Axises.InitLabels(g, cnv, sXLabelText, false);
+				Axises.InitLabels(g, cnv, sYLabelText, true);
+				Axises.SetMinMaxValues(cnv, dMinY, dMaxY, false, dMinX, dMaxX, false);
+			}
 
 			Matrix mtrx = new Matrix(1, 0, 0, -1, 0, 0);
 			g.Transform = mtrx;

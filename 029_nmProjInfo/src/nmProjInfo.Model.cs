@@ -26,7 +26,7 @@ namespace nmProjInfo
     [DebuggerDisplay("{Name}")]
     public class nmModelInfo : nmSerializeHelperSiteImpl, InmSerializeHelperSite, ISerializable
     {
-        public enum ReadinessStages { None, Ready, CalculationRequired, Undefined = None, PostCalculateDone = Ready }
+        public enum ReadinessStages { None, Ready, CalculationRequired, Undefined = None, PostCalculateDone = Ready, Suspect = CalculationRequired, Untrusted = CalculationRequired }
         public ReadinessStages Stage = ReadinessStages.None;
 
         /// <summary>

@@ -408,7 +408,9 @@ namespace nmProjInfo
             TaskParametersCritical = 0x40,
             TaskParameters = 0x80,
             TaskSettings = 0x100,
-            GUI = 0x200
+            GUI = 0x200,
+            None = Clean, Common = Other, DirtyOverall = Other, DirtyModelsSafeFiles = ModelSettings, DirtyProjectInfo = ModelParameters, GridIn = GUI, TreeView = GUI, MergedRunConditions = TaskSettings, eOptions = ModelSettings, // The same values under the names that nmProjSettings uses.
+            DFProjInfo = TaskParameters, diffPaintStudio = GUI // The names that nmTaskSetting uses.
         }
 
         public enum FillProtocolPointResult
@@ -432,7 +434,8 @@ namespace nmProjInfo
             AfterAbnormalTermination,
             PlmTableDlgUpdateRequest,
             PlmParamLinksRequest,
-            SelectSafeFileRequest
+            SelectSafeFileRequest,
+            EC_PlmTableDlgUpdate = PlmTableDlgUpdateRequest // The names that nmTaskSetting uses.
         }
 
         public delegate object NotifyEventHandler(object sender, nmProjInfoCls.NotifyCodes code, object info);
@@ -451,7 +454,8 @@ namespace nmProjInfo
         public enum TransfersCollectСonditions
         {
             Permitted,
-            Forbidden
+            Forbidden,
+            All = Permitted, CatalogPlaceModelOnly = Forbidden // The same values under the names that nmProjSettings uses.
         }
         
         public enum XmlStorageFlags

@@ -32,6 +32,32 @@ namespace nmProjInfo
             }
         }
 
+        /// <summary>
+        /// A copy for a calculation worker: the models bound to the worker's connection, the tasks
+        /// and studies that mode names (All: every one), and no calculation protocol.
+        /// </summary>
+        public nmProjInfoCls CreateCopy(IConnectionInfo connection, iosoProjCopyTaskMode mode)
+        {
+            nmProjInfoCls copy = CreateCopy();
+            copy.Models = Models.CreateCopy(connection);
+            copy.CalcProtocol = new nmCalcProtocolPointCln();
+            if (mode != iosoProjCopyTaskMode.All)
+            {
+                nmTaskInfo selected = copy.Tasks.SelectedTask;
+                copy.Tasks.Clear();
+                if ((mode & iosoProjCopyTaskMode.SelectedTask) != 0 && selected != null)
+                {
+                    copy.Tasks.Add(selected);
+                    copy.Tasks.Selected = 0;
+                }
+                if ((mode & iosoProjCopyTaskMode.SelectedStudy) == 0)
+                    copy.ParamStudioTasks.Clear();
+                if ((mode & iosoProjCopyTaskMode.SharedSynchronized) == 0)
+                    copy.SharedSynchronizedTask = null;
+            }
+            return copy;
+        }
+
         public bool TransferDestinationExistsForSource(uint idSrc)
         {
             return IdExistsRef(idSrc);
@@ -135,6 +161,68 @@ namespace nmProjInfo
             for (int i = 0; i < values.Count; i++)
                 result.Add(values.Item(i));
             return result;
+        }
+
+        /// <summary>
+        /// The values that the input files of all models hold now (read through their templates),
+        /// as a temporary parameter set; forceReload reads the files again.
+        /// </summary>
+        public nmTmpProjInfo GetPredefinedValues(bool forceReload)
+        {
+            nmTmpProjInfo values = new nmTmpProjInfo();
+            foreach (nmModelInfo m in Models)
+                foreach (nmDataFileInfo f in m.InFiles)
+                    values.InParams.SetRange(ParamsFromFileText(m, f, nmProjInfoHelper.FileGetText(this, m, f, forceReload, null, false)));
+            return values;
+        }
+
+        public static object GetParamValueByID(nmTmpProjInfo values, uint id)
+        {
+            return values == null ? null : values.Item(id);
+        }
+
+        /// <summary>
+        /// A change of the calculated task (revision) is a transaction: Start keeps a copy of the
+        /// selected task, Commit drops it, Rollback puts it back in place of the selected task.
+        /// Tasks.RevogrTransactionTaskCopy is non-null while a transaction is open.
+        /// </summary>
+        public void RevogrTransactionStart()
+        {
+            nmTaskInfo task = Tasks.SelectedTask;
+            Tasks.RevogrTransactionTaskCopy = (task == null) ? null : task.CreateCopy(true);
+        }
+
+        public void RevogrTransactionCommit()
+        {
+            Tasks.RevogrTransactionTaskCopy = null;
+        }
+
+        public void RevogrTransactionRollback()
+        {
+            nmTaskInfo copy = Tasks.RevogrTransactionTaskCopy;
+            if (copy != null && Tasks.SelectedExists)
+                Tasks[Tasks.Selected] = copy;
+            Tasks.RevogrTransactionTaskCopy = null;
+        }
+
+        /// <summary>
+        /// The index of the first point of the parametric study's protocol after startAfter that is
+        /// neither calculated nor being calculated; -1 if there is none.
+        /// </summary>
+        public int FindProtocolPointByParametricStudioCalc(int startAfter)
+        {
+            for (int i = Math.Max(0, startAfter + 1); i < ParamStudioProtocol.Count; i++)
+            {
+                nmProtocolPoint p = ParamStudioProtocol[i];
+                if (!p.IsFullCalculatedPoint() && !p.IsPointInWork)
+                    return i;
+            }
+            return -1;
+        }
+
+        public int GetParametricStudioNonCalculatedProtocolPointCount()
+        {
+            return ParamStudioProtocol.Count - GetParametricStudioCalculatedProtocolPointCount(ParamStudioProtocol);
         }
 
         /// <summary>

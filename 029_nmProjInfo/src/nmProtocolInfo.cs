@@ -195,7 +195,8 @@ namespace nmProjInfo
             OutputAbnormal,
             ///<summary>Ненормально рассчитан хотя бы один синтетический параметр.</summary>
             SynteticAbnormal,
-            PointIsNormal = Normal // The same values under the names that other callers use.
+            PointIsNormal = Normal, // The same values under the names that other callers use.
+            PPSNormal = Normal // The names that nmTaskSetting uses.
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using nmGrid;
-using nmGrid.Editors;
 using nmProjInfo;
 using nmGridProtocol;
 using norteNo;

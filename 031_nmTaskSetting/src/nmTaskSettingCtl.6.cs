@@ -19,9 +19,6 @@ using nmRegMUIConst;
 using nmWinControls;
 using nmGrid;
 using nmMathParser;
-using nmTaskSetting.nmTaskParInit;
-using nmTaskSetting.nmTaskParLimit;
-using nmProjInfo.nmInitialPoints;
 
 namespace nmTaskSetting
 {

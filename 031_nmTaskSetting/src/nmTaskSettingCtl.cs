@@ -32,7 +32,6 @@ namespace nmTaskSetting
         private ToolStripMenuItem mniTvNodeProps;
         private nmTreeView trvMain;
         private ToolStripSeparator mniTvSeparator1;
-        private System.ComponentModel.IContainer components;
         private GroupBox gbxAlgSign;
         private Button nudAlgDefaultSign;
         private Label lblAlgSignVal;

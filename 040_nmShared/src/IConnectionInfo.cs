@@ -19,6 +19,7 @@ namespace nmShared
         SSH = SSHcommand, SSHCommand = SSHcommand, LornetroConnectionModes_SSH = SSHcommand,
         lornetroDeviceCradle = 2,
         SharedFolder = 3, LocalFilesPresented = 4, // files reached straight from disk (read by nmProjInfo)
+        Remote = TCPRaw, Direct = TCPRaw, TCPIP = TCPRaw, TcpRaw = TCPRaw, imNetwork = TCPRaw, Ssh = SSHcommand, SshTunnel = SSHcommand, iosoSSHConnectionMode = SSHcommand, tcimSSHCommnadConn = SSHcommand, CoSimulation = SSHcommand, LocalPostprocess = LocalFilesPresented // The same values under the names that nmProjSettings uses.
     }
 
     /// <summary>

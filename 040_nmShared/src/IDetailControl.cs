@@ -33,6 +33,7 @@ namespace nmShared
         /// Message from manager before close the project
         /// </summary>
         dcncOnCloseProject = 6,
+        BeginModelStart = 7, ModelStarted = 8, ModelStopped = 9 // Values that nmProjSettings uses.
     }
 
     /// <summary>

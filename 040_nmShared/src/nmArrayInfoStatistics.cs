@@ -49,7 +49,8 @@ namespace nmShared
             StdDev = 1 << 1,
             Min = 1 << 2,
             Max = 1 << 3,
-            All = Average | StdDev | Min | Max
+            All = Average | StdDev | Min | Max,
+            StandardDeviationStdOrVar = StdDev // The same values under the names that nmProjSettings uses.
         }
 
         /// <summary>

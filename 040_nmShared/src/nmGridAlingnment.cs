@@ -21,6 +21,8 @@ namespace nmShared
         RightBottom = 36,
         RightCenter = 20,
         RightTop = 12,
+        nmgaCenterMiddle = CenterCenter, // The same values under the names that nmProjSettings uses.
+        TA_LEFT = 1, TA_CENTER = 16 // The names that nmTaskSetting uses.
     }
 
     /// <summary>

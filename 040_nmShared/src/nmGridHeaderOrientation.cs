@@ -15,6 +15,8 @@ namespace nmShared
         /// Горизонтальная
         /// </summary>
         Horizontal = 1,
-        nmGHOTop = Vertical // the name that nmGraphs uses
+        nmGHOTop = Vertical, // the name that nmGraphs uses
+        nmGridHeaderOrientationVertical = Vertical, nmGridVertical = Vertical, // The same values under the names that nmProjSettings uses.
+        ghoFixedRowsFixedCols = Vertical // The names that nmTaskSetting uses.
     }
 }

@@ -28,6 +28,8 @@ namespace nmShared
         /// Создается с параметрами игнорирования по умолчанию
         /// </summary>
         UserDefined = 4, //0100
-        nmGHSMultiColumn = Col, nmGHSColSpan = Col // the names that nmGraphs uses
+        nmGHSMultiColumn = Col, nmGHSColSpan = Col, // the names that nmGraphs uses
+        Normal = None, nmGridScrolling = UserDefined, // The same values under the names that nmProjSettings uses.
+        FlatBorders = None // The names that nmTaskSetting uses.
     }
 }

@@ -12,6 +12,8 @@ namespace nmShared
         /// </summary>
         Ascendent = 0,
         Descendent = 1,
-        nmGSDAscend = Ascendent // the name that nmGraphs uses
+        nmGSDAscend = Ascendent, // the name that nmGraphs uses
+        None = 2,
+        Ascending = Ascendent, Descending = Descendent, nmGridSortNone = None // The same values under the names that nmProjSettings uses.
     }
 }

@@ -33,7 +33,8 @@ namespace nmShared
         /// <summary>
         /// The row index or the columns do not allow a check
         /// </summary>
-        InvalidParameters
+        InvalidParameters,
+        Normal = Ok, Error = Abnormal, Disabled = 6 // The names that nmTaskSetting uses.
     }
 
     /// <summary>

@@ -16,5 +16,6 @@ namespace nmShared
         Double = 3,
         Boolean = 4,
         Object = 5,
+        ArrayVal = Object, VarString = String // The same values under the names that nmProjSettings uses.
     }
 }

@@ -3,7 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using Windows7.DesktopIntegration;
 using iosoLog;
-using nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using nmNetworkTools;
 using nmOptimizerLib;
 using nmProjInfo;
@@ -60,7 +60,7 @@ namespace nmCore
 
 		bool IsParallelMode { get { return nmProjectMode.Parallel == _core.ProjectMode; } }
 
-		CpuDefinition CpuDefFromObject(object sender)
+		nmCPUDef CpuDefFromObject(object sender)
 		{
 			return nmThreadCoreCls.CpuDefFromObject(sender);
 		}
@@ -172,17 +172,17 @@ namespace nmCore
 		{
 			AddToLog("_core_OnTerminateAllModels: begin");
 
-			CpuDefinition cpu = CpuDefFromObject(sender);
+			nmCPUDef cpu = CpuDefFromObject(sender);
 
 			if (null != cpu)
 			{
 				switch (reason)
 				{
-					case TerminateAllModelsReasons.ModelFatalError:
+					case TerminateAllModelsReasons.Abnormal:
 						break;
-					case TerminateAllModelsReasons.ProjChange:
+					case TerminateAllModelsReasons.StopComputation:
 						break;
-					case TerminateAllModelsReasons.ProjClose:
+					case TerminateAllModelsReasons.TermForRestart:
 						break;
 				}
 			}
@@ -208,7 +208,7 @@ namespace nmCore
 					AddToLog("_core_BeforeRunModels: sender is nmThreadCoreCls");
 					CpuDefFromObject(sender);
 				}
-				else if (nmCalcType.AutoCalculation == enmCalcType)
+				else if (nmCalcType.Task == enmCalcType)
 				{
 				}
 
@@ -255,7 +255,7 @@ namespace nmCore
 
 
 				// The time is taken in UTC for the message.
-				DateTime timeUTC = default(DateTime).NowUTC();
+				DateTime timeUTC = DateTimeExtension.NowUTC(default(DateTime));
 
 				nmCrashIncident.MakeAbnormalMessage(ProjInfo.Models[ci.ModelName], ci.Description, ip, elapsedSeconds, timeUTC);
 				nmCrashIncident.MakeAbnormalCaption(ci.Code, ci.Caption);
@@ -268,7 +268,7 @@ namespace nmCore
 
 			AddToLog("_core_ConfirmAbnormalPoint: end");
 
-			return ConfirmAbnormalPointRetVals.RetryAndReStart;
+			return ConfirmAbnormalPointRetVals.Retry;
 		}
 
 		void _core_OnInitModel(object sender, int iModelID, object additionalInfo)
@@ -343,10 +343,10 @@ namespace nmCore
 			AddToLog("_core_OnParamProtocolUpdate: begin");
 			// The protocol lock is taken and released under the same null check, so an absent
 			// project never leaves an unmatched lock or unlock.
-			if (null != ProjInfo) ProjInfo.LockObject.Lock(nmProjInfoLockType.ParamStudyProtocol);
+			if (null != ProjInfo) ProjInfo.LockObject.Lock(nmProjInfoLockType.CoreCalcProtocolChange);
 			try
 			{
-				CpuDefinition cpu = null;
+				nmCPUDef cpu = null;
 
 				// The sender maps to a CPU definition only in parallel mode; otherwise cpu stays
 				// null.
@@ -363,7 +363,7 @@ namespace nmCore
 			catch (Exception e) { AddToLog("_core_OnParamProtocolUpdate", e); }
 			finally
 			{
-				if (null != ProjInfo) ProjInfo.LockObject.Unlock(nmProjInfoLockType.ParamStudyProtocol);
+				if (null != ProjInfo) ProjInfo.LockObject.Unlock(nmProjInfoLockType.CoreCalcProtocolChange);
 				AddToLog("_core_OnParamProtocolUpdate: end");
 			}
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Net.Mime;
-using Shared = nmShared.Shared;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using nmThreadCore;
@@ -8,7 +7,7 @@ using nmProjInfo;
 using System.Collections.Concurrent;
 using System.Linq;
 using nmOptimizerLib;
-using nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using Windows7.DesktopIntegration;
 using nmWinControls;
 using System.Diagnostics.Eventing.Reader;
@@ -139,7 +138,7 @@ namespace nmCore
                 AMDataOut[] outData = Owner.StatusUpdate(inData);
                 if (outData == null)
                 {
-                    Owner.RaiseOnLoadOptimizerOutFile(1, task.iEndedCalcCnt);
+                    Owner.RaiseOnLoadOptimizerOutFile(1, task.iEndedCalcCnt, 0);
                     Owner.StopEmbeddedOptimizer();
                     return null;
                 }
@@ -152,7 +151,7 @@ namespace nmCore
                         if (outDatum.iAMStatus == 1)
                         {
                             result.Outputs[j] = 
-                                optimProblem.Criteria[j] == OptClctMap.OptimizationModes.Minimize ? 
+                                optimProblem.Criteria[j] == iosoEmbeddedOptimizer.CriteriaTypes.Minimize ? 
                                 nmShared.nmMathHelper.ciOptimizerAbnormalPositive : 
                                 nmShared.nmMathHelper.ciOptimizerAbnormalNegative;
                         }
@@ -168,7 +167,7 @@ namespace nmCore
                     ++task.iEndedCalcCnt;
                     ++task.iEndedIter;
 
-                    Owner.RaiseOnLoadOptimizerOutFile(0, task.iEndedCalcCnt);
+                    Owner.RaiseOnLoadOptimizerOutFile(0, task.iEndedCalcCnt, 0);
 
                     if (task.iEndedIter >= task.ExecLimit.Iterations)
                         Owner.StopEmbeddedOptimizer();

@@ -12,9 +12,7 @@ using nmMUI;
 using nmShared;
 using nmShared2;
 
-using iosoLic;
 using iosoLog;
-using nmNetwork;
 
 using nmOptimizerLib;
 using nmProjInfo;
@@ -27,6 +25,8 @@ using nmThreadCore;
 
 
 using COMNtwrkHlprLibLib;
+using AMDataIn = nmOptimizerLib.AMDataIn;
+using AMAnInVal = nmOptimizerLib.AMAnInVal;
 using Windows7.DesktopIntegration;
 
 
@@ -245,7 +245,7 @@ namespace nmCore
             return true;
         } // TermModels
 
-        public bool AbnormalModel(nmProjInfo.CpuDefinition cpuDef, bool bDontConfirm)
+        public bool AbnormalModel(nmProjInfo.nmCPUDef cpuDef, bool bDontConfirm)
         {
             WaitEndDialog();
             // EventHandlerEnabled being false means another dialog or break is in progress, so
@@ -266,7 +266,7 @@ namespace nmCore
             nmProjInfo.nmCrashInfo cri = null;
             m_ProjInfo.CrashInfoSettings.ConfirmPoint((int)nmCoreCls.AbnormalRetCodes.UserBreak,
                 nmMUISupport.csUserBreakErrMsg, nmMUISupport.csUserBreakErrCaption,
-                null, null, null, null, null, null, ref cri);
+                null, null, null, null, null, null, out cri);
             // The point is marked using the index of the crash-info entry that ConfirmPoint
             // returned through cri.
             MakeAbnormalPoint(ThreadCoreByDef(cpuDef), m_ProjInfo.CrashInfoSettings.InfoList.IndexOf(cri));
@@ -327,7 +327,7 @@ namespace nmCore
                 {
                     case ConfirmAbnormalPointRetVals.Yes:
                         return iosoCalculateSyntheticParameterResult.Abnormal;
-                    case ConfirmAbnormalPointRetVals.Stop:
+                    case ConfirmAbnormalPointRetVals.No:
                         m_pmBraker.AbortImmediately();
                         return iosoCalculateSyntheticParameterResult.Terminated;
                     default:
@@ -368,7 +368,7 @@ namespace nmCore
                     return;
                 }
 
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.WriteProtocol);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.CoreCalcProtocolChange);
                 try
                 {
                     // Собственный протокол задачи.
@@ -402,7 +402,7 @@ namespace nmCore
 
                 // The protocol lock is released even after an exception, because the catch block
                 // swallows it.
-                m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.WriteProtocol);
+                m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.CoreCalcProtocolChange);
                 iosoExternalManagement.Wait(iosoExternalManagement.WaitingModes.V278SerialPortWait);
             }
 
@@ -433,7 +433,7 @@ namespace nmCore
 
         protected void AppendTaskCompletedPoint(bool bIsAbnormal, AMDataIn input, nmProjInfo.nmProtocolPoint p)
         {
-            AppendTaskCompletedPoint(bIsAbnormal ? nmProtocolPoint.State.Abnormal : nmProtocolPoint.State.Normal, input, p);
+            AppendTaskCompletedPoint(bIsAbnormal ? nmProtocolPoint.State.OutputAbnormal : nmProtocolPoint.State.Normal, input, p);
         }
 
         /// <summary>
@@ -481,7 +481,7 @@ namespace nmCore
                 // Abnormal points carry only their inputs and status. Pessimistic points carry
                 // their outputs, but every synthetic is replaced with the optimizer's abnormal
                 // marker.
-                if (nmProtocolPoint.State.Abnormal != status)
+                if (nmProtocolPoint.State.OutputAbnormal != status)
                 {
                     xCompletedPoint.arrRespVals = new AMRespVal[((object[])p.OutParams).Length];
                     for (int i = 0; i < ((object[])p.OutParams).Length; i++)
@@ -500,7 +500,7 @@ namespace nmCore
                         xCompletedPoint.arrSentVals = new AMSentVal[xTaskInfo.SyntheticParams.Count];
                         for (int j = 0; j < xTaskInfo.SyntheticParams.Count; j++)
                             xCompletedPoint.arrSentVals[j].iID = 10000 + j;
-                        if (nmProtocolPoint.State.Pessimistic == status)
+                        if (nmProtocolPoint.State.SynteticAbnormal == status)
                         {
                             for (int i = 0; i < xCompletedPoint.arrSentVals.Length; i++)
                                 xCompletedPoint.arrSentVals[i].dVal = nmMathHelper.GenerateAbnormalValueForOptimizer();

@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Windows.Forms;
 using COMNtwrkHlprLibLib;
+using AMDataIn = nmOptimizerLib.AMDataIn;
 using iosoLog;
 using norteNo;
 using nmMUI;
@@ -32,7 +33,7 @@ public partial class nmCoreCls
 		// Counters are checked against the protocol before iEndedCalcCnt and iEndedIter are copied
 		// into the task below. Any repair made there is what the optimizer receives.
 		CheckEndedCalcCount(selectedTask);
-		nmFileParamInfoCln @params = nmProjInfoHelper.GetParams(m_ProjInfo, IsInput: true, IsOutput: false, IsOuterOutput: false, IsLin: false, null, IncludeLogWrongNumType: false);
+		nmFileParamInfoCln @params = nmProjInfoHelper.GetParams(m_ProjInfo, true, false, false, false, null, false);
 		result.iInParamNum = ((CollectionBase)@params).Count;
 		AnalysisInputDef[] array = new AnalysisInputDef[((CollectionBase)@params).Count];
 		for (int i = 0; i < ((CollectionBase)@params).Count; i++)
@@ -44,7 +45,7 @@ public partial class nmCoreCls
 			// 10000, plus the item's index in the task collection. The same offsets keep the kinds
 			// apart as long as each list stays below the next offset.
 			analysisInputDef.iID = 1000 + selectedTask.InParams.IndexOf(inParam);
-			if (inParam.Type == nmInTaskParamType.cstInParamDoseOrder)
+			if (inParam.Type == nmInTaskParamType.Dependent)
 			{
 				analysisInputDef.iAnalysisInputType = 1;
 			}
@@ -54,7 +55,7 @@ public partial class nmCoreCls
 			}
 			// An enumerated dose-order input is sent as a position range: 0 up to the number of
 			// enum values. For example, 4 values give the range [0, 4].
-			if (inParam.Type == nmInTaskParamType.cstInParamDoseOrder && inParam.IsEnum)
+			if (inParam.Type == nmInTaskParamType.Dependent && inParam.IsEnum)
 			{
 				analysisInputDef.dLower = 0.0;
 				analysisInputDef.dUpper = inParam.dArrEnumVals.Length;
@@ -67,7 +68,7 @@ public partial class nmCoreCls
 			array[i] = analysisInputDef;
 		}
 		result.arrAnalysisInputs = array;
-		@params = nmProjInfoHelper.GetParams(m_ProjInfo, IsInput: false, IsOutput: false, IsOuterOutput: true, IsLin: false, null, IncludeLogWrongNumType: false);
+		@params = nmProjInfoHelper.GetParams(m_ProjInfo, false, false, true, false, null, false);
 		List<AnalysisResponseDef> list = new List<AnalysisResponseDef>();
 		for (int j = 0; j < ((CollectionBase)@params).Count; j++)
 		{
@@ -108,7 +109,7 @@ public partial class nmCoreCls
 		}
 		result.iSyntheticsNum = list2.Count;
 		result.arrSynthetics = list2.ToArray();
-		if (m_ProjInfo.Type == nmProjDataExchangeType.cstCalcItself)
+		if (m_ProjInfo.Type == nmProjDataExchangeType.Manual)
 		{
 			result.iExchangeType = 1;
 		}
@@ -127,7 +128,7 @@ public partial class nmCoreCls
 		// buffer and the task's CompletedPoints are left untouched.
 		if (!bFromRevogr)
 		{
-			if (selectedTask.Algorithms.CurrentAlgID == nmTaskAlgorithms.LORNETROAlgID)
+			if (selectedTask.Algorithms.CurrentAlgID == nmTaskAlgorithms.IOSOAlgID)
 			{
 				List<nmTaskInitialPointInfo> list3 = new List<nmTaskInitialPointInfo>();
 				// Completed points move from the task into the pending buffer and the task list is
@@ -141,7 +142,7 @@ public partial class nmCoreCls
 					{
 						AMDataOut aMDataOut = _alCompletedPoints[l];
 						nmTaskInitialPointInfo nmTaskInitialPointInfo = new nmTaskInitialPointInfo();
-						nmTaskInitialPointInfo.State = nmTaskInitialPointState.cstPointInitialPointCalculated;
+						nmTaskInitialPointInfo.State = nmTaskInitialPointState.Caclulated;
 						nmTaskInitialPointInfo.bFullCalculatedPoint = true;
 						nmTaskInitialPointInfo.InParams = new object[aMDataOut.arrAnInVals.Length];
 						for (int m = 0; m < aMDataOut.arrAnInVals.Length; m++)
@@ -182,7 +183,7 @@ public partial class nmCoreCls
 					// Input values are converted to doubles, then any enum input is mapped to its
 					// optimizer value. The mapping looks the input up by position, so the order of
 					// the parameter list must match the order of InParams.
-					double[] array2 = nmProjInfoHelper.ParamValuesToDoubleArr(nmProjInfoHelper.GetParams(m_ProjInfo, IsInput: true, IsOutput: false, IsOuterOutput: false, IsLin: false, null, IncludeLogWrongNumType: false), (object[])nmTaskInitialPointInfo3.InParams);
+					double[] array2 = nmProjInfoHelper.ParamValuesToDoubleArr(nmProjInfoHelper.GetParams(m_ProjInfo, true, false, false, false, null, false), (object[])nmTaskInitialPointInfo3.InParams);
 					for (int num4 = 0; num4 < array2.Length; num4++)
 					{
 						nmInTaskParamInfo nmInTaskParamInfo = selectedTask.InParams.Item(num4);
@@ -192,7 +193,7 @@ public partial class nmCoreCls
 						}
 					}
 					double[] array3 = null;
-					if (nmTaskInitialPointInfo3.State == nmTaskInitialPointState.cstPointInitialPointCalculated)
+					if (nmTaskInitialPointInfo3.State == nmTaskInitialPointState.Caclulated)
 					{
 						// When there are more than 150 responses and composites, only responses
 						// with a non-zero optimizer type were declared to the optimizer. Type-zero
@@ -264,7 +265,7 @@ public partial class nmCoreCls
 					}
 					// Only points in the calculated state carry responses. Other points go with
 					// null response and composite arrays and the not-calculated type.
-					result.arrInitialPoints[num3] = new InitialPoint((nmTaskInitialPointInfo3.State != nmTaskInitialPointState.cstPointInitialPointCalculated) ? InitialPoint.InitialPointTypes.cstPointInitialPointNotCalculated : InitialPoint.InitialPointTypes.cstPointInitialPointCalculated, array2, array3, array5);
+					result.arrInitialPoints[num3] = new InitialPoint((nmTaskInitialPointInfo3.State != nmTaskInitialPointState.Caclulated) ? InitialPoint.InitialPointTypes.cstPointInitialPointNotCalculated : InitialPoint.InitialPointTypes.cstPointInitialPointCalculated, array2, array3, array5);
 				}
 			}
 			else
@@ -535,7 +536,7 @@ public partial class nmCoreCls
 			{
 				// Only a normal completion restarts the optimizer in waiting mode. Other stop
 				// contexts just remove the input file.
-				StartOptimizer(WaitingForCompleate: true);
+				StartOptimizer(internalRestart: true);
 			}
 		}
 	}
@@ -575,7 +576,7 @@ public partial class nmCoreCls
 		}
 		catch (SocketException ex2)
 		{
-			m_pmBraker.SetAddStatus(ProgrammStatus.cstoOptimizerLicenceServerNotAccess);
+			m_pmBraker.SetAddStatus(ProgrammStatus.psAfterErrorRunModel);
 			ShowMessageBoxErr(nmMUISupport.csCoreCls_LostConnectionToLicServer + " " + nmMUISupport.csErrAdditionalInfo + " " + ex2.Message);
 			AddToLog("разрыв связи с сервером лицензий :" + ex2.Message);
 			DoVerbBreakInternal(true);

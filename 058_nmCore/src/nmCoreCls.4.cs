@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using iosoLog;
-using iosoDispatcher = nmNetworkTools.DistributedMessages.iosoDispatcher;
-using iosoMessage = nmNetworkTools.DistributedMessages.iosoMessage;
+using iosoDispatcher = nmCore.iosoDispatcher;
+using iosoMessage = nmCore.iosoDispatcher.iosoMessage;
 namespace nmCore
 {
 
@@ -103,7 +103,7 @@ namespace nmCore
         AddToLog("OnOptRezFileAvailable: iEndedIter = " + optOutData.iEndedIter.ToString() + ", iEndedCalcCnt = " + optOutData.iEndedCalcCnt.ToString());
 
         nmProjInfo.nmTaskInfo nmti = m_ProjInfo.Tasks.SelectedTask;
-        if (m_ProjInfo.Type == nmProjInfo.nmProjDataExchangeType.Parametrical)
+        if (m_ProjInfo.Type == nmProjInfo.nmProjDataExchangeType.Manual)
         {
           // In parametrical exchange, every initial point marked ReCalculated is turned into a
           // fully calculated protocol point. Its synthetic parameters are computed and it is
@@ -111,11 +111,11 @@ namespace nmCore
           for (int nPnt = 0; nPnt < nmti.InitialPoints.Count; nPnt++)
           {
             nmProjInfo.nmTaskInitialPointInfo initPnt = nmti.InitialPoints.Item(nPnt);
-            if (initPnt.State == nmProjInfo.nmTaskInitialPointState.ReCalculated)
+            if (initPnt.State == nmProjInfo.nmTaskInitialPointState.Caclulated)
             {
               var cp = new nmProjInfo.nmCalcProtocolPoint();
               // The time is taken in UTC through the NowUTC extension on DateTime.
-              cp.Protocol.CalcDateTime = default(DateTime).NowUTC();
+              cp.Protocol.CalcDateTime = nmSharedConst.DateTimeExtension.NowUTC(default(DateTime));
               cp.Protocol.bFullCalculatedPoint = true;
               cp.Protocol.IsPointInWork = false;
               cp.Protocol.InParams = initPnt.InParams;
@@ -203,7 +203,7 @@ namespace nmCore
         cap = nmMUI.nmMUISupport.cs_nmCoreCls_OptimizationCompleted;
         // Any status other than Finished pauses the taskbar progress, shows an information overlay
         // and sets the station status to error. This happens before the specific reason is shown.
-        if (optOutData.iOptimizerStatus != (Int32)nmOptimizerLib.nmOptimizerStatus.Finished)
+        if (optOutData.iOptimizerStatus != (Int32)nmOptimizerLib.nmOptimizerStatus.Continue)
         {
           nmShared.nmWindowsFormsExtensions.SetTaskbarOverlayIcon(FormFromControl(WindowOwner), System.Drawing.SystemIcons.Information, string.Empty);
           nmShared.nmWindowsFormsExtensions.SetTaskbarProgressState(FormFromControl(WindowOwner), Windows7.DesktopIntegration.Windows7Taskbar.ThumbnailProgressState.Paused);
@@ -215,55 +215,55 @@ namespace nmCore
         // status text keeps whatever value it had before.
         switch ((nmOptimizerLib.nmOptimizerStatus) optOutData.iOptimizerStatus)
         {
-          case nmOptimizerLib.nmOptimizerStatus.IterationCount:
+          case nmOptimizerLib.nmOptimizerStatus.StopCritEndIter:
             nmShared.nmWindowsFormsExtensions.CalcStatusMessage = nmMUI.nmMUISupport.nmMainCtlStopCritEndIterMsg;
             this.ShowMessageBox(nmMUI.nmMUISupport.nmMainCtlStopCritEndIterMsg, cap, false);
             externalMessageCode = nmShared.iosoExternalManagement.MessageCodes.OptimizerStatus_IterationCount;
             break;
-          case nmOptimizerLib.nmOptimizerStatus.TimeCalc:
+          case nmOptimizerLib.nmOptimizerStatus.StopCritMaxTime:
             nmShared.nmWindowsFormsExtensions.CalcStatusMessage = nmMUI.nmMUISupport.nmMainCtlStopCritMaxTimeMsg;
             this.ShowMessageBox(nmMUI.nmMUISupport.nmMainCtlStopCritMaxTimeMsg, cap, false);
             externalMessageCode = nmShared.iosoExternalManagement.MessageCodes.OptimizerStatus_TimeCalc;
             break;
-          case nmOptimizerLib.nmOptimizerStatus.Deviation:
+          case nmOptimizerLib.nmOptimizerStatus.StopCritToznost:
             nmShared.nmWindowsFormsExtensions.CalcStatusMessage = nmMUI.nmMUISupport.nmMainCtlStopCritToznostMsg;
             this.ShowMessageBox(nmMUI.nmMUISupport.nmMainCtlStopCritToznostMsg, cap, false);
             externalMessageCode = nmShared.iosoExternalManagement.MessageCodes.OptimizerStatus_Deviation;
             break;
-          case nmOptimizerLib.nmOptimizerStatus.Degeneration:
+          case nmOptimizerLib.nmOptimizerStatus.StopCritDegeneration:
             nmShared.nmWindowsFormsExtensions.CalcStatusMessage = nmMUI.nmMUISupport.nmMainCtlStopCritDegenerationMsg;
             this.ShowMessageBox(nmMUI.nmMUISupport.nmMainCtlStopCritDegenerationMsg, cap, false);
             externalMessageCode = nmShared.iosoExternalManagement.MessageCodes.OptimizerStatus_Degeneration;
             break;
-          case nmOptimizerLib.nmOptimizerStatus.Atom:
+          case nmOptimizerLib.nmOptimizerStatus.StopCritDiapazon:
             nmShared.nmWindowsFormsExtensions.CalcStatusMessage = nmMUI.nmMUISupport.nmMainCtlStopCritDiapazonMsg;
             this.ShowMessageBox(nmMUI.nmMUISupport.nmMainCtlStopCritDiapazonMsg, cap, false);
             externalMessageCode = nmShared.iosoExternalManagement.MessageCodes.OptimizerStatus_Atom;
             break;
-          case nmOptimizerLib.nmOptimizerStatus.Breaked:
+          case nmOptimizerLib.nmOptimizerStatus.StopCritRemoteServerBreak:
             nmShared.nmWindowsFormsExtensions.CalcStatusMessage = nmMUI.nmMUISupport.nmMainRemoteServerBreakMsg;
             this.ShowMessageBox(nmMUI.nmMUISupport.nmMainRemoteServerBreakMsg, cap, false);
             // A break reported by the optimizer is passed to external management as an interrupted
             // model calculation, not as its own optimizer status.
             externalMessageCode = nmShared.iosoExternalManagement.MessageCodes.ModelCalcInterrupted;
             break;
-          case nmOptimizerLib.nmOptimizerStatus.Finished:
+          case nmOptimizerLib.nmOptimizerStatus.Continue:
             break;
-          case nmOptimizerLib.nmOptimizerStatus.Crashed:
+          case nmOptimizerLib.nmOptimizerStatus.StopCritServerStartDenied:
             externalMessageCode = nmShared.iosoExternalManagement.MessageCodes.ModelCalcInterrupted;
             break;
-          case nmOptimizerLib.nmOptimizerStatus.ProtectionError:
+          case nmOptimizerLib.nmOptimizerStatus.StopCritProtectionError:
             nmShared.nmWindowsFormsExtensions.CalcStatusMessage = nmMUI.nmMUISupport.nmMainCtlStopCritProtectionErrorMsg;
             this.ShowMessageBox(nmMUI.nmMUISupport.nmMainCtlStopCritProtectionErrorMsg, cap, false);
             externalMessageCode = nmShared.iosoExternalManagement.MessageCodes.OptimizerStatus_ProtectionError;
             break;
-          case nmOptimizerLib.nmOptimizerStatus.LostConnection:
+          case nmOptimizerLib.nmOptimizerStatus.StopCritProtectonCopyNumError:
             externalMessageCode = nmShared.iosoExternalManagement.MessageCodes.ModelCalcInterrupted;
             break;
           // An unknown status is shown with its numeric value and reported as an interrupted model
           // calculation.
           default:
-            if ((Int32)nmOptimizerLib.nmOptimizerStatus.Finished != optOutData.iOptimizerStatus)
+            if ((Int32)nmOptimizerLib.nmOptimizerStatus.Continue != optOutData.iOptimizerStatus)
             {
               msg = String.Format(nmMUI.nmMUISupport.nmMainCtlStopCritUnknownMsg, optOutData.iOptimizerStatus);
               nmShared.nmWindowsFormsExtensions.CalcStatusMessage = msg;
@@ -274,7 +274,7 @@ namespace nmCore
         }
         // LastMessage is set before the break, so external management can read the stop reason
         // while the break is running.
-        if (optOutData.iOptimizerStatus != (Int32) nmOptimizerLib.nmOptimizerStatus.Finished)
+        if (optOutData.iOptimizerStatus != (Int32) nmOptimizerLib.nmOptimizerStatus.Continue)
         {
           nmShared.iosoExternalManagement.LastMessage = new nmShared.iosoExternalManagement.MessageInfo(
             externalMessageCode, nmShared.nmWindowsFormsExtensions.CalcStatusMessage);
@@ -284,7 +284,7 @@ namespace nmCore
         // In parametrical exchange, cached completed points need special handling. The lock is
         // shared with the break logic, so the decision and the merge cannot interleave with a
         // break.
-        if (m_ProjInfo.Type == nmProjInfo.nmProjDataExchangeType.Parametrical && _alCompletedPointsCache.Count > 0)
+        if (m_ProjInfo.Type == nmProjInfo.nmProjDataExchangeType.Manual && _alCompletedPointsCache.Count > 0)
         {
           lock (oDoVerbBreakInternalLock)
           {
@@ -925,7 +925,7 @@ namespace nmCore
         return out1;
       }
       // With no subscriber, the point is treated as a crashed calculation point.
-      return nmThreadCore.ConfirmAbnormalPointRetVals.CrashedCalculationPoint;
+      return nmThreadCore.ConfirmAbnormalPointRetVals.Yes;
     }
     #endregion
 

@@ -46,7 +46,7 @@ namespace nmCore
             this.AddToLog("MainCore: RaiseOnParamProtocolUpdate");
             // Save files are moved only for points calculated normally; abnormal points keep their
             // files where they are.
-            if (p.Protocol.IsAbnormal(true) == nmProtocolPoint.State.StateNormal)
+            if (p.Protocol.IsAbnormal(true) == nmProtocolPoint.State.Normal)
             {
                 nmModelSafeFileInfo.MoveSafeFilesFolderAfterPointCalculation(this.m_ProjInfo, this.TaskCalcIsRunning,
                     p, pOld, currentPointTmpSafeFilesDir, true);
@@ -455,7 +455,7 @@ namespace nmCore
         #region Helper function
         private void ReinitCalcInfo()
         {
-            m_CalcType = nmThreadCore.nmCalcType.iosoIdle;
+            m_CalcType = nmThreadCore.nmCalcType.None;
             m_pmBraker.Init();
             m_iOutFilesCnt = 0;
             m_bIsCalcIterEnd = false;
@@ -475,7 +475,7 @@ namespace nmCore
                     if (m.ModelTypeGuid == nmModelTypeGuides.mcrsftExcelModel)
                     {
                         m.RunKeys = "";
-                        m.ExeRunType = nmFileExeRunType.feNoPromt;
+                        m.ExeRunType = nmFileExeRunType.RunToEveryCall;
                     }
                 }
             }
@@ -626,7 +626,7 @@ namespace nmCore
                 int cnt = m_ProjInfo._alCPUArr.Count;
                 for (int i = 0; i < cnt; i++)
                 {
-                    CpuDefinition nmcpu = (CpuDefinition)m_ProjInfo._alCPUArr[i];
+                    nmCPUDef nmcpu = (nmCPUDef)m_ProjInfo._alCPUArr[i];
                     if (nmcpu.bUsed)
                         ++nNodes;
                 }
@@ -655,7 +655,7 @@ namespace nmCore
                 int cnt = m_ProjInfo._alCPUArr.Count;
                 for (int i = 0; i < cnt; ++i)
                 {
-                    CpuDefinition nmcpu = (CpuDefinition)m_ProjInfo._alCPUArr[i];
+                    nmCPUDef nmcpu = (nmCPUDef)m_ProjInfo._alCPUArr[i];
                     if (nmcpu.bUsed)
                     {
                         alNodes.Add(nmcpu);
@@ -669,7 +669,7 @@ namespace nmCore
             else
             {
                 // Outside exlmode a single local node with no connection is used.
-                CpuDefinition nmcpu = new CpuDefinition();
+                nmCPUDef nmcpu = new nmCPUDef();
                 nmcpu.connection = null;
                 nmcpu.bUsed = true;
                 alNodes.Add(nmcpu);                
@@ -685,11 +685,11 @@ namespace nmCore
             if (m_ProjInfo.Mode == nmSharedConst.nmProjectMode.exlmode)
             {
                 // заполняем dictCpuThreadsCount
-                List<CpuDefinition> masters = nmProjInfo.nmMultiCPUHelper.GetMultiCPUMasterNodeArray(m_ProjInfo._alCPUArr);
+                nmCPUDef[] masters = nmProjInfo.nmMultiCPUHelper.GetMultiCPUMasterNodeArray(m_ProjInfo._alCPUArr);
 
-                foreach (CpuDefinition m in masters)
+                foreach (nmCPUDef m in masters)
                 {
-                    CpuDefinition[] lst = nmProjInfo.nmMultiCPUHelper.GetCpuNodeArray(m.connection,
+                    nmCPUDef[] lst = nmProjInfo.nmMultiCPUHelper.GetCpuNodeArray(m.connection,
                         this.m_ProjInfo._alCPUArr, true, false);
                     if (lst != null && lst.Length > 0)
                         dictCpuThreadsCount.Add(m.connection.GetUniqID(), lst.Length);
@@ -703,8 +703,8 @@ namespace nmCore
             nmThreadCoreCls[] arrCores = new nmThreadCoreCls[alNodes.Count];
             for (int i = 0; i < alNodes.Count; i++)
             {
-                CpuDefinition node = (CpuDefinition)alNodes[i];
-                node.SessionId = this.ThreadCoreSessionIdByIndex(i);
+                nmCPUDef node = (nmCPUDef)alNodes[i];
+                node.SessionId = ThreadCoreSessionIdByIndex(i);
                 nmThreadCoreCls tcore_i = new nmThreadCoreCls((uint)i, node,
                     node.GenerateCoreDisplayName(m_ProjInfo.Mode, i), time,
                     m_ProjInfo.Mode == nmProjectMode.exlmode ? dictCpuThreadsCount[node.connection.GetUniqID()] : 1);
@@ -757,7 +757,7 @@ namespace nmCore
                 // Each worker receives its own copy of the project, bound to its node's connection
                 // and excluding the calculation protocol, so workers never share the controller's
                 // project object.
-                nmProjInfoCls t_projInfo = m_ProjInfo.CreateCopy(node.connection, nmProjInfoCls.iosoProjCopyTaskMode.allButCalcProt);
+                nmProjInfoCls t_projInfo = m_ProjInfo.CreateCopy(node.connection, nmProjInfoCls.iosoProjCopyTaskMode.All);
                 // Core numbers are 1-based while worker indices are 0-based; worker 0 is core 1.
                 t_projInfo.CoreNumber = i + 1;
                 t_projInfo.LogCalcCore = this.m_Log;
@@ -1094,7 +1094,7 @@ namespace nmCore
             if (!nmProjInfo.nmProjInfoCls.CheckTaskLimit(m_ProjInfo))
                 return false;
 
-            if (!nmTaskParamHelper.CheckInputIndependentToSmallChange(m_ProjInfo, ti))
+            if (!nmTaskParamHelper.CheckInputIndependentTooSmallChange(m_ProjInfo, ti))
                 return false;
 
             if (!nmTaskParamHelper.CheckMinMaxLimitedToSmallChange(m_ProjInfo, ti))

@@ -32,7 +32,7 @@ namespace nmCore
 			DialogResult dialogResult = ShowQuestionDlg(nmMUISupport.nmMainCtlStopRunCaption, question, yes, no, true);
 			if (DialogResult.Yes == dialogResult)
 			{
-				this.m_pmBraker.AbortAfter(ProgrammStatus.Normal, ReturnVal.Terminate);
+				this.m_pmBraker.AbortAfter(ProgrammStatus.psAfterRunModel, ReturnVal.rvReturnFromFunc);
 				this.m_pmBraker.UnLock();
 				this.RaiseOnContinueCalculation();
 				return false;
@@ -156,7 +156,7 @@ namespace nmCore
 							// call made once the immediate abort is set goes on to stop.
 							if (!this.m_pmBraker.IsAbortImmediately)
 							{
-								this.m_pmBraker.AbortAfter(ProgrammStatus.Normal, ReturnVal.Terminate);
+								this.m_pmBraker.AbortAfter(ProgrammStatus.psAfterRunModel, ReturnVal.rvReturnFromFunc);
 								return false;
 							}
 						}
@@ -169,7 +169,7 @@ namespace nmCore
 								try
 								{
 									// EOS projects abort at once with no dialog.
-									if (nmProjDataExchangeType.EOS == this.m_ProjInfo.Type)
+									if (nmProjDataExchangeType.OPTIMAWEB == this.m_ProjInfo.Type)
 									{
 										this.m_pmBraker.AbortImmediately();
 										this.m_pmBraker.UnLock();
@@ -182,7 +182,7 @@ namespace nmCore
 										nmWindowsFormsExtensions.Status = nmMUISupport.LORNETRO_CalcStationStatus_Error;
 										switch (this.m_pmBraker.GetCurStatus())
 										{
-											case ProgrammStatus.Service:
+											case ProgrammStatus.psBeforeRunModel:
 												nmWindowsFormsExtensions.CalcStatusMessage = nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog1_Text;
 												if (!this.BreakAfterDialog(nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog1_Text, nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog1_Yes_Text, nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog1_No_Text))
 												{
@@ -192,7 +192,7 @@ namespace nmCore
 													return false;
 												}
 												break;
-											case ProgrammStatus.Normal:
+											case ProgrammStatus.psAfterRunModel:
 												nmWindowsFormsExtensions.CalcStatusMessage = nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog2_Text;
 												if (!this.BreakAfterDialog(nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog2_Text, nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog2_Yes_Text, nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog2_No_Text))
 												{
@@ -202,7 +202,7 @@ namespace nmCore
 													return false;
 												}
 												break;
-											case ProgrammStatus.Blocking:
+											case ProgrammStatus.psRunModel:
 												nmWindowsFormsExtensions.CalcStatusMessage = nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog3_Text;
 												if (!this.BreakAfterDialog(nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog3_Text, ((nmProjectMode.LocalOptim == this.m_ProjInfo.Mode) ? string.Format(nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog3_Yes_PM_Text, this.MaxCoreCountForComputation - this._alCompletedPoints.Count) : nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog3_Yes_NM_Text), nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog3_No_Text))
 												{
@@ -216,10 +216,10 @@ namespace nmCore
 													nmWindowsFormsExtensions.CalcStatusMessage = nmMUISupport.nmMain_dlgQuestion_BreakAfterDialog3_2_Text;
 												}
 												break;
-											case ProgrammStatus.DontCare:
+											case ProgrammStatus.psUnknown:
 												this.m_pmBraker.AbortImmediately();
 												break;
-											case ProgrammStatus.Specifics:
+											case ProgrammStatus.psAfterErrorRunModel:
 												nmWindowsFormsExtensions.CalcStatusMessage = nmMUISupport.nmMainCtlStopRunMsg4;
 												ShowMessageBoxErr(nmMUISupport.nmMainCtlStopRunMsg4, nmMUISupport.nmMainCtlStopRunCaption);
 												this.m_pmBraker.AbortImmediately();
@@ -273,9 +273,9 @@ namespace nmCore
 							((nmProjInfo.nmProtocolPoint)item).IsPointInWork = false;
 						}
 					}
-					this.RaiseOnTerminateAllModels(null, TerminateAllModelsReasons.UserExit);
+					this.RaiseOnTerminateAllModels(null, TerminateAllModelsReasons.StopComputation);
 					this._isPointRecalculation = false;
-					this.m_CalcType = nmCalcType.OptimCalc;
+					this.m_CalcType = nmCalcType.Task;
 					lock (this._arrCores_LocObject)
 					{
 						nmThreadCoreCls[] cores = this._arrCores;
@@ -371,7 +371,7 @@ namespace nmCore
 						this.AddToLog("_timerCalcStop_Elapsed. Cores stopped.");
 						// EOS projects with active cores restart the timer and poll again. Other
 						// project types go on to the final cleanup even if cores are still active.
-						if (GetActiveThreadCoreCount() > 0 && nmProjDataExchangeType.EOS == this.m_ProjInfo.Type)
+						if (GetActiveThreadCoreCount() > 0 && nmProjDataExchangeType.OPTIMAWEB == this.m_ProjInfo.Type)
 						{
 							if (!this._timerCalcStop.Enabled)
 							{
@@ -386,14 +386,14 @@ namespace nmCore
 							{
 								this._arrCores = null;
 							}
-							if (this.m_ProjInfo.Type != nmProjDataExchangeType.EOS)
+							if (this.m_ProjInfo.Type != nmProjDataExchangeType.OPTIMAWEB)
 							{
 								this.DestroyClientObject();
 								this.m_bIsCalcIterEnd = true;
 							}
 							if (null != this.m_ProjInfo)
 							{
-								if (this.m_ProjInfo.Type != nmProjDataExchangeType.EOS)
+								if (this.m_ProjInfo.Type != nmProjDataExchangeType.OPTIMAWEB)
 								{
 									this.AddToLog("_timerCalcStop_Elapsed: вычисления закончены, пришло " + this.m_iOutFilesCnt.ToString() + " файлов");
 								}
@@ -446,7 +446,7 @@ namespace nmCore
 							{
 								lornetroExternalManagement.LastMessage = new lornetroExternalManagement.MessageInfo(lornetroExternalManagement.MessageCodes.Break, "Расчет остановлен пользователем или через внешнее управление.");
 							}
-							lornetroExternalManagement2.Exit(lornetroExternalManagement.MessageCodes.Ok, "Расчет завершен.");
+							iosoExternalManagement2.Exit(lornetroExternalManagement.MessageCodes.Ok, "Расчет завершен.");
 							AddToLog("_timerCalcStop_Elapsed before lornetroSf_None");
 							// The pause keeps the network state at 1 for a moment before it is set
 							// back to 0.
@@ -596,7 +596,7 @@ namespace nmCore
 							for (int j = 0; j < inputCount; j++)
 							{
 								nmInTaskParamInfo paramInfo = selectedTask.InParams.Item(j);
-								if (paramInfo.Type == nmInTaskParamType.Input && paramInfo.IsEnum)
+								if (paramInfo.Type == nmInTaskParamType.Independent && paramInfo.IsEnum)
 								{
 									((object[])protocolPoint.Protocol.InParams)[j] = paramInfo.ConvertValOptimToEnum(calculated.arrAnalysisInputsVals[j]);
 									((object[])protocolPoint.Protocol.EnumParams)[enumIndex] = calculated.arrAnalysisInputsVals[j];
@@ -703,7 +703,7 @@ namespace nmCore
 		{
 			get
 			{
-				if (this.m_ProjInfo.CoresLoadMode != CoresLoadModes.Fixed)
+				if (this.m_ProjInfo.CoresLoadMode != CoresLoadModes.Standart)
 				{
 					return this.OptimizerRetPointCount;
 				}

@@ -26,7 +26,7 @@ namespace nmCore
     [Serializable]
     public partial class MainCacheInfo
     {
-      public ConcurrentDictionary<uint, ConcurrentDictionary<string, nmThreadCoreCls.lornetroMatchingResultCalcPoint>> ModelInputProtocolMap = new ConcurrentDictionary<uint, ConcurrentDictionary<string, nmThreadCoreCls.lornetroMatchingResultCalcPoint>>();
+      public ConcurrentDictionary<uint, ConcurrentDictionary<string, nmThreadCoreCls.iosoMatchingResultCalcPoint>> ModelInputProtocolMap = new ConcurrentDictionary<uint, ConcurrentDictionary<string, nmThreadCoreCls.iosoMatchingResultCalcPoint>>();
       public List<nmThreadCoreCls.CacheInfo> ThreadCores = new List<nmThreadCoreCls.CacheInfo>();
       public lornetroModelProcessesList ModelsProcessesCurrent = new lornetroModelProcessesList();
       public Dictionary<int, int> ModelsNextConnections = new Dictionary<int, int>();
@@ -47,18 +47,18 @@ namespace nmCore
           this.AddToLog("WARNING! DialogConfirmAbnormalPoint - обработка абнормала отменена (!EventHandlerEnabled). Сюда попадать не должно, должно блокироваться раньше.");
           // Once the iteration has ended or an immediate abort is under way, Continue is returned
           // without asking, so the calling thread just proceeds.
-          return ConfirmAbnormalPointRetVals.Continue;
+          return ConfirmAbnormalPointRetVals.Yes;
         }
 
         if (!WaitGuiCalcProtocolLoadUnlock())
-          return ConfirmAbnormalPointRetVals.Continue;
+          return ConfirmAbnormalPointRetVals.Yes;
 
         lock (objLock_ShowDialog)
         {
           m_bShowDialogRuning = true;
           // Defaults to Abort, so if showing the dialog throws, the failed point ends the
           // calculation.
-          ConfirmAbnormalPointRetVals result = ConfirmAbnormalPointRetVals.Abort;
+          ConfirmAbnormalPointRetVals result = ConfirmAbnormalPointRetVals.No;
           try
           {
             // The braker is locked while the dialog is open. If the dialog throws, UnLock is
@@ -88,13 +88,13 @@ namespace nmCore
     protected nmThreadCore.ConfirmAbnormalPointRetVals DialogConfirmAbnormalPoint(object sender, int iErrorCode, string sCaption, string sMessage, string sModelName, string sFileName, string sParamName, string sRefPoint, string sTaskInfo, Dictionary<string, string> logs, string ip, int elapsedSeconds)
     {
       if (!IsRunning)
-        return ConfirmAbnormalPointRetVals.Abort;
+        return ConfirmAbnormalPointRetVals.No;
 
       ConfirmAbnormalPointRetVals result = DialogConfirmAbnormalPoint(sender, iErrorCode, sCaption, sMessage, sModelName, sFileName, sParamName, sRefPoint, sTaskInfo, true, logs, ip, elapsedSeconds);
       _isPointRecalculation = false;
       switch (result)
       {
-        case ConfirmAbnormalPointRetVals.Continue:
+        case ConfirmAbnormalPointRetVals.Yes:
           this.AddToLog("OnNtwrlErr: MakeAbnormalPoint");
           // The crash description is looked up by code, message and context. Its index in the list
           // is what the abnormal point records, and -1 is passed on if it is not found.
@@ -103,10 +103,10 @@ namespace nmCore
           AddToLogAssertIf(string.Format("DialogConfirmAbnormalPoint. Описание ошибки не найдено в списке, а должно бы уже там быть:\r\nКод:{0}\r\nОписание:{1}", critF.Code, critF.Description), index < 0);
           MakeAbnormalPoint(sender as nmThreadCoreCls, index);
           break;
-        case ConfirmAbnormalPointRetVals.Abort:
+        case ConfirmAbnormalPointRetVals.No:
           m_pmBraker.AbortImmediately();
           break;
-        case ConfirmAbnormalPointRetVals.Recalculation:
+        case ConfirmAbnormalPointRetVals.Retry:
           _isPointRecalculation = true;
           break;
       }
@@ -155,19 +155,19 @@ namespace nmCore
         foreach (nmModelInfo model in m_ProjInfo.Models)
         {
           var allConnectionsInReg = allConnectionsInRResistered[model.connectionSettingsUID];
-          if (allConnectionsInReg.ConnectionMode == IosoConnectionModes.LornetroConnectionModeLocal)
+          if (allConnectionsInReg.ConnectionMode == IosoConnectionModes.TCPRaw)
             AppendCalcModuleVersionCheckInfoList(arrayList, model.ID, allConnectionsInReg);
         }
       }
       else
       {
         m_ProjInfo.CheckAndMergeConnectionsIfNeed();
-        foreach (CpuDefinition cpuDef in (CollectionBase)m_ProjInfo._alCPUArr)
+        foreach (nmCPUDef cpuDef in m_ProjInfo._alCPUArr)
         {
-          if (cpuDef.bUsed && cpuDef.CPUType == nmCPUType.CPU_Local)
+          if (cpuDef.bUsed && cpuDef.CPUType == nmCPUType.ctMaster)
           {
             var allConnectionsInReg = allConnectionsInRResistered[cpuDef.connection.GetUniqID()];
-            if (allConnectionsInReg.ConnectionMode == IosoConnectionModes.LornetroConnectionModeLocal)
+            if (allConnectionsInReg.ConnectionMode == IosoConnectionModes.TCPRaw)
               AppendCalcModuleVersionCheckInfoList(arrayList, -1L, allConnectionsInReg);
           }
         }
@@ -182,7 +182,7 @@ namespace nmCore
     /// </summary>
     protected bool CheckCalcModuleVersions()
     {
-      if (nmProjDataExchangeType.Network != m_ProjInfo.Type)
+      if (nmProjDataExchangeType.Automatic != m_ProjInfo.Type)
         return true;
       ArrayList calcModuleVersionCheckInfoList = GetCalcModuleVersionCheckInfoList();
       AddToLog("CheckCalcModuleVersions loop");
@@ -235,40 +235,40 @@ namespace nmCore
 
       // The cache is marked for clearing on stop by default.
       _clearCache = true;
-      var cachedInfo = lornetroCache.LoadCommonInfo(m_ProjInfo.ProjFilePath, null);
+      var cachedInfo = iosoCache.LoadCommonInfo(m_ProjInfo.ProjFilePath, null);
       if (!string.IsNullOrWhiteSpace(cachedInfo.CoreId))
       {
         if (isTaskRun != cachedInfo.isTask)
         {
           // The cache was written by the other run kind, so it is dropped and a fresh one is saved
           // under the current core id.
-          lornetroCache.Clear(ProjFilePath, m_Log, true);
+          iosoCache.Clear(ProjFilePath, m_Log, true);
         }
         else
         {
-          if (lornetroCache.isCacheRestorable(cachedInfo, isTaskRun ? m_ProjInfo.Tasks.SelectedTask.CalcProtocol.Count : m_ProjInfo.GetParametricStudioCalculatedProtocolPointCount()))
+          if (iosoCache.isCacheRestorable(cachedInfo, isTaskRun ? m_ProjInfo.Tasks.SelectedTask.CalcProtocol.Count : m_ProjInfo.GetParametricStudioCalculatedProtocolPointCount()))
           {
             _coreId = cachedInfo.CoreId;
             return true;
           }
-          lornetroCache.Clear(ProjFilePath, m_Log, true);
+          iosoCache.Clear(ProjFilePath, m_Log, true);
         }
       }
 
-      return lornetroCache.SaveCommonInfo(m_ProjInfo, _coreId, isTaskRun);
+      return iosoCache.SaveCommonInfo(m_ProjInfo, _coreId, isTaskRun);
     }
 
     private void StopCache()
     {
       if (_clearCache)
-        lornetroCache.Clear(ProjFilePath, m_Log, true);
+        iosoCache.Clear(ProjFilePath, m_Log, true);
     }
 
     /// <summary>
     /// Each read reloads the common cache info from disk with logging on; nothing is held in memory
     /// between reads.
     /// </summary>
-    private lornetroCachedCommonInfo CachedBaseInfo => lornetroCache.LoadCommonInfo(ProjFilePath, m_Log);
+    private iosoCachedCommonInfo CachedBaseInfo => iosoCache.LoadCommonInfo(ProjFilePath, m_Log);
 
     /// <summary>
     /// A new core id starts a new session. The session id is built from it with the suffix "0", and
@@ -314,7 +314,7 @@ namespace nmCore
       parameters.Add("iCallNum", iCallNum);
       parameters.Add("optimRetPointCount", optimRetPointCount);
 
-      _dispatcher.Enqueue(new lornetroDispatcher.lornetroMessage("ThreadCoreArr_BeforeRunModels", parameters));
+      _dispatcher.Enqueue(new iosoDispatcher.iosoMessage("ThreadCoreArr_BeforeRunModels", parameters));
     }
     private void ThreadCoreArr_BeforeRunModels_OnMessage(object sender, nmCalcType enmCalcType, int iCallNum, int optimRetPointCount)
     {
@@ -340,7 +340,7 @@ namespace nmCore
       parameters.Add("iModelID", iModelID);
       parameters.Add("additionalInfo", additionalInfo);
 
-      _dispatcher.Enqueue(new lornetroDispatcher.lornetroMessage("ThreadCoreArr_OnInitModel", parameters));
+      _dispatcher.Enqueue(new iosoDispatcher.iosoMessage("ThreadCoreArr_OnInitModel", parameters));
     }
     private void ThreadCoreArr_OnInitModel_OnMessage(object sender, int iModelID, object additionalInfo)
     {
@@ -357,7 +357,7 @@ namespace nmCore
       parameters.Add("iModelID", iModelID);
       parameters.Add("additionalInfo", additionalInfo);
 
-      _dispatcher.Enqueue(new lornetroDispatcher.lornetroMessage("ThreadCoreArr_OnRunModel", parameters));
+      _dispatcher.Enqueue(new iosoDispatcher.iosoMessage("ThreadCoreArr_OnRunModel", parameters));
     }
     private void ThreadCoreArr_OnRunModel_OnMessage(object sender, int iModelID, object additionalInfo)
     {
@@ -373,7 +373,7 @@ namespace nmCore
       parameters.Add("sender", sender);
       parameters.Add("iModelID", iModelID);
 
-      _dispatcher.Enqueue(new lornetroDispatcher.lornetroMessage("ThreadCoreArr_OnCalcModel", parameters));
+      _dispatcher.Enqueue(new iosoDispatcher.iosoMessage("ThreadCoreArr_OnCalcModel", parameters));
     }
     private void ThreadCoreArr_OnCalcModel_OnMessage(object sender, int iModelID)
     {
@@ -391,7 +391,7 @@ namespace nmCore
       parameters.Add("iErrCode", iErrCode);
       parameters.Add("sErrStr", sErrStr);
 
-      _dispatcher.Enqueue(new lornetroDispatcher.lornetroMessage("ThreadCoreArr_OnNetworkErrorBreak", parameters));
+      _dispatcher.Enqueue(new iosoDispatcher.iosoMessage("ThreadCoreArr_OnNetworkErrorBreak", parameters));
     }
     private void ThreadCoreArr_OnNetworkErrorBreak_OnMessage(object sender, int iModelID, int iErrCode, string sErrStr)
     {
@@ -431,7 +431,7 @@ namespace nmCore
       parameters.Add("objCalcProtocolPoint", objCalcProtocolPoint);
       parameters.Add("currentPointTmpSafeFilesDir", currentPointTmpSafeFilesDir);
 
-      _dispatcher.Enqueue(new lornetroDispatcher.lornetroMessage("ThreadCoreArr_OnParamProtocolUpdate", parameters));
+      _dispatcher.Enqueue(new iosoDispatcher.iosoMessage("ThreadCoreArr_OnParamProtocolUpdate", parameters));
 
       if (!TaskCalcIsRunning)
         lornetroExternalManagement.Wait(lornetroExternalManagement.WaitingModes.AppendProtocerPoint);
@@ -638,13 +638,13 @@ namespace nmCore
           double synthParamValue;
           var synthParamCalculateResult = CalculateSyntheticParameter(p.Protocol, i, out synthParamValue);
           p.Protocol.SyntheticParams[i] = synthParamValue;
-          if (lornetroCalculateSyntheticParameterResult.Terminated == synthParamCalculateResult)
+          if (iosoCalculateSyntheticParameterResult.Terminated == synthParamCalculateResult)
           {
             this.AddToLog("ThreadCoreArr_OnParamProtocolUpdate: MakeAbnormalPoint - terminated.");
             return false;
           }
 
-          if (lornetroCalculateSyntheticParameterResult.Abnormal == synthParamCalculateResult)
+          if (iosoCalculateSyntheticParameterResult.Abnormal == synthParamCalculateResult)
           {
             this.AddToLog("ThreadCoreArr_OnParamProtocolUpdate: MakeAbnormalPoint - the synthetics abnormal");
             // An abnormal synthetic value stops the loop. Later entries keep their default null,
@@ -678,7 +678,7 @@ namespace nmCore
     /// </summary>
     private void ParamProtocolUpdate(object sender, nmCalcProtocolPoint p, nmCalcProtocolPoint pOld, string currentPointTmpSafeFilesDir)
     {
-      m_ProjInfo.LockObject.Lock(nmProjInfoLockType.AppendProtocolPoint);
+      m_ProjInfo.LockObject.Lock(nmProjInfoLockType.CoreCalcProtocolChange);
       try
       {
         lock (objThreadCoreArr_OnParamProtocolUpdate_Locker)
@@ -695,7 +695,7 @@ namespace nmCore
         AddToLog("ERROR! ParamProtocolUpdate. " + e.Message + "\r\n" + e.StackTrace);
       }
 
-      m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.AppendProtocolPoint);
+      m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.CoreCalcProtocolChange);
       RaiseOnParamProtocolUpdate(sender, p, pOld, currentPointTmpSafeFilesDir);
     }
 
@@ -729,7 +729,7 @@ namespace nmCore
       string paramName, string refPoint, string taskInfo, Dictionary<string, string> logs, string ip, int elapsedSeconds)
     {
       if (!IsRunning)
-        return ConfirmAbnormalPointRetVals.Abort;
+        return ConfirmAbnormalPointRetVals.No;
 
       return DialogConfirmAbnormalPoint(sender, errorCode, caption, message, modelName, fileName, paramName, refPoint, taskInfo, logs, ip, elapsedSeconds);
     }
@@ -739,7 +739,7 @@ namespace nmCore
       m_pmBraker.AbortImmediately();
     }
 
-    private bool tcore_CanDoAction(object sender, long nAction)
+    private bool tcore_CanDoAction(object sender, long nAction, object data)
     {
       return CanWait();
     }
@@ -749,7 +749,7 @@ namespace nmCore
     /// runs here one at a time, serialized by the locker. Message names must match the strings used
     /// at enqueue, or the message falls to the default branch and is only logged.
     /// </summary>
-    private void _dispatcher_OnMessage(object sender, lornetroDispatcher.lornetroMessage message)
+    private void _dispatcher_OnMessage(object sender, iosoDispatcher.iosoMessage message)
     {
       this.AddToLog("_dispatcher_OnMessage: " + message.Name);
 

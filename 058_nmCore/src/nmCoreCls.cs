@@ -364,14 +364,14 @@ namespace nmCore
 				if (!CheckCalcModuleVersions()) { StopService(); return false; }
 			}
 
-			if (!CalcNodeInit(nmCalcType.ParametricStudy)) { StopService(); return false; }
+			if (!CalcNodeInit(nmCalcType.Param)) { StopService(); return false; }
 
 			m_bIsCalcIterEnd = false;
 			m_pmBraker.Init();
 
 			ProjTmpInfoClear();
 			AddToLog("DoVerbParametricStudioRun: генерируем новое параметрическое исследование.");
-			m_CalcType = nmCalcType.ParametricStudy;
+			m_CalcType = nmCalcType.Param;
 			AddToLog("DoVerbParametricStudioRun: инициализируем контрол статуса");
 
 			_startCoreNumber = 0;
@@ -418,7 +418,7 @@ namespace nmCore
 
 			foreach (nmModelInfo mi in m_ProjInfo.Models)
 			{
-				if (mi.ApproximationModel.Use && mi.ApproximationModel.CalcMode == nmProjInfo.iosoApproximationModelClient.CalcModes.Exe)
+				if (mi.ApproximationModel.Use && mi.ApproximationModel.CalcMode == nmProjInfo.iosoApproximationModelClient.CalcModes.External)
 				{
 					if (!File.Exists(mi.ApproximationModel.ExeFile))
 					{
@@ -543,7 +543,7 @@ namespace nmCore
 		private bool PingCPUMasterNodes()
 		{
 			// Projects fed from the client are not pinged.
-			if (nmProjDataExchangeType.FromClient == m_ProjInfo.Type)
+			if (nmProjDataExchangeType.OPTIMAWEB == m_ProjInfo.Type)
 			{
 				return true;
 			}
@@ -569,7 +569,7 @@ namespace nmCore
 								if (ci.UseAgentLocator)
 								{
 									checklist.Add(mModel.IP + ":" + mModel.Port.ToString());
-									if (ci.ConnectionMode == IosoConnectionModes.netTCP)
+									if (ci.ConnectionMode == IosoConnectionModes.TCPRaw)
 									{
 										sslChecklist.Add((lornetroTCPConnectionInfo)ci);
 									}
@@ -614,7 +614,7 @@ namespace nmCore
 						// models is pinged once.
 						foreach (nmModelInfo mModel in m_ProjInfo.Models)
 						{
-							foreach (nmProjInfo.iosoModelProcesses.ConnectionInfo ci in m_ProjInfo.ModelsProcesses.List[(int)mModel.ID].Connections.Values)
+							foreach (nmProjInfo.lornetroModelProcesses.ConnectionInfo ci in m_ProjInfo.ModelsProcesses.List[(int)mModel.ID].Connections.Values)
 							{
 								if (ci.Checked)
 								{
@@ -624,7 +624,7 @@ namespace nmCore
 										IConnectionInfo src = lornetroConnectionInfoHelper.LoadConnection(uId);
 										if (null != src)
 										{
-											if (src.ConnectionMode == IosoConnectionModes.netTCP)
+											if (src.ConnectionMode == IosoConnectionModes.TCPRaw)
 											{
 												lornetroTCPConnectionInfo tcpci = (lornetroTCPConnectionInfo)src;
 												sslChecklist.Add(tcpci);
@@ -798,7 +798,7 @@ namespace nmCore
                 // left to compute, so the run is broken off here instead of starting an optimizer
                 // with no work.
                 if (GetActiveThreadCoreCount() == 0 
-					&& nmProjDataExchangeType.Internal == m_ProjInfo.Type
+					&& nmProjDataExchangeType.Automatic == m_ProjInfo.Type
 				)
 				{
 					DoVerbBreakInternal(true);//Всё - нечего считать больше.							
@@ -839,11 +839,11 @@ namespace nmCore
 					nmOptimizerAlg _curAlg = selectedTask.Algorithms.CurrentAlg;
 					if (_curAlg.isEmbedded)
 					{
-						dofmObj.LoadPropertiesFromIOSOOptDescString(_curAlg._PathToDescFile);
+						dofmObj.LoadPropertiesFromLORNETROOptDescString(_curAlg._PathToDescFile);
 					} 
 					else
 					{
-						dofmObj.LoadPropertiesFromIOSOOptDescFile(_curAlg._PathToDescFile);
+						dofmObj.LoadPropertiesFromLORNETROOptDescFile(_curAlg._PathToDescFile);
 					}
 						
 					dofmObj.SetOptimizerAlgObject(_curAlg);					
@@ -904,8 +904,8 @@ namespace nmCore
 						? !StartEmbeddedOptimizer(OptimizerDataIn)
 						: !m_nmoOptimizer.StartOptimizer(
 							(nmSharedConst.nmProjectMode.Optimization == ProjectMode) 
-								? nmOptimizerMode.Dilogue
-								: nmOptimizerMode.Batch, 
+								? nmOptimizerMode.NM
+								: nmOptimizerMode.PM, 
 							selectedTask.Algorithms.CurrentAlg._sUniqID)
 				)
 				{
@@ -919,7 +919,7 @@ namespace nmCore
 				// set first, so IsError reports true, and only then is the run broken off.
 				if (-2147220974 == e.ErrorCode)
 				{
-					m_pmBraker.SetAddStatus(ProgrammStatus.IsAbortImmediately);
+					m_pmBraker.SetAddStatus(ProgrammStatus.psAfterErrorRunModel);
 					AddToLog("RestartOptimizer Error: Нет свободных сетевых лицензий. Текст ошибки: " + e.Message);
 					ShowMessageBoxErr(nmMUISupport.csErrMsg_LicenseLimit_Network_FreeNotFound);
 					DoVerbBreakInternal(true);
@@ -931,7 +931,7 @@ namespace nmCore
 				// shows the same message as an unactivated licence.
 				if (-2147220990 == e.ErrorCode)
 				{
-					m_pmBraker.SetAddStatus(ProgrammStatus.IsAbortImmediately);
+					m_pmBraker.SetAddStatus(ProgrammStatus.psAfterErrorRunModel);
 					AddToLog("RestartOptimizer Error: Не смогли расшифровать лицензию. Текст ошибки: " + e.Message);
 					ShowMessageBoxErr(nmMUISupport.csErrMsg_LicenseLimit_CalcForbidden);
 					DoVerbBreakInternal(true);
@@ -941,7 +941,7 @@ namespace nmCore
 
 				// Any other COM failure while starting the optimizer also sets the abort flag
 				// before breaking, so every failed start leaves IsError true.
-				m_pmBraker.SetAddStatus(ProgrammStatus.IsAbortImmediately);
+				m_pmBraker.SetAddStatus(ProgrammStatus.psAfterErrorRunModel);
 				AddToLog("RestartOptimizer Error: запись входного файла данных для оптимизатора окончилась неудачей 1. Текст ошибки: " + e.Message);
 				ShowMessageBoxErr(e.Message);
 				DoVerbBreakInternal(true);
@@ -950,7 +950,7 @@ namespace nmCore
 			}
 			catch (System.Net.Sockets.SocketException e)
 			{
-				m_pmBraker.SetAddStatus(ProgrammStatus.IsAbortImmediately);
+				m_pmBraker.SetAddStatus(ProgrammStatus.psAfterErrorRunModel);
 				AddToLog("RestartOptimizer Error: запись входного файла данных для оптимизатора окончилась неудачей 2. Текст ошибки: " + e.Message);
 				ShowMessageBoxErr(nmMUISupport.csCoreCls_LostConnectionToLicServer + " " + nmMUISupport.csErrAdditionalInfo + " " + e.Message);
 				DoVerbBreakInternal(true);
@@ -958,7 +958,7 @@ namespace nmCore
 			}
 			catch (Exception e)
 			{
-				m_pmBraker.SetAddStatus(ProgrammStatus.IsAbortImmediately);
+				m_pmBraker.SetAddStatus(ProgrammStatus.psAfterErrorRunModel);
 				AddToLog("RestartOptimizer Error: запись входного файла данных для оптимизатора окончилась неудачей 3. Текст ошибки: " + e.Message + "\n\t " + e.StackTrace);
 				ShowMessageBoxErr(e.Message);
 				DoVerbBreakInternal(true);

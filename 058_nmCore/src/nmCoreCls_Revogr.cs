@@ -36,7 +36,7 @@ namespace nmCore
             var dependentIndexes = new List<int>();
 
             for(var n = 0; n < nmti.InParams.Count; n++)
-                if(nmti.InParams.Item(n).Type == nmInTaskParamType.InDependent)
+                if(nmti.InParams.Item(n).Type == nmInTaskParamType.Independent)
                     dependentIndexes.Add(n);
 
             var ProjectParams = nmProjInfoHelper.GetParams(m_ProjInfo, false, false, true, false, null, false);
@@ -190,7 +190,7 @@ namespace nmCore
             var dependentIndexes = new ArrayList();
 
             for(var n = 0; n < nmti.InParams.Count; n++)
-                if(nmti.InParams.Item(n).Type == nmInTaskParamType.InDependent)
+                if(nmti.InParams.Item(n).Type == nmInTaskParamType.Independent)
                     dependentIndexes.Add(n);
 
             var ParamColl = nmProjInfoHelper.GetParams(m_ProjInfo, true, false, false, false, null, false);
@@ -652,51 +652,51 @@ namespace nmCore
         protected static int GetOptOutType(nmOutTaskParamInfo nmotpi)
         {
             if(nmOutTaskParamType.None == nmotpi.Type &&
-                nmOutTaskParamLimitType.NoLimit == nmotpi.LimitType)
+                nmOutTaskParamLimitType.Unlimited == nmotpi.LimitType)
                 return 0;
 
             if(nmOutTaskParamType.Minimized == nmotpi.Type &&
-                nmOutTaskParamLimitType.NoLimit == nmotpi.LimitType)
+                nmOutTaskParamLimitType.Unlimited == nmotpi.LimitType)
                 return 1;
 
             if(nmOutTaskParamType.Maximized == nmotpi.Type &&
-                nmOutTaskParamLimitType.NoLimit == nmotpi.LimitType)
+                nmOutTaskParamLimitType.Unlimited == nmotpi.LimitType)
                 return 2;
 
             if(nmOutTaskParamType.Minimized == nmotpi.Type &&
-                nmOutTaskParamLimitType.RLowerAndRUpper == nmotpi.LimitType)
+                nmOutTaskParamLimitType.MinMaxLimited == nmotpi.LimitType)
                 return 3;
 
             if(nmOutTaskParamType.Maximized == nmotpi.Type &&
-                nmOutTaskParamLimitType.RLowerAndRUpper == nmotpi.LimitType)
+                nmOutTaskParamLimitType.MinMaxLimited == nmotpi.LimitType)
                 return 4;
 
             if(nmOutTaskParamType.Minimized == nmotpi.Type &&
-                nmOutTaskParamLimitType.RLower == nmotpi.LimitType)
+                nmOutTaskParamLimitType.MinLimited == nmotpi.LimitType)
                 return 5;
 
             if(nmOutTaskParamType.Maximized == nmotpi.Type &&
-                nmOutTaskParamLimitType.RLower == nmotpi.LimitType)
+                nmOutTaskParamLimitType.MinLimited == nmotpi.LimitType)
                 return 6;
 
             if(nmOutTaskParamType.Minimized == nmotpi.Type &&
-                nmOutTaskParamLimitType.RUpper == nmotpi.LimitType)
+                nmOutTaskParamLimitType.MaxLimited == nmotpi.LimitType)
                 return 7;
 
             if(nmOutTaskParamType.Maximized == nmotpi.Type &&
-                nmOutTaskParamLimitType.RUpper == nmotpi.LimitType)
+                nmOutTaskParamLimitType.MaxLimited == nmotpi.LimitType)
                 return 8;
 
             if(nmOutTaskParamType.None == nmotpi.Type &&
-                nmOutTaskParamLimitType.RLowerAndRUpper == nmotpi.LimitType)
+                nmOutTaskParamLimitType.MinMaxLimited == nmotpi.LimitType)
                 return 9;
 
             if(nmOutTaskParamType.None == nmotpi.Type &&
-                nmOutTaskParamLimitType.RLower == nmotpi.LimitType)
+                nmOutTaskParamLimitType.MinLimited == nmotpi.LimitType)
                 return 10;
 
             if(nmOutTaskParamType.None == nmotpi.Type &&
-                nmOutTaskParamLimitType.RUpper == nmotpi.LimitType)
+                nmOutTaskParamLimitType.MaxLimited == nmotpi.LimitType)
                 return 11;
 
             System.Diagnostics.Debug.Assert(false);
@@ -709,51 +709,51 @@ namespace nmCore
         protected static int GetOptSyntType(nmSyntheticTaskParamInfo nmstpi)										// GetOptSyntType()
         {
             if(nmSyntheticTaskParamType.None == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.NoLimit == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.Unlimited == nmstpi.LimitType)
                 return 0;
 
             if(nmSyntheticTaskParamType.Minimized == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.NoLimit == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.Unlimited == nmstpi.LimitType)
                 return 1;
 
             if(nmSyntheticTaskParamType.Maximized == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.NoLimit == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.Unlimited == nmstpi.LimitType)
                 return 2;
 
             if(nmSyntheticTaskParamType.Minimized == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.RLowerAndRUpper == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.MinMaxLimited == nmstpi.LimitType)
                 return 3;
 
             if(nmSyntheticTaskParamType.Maximized == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.RLowerAndRUpper == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.MinMaxLimited == nmstpi.LimitType)
                 return 4;
 
             if(nmSyntheticTaskParamType.Minimized == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.RLower == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.MinLimited == nmstpi.LimitType)
                 return 5;
 
             if(nmSyntheticTaskParamType.Maximized == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.RLower == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.MinLimited == nmstpi.LimitType)
                 return 6;
 
             if(nmSyntheticTaskParamType.Minimized == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.RUpper == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.MaxLimited == nmstpi.LimitType)
                 return 7;
 
             if(nmSyntheticTaskParamType.Maximized == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.RUpper == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.MaxLimited == nmstpi.LimitType)
                 return 8;
 
             if(nmSyntheticTaskParamType.None == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.RLowerAndRUpper == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.MinMaxLimited == nmstpi.LimitType)
                 return 9;
 
             if(nmSyntheticTaskParamType.None == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.RLower == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.MinLimited == nmstpi.LimitType)
                 return 10;
 
             if(nmSyntheticTaskParamType.None == nmstpi.Type &&
-                nmSyntheticTaskParamLimitType.RUpper == nmstpi.LimitType)
+                nmSyntheticTaskParamLimitType.MaxLimited == nmstpi.LimitType)
                 return 11;
 
             System.Diagnostics.Debug.Assert(false);

@@ -1,7 +1,6 @@
 using iosoLog;
 using Microsoft.Win32;
 using nmMUI;
-using nmMUI.Defaults;
 using nmNetworkTools;
 using nmOptimizerLib;
 using nmProjInfo;
@@ -83,7 +82,7 @@ public partial class nmCoreCls{
           // An enum parameter stores the converted value in InParams and the raw optimizer value
           // in EnumParams. nEnumPos advances only for these, so EnumParams follows enum order, not
           // parameter order.
-          if((tpi.Type == nmInTaskParamType.ttiNumber) && (tpi.IsEnum == true))
+          if((tpi.Type == nmInTaskParamType.Independent) && (tpi.IsEnum == true))
           {
             ((object[])pnr.InParams)[j] = tpi.ConvertValOptimToEnum(aaIn.dVal);
             ((object[])pnr.EnumParams)[nEnumPos] = aaIn.dVal;
@@ -104,7 +103,7 @@ public partial class nmCoreCls{
         for (int j = 0; j < iPSize; j++){
           nmInTaskParamInfo tpi = ti.InParams.Item(j);
 
-          if (tpi.Type == nmInTaskParamType.ttiMathExprFormula){
+          if (tpi.Type == nmInTaskParamType.Dependent){
             nmFileParamInfo fi = ldi.GetItem(tpi.RefID);
 
             nmProjInfo.nmModelInfo mi = m_ProjInfo.IdToModel(fi.ID);
@@ -122,7 +121,7 @@ public partial class nmCoreCls{
         for (int j = 0; j < iPSize; j++){
           nmInTaskParamInfo tpi = ti.InParams.Item(j);
 
-          if (tpi.Type == nmInTaskParamType.ttiMathExprFormula){
+          if (tpi.Type == nmInTaskParamType.Dependent){
             string errorText;
             nmFileParamInfo fi = ldi.GetItem(tpi.RefID);
             if(!m_ProjInfo.FillDependentInParam(fi, ti, pnr, j, out errorText)){
@@ -206,14 +205,14 @@ public partial class nmCoreCls{
       // calculator is in use. Otherwise it falls through to dispatch.
       if (calcPoints.Count == 0)
       {
-        if (ThreadCoreActiveCalcExists() || nmProjDataExchangeType.SingleStationExternalCalc == m_ProjInfo.Type)
+        if (ThreadCoreActiveCalcExists() || nmProjDataExchangeType.Manual == m_ProjInfo.Type)
         {
           WaitCalc(100);
           continue;
         }
       }
 
-      if (m_ProjInfo.Type == nmProjDataExchangeType.Standard)
+      if (m_ProjInfo.Type == nmProjDataExchangeType.Automatic)
       {
         AddToLog("");
         AddToLog("*********************************************************************");
@@ -564,7 +563,7 @@ public partial class nmCoreCls{
     get
     {
       // SelectedCore is null when the chosen CPU is not marked as used.
-      nmProjInfo.CpuDefinition foundCore = SelectedCoreDef();
+      nmProjInfo.nmCPUDef foundCore = SelectedCoreDef();
       if (foundCore == null || !foundCore.bUsed)
       {
         return null;
@@ -573,7 +572,7 @@ public partial class nmCoreCls{
       return ThreadCoreByDef(foundCore);
     }
   }
-  private nmProjInfo.CpuDefinition SelectedCoreDef()
+  private nmProjInfo.nmCPUDef SelectedCoreDef()
   {
     try
     {
@@ -583,10 +582,10 @@ public partial class nmCoreCls{
       {
         // In local mode the first core's CPU is used. Otherwise the project's selected CPU is
         // used. Any exception gives null.
-        nmProjInfo.CpuDefinition lco = _arrCores != null ? _arrCores[0].CpuDef : null;
-        nmProjInfo.CpuDefinition rco = m_ProjInfo.SelectedCPU;
+        nmProjInfo.nmCPUDef lco = _arrCores != null ? _arrCores[0].CpuDef : null;
+        nmProjInfo.nmCPUDef rco = m_ProjInfo.SelectedCPU;
 
-        nmProjInfo.CpuDefinition foundCore = bIsLocal ? lco : rco;
+        nmProjInfo.nmCPUDef foundCore = bIsLocal ? lco : rco;
         return foundCore;
       }
     }
@@ -634,7 +633,7 @@ public partial class nmCoreCls{
   /// </summary>
   /// <param name="cpuDef"></param>
   /// <returns></returns>
-  public nmThreadCore.nmThreadCoreCls ThreadCoreByDef(nmProjInfo.CpuDefinition cpuDef)
+  public nmThreadCore.nmThreadCoreCls ThreadCoreByDef(nmProjInfo.nmCPUDef cpuDef)
   {
     return ThreadCoreByID(cpuDef.ID); 
   }
@@ -832,7 +831,7 @@ public partial class nmCoreCls{
     if (m_bDoVerbUserBreak || 
       m_pmBraker.IsAbortImmediately ||
       ThreadCoreWaitingExists() ||
-      nmProjDataExchangeType.SingleStationExternalCalc != m_ProjInfo.Type && GetActiveThreadCoreCount() <= 0)
+      nmProjDataExchangeType.Manual != m_ProjInfo.Type && GetActiveThreadCoreCount() <= 0)
     {
       return m_bShowDialogRuning == true || nmWinControls.nmMessageBox.IsShowing;
     }
@@ -859,7 +858,7 @@ public partial class nmCoreCls{
     // In standard mode, no running cores after a wait means nothing can finish, so the run is
     // aborted.
     if(GetActiveThreadCoreCount() == 0 && 
-      m_ProjInfo.Type == nmProjDataExchangeType.Standard)
+      m_ProjInfo.Type == nmProjDataExchangeType.Automatic)
     {
       m_pmBraker.AbortImmediately();
     }
@@ -874,7 +873,7 @@ public partial class nmCoreCls{
   }
   protected bool WaitGuiCalcProtocolLoadUnlock()
   {
-    while (m_ProjInfo.LockObject.IsLocked(nmProjInfoLockType.LoadGuiCalcProtocol))
+    while (m_ProjInfo.LockObject.IsLocked(nmProjInfoLockType.GuiCalcProtocolLoad))
     {
       if (CanWait() == false)
       {
@@ -895,17 +894,17 @@ public partial class nmCoreCls{
   {
     switch (rv)
     {
-      case ReturnVal.notabort:
+      case ReturnVal.rvContinueFunc:
         {
           return false;
         }
-      case ReturnVal.abort_immediatly:
+      case ReturnVal.rvEndCalc:
         {
           m_pmBraker.AbortImmediately();
           DoVerbBreakInternal(true);
           return true;
         }
-      case ReturnVal.abort_no_immediatly:
+      case ReturnVal.rvReturnFromFunc:
         {
           return true;
         }
@@ -1072,22 +1071,22 @@ public partial class nmCoreCls{
 
         // If the user unchecks the prompt, automatic display is switched to manual for later
         // crashes.
-        if (ccopy.Checked == false && nmCrashInfoShowType.Automatic == m_ProjInfo.CrashInfoSettings.ShowType)
+        if (ccopy.Checked == false && nmCrashInfoShowType.ShowAll == m_ProjInfo.CrashInfoSettings.ShowType)
         {
-          m_ProjInfo.CrashInfoSettings.ShowType = nmCrashInfoShowType.Manual;
-          m_ProjInfo.CrashInfoSettings.UnknownShowType = nmCrashInfoUnknownShowType.Create_Nonauto_Alert;
+          m_ProjInfo.CrashInfoSettings.ShowType = nmCrashInfoShowType.ShowList;
+          m_ProjInfo.CrashInfoSettings.UnknownShowType = nmCrashInfoUnknownShowType.Show;
         }
 
         return retVal;
       }
 
 
-      return nmThreadCore.ConfirmAbnormalPointRetVals.IgnorePoint;
+      return nmThreadCore.ConfirmAbnormalPointRetVals.Yes;
     }
     catch (Exception exc)
     {
       AddToLog("DialogConfirmAbnormalPointInternal", exc, true);
-      return nmThreadCore.ConfirmAbnormalPointRetVals.IgnorePoint;
+      return nmThreadCore.ConfirmAbnormalPointRetVals.Yes;
     }
   }
   #endregion ==================================Crash Point End==================================

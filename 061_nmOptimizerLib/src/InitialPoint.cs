@@ -5,7 +5,7 @@ namespace nmOptimizerLib
     /// <summary>
     /// A starting point of a run. When iInitialPointType is 0, only the input values are stored.
     /// </summary>
-    public struct InitialPoint
+    public partial struct InitialPoint
     {
         public int iInitialPointType;
         public double[] arrAnalysisInputsVals;

@@ -17,7 +17,8 @@ namespace nmPrintSupport
 	public enum PaperOutSequence
 	{
 		posDownRight,
-		posRightDown
+		posRightDown,
+		PaperOrientation = posDownRight // The names that nmTaskSetting uses.
 	}
 	
 	public class nmPrintDocument : PrintDocument

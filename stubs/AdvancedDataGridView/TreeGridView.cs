@@ -203,6 +203,9 @@ namespace AdvancedDataGridView
         {
             CellTemplate = new TreeGridCell();
         }
+
+        /// <summary>The image of a node that has no ImageIndex of its own.</summary>
+        public Image DefaultNodeImage { get; set; }
     }
 
     public class TreeGridCell : DataGridViewTextBoxCell
@@ -215,14 +218,18 @@ namespace AdvancedDataGridView
         /// <summary>The x (within the cell) up to which a click toggles the node.</summary>
         internal int GlyphRight { get { TreeGridNode n = OwningNode; return n == null ? 0 : n.Level * IndentWidth; } }
 
-        private int ImageWidth
+        private Image NodeImage
         {
             get
             {
                 TreeGridNode n = OwningNode;
-                return n != null && n.ImageList != null && n.ImageIndex >= 0 && n.ImageIndex < n.ImageList.Images.Count ? n.ImageList.ImageSize.Width + 2 : 0;
+                if (n != null && n.ImageList != null && n.ImageIndex >= 0 && n.ImageIndex < n.ImageList.Images.Count) return n.ImageList.Images[n.ImageIndex];
+                TreeGridColumn c = OwningColumn as TreeGridColumn;
+                return c == null ? null : c.DefaultNodeImage;
             }
         }
+
+        private int ImageWidth { get { Image i = NodeImage; return i == null ? 0 : i.Width + 2; } }
 
         protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates cellState,
             object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
@@ -250,7 +257,7 @@ namespace AdvancedDataGridView
             }
             if (ImageWidth > 0)
             {
-                Image image = node.ImageList.Images[node.ImageIndex];
+                Image image = NodeImage;
                 graphics.DrawImage(image, cellBounds.Left + node.Level * IndentWidth, cellBounds.Top + (cellBounds.Height - image.Height) / 2);
             }
         }

@@ -2,6 +2,8 @@
 // lacks types that SIGMAlicServer's LicStatGraphCtl uses. Only the members that it calls, drawn plainly with GDI+:
 // one chart area with its X, Y and Y2 axes (range, interval grid, custom labels, titles) and line / step-line series
 // whose points may colour the segment that ends at them (Transparent hides it).
+// For nmGraphs' nmGraphPainterCtl also radar series: spokes with custom labels, circle or polygon rings of the Y
+// axis, series drawn as lines or filled areas ("RadarDrawingStyle"), value labels, point markers and titles.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -14,11 +16,16 @@ namespace System.Windows.Forms.DataVisualization.Charting
 {
     public enum AxisEnabled { Auto, True, False }
 
-    public enum SeriesChartType { Point, FastPoint, Bubble, Line, Spline, StepLine, FastLine, Bar, StackedBar, StackedBar100, Column }
+    public enum SeriesChartType { Point, FastPoint, Bubble, Line, Spline, StepLine, FastLine, Bar, StackedBar, StackedBar100, Column, Radar }
+
+    public enum MarkerStyle { None, Square, Circle, Diamond, Triangle, Cross, Star4, Star5, Star6, Star10 }
+
+    public enum ChartDashStyle { NotSet, Dash, DashDot, DashDotDot, Dot, Solid }
 
     public class LabelStyle
     {
         public Color ForeColor { get; set; } = Color.Black;
+        public Font Font { get; set; } = new Font(FontFamily.GenericSansSerif, 8f);
     }
 
     public class Grid
@@ -28,6 +35,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public class TickMark : Grid
     {
+        public bool Enabled { get; set; } = true;
     }
 
     public class CustomLabel
@@ -43,6 +51,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public double FromPosition { get; set; }
         public double ToPosition { get; set; }
         public string Text { get; set; } = "";
+        public Color ForeColor { get; set; } = Color.Empty;
     }
 
     public class CustomLabelsCollection : Collection<CustomLabel>
@@ -104,10 +113,36 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public Color Color { get; set; } = Color.Empty;
         public Color LabelBackColor { get; set; }
         public Color LabelBorderColor { get; set; }
+        public string Label { get; set; } = "";
+        public Color LabelForeColor { get; set; } = Color.Black;
+        public MarkerStyle MarkerStyle { get; set; }
+        public Color MarkerColor { get; set; } = Color.Empty;
+        public int MarkerSize { get; set; } = 5;
+        /// <summary>The category of a point added by AddXY with a non-numeric X (a radar spoke).</summary>
+        public string AxisLabel { get; set; } = "";
     }
 
     public class DataPointCollection : Collection<DataPoint>
     {
+        /// <summary>A non-numeric X is kept as the point's axis label; X is then the point's position.</summary>
+        public int AddXY(object xValue, double yValue)
+        {
+            bool numeric = xValue is IConvertible && !(xValue is string) && !(xValue is DateTime);
+            var p = new DataPoint(numeric ? Convert.ToDouble(xValue) : Count, yValue) { AxisLabel = numeric ? "" : Convert.ToString(xValue) };
+            Add(p);
+            return Count - 1;
+        }
+    }
+
+    public class Title
+    {
+        public Title() { }
+        public Title(string text) { Text = text; }
+        public string Name { get; set; } = "";
+        public string Text { get; set; } = "";
+        public Font Font { get; set; } = new Font(FontFamily.GenericSansSerif, 8f);
+        public Color ForeColor { get; set; } = Color.Black;
+        public bool IsDockedInsideChartArea { get; set; }
     }
 
     public class Series
@@ -127,7 +162,19 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public Color LabelBackColor { get; set; }
         public Color LabelBorderColor { get; set; }
         public int LabelBorderWidth { get; set; }
+        public bool IsValueShownAsLabel { get; set; }
+        public bool IsVisibleInLegend { get; set; } = true;
+        public ChartDashStyle BorderDashStyle { get; set; } = ChartDashStyle.Solid;
         public DataPointCollection Points { get; } = new DataPointCollection();
+
+        private readonly Dictionary<string, string> _attributes = new Dictionary<string, string>();
+
+        /// <summary>Custom attributes of the series, e.g. "RadarDrawingStyle" (Area/Line), "AreaDrawingStyle" (Circle/Polygon).</summary>
+        public string this[string name]
+        {
+            get { string v; return _attributes.TryGetValue(name, out v) ? v : null; }
+            set { _attributes[name] = value; }
+        }
     }
 
     /// <summary>A collection of the chart that has it redrawn when it changes.</summary>
@@ -143,6 +190,18 @@ namespace System.Windows.Forms.DataVisualization.Charting
         protected override void ClearItems() { base.ClearItems(); _owner.Invalidate(); }
     }
 
+    public class TitleCollection : ChartCollection<Title>
+    {
+        public TitleCollection(Control owner) : base(owner) { }
+
+        public Title Add(string name)
+        {
+            var title = new Title { Name = name };
+            Add(title);
+            return title;
+        }
+    }
+
     public class Chart : Control, ISupportInitialize
     {
         public Chart()
@@ -152,11 +211,13 @@ namespace System.Windows.Forms.DataVisualization.Charting
             ChartAreas = new ChartCollection<ChartArea>(this);
             Legends = new ChartCollection<Legend>(this);
             Series = new ChartCollection<Series>(this);
+            Titles = new TitleCollection(this);
         }
 
         public ChartCollection<ChartArea> ChartAreas { get; }
         public ChartCollection<Legend> Legends { get; }
         public ChartCollection<Series> Series { get; }
+        public TitleCollection Titles { get; }
 
         public void BeginInit() { }
         public void EndInit() { Invalidate(); }
@@ -167,6 +228,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
             if (ChartAreas.Count == 0) return;
             ChartArea area = ChartAreas[0];
             Graphics g = e.Graphics;
+            if (Series.Any(s => s.ChartType == SeriesChartType.Radar) || Titles.Count > 0)
+            {
+                DrawRadar(g, area);
+                return;
+            }
             Rectangle plot = new Rectangle(70, 10, Math.Max(10, Width - 140), Math.Max(10, Height - 60));
 
             double xMin, xMax, yMin, yMax, y2Min, y2Max;
@@ -223,6 +289,94 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     g.Restore(state);
                 }
             }
+        }
+
+        /// <summary>
+        /// A radar: one spoke per point (labelled by the X axis' custom labels), rings at the Y axis'
+        /// steps (circles, or polygons when a series says "AreaDrawingStyle" = "Polygon"), each series
+        /// a closed line or a filled area ("RadarDrawingStyle" = "Area"), then the titles.
+        /// </summary>
+        private void DrawRadar(Graphics g, ChartArea area)
+        {
+            g.SmoothingMode = SmoothingMode.AntiAlias;
+            int spokes = Series.Select(s => s.Points.Count).DefaultIfEmpty(0).Max();
+            double min, max;
+            Range(area.AxisY, Series.SelectMany(s => s.Points).Select(p => p.YValues[0]), out min, out max);
+            PointF c = new PointF(Width / 2f, Height / 2f);
+            float radius = Math.Max(10, Math.Min(Width, Height) / 2f - 60);
+            Func<int, double, PointF> P = (j, v) =>
+            {
+                double a = -Math.PI / 2 + 2 * Math.PI * j / Math.Max(1, spokes);
+                float r = (float)((v - min) / (max - min) * radius);
+                return new PointF(c.X + r * (float)Math.Cos(a), c.Y + r * (float)Math.Sin(a));
+            };
+            bool polygon = Series.Any(s => s["AreaDrawingStyle"] == "Polygon");
+
+            using (Pen grid = new Pen(area.AxisY.MajorGrid.LineColor))
+            using (Brush label = new SolidBrush(area.AxisY.LabelStyle.ForeColor))
+            {
+                foreach (double v in Steps(area.AxisY, min, max))
+                {
+                    if (polygon && spokes > 2)
+                        g.DrawPolygon(grid, Enumerable.Range(0, spokes).Select(j => P(j, v)).ToArray());
+                    else
+                    {
+                        float r = (float)((v - min) / (max - min) * radius);
+                        g.DrawEllipse(grid, c.X - r, c.Y - r, 2 * r, 2 * r);
+                    }
+                    PointF at = P(0, v);
+                    g.DrawString(v.ToString("0.##"), area.AxisY.LabelStyle.Font, label, at.X + 2, at.Y - area.AxisY.LabelStyle.Font.Height / 2f);
+                }
+                for (int j = 0; j < spokes; j++)
+                {
+                    g.DrawLine(grid, c, P(j, max));
+                    CustomLabel cl = area.AxisX.CustomLabels.FirstOrDefault(l => l.FromPosition <= j && j <= l.ToPosition);
+                    string text = cl != null ? cl.Text : Series.Select(s => j < s.Points.Count ? s.Points[j].AxisLabel : "").FirstOrDefault(t => !string.IsNullOrEmpty(t));
+                    using (Brush brush = new SolidBrush(cl != null && !cl.ForeColor.IsEmpty ? cl.ForeColor : area.AxisX.LabelStyle.ForeColor))
+                    {
+                        PointF at = P(j, max + (max - min) * 0.08);
+                        DrawCentered(g, text, Font, brush, at.X, at.Y);
+                    }
+                }
+            }
+
+            foreach (Series s in Series.Where(x => x.ChartType == SeriesChartType.Radar && x.Points.Count > 0))
+            {
+                PointF[] pts = Enumerable.Range(0, s.Points.Count).Select(j => P(j, s.Points[j].YValues[0])).ToArray();
+                if (s["RadarDrawingStyle"] == "Area" && pts.Length > 2)
+                    using (Brush fill = new SolidBrush(s.Color))
+                        g.FillPolygon(fill, pts);
+                Color border = s.BorderColor.IsEmpty ? s.Color : s.BorderColor;
+                using (Pen pen = new Pen(border, Math.Max(1, s.BorderWidth)))
+                {
+                    if (s.BorderDashStyle == ChartDashStyle.Dot) pen.DashStyle = DashStyle.Dot;
+                    if (pts.Length > 2) g.DrawPolygon(pen, pts);
+                    else if (pts.Length == 2) g.DrawLine(pen, pts[0], pts[1]);
+                }
+                for (int j = 0; j < pts.Length; j++)
+                {
+                    DataPoint p = s.Points[j];
+                    if (p.MarkerStyle != MarkerStyle.None)
+                        using (Pen pen = new Pen(p.MarkerColor.IsEmpty ? border : p.MarkerColor, 2))
+                        {
+                            float m = p.MarkerSize / 2f;
+                            g.DrawLine(pen, pts[j].X - m, pts[j].Y - m, pts[j].X + m, pts[j].Y + m);
+                            g.DrawLine(pen, pts[j].X - m, pts[j].Y + m, pts[j].X + m, pts[j].Y - m);
+                        }
+                    if (s.IsValueShownAsLabel && !string.IsNullOrEmpty(p.Label))
+                        using (Brush brush = new SolidBrush(p.LabelForeColor))
+                            g.DrawString(p.Label, Font, brush, pts[j].X + 3, pts[j].Y + 3);
+                }
+            }
+
+            float y = 4;
+            foreach (Title t in Titles)
+                using (Brush brush = new SolidBrush(t.ForeColor))
+                {
+                    SizeF size = g.MeasureString(t.Text ?? "", t.Font);
+                    g.DrawString(t.Text ?? "", t.Font, brush, (Width - size.Width) / 2, y);
+                    y += size.Height;
+                }
         }
 
         /// <summary>The axis range: its Minimum/Maximum, else the values' range.</summary>

@@ -37,5 +37,11 @@ public class ProjInfoDirConverterTests
         nmProjInfoCls q = nmProjInfoCls.LoadFromBinaryFile(path);
         Assert.Equal(work + @"\beam.exe", q.Models[0].LocalPath);
         Assert.Equal(work + @"\beam\in.txt", q.Models[0].InFiles[0].LocalPath);
+
+        // A settings file (.ini) only has the old sample folder replaced.
+        string ini = Path.Combine(dir, "lornetro.ini");
+        File.WriteAllText(ini, @"Path=c:\LORNETRO_Additional\Samples\x.opm");
+        Assert.Equal(0, Run.Exe("ProjInfoDirConverter.exe", $"\"{work}\" \"{ini}\"").Code);
+        Assert.Equal("Path=" + work + @"\Samples\x.opm", File.ReadAllText(ini));
     }
 }

@@ -81,4 +81,14 @@ End
         Assert.Equal(5, t.InParams.Item(1).LimitTop);
         Assert.Equal(nmOutTaskParamType.Minimized, t.OutParams.Item(0).Type);
     }
+
+    [Fact]
+    public void ParserRejectsMalformedLines()
+    {
+        string dir = Run.TempDir(), sds = Path.Combine(dir, "bad.sds");
+        File.WriteAllText(sds, "Task\n  Name = \"a\\qb\"\nEnd\n");   // \q is no escape
+        Assert.Contains("Unknown escape subsequent", Assert.ThrowsAny<System.Exception>(() => SDS.SdsLoader.Load(sds)).Message);
+        File.WriteAllText(sds, "Task\n  Name = 1 / 2\nEnd\n");        // a single '/' outside quotes
+        Assert.Contains("using of single symbol '/' is incorrect", Assert.ThrowsAny<System.Exception>(() => SDS.SdsLoader.Load(sds)).Message);
+    }
 }

@@ -1,7 +1,8 @@
 using System;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
 using nmChart;
@@ -32,6 +33,15 @@ public class nmChartTests
         return m;
     }
 
+    static IEnumerable<Control> All(Control c)
+    {
+        foreach (Control child in c.Controls)
+        {
+            yield return child;
+            foreach (Control inner in All(child)) yield return inner;
+        }
+    }
+
     [Fact]
     public void ChartOfTwoLinkedModelsShowsTheTransferAndIsExportedAsBmp()
     {
@@ -54,12 +64,23 @@ public class nmChartTests
                 chart.ProjInfoUpdate(proj);
                 // The user presses the tool bar's transfer button (the third one).
                 ToolBar toolBar = (ToolBar)chart.Controls.Find("tbrToolBar", true)[0];
-                ToolBarButton transfer = toolBar.Buttons[2];
-                transfer.Pushed = true;
-                typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(toolBar, new object[] { new ToolBarButtonClickEventArgs(transfer) });
+                MethodInfo click = typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                toolBar.Buttons[2].Pushed = true;
+                click.Invoke(toolBar, new object[] { new ToolBarButtonClickEventArgs(toolBar.Buttons[2]) });
                 Application.DoEvents();
-                chart.SaveChartToBitmap(true).Save(bmpPath, ImageFormat.Bmp);
+                // Then the export button (the fifth one); the save dialog gets the file name.
+                var t = new Timer { Interval = 200 };
+                t.Tick += (s2, e2) =>
+                {
+                    Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Visible);
+                    if (dlg == null) return;
+                    t.Stop();
+                    All(dlg).OfType<ComboBox>().First(c => c.Text == "").Text = bmpPath;
+                    All(dlg).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
+                };
+                t.Start();
+                click.Invoke(toolBar, new object[] { new ToolBarButtonClickEventArgs(toolBar.Buttons[4]) });
+                t.Stop();
             }
             finally { form.Close(); }
         };

@@ -43,9 +43,6 @@ namespace Tests
                     xy.DoPaintXYPlot(g, r, r);
                 using (Graphics g = Graphics.FromImage(bHist))
                     hist.DoPaintHistPlot(g, r, r);
-                string dir = Run.TempDir();
-                bXY.Save(Path.Combine(dir, "xy.png"));
-                bHist.Save(Path.Combine(dir, "hist.png"));
 
                 Assert.True(CountPixels(bXY, Color.FromArgb(0, 0, 255)) > 20);
                 Assert.True(CountPixels(bXY, Color.FromArgb(0, 255, 0)) > 5);

@@ -7,7 +7,7 @@ using nmShared;
 using Tests;
 using Xunit;
 
-public class nmMathParserTests
+public class nmMathParserTests : IDisposable
 {
     static nmMathParserTests()
     {
@@ -17,6 +17,21 @@ public class nmMathParserTests
             string path = Path.Combine(Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
             return File.Exists(path) ? Assembly.LoadFrom(path) : null;
         };
+    }
+
+    public nmMathParserTests()
+    {
+        // Message boxes are answered without showing, and the last one is kept.
+        lornetroExternalManagement.Started = true;
+        lornetroExternalManagement.Visible = false;
+        lornetroExternalManagement.ReportFileCurrent = Path.Combine(Run.TempDir(), "report.txt");
+        lornetroExternalManagement.LastMessage = null;
+    }
+
+    public void Dispose()
+    {
+        lornetroExternalManagement.Started = false;
+        lornetroExternalManagement.Visible = true;
     }
 
     static nmTaskInfo TaskWithSynthetic(string stringId)
@@ -30,25 +45,14 @@ public class nmMathParserTests
     public void SyntheticFormulaIsAcceptedByTheParser()
     {
         Assert.True(nmMathParserUI.ParseFormulaSynthetic(null, TaskWithSynthetic("VS1"), "2*SIN(PI/2)+MAX(VS1;3)^2", "VS2", null));
+        Assert.Null(lornetroExternalManagement.LastMessage);
     }
 
     [Fact]
     public void FormulaTheParserCannotParseIsRejected()
     {
-        // Message boxes are answered without showing, and the last one is kept.
-        lornetroExternalManagement.Started = true;
-        lornetroExternalManagement.Visible = false;
-        lornetroExternalManagement.ReportFileCurrent = Path.Combine(Run.TempDir(), "report.txt");
-        try
-        {
-            Assert.False(nmMathParserUI.ParseFormulaSynthetic(null, TaskWithSynthetic("VS1"), "2*(VS1+3", "VS2", null));
-            Assert.Equal(nmMUI.nmMUISupport.nmMathParserUIInvalidSyntax, lornetroExternalManagement.LastMessage.Message);
-        }
-        finally
-        {
-            lornetroExternalManagement.Started = false;
-            lornetroExternalManagement.Visible = true;
-        }
+        Assert.False(nmMathParserUI.ParseFormulaSynthetic(null, TaskWithSynthetic("VS1"), "2*(VS1+3", "VS2", null));
+        Assert.Equal(nmMUI.nmMUISupport.nmMathParserUIInvalidSyntax, lornetroExternalManagement.LastMessage.Message);
     }
 
     [Fact]

@@ -160,9 +160,9 @@ namespace nmProjSettings.plugins.Flow3D
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(nmF3DModel));
       this.panel1 = new System.Windows.Forms.Panel();
       this.panel4 = new System.Windows.Forms.Panel();
-      this.nmFVXMLParamsListOutput = new nmProjSettings.plugins.Flow3D.nmF3DXMLParamsOUTList();
+      this.nmFVXMLParamsListOutput = new nmProjSettings.nmF3DXMLParamsOUTList();
       this.splInVsOut = new System.Windows.Forms.Splitter();
-      this.nmFVXMLParamsListInput = new nmProjSettings.plugins.Flow3D.nmF3DXMLParamsList();
+      this.nmFVXMLParamsListInput = new nmProjSettings.nmF3DXMLParamsList();
       this.gbFVProp = new System.Windows.Forms.GroupBox();
       this.pnlProjectSettings = new System.Windows.Forms.Panel();
       this.button1 = new System.Windows.Forms.Button();

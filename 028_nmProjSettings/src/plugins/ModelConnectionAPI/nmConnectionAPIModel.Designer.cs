@@ -59,7 +59,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
             this.toolStripLabel1 = new System.Windows.Forms.ToolStripLabel();
             this.tssbProfiles = new System.Windows.Forms.ToolStripComboBox();
             this.label2 = new System.Windows.Forms.Label();
-            this.main_properties_ctrl = new nmProjSettings.nmPropertySettings();
+            this.main_properties_ctrl = new nmPropertySettings();
             this.nmNetPicPreview = new nmNetworkTools.nmNetPicPreview();
             this.splitContainer2 = new System.Windows.Forms.SplitContainer();
             this.pnlInParams = new System.Windows.Forms.Panel();
@@ -453,7 +453,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
             this.main_properties_ctrl.Size = new System.Drawing.Size(393, 57);
             this.main_properties_ctrl.TabIndex = 11;
             this.main_properties_ctrl.ToolbarVisible = false;
-            this.main_properties_ctrl.OnAlgPropertyChange += new nmProjSettings.EventHandlerOnAlgPropertyChanget(this.main_properties_ctrl_OnAlgPropertyChange);
+            this.main_properties_ctrl.OnAlgPropertyChange += new EventHandlerOnAlgPropertyChanget(this.main_properties_ctrl_OnAlgPropertyChange);
             // 
             // nmNetPicPreview
             // 

@@ -1,6 +1,7 @@
 #region Usings
 using nmMUI;
 using nmShared;
+using nmSharedConst;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -4,7 +4,6 @@ using nmProjInfo;
 using nmShared;
 using nmSharedConst;
 using nmShared2;
-using nmTaskSetting;
 using nmWinControls;
 using Renci.SshNet;
 using Renci.SshNet.Common;

@@ -1,0 +1,53 @@
+// The external management of a run as the calculation core calls it (iosoExternalManagement2),
+// written from its calls in the core: the task change that an external command asks for, the
+// column map of the protocol report at the start of a run, and the report and exit at its end.
+// Everything else is the external management of nmShared that it extends.
+using System.Collections.Generic;
+using System.Windows.Forms;
+using nmProjInfo;
+using nmShared;
+
+namespace nmCore
+{
+    public class iosoExternalManagement2 : iosoExternalManagement
+    {
+        /// <summary>An external command asks to change the current task.</summary>
+        public static event EventHandler_ModifyCurrentTask ModifyCurrentTask;
+
+        public static bool isApplicationExiting { get { return IsApplicationExiting; } }
+
+        /// <summary>
+        /// Under external management, writes the column map of the current protocol report (the string IDs of
+        /// the project's inputs and outputs, and for a task its synthetics) before a run's rows.
+        /// </summary>
+        public static void ReportFileProtocolMapSave(bool isTask = false)
+        {
+            nmProjInfoCls proj = nmProjInfoCls.ActiveProject;
+            if (!Started || proj == null)
+                return;
+            var ids = new List<string>();
+            foreach (nmFileParamInfo p in proj.GetParamsToProtocolMap())
+                ids.Add(proj.GetStringID(p));
+            if (isTask && proj.Tasks.SelectedTask != null && proj.Tasks.SelectedTask.SyntheticParams != null)
+                foreach (nmSyntheticTaskParamInfo s in proj.Tasks.SelectedTask.SyntheticParams)
+                    ids.Add(proj.GetStringID(s));
+            ReportProtocolCurrentAppend(string.Join(";", ids), -1, System.IO.Path.GetDirectoryName(proj.ProjFilePath));
+        }
+
+        /// <summary>
+        /// Under external management, reports how the run ended and, when the program is to stop with the
+        /// run, closes it.
+        /// </summary>
+        public static void Exit(MessageCodes code, string message)
+        {
+            if (!Started)
+                return;
+            ReportCurrentAppend(code, message);
+            if (!ExitOnStop)
+                return;
+            ApplicationState = ApplicationStates.Exiting;
+            StopWaiting();
+            Application.Exit();
+        }
+    }
+}
