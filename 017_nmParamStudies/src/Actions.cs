@@ -6,7 +6,7 @@ namespace nmParamStudies
     /// Grid cell number format. Project is the default value because it is declared first, and
     /// reordering members changes their numeric values.
     /// </summary>
-    public enum iosoPlanGridCellFormats { Project, // ПРОЕКТ?
+    public enum lornetroPlanGridCellFormats { Project, // ПРОЕКТ?
                                         General, // ОБЩИЙ
                                         Exponential // ЭКСПОНЕНЦИАЛЬНЫЙ
                                       }

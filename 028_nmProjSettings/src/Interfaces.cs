@@ -115,7 +115,7 @@ namespace nmProjSettings
 	/// Adds the output-format settings (width, precision, justification, sign) and the link to
 	/// another parameter.
 	/// </summary>
-	internal interface IStandardModelParamPropsDlg : IStandardModelParamPropsDlgBase,
+	internal interface IStandardModelParamPropsDlg : System.IDisposable, IStandardModelParamPropsDlgBase,
 		IStandardModelParamPropsDlgVerticalPosition, IStandardModelParamPropsDlgHorisontalPosition
 	{
 		bool ParamTrimField { get; set; }

@@ -76,7 +76,8 @@ namespace nmProjSettings
 		AllNumericValues,
 		NamesAndValuesRowsPair,
 		NameValuePairs,
-		ValueNamePairs
+		ValueNamePairs,
+		ByNameAndGroup = NamesAndValuesRowsPair // The same values under the names that nmProjSettings uses.
 	};
 	#endregion //enum ParamsAutoselectModes
 

@@ -29,7 +29,7 @@ namespace nmProjSettings
         /// </summary>
         public static void Open(this nmModelInfo mi, Control parent, UpdateProject callbackUpdateProject)
         {
-            iosoConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID);
+            IConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID);
             bool islocalcon = lornetroConnectionInfoHelper.IsLocalConnection(ci);
             // Only local connections are opened, because every branch below starts a program on
             // this machine.

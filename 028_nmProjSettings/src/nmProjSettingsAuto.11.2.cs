@@ -420,7 +420,7 @@ namespace nmProjSettings
                 // The order matters: ids are reset and transfers broken, then the templates are
                 // corrected against the live project, and only then is the model added to it.
                 proj1.IdResetAndBreakTransfer(NewModel);
-                lornetroProjTemplateHelper.CorrectTemplateProject(proj1);
+                iosoProjTemplateHelper.CorrectTemplateProject(proj1);
                 src_proj.CorrectTemplateProject2(proj1);
 
                 // Models[0] is the imported model, since the scratch project was created empty.

@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 
-using ParamsGrid;
 
 using nmShared;
 using nmMUI;
@@ -23,6 +22,7 @@ namespace nmProjSettings
 {
     public partial class nmProjSettingsAuto : UserControl, IDetailControl
     {
+#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
         /// <summary>
         /// Data file or parameter nodes with standard-text encoding open the plain text panel.
         /// Every other SolidWorks node opens the SolidWorks editor.
@@ -897,6 +897,7 @@ namespace nmProjSettings
             }
         }
 
+#endif
         private void mniTvNodeAddArray_Click(object sender, EventArgs e)
         {
             try
@@ -908,6 +909,7 @@ namespace nmProjSettings
                 SharedLog.AddToLog("nmProjSettingsAuto.mniTvNodeAddArray_Click", ex, true);
             }
         }
+#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
 
         nmProjInfo.nmModelInfo ModelFromCurrentNode()
         {
@@ -1048,5 +1050,6 @@ namespace nmProjSettings
             }
             return c;
         }
+#endif
     }
 }

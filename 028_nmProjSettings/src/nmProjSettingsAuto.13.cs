@@ -5,25 +5,20 @@ using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Threading;
-using nmDetailControl;
 using nmShared;
 using nmProjInfo;
 using nmWinControls;
-using nmThreadCore;
 using nmNetworkTools;
 using nmOptimizerLib;
-using nmExcelToXmlConvertor;
 using iosoLog;
 
-using nmCmdTools;
-using nmFileViewer;
 using nmTextView;
-using nmExcelCtl;
 using nmMUI;
 namespace nmProjSettings
 {
     public partial class nmProjSettingsAuto : UserControl, nmShared.IDetailControl
     {
+#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
         /// <summary>
         /// Passed to the safe-file dialog opened from the properties of a safe-files node.
         /// </summary>
@@ -445,7 +440,9 @@ namespace nmProjSettings
         }
         #endregion
 
+#endif
         #region parameter
+#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
         private void mniFtAddParamIn_Click(object sender, EventArgs e)
         {
             try
@@ -617,6 +614,7 @@ namespace nmProjSettings
                 nmMessageBox.ShowError(x.Message);
             }
         }
+#endif
         private void mniFtAddArray_Click(object sender, EventArgs e)
         {
             FileOutArrayAdd();
@@ -666,6 +664,7 @@ namespace nmProjSettings
             return nmfpifo;
         }
         #endregion
+#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
 
         #region RefPoint
         private void mniFtAddRefPoint_Click(object sender, EventArgs e)
@@ -878,5 +877,6 @@ namespace nmProjSettings
             }
         }
         #endregion
+#endif
     }
 }

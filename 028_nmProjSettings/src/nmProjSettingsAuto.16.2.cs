@@ -114,7 +114,7 @@ namespace nmProjSettings
             }
             finally
             {
-                SetRedraw(val: true);
+                SetRedraw(true);
             }
         }
 
@@ -289,7 +289,7 @@ namespace nmProjSettings
                 // stays Undefined.
                 if (!(e is nmProjectChart.ElemTypes))
                 {
-                    nmProjInfoCls.AddToLogAssertIf("nmProjSettingsAuto.nmProjectChart_ElemModelClick");
+                    nmProjInfoCls.AddToLogAssertIf("nmProjSettingsAuto.nmProjectChart_ElemModelClick", true);
                 }
                 else
                 {

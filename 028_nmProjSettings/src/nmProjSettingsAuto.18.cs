@@ -6,32 +6,24 @@ using System.Windows.Forms;
 using nmShared;
 using nmProjInfo;
 using nmNetworkTools;
-using nmThreadCore;
 using System.Diagnostics;
 using nmWinControls;
 using nmShared2;
-using nmProjSettings.plugins.IOSO_CALC;
-using nmOPTShared;
 using nmOptimizerLib;
-using nmLosevo;
-using nmWinFormsLib;
-using iosoProject;
 using System.Drawing;
-using nmProgressDialog;
 using nmProjSettings.plm;
 using static nmProjInfo.iosoProjTemplateHelper;
 using nmProjSettings.plugins.FlowVision;
 using nmProjSettings.plugins.КОМПАС3D;
 using nmProjSettings.plugins.PYTHON;
-using nmWinControlsLib.Ioso;
 using nmProjSettings.plugins.ModelConnectionAPI;
-using static nmShared.iosoOSDependancyHelper;
 
 namespace nmProjSettings
 {
     public partial class nmProjSettingsAuto : UserControl,
         nmShared.IDetailControl
     {
+#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
         private void pbSplitContainerAllParamsPanelsChange_Click(object sender, EventArgs e)
         {
             splitContainerAllParams.Orientation = ((Orientation.Horizontal) == splitContainerAllParams.Orientation) ? Orientation.Vertical : Orientation.Horizontal;
@@ -432,6 +424,7 @@ namespace nmProjSettings
             return true;
         }
 
+#endif
         private void modelLinks_AfterProjParamCalc(object sender, nmProjInfoCls proj, bool success)
         {
             // The form is re-enabled before the success check, so a failed calculation does not
@@ -470,6 +463,7 @@ namespace nmProjSettings
             if (PythonEditor.GetModelID() == modelLinks.Model.ID)
                 PythonEditor.UpdateUI();
         }
+#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
 
         bool modelLinks_ModeСhangeRequired(object sender, iosoModelDataTableCtl.Modes newMode)
         {
@@ -935,5 +929,6 @@ namespace nmProjSettings
             return null;
         }
 
+#endif
     }
 }

@@ -124,9 +124,9 @@ namespace nmProjSettings
 
         private void nmChartCtl1_ElemVerb(object sender, uint elemId, int verb)
         {
-            if (verb == (int)nmElemVerbs.ModelOTS)
+            if (verb == (int)nmChart.nmChartElemCtl.Verbs.Verb2)
             {
-                nmProjInfoElem pie = m_ProjInfo.ElemFromID(elemId);
+                object pie = m_ProjInfo.ElemFromID(elemId);
                 if (pie is nmDataFileInfo)
                 {
                     nmDataFileInfo dataFileInfo = (nmDataFileInfo)pie;
@@ -211,7 +211,7 @@ namespace nmProjSettings
 
 
 
-        protected TreeNode TvNodeAddChild(nmProjInfoCls nmpi, TreeView tv, TreeNode ndParent, string sTextTemplate, nmProjInfoElemType nmpietElemType, int iImageIndex, uint uiID)
+        protected TreeNode TvNodeAddChild(nmProjInfoCls nmpi, TreeView tv, TreeNode ndParent, string sTextTemplate, nmProjInfoElemType nmpietElemType, int iImageIndex, uint uiID = 0)
         {
             int iSeq = 1;
 

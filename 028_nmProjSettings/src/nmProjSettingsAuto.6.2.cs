@@ -29,7 +29,7 @@ namespace nmProjSettings
 
             // Formula references are collected before any other check so that the user sees which
             // formulas lose their parameters, and can back out before anything is touched.
-            List<FormulaFoundParamInfo> lffp = nmFrmlHelper.FindParamsInFormulas(m_ProjInfo, nmfi);
+            System.Collections.Hashtable lffp = nmFrmlHelper.FindParamsInFormulas(m_ProjInfo, nmfi);
 
             if (!nmFrmlHelper.ConfirmDeleteParamsInFormulas(this, m_ProjInfo, lffp))
             {
@@ -635,7 +635,7 @@ namespace nmProjSettings
                 // nd is a parameter node, so nd.Parent is the file and nd.Parent.Parent is the
                 // model. The file is looked up by the node text, so the tree text must match the
                 // file name.
-                nmFileParamListInfo nmfListFileParams = nmTvMainHelper.IsFileDatIn(nd.Parent) ? nmmi.InFiles : nmmi.OutFiles;
+                nmDataFileInfoCln nmfListFileParams = nmTvMainHelper.IsFileDatIn(nd.Parent) ? nmmi.InFiles : nmmi.OutFiles;
                 nmDataFileInfo nmfi = nmfListFileParams.GetItem(nd.Parent.Text);
 
                 nmFileParamInfo nmfpi = nmTvMainHelper.ToParamInfo(m_ProjInfo, nd);
@@ -705,7 +705,7 @@ namespace nmProjSettings
             }
 
             nmModelInfo nmmi = nmTvMainHelper.ToModelInfo(m_ProjInfo, nd.Parent.Parent);
-            nmFileParamListInfo nmfListFileParams = nmTvMainHelper.IsFileDatIn(nd.Parent) ? nmmi.InFiles : nmmi.OutFiles;
+            nmDataFileInfoCln nmfListFileParams = nmTvMainHelper.IsFileDatIn(nd.Parent) ? nmmi.InFiles : nmmi.OutFiles;
             nmDataFileInfo nmfi = nmfListFileParams.GetItem(nd.Parent.Text);
 
             nmFileParamInfo nmfpi = nmTvMainHelper.ToParamInfo(m_ProjInfo, nd);
@@ -787,7 +787,7 @@ namespace nmProjSettings
             }
 
             nmModelInfo nmmi = nmTvMainHelper.ToModelInfo(m_ProjInfo, nd.Parent.Parent);
-            nmFileParamListInfo nmfListFileParams = nmTvMainHelper.IsFileDatIn(nd.Parent) ? nmmi.InFiles : nmmi.OutFiles;
+            nmDataFileInfoCln nmfListFileParams = nmTvMainHelper.IsFileDatIn(nd.Parent) ? nmmi.InFiles : nmmi.OutFiles;
             nmDataFileInfo nmfi = nmfListFileParams.GetItem(nd.Parent.Text);
 
             nmFileParamInfo nmfpi = nmTvMainHelper.ToParamInfo(m_ProjInfo, nd);

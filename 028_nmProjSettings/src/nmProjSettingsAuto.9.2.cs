@@ -171,7 +171,7 @@ namespace nmProjSettings
         /// specific); on OK the controls and tree are rebuilt before the change is reported, so
         /// listeners see the updated tree.
         /// </summary>
-        private void ShowModelSafeFiles(uint uiSelectedId, string addNewSourcePathIfNotFound)
+        private void ShowModelSafeFiles(uint uiSelectedId, string addNewSourcePathIfNotFound = null)
         {
             try
             {

@@ -7,32 +7,23 @@ using System.Runtime.Serialization.Formatters;
 
 using System.IO.Ports;
 using nmTextView;
-using NM.LORNETRO.VELMEVO.NETWORKTOOLS;
 
-using ConfigFileParser;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Soap;
 using nmProjInfo;
 
-using MSFlexGridLib;
-using nmFileIO;
 using nmMUI;
 using nmOptimizerLib;
-using ExpandableGridView;
-using nmDataScreenLib;
 using nmWinControls;
 using nmShared;
 using nmSharedConst;
-using nSSHClientQueue;
-using nmProjSettings.Controls;
-using NetworkComponents;
-using nmThreadCore;
 using static nmMUI.nmMUISupport;
 
 namespace nmProjSettings
 {
     public partial class nmProjSettingsAuto : UserControl, IDetailControl
     {
+#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
 		/// <summary>
 		/// Removes a data file from its model and the tree. It returns false, with nothing changed,
 		/// when the user declines the formula prompt, when CheckBeforeChangeProjSettings refuses,
@@ -403,6 +394,7 @@ namespace nmProjSettings
 				throw new Exception(exc.Message, exc);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Defines an output array at the caret line of the text view and adds any statistics

@@ -86,7 +86,7 @@ namespace nmProjSettings
         /// <param name="iImageIndex"></param>
         /// <param name="uiID">id объекта nmProjInfoCls</param>
         /// <returns></returns>
-        public static TreeNode AddChildUnique(nmProjInfoCls nmpi, TreeNode ndParent, string sText, nmProjInfoElemType nmpietElemType, int iImageIndex, uint uiID)
+        public static TreeNode AddChildUnique(nmProjInfoCls nmpi, TreeNode ndParent, string sText, nmProjInfoElemType nmpietElemType, int iImageIndex, uint uiID = 0)
         {
             // Names are compared case-insensitively, so "Data.txt" and "DATA.TXT" count as
             // duplicates under one parent.
@@ -588,6 +588,17 @@ namespace nmProjSettings
         {
             // Shows parameters by default.
             Update(trvMain, nmpiProj, bShowInFiles, bShowOutFiles, bShowExeFiles, true);
+        }
+
+        /// <summary>
+        /// Rebuilds the tree with every element shown; bDoSort sorts the models, bExpandAll expands
+        /// every node afterwards.
+        /// </summary>
+        public static void Update(TreeView trvMain, nmProjInfoCls nmpiProj, bool bExpandAll, bool bDoSort)
+        {
+            Update(trvMain, nmpiProj, true, true, true, true, null, lornetroProjTemplateType.standart, bDoSort);
+            if (bExpandAll)
+                trvMain.ExpandAll();
         }
 
         public static void Update(TreeView trvMain, nmProjInfoCls nmpiProj, bool bShowInFiles, bool bShowOutFiles, bool bShowExeFiles, bool bShowParams)

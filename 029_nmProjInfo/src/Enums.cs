@@ -28,6 +28,8 @@ namespace nmProjInfo
         OutParam = 2,
         SynParam = 3,
         Error = 4,
-        COMMON = NotExists, Unique = NotExists // The same values under the names that nmProjSettings uses.
+        COMMON = NotExists, Unique = NotExists, // The same values under the names that nmProjSettings uses.
+        IsUsedInOtherModel = 5,
+        OK = NotExists // The same values under the names that nmProjSettings uses.
     }
 }

@@ -249,7 +249,8 @@ namespace nmProjInfo
         None = Free, // The same values under the names that other callers use.
         Integrator = 10,
         LINK = File, nmpfltLinksTo = File, nppLinkMake = File, SERVER2SERVER = File, Sql = File, nppLinkBreak = Free, nmFileParamLinkTypeNone = Free, fparamLinkManual = Free, Value = Free, LINK_CONSTANT = Free, fvlntIntegrator = Integrator, // The same values under the names that nmProjSettings uses.
-        nmfplLinked = File, ReferensFromModelFilesFixedName = File // The names that nmTaskSetting uses.
+        nmfplLinked = File, ReferensFromModelFilesFixedName = File, // The names that nmTaskSetting uses.
+        Text = Free // The same values under the names that nmProjSettings uses.
     }
     [Serializable, DefaultValueAttribute(nmFileParamPosType.Free)]
     public enum nmFileParamPosType   
@@ -295,7 +296,8 @@ namespace nmProjInfo
         dftPython,
         dftConnectionAPI,
         Text = dftStandart, // The same values under the names that other callers use.
-        Ascii = dftStandart, ParamText = dftStandart, SIMPLE = dftStandart, TemplateText = dftStandart, nmDFF_TEXT = dftStandart, nmDataFileAscii = dftStandart, nmDataFileFormatStandart = dftStandart, Binary = dftStandart, Cplx = dftStandart, FVXML = dftFVXML, fvDT = dftFVXML, nmDFF_FVDT = dftFVXML, nmDataFileFormatFVXml = dftFVXML, FLOW3D = dftFLOW3DXML, Flow3d = dftFLOW3DXML, nmDataFileFormatFlow3DXml = dftFLOW3DXML, XML = dftStandartXML, Xml = dftStandartXML, iosoXML = dftStandartXML, nmDFF_XML = dftStandartXML, nmDataFileFormatXmlTempl = dftStandartXML, nmDataFileXml = dftStandartXML, dffPythonCodeParser = dftPython, fm_project = dftConnectionAPI, nmDataFileCorbaNative = dftConnectionAPI // The same values under the names that nmProjSettings uses.
+        Ascii = dftStandart, ParamText = dftStandart, SIMPLE = dftStandart, TemplateText = dftStandart, nmDFF_TEXT = dftStandart, nmDataFileAscii = dftStandart, nmDataFileFormatStandart = dftStandart, Binary = dftStandart, Cplx = dftStandart, FVXML = dftFVXML, fvDT = dftFVXML, nmDFF_FVDT = dftFVXML, nmDataFileFormatFVXml = dftFVXML, FLOW3D = dftFLOW3DXML, Flow3d = dftFLOW3DXML, nmDataFileFormatFlow3DXml = dftFLOW3DXML, XML = dftStandartXML, Xml = dftStandartXML, iosoXML = dftStandartXML, nmDFF_XML = dftStandartXML, nmDataFileFormatXmlTempl = dftStandartXML, nmDataFileXml = dftStandartXML, dffPythonCodeParser = dftPython, fm_project = dftConnectionAPI, nmDataFileCorbaNative = dftConnectionAPI, // The same values under the names that nmProjSettings uses.
+        JSON = 6 // Values that nmProjSettings uses.
     }
 
     #endregion
@@ -344,7 +346,7 @@ namespace nmProjInfo
         MinMaxLimited,
         NoneLimits = Unlimited, NotLimited = Unlimited, NoneValue = Unlimited, None = Unlimited, NotLess = MinLimited, NotMore = MaxLimited, // The same values under the names that other callers use.
         LimNone = Unlimited, Upper = MaxLimited, Lower = MinLimited, Double = MinMaxLimited, // The same values under the names that nmGraphs uses.
-        limitfree = Unlimited, limitedbottom = MinLimited, limitedtop = MaxLimited, limitedbottomtop = MinMaxLimited, nmotpltNoLimits = Unlimited, nmotpltMin = MinLimited, nmotpltMax = MaxLimited, nmotpltMinMax = MinMaxLimited // The names that nmTaskSetting uses.
+        limitfree = Unlimited, limitedbottom = MinLimited, limitedtop = MaxLimited, limitedbottomtop = MinMaxLimited, nmotpltNoLimits = Unlimited, nmotpltMin = MinLimited, nmotpltMax = MaxLimited, nmotpltMinMax = MinMaxLimited, NotUsed = Unlimited // The names that nmTaskSetting uses.
     }
     [DefaultValueAttribute(nmTaskParamType.In)]
     public enum nmTaskParamType
@@ -386,7 +388,7 @@ namespace nmProjInfo
         MinMaxLimited,
         NoneValue = Unlimited, // The same values under the names that other callers use.
         LimNone = Unlimited, Upper = MaxLimited, Lower = MinLimited, Double = MinMaxLimited, // The same values under the names that nmGraphs uses.
-        limitfree = Unlimited, limitedbottom = MinLimited, limitedtop = MaxLimited, limitedbottomtop = MinMaxLimited, nmstpltNoLimits = Unlimited, nmstpltMin = MinLimited, nmstpltMax = MaxLimited, nmstpltMinMax = MinMaxLimited, sltpTunPrm = Unlimited // The names that nmTaskSetting uses.
+        limitfree = Unlimited, limitedbottom = MinLimited, limitedtop = MaxLimited, limitedbottomtop = MinMaxLimited, nmstpltNoLimits = Unlimited, nmstpltMin = MinLimited, nmstpltMax = MaxLimited, nmstpltMinMax = MinMaxLimited, sltpTunPrm = Unlimited, NotUsed = Unlimited // The names that nmTaskSetting uses.
     }
     [Serializable, DefaultValueAttribute(nmTaskInitialPointState.NonCaclulated)]
     public enum nmTaskInitialPointState
@@ -485,7 +487,8 @@ namespace nmProjInfo
         ModelFileOutArray,
         DataFile = 15, Dataset = 16, DatasetParam = 17,
         Project = Proj, nmProjInfoElemData = Proj, nmProjInfoElemModel = Model, nmProjInfoModel = Model, petModel = Model, nmProjInfoFileExe = ModelFileExe, DataIn = ModelFileIn, nmProjInfoDataFileIn = ModelFileIn, nmProjInfoElemInputFile = ModelFileIn, pietInFile = ModelFileIn, DataOut = ModelFileOut, OutFile = ModelFileOut, nmProjInfoDataFileOut = ModelFileOut, nmProjInfoElemOutputFile = ModelFileOut, pietOutFile = ModelFileOut, PI_PARAM = ModelFileInParam, etFileParam = ModelFileInParam, nmProjInfoParamIn = ModelFileInParam, nmpieFileParam = ModelFileInParam, ModelParam = ModelFileInParam, etFileParamOut = ModelFileOutParam, nmProjInfoParamOut = ModelFileOutParam, PI_RP = ModelFileInRefPoint, Reference = ModelFileInRefPoint, PI_OUTRP = ModelFileOutRefPoint, nmProjInfoDataFileSafe = ModelFileSafe, pietUnknown = Unknown, Template = Unknown, petDataFile = DataFile, nmProjInfoElemFile = DataFile, SrcFile = DataFile, DstFile = DataFile, // The same values under the names that nmProjSettings uses.
-        FileParam = ModelFileInParam // The names that nmTaskSetting uses.
+        FileParam = ModelFileInParam, // The names that nmTaskSetting uses.
+        FILE_PARAM = ModelFileInParam, Param = ModelFileInParam, ModelArray = ModelFileOutArray // The same values under the names that nmProjSettings uses.
     }
 
     public enum nmProjInfoLockType

@@ -80,15 +80,15 @@ namespace nmProjInfo
         /// Sets the in-task parameter from the predefined value of its file parameter: the value
         /// (formula) and, when asked, the limits widened to hold it.
         /// </summary>
-        public void ResetPredefinedValue(nmInTaskParamInfo p, bool resetValue = true, bool resetLimits = true)
+        public bool ResetPredefinedValue(nmInTaskParamInfo p, bool resetValue = true, bool resetLimits = true)
         {
             nmFileParamInfo fp = IdToFileParam(p.RefID);
-            if (fp == null) return;
+            if (fp == null) return false;
             double d;
             object def = fp.defaultValue;
             if (def is double) d = (double)def;
             else if (!double.TryParse(string.IsNullOrEmpty(fp.PredefinedValue) ? Convert.ToString(def, CultureInfo.InvariantCulture) : fp.PredefinedValue,
-                NumberStyles.Float, CultureInfo.InvariantCulture, out d)) return;
+                NumberStyles.Float, CultureInfo.InvariantCulture, out d)) return false;
             if (resetValue)
                 p.Formula = d.ToString(CultureInfo.InvariantCulture);
             if (resetLimits)
@@ -96,6 +96,7 @@ namespace nmProjInfo
                 if (d < p.LimitBottom) p.LimitBottom = d;
                 if (d > p.LimitTop) p.LimitTop = d;
             }
+            return true;
         }
 
         public void ResetPredefinedValues(nmTaskInfo task, bool resetValue, bool resetLimits)

@@ -404,7 +404,7 @@ namespace nmTaskSetting
                                     nmMathParserUI.BoundsToString(m_ProjInfo.GetStringID(nmptiCurrent),
                                                                   nmptiCurrent.LimitBottom,
                                                                   nmptiCurrent.LimitTop,
-                                                                  nmptiCurrent.LimitType, this);
+                                                                  (nmTaskParamLimitType)nmptiCurrent.LimitType, this);
 
                             else
                                 grdOutputLocal.ValueArr[iGridRow, 7] = "";
@@ -420,7 +420,7 @@ namespace nmTaskSetting
                                                            String.Format(nmMUI.nmMUISupport.nmTaskSettingCtlgrdOutputPasteLimitFormatError, arrClip[iClipRow, 7], grdOutputLocal.ValueArr[iClipRow, 2]),
                                                            nmMUI.nmMUISupport.nmTaskSettingCtlgrdOutputPasteErrorCaption,
                                                            nmtiCurrent.AccuracyOfConstraintsObjective,
-                                                           nmptiCurrent.LimitType,
+                                                           (nmTaskParamLimitType)nmptiCurrent.LimitType,
                                                            ref nmptiCurrent.LimitBottom,
                                                            ref nmptiCurrent.LimitTop);
                         else
@@ -515,7 +515,7 @@ namespace nmTaskSetting
                                         nmMathParserUI.BoundsToString(nmptiCurrent.StringID,
                                                                       nmptiCurrent.LimitBottom,
                                                                       nmptiCurrent.LimitTop,
-                                                                      nmptiCurrent.LimitType, this);
+                                                                      (nmTaskParamLimitType)nmptiCurrent.LimitType, this);
                                 else
                                     grdSyntheticLocal.ValueArr[iGridRow, 7] = nmptiCurrent.Constraint;
                                 grdSyntheticLocal.ValueArr[iGridRow, 6] = arrClip[iClipRow, 6];
@@ -528,7 +528,7 @@ namespace nmTaskSetting
                                                                String.Format(nmMUI.nmMUISupport.nmTaskSettingCtlgrdSyntheticPasteLimitFormatError, arrClip[iClipRow, 7], grdSyntheticLocal.ValueArr[iClipRow, 2]),
                                                                nmMUI.nmMUISupport.nmTaskSettingCtlgrdSyntheticPasteErrorCaption,
                                                                nmtiCurrent.AccuracyOfConstraintsObjective,
-                                                               nmptiCurrent.LimitType,
+                                                               (nmTaskParamLimitType)nmptiCurrent.LimitType,
                                                                ref nmptiCurrent.LimitBottom,
                                                                ref nmptiCurrent.LimitTop);
                             else

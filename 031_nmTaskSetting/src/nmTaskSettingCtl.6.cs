@@ -162,7 +162,7 @@ namespace nmTaskSetting
                 }
                 ARR[I, 5] = nmEnumHelper.StringFromOutTaskParamType(OutPar.Type);
 				ARR[I, 6] = nmEnumHelper.StringFromOutTaskParamLimitType(OutPar.LimitType);
-				ARR[I, 7] = nmMathParserUI.BoundsToString(strID, OutPar.LimitBottom, OutPar.LimitTop, OutPar.LimitType, this);
+				ARR[I, 7] = nmMathParserUI.BoundsToString(strID, OutPar.LimitBottom, OutPar.LimitTop, (nmTaskParamLimitType)OutPar.LimitType, this);
 				ARR[I, 8] = nmConverter.DefaultToCellValue(fpi.defaultValue);
 			}
 			return ARR;
@@ -224,7 +224,7 @@ namespace nmTaskSetting
 				ARR[I, 5] = SynPar.Formula;
 				ARR[I, 4] = nmEnumHelper.StringFromSyntheticTaskParamType(SynPar.Type);
 				ARR[I, 7] = nmMathParserUI.BoundsToString(strID, SynPar.LimitBottom, 
-					SynPar.LimitTop, SynPar.LimitType, this);
+					SynPar.LimitTop, (nmTaskParamLimitType)SynPar.LimitType, this);
 			}
 			return ARR;
 		}
@@ -737,7 +737,7 @@ namespace nmTaskSetting
 				foreach (string config in embeddedOptimizersConfigs)
 				{
 					nmDynamicObject dynObj = new nmDynamicObject();
-					dynObj.LoadPropertiesFromIOSOOptDescString(config);
+					dynObj.LoadPropertiesFromLORNETROOptDescString(config);
 					// An algorithm already stored in the task is matched by name and reused, so
 					// reloading does not add duplicates.
 					var opt = nmti.Algorithms.Find(dynObj.Name);
@@ -775,7 +775,7 @@ namespace nmTaskSetting
 					if (!File.Exists(AlgDescFullName)) continue;
 					{
 					    nmDynamicObject dynObj = new nmDynamicObject();
-					    dynObj.LoadPropertiesFromIOSOOptDescFile(AlgDescFullName);
+					    dynObj.LoadPropertiesFromLORNETROOptDescFile(AlgDescFullName);
 					    var opt = nmti.Algorithms.Find(dynObj.Name);
 					    if (opt == null)
 					    {

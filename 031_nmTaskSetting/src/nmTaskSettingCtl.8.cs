@@ -547,7 +547,7 @@ namespace nmTaskSetting
 
 
                                 nmTaskParamLimitType nmlimtypeNew = (nmTaskParamLimitType)iRes;
-                                nmTaskParamLimitType nmlimtypeOld = tpar.LimitType;
+                                nmTaskParamLimitType nmlimtypeOld = (nmTaskParamLimitType)tpar.LimitType;
                                 // Bounds are corrected while tpar.LimitType still holds the old
                                 // type, because the correction needs both the old and the new
                                 // type. The type is assigned only afterwards.
@@ -565,7 +565,7 @@ namespace nmTaskSetting
                                 {
                                     ((object[,])grdOutput.ValueArr)[iRowIndex, 7] =
                                                 (nmOutTaskParamLimitType.limitfree == tpar.LimitType) ? "" :
-                                                nmMathParserUI.BoundsToString(((object[,])grdOutput.ValueArr)[iRowIndex, 1].ToString(), tpar.LimitBottom, tpar.LimitTop, tpar.LimitType, this);
+                                                nmMathParserUI.BoundsToString(((object[,])grdOutput.ValueArr)[iRowIndex, 1].ToString(), tpar.LimitBottom, tpar.LimitTop, (nmTaskParamLimitType)tpar.LimitType, this);
                                 }
                                 else
                                 {
@@ -697,7 +697,7 @@ namespace nmTaskSetting
                                 if (iRes == (int)syn_param.LimitType) { return true; }
 
                                 nmTaskParamLimitType nmlimtypeNew = (nmTaskParamLimitType)iRes;
-                                nmTaskParamLimitType nmlimtypeOld = syn_param.LimitType;
+                                nmTaskParamLimitType nmlimtypeOld = (nmTaskParamLimitType)syn_param.LimitType;
                                 CorrectOnChangeLimitType(
                                     nmlimtypeNew,
                                     nmlimtypeOld,
@@ -712,7 +712,7 @@ namespace nmTaskSetting
                                 {
                                     ((object[,])grdSynthetic.ValueArr)[iRowIndex, 7] =
                                                 (nmSyntheticTaskParamLimitType.limitfree == syn_param.LimitType) ? "" :
-                                                nmMathParserUI.BoundsToString(((object[,])grdSynthetic.ValueArr)[iRowIndex, 1].ToString(), syn_param.LimitBottom, syn_param.LimitTop, syn_param.LimitType, this);
+                                                nmMathParserUI.BoundsToString(((object[,])grdSynthetic.ValueArr)[iRowIndex, 1].ToString(), syn_param.LimitBottom, syn_param.LimitTop, (nmTaskParamLimitType)syn_param.LimitType, this);
                                 }
                                 else
                                 {

@@ -20,6 +20,7 @@ namespace nmShared
         /// </summary>
         mdtComma = 2,
         mdtDisabled = 3,
-        AUTO = mdtDisabled, TAB = mdtDisabled, WebFormEditor = mdtDisabled, ACD_DEFAULT = mdtDisabled, Disabled = mdtDisabled, Modular = mdtDisabled, PathSlash = mdtDisabled, System = mdtSystem, ACD_SYSTEM = mdtSystem, USER = mdtSystem, NumericValuesSeparatorCurrentCulture = mdtSystem, WhiteSpace = mdtSystem, OfficialFormEditor = mdtSystem, Dot = mdtDot, Point = mdtDot, Comma = mdtComma, COMMA = mdtComma, ACD_COMMA = mdtComma, OtherFormEditor = mdtComma // The same values under the names that nmProjSettings uses.
+        AUTO = mdtDisabled, TAB = mdtDisabled, WebFormEditor = mdtDisabled, ACD_DEFAULT = mdtDisabled, Disabled = mdtDisabled, Modular = mdtDisabled, PathSlash = mdtDisabled, System = mdtSystem, ACD_SYSTEM = mdtSystem, USER = mdtSystem, NumericValuesSeparatorCurrentCulture = mdtSystem, WhiteSpace = mdtSystem, OfficialFormEditor = mdtSystem, Dot = mdtDot, Point = mdtDot, Comma = mdtComma, COMMA = mdtComma, ACD_COMMA = mdtComma, OtherFormEditor = mdtComma, // The same values under the names that nmProjSettings uses.
+        CurrentSystem = mdtSystem, Fixed = mdtDot // The same values under the names that nmProjSettings uses.
     }
 }

@@ -52,7 +52,7 @@ namespace IOSOintJEGA
             {
                 ObjectiveDef output = Objectives[k];
                 string name = output.iID.ToString();
-                if (output.type == OptType.MAXIMIZE)
+                if (output.type == OptType.otMax)
                     task.AddNonlinearMaximizeObjective(name);
                 else
                     task.AddNonlinearMinimizeObjective(name);
@@ -338,11 +338,11 @@ namespace IOSOintJEGA
                     // evaluations gives OPTIMIZATION_FINISHED.
                     if (_EvaluationDriver.MaxIteration <= (long)((ulong)iosoOptEvaluator.GlobalCounter))
                     {
-                        _EvaluationDriver.FinishOptimization(listParetoFilter, nmOptimizerStatus.MAX_ITERATIONS_OVERRUN);
+                        _EvaluationDriver.FinishOptimization(listParetoFilter, nmOptimizerStatus.StopCritEndIter);
                     }
                     else
                     {
-                        _EvaluationDriver.FinishOptimization(listParetoFilter, nmOptimizerStatus.OPTIMIZATION_FINISHED);
+                        _EvaluationDriver.FinishOptimization(listParetoFilter, nmOptimizerStatus.StopCritToznost);
                     }
                 }
 

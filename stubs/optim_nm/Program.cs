@@ -36,8 +36,11 @@ namespace OptimStandIn
                 bw.Write("Optimizer stand-in: task of " + taskLength + " bytes read, no optimizer in this build");
                 rez = ms.ToArray();
             }
-            using (var fs = new FileStream(Path.Combine(dir, "rez_opt.bin"), FileMode.Create, FileAccess.Write, FileShare.None))
-                fs.Write(rez, 0, rez.Length);
+            // Written beside the session folder and moved in whole: the server reads the file as soon as
+            // it appears, and Linux has no write lock for it to wait on.
+            string tmp = Path.GetFullPath(dir).TrimEnd('/', '\\') + ".rez_opt.tmp";
+            File.WriteAllBytes(tmp, rez);
+            File.Move(tmp, Path.Combine(dir, "rez_opt.bin"));
             return 0;
         }
     }

@@ -160,7 +160,7 @@ namespace nmProjSettings.plugins
 			_outFiles = outFiles;
 			//выполнение команды
 			nmNetworkTools.nmNetErrorInfo err = 
-                _singleCore.Run(_connection, local_path, command, null, nmNetworkTools.nmMMExecMode.NOTHING, show_gui, inFiles, outFiles, nmSharedConst.nmFileEncoding.ANSI, ignoreSchedule);
+                _singleCore.Run(_connection, local_path, command, null, nmNetworkTools.nmMMExecMode.mmemRun, show_gui, inFiles, outFiles, nmSharedConst.nmFileEncoding.ANSI, ignoreSchedule);
 			// A status rejection takes priority over the error code: the subscriber has already
 			// judged the run, so no second message is shown.
 			if (_statusError == true) return (false);
@@ -169,7 +169,7 @@ namespace nmProjSettings.plugins
 			if (err.ErrCode != (int)nmSharedConst.nmNetworkLibErrCodes.NETW_OK)
 			{
 				nmWinControls.nmMessageBox.ShowError(
-					nmShared.nmLibErrCodesHelper.getNetwLibErrMsgByCodes((nmSharedConst.nmNetworkLibErrCodes)err.ErrCode, err.ErrStr)
+					nmShared.nmLibErrCodesHelper.getNetwLibErrMsgByCodes((nmSharedConst.nmNetworkLibErrCodes)err.ErrCode, err.ErrStr, null)
 					);
 				return (false);
 			}
@@ -277,12 +277,12 @@ namespace nmProjSettings.plugins
 			//выполнение команды
 			nmNetworkTools.nmNetErrorInfo err = 
                 _singleCore.Run(
-				_connection, local_path, command, null, nmNetworkTools.nmMMExecMode.NOTHING, show_gui, inFiles, outFiles, nmSharedConst.nmFileEncoding.ANSI, ignoreSchedule);
+				_connection, local_path, command, null, nmNetworkTools.nmMMExecMode.mmemRun, show_gui, inFiles, outFiles, nmSharedConst.nmFileEncoding.ANSI, ignoreSchedule);
 			if (_statusError == true) return (false);
 			if (err.ErrCode != (int)nmSharedConst.nmNetworkLibErrCodes.NETW_OK)
 			{
 				nmWinControls.nmMessageBox.ShowError(
-					nmShared.nmLibErrCodesHelper.getNetwLibErrMsgByCodes((nmSharedConst.nmNetworkLibErrCodes)err.ErrCode, err.ErrStr)
+					nmShared.nmLibErrCodesHelper.getNetwLibErrMsgByCodes((nmSharedConst.nmNetworkLibErrCodes)err.ErrCode, err.ErrStr, null)
 					);
 				return (false);
 			}
@@ -359,12 +359,12 @@ namespace nmProjSettings.plugins
 			//выполнение команды
 			nmNetworkTools.nmNetErrorInfo err = 
 				_singleCore.Run(
-				_connection, _dir + _integratorExeFileName, command, null, nmNetworkTools.nmMMExecMode.NOTHING, show_gui, inFiles, outFiles, nmSharedConst.nmFileEncoding.ANSI, ignoreSchedule);
+				_connection, _dir + _integratorExeFileName, command, null, nmNetworkTools.nmMMExecMode.mmemRun, show_gui, inFiles, outFiles, nmSharedConst.nmFileEncoding.ANSI, ignoreSchedule);
 			if (_statusError == true) return (false);
 			if (err.ErrCode != (int)nmSharedConst.nmNetworkLibErrCodes.NETW_OK)
 			{
 				nmWinControls.nmMessageBox.ShowError(
-					nmShared.nmLibErrCodesHelper.getNetwLibErrMsgByCodes((nmSharedConst.nmNetworkLibErrCodes)err.ErrCode, err.ErrStr)
+					nmShared.nmLibErrCodesHelper.getNetwLibErrMsgByCodes((nmSharedConst.nmNetworkLibErrCodes)err.ErrCode, err.ErrStr, null)
 					);
 				return (false);
 			}
@@ -446,7 +446,7 @@ namespace nmProjSettings.plugins
 
 			nmNetworkTools.nmNetErrorInfo err = 
 				_singleCore.Run(
-				_connection, local_path, command, null, nmNetworkTools.nmMMExecMode.NEED_OUTPUT, show_gui, _inFiles, _outFiles, encoding, settings, ignoreShedule);
+				_connection, local_path, command, null, nmNetworkTools.nmMMExecMode.mmemRunAndWait, show_gui, _inFiles, _outFiles, encoding, settings, ignoreShedule);
 			if (_statusError == true) return (false);
 			if (err.ErrCode != (int)nmSharedConst.nmNetworkLibErrCodes.NETW_OK)
 			{
@@ -468,7 +468,7 @@ namespace nmProjSettings.plugins
 					s = em.CommonErrorMessage;
 				}
 				nmWinControls.nmMessageBox.ShowError(
-					nmShared.nmLibErrCodesHelper.getNetwLibErrMsgByCodes((nmSharedConst.nmNetworkLibErrCodes)err.ErrCode, s)
+					nmShared.nmLibErrCodesHelper.getNetwLibErrMsgByCodes((nmSharedConst.nmNetworkLibErrCodes)err.ErrCode, s, null)
 					);
 				return (false);
 			}

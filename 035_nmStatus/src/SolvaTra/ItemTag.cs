@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Diagnostics;
-using OAssistent;
 using CalraTo;
 
 namespace SolvaTra

@@ -9,7 +9,7 @@ using CalraTo;
 using nmShared;
 using nmSharedConst;
 using nmStatus;
-using nmStatus.nmStatusCtl;
+using static nmStatus.nmStatusCtl;
 using nmWinControls;
 using nmGridProtocol;
 
@@ -86,7 +86,7 @@ namespace SolvaTra
         private Label lblParamComputationTime;
         private Label lblParamTimeVal;
         private ImageList imageList;
-        private lornetroCalcNodesInfoButton pbShowCalcNodesStatInfo;
+        private iosoCalcNodesInfoButton pbShowCalcNodesStatInfo;
         #endregion
 
         #region variable
@@ -284,7 +284,7 @@ namespace SolvaTra
             this.panel20 = new System.Windows.Forms.Panel();
             this.panel18 = new System.Windows.Forms.Panel();
             this.panel19 = new System.Windows.Forms.Panel();
-            this.pbShowCalcNodesStatInfo = new nmGridProtocol.lornetroCalcNodesInfoButton();
+            this.pbShowCalcNodesStatInfo = new nmGridProtocol.iosoCalcNodesInfoButton();
             this.gbTaskInfo.SuspendLayout();
             this.pnlInfoCol4.SuspendLayout();
             this.panel2.SuspendLayout();

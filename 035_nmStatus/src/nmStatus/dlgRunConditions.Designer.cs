@@ -12,7 +12,7 @@ namespace nmStatus
     public class dlgRunConditions : nmForm
     {
         private System.ComponentModel.IContainer components = null;
-        private nmStatus.iosoRunConditionsCtl ctlRunConditions;
+        private nmStatus.lornetroRunConditionsCtl ctlRunConditions;
         private System.Windows.Forms.Button pbCancel;
         private System.Windows.Forms.Button pbOk;
 
@@ -67,7 +67,7 @@ namespace nmStatus
         /// </summary>
         private void InitializeComponent()
         {
-            this.ctlRunConditions = new nmStatus.iosoRunConditionsCtl();
+            this.ctlRunConditions = new nmStatus.lornetroRunConditionsCtl();
             this.pbCancel = new System.Windows.Forms.Button();
             this.pbOk = new System.Windows.Forms.Button();
             this.SuspendLayout();
@@ -81,7 +81,7 @@ namespace nmStatus
             this.ctlRunConditions.Name = "ctlRunConditions";
             this.ctlRunConditions.Size = new System.Drawing.Size(429, 149);
             this.ctlRunConditions.TabIndex = 0;
-            this.ctlRunConditions.ReadyChanded += new nmStatus.iosoRunConditionsCtl.ReadyChandedEventHandler(this.ctlRunConditions_ReadyChanded);
+            this.ctlRunConditions.ReadyChanded += new nmStatus.lornetroRunConditionsCtl.ReadyChandedEventHandler(this.ctlRunConditions_ReadyChanded);
             // 
             // pbCancel
             // 

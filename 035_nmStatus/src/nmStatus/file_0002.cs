@@ -1,6 +1,6 @@
 namespace nmStatus
 {
-    public delegate nmProjInfo.lornetroProjectDataPoint NeedCurrentCtlProtocolPointEventHandler( object sender, nmSharedConst.ModelLinksSources source );
+    public delegate nmProjInfo.iosoProjectDataPoint NeedCurrentCtlProtocolPointEventHandler( object sender, nmSharedConst.ModelLinksSources source );
 	public delegate void OnUpdateStatusBarNeedEventHandler();
 	public delegate void OnSelectMainNvgCtrlNeedEventHandler( nmSharedConst.nmNvgState state );
 	/// <summary>

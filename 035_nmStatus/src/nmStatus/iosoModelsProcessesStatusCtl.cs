@@ -106,7 +106,7 @@ namespace nmStatus
 					nmProjInfo.nmModelInfo ms = model.Value;
 
 					// The process list is indexed by the model key cast to int.
-					nmProjInfo.iosoModelProcesses mps = _projInfo.ModelsProcesses.List[(int)model.Key];
+					nmProjInfo.lornetroModelProcesses mps = _projInfo.ModelsProcesses.List[(int)model.Key];
 					TreeNodeModelConnections node = new TreeNodeModelConnections();
 				
 				
@@ -127,7 +127,7 @@ namespace nmStatus
 					}
 
 				
-					foreach (nmProjInfo.iosoModelProcesses.ConnectionInfo ci in  mps.Connections.Values)
+					foreach (nmProjInfo.lornetroModelProcesses.ConnectionInfo ci in  mps.Connections.Values)
 					{
 						if (ci.Checked)
 						{
@@ -152,7 +152,7 @@ namespace nmStatus
 						TreeNodeConnection.DataGridView.Rows[TreeNodeConnection.RowIndex].DefaultCellStyle.Font = treeGridView.DefaultCellStyle.Font;					
 
 
-					foreach (nmProjInfo.iosoModelProcesses.ConnectionInfo ci in mps.Connections.Values)
+					foreach (nmProjInfo.lornetroModelProcesses.ConnectionInfo ci in mps.Connections.Values)
 					{
 						if (ci.Checked)
 						{
@@ -172,11 +172,11 @@ namespace nmStatus
 		/// </summary>
 		/// <param name="ndModel"></param>
 		/// <param name="ci"></param>
-		private TreeGridNode InsertConnectionTreeNode(nmProjInfo.iosoModelProcesses mps, TreeGridNode ndModel, nmProjInfo.iosoModelProcesses.ConnectionInfo ci, Int32 insertIndex)
+		private TreeGridNode InsertConnectionTreeNode(nmProjInfo.lornetroModelProcesses mps, TreeGridNode ndModel, nmProjInfo.lornetroModelProcesses.ConnectionInfo ci, Int32 insertIndex)
 		{
 			try
 			{
-				nmProjInfo.iosoModelProcesses.ConnectionInfo connectionInfo = ci;
+				nmProjInfo.lornetroModelProcesses.ConnectionInfo connectionInfo = ci;
 				int processes;
 
 				// не указано ограничение
@@ -237,7 +237,7 @@ namespace nmStatus
 		/// </summary>
 		/// <param name="ndModel">Ветка модели, куда добавлять.</param>
 		/// <param name="connectionInfo">Соединение, что добавить.</param>
-		private TreeGridNode AddConnectionTreeNode(nmProjInfo.iosoModelProcesses mps, TreeGridNode ndModel, nmProjInfo.iosoModelProcesses.ConnectionInfo connectionInfo)
+		private TreeGridNode AddConnectionTreeNode(nmProjInfo.lornetroModelProcesses mps, TreeGridNode ndModel, nmProjInfo.lornetroModelProcesses.ConnectionInfo connectionInfo)
 		{
 			return 	InsertConnectionTreeNode(mps, ndModel, connectionInfo, -1);
 		}
@@ -246,7 +246,7 @@ namespace nmStatus
 		/// </summary>
 		/// <param name="boldFont">Шрифт, для отображения (чтобы каждый раз не создавать).</param>
 		/// <param name="modelName">Имя модели, что добавить.</param>
-		private TreeGridNode AddModelTreeNode(Font boldFont, String modelName, nmProjInfo.iosoModelProcesses mps)
+		private TreeGridNode AddModelTreeNode(Font boldFont, String modelName, nmProjInfo.lornetroModelProcesses mps)
 		{
 			TreeGridNode tr_node = treeGridView.Nodes.Add(new object[] { modelName, "", "", 0, "", "" });
 			tr_node.Tag = mps;
@@ -275,7 +275,7 @@ namespace nmStatus
 		/// <summary>
 		/// Обновить статус отображения для определённой модели и соединения.
 		/// </summary>
-		private void UpdateStatus(nmProjInfo.iosoModelProcesses mps, ModelStatus mdlStatus, ConnectionStatus cnnStatus, TreeGridNode nodeModel, TreeGridNode nodeConnection, nmModelModeStatus status, UInt32 idCore, object additionalInfo = null)
+		private void UpdateStatus(nmProjInfo.lornetroModelProcesses mps, ModelStatus mdlStatus, ConnectionStatus cnnStatus, TreeGridNode nodeModel, TreeGridNode nodeConnection, nmModelModeStatus status, UInt32 idCore, object additionalInfo = null)
 		{
 			// добавляем для отладки статусов
 			nmProjInfo.nmProjInfoCls.AddToLog(String.Format("UpdateStatus. Model: {0}, status: {1}, idCore: {2}", nodeModel.Cells[colModelConnections.Index].Value, CalcStatusHelper.GetStrStatus(status), idCore), false);
@@ -373,7 +373,7 @@ namespace nmStatus
 			nodeConnection.Cells[colTotalTime.Index].Value = TimeSpan.FromSeconds(cnnStatus.TotalTime).ToString();
 
 		
-			nmProjInfo.iosoModelProcesses.ConnectionInfo ci = (nmProjInfo.iosoModelProcesses.ConnectionInfo)nodeConnection.Tag;
+			nmProjInfo.lornetroModelProcesses.ConnectionInfo ci = (nmProjInfo.lornetroModelProcesses.ConnectionInfo)nodeConnection.Tag;
 			int processes;
 		
 			// не указано ограничение
@@ -417,13 +417,13 @@ namespace nmStatus
 				ModelStatus		mdlStatus	= Statistics[idModel];
 				TreeNodeModelConnections modelConnenctions = TreeNodeModels[idModel];
 				TreeGridNode nodeModel = modelConnenctions.Model;
-				nmProjInfo.iosoModelProcesses mps = _projInfo.ModelsProcesses.List[(int)idModel];
+				nmProjInfo.lornetroModelProcesses mps = _projInfo.ModelsProcesses.List[(int)idModel];
 				// An empty connection id applies the status to every connection row of the model.
 				if (String.IsNullOrEmpty(idConnection))
 				{
 					foreach (TreeGridNode nodeConnection in nodeModel.Nodes)
 					{
-						idConnection =  ((nmProjInfo.iosoModelProcesses.ConnectionInfo)nodeConnection.Tag).Connection.GetUniqID();
+						idConnection =  ((nmProjInfo.lornetroModelProcesses.ConnectionInfo)nodeConnection.Tag).Connection.GetUniqID();
 						ConnectionStatus cnnStatus = mdlStatus.Statistics[idConnection];
 						UpdateStatus(mps, mdlStatus, cnnStatus, nodeModel, nodeConnection, status, idCore, additionalInfo);
 					}

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using nmProjInfo;
-using nmStatusCtl;
+using static nmStatus.nmStatusCtl;
 using nmShared;
 using norteNo;
 using nmSharedConst;

@@ -15,10 +15,10 @@ namespace nmStatus
             InitializeComponent();
         }
 
-        private lornetroRunConditions    _runConditions;
+        private iosoRunConditions    _runConditions;
         private bool                 _freezeEvents;
 
-        public void Init(lornetroRunConditions runConditions, List<object> connections)
+        public void Init(iosoRunConditions runConditions, List<object> connections)
         {
             // The previous flag is restored in finally, so the nested setter call leaves the outer
             // value intact.
@@ -41,11 +41,11 @@ namespace nmStatus
             }
         }
 
-        public lornetroRunConditions Conditions
+        public iosoRunConditions Conditions
         {
             get
             {
-                var runConditions = new lornetroRunConditions();
+                var runConditions = new iosoRunConditions();
                 runConditions.DeferredTimeUsed     = cbxStartTime.Checked;
                 // The date comes from the date picker and the time from the time picker. A date of
                 // 5 March and a time of 14:30 give 5 March 14:30.
@@ -55,7 +55,7 @@ namespace nmStatus
                 runConditions.CpuLimit.Percent        = (int) nudEverageSecPercent.Value;
                 runConditions.CpuLimit.Seconds        = (int) nudEverageSeconds.Value;
 
-                runConditions.Logic                = rbAnd.Checked ? lornetroRunConditions.RunLogic.And : lornetroRunConditions.RunLogic.Or;
+                runConditions.Logic                = rbAnd.Checked ? iosoRunConditions.RunLogic.And : iosoRunConditions.RunLogic.Or;
                 runConditions.IgnoreSchedule       = cbxIgnoreSchedule.Checked;
                 runConditions.CpuIP                = cmbIP.SelectedItem == null ? null : cmbIP.SelectedItem.ToString();
 
@@ -88,7 +88,7 @@ namespace nmStatus
                     nudEverageSecPercent.Value    = value.CpuLimit.Percent;
                     nudEverageSeconds.Value       = value.CpuLimit.Seconds;
 
-                    if (value.Logic == lornetroRunConditions.RunLogic.And)
+                    if (value.Logic == iosoRunConditions.RunLogic.And)
                     {
                         rbAnd.Checked              = true;
                     }
@@ -103,7 +103,7 @@ namespace nmStatus
                     cbxIgnoreSchedule.Enabled  = lornetroWindows.IsCurrentUserAdmin();
 
                     cmbIP.SelectedItem             = value.CpuIP;
-                    rbAnd.Checked              = value.Logic == lornetroRunConditions.RunLogic.And;
+                    rbAnd.Checked              = value.Logic == iosoRunConditions.RunLogic.And;
                 }
                 catch (Exception ex)
                 {

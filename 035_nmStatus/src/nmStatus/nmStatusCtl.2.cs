@@ -64,7 +64,7 @@ namespace nmStatus
             this.pbSelectiveCalcControl = new System.Windows.Forms.Button();
             this.pnlTop = new System.Windows.Forms.Panel();
             this.gbxCpuNodes = new System.Windows.Forms.GroupBox();
-            this.cpuNodes = new nmStatus.iosoCpuNodesCtl();
+            this.cpuNodes = new nmStatus.lornetroCpuNodesCtl();
             this.mainStatus = new SolvaTra.nmPrcssStatus();
             this.pnlTopModeBar = new System.Windows.Forms.Panel();
             this.pnlNvgBtnsMode = new System.Windows.Forms.Panel();

@@ -369,7 +369,7 @@ namespace nmStatus
 
        public void PlmTableDlgUpdate(bool onlyIfVisible)
        {
-            nmProjInfo.lornetroProjectDataPoint dataPoint = null;
+            nmProjInfo.iosoProjectDataPoint dataPoint = null;
            nmProjSettings.plm.PlmTableDlg.ActiveDialog.UpdateData(m_ProjInfo, nmMUI.nmMUISupportForm.nmProjSettings_PlmTableDlg_Text_PlmLornetroVals, nmProjInfo.PlmTableModes.Both, dataPoint, onlyIfVisible);
         }
 

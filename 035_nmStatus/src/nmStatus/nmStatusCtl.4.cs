@@ -2,17 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using zedgraphWindowSelect;
-using iosoComputations;
 using nmProjInfo;
-using iosoProject;
 using nmThreadCore;
 
-using nmchart;
-using nmCalcKernel;
-using nmTasks;
 using System.Runtime.CompilerServices;
-using nmIOSOStructs;
 using nmSharedConst;
 using nmChart;
 using nmCore;
@@ -25,13 +18,9 @@ using System.Runtime.Remoting;
 using System.ServiceModel;
 using System.Net.Sockets;
 using nmGridProtocol;
-using nmProcessController;
-using nmDataEditor;
 using nmMUI;
 
-using iosoGrid;
 using SolvaTra;
-using nmCheckProjIssues;
 using nmStatus.Properties;
 
 
@@ -179,7 +168,6 @@ namespace nmStatus
 
         public void ProjInfoUpdate(ref nmProjInfo.nmProjInfoCls nmpiProj) => ProjInfoUpdate(ref nmpiProj, false);
 
-        private bool _nmPrcssStatusSetGUIType_IsRunnung = false;
         /// <summary>
         /// Re-entry guard, since the calls below can lead back here. The flag is cleared in
         /// finally, so an exception cannot leave it set.
@@ -298,7 +286,6 @@ namespace nmStatus
             }
         }
 
-        bool _isSelectiveCalcRunning = false;
         public Boolean IsSelectiveCalcRunning => _isSelectiveCalcRunning;
 
         void SaveStatusSelectiveValuesIfNeed()

@@ -411,7 +411,7 @@ namespace nmStatus
 
         public void OnReceiveNotification(DetailControlNotificationCode dcnc, Object oVal)
         {
-            if (DetailControlNotificationCode.TabStarted == dcnc)
+            if (DetailControlNotificationCode.dcncOnBeforeCheckPing == dcnc)
             {
                 // While a tab run is active the agent locator is closed and stops refreshing, and
                 // ping checks are marked in use. Refresh resumes on finish only if the status
@@ -420,7 +420,7 @@ namespace nmStatus
                 agentLocator.Close();
                 _bCheckPingInUse = true;
             }
-            if (DetailControlNotificationCode.TabFinished == dcnc)
+            if (DetailControlNotificationCode.dcncOnAfterCheckPing == dcnc)
             {
                 if (_bStatusActivated)
                     agentLocator.AutoRefresh = true;

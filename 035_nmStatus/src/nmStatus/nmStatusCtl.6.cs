@@ -17,13 +17,11 @@ using nmChart;
 using nmCore;
 using nmGraphs;
 using nmGridProtocol;
-using nmMathGrid;
 using nmNetworkTools;
 using nmProjInfo;
 using nmRegMUIConst;
 using nmShared;
 using nmSharedConst;
-using nmVariable;
 using nmWinControls;
 using Newtonsoft.Json;
 
@@ -218,7 +216,7 @@ namespace nmStatus
                 foreach (nmModelInfo nmmi in m_ProjInfo.Models)
                 {
                     // ModelsProcesses.List is indexed by model ID.
-                    foreach (nmProjInfo.iosoModelProcesses.ConnectionInfo ci in m_ProjInfo.ModelsProcesses.List[(int)nmmi.ID].Connections.Values)
+                    foreach (nmProjInfo.lornetroModelProcesses.ConnectionInfo ci in m_ProjInfo.ModelsProcesses.List[(int)nmmi.ID].Connections.Values)
                     {
                         // Только которые задействованы (отмечены)
                         if (ci.Checked)

@@ -144,7 +144,6 @@ namespace nmStatus
             }
         }
 
-        bool _projInfoChanged_Raising = false;
         private void chartNm_ProjInfoChanged(object sender, EventArgs e)
         {
             // The previous value is saved and restored rather than reset to false, so a nested

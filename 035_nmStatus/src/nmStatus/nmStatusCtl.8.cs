@@ -10,14 +10,13 @@ using nmGraphs;
 using norteNo;
 using ExpandableGridView;
 using nmMUI;
-using nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using nmRegMUIConst;
 
 namespace nmStatus
 {
 	public partial class nmStatusCtl : UserControl, IDetailControl, IUserLogInterface
 	{
-		public delegate void AddStatusMessageDelegate(int coreID, uint modelID, string message);
 		/// <summary>
 		/// Recomputes the process counts and pushes them to the chart and the process table. The
 		/// selected task stays 0 unless the UI type is OPTIM or PARALLEL_OPTIM.

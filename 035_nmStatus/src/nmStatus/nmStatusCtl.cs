@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Xml.XPath;
 
 using nmCore;
-using nmMath;
 using nmGrid;
 using nmGraphs;
 using nmProjInfo;
@@ -21,17 +20,12 @@ using nmShared;
 using nmSharedConst;
 using nmGridProtocol;
 
-using nmGridConfigMgmt;
 using nmNetworkTools;
 using nmWinControls;
 
-using nmServicesInterface;
 using nmChart;
 using System.Windows.Forms.DataVisualization.Charting;
-using iosoMatrix;
 
-using nmShortStatus;
-using nmInterfaceFactories;
 
 using System.Xml.Serialization;
 using ExpandableGridView;
@@ -141,7 +135,7 @@ namespace nmStatus
         private iosoModelDataTableCtl modelDataTable;
         private TabPage pageDiagrams;
         private lornetroLinkLabel linkSelectiveGraphImageSrc;
-        private iosoCpuNodesCtl cpuNodes;
+        private lornetroCpuNodesCtl cpuNodes;
         private GroupBox gbxCpuNodes;
         private Splitter spltStatusBorderHiderRight;
         private Button pbGotoParamStudies;

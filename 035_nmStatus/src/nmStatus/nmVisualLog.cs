@@ -10,7 +10,7 @@ using nmSharedConst;
 using nmWinControls;
 using nmProjInfo;
 using System.ServiceModel;
-using nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using nmMUI;
 using nmRegMUIConst;
 
