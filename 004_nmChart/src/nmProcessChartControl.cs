@@ -19,7 +19,8 @@ namespace nmChart {
 		/// <summary>
 		/// Состояние - Показывать схему полностью.
 		/// </summary>
-		WholeVisible
+		WholeVisible,
+		Standart = Normal // The name nmProjSettings uses.
 	};	
 
 	/// <summary>

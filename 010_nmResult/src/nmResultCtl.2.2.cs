@@ -133,7 +133,7 @@ namespace nmResult
             // the grid failed to load.
             if (!ParetoGridUpdateInternal(iIterIndex, bFullUpdate, invisibleForceUpdate))
             {
-                graphUnion.ClearDrawData(nmGraphDataSetType.Pareto);
+                graphUnion.ClearDrawData(nmGraphDataSetType.ParetoSet);
                 grdPareto.Redraw = true;
             }
         }
@@ -761,7 +761,7 @@ namespace nmResult
             {
                 iParamIndex = iInIndex + 1;
                 nmInTaskParamInfo paramInfo = nmti.InParams.Item(iInIndex);
-                if (paramInfo.Type == nmInTaskParamType.Variant)
+                if (paramInfo.Type == nmInTaskParamType.Independent)
                 {
                     dArrMin[iParamIndex] = paramInfo.LimitBottom;
                     dArrMax[iParamIndex] = paramInfo.LimitTop;
@@ -773,14 +773,14 @@ namespace nmResult
                 iParamIndex = iOutIndex + iInCnt + 1;
                 nmOutTaskParamInfo paramInfo = nmti.OutParams.Item(iOutIndex);
 
-                if (paramInfo.LimitType == nmOutTaskParamLimitType.Bottom ||
-                    paramInfo.LimitType == nmOutTaskParamLimitType.BottomAndTop)
+                if (paramInfo.LimitType == nmOutTaskParamLimitType.MinLimited ||
+                    paramInfo.LimitType == nmOutTaskParamLimitType.MinMaxLimited)
                 {
                     dArrMin[iParamIndex] = paramInfo.LimitBottom;
                     CorrectMax(ref dArrMin, ref dArrMax, iParamIndex);
                 }
-                if (paramInfo.LimitType == nmOutTaskParamLimitType.Top ||
-                    paramInfo.LimitType == nmOutTaskParamLimitType.BottomAndTop)
+                if (paramInfo.LimitType == nmOutTaskParamLimitType.MaxLimited ||
+                    paramInfo.LimitType == nmOutTaskParamLimitType.MinMaxLimited)
                 {
                     dArrMax[iParamIndex] = paramInfo.LimitTop;
                     CorrectMin(ref dArrMin, ref dArrMax, iParamIndex);
@@ -792,14 +792,14 @@ namespace nmResult
                 iParamIndex = iSyntheticIndex + iInCnt + iOutCnt + 1;
                 nmSyntheticTaskParamInfo paramInfo = nmti.SyntheticParams.Item(iSyntheticIndex);
 
-                if (paramInfo.LimitType == nmSyntheticTaskParamLimitType.Bottom ||
-                    paramInfo.LimitType == nmSyntheticTaskParamLimitType.BottomAndTop)
+                if (paramInfo.LimitType == nmSyntheticTaskParamLimitType.MinLimited ||
+                    paramInfo.LimitType == nmSyntheticTaskParamLimitType.MinMaxLimited)
                 {
                     dArrMin[iParamIndex] = paramInfo.LimitBottom;
                     CorrectMax(ref dArrMin, ref dArrMax, iParamIndex);
                 }
-                if (paramInfo.LimitType == nmSyntheticTaskParamLimitType.Top ||
-                    paramInfo.LimitType == nmSyntheticTaskParamLimitType.BottomAndTop)
+                if (paramInfo.LimitType == nmSyntheticTaskParamLimitType.MaxLimited ||
+                    paramInfo.LimitType == nmSyntheticTaskParamLimitType.MinMaxLimited)
                 {
                     dArrMax[iParamIndex] = paramInfo.LimitTop;
                     CorrectMin(ref dArrMin, ref dArrMax, iParamIndex);

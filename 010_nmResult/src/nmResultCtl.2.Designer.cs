@@ -178,8 +178,8 @@ namespace nmResult
             this.grdPareto.GridFont = new System.Drawing.Font("Arial", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdPareto.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdPareto.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdPareto.HeaderOrientation = nmShared.nmGridHeaderOrientation.nmHeaderOrientationHorisontal;
-            this.grdPareto.HeaderStyle = nmShared.nmGridHeaderStyle.nmHeaderStyleFlat;
+            this.grdPareto.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
+            this.grdPareto.HeaderStyle = nmShared.nmGridHeaderStyle.None;
             this.helpProvider.SetHelpKeyword(this.grdPareto, "Results/Pareto_set.htm");
             this.helpProvider.SetHelpNavigator(this.grdPareto, System.Windows.Forms.HelpNavigator.Topic);
             this.grdPareto.Location = new System.Drawing.Point(0, 0);
@@ -193,7 +193,7 @@ namespace nmResult
             this.helpProvider.SetShowHelp(this.grdPareto, true);
             this.grdPareto.Size = new System.Drawing.Size(1210, 153);
             this.grdPareto.SortColumnIndex = -1;
-            this.grdPareto.SortDirection = nmShared.nmGridSortDirection.nmOrderNon;
+            this.grdPareto.SortDirection = nmShared.nmGridSortDirection.None;
             this.grdPareto.TabIndex = 4;
             this.grdPareto.TextCaption = "";
             this.grdPareto.TextVisible = false;
@@ -276,8 +276,8 @@ namespace nmResult
             this.grdObjImpr.GridFont = new System.Drawing.Font("Arial", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdObjImpr.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdObjImpr.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdObjImpr.HeaderOrientation = nmShared.nmGridHeaderOrientation.nmHeaderOrientationHorisontal;
-            this.grdObjImpr.HeaderStyle = nmShared.nmGridHeaderStyle.nmHeaderStyleFlat;
+            this.grdObjImpr.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
+            this.grdObjImpr.HeaderStyle = nmShared.nmGridHeaderStyle.None;
             this.helpProvider.SetHelpKeyword(this.grdObjImpr, "Results/Objective_improvement.htm");
             this.helpProvider.SetHelpNavigator(this.grdObjImpr, System.Windows.Forms.HelpNavigator.Topic);
             this.grdObjImpr.Location = new System.Drawing.Point(0, 0);
@@ -291,7 +291,7 @@ namespace nmResult
             this.helpProvider.SetShowHelp(this.grdObjImpr, true);
             this.grdObjImpr.Size = new System.Drawing.Size(1210, 153);
             this.grdObjImpr.SortColumnIndex = -1;
-            this.grdObjImpr.SortDirection = nmShared.nmGridSortDirection.nmOrderNon;
+            this.grdObjImpr.SortDirection = nmShared.nmGridSortDirection.None;
             this.grdObjImpr.TabIndex = 3;
             this.grdObjImpr.TextCaption = "";
             this.grdObjImpr.TextVisible = false;
@@ -390,8 +390,8 @@ namespace nmResult
             this.grdHistory.GridFont = new System.Drawing.Font("Arial", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdHistory.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdHistory.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdHistory.HeaderOrientation = nmShared.nmGridHeaderOrientation.nmHeaderOrientationHorisontal;
-            this.grdHistory.HeaderStyle = nmShared.nmGridHeaderStyle.nmHeaderStyleFlat;
+            this.grdHistory.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
+            this.grdHistory.HeaderStyle = nmShared.nmGridHeaderStyle.None;
             this.helpProvider.SetHelpKeyword(this.grdHistory, "Results/History.htm");
             this.helpProvider.SetHelpNavigator(this.grdHistory, System.Windows.Forms.HelpNavigator.Topic);
             this.grdHistory.Location = new System.Drawing.Point(0, 0);
@@ -405,7 +405,7 @@ namespace nmResult
             this.helpProvider.SetShowHelp(this.grdHistory, true);
             this.grdHistory.Size = new System.Drawing.Size(1186, 153);
             this.grdHistory.SortColumnIndex = -1;
-            this.grdHistory.SortDirection = nmShared.nmGridSortDirection.nmOrderNon;
+            this.grdHistory.SortDirection = nmShared.nmGridSortDirection.None;
             this.grdHistory.TabIndex = 3;
             this.grdHistory.TextCaption = "";
             this.grdHistory.TextVisible = false;
@@ -901,7 +901,7 @@ namespace nmResult
             this.graphUnion.MenuImageList = null;
             this.graphUnion.Name = "graphUnion";
             this.graphUnion.SelectedCallIndex = -8;
-            this.graphUnion.SelectedCurDrawType = nmProjInfo.GraphType.gtNon;
+            this.graphUnion.SelectedCurDrawType = nmProjInfo.GraphType.nmGTNone;
             this.graphUnion.SelectedIndex = 0;
             this.graphUnion.Size = new System.Drawing.Size(1222, 248);
             this.graphUnion.TabIndex = 0;

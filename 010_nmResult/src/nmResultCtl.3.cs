@@ -69,7 +69,7 @@ namespace nmResult
             // chart data is cleared.
             if (!HistoryGridUpdate(UpdateAndGetNudIndex(true), true))
             {
-                graphUnion.ClearDrawData(nmProjInfo.nmGraphDataSetType.HistoryGraph);
+                graphUnion.ClearDrawData(nmProjInfo.nmGraphDataSetType.History);
                 grdHistory.Redraw = true;
             }
         } 
@@ -137,7 +137,7 @@ namespace nmResult
                 return;
 
             // A hidden view is skipped unless the update is forced.
-            if (!forceUpdateInvisibleGraph && this._viewTypeNew == RestCurVisPresentation.N0)
+            if (!forceUpdateInvisibleGraph && this._viewTypeNew == RestCurVisPresentation.rcvpTable)
                 return;
 
             string[] grFormatsArr = nmProjGridHelper.GetGridFormatColumns(m_ProjInfo, true, true, 1);
@@ -214,19 +214,19 @@ namespace nmResult
 
         private void HistoryGraphUpdate(int iIterationIndex, bool bFullUpdate, List<int> alRowsIndexesNotFiltered, bool invisibleForceUpdate)
         {
-            if (ViewType == nmProjInfo.RestCurVisPresentation.N0)
+            if (ViewType == nmProjInfo.RestCurVisPresentation.rcvpTable)
                 return;
 
             GraphUpdate(iIterationIndex, bFullUpdate,
                 this.grdHistory.GridSettings().GetVisibleParams().ToArray(),
-                nmGraphDataSetType.HistoryGraph, 
+                nmGraphDataSetType.History, 
                 alRowsIndexesNotFiltered, ref m_ProjInfo.Tasks.SelectedTask.bIsHistoryGraphSettingsLoaded,
                 ref m_iLastHistTaskIndex, invisibleForceUpdate);
         }
 
         private void ParetoGraphUpdate(int iIterationIndex, bool bFullUpdate, List<int> alRowsIndexesNotFiltered, bool invisibleForceUpdate)
         {
-            if (ViewType == nmProjInfo.RestCurVisPresentation.N0)
+            if (ViewType == nmProjInfo.RestCurVisPresentation.rcvpTable)
                 return;
 
             // While the task runs, the Pareto chart is limited to the last finished iteration.
@@ -242,12 +242,12 @@ namespace nmResult
 
         protected void ObjImprGraphUpdate(int iIterationIndex, bool bFullUpdate, List<int> alRowsIndexesNotFiltered, bool invisibleForceUpdate)
         {
-            if (ViewType == nmProjInfo.RestCurVisPresentation.N0)
+            if (ViewType == nmProjInfo.RestCurVisPresentation.rcvpTable)
                 return;
 
             GraphUpdate(iIterationIndex, bFullUpdate,
                     this.grdObjImpr.GridSettings().GetVisibleParams().ToArray(), 
-                    nmGraphDataSetType.ObjImprove, 
+                    nmGraphDataSetType.ObjectiveImprovement, 
                     alRowsIndexesNotFiltered, ref m_ProjInfo.Tasks.SelectedTask.bIsObjImprGraphSettingsLoaded,
                     ref m_iLastObjImprTaskIndex, invisibleForceUpdate);
         }
@@ -521,7 +521,7 @@ namespace nmResult
         {
             if (!ObjImprGridUpdate(iIterationIndex, bFullUpdate, false))
             {
-                graphUnion.ClearDrawData(nmProjInfo.nmGraphDataSetType.ObjImprove);
+                graphUnion.ClearDrawData(nmProjInfo.nmGraphDataSetType.ObjectiveImprovement);
                 grdObjImpr.Redraw = true;
             }
         }
@@ -710,7 +710,7 @@ namespace nmResult
             // Tracks are drawn only when the header sits at the bottom.
             if (_blockTracksUpdate)
                 return;
-            if (nmGridHeaderOrientation.Bottom != grdObjImpr.HeaderOrientation)
+            if (nmGridHeaderOrientation.Vertical != grdObjImpr.HeaderOrientation)
             {
                 return;
             }
@@ -838,7 +838,7 @@ namespace nmResult
         {
             if (_blockTracksUpdate)
                 return;
-            if (nmGridHeaderOrientation.Bottom != grdHistory.HeaderOrientation)
+            if (nmGridHeaderOrientation.Vertical != grdHistory.HeaderOrientation)
             {
                 return;
             }

@@ -229,12 +229,12 @@ namespace nmResult
                 // then synthetic parameters of known type are appended.
                 for (int iOrder = 0; iOrder < oCurrentTask.OutParams.Count; iOrder++)
                 {
-                    oCurrentTaskParam = (nmOutTaskParamInfo)oCurrentTask.OutParams[iOrder];
-                    if (oCurrentTaskParam.Type == nmOutTaskParamType.cOutNone)
+                    oCurrentTaskParam = (nmOutTaskParamInfo)oCurrentTask.OutParams.Item(iOrder);
+                    if (oCurrentTaskParam.Type == nmOutTaskParamType.Uncontrolled)
                         continue;
 
                     oCurrentParam = (nmFileParamInfo)m_ProjInfo.ElemFromID(oCurrentTaskParam.RefID);
-                    if (oCurrentParam == null || oCurrentParam.Type != nmFileParamType.cFileCriteria)
+                    if (oCurrentParam == null || oCurrentParam.Type != nmFileParamType.Out)
                         continue;
 
                     oValidItemsList.Add(oCurrentParam);
@@ -244,8 +244,8 @@ namespace nmResult
                 nmSyntheticTaskParamInfo oSyntheticTaskParam;
                 for (int iOrder = 0; iOrder < oCurrentTask.SyntheticParams.Count; iOrder++)
                 {
-                    oSyntheticTaskParam = (nmSyntheticTaskParamInfo)oCurrentTask.SyntheticParams[iOrder];
-                    if (oSyntheticTaskParam.Type == nmSyntheticTaskParamType.Unknown)
+                    oSyntheticTaskParam = (nmSyntheticTaskParamInfo)oCurrentTask.SyntheticParams.Item(iOrder);
+                    if (oSyntheticTaskParam.Type == nmSyntheticTaskParamType.Uncontrolled)
                         continue;
 
                     oValidItemsList.Add(oSyntheticTaskParam);
@@ -483,7 +483,7 @@ namespace nmResult
                     // zero and treats any real task as a change.
                     m_uiTaskIdOld = (uint)((nmpiProjInfo != null && nmpiProjInfo.Tasks.SelectedExists) ? nmpiProjInfo.Tasks.SelectedTask.ID : 0);
 
-                    if (nmNvgState.cmsViewResultPage == newNvgState)
+                    if (nmNvgState.ncsModelPoint == newNvgState)
                     {
                         if (!_freezeUpdate_GraphUnion && waitActivateControl)
                             graphUnion.SetNotUpdatePlot(true);
@@ -619,8 +619,8 @@ namespace nmResult
 
                 if (bFullUpdate)
                 {
-                    graphUnion.ClearDrawData(nmGraphDataSetType.Pareto);
-                    graphUnion.ClearDrawData(nmGraphDataSetType.ObjImpr);
+                    graphUnion.ClearDrawData(nmGraphDataSetType.ParetoSet);
+                    graphUnion.ClearDrawData(nmGraphDataSetType.ObjectiveImprovement);
                     graphUnion.ClearDrawData(nmGraphDataSetType.History);
                 }
 
@@ -687,15 +687,15 @@ namespace nmResult
         }
 
         /// <summary>
-        /// convert nmGraphDataSetType.Unknown to appropriate value
+        /// convert nmGraphDataSetType.Undefined to appropriate value
         /// </summary>
         private nmGraphDataSetType GraphDataSetTypePatch(nmGraphDataSetType dataSetType)
         {
             // convert unknown dataSetType to equivalent type
-            if (dataSetType == nmGraphDataSetType.Unknown)
+            if (dataSetType == nmGraphDataSetType.Undefined)
                 dataSetType = SelectedDataSetType;
 
-            if (dataSetType == nmGraphDataSetType.Unknown)
+            if (dataSetType == nmGraphDataSetType.Undefined)
                 dataSetType = nmGraphDataSetType.History;
 
             return dataSetType;
@@ -718,10 +718,10 @@ namespace nmResult
 
             // switch dataSetType to "ValuedConstrLevelParamObjImprTable"
             // if "PlmSet is not show"
-            if (graphSettings.DataSetType == nmGraphDataSetType.Pareto &&
+            if (graphSettings.DataSetType == nmGraphDataSetType.ParetoSet &&
                 !tabMain.TabPages.Contains(tabPareto))
             {
-                graphSettings.DataSetType = nmGraphDataSetType.ObjImpr;
+                graphSettings.DataSetType = nmGraphDataSetType.ObjectiveImprovement;
             }
 
             nmGraphDataSetType graphDataSet = graphSettings.DataSetType;
@@ -739,12 +739,12 @@ namespace nmResult
                     FillRowIndexLists_History(iterIndex, ProtRows, bFullUpdate);
                     break;
 
-                case nmGraphDataSetType.ObjImpr:
+                case nmGraphDataSetType.ObjectiveImprovement:
                     targetGrid = grdObjImpr;
                     FillRowIndexLists_ObjImpr(iterIndex, ProtRows);
                     break;
 
-                case nmGraphDataSetType.Pareto:
+                case nmGraphDataSetType.ParetoSet:
                     targetGrid = grdPareto;
                     // Pareto rows are taken from the last iteration that has Pareto points at or
                     // before the requested one, after task-specific correction.
@@ -804,7 +804,7 @@ namespace nmResult
             try
             {
 
-                if (ViewType == RestCurVisPresentation.Table)
+                if (ViewType == RestCurVisPresentation.rcvpTable)
                     return;
 
                 nmGraphSettings[] graphSettings = curTastInfo.GraphSettings.Graps;
@@ -911,13 +911,13 @@ namespace nmResult
             {
                 switch (viewType)
                 {
-                    case RestCurVisPresentation.Table:
+                    case RestCurVisPresentation.rcvpTable:
                         graphUnion.Visible = false;
                         splitterViewMode.Visible = false;
                         grid.Visible = true;
                         break;
 
-                    case RestCurVisPresentation.GridAndGraph:
+                    case RestCurVisPresentation.rcvpTableGraph:
                         graphUnion.Height = (int)(
                             graphUnion.Parent.Height * _splitterViewModePositionPercentage);
                         grid.Visible = true;
@@ -925,7 +925,7 @@ namespace nmResult
                         splitterViewMode.Visible = true;
                         break;
 
-                    case RestCurVisPresentation.Graph:
+                    case RestCurVisPresentation.rcvpGraph:
                         grid.Visible = false;
                         graphUnion.Visible = true;
                         // In graph-only mode the graph fills the parent except for an 80-pixel
@@ -952,7 +952,7 @@ namespace nmResult
         {
             grid.GridSelectionRect();
 
-            nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.View;
+            nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GUI;
 
             FireProjViewChanged();
         }
@@ -1067,15 +1067,15 @@ namespace nmResult
             nmGridCtl oOldGrid = (nmGridCtl)m_ProjInfo.oCurrentGrid;
             switch (viewType)
             {
-                case RestCurVisPresentation.Table:
+                case RestCurVisPresentation.rcvpTable:
                     m_ProjInfo.oCurrentGraph = null;
                     m_ProjInfo.oCurrentGrid = grid;
                     break;
-                case RestCurVisPresentation.GridAndGraph:
+                case RestCurVisPresentation.rcvpTableGraph:
                     m_ProjInfo.oCurrentGraph = graph;
                     m_ProjInfo.oCurrentGrid = grid;
                     break;
-                case RestCurVisPresentation.Graph:
+                case RestCurVisPresentation.rcvpGraph:
                     m_ProjInfo.oCurrentGraph = graph;
                     m_ProjInfo.oCurrentGrid = null;
                     break;
@@ -1158,7 +1158,7 @@ namespace nmResult
                     if (ret)
                     {
                         SaveGUIProfiles(nmti.ID, nmti._iCurResultGUIProfile);
-                        nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.View;
+                        nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GUI;
                         FireProjViewChanged();
                     }
                 }

@@ -49,7 +49,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             this.graphUnion.SetNotUpdatePlot(true);
             this.SetRedraw(false);
@@ -65,19 +65,19 @@ namespace nmResult
                 nmProjInfo.nmTaskInfo curr = this.m_ProjInfo.Tasks.SelectedTask;
                 if (this.tabMain.SelectedTab == this.tabPareto)
                 {
-                    curr.GridSettings.CurrentTab = nmProjInfo.ResultCurrentTab.rctrPareto;
+                    curr.GridSettings.CurrentTab = nmProjInfo.ResultCurrentTab.rctPareto;
                 }
                 else if (this.tabMain.SelectedTab == this.tabObjImpr)
                 {
-                    curr.GridSettings.CurrentTab = nmProjInfo.ResultCurrentTab.rctrObjImpr;
+                    curr.GridSettings.CurrentTab = nmProjInfo.ResultCurrentTab.rctObjImpr;
                 }
                 else if (this.tabMain.SelectedTab == this.tabHistory)
                 {
-                    curr.GridSettings.CurrentTab = nmProjInfo.ResultCurrentTab.rctrHistory;
+                    curr.GridSettings.CurrentTab = nmProjInfo.ResultCurrentTab.rctHistory;
                 }
                 else
                 {
-                    curr.GridSettings.CurrentTab = nmProjInfo.ResultCurrentTab.rctrInfo;
+                    curr.GridSettings.CurrentTab = nmProjInfo.ResultCurrentTab.rctInfo;
                 }
                 // While this flag is set, the project update below must not redraw the graph
                 // union. The redraw happens once, after the view-type controls have been updated.
@@ -91,9 +91,9 @@ namespace nmResult
                 {
                     // A refresh is needed when the view includes a plot. That means plot-only on a
                     // data tab, or plot-plus-grid on any tab.
-                    if (((this.tabMain.SelectedTab != this.tabInfo) && (this.ViewType == nmProjInfo.RestCurVisPresentation.rcvpPlot)) || (this.ViewType == nmProjInfo.RestCurVisPresentation.rcvpPlotGrid))
+                    if (((this.tabMain.SelectedTab != this.tabInfo) && (this.ViewType == nmProjInfo.RestCurVisPresentation.rcvpGraph)) || (this.ViewType == nmProjInfo.RestCurVisPresentation.rcvpTableGraph))
                     {
-                        if ((!this._freezeUpdate_GraphUnion) && (this.ViewType != nmProjInfo.RestCurVisPresentation.rcvpData))
+                        if ((!this._freezeUpdate_GraphUnion) && (this.ViewType != nmProjInfo.RestCurVisPresentation.rcvpTable))
                         {
                             nmProjInfo.nmTaskInfo taskInfo = this.m_ProjInfo.Tasks.SelectedTask;
                             if (taskInfo != null)
@@ -119,7 +119,7 @@ namespace nmResult
                     this.lblHideVertexDiagrams.BringToFront();
                 }
                 // Switching tabs changes the saved view layout, so the view info is marked dirty.
-                nmProjInfo.nmProjInfoCls.Dirty |= nmProjInfo.nmProjInfoCls.DirtyFlags.DirtyViewInfo;
+                nmProjInfo.nmProjInfoCls.Dirty |= nmProjInfo.nmProjInfoCls.DirtyFlags.GUI;
                 if (this.tabMain.SelectedTab == this.tabInfo)
                 {
                     if (this.m_ProjInfo != null)
@@ -163,7 +163,7 @@ namespace nmResult
                 this.SetRedraw(true);
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -182,7 +182,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -190,7 +190,7 @@ namespace nmResult
                 if (iRowIndex > 0)
                 {
                     this.ParetoTracksUpdate();
-                    if (nmProjInfo.nmGraphDataSetType.gdstPareto == this.SelectedDataSetType)
+                    if (nmProjInfo.nmGraphDataSetType.ParetoSet == this.SelectedDataSetType)
                     {
                         // The grid's row order can differ from the data order after sorting.
                         // Column 0 of ValueArr holds the calculation number, and that number, not
@@ -205,7 +205,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -225,7 +225,7 @@ namespace nmResult
                 {
                     // Only charts that show the same data set as the selected grid get its sort
                     // and row indicators.
-                    bool flag = selectedGrid == this.grdHistory && nmgGrph.DataSetType == nmProjInfo.nmGraphDataSetType.gdstHistory || selectedGrid == this.grdPareto && nmgGrph.DataSetType == nmProjInfo.nmGraphDataSetType.gdstPareto || selectedGrid == this.grdObjImpr && nmgGrph.DataSetType == nmProjInfo.nmGraphDataSetType.gdstObjImpr;
+                    bool flag = selectedGrid == this.grdHistory && nmgGrph.DataSetType == nmProjInfo.nmGraphDataSetType.History || selectedGrid == this.grdPareto && nmgGrph.DataSetType == nmProjInfo.nmGraphDataSetType.ParetoSet || selectedGrid == this.grdObjImpr && nmgGrph.DataSetType == nmProjInfo.nmGraphDataSetType.ObjectiveImprovement;
                     if (flag)
                     {
                         this.SetSortStrings(selectedGrid, nmgGrph);
@@ -248,7 +248,7 @@ namespace nmResult
                         // Row 0 of ValueArr holds the column captions, so this labels the chart
                         // with the name of the sorted column.
                         nmgGrph.SetSortingColName(((object[,])grd.ValueArr)[0, grd.SortColumnIndex].ToString());
-                        bool flag3 = grd.SortDirection == nmShared.nmGridSortDirection.nmSortAsc;
+                        bool flag3 = grd.SortDirection == nmShared.nmGridSortDirection.Ascendent;
                         if (flag3)
                         {
                             nmgGrph.SetSortDirection(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_AscSortText);
@@ -300,7 +300,7 @@ namespace nmResult
                     if (flag2)
                     {
                         this.graphUnion.SelectedSetSortingColName(((object[,])selectedGrid.ValueArr)[0, selectedGrid.SortColumnIndex].ToString());
-                        bool flag3 = selectedGrid.SortDirection == nmShared.nmGridSortDirection.nmSortAsc;
+                        bool flag3 = selectedGrid.SortDirection == nmShared.nmGridSortDirection.Ascendent;
                         if (flag3)
                         {
                             this.graphUnion.SelectedSetSortDirection(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_AscSortText);
@@ -338,7 +338,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -354,7 +354,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -364,12 +364,12 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
                 // Row heights affect the track layout only when headers are horizontal.
-                bool flag2 = this.grdPareto.HeaderOrientation == nmShared.nmGridHeaderOrientation.nmHdrHorizont;
+                bool flag2 = this.grdPareto.HeaderOrientation == nmShared.nmGridHeaderOrientation.Horizontal;
                 if (flag2)
                 {
                     this.ParetoTracksUpdate();
@@ -379,7 +379,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -389,25 +389,25 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
                 // After switching to vertical headers, the tracks of the current grid are rebuilt.
                 // The view info is marked dirty in both directions.
-                bool flag2 = ((nmGrid.nmGridCtl)sender).HeaderOrientation == nmShared.nmGridHeaderOrientation.nmHdrVertical;
+                bool flag2 = ((nmGrid.nmGridCtl)sender).HeaderOrientation == nmShared.nmGridHeaderOrientation.Vertical;
                 if (flag2)
                 {
                     this.CurrentTracksUpdate();
                 }
-                nmProjInfo.nmProjInfoCls.Dirty |= nmProjInfo.nmProjInfoCls.DirtyFlags.DirtyViewInfo;
+                nmProjInfo.nmProjInfoCls.Dirty |= nmProjInfo.nmProjInfoCls.DirtyFlags.GUI;
                 this.FireProjViewChanged();
             }
             finally
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -417,7 +417,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -430,7 +430,7 @@ namespace nmResult
                     {
                         this.UpdateCurrentPoint();
                         this.HistoryTracksUpdate(false);
-                        if (nmProjInfo.nmGraphDataSetType.gdstHistory == this.SelectedDataSetType)
+                        if (nmProjInfo.nmGraphDataSetType.History == this.SelectedDataSetType)
                         {
                             int iArrRowIndex = Convert.ToInt32(((object[,])this.grdHistory.ValueArr)[iRowIndex, 0]);
                             this.UpdateGraphUnionOnGridCellEnter(iArrRowIndex, this.grdHistory);
@@ -442,7 +442,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -452,7 +452,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -462,7 +462,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -472,7 +472,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -483,7 +483,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -493,7 +493,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -502,7 +502,7 @@ namespace nmResult
                     this.ObjImprTracksUpdate();
                     // The RowCount check guards the ValueArr lookup when the improvement table is
                     // empty.
-                    if (nmProjInfo.nmGraphDataSetType.gdstObjImpr == this.SelectedDataSetType && this.grdObjImpr.RowCount > 0)
+                    if (nmProjInfo.nmGraphDataSetType.ObjectiveImprovement == this.SelectedDataSetType && this.grdObjImpr.RowCount > 0)
                     {
                         int iArrRowIndex = Convert.ToInt32(((object[,])this.grdObjImpr.ValueArr)[iRowIndex, 0]);
                         this.UpdateGraphUnionOnGridCellEnter(iArrRowIndex, this.grdObjImpr);
@@ -520,7 +520,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -563,7 +563,7 @@ namespace nmResult
                 bool flag = this.m_ProjInfo != null;
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
                 try
                 {
@@ -596,7 +596,7 @@ namespace nmResult
                 {
                     if (flag)
                     {
-                        this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                        this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                     }
                 }
             }
@@ -612,7 +612,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             this.SetRedraw(false);
             try
@@ -623,15 +623,15 @@ namespace nmResult
                     nmGrid.nmGridCtl nmGridCtl = null;
                     switch (this.SelectedDataSetType)
                     {
-                        case nmProjInfo.nmGraphDataSetType.gdstPareto:
+                        case nmProjInfo.nmGraphDataSetType.ParetoSet:
                             nmGridCtl = this.grdPareto;
                             this.lblObjImpr.Visible = (this.cmbObjImpr.Visible = false);
                             break;
-                        case nmProjInfo.nmGraphDataSetType.gdstObjImpr:
+                        case nmProjInfo.nmGraphDataSetType.ObjectiveImprovement:
                             nmGridCtl = this.grdObjImpr;
                             this.lblObjImpr.Visible = (this.cmbObjImpr.Visible = true);
                             break;
-                        case nmProjInfo.nmGraphDataSetType.gdstHistory:
+                        case nmProjInfo.nmGraphDataSetType.History:
                             nmGridCtl = this.grdHistory;
                             this.lblObjImpr.Visible = (this.cmbObjImpr.Visible = false);
                             break;
@@ -639,7 +639,7 @@ namespace nmResult
                     this.pnlSettings.Visible = (this.tabMain.SelectedTab != this.tabInfo);
                     // The splitter between grid and plot is shown only in plot-plus-grid mode and
                     // only when a data set is selected.
-                    this.splitterViewMode.Visible = (this.SelectedDataSetType != nmProjInfo.nmGraphDataSetType.gdstNone && viewType == nmProjInfo.RestCurVisPresentation.rcvpPlotGrid);
+                    this.splitterViewMode.Visible = (this.SelectedDataSetType != nmProjInfo.nmGraphDataSetType.Undefined && viewType == nmProjInfo.RestCurVisPresentation.rcvpTableGraph);
                     if (nmGridCtl != null)
                     {
                         nmGridCtl.Visible = true;
@@ -681,7 +681,7 @@ namespace nmResult
                 this.SetRedraw(true);
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -706,7 +706,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             string objImprString;
             try
@@ -717,7 +717,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
             return objImprString;
@@ -728,7 +728,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             string paretoString;
             try
@@ -739,7 +739,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
             return paretoString;
@@ -750,7 +750,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             bool result;
             try
@@ -813,7 +813,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
             return result;
@@ -824,7 +824,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -838,7 +838,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -848,7 +848,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -859,7 +859,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -869,7 +869,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -884,7 +884,7 @@ namespace nmResult
                     }
                     this.ObjImprGridUpdate();
                     this.UpdateGraphUnion(true);
-                    nmProjInfo.nmProjInfoCls.Dirty |= nmProjInfo.nmProjInfoCls.DirtyFlags.DirtyViewInfo;
+                    nmProjInfo.nmProjInfoCls.Dirty |= nmProjInfo.nmProjInfoCls.DirtyFlags.GUI;
                     this.FireProjViewChanged();
                 }
             }
@@ -895,7 +895,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -905,7 +905,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             string historyString;
             try
@@ -916,7 +916,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
             return historyString;
@@ -932,7 +932,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             nmGrid.nmGridCtl result;
             try
@@ -943,7 +943,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
             return result;
@@ -962,7 +962,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             bool result;
             try
@@ -974,7 +974,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
             return result;
@@ -985,7 +985,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -1018,7 +1018,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -1028,7 +1028,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -1043,7 +1043,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }
@@ -1053,7 +1053,7 @@ namespace nmResult
             bool flag = this.m_ProjInfo != null;
             if (flag)
             {
-                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                this.m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
             }
             try
             {
@@ -1101,7 +1101,7 @@ namespace nmResult
             {
                 if (flag)
                 {
-                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.nmLockExternalThread);
+                    this.m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
                 }
             }
         }

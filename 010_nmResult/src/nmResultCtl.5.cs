@@ -50,15 +50,15 @@ namespace nmResult
                 LoadcbProfilies(nmti);
                 switch (nmti.GridSettings.CurrentTab)
                 {
-                    case ResultCurrentTab.Pareto:
+                    case ResultCurrentTab.rctPareto:
                         // The Pareto tab is chosen only when its page is present; otherwise the
                         // selected tab stays as it was. The other tabs are selected without that
                         // check.
                         if (tabMain.TabPages.Contains(tabPareto))
                             tabMain.SelectedTab = tabPareto;
                         break;
-                    case ResultCurrentTab.ObjImpr: tabMain.SelectedTab = tabObjImpr; break;
-                    case ResultCurrentTab.History: tabMain.SelectedTab = tabHistory; break;
+                    case ResultCurrentTab.rctObjImpr: tabMain.SelectedTab = tabObjImpr; break;
+                    case ResultCurrentTab.rctHistory: tabMain.SelectedTab = tabHistory; break;
                     default: tabMain.SelectedTab = tabInfo; break;
                 }
 
@@ -99,11 +99,11 @@ namespace nmResult
                 return 0;
             // Button 2 takes priority over button 1. With neither pushed, the presentation is
             // Table.
-            if (tb.Buttons[2].Pushed) return RestCurVisPresentation.Graph;
+            if (tb.Buttons[2].Pushed) return RestCurVisPresentation.rcvpGraph;
             else
             {
-                if (tb.Buttons[1].Pushed) return RestCurVisPresentation.TableAndGraph;
-                else return RestCurVisPresentation.Table;
+                if (tb.Buttons[1].Pushed) return RestCurVisPresentation.rcvpTableGraph;
+                else return RestCurVisPresentation.rcvpTable;
             }
         }
         //===================================================================
@@ -220,7 +220,7 @@ namespace nmResult
                 foreach (nmGraphCtl g in graphUnion.ActiveCharts)
                 {
                     // Matrix (Splom) charts refresh their matrix parameters instead of the plot.
-                    if (g.CurDrawType == nmProjInfo.GraphType.Splom)
+                    if (g.CurDrawType == nmProjInfo.GraphType.gpMatrix)
                         g.UpdateMatrixParams();
                     else
                         g.UpdatePlot();
@@ -233,7 +233,7 @@ namespace nmResult
                 // History. ActiveCharts needs at least two entries here.
                 tsbViewModeGridGraph.Checked = true;
                 ((IiosoDataViewSupport)this).GraphUnionMode = iosoGraphUnionCtl.Mode.GridGraph;
-                graphUnion.ActiveCharts[0].DataSetType = nmGraphDataSetType.Pareto;
+                graphUnion.ActiveCharts[0].DataSetType = nmGraphDataSetType.ParetoSet;
                 graphUnion.ActiveCharts[1].DataSetType = nmGraphDataSetType.History;
                 UpdateGraphUnion(true);
                 graphUnion_SelectedChanged(null);
@@ -341,9 +341,9 @@ namespace nmResult
         {
             switch (dataSetType)
             {
-                case nmGraphDataSetType.Neither: break;
-                case nmGraphDataSetType.Pareto: ParetoTracksUpdate(); break;
-                case nmGraphDataSetType.ObjImpr: ObjImprTracksUpdate(); break;
+                case nmGraphDataSetType.Undefined: break;
+                case nmGraphDataSetType.ParetoSet: ParetoTracksUpdate(); break;
+                case nmGraphDataSetType.ObjectiveImprovement: ObjImprTracksUpdate(); break;
                 case nmGraphDataSetType.History: HistoryTracksUpdate(false); break;
             }
         }
@@ -473,13 +473,13 @@ namespace nmResult
         {
             switch (dcnc)
             {
-                case DetailControlNotificationCode.AfterAutoRefreshModeSwitch:
+                case DetailControlNotificationCode.dcncOnAfterAutoRefreshModeSwitch:
                     OnAfterAutoRefreshModeSwitch((bool)oVal);
                     break;
-                case DetailControlNotificationCode.RefreshNeed:
+                case DetailControlNotificationCode.dcncOnRefreshNeed:
                     OnRefreshNeed();
                     break;
-                case DetailControlNotificationCode.BeforeFormClosed:
+                case DetailControlNotificationCode.dcncOnBeforeSave:
                     OnBeforeSafe();
                     break;
 
@@ -531,7 +531,7 @@ namespace nmResult
             if (!bForce && IsAutoRefreshGridSettingsCurTask() == true) return;
             if (_bIsInitIterGUI== true) return;
 
-            nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GridSettings;
+            nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GUI;
             FireProjViewChanged();
         }
         //===================================================================
@@ -576,7 +576,7 @@ namespace nmResult
 
             using (frmHistPlotFilterDlg dlg = new frmHistPlotFilterDlg())
             {
-                dlg._isOptimTask = true;
+                dlg.m_bUseTask = true;
                 dlg.ReDrawHistGraph += new ReDrawHistGraphDelegate(dlg_RedrawGraph);
                 if (m_ProjInfo.Tasks.SelectedTask != null)
                 {
@@ -597,7 +597,7 @@ namespace nmResult
         {
             // Task data stays locked while all three grids are rebuilt, and the unlock is in the
             // finally block.
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             var canUpdateTracks = _canUpdateTracks;    
             _canUpdateTracks = false;
             try
@@ -618,7 +618,7 @@ namespace nmResult
             }
             finally
             {
-                if(m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                if(m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         private nmGridCtl SelectedGrid
@@ -627,8 +627,8 @@ namespace nmResult
             {
                 switch (SelectedDataSetType)
                 {
-                    case nmGraphDataSetType.Pareto: return grdPareto;
-                    case nmGraphDataSetType.ObjImpr: return grdObjImpr;
+                    case nmGraphDataSetType.ParetoSet: return grdPareto;
+                    case nmGraphDataSetType.ObjectiveImprovement: return grdObjImpr;
                     case nmGraphDataSetType.History: return grdHistory;
                     default:return null;
                 }
@@ -639,14 +639,14 @@ namespace nmResult
             get
             {
                 if (tabPareto == tabMain.SelectedTab)
-                    return nmGraphDataSetType.Pareto;
+                    return nmGraphDataSetType.ParetoSet;
                 if (tabObjImpr == tabMain.SelectedTab)
-                    return nmGraphDataSetType.ObjImpr;
+                    return nmGraphDataSetType.ObjectiveImprovement;
                 if (tabHistory == tabMain.SelectedTab)
                     return nmGraphDataSetType.History;
                 // Tabs without a grid, such as the info tab, give Neither, and then SelectedGrid
                 // and CurrentGrid are null.
-                return nmGraphDataSetType.Neither;
+                return nmGraphDataSetType.Undefined;
             }
         }
         private void SetRedraw(bool bRedraw)
@@ -656,17 +656,17 @@ namespace nmResult
         //================================================================
         string GetNameFromUI(nmTaskInfo nmti)
         {
-            RestCurVisPresentation viewType = RestCurVisPresentation.Table;
+            RestCurVisPresentation viewType = RestCurVisPresentation.rcvpTable;
             nmGraphCtl graphCtl = graphUnion.Selected;
 
             string str = "";
             viewType = this._viewType;
             switch (SelectedDataSetType)
             {
-                case nmGraphDataSetType.Pareto:
+                case nmGraphDataSetType.ParetoSet:
                     str = this.tabPareto.Text;
                     break;
-                case nmGraphDataSetType.ObjImpr:
+                case nmGraphDataSetType.ObjectiveImprovement:
                     str = this.tabObjImpr.Text;
                     break;
                 case nmGraphDataSetType.History:
@@ -679,7 +679,7 @@ namespace nmResult
 
             // In a graph view the name comes from the chart type alone, and a type not listed
             // gives an empty string. Table views are named after the tab.
-            if (viewType == RestCurVisPresentation.Graph || viewType == RestCurVisPresentation.TableAndGraph)
+            if (viewType == RestCurVisPresentation.rcvpGraph || viewType == RestCurVisPresentation.rcvpTableGraph)
             {
                 String str2 = "";
 
@@ -687,15 +687,15 @@ namespace nmResult
                 {
                     str2 = nmMUISupport.nmResultProfileHistName + graphCtl.GetXHistParam();
                 }
-                else if (GraphType.Splom == graphCtl.CurDrawType)
+                else if (GraphType.gpMatrix == graphCtl.CurDrawType)
                 {
                     str2 = nmMUISupport.nmResultProfileMatrixName + graphCtl.GetMatrixParamNum() + " параметров)";
                 }
-                else if (graphCtl.CurDrawType == GraphType.Plot)
+                else if (graphCtl.CurDrawType == GraphType.gpXYPlot)
                 {
                     str2 = nmMUISupport.nmResultProfilePlotName + graphCtl.GetYParams() + "=f(" + graphCtl.GetXParams() + ")";
                 }
-                else if (GraphType.Canal == graphCtl.CurDrawType)
+                else if (GraphType.gpCriter == graphCtl.CurDrawType)
                 {
                     str2 = nmMUISupport.nmResultProfileCritName;
                 }
@@ -811,7 +811,7 @@ namespace nmResult
         //=======================================================================
         private void grds_OnShowFilters(object sender)
         {
-            if (m_ProjInfo != null)m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+            if (m_ProjInfo != null)m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 var paramIndex = 0;
@@ -827,14 +827,14 @@ namespace nmResult
             }
             finally
             {
-                if(m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                if(m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //=======================================================================
         private void grds_OnColumnInfoChange(object sender)
         {
             //lock! идет изменение очень большого числа объектов
-            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+            if (m_ProjInfo != null) m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             try
             {
                 // The edited grid's column layout is kept in the selected task before the graphs
@@ -856,12 +856,12 @@ namespace nmResult
                 }
 
                 UpdateGraphOnColumnInfoChanged((nmGridCtl)sender);
-                nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GridSettings;
+                nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GUI;
                 FireProjViewChanged();
             }
             finally
             {
-                if(m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                if(m_ProjInfo != null) m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         //=======================================================================

@@ -13,7 +13,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -54,7 +54,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -71,7 +71,7 @@ namespace nmResult
       if (iEnd <= 0) return false;
       var graph = graphUnion.Selected;
       if (graph == null) return false;
-      if (graph.CurDrawType != nmProjInfo.GraphType.kScatterPlot && graph.CurDrawType != nmProjInfo.GraphType.kPointToPoint) return false;
+      if (graph.CurDrawType != nmProjInfo.GraphType.gpXYPlot && graph.CurDrawType != nmProjInfo.GraphType.gpXYPlot) return false;
       return true;
     }
 
@@ -82,7 +82,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -109,7 +109,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -126,7 +126,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -141,7 +141,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -157,7 +157,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -170,7 +170,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -190,7 +190,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -247,7 +247,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -257,7 +257,7 @@ namespace nmResult
     /// mniExternalFilesViewClick2 takes the file path from OwnerItem.Tag, so this item must be
     /// added under a file item whose Tag is the path.
     /// </summary>
-    private ToolStripMenuItem mniAddViewer (ToolStripItemCollection menuItems, nmProjInfo.lornetroResultViewerInfo viewer)
+    private ToolStripMenuItem mniAddViewer (ToolStripItemCollection menuItems, nmProjInfo.iosoResultViewerInfo viewer)
     {
       var newSubItem = new ToolStripMenuItem();
       newSubItem.Text = string.IsNullOrWhiteSpace(viewer.Name) ? viewer.ExeName : viewer.Name;
@@ -286,11 +286,11 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
-        var mniSFVriewMain = (ToolStripMenuItem) mnu.ItemByText(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniModelExternalFilesView_Text);
+        var mniSFVriewMain = (ToolStripMenuItem) nmContextMenuHelper.ItemByText(mnu, nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniModelExternalFilesView_Text);
         mniSFVriewMain.DropDownItems.Clear();
         // The whole submenu is rebuilt on each popup and hidden when the project has no result
         // viewers.
@@ -364,12 +364,12 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
 
-    private void ShowResultViewer(nmProjInfo.lornetroResultViewerInfo viewer, string resultFile)
+    private void ShowResultViewer(nmProjInfo.iosoResultViewerInfo viewer, string resultFile)
     {
       try
       {
@@ -389,14 +389,14 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
         var mnuItem = (ToolStripItem) sender;
         // The file path comes from the parent file item and the viewer from this item.
         var filePath = (string) mnuItem.OwnerItem.Tag;
-        var viewer = (nmProjInfo.lornetroResultViewerInfo) mnuItem.Tag;
+        var viewer = (nmProjInfo.iosoResultViewerInfo) mnuItem.Tag;
         ShowResultViewer(viewer, filePath);
       }
       catch (Exception)
@@ -406,7 +406,7 @@ namespace nmResult
       // exception is swallowed.
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
     }
 
@@ -414,13 +414,13 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
         var mnuItem = (ToolStripItem) sender;
         // The viewer comes from the parent extension node and the file path from this item.
-        var viewer = (nmProjInfo.lornetroResultViewerInfo) mnuItem.OwnerItem.Tag;
+        var viewer = (nmProjInfo.iosoResultViewerInfo) mnuItem.OwnerItem.Tag;
         ShowResultViewer(viewer, (string) mnuItem.Tag);
       }
       catch (Exception)
@@ -428,7 +428,7 @@ namespace nmResult
       }
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
     }
 
@@ -461,14 +461,14 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
-        var miGridFieldSettings = mnu.ItemByText(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniGridFieldSettings_Text);
+        var miGridFieldSettings = nmContextMenuHelper.ItemByText(mnu, nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniGridFieldSettings_Text);
         // Field settings can be changed only while the grid shows column headers.
-        if (miGridFieldSettings != null) miGridFieldSettings.Enabled = nmGridHeaderOrientation.ColHead == ((nmGridCtl) sender).HeaderOrientation;
-        var mniSFViewMain = (ToolStripMenuItem) mnu.ItemByText(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniModelSafeFiles_Text);
+        if (miGridFieldSettings != null) miGridFieldSettings.Enabled = nmGridHeaderOrientation.Vertical == ((nmGridCtl) sender).HeaderOrientation;
+        var mniSFViewMain = (ToolStripMenuItem) nmContextMenuHelper.ItemByText(mnu, nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniModelSafeFiles_Text);
         mniSFViewMain.DropDownItems.Clear();
 
         var task = m_ProjInfo.Tasks.SelectedTask;
@@ -506,25 +506,25 @@ namespace nmResult
 
         ModifyExternalFilesViewList(sender, mnu);
 
-        var mniCopyToParametricStudy = mnu.ItemByText(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniCopyToParametricStudies_Text);
+        var mniCopyToParametricStudy = nmContextMenuHelper.ItemByText(mnu, nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniCopyToParametricStudies_Text);
         // Row 0 is the header, so the item needs Row or RowSel on a data row.
         if (mniCopyToParametricStudy != null) mniCopyToParametricStudy.Enabled = grid.Grid.Row > 0 || grid.Grid.RowSel > 0;
 
-        var mniMarkAsAbnormal = mnu.ItemByText(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniMarkAsAbnormal_Text);
+        var mniMarkAsAbnormal = nmContextMenuHelper.ItemByText(mnu, nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniMarkAsAbnormal_Text);
         // Marking as abnormal and recalculation also stay disabled while a task is running.
         if (mniMarkAsAbnormal != null) mniMarkAsAbnormal.Enabled = (grid.Grid.Row > 0 || grid.Grid.RowSel > 0) && !_bIsTaskRun;
 
-        var mniRecalcPoint = mnu.ItemByText(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniRecalcPoint_Text);
+        var mniRecalcPoint = nmContextMenuHelper.ItemByText(mnu, nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniRecalcPoint_Text);
         mniRecalcPoint.Enabled = (grid.Grid.Row > 0 || grid.Grid.RowSel > 0) && !_bIsTaskRun;
 
-        var mniPointAsUserMark = mnu.ItemByText(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniCopyToUserMark_Text);
+        var mniPointAsUserMark = nmContextMenuHelper.ItemByText(mnu, nmMUI.nmMUISupportForm.nmResult_nmResultCtl_MenuItem_mniCopyToUserMark_Text);
         mniPointAsUserMark.Enabled = IsPointAsUserMarkEnabled(grid);
       }
       finally
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock (nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -535,7 +535,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -581,7 +581,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -590,7 +590,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -631,7 +631,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -640,7 +640,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -654,7 +654,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -683,7 +683,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -748,7 +748,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -757,7 +757,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -778,7 +778,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -787,18 +787,18 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
         // Tracks follow only resizes made with the mouse while column headers are shown.
-        if (grdObjImpr.HeaderOrientation == nmGridHeaderOrientation.ColHead & bMouseResize) ObjImprTracksUpdate();
+        if (grdObjImpr.HeaderOrientation == nmGridHeaderOrientation.Vertical & bMouseResize) ObjImprTracksUpdate();
       }
       finally
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -807,7 +807,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -817,7 +817,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -826,7 +826,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -838,7 +838,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }
@@ -847,7 +847,7 @@ namespace nmResult
     {
       if (m_ProjInfo != null)
       {
-        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.ProjData);
+        m_ProjInfo.LockObject.Lock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
       }
       try
       {
@@ -871,7 +871,7 @@ namespace nmResult
       {
         if (m_ProjInfo != null)
         {
-          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.ProjData);
+          m_ProjInfo.LockObject.Unlock(nmProjInfo.nmProjInfoLockType.GuiCalcProtocolLoad);
         }
       }
     }

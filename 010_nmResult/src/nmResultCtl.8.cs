@@ -35,10 +35,10 @@ namespace nmResult
                 // tabs keep their tracks panel state.
                 switch(SelectedDataSetType)
                 {
-                    case nmGraphDataSetType.ObjImpr:
+                    case nmGraphDataSetType.ObjectiveImprovement:
                         splitContainerObjImpr.Panel1Collapsed = !value;
                         break;
-                    case nmGraphDataSetType.Pareto:
+                    case nmGraphDataSetType.ParetoSet:
                         splitContainerPareto.Panel1Collapsed = !value;
                         break;
                     case nmGraphDataSetType.History:
@@ -80,20 +80,20 @@ namespace nmResult
 
                 switch (viewType)
                 {
-                    case RestCurVisPresentation.GridAndGraph:
+                    case RestCurVisPresentation.rcvpTable:
                         tsbViewModeGrid.Checked = true;
                         break;
-                    case RestCurVisPresentation.GridInGraph:
+                    case RestCurVisPresentation.rcvpTableGraph:
                         tsbViewModeGridGraph.Checked = true;
                         break;
-                    case RestCurVisPresentation.GraphOnly:
+                    case RestCurVisPresentation.rcvpGraph:
                         tsbViewModeGraph.Checked = true;
                         break;
                 }
 
                 // Tracks are not offered in GraphOnly. The saved track state is pushed to the
                 // button only when it is enabled.
-                tsbViewModeTracks.Enabled = (viewType != RestCurVisPresentation.GraphOnly);
+                tsbViewModeTracks.Enabled = (viewType != RestCurVisPresentation.rcvpGraph);
                 if (tsbViewModeTracks.Enabled)
                     tsbViewModeTracks.Checked = tracksVisible;
 
@@ -105,10 +105,10 @@ namespace nmResult
 
                 switch (SelectedDataSetType)
                 {
-                    case nmGraphDataSetType.Pareto:
+                    case nmGraphDataSetType.ParetoSet:
                         UpdateViewTypeControls(viewType, grdPareto);
                         break;
-                    case nmGraphDataSetType.ObjImpr:
+                    case nmGraphDataSetType.ObjectiveImprovement:
                         UpdateViewTypeControls(viewType, grdObjImpr);
                         break;
                     case nmGraphDataSetType.History:
@@ -148,7 +148,7 @@ namespace nmResult
             // The task lock is taken before the null checks and is released in the finally block
             // whenever a project is present.
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -166,10 +166,10 @@ namespace nmResult
 
                 switch (SelectedDataSetType)
                 {
-                    case nmGraphDataSetType.Pareto:
+                    case nmGraphDataSetType.ParetoSet:
                         UpdateViewType(viewType, grdPareto);
                         break;
-                    case nmGraphDataSetType.ObjImpr:
+                    case nmGraphDataSetType.ObjectiveImprovement:
                         UpdateViewType(viewType, grdObjImpr);
                         break;
                     case nmGraphDataSetType.History:
@@ -184,7 +184,7 @@ namespace nmResult
                 _freezeUpdate_GraphUnion = true; // Не надо форс-рисовать
                 try
                 {
-                    ProjInfoUpdateSafe(m_ProjInfo, nmNvgState.GraphSettingsSet, isForce: false);
+                    ProjInfoUpdateSafe(m_ProjInfo, nmNvgState.GraphSettingsSet, false);
                 }
                 catch (System.Exception ex)
                 {
@@ -200,13 +200,13 @@ namespace nmResult
                 //Во всех остальных режимах этого сброса не нужно, но нужно отображать первый 
                 //график. Данное действие может производиться из другой процедуры - поэтому: 
                 //если сама процедура _viewType в прошлый раз имела состояние
-                //RestCurVisPresentation.GridAndGraph, то запоминаются минимальные параметры
+                //RestCurVisPresentation.rcvpTable, то запоминаются минимальные параметры
                 //чтобы отобразить первый график дополнительно может не обновляться.
                 bool IS_FirstGraphShow = false;
                 // The first-show check runs only when leaving the grid-only layout. It looks for
                 // charts that have no project attached yet, or whose per-data-set first-show flag
                 // is set.
-                if (viewType != RestCurVisPresentation.GridAndGraph)
+                if (viewType != RestCurVisPresentation.rcvpTable)
                 {
                     foreach (nmGraphCtl gr in graphUnion.ActiveCharts)
                     {
@@ -214,7 +214,7 @@ namespace nmResult
                             IS_FirstGraphShow = true;
                         switch (gr.DataSetType)
                         {
-                            case nmGraphDataSetType.Pareto:
+                            case nmGraphDataSetType.ParetoSet:
                                 // The flag is read before ResetFirstGraphShow receives it by
                                 // reference, so its value before the reset decides whether the
                                 // charts are rebuilt.
@@ -222,7 +222,7 @@ namespace nmResult
                                     IS_FirstGraphShow = true;
                                 ResetFirstGraphShow(gr, viewType, ref pFinTask.GridSettings._IsFirstGraphParetoShow);
                                 break;
-                            case nmGraphDataSetType.ObjImpr:
+                            case nmGraphDataSetType.ObjectiveImprovement:
                                 if (pFinTask.GridSettings._IsFirstGraphObjImprShow)
                                     IS_FirstGraphShow = true;
                                 ResetFirstGraphShow(gr, viewType, ref pFinTask.GridSettings._IsFirstGraphObjImprShow);
@@ -245,7 +245,7 @@ namespace nmResult
                 pFinTask.CurrentTracksVisible = tracksVisible;
                 //Она автоматом запускается ОДИН РАЗ при переходе
                 //на отображение графиков например: График - График+
-                if (viewTypeOld == RestCurVisPresentation.GridAndGraph | IS_FirstGraphShow)
+                if (viewTypeOld == RestCurVisPresentation.rcvpTable | IS_FirstGraphShow)
                 {
                     UpdateGraphUnion(true);
                     ZoomReset();
@@ -258,7 +258,7 @@ namespace nmResult
                 SetRedraw(true);
                 
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -268,7 +268,7 @@ namespace nmResult
         private void InitViewType()
         {
             // только таблица, без графика
-            ViewType = RestCurVisPresentation.GridAndGraph;
+            ViewType = RestCurVisPresentation.rcvpTable;
         }
         #endregion
 
@@ -288,7 +288,7 @@ namespace nmResult
                 return;
 
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             
             try
             {
@@ -306,9 +306,9 @@ namespace nmResult
                 {
                     UpdateGridSettings();
 
-                    ParetoGridUpdate(iterIndex, needRefreshCurrentIterIndex: true);
-                    ObjImprGridUpdate(iterIndex, needRefreshCurrentIterIndex: true);
-                    HistoryGridUpdate(iterIndex, needRefreshCurrentIterIndex: true);
+                    ParetoGridUpdate(iterIndex, true);
+                    ObjImprGridUpdate(iterIndex, true);
+                    HistoryGridUpdate(iterIndex, true);
 
                     _canUpdateTracks = can_update_tracks;
                     CurrentTracksUpdate();
@@ -321,7 +321,7 @@ namespace nmResult
                 _changeIterIndex = false;
                 
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -491,7 +491,6 @@ namespace nmResult
             return false;
         }
 
-        private int _bestPointCallIndex = -1;
         private void BestPointCallIndexRecalc(int iterationIndex)
         {
             _bestPointCallIndex = -1;
@@ -645,7 +644,7 @@ namespace nmResult
         {
             // Only GraphOnly resizes the graph here. It fills the parent less 80 pixels, so a
             // 700-pixel parent gives a 620-pixel graph.
-            if (_viewType != RestCurVisPresentation.GraphOnly)
+            if (_viewType != RestCurVisPresentation.rcvpGraph)
                 return;
 
             SetRedraw(false);
@@ -662,53 +661,53 @@ namespace nmResult
         private void grdHistory_ColumnResize(object sender, int iColIndex, int iNewWidth, bool bMouseResize)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
                 // изменение ширины не в результате ручного ресайза не инициируем
-                if (nmGridHeaderOrientation.CellSelector == grdHistory.HeaderOrientation && bMouseResize)
-                    HistoryTracksUpdate(resetSelPoint: false); 
+                if (nmGridHeaderOrientation.Vertical == grdHistory.HeaderOrientation && bMouseResize)
+                    HistoryTracksUpdate(false); 
             }
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private void grdHistory_ColumnInfoChange(object sender)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
                 // The grid view is refreshed before the tracks are redrawn, so the tracks follow
                 // the new column layout.
                 grdHistory.GridUpdateView();
-                HistoryTracksUpdate(resetSelPoint: false);
+                HistoryTracksUpdate(false);
             }
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private void grdHistory_Scroll(object sender, ScrollEventArgs e)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
-                HistoryTracksUpdate(resetSelPoint: false);
+                HistoryTracksUpdate(false);
             }
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         #endregion
@@ -729,7 +728,7 @@ namespace nmResult
             _graphUnion_OnGraphPropChanged = true;
 
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -739,7 +738,7 @@ namespace nmResult
                     graphUnion.SetGraphSettings(m_ProjInfo.Tasks.SelectedTask.GraphSettings, 0);
                 CurrentTracksUpdate();
                 // This marks the project as having unsaved graph-setting changes.
-                nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GraphSetting;
+                nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GUI;
                 FireProjViewChanged();
             }
             finally
@@ -747,14 +746,14 @@ namespace nmResult
                 _graphUnion_OnGraphPropChanged = false;
                 
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private void graphUnion_OnGraphXYSelPoint(object sender, int iSelIndex)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -766,13 +765,13 @@ namespace nmResult
                         SelPnt(grdHistory, iSelIndex);
                         // History tracks keep the current selected point. ObjImpr and Pareto use
                         // their own default update.
-                        HistoryTracksUpdate(resetSelPoint: false);
+                        HistoryTracksUpdate(false);
                         break;
-                    case nmGraphDataSetType.ObjImpr:
+                    case nmGraphDataSetType.ObjectiveImprovement:
                         SelPnt(grdObjImpr, iSelIndex);
                         ObjImprTracksUpdate();
                         break;
-                    case nmGraphDataSetType.Pareto:
+                    case nmGraphDataSetType.ParetoSet:
                         SelPnt(grdPareto, iSelIndex);
                         ParetoTracksUpdate();
                         break;
@@ -781,14 +780,14 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private bool graphUnion_OnNextPress()
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             
             try
             {
@@ -797,14 +796,14 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private bool graphUnion_OnPrevPress()
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -813,7 +812,7 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -825,7 +824,7 @@ namespace nmResult
         private string graphUnion_OnRequestGraphString(object sender)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -833,9 +832,9 @@ namespace nmResult
                 {
                     case nmGraphDataSetType.History:
                         return GetHistoryString();
-                    case nmGraphDataSetType.ObjImpr:
+                    case nmGraphDataSetType.ObjectiveImprovement:
                         return GetObjImprString();
-                    case nmGraphDataSetType.Pareto:
+                    case nmGraphDataSetType.ParetoSet:
                         return GetParetoString();
                 }
                 // This is returned only for a data set type not listed above.
@@ -844,14 +843,14 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private void graphUnion_OnShowFilter(object sender)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -861,14 +860,14 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private void graphUnion_OnChangeDataSetType(object sender, nmGraphDataSetType dataSetType)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -880,14 +879,14 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private void graphUnion_SelectedChanged(object sender)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -912,10 +911,10 @@ namespace nmResult
                 // paired.
                 switch (graph.DataSetType)
                 {
-                    case nmGraphDataSetType.Pareto:
+                    case nmGraphDataSetType.ParetoSet:
                         tabMain.SelectedTab = tabPareto;
                         break;
-                    case nmGraphDataSetType.ObjImpr:
+                    case nmGraphDataSetType.ObjectiveImprovement:
                         tabMain.SelectedTab = tabObjImpr;
                         break;
                     case nmGraphDataSetType.History:
@@ -937,14 +936,14 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         
         private void graphUnion_SettingChanged(object sender, String name)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
             
             try
             {
@@ -963,7 +962,7 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -981,7 +980,7 @@ namespace nmResult
         /// </summary>
         private void splitterViewMode_SplitterMoved(object sender, SplitterEventArgs e)
         {
-            if (_viewType != RestCurVisPresentation.GridInGraph)
+            if (_viewType != RestCurVisPresentation.rcvpTableGraph)
                 return;
             
             // The ratio is kept only in GridInGraph. For example, a graph 450 high in a 600 panel
@@ -1003,7 +1002,7 @@ namespace nmResult
             _tsbViewMode_CheckedChanged_called = true;
 
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -1035,7 +1034,7 @@ namespace nmResult
                     if (btn.Checked)
                     {
                         tsbViewModeGridGraph.Checked = tsbViewModeGraph.Checked = false;
-                        ViewType = RestCurVisPresentation.GridAndGraph;
+                        ViewType = RestCurVisPresentation.rcvpTable;
                     }
                 }
                 else if (btn == tsbViewModeGridGraph)
@@ -1043,7 +1042,7 @@ namespace nmResult
                     if (btn.Checked)
                     {
                         tsbViewModeGrid.Checked = tsbViewModeGraph.Checked = false;
-                        ViewType = RestCurVisPresentation.GridInGraph;
+                        ViewType = RestCurVisPresentation.rcvpTableGraph;
                     }
                 }
                 else if (btn == tsbViewModeGraph)
@@ -1051,7 +1050,7 @@ namespace nmResult
                     if (btn.Checked)
                     {
                         tsbViewModeGrid.Checked = tsbViewModeGridGraph.Checked = false;
-                        ViewType = RestCurVisPresentation.GraphOnly;
+                        ViewType = RestCurVisPresentation.rcvpGraph;
                     }
                 }
                 else if (btn == tsbViewModeTracks)
@@ -1068,14 +1067,14 @@ namespace nmResult
                 _tsbViewMode_CheckedChanged_called = false;
                 
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
         private void tsbViewMode_EnabledChanged(object sender, EventArgs e)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -1089,7 +1088,7 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -1100,7 +1099,7 @@ namespace nmResult
         private void chbxTrackWatch_CheckedChanged(object sender, System.EventArgs e)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -1118,12 +1117,12 @@ namespace nmResult
                 }
 
                 ObjImprTracksUpdate(false);
-                HistoryTracksUpdate(resetSelPoint: false);
+                HistoryTracksUpdate(false);
             }
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
 
@@ -1134,7 +1133,7 @@ namespace nmResult
         private void graphTracks_FilterChanged(object sender)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -1144,7 +1143,7 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         #endregion
@@ -1154,7 +1153,7 @@ namespace nmResult
         private void grdPareto_GridUpdateViewFinished(object sender)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
@@ -1163,43 +1162,43 @@ namespace nmResult
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         private void grdHistory_GridUpdateViewFinished(object sender)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
                 // History tracks are redrawn after a grid refresh only in CellSelector header
                 // orientation.
-                if (nmGridHeaderOrientation.CellSelector == grdHistory.HeaderOrientation)
-                    HistoryTracksUpdate(resetSelPoint: false);
+                if (nmGridHeaderOrientation.Vertical == grdHistory.HeaderOrientation)
+                    HistoryTracksUpdate(false);
             }
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         private void grdObjImpr_GridUpdateViewFinished(object sender)
         {
             if (m_ProjInfo != null)
-                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.Task);
+                m_ProjInfo.LockObject.Lock(nmProjInfoLockType.GuiCalcProtocolLoad);
 
             try
             {
                 // ObjImpr tracks are redrawn after a grid refresh only in CellSelector header
                 // orientation.
-                if (nmGridHeaderOrientation.CellSelector == grdObjImpr.HeaderOrientation)
+                if (nmGridHeaderOrientation.Vertical == grdObjImpr.HeaderOrientation)
                     ObjImprTracksUpdate();
             }
             finally
             {
                 if (m_ProjInfo != null)
-                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.Task);
+                    m_ProjInfo.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad);
             }
         }
         #endregion

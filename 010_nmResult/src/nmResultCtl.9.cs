@@ -148,7 +148,7 @@ namespace nmResult
             nmProjSettings.plm.PlmTableDlg.ActiveDialog.UpdateData(
                       m_ProjInfo,
                       nmMUISupportForm.nmProjSettings_PlmTableDlg_Text_PlmIosoVals,
-                      nmProjInfo.PlmTableModes.IosoPoints,
+                      nmProjInfo.PlmTableModes.PlmIosoVals,
                       currentPoint,
                       onlyIfVisible);
         }
@@ -171,7 +171,7 @@ namespace nmResult
 
             if (calcProtocolPoint != null)
             {
-                return new iosoProjectDataPoint(iosoProjectDataPoint.SrcTypes.Calculated,
+                return new iosoProjectDataPoint(iosoProjectDataPoint.SrcTypes.Optimization,
                     m_ProjInfo.Tasks.SelectedTask.ID, calcProtocolPoint.CallIndex, calcProtocolPoint.Protocol);
             }
 

@@ -69,7 +69,7 @@ public partial class nmResultCtl : UserControl, IDetailControl, IiosoDataViewSup
 
     private nmRedrawDriver m_RedrawDriver;
 
-    private RestCurVisPresentation _viewType = RestCurVisPresentation.Grid;
+    private RestCurVisPresentation _viewType = RestCurVisPresentation.rcvpTable;
 
     protected nmProjInfoCls m_ProjInfo;
 
@@ -489,7 +489,7 @@ public partial class nmResultCtl : UserControl, IDetailControl, IiosoDataViewSup
         try
         {
             grdPnt.Redraw = false;
-            var flag2 = grdPnt.HeaderOrientation == nmGridHeaderOrientation.GridHeaderOrientation_Horizontal;
+            var flag2 = grdPnt.HeaderOrientation == nmGridHeaderOrientation.Horizontal;
             // The first cell of each entry holds a one-based number. For example, iIndex 4 matches
             // the entry whose first cell is 5.
             var num = iIndex + 1;

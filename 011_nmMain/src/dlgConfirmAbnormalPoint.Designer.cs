@@ -1,9 +1,6 @@
 using System.Windows.Forms;
 using nmCore;
 using nmWinControls;
-using nmProtocol.Helpers;
-using nmMUI.SplashWindow;
-using nmMath;
 using nmProjInfo;
 using iosoLog;
 

@@ -5,18 +5,15 @@ using System.Text;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using nmProtocol;
-using nmMath;
 using nmCore;
 using nmWinControls;
 using System.Linq;
 
-using norteNo.LornetroProtDataObjects;
 using iosoLog;
 
 using nmProjSettings;
 using nmProjInfo;
 
-using nmMUI.SplashWindow;
 using static nmProtocol.nmProtConstants;
 
 

@@ -4,7 +4,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using nmMUI;
-using nmMUI.lornetroMultilingualUI;
 using nmShared;
 
 #endregion

@@ -571,7 +571,7 @@ namespace nmMain
                     {
                         // Lists are read one after another from the same stream, so the tasks must
                         // keep the order in which the lists were written.
-                        task.ParetoDynamicList = lornetroParetoList.Load(stream, task);
+                        task.ParetoDynamicList = iosoParetoList.Load(stream, task);
                         if (task.ParetoDynamicList == null)
                         {
                             AddToLogAssertIf("WARNING! LoadParetoDynamicLists. Не загрузился из существующего файла:\r\n" + fileName + 
@@ -616,7 +616,7 @@ namespace nmMain
                     {
                         foreach (nmTaskInfo task in m_ProjInfo.Tasks)
                         {
-                            task.ParetoDynamicList = new lornetroParetoList(task);
+                            task.ParetoDynamicList = new iosoParetoList(task);
                         }
                     }
                 }
@@ -634,7 +634,7 @@ namespace nmMain
                     {
                         needForceSetDirty = true;
 
-                        task.ParetoDynamicList = new lornetroParetoList(task);
+                        task.ParetoDynamicList = new iosoParetoList(task);
                         var rslt = task.ParetoDynamicList.Collect();
                         return rslt;
                     }

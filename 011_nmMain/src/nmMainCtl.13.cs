@@ -1,7 +1,6 @@
-using EM;
 using norteNo;
 using iosoLog;
-using zalraVio;
+using ZalraVio;
 using nmDetail;
 using nmGraphs;
 using nmGrid;
@@ -22,7 +21,6 @@ using nmShared2;
 using nmSharedConst;
 using nmStatus;
 using nmTaskSetting;
-using nmTaskSetting.Advanced;
 using nmThreadCore;
 using nmWinControls;
 using nmWordExportSupport;
@@ -539,7 +537,7 @@ namespace nmMain
               // The converter turns the chosen concept file into a project and returns the path
               // that is then opened. A conversion error is shown to the user and aborts before
               // anything is opened.
-              welbeVia.iosoSdsLoader Converter = new welbeVia.iosoSdsLoader();
+              welbeVia.lornetroSdsLoader Converter = new welbeVia.lornetroSdsLoader();
               sSDSConceptPath = Converter.Convert(OFD.FileName);
             }
             catch (Exception ex)

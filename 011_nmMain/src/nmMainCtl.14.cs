@@ -10,7 +10,6 @@ using nmProjSettings;
 #region WCF Add
 
 using System.ServiceModel;
-using nmOptimizerLib.WCFLibs;
 using System.Runtime.CompilerServices;
 using System.Drawing.Design;
 

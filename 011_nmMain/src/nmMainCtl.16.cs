@@ -109,7 +109,7 @@ namespace nmMain
         {
             nmProjInfoCls projInfo = ProjInfo;
 
-            using (var reportDlg = new nmProjSettings.lornetroReportDlg(ProjInfo, false))
+            using (var reportDlg = new nmProjSettings.iosoReportDlg(ProjInfo, false))
             {
                 reportDlg.Text = nmMUI.nmMUISupport.nmMain_SaveReportDlg_Caption;
                 if (reportDlg.ShowDialog(this) != DialogResult.OK)
@@ -145,7 +145,7 @@ namespace nmMain
                     // in the file dialog.
                     try
                     {
-                        lornetroProjectDataPoint point = ProjInfo.CurrentPoint;
+                        iosoProjectDataPoint point = ProjInfo.CurrentPoint;
                         // The PDF is written before any model file is gathered, so a missing model
                         // file never prevents the report itself.
                         projInfo.SaveReport(this, pdfPath, GetProjChartImage(), reportDlg.CommentsAsFlowDocument, point);
@@ -154,8 +154,8 @@ namespace nmMain
                         // Otherwise only the PDF is written, silently.
                         if (saveFiles.Count > 0 && point != null)
                         {
-                            if (lornetroProjectDataPoint.SrcTypes.Task == point.SrcType ||
-                                lornetroProjectDataPoint.SrcTypes.ParamStudy == point.SrcType)
+                            if (iosoProjectDataPoint.SrcTypes.Task == point.SrcType ||
+                                iosoProjectDataPoint.SrcTypes.ParamStudy == point.SrcType)
                             {
                                 string tempDir = lornetroPath.GetOpmxTmpDir();
                                 // The temp directory is emptied first so files left from an
@@ -163,7 +163,7 @@ namespace nmMain
                                 if (Directory.Exists(tempDir))
                                     nmPath.DirectoryDelete(tempDir, true);
                                 nmPath.DirectoryCreate(tempDir);
-                                string rootDirectoryStoredPath = lornetroProjectDataPoint.SrcTypes.Task == point.SrcType ?
+                                string rootDirectoryStoredPath = iosoProjectDataPoint.SrcTypes.Task == point.SrcType ?
                                     nmModelSafeFileInfo.GetRootDirectoryStoredPath(ProjInfo.Tasks[point.SrcID], point.CallIndex) :
                                     nmModelSafeFileInfo.GetRootDirectoryStoredPath(ProjInfo.GetParametricStudy(point.SrcID, true), point.CallIndex);
                                 string notFoundedStr = "";

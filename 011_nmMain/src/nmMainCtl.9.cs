@@ -370,7 +370,7 @@ namespace nmMain
                         {
                             // MaxProcesses is the CPU pool size, or 1 without a pool. Example: a
                             // pool of 4 gives 4.
-                            projInfo.ModelsProcesses = new nmProjInfo.iosoModelProcessesList();
+                            projInfo.ModelsProcesses = new nmProjInfo.lornetroModelProcessesList();
 
                             // вычисление MaxProcesses из пула
                             projInfo.ModelsProcesses.MaxProcesses = (projInfo._alCPUArr != null) && (projInfo._alCPUArr.Count > 0) ? projInfo._alCPUArr.Count : 1;
@@ -378,7 +378,7 @@ namespace nmMain
                             var connections = lornetroConnectionInfoHelper.LoadList();
                             foreach (nmModelInfo minf in projInfo.Models)
                             {
-                                iosoModelProcesses mp = new nmProjInfo.iosoModelProcesses();
+                                lornetroModelProcesses mp = new nmProjInfo.lornetroModelProcesses();
                                 mp.RefID = (int)minf.ID;
 
                                 bool collectedByLimited = false;
@@ -395,7 +395,7 @@ namespace nmMain
                                 if (collectedByLimited) //было ограничение просчета
                                 {
                                     mp.ProcessesLimited = true;
-                                    iosoModelProcesses.ConnectionInfo mlci = new nmProjInfo.iosoModelProcesses.ConnectionInfo();
+                                    lornetroModelProcesses.ConnectionInfo mlci = new nmProjInfo.lornetroModelProcesses.ConnectionInfo();
                                     mlci.Checked = true;
                                     mlci.Processes = 1;
                                     if (connections.ContainsKey(minf.connectionSettingsUID))
@@ -419,7 +419,7 @@ namespace nmMain
                                             var connectionUID = connection.GetUniqID();
                                             if (!mp.Connections.ContainsKey(connectionUID))
                                             {
-                                                var modelConnection = new iosoModelProcesses.ConnectionInfo();
+                                                var modelConnection = new lornetroModelProcesses.ConnectionInfo();
                                                 modelConnection.Connection = connection;
                                                 modelConnection.Checked = true;
                                                 modelConnection.Processes = 1;

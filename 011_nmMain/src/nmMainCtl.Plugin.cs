@@ -246,7 +246,7 @@ namespace nmMain
             case @".m3d":
               res = nmModelTypeGuides.KOMPAS3DModel;
               break;
-            case @".grb": res = lornetroCAPIModelLibrary.CadTFlexModelType18; break;
+            case @".grb": res = iosoCAPIModelLibrary.CadTFlexModelType18; break;
 
             case @".wrl":
             case @".igs":
@@ -263,7 +263,7 @@ namespace nmMain
         // An empty list, or one holding only neutral formats, falls back to the T-FLEX type.
         if (res.Equals(Guid.Empty))
         {
-          res = lornetroCAPIModelLibrary.CadTFlexModelType18;
+          res = iosoCAPIModelLibrary.CadTFlexModelType18;
         }
       }
       return res;

@@ -8,7 +8,6 @@ using System.ServiceModel;
 using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
-using WelbeVia;
 using iosoLog;
 using norteNo;
 using Microsoft.Win32;
@@ -19,7 +18,7 @@ using nmDetail;
 using nmGrid;
 using nmGraphs;
 using nmMUI;
-using nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using nmNetworkTools;
 using nmOptimizerLib;
 using nmParamStudies;
@@ -33,9 +32,6 @@ using nmStatus;
 using nmThreadCore;
 using nmWinControls;
 using nmWordExportSupport;
-using nmWordExportSupport.Model;
-using nmWordExportSupport.Template;
-using nmGridProtocol.Client;
 using nmProtocol;
 
 namespace nmMain

@@ -94,17 +94,17 @@ namespace nmMain
         }
 
         //***********************************************************
-        // Доступ к текущему объекту lornetroResultViewerInfo (может вернуть null)
+        // Доступ к текущему объекту iosoResultViewerInfo (может вернуть null)
         //***********************************************************
-        private lornetroResultViewerInfo SelectedViewer
+        private iosoResultViewerInfo SelectedViewer
         {
             get
             {
-                // Only viewer nodes carry a lornetroResultViewerInfo. Extension nodes hold a
+                // Only viewer nodes carry a iosoResultViewerInfo. Extension nodes hold a
                 // string, and the root holds nothing.
-                if (trvMain.SelectedNode == null || !(trvMain.SelectedNode.Tag is lornetroResultViewerInfo))
+                if (trvMain.SelectedNode == null || !(trvMain.SelectedNode.Tag is iosoResultViewerInfo))
                     return null; 
-                return (lornetroResultViewerInfo)trvMain.SelectedNode.Tag; 
+                return (iosoResultViewerInfo)trvMain.SelectedNode.Tag; 
             }
         }
 
@@ -169,7 +169,7 @@ namespace nmMain
         /// </summary>
         /// <param name="viewer">Визуализатор</param>
         /// <returns>Строка подписи</returns>
-        string GenerateCaption(lornetroResultViewerInfo viewer)
+        string GenerateCaption(iosoResultViewerInfo viewer)
         {
             // Caption priority: alias, then executable path, then a fixed placeholder.
             if (!string.IsNullOrWhiteSpace(viewer.Name))
@@ -188,7 +188,7 @@ namespace nmMain
             // Ignores text set during construction.
             if (!_inited) return; 
 
-            lornetroResultViewerInfo currentViewer = SelectedViewer; 
+            iosoResultViewerInfo currentViewer = SelectedViewer; 
             if (currentViewer != null)
             {
                 currentViewer.ExeName = dfExePath.Text;
@@ -203,7 +203,7 @@ namespace nmMain
         {
             if (!_inited) return;
 
-            lornetroResultViewerInfo currentViewer = SelectedViewer;
+            iosoResultViewerInfo currentViewer = SelectedViewer;
             if (currentViewer != null)
             {
                 currentViewer.Name = dfName.Text;
@@ -242,7 +242,7 @@ namespace nmMain
                 // also change ext names in child nodes
                 foreach (TreeNode nd in trvMain.SelectedNode.Nodes) 
                 {
-                    ((lornetroResultViewerInfo)nd.Tag).ExtName = dfExtName.Text;
+                    ((iosoResultViewerInfo)nd.Tag).ExtName = dfExtName.Text;
                 }
             }
             // A duplicate extension makes the control not ready, which blocks leaving the node and
@@ -256,7 +256,7 @@ namespace nmMain
         // ************************************************************************
         private void dfCommandLine_TextChanged(object sender, EventArgs e)
         {
-            lornetroResultViewerInfo currentViewer = SelectedViewer; 
+            iosoResultViewerInfo currentViewer = SelectedViewer; 
             if (currentViewer != null)
             {
                 currentViewer.ParamString = dfCommandLine.Text; 
@@ -265,37 +265,37 @@ namespace nmMain
             UpdateMenuEnabled();
         }
 
-        public List<lornetroResultViewerInfo> GetResultViewers()
+        public List<iosoResultViewerInfo> GetResultViewers()
         {
             // Returns the objects held by the viewer nodes, in tree order. Extensions without
             // viewers add nothing.
-            List<lornetroResultViewerInfo> viewers = new List<lornetroResultViewerInfo>(); 
+            List<iosoResultViewerInfo> viewers = new List<iosoResultViewerInfo>(); 
             foreach (TreeNode nd in trvMain.Nodes[0].Nodes)
             {
                 foreach(TreeNode nd_1 in nd.Nodes)
                 {
-                    viewers.Add((lornetroResultViewerInfo)nd_1.Tag); 
+                    viewers.Add((iosoResultViewerInfo)nd_1.Tag); 
                 }
             }
             return viewers; 
         }
 
-        public void SetResultViewers(List<lornetroResultViewerInfo> viewers)
+        public void SetResultViewers(List<iosoResultViewerInfo> viewers)
         {
             // Copies each viewer, so edits made in the panel reach the caller's objects only
             // through GetResultViewers, not by changing the list passed in.
             var tmp = viewers; 
-            viewers = new List<lornetroResultViewerInfo> ();
-            foreach (lornetroResultViewerInfo vi in tmp)
+            viewers = new List<iosoResultViewerInfo> ();
+            foreach (iosoResultViewerInfo vi in tmp)
             {
-                viewers.Add(new lornetroResultViewerInfo(vi.Used, vi.ExeName, vi.ExtName, vi.ParamString, vi.Name));
+                viewers.Add(new iosoResultViewerInfo(vi.Used, vi.ExeName, vi.ExtName, vi.ParamString, vi.Name));
             }
 
             TreeNode rootNode = trvMain.Nodes[0];
             rootNode.Nodes.Clear(); 
             if (viewers != null)
             {
-                foreach (lornetroResultViewerInfo v in viewers)
+                foreach (iosoResultViewerInfo v in viewers)
                 {
                     // проверим, есть ли узел этого расширения
                     TreeNode extNode = null; 
@@ -409,7 +409,7 @@ namespace nmMain
             TreeNode viewerNode = parentNode.Nodes.Add(csViewerExeNameIsEmpty_NodeText); 
             // Used is true, there is no executable or alias, the template is "{0}", and the
             // extension comes from the parent node's Tag.
-            viewerNode.Tag = new lornetroResultViewerInfo(true, null, (string)parentNode.Tag, "{0}", null); 
+            viewerNode.Tag = new iosoResultViewerInfo(true, null, (string)parentNode.Tag, "{0}", null); 
             parentNode.Expand();
             trvMain.SelectedNode = viewerNode;
             dfExePath.Focus();
@@ -492,7 +492,7 @@ namespace nmMain
                 }
                 case ViewerNodeType.Viewer:
                 {
-                    lornetroResultViewerInfo currentViewer = SelectedViewer; 
+                    iosoResultViewerInfo currentViewer = SelectedViewer; 
                     cbUseViewer.Checked = currentViewer.Used; 
                     dfExePath.Text = currentViewer.ExeName; 
                     dfName.Text = currentViewer.Name;
@@ -534,7 +534,7 @@ namespace nmMain
                     // A viewer whose executable is still empty cannot be left. Together with the
                     // IsReady check below, this keeps the user on a new or invalid entry until it
                     // is completed.
-                    e.Cancel = string.IsNullOrWhiteSpace(((lornetroResultViewerInfo) trvMain.SelectedNode.Tag).ExeName); 
+                    e.Cancel = string.IsNullOrWhiteSpace(((iosoResultViewerInfo) trvMain.SelectedNode.Tag).ExeName); 
                     break; 
                 }
                 default:

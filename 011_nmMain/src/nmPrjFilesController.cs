@@ -39,7 +39,7 @@ namespace nmMain {
             foreach (nmProjInfo.nmModelInfo nmi in _proj_info.Models) {
                 if (nmi.ModelTypeGuid == nmProjInfo.nmModelTypeGuides.KOMPAS3DModel ||
                     nmi.ModelTypeGuid == nmProjInfo.nmModelTypeGuides.flowVisionModel ||
-                    nmProjInfo.lornetroCAPIModelLibrary.IsCAPIModel(nmi.ModelTypeGuid) ||
+                    nmProjInfo.iosoCAPIModelLibrary.IsCAPIModel(nmi.ModelTypeGuid) ||
                     nmi.ModelTypeGuid == nmProjInfo.nmModelTypeGuides.ConnectionAPIModel) {
                     string model_path = nmi.GetModelProjectPath();
                     // A model whose file is missing is skipped, and any entry it already has stays

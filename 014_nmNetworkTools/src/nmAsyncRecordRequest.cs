@@ -92,7 +92,7 @@ namespace nmNetworkTools
          }
       }
 
-      public long tcpRecordRequestBegin(string stringRecordId, IConnectionInfo connectionInfo, bool ignoreSchedule)
+      public long tcpRecordRequestBegin(string stringRecordId, IConnectionInfo connectionInfo, bool ignoreSchedule = false)
       {
          lock (this)
          {

@@ -81,6 +81,12 @@ namespace nmNetworkTools
             InitTextValuesnmWinControlsnmNetFileBrowser();
         }
 
+        bool _ignoreSchedule = false;
+        public nmNetFileBrowser(bool ignoreSchedule) : this()
+        {
+            _ignoreSchedule = ignoreSchedule;
+        }
+
 
         /// <summary>
         /// Инициализация и локализация строк
@@ -250,7 +256,7 @@ namespace nmNetworkTools
 
             try
             {
-                sFileList = nmShared2.nmFileHelper.StringFromByteArray(_nClnt.RequestFileList(1, _connection, sPath), nmSharedConst.nmFileEncoding.Unicode);
+                sFileList = nmShared2.nmFileHelper.StringFromByteArray(_nClnt.RequestFileList(1, _connection, sPath, _ignoreSchedule), nmSharedConst.nmFileEncoding.Unicode);
 
                 // An empty answer returns false with no error shown, so the caller falls back or
                 // keeps the old path.

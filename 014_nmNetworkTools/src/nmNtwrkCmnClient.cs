@@ -54,7 +54,8 @@ namespace nmNetworkTools
         pending = 0,
         critical_error = 1,
         done = 2,
-        wait_begin = 3
+        wait_begin = 3,
+        Ok = done, SyncAnswerReceived = done, NotCompletedYet = pending, NotExists = wait_begin // The names that nmProjSettings uses.
     }
 
     public enum nmMMExecMode

@@ -107,6 +107,7 @@ namespace nmParamStudies {
                 grdsProtocol.ContextMenuStrip.Items.IndexOf(mniRecalcPoint) + 1,
                 mniCopyPointToStatus
             );
+            InitCopyPointToInitialPointMenuItem(mniCopyPointToStatus);
 
         }
         #endregion InitGridProtocolMenuItems

@@ -118,7 +118,7 @@ namespace nmProjSettings
 
         }
 
-        public void SetFixedKompasCAD(string CADProjectPath,geometry_formats format)
+        public void SetFixedKompasCAD(string CADProjectPath,geometry_formats format = geometry_formats.c3d)
         {
             this._fixedCAD = true;
             // KOMPAS-3D is always the first CAD entry added in the constructor. The path is

@@ -173,8 +173,8 @@ namespace nmProjSettings
 			catch (Exception except)
 			{
 				string sErr;
-				eRes = sshHelper.GetLORNETRONetErrorBySSHExcept(except, out sErr);
-				sError = nmLibErrCodesHelper.getNetwLibErrMsgByCodes(null, eRes, sErr);
+				eRes = sshHelper.GetIOSONetErrorBySSHExcept(except, out sErr);
+				sError = nmLibErrCodesHelper.getNetwLibErrMsgByCodes(null, eRes, sErr, null);
 			}
 			try
 			{
@@ -214,7 +214,7 @@ namespace nmProjSettings
 			//проверка Ping
 			if (_udpPingAsyncResult.IsCompleted && !_udpPingAsyncResult.IsEndInvokeCalled)
 			{
-				PathRecordAnswerPacket pingResult = udpRequestHelper.PingRequestEnd(_udpPingAsyncResult);
+				AgentPingAnswerPacket pingResult = udpRequestHelper.PingRequestEnd(_udpPingAsyncResult);
 				if (pingResult.IsErrorPacket)
 				{
 					string sIPv4 = ((lornetroTCPConnectionInfo)_connectionInfo).IP;

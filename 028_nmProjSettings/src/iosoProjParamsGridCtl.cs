@@ -373,7 +373,7 @@ namespace nmProjSettings {
     /// Otherwise it throws, and CellEndEdit treats that as a failed edit.
     /// </summary>
     private static void ParamDlgPropsFromInfo(RowParamInfo rpi, nmProjSettingsAuto projSettings, IStandardModelParamPropsDlg idlg) {
-      if (nmFileParamType.nppFileOut == rpi.p.Type) projSettings.dlgOutParamPropsFromInfo(rpi.f, rpi.p.Type, rpi.p, (dlgOutParamNew)idlg, false);
+      if (nmFileParamType.nppFileOut == rpi.p.Type) projSettings.dlgOutParamPropsFromInfo(rpi.p.Type, rpi.p, (dlgOutParamNew)idlg);
       else if (nmFileParamFormatType.nppFormatTypeText == rpi.p.Format.FormatType) {
         projSettings.dlgTextParamPropsFromInfo(rpi.p.Type, rpi.p, (dlgTextParamNew)idlg);
       } else projSettings.dlgParamPropsFromInfo(rpi.p.Type, rpi.p, (dlgParamNew)idlg);

@@ -70,6 +70,17 @@ namespace nmNetworkTools
             _timer.Enabled = false;
         }
 
+        /// <summary>The checked "host:port" entries (MultiCheckMode).</summary>
+        public List<string> CheckedHostIDs
+        {
+            get
+            {
+                List<string> ids = new List<string>();
+                foreach (ListViewItem item in _list.CheckedItems) ids.Add(item.Text);
+                return ids;
+            }
+        }
+
         public static string GetHost(string hostID)
         {
             if (string.IsNullOrEmpty(hostID)) return "";
@@ -163,5 +174,37 @@ namespace nmNetworkTools
         public string SIpValue { get { return _locator.SelectedHostID ?? (SHostName + ":" + nmAgentLocator.ciAgentPort); } }
 
         public string SHostName { get { return _host.Text.Trim(); } }
+    }
+
+    /// <summary>
+    /// Picks several agents of the locator's list (checked); OK returns them as "host:port" in
+    /// SelectedIPs.
+    /// </summary>
+    public class dlgChekedAgentLocator : Form
+    {
+        private readonly nmAgentLocator _locator = new nmAgentLocator();
+
+        public dlgChekedAgentLocator()
+        {
+            Text = "Agents";
+            Size = new Size(420, 340);
+            StartPosition = FormStartPosition.CenterParent;
+            Panel bottom = new Panel { Dock = DockStyle.Bottom, Height = 34 };
+            Button pbOk = new Button { Text = "OK", DialogResult = DialogResult.OK };
+            Button pbCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+            pbOk.SetBounds(212, 5, 90, 24);
+            pbCancel.SetBounds(308, 5, 90, 24);
+            bottom.Controls.AddRange(new Control[] { pbOk, pbCancel });
+            _locator.Dock = DockStyle.Fill;
+            _locator.MultiCheckMode = true;
+            Controls.Add(_locator);
+            Controls.Add(bottom);
+            AcceptButton = pbOk;
+            CancelButton = pbCancel;
+            Shown += (s, e) => _locator.AutoRefresh = true;
+            FormClosed += (s, e) => _locator.Close();
+        }
+
+        public List<string> SelectedIPs { get { return _locator.CheckedHostIDs; } }
     }
 }

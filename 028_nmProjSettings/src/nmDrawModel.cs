@@ -364,7 +364,7 @@ namespace nmProjSettings
             gr.DrawString(text, nmSharedConst.lornetroFonts.ModelGridRow, new SolidBrush(nmSharedConst.lornetroColor.Black), R1, sf);
             if (bDrawTreangle)
             {
-                System.Drawing.Drawing2D.GraphicsPath treangle = nmGDIPlusHelper.CreateTriangle2(new Point(X + placement_width - 5, Y + component_height_pixel - 5), 10, 10);
+                System.Drawing.Drawing2D.GraphicsPath treangle = nmGDIPlusHelper.CreateTriangle(new Point(X + placement_width - 5, Y + component_height_pixel - 5), 10, 10, 10);
                 if (_focusedElem == pos + 1)
                     gr.FillPath(new SolidBrush(Color.FromArgb(127, 127, 127)), treangle);
                 else

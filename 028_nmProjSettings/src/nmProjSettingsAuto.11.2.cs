@@ -193,7 +193,7 @@ namespace nmProjSettings
                         }
                     }
 
-                    if (this.modelLinks.LoadDefaultValues && mustSetData && m_ProjInfo != null)
+                    if (this.modelLinks.SetDefaultValues && mustSetData && m_ProjInfo != null)
                     {
                         this.modelLinks.SetCachedValues(m_ProjInfo.GetPredefinedValues(true), true);
                     }

@@ -493,7 +493,7 @@ namespace nmProjSettings
         {
             modelLinks.ClearCachedValues();
             // The assertion logs only when LoadDefaultValues is off, since the reset relies on it.
-            SharedLog.AddToLogAssertIf("nmProjSettingsAuto.mniResetParamsFromDefault_Click: предполагается, что включено свойство LoadDefaultValues.", !modelLinks.LoadDefaultValues);
+            SharedLog.AddToLogAssertIf("nmProjSettingsAuto.mniResetParamsFromDefault_Click: предполагается, что включено свойство LoadDefaultValues.", !modelLinks.SetDefaultValues);
             SetRedraw(false);
             try
             {

@@ -325,7 +325,7 @@ namespace nmProjSettings
         /// </summary>
         private void modelLinksSetData(iosoModelDataTableCtl.Modes mode, uint modelID)
         {
-            modelLinks.SetData(mode, (modelID != 0) ? m_ProjInfo.Models[modelID] : null);
+            modelLinks.SetData(mode, (modelID != 0) ? m_ProjInfo.Models[modelID] : null, false);
         }
 
         private void modelLinksSetData(iosoModelDataTableCtl.Modes mode, nmModelInfo m)

@@ -287,7 +287,7 @@ namespace nmProjSettings
                 pi = new nmFileParamInfo();
                 pi.Type = nmfParamType;
                 pi.Format.FormatType = nmFileParamFormatType.Char;
-                pi.ID = (int)m_ProjInfo.IdNew();
+                pi.ID = m_ProjInfo.IdNew();
                 if (nmfParamType == nmFileParamType.nmfptInput)
                     m_ProjInfo.AddFileParam(m_ProjInfo.Models[0].InFiles[0], pi);
                 else
@@ -575,7 +575,7 @@ namespace nmProjSettings
                 pi.Name = m_ProjInfo.ParamNameNew(pi.Type, nmFileParamFormatType.Char, "");
                 object[,] oa = (object[,])grd.ValueArr;
 
-                pi.ID = (int)m_ProjInfo.IdNew();
+                pi.ID = m_ProjInfo.IdNew();
                 oa[iRowIndex, 2] = pi.Name;
                 // The new parameter is appended to the first model's first input or output file,
                 // matching the new grid row at the end.

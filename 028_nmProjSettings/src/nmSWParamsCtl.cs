@@ -1134,7 +1134,7 @@ namespace nmProjSettings
 
             lvi.SubItems.Add(value);
             sDesc = sDesc.Trim();
-            ParsedParam p;
+            ParsedParam p = new ParsedParam();
             p.sRefPointName = sRefPointName;
             p.pos = mtch;
             p.FormatType = pType;

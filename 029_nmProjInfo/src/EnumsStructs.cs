@@ -148,7 +148,8 @@ namespace nmProjInfo
         PlmIoso = 2,
         PlmIosoVals = 3,
         PlmIosoValsEdit = 4,
-        PlmTableDone = PlmIoso // The names that nmTaskSetting uses.
+        PlmTableDone = PlmIoso, // The names that nmTaskSetting uses.
+        StartAndEnd = PlmIoso, Vals = Plm, nmplmParamStudy = PlmIosoVals // The names that nmProtocol and nmParamStudies use.
     }
     public enum nmMarkAbnormalPoint
     {
@@ -495,7 +496,8 @@ namespace nmProjInfo
     {
         CoreCalcProtocolChange,
         GuiCalcProtocolLoad,
-        Lock_CanUse, GraphCtr // Kinds that nmGraphs names; the locker knows only the two above.
+        Lock_CanUse, GraphCtr, // Kinds that nmGraphs names; the locker knows only the two above.
+        nmpilOther = 4, Calculate = 5 // Kinds that nmParamStudies and nmProtocol name; the locker knows only the first two.
     }
 
     /// <summary>

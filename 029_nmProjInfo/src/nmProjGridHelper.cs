@@ -9,6 +9,12 @@ namespace nmProjInfo
 	/// </summary>
 	public class nmProjGridHelper
 	{
+		/// <summary>
+		/// The leading columns of the protocol grid (nmProtocol): Param is the first parameter column and
+		/// so the count of the leading ones.
+		/// </summary>
+		public enum ProjGridColumn { No, Task, Time, Niter, Ncall, Param }
+
 		#region Статические функции
 		#region Column Names
 

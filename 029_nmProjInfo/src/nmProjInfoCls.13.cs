@@ -410,7 +410,8 @@ namespace nmProjInfo
             TaskSettings = 0x100,
             GUI = 0x200,
             None = Clean, Common = Other, DirtyOverall = Other, DirtyModelsSafeFiles = ModelSettings, DirtyProjectInfo = ModelParameters, GridIn = GUI, TreeView = GUI, MergedRunConditions = TaskSettings, eOptions = ModelSettings, // The same values under the names that nmProjSettings uses.
-            DFProjInfo = TaskParameters, diffPaintStudio = GUI // The names that nmTaskSetting uses.
+            DFProjInfo = TaskParameters, diffPaintStudio = GUI, // The names that nmTaskSetting uses.
+            ProjInfoGridStoredSettings = GUI // The names that nmProtocol uses.
         }
 
         public enum FillProtocolPointResult

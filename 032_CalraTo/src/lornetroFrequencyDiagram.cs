@@ -6,6 +6,7 @@ namespace CalraTo {
     public enum SourceTypes {
       Values,
       Steps,
+      Item = Values, Current = Values, InputParams2Dim = Values, // the names the approximation program's diagrams use
     }
 
     public class Limit {

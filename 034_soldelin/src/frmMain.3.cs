@@ -1,4 +1,3 @@
-using lornetro_Additional;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -10,17 +9,13 @@ using System.Threading;
 using System.Windows.Forms;
 using norteNo;
 using iosoLog;
-using zalraVio;
+using ZalraVio;
 using nmGrid;
 using nmGridProtocol;
 using nmGridProtocol.Properties;
 using nmMain;
-using nmMainCtlAdditional;
-using nmMUIConvert;
-using nmMUIElements;
-using nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using nmNetworkTools;
-using nmNetworkTools.Forms;
 using nmProjInfo;
 using nmRegMUIConst;
 using nmShared;
@@ -263,7 +258,7 @@ namespace soldelin
       try
       {
         // A failure here is reported but not fatal; start-up goes on.
-        lornetroCAPIModelLibrary.LoadLibrary(Guid.Empty);
+        iosoCAPIModelLibrary.LoadLibrary(Guid.Empty);
       }
       catch (Exception exc)
       {
@@ -283,7 +278,7 @@ namespace soldelin
       // The result is only stored here; this method does not stop a second copy itself.
       _InstanceExists = InstanceExists();
 
-      LornetroApplicationContext appContext = new LornetroApplicationContext(args);
+      IosoApplicationContext appContext = new IosoApplicationContext(args);
 
       // Если при внешнем управлении приложение уже завершает работу,
       // закрываем форму и выходим.

@@ -10,8 +10,6 @@ using System.Threading;
 
 using nmShared;
 using nmProjInfo;
-using nmMUIMessage;
-using nmMUIMessageBox;
 using nmMUI;
 using nmRegMUIConst;
 

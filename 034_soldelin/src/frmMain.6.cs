@@ -16,7 +16,6 @@ using nmProjInfo;
 using nmMUIConst = nmRegMUIConst.nmMUIConst;
 using mLangHelper = nmShared.nmLangHelper;
 using nmNetworkTools;
-using nmWinControlsMUI;
 using System.Reflection.Emit;
 
 namespace soldelin
@@ -484,7 +483,7 @@ namespace soldelin
                             }
                             else
                             {
-                                nmProjInfo.lornetroExternalManagement2.Exit(lornetroExternalManagement.MessageCodes.ProgramTermination, "Мьютекс \"" + lornetroExternalManagement.MutexName + "\" не обнаружен. Автовыгрузка LORNETRO.");
+                                nmCore.iosoExternalManagement2.Exit(lornetroExternalManagement.MessageCodes.ProgramTermination, "Мьютекс \"" + lornetroExternalManagement.MutexName + "\" не обнаружен. Автовыгрузка LORNETRO.");
                                 return;
                             }
                         }
@@ -503,13 +502,13 @@ namespace soldelin
                         // Тут только выгружаем проект и выходим
                         try
                         {
-                            nmProjInfo.lornetroExternalManagement2.Save(_сommandLineArgs.ExportPath, true, true);
+                            nmCore.iosoExternalManagement2.Save(_сommandLineArgs.ExportPath, true, true);
                         }
                         catch (Exception )
                         { }
 
                         remoteControlTimer.Stop();
-                        nmProjInfo.lornetroExternalManagement2.Exit(lornetroExternalManagement.MessageCodes.ProgramTermination, "Расчет не планировался. Загрузка только для экспорта проекта.");
+                        nmCore.iosoExternalManagement2.Exit(lornetroExternalManagement.MessageCodes.ProgramTermination, "Расчет не планировался. Загрузка только для экспорта проекта.");
                         return;
                     }
 
@@ -643,7 +642,7 @@ namespace soldelin
                                         break;
 
                                     var newProtVariants = project.GenerateProtocolPoints(cases.Length);
-                                    var paramIndexes = lornetroExternalManagement2.CreateParamIndexesMap();
+                                    var paramIndexes = iosoExternalManagement2.CreateParamIndexesMap();
                                     for (int i = 0; i < cases.Length; i++)
                                     {
                                         // Empty tab fields are removed, so consecutive tabs shift
@@ -726,7 +725,7 @@ namespace soldelin
                                     // On a load failure the timer is restarted before the error
                                     // box is shown and the method returns. Any remaining commands
                                     // in this batch are skipped.
-                                    if (!lornetroExternalManagement2.Load(csTaskPath, out sError))
+                                    if (!iosoExternalManagement2.Load(csTaskPath, out sError))
                                     {
                                         lornetroExternalManagement.Prepared = true;
                                         remoteControlTimer.Start();

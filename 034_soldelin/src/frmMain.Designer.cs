@@ -8,7 +8,6 @@ namespace soldelin
     using nmMUI;
 
     using nmWinControls;
-    using nmMainCtl;
 
     public partial class frmMain : nmWinControls.nmForm{
         private void InitTextValuessoldelinfrmMain()

@@ -1,4 +1,3 @@
-using soldelin.nmEncryption;
 using norteNo;
 using iosoLog;
 using nmMUI;
@@ -277,7 +276,7 @@ namespace soldelin
                 // CurrentDirectory, Visible) that the following lines read. When it fails,
                 // errorText holds the message shown to the user, and the form closes before
                 // initialization.
-                if (!nmProjInfo.lornetroExternalManagement2.Load(_сommandLineArgs.ProjectPath, out errorText))
+                if (!nmCore.iosoExternalManagement2.Load(_сommandLineArgs.ProjectPath, out errorText))
                 {
                     nmWinControls.nmMessageBox.ShowError(null, errorText, "LORNETRO External Management Task File Error");
                     AddToLog("ERROR! External management iosotask-file error:\r\n" + errorText);

@@ -17,6 +17,7 @@ namespace nmShared
         Horizontal = 1,
         nmGHOTop = Vertical, // the name that nmGraphs uses
         nmGridHeaderOrientationVertical = Vertical, nmGridVertical = Vertical, // The same values under the names that nmProjSettings uses.
-        ghoFixedRowsFixedCols = Vertical // The names that nmTaskSetting uses.
+        ghoFixedRowsFixedCols = Vertical, // The names that nmTaskSetting uses.
+        Row = Vertical, Column = Horizontal, BackToFront = Horizontal // The names that nmProtocol uses.
     }
 }

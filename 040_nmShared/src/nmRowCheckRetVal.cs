@@ -34,7 +34,8 @@ namespace nmShared
         /// The row index or the columns do not allow a check
         /// </summary>
         InvalidParameters,
-        Normal = Ok, Error = Abnormal, Disabled = 6 // The names that nmTaskSetting uses.
+        Normal = Ok, Error = Abnormal, Disabled = 6, // The names that nmTaskSetting uses.
+        Unconsistent = Partial // The names that nmProtocol uses.
     }
 
     /// <summary>

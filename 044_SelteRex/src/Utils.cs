@@ -6,13 +6,9 @@ using System.Runtime.InteropServices;
 using nmProjInfo;
 using System.Windows.Forms;
 using norteNo;
-using nmMUI.nmMUISupport;
+using static nmMUI.nmMUISupport;
 using nmOptimizerLib;
-using SelteRex.Approximator;
-using iosoChart;
-using iosoDataGrid;
 using System.Windows.Forms.DataVisualization.Charting;
-using iosoDataGridViewColumnType = nmProjInfo.iosoDataGridViewColumnType;
 using MathHelper = nmShared.nmMathHelper;
 using iosoApproxCore = CalraTo.Utils;
 using nmShared;
@@ -762,13 +758,13 @@ namespace SelteRex
                 return p;
             }
 
-            public static Series BaseSeries(iosoChartCtl chartCtl)
+            public static Series BaseSeries(lornetroChartCtl chartCtl)
             {
                 var series = chartCtl.BaseSeries;
                 return series;
             }
 
-            public static int CallIndexFromPoint(iosoChartCtl chartCtl, int pointIndex)
+            public static int CallIndexFromPoint(lornetroChartCtl chartCtl, int pointIndex)
             {
                 return CallIndexFromPoint(BaseSeries(chartCtl), pointIndex);
             }
@@ -784,7 +780,7 @@ namespace SelteRex
             /// This is a linear search that returns the first matching point, or -1 if none matches
             /// or callIndex is negative.
             /// </summary>
-            public static int PointIndexFromCallIndex(iosoChartCtl chartCtl, int callIndex)
+            public static int PointIndexFromCallIndex(lornetroChartCtl chartCtl, int callIndex)
             {
                 if (callIndex < 0) return -1;
                 Series series = BaseSeries(chartCtl);

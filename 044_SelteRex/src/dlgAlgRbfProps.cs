@@ -5,8 +5,8 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using CalraTo;
-using nmMUI.nmMUISupport.Approximator;
-using CalraTo.SelteRexModel.Algorithms;
+using static nmMUI.nmMUISupport.Approximator;
+using static CalraTo.SelteRexModel.Algorithms;
 using nmShared;
 using nmWinControls;
 using nmGraphs;
@@ -142,7 +142,7 @@ namespace SelteRex
         
         public List<double[]> Values { get { return diagramStep.Values; } }
         
-        public List<iosoFrequencyDiagram.Limit> Limits { get { return diagramStep.Limits; } }
+        public List<lornetroFrequencyDiagram.Limit> Limits { get { return diagramStep.Limits; } }
 
         public List<double[]> Hits { get { return diagramStep.Hits; } }
         
@@ -431,7 +431,7 @@ namespace SelteRex
                 inParamValues,
                 null,
                 selectedInParam,
-                iosoFrequencyDiagram.SourceTypes.Current, 
+                lornetroFrequencyDiagram.SourceTypes.Current, 
                 false,
                 true
             );
@@ -757,7 +757,7 @@ namespace SelteRex
             this.lblS = new System.Windows.Forms.Label();
             this.chbxUseS = new System.Windows.Forms.CheckBox();
             this.pnlS = new System.Windows.Forms.Panel();
-            this.diagramStep = new iosoFrequencyDiagramCtl();
+            this.diagramStep = new lornetroFrequencyDiagramCtl();
             this.pbRecommended = new System.Windows.Forms.Button();
             this.pbApply = new System.Windows.Forms.Button();
             this.pnlPropDesc = new System.Windows.Forms.Panel();
@@ -1304,7 +1304,7 @@ namespace SelteRex
         private System.Windows.Forms.Button pbCancel;
         private System.Windows.Forms.Button pbOk;
         private System.Windows.Forms.DataGridView dgMain;
-        private iosoFrequencyDiagramCtl diagramStep;
+        private lornetroFrequencyDiagramCtl diagramStep;
         private System.Windows.Forms.NumericUpDown nudRBase;
         private System.Windows.Forms.NumericUpDown nudNLayers;
         private System.Windows.Forms.NumericUpDown nudLambdaNS;

@@ -1,4 +1,3 @@
-using iosoProject;
 using nmMUI;
 using System;
 using System.CodeDom;

@@ -51,7 +51,7 @@ namespace SelteRex {
             lblXRange.Text = string.Format(nmMUI.nmMUISupport.Approximator.dlgAlgUserDefinedProps.lblXRange_FormatText, Utils.SmartRound(minX, 999, 4), Utils.SmartRound(maxX, 999, 4));
             _model = model;
             foreach (DataGridViewColumn col in outParamCols) {
-                cmbOutParams.Items.Add(new frmMain.lornetroDataGridViewColumn(col));
+                cmbOutParams.Items.Add(new frmMain.iosoDataGridViewColumn(col));
                 SelteRexModel.Algorithms alg = _model.AlgorithmList[DataGridViewColumnEx.Info(col).ParamIndex];
                 SelteRexModel.Algorithms.UserDefined alg_UD = (SelteRexModel.Algorithms.UserDefined)alg[SelteRexModel.MuiConst.nmMUISupport.Approximator.Algorithm_UserDefined_Name];
                 // _algsOld stays index-aligned with cmbOutParams.Items. Apply and Cancel pair
@@ -85,7 +85,7 @@ namespace SelteRex {
         }
 
         public SelteRexModel.Algorithms.UserDefined GetAlgorithm(int comboIndex) {
-            DataGridViewColumn col = ((frmMain.lornetroDataGridViewColumn)cmbOutParams.Items[comboIndex]).BaseColumn;
+            DataGridViewColumn col = ((frmMain.iosoDataGridViewColumn)cmbOutParams.Items[comboIndex]).BaseColumn;
             SelteRexModel.Algorithms alg = _model.AlgorithmList[DataGridViewColumnEx.Info(col).ParamIndex];
             SelteRexModel.Algorithms.Algorithm alg_UD = alg[SelteRexModel.MuiConst.nmMUISupport.Approximator.Algorithm_UserDefined_Name];
             return (SelteRexModel.Algorithms.UserDefined)alg_UD;
@@ -302,7 +302,7 @@ namespace SelteRex {
 
         private void pbApply_Click(object sender, EventArgs e) {
             for (int i = 0; i < cmbOutParams.Items.Count; i++) {
-                var item = (frmMain.lornetroDataGridViewColumn)cmbOutParams.Items[i];
+                var item = (frmMain.iosoDataGridViewColumn)cmbOutParams.Items[i];
                 var col = item.BaseColumn;
                 SelteRexModel.Algorithms alg = _model.AlgorithmList[DataGridViewColumnEx.Info(col).ParamIndex];
                 SelteRexModel.Algorithms.UserDefined alg_UD = (SelteRexModel.Algorithms.UserDefined)alg[SelteRexModel.MuiConst.nmMUISupport.Approximator.Algorithm_UserDefined_Name];
@@ -321,7 +321,7 @@ namespace SelteRex {
 
         private void pbCancel_Click(object sender, EventArgs e) {
             for (int i = 0; i < cmbOutParams.Items.Count; i++) {
-                var item = (frmMain.lornetroDataGridViewColumn)cmbOutParams.Items[i];
+                var item = (frmMain.iosoDataGridViewColumn)cmbOutParams.Items[i];
                 var col = item.BaseColumn;
                 SelteRexModel.Algorithms alg = _model.AlgorithmList[DataGridViewColumnEx.Info(col).ParamIndex];
                 SelteRexModel.Algorithms.UserDefined alg_UD = (SelteRexModel.Algorithms.UserDefined)alg[SelteRexModel.MuiConst.nmMUISupport.Approximator.Algorithm_UserDefined_Name];

@@ -28,9 +28,9 @@ namespace SelteRex
         /// </summary>
         private void InitializeComponent()
         {
-            iosoChartCtl.PointProperties properties1 = new iosoChartCtl.PointProperties();
-            iosoChartCtl.PointProperties properties2 = new iosoChartCtl.PointProperties();
-            iosoChartCtl.PointProperties properties3 = new iosoChartCtl.PointProperties();
+            lornetroChartCtl.PointProperties properties1 = new lornetroChartCtl.PointProperties();
+            lornetroChartCtl.PointProperties properties2 = new lornetroChartCtl.PointProperties();
+            lornetroChartCtl.PointProperties properties3 = new lornetroChartCtl.PointProperties();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(dlgBasePointsProps));
             this.pbCancel = new System.Windows.Forms.Button();
             this.pbOk = new System.Windows.Forms.Button();

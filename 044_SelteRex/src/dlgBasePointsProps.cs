@@ -134,7 +134,7 @@ namespace SelteRex
         /// <summary>
         /// Holds the values captured on Shown, used to undo edits on a non-OK close.
         /// </summary>
-        iosoChartCtl.BasePointsProperties _properties = new iosoChartCtl.BasePointsProperties();
+        lornetroChartCtl.BasePointsProperties _properties = new lornetroChartCtl.BasePointsProperties();
 
         /// <summary>
         /// Snapshot the current values when the dialog is first shown, not in the constructor, so

@@ -1,4 +1,4 @@
-using nmMUI.nmMUISupport;
+using static nmMUI.nmMUISupport;
 using System;
 using System.Threading;
 using System.Windows.Forms;

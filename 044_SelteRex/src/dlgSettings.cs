@@ -24,7 +24,7 @@ namespace SelteRex
 		/// Created once and overwritten on every Shown, so reopening the same instance snapshots
 		/// the values current at that time.
 		/// </summary>
-		private iosoChartCtl.BasePointsProperties _propertiesOld = new iosoChartCtl.BasePointsProperties();
+		private lornetroChartCtl.BasePointsProperties _propertiesOld = new lornetroChartCtl.BasePointsProperties();
 
 		private System.ComponentModel.IContainer components;
 
@@ -521,7 +521,7 @@ namespace SelteRex
 			this.cppGeneral.PointColor = System.Drawing.SystemColors.Control;
 			this.cppGeneral.PointSize = 1;
 			this.cppGeneral.PointStyle = System.Windows.Forms.DataVisualization.Charting.MarkerStyle.None;
-			this.cppGeneral.Properties = new SelteRex.iosoChartCtl.PointProperties();
+			this.cppGeneral.Properties = new SelteRex.lornetroChartCtl.PointProperties();
 			this.cppGeneral.Size = new System.Drawing.Size(470, 189);
 			this.cppGeneral.TabIndex = 1;
 			// 
@@ -546,7 +546,7 @@ namespace SelteRex
 			this.cppSelected.PointColor = System.Drawing.SystemColors.Control;
 			this.cppSelected.PointSize = 1;
 			this.cppSelected.PointStyle = System.Windows.Forms.DataVisualization.Charting.MarkerStyle.None;
-			this.cppSelected.Properties = new SelteRex.iosoChartCtl.PointProperties();
+			this.cppSelected.Properties = new SelteRex.lornetroChartCtl.PointProperties();
 			this.cppSelected.Size = new System.Drawing.Size(470, 189);
 			this.cppSelected.TabIndex = 2;
 			// 
@@ -639,7 +639,7 @@ namespace SelteRex
 			this.cppPareto.PointColor = System.Drawing.Color.Transparent;
 			this.cppPareto.PointSize = 0;
 			this.cppPareto.PointStyle = System.Windows.Forms.DataVisualization.Charting.MarkerStyle.None;
-			this.cppPareto.Properties = new SelteRex.iosoChartCtl.PointProperties();
+			this.cppPareto.Properties = new SelteRex.lornetroChartCtl.PointProperties();
 			this.cppPareto.Size = new System.Drawing.Size(470, 189);
 			this.cppPareto.TabIndex = 3;
 			// 

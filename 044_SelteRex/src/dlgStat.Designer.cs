@@ -4,8 +4,8 @@ namespace SelteRex
     {
         private System.ComponentModel.IContainer components = null;
         System.Windows.Forms.DataGridView dgMain;
-        private iosoFrequencyDiagramCtl diagramVal;
-        private iosoFrequencyDiagramCtl diagramStep;
+        private lornetroFrequencyDiagramCtl diagramVal;
+        private lornetroFrequencyDiagramCtl diagramStep;
         private System.Windows.Forms.DataGridViewTextBoxColumn colNumber;
         private System.Windows.Forms.DataGridViewTextBoxColumn colName;
         private System.Windows.Forms.DataGridViewTextBoxColumn colMinVal;
@@ -45,8 +45,8 @@ namespace SelteRex
             colAverageStep = new System.Windows.Forms.DataGridViewTextBoxColumn();
             colStepDeviation = new System.Windows.Forms.DataGridViewTextBoxColumn();
             lblInfo = new System.Windows.Forms.Label();
-            diagramStep = new iosoFrequencyDiagramCtl();
-            diagramVal = new iosoFrequencyDiagramCtl();
+            diagramStep = new lornetroFrequencyDiagramCtl();
+            diagramVal = new lornetroFrequencyDiagramCtl();
             splitContainerHits = new System.Windows.Forms.SplitContainer();
             ((System.ComponentModel.ISupportInitialize)dgMain).BeginInit();
             ((System.ComponentModel.ISupportInitialize)splitContainerHits).BeginInit();

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using nmMUI.nmMUISupport;
+using static nmMUI.nmMUISupport;
 using CalraTo;
 
 namespace SelteRex
@@ -62,9 +62,9 @@ namespace SelteRex
 		public List<double[]> Values { get { return diagramStep.Values; } }
 		public List<double[]> Steps { get { return diagramStep.Steps; } }
 		public List<double[]> Steps2 { get { return diagramStep.Steps2; } }
-		public List<iosoFrequencyDiagram.Limit> StepLimits { get { return diagramStep.Limits; } }
-		public List<iosoFrequencyDiagram.Limit> ValLimits { get { return diagramVal.Limits; } }
-		public List<iosoFrequencyDiagram.Limit> ValLimits2 { get { return diagramVal.Limits2; } }
+		public List<lornetroFrequencyDiagram.Limit> StepLimits { get { return diagramStep.Limits; } }
+		public List<lornetroFrequencyDiagram.Limit> ValLimits { get { return diagramVal.Limits; } }
+		public List<lornetroFrequencyDiagram.Limit> ValLimits2 { get { return diagramVal.Limits2; } }
 		public List<double[]> StepHits { get { return diagramStep.Hits; } }
 		public List<double[]> ValHits { get { return diagramVal.Hits; } }
 		public int SelectedParam { get { return diagramStep.SelectedParam; } }
@@ -140,10 +140,10 @@ namespace SelteRex
 
 		public void SetData(int outParams, int rowsActive, int rowsAll, List<string> modelParamNames, List<double[]> values, List<double[]> values2 = null, int selectedParam = 0)
 		{
-			diagramVal.SetData(modelParamNames, values, values2, selectedParam, iosoFrequencyDiagram.SourceTypes.Values, false, true);
+			diagramVal.SetData(modelParamNames, values, values2, selectedParam, lornetroFrequencyDiagram.SourceTypes.Values, false, true);
 			// FillGrid reads names, steps and limits from the diagrams, so both must get their
 			// data first.
-			diagramStep.SetData(modelParamNames, values, values2, selectedParam, iosoFrequencyDiagram.SourceTypes.Steps, false, true);
+			diagramStep.SetData(modelParamNames, values, values2, selectedParam, lornetroFrequencyDiagram.SourceTypes.Steps, false, true);
 			FillGrid(outParams);
 			lblInfo.Text = string.Format(Approximator.dlgStat.lblInfo_Text, rowsActive, rowsAll);
 		}

@@ -4,9 +4,7 @@ namespace SelteRex
   using System.IO;
   using System.Text;
   using System.Windows.Forms;
-  using Utils;
   using System.Xml;
-  using nmParamSet;
   using nmProjInfo;
   using iosoLog;
   using System.ComponentModel;

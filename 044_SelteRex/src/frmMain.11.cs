@@ -1,12 +1,9 @@
 #region Using directives
 
-using nmContextHelp;
-using nmCopyright;
 using nmGraphs;
-using nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using nmOptimizerLib;
 using nmParamStudies;
-using nmParamStudies.Species;
 using nmProjInfo;
 using nmRegMUIConst;
 using nmShared;

@@ -328,11 +328,11 @@ namespace SelteRex
             var count = 0;
             tracksCheckedCount = 0;
             tracksUncheckedCount = 0;
-            iosoTrackCtl ctl = null;
+            lornetroTrackCtl ctl = null;
             foreach(Control c in pnlTracks.Controls)
-                if (c is iosoTrackCtl)
+                if (c is lornetroTrackCtl)
                 {
-                    ctl = (iosoTrackCtl)c;
+                    ctl = (lornetroTrackCtl)c;
                     ++count;
                     if(ctl.Enabled)
                     {
@@ -357,14 +357,14 @@ namespace SelteRex
                 cmbApprDataShowType.SelectedIndex != 0) && ChartModeEnabled;
             // The mode is forced to RangeCombined only when no defaults load or file load is in
             // progress; otherwise the value being loaded is kept.
-            if(!_LoadDefaultGUISettings_called && !_loadingDataFromFile && !deactXSteps && iosoChartCtl.ChartFillingModes.RangeCombined != ChartMode)
+            if(!_LoadDefaultGUISettings_called && !_loadingDataFromFile && !deactXSteps && lornetroChartCtl.ChartFillingModes.RangeCombined != ChartMode)
                 chartUnion.Selected.Settings.InterpolationLineStyle = ChartMode =
-                    iosoChartCtl.ChartFillingModes.RangeCombined;
+                    lornetroChartCtl.ChartFillingModes.RangeCombined;
 
             // With defaultInit, the mode is overwritten again from the X-steps control state,
             // regardless of the step above.
             if(defaultInit)
-                ChartMode = isNudXStepsEnabled() ? iosoChartCtl.ChartFillingModes.RangeSplit : iosoChartCtl.ChartFillingModes.RangeCombined;
+                ChartMode = isNudXStepsEnabled() ? lornetroChartCtl.ChartFillingModes.RangeSplit : lornetroChartCtl.ChartFillingModes.RangeCombined;
         }
 
         private nmProjInfo.nmProtocolPointCln GetProtocol()

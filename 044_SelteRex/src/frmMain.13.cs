@@ -1,30 +1,11 @@
 using nmProjInfo;
 using nmGraphs;
 using nmMUI;
-using nmParamStudyUI;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using nmSomeApproximator;
-using nmProjectIO;
-using lornetroApiParamStudy;
-using lorneTro;
-using SelteRex.Controls;
-using nmServiceCall;
-using nmGraphsControl;
-using nmCalcProcess;
-using SelteRex.Parameters;
-using nmCommon;
-using CalraTo.SelteRex;
-using nmHelpContext;
-using nmParamStudyHelper;
-using SelteRex.Helpers.UI;
-using SelteRex.Parametric;
-using SelteRex.Helpers;
-using SelteRex.Model_и_фильтры;
-using ApproximationCore.SelteRex.Model_и_фильтры;
 using SelteRex.Helpers.UI.Grid;
 using static SelteRex.Helpers.UI.Grid.DataGridViewHelper;
 using SelteRex.Helpers.UI.Grid;
@@ -267,8 +248,8 @@ namespace SelteRex
             int lastRightColPos = 0;
             int iCol = 0;
             int inColCount = GetInParamColsCount(false, false);            
-            int outColCount = CountParamCols(lornetroDataGridViewColumnType.Output, false, false, true);
-            int apprColCount = CountParamCols(lornetroDataGridViewColumnType.OutputApproximation, false, false, true);
+            int outColCount = CountParamCols(iosoDataGridViewColumnType.Output, false, false, true);
+            int apprColCount = CountParamCols(iosoDataGridViewColumnType.OutputApproximation, false, false, true);
             // The loop runs over all input and output parameters, plus the leading column at
             // paramIndex 0, whether or not they are visible.
             int fullColCount = inColCount + outColCount + 1;
@@ -298,11 +279,11 @@ namespace SelteRex
                         col = null;
                         if (visibleColIndex < inColCount)
                         {
-                            col = dgv.Columns[ColParamName(lornetroDataGridViewColumnType.Input, visibleColIndex)];
+                            col = dgv.Columns[ColParamName(iosoDataGridViewColumnType.Input, visibleColIndex)];
                         }
                         else if (visibleColIndex < fullColCount - 1)
                         {
-                            col = dgv.Columns[ColParamName(lornetroDataGridViewColumnType.Output, visibleColIndex - inColCount)];
+                            col = dgv.Columns[ColParamName(iosoDataGridViewColumnType.Output, visibleColIndex - inColCount)];
                         }
 
                         if (col == null)
@@ -575,17 +556,17 @@ namespace SelteRex
         /// Returns an empty list before the form has loaded, unless ignoreFormLoadedFlag is set.
         /// With usedOnly, only algorithm controls that are both enabled and checked are returned.
         /// </summary>
-        List<lornetroCheckCtl> AlgorithmsControls(bool usedOnly, bool ignoreFormLoadedFlag = false)
+        List<iosoCheckCtl> AlgorithmsControls(bool usedOnly, bool ignoreFormLoadedFlag = false)
         {
-            var algs = new List<lornetroCheckCtl>();
+            var algs = new List<iosoCheckCtl>();
             if (!ignoreFormLoadedFlag && !_formLoaded)
                 return algs;
             foreach (Control ctl in pnlAlgorithmsInternal.Controls)
             {
-                if (ctl is lornetroCheckCtl)
+                if (ctl is iosoCheckCtl)
                 {
-                    if (!usedOnly || ctl.Enabled && ((lornetroCheckCtl)ctl).Checked)
-                        algs.Add((lornetroCheckCtl)ctl);
+                    if (!usedOnly || ctl.Enabled && ((iosoCheckCtl)ctl).Checked)
+                        algs.Add((iosoCheckCtl)ctl);
                 }
             }
             return algs;
@@ -594,8 +575,8 @@ namespace SelteRex
         private int CheckedAlgorithmsCount()
         {
             int iCol = 0;
-            List<lornetroCheckCtl> ctls = AlgorithmsControls(true);
-            foreach (lornetroCheckCtl ctl in ctls)
+            List<iosoCheckCtl> ctls = AlgorithmsControls(true);
+            foreach (iosoCheckCtl ctl in ctls)
             {
                 iCol++;
             }
@@ -678,7 +659,7 @@ namespace SelteRex
         /// output column is checked. The parametric grid column at the same index is given the same
         /// visibility.
         /// </summary>
-        void ResetParamApprColsVisible(lornetroCheckCtl ctl)
+        void ResetParamApprColsVisible(iosoCheckCtl ctl)
         {
             bool needUpdateHeaderCheckbox = false;
 
@@ -1006,7 +987,7 @@ namespace SelteRex
             }
         }
 
-        private bool IsCalcErrorColumn(lornetroDataGridViewColumn lornetroCol)
+        private bool IsCalcErrorColumn(iosoDataGridViewColumn lornetroCol)
         {
             return lornetroCol != null &&
                    (lornetroCol.ToString() == nmMUISupport.Approximator.frmMain_ApprErrorHeader ||
@@ -1041,7 +1022,7 @@ namespace SelteRex
                     // The error entry is always the last item, so the second list is rebuilt only
                     // if that entry is no longer there.
                     var i = cmbParam2.Items[cmbParam2.Items.Count - 1];
-                    if (!IsCalcErrorColumn((lornetroDataGridViewColumn)i))
+                    if (!IsCalcErrorColumn((iosoDataGridViewColumn)i))
                     {
                         UpdateParamComboBox(cmbParam2);
                         set_cmbParam_SelectedIndex(cmbParam2, false, 0);

@@ -1,9 +1,9 @@
 using CalraTo;
-using CalraTo.SelteRexModel;
-using CalraTo.SelteRexModel.Algorithms;
-using CalraTo.SelteRexModel.MuiConst;
+using static CalraTo.SelteRexModel;
+using static CalraTo.SelteRexModel.Algorithms;
+using static CalraTo.SelteRexModel.MuiConst;
 using nmGraphs;
-using nmMUI.nmMUISupport;
+using static nmMUI.nmMUISupport;
 using nmOptimizerLib;
 using nmParamStudies;
 using nmProjInfo;
@@ -27,7 +27,7 @@ namespace SelteRex
         /// <returns>
         /// true, если функция найдена и менять есть, что 
         /// false, если не найдена - объект игнорируется</returns>
-        private bool ctlAlgs_CheckedChanged_FirstPart(lornetroCheckCtl ctl)
+        private bool ctlAlgs_CheckedChanged_FirstPart(iosoCheckCtl ctl)
         {
             if (ctl.Tag == null) return false;
 
@@ -57,13 +57,13 @@ namespace SelteRex
             }
         }
 
-        private lornetroTrackCtl GetTrackIfUndependentParamCol(lornetroDataGridViewColumn lornetroCol)
+        private lornetroTrackCtl GetTrackIfUndependentParamCol(iosoDataGridViewColumn lornetroCol)
         {
             if (lornetroCol != null)
             {
                 if (lornetroCol.BaseColumn != null)
                     if (DataGridViewColumnEx.Info(lornetroCol.BaseColumn) != null)
-                        if ((DataGridViewColumnEx.Info(lornetroCol.BaseColumn).ColType == lornetroDataGridViewColumnType.Input) && IsColChecked(lornetroCol.BaseColumn))
+                        if ((DataGridViewColumnEx.Info(lornetroCol.BaseColumn).ColType == iosoDataGridViewColumnType.Input) && IsColChecked(lornetroCol.BaseColumn))
                         {
                             lornetroTrackCtl track = GetTrack(lornetroCol.BaseColumn);
 
@@ -277,12 +277,12 @@ namespace SelteRex
 
             lornetroTrackCtl track;
             char trackParamAxis = ' ';
-            if ((track = GetTrackIfUndependentParamCol((lornetroDataGridViewColumn)cmbParamY.SelectedItem)) != null)
+            if ((track = GetTrackIfUndependentParamCol((iosoDataGridViewColumn)cmbParamY.SelectedItem)) != null)
             {
                 nextCheck = track;
                 trackParamAxis = 'Y';
             }
-            else if ((track = GetTrackIfUndependentParamCol((lornetroDataGridViewColumn)cmbParamX.SelectedItem)) != null)
+            else if ((track = GetTrackIfUndependentParamCol((iosoDataGridViewColumn)cmbParamX.SelectedItem)) != null)
             {
                 nextCheck = track;
                 trackParamAxis = 'X';
@@ -301,11 +301,11 @@ namespace SelteRex
                     {
                         if (cmbParamY_SelectedGlobalParamIndex < inParamsCount)
                         {
-                            nextCheck = GetTrack(((lornetroDataGridViewColumn)cmbParamY.SelectedItem).BaseColumn);
+                            nextCheck = GetTrack(((iosoDataGridViewColumn)cmbParamY.SelectedItem).BaseColumn);
                         }
                         else if (cmbParamX_SelectedGlobalParamIndex < inParamsCount)
                         {
-                            nextCheck = GetTrack(((lornetroDataGridViewColumn)cmbParamX.SelectedItem).BaseColumn);
+                            nextCheck = GetTrack(((iosoDataGridViewColumn)cmbParamX.SelectedItem).BaseColumn);
                         }
 
                         if (nextCheck != null && !nextCheck.Enabled) nextCheck = null;
@@ -358,11 +358,11 @@ namespace SelteRex
 
                         switch (DataGridViewColumnEx.Info(col).ColType)
                         {
-                            case lornetroDataGridViewColumnType.Input:
+                            case iosoDataGridViewColumnType.Input:
                                 currInParamIndex = DataGridViewColumnEx.Info(col).ParamIndex;
                                 break;
-                            case lornetroDataGridViewColumnType.Output:
-                            case lornetroDataGridViewColumnType.OutputSynthetic:
+                            case iosoDataGridViewColumnType.Output:
+                            case iosoDataGridViewColumnType.OutputSynthetic:
                                 currInParamIndex = DataGridViewColumnEx.Info(col).ParamIndex + inParamsCount;
                                 break;
                             default:
@@ -623,20 +623,20 @@ namespace SelteRex
             return _res;
         }
 
-        private lornetroCheckListCtl.Group[] AvailableAlgCtlsGroups(Dictionary<object, bool> availableAlgCtlsList = null)
+        private iosoCheckListCtl.Group[] AvailableAlgCtlsGroups(Dictionary<object, bool> availableAlgCtlsList = null)
         {
             var list = availableAlgCtlsList == null ? AvailableAlgCtlsList() : availableAlgCtlsList;
 
-            var groups = new lornetroCheckListCtl.Group[] { 
-                new lornetroCheckListCtl.Group(lblAlgsDelimiterMultiparams.Text, Color.Transparent, lblAlgsDelimiterMultiparams.ForeColor, new lornetroCheckListCtl.Group.Item[] { }),
-                new lornetroCheckListCtl.Group(lblAlgsDelimiterSingleparams.Text, Color.Transparent, lblAlgsDelimiterSingleparams.ForeColor, new lornetroCheckListCtl.Group.Item[] { })};
+            var groups = new iosoCheckListCtl.Group[] { 
+                new iosoCheckListCtl.Group(lblAlgsDelimiterMultiparams.Text, Color.Transparent, lblAlgsDelimiterMultiparams.ForeColor, new iosoCheckListCtl.Group.Item[] { }),
+                new iosoCheckListCtl.Group(lblAlgsDelimiterSingleparams.Text, Color.Transparent, lblAlgsDelimiterSingleparams.ForeColor, new iosoCheckListCtl.Group.Item[] { })};
 
             foreach (var item in list)
             {
-                var nmw = (Algorithm)((lornetroCheckCtl)item.Key).Tag;
+                var nmw = (Algorithm)((iosoCheckCtl)item.Key).Tag;
                 var groupIndex = nmw is RbfBase || nmw is ShepardBase || nmw is IDW || nmw is LeastSquaresBase || nmw is NoiseBase ? 0 : 1;
-                lornetroCheckCtl ctl = ((lornetroCheckCtl)item.Key);
-                groups[groupIndex].Items.Add(new lornetroCheckListCtl.Group.Item(ctl.Text, Color.Transparent, ctl.ForeColor, item.Value, item.Key));
+                iosoCheckCtl ctl = ((iosoCheckCtl)item.Key);
+                groups[groupIndex].Items.Add(new iosoCheckListCtl.Group.Item(ctl.Text, Color.Transparent, ctl.ForeColor, item.Value, item.Key));
             }
 
             return groups;
@@ -665,7 +665,7 @@ namespace SelteRex
         {
             foreach (var item in visibleList)
             {
-                ((lornetroCheckCtl)item.Key).Visible = item.Value;
+                ((iosoCheckCtl)item.Key).Visible = item.Value;
             }
         }
 

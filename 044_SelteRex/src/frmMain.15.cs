@@ -1,34 +1,26 @@
 namespace SelteRex {
     using System;
     using System.Collections.Generic;
-    using CalraTo.SelteRexModel.MuiConst;
+    using static CalraTo.SelteRexModel.MuiConst;
     using nmMUI;
     using CalraTo;
     using System.Windows.Forms;
     using System.Linq;
     using System.IO;
-    using Nelder_Mead_Optimizer;
     using System.Collections.Concurrent;
     using System.Globalization;
     using System.Diagnostics.CodeAnalysis;
-    using nmManagedTaskServerAppManager;
-    using MetaGrid;
-    using CalraTo.SelteRexModel;
-    using CalraTo.SelteRexModel.Parameters;
+    using static CalraTo.SelteRexModel;
     using nmWinControls;
     using System.Security;
-    using nmUtils;
     using nmProjInfo;
-    using nmProjAlgorithms;
-    using iosoResearchExtremaCtl;
-    using CalraTo.SelteRexModel.Algorithms;
+    using static SelteRex.lornetroResearchExtremaCtl;
+    using static CalraTo.SelteRexModel.Algorithms;
     using nmShared;
-    using SelteRex.Properties;
-    using nmMUISupport;
+    using nmMUISupport = nmMUI.nmMUISupport;
     using System.Drawing;
-    using CalraTo.SelteRexModel.Ranges;
     using nmSharedConst;
-    using nmMUIConst;
+    using static nmRegMUIConst.nmMUIConst;
 
     public partial class frmMain : Form {
         private void ShowAlgUserDefinedPropsDlg() {
@@ -323,7 +315,7 @@ namespace SelteRex {
 
         private nmProjInfoCls CreateProjectTaskProtocol(DataGridView grid, bool showAppr) {
             try {
-                var proj = CreateIosoProject(false, false, true, showAppr, false);
+                var proj = CreateLornetroProject(false, false, true, showAppr, false);
                 // The task is created while the project type is ePROJ, and the type is switched to
                 // ePOPM only after the task exists. Keep this order.
                 proj.Type = nmProjDataExchangeType.ePROJ;
@@ -423,7 +415,7 @@ namespace SelteRex {
 
                 _dlgStat.InParamBackColor = DataGridViewCellStyle_ParamIn_Checked.BackColor;
                 _dlgStat.OutParamBackColor = DataGridViewCellStyle_ParamOut_Checked.BackColor;
-                LoadIosoDefaultProjSettings();
+                LoadLornetroDefaultProjSettings();
                 LoadDefaultGUISettings();
                 ReinitEnabledInterpolationMethods();
                 _iosoProjSrcType = IosoProjSrcTypes.Undefined;
@@ -462,7 +454,7 @@ namespace SelteRex {
                 e.Cancel = true;
                 return;
             }
-            iosoTrackCtl.FreezeEvents(true);
+            lornetroTrackCtl.FreezeEvents(true);
         }
         private void frmMain_FormClosed(object sender, FormClosedEventArgs e) {
             _timerScroll.Stop();

@@ -4,8 +4,7 @@ using nmGraphs;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using CalraTo.SelteRexModel;
-using nmLVCtl;
+using static CalraTo.SelteRexModel;
 using nmParamStudies;
 using nmProjInfo;
 using nmWinControls;
@@ -268,7 +267,7 @@ namespace SelteRex
                 // With auto-check on, related parameters are reset only in RangeSplit line style;
                 // in any other style the handler returns at once. Unchecking the button always
                 // proceeds.
-                if (iosoChartCtl.ChartFillingModes.RangeSplit != chartUnion.Selected.Settings.InterpolationLineStyle && 
+                if (lornetroChartCtl.ChartFillingModes.RangeSplit != chartUnion.Selected.Settings.InterpolationLineStyle && 
                     tsAutoCheckDependencyParams.Checked) return;
 
                 // -888 is a sentinel meaning "no input/output pair on the axes"; nothing is reset
@@ -314,11 +313,11 @@ namespace SelteRex
                 tsGraphModeUncheckIfNotExcluded(tsGraphMode6, ctrl);
 
                 var oldmode = chartUnion.ViewMode;
-                if (ctrl == tsGraphMode1) chartUnion.ViewMode = iosoChartUnionCtl.Mode.N1;
-                else if (ctrl == tsGraphMode2) chartUnion.ViewMode = iosoChartUnionCtl.Mode.N2;
-                else if (ctrl == tsGraphMode3) chartUnion.ViewMode = iosoChartUnionCtl.Mode.N3;
-                else if (ctrl == tsGraphMode4) chartUnion.ViewMode = iosoChartUnionCtl.Mode.N4;
-                else if (ctrl == tsGraphMode6) chartUnion.ViewMode = iosoChartUnionCtl.Mode.N6;
+                if (ctrl == tsGraphMode1) chartUnion.ViewMode = lornetroChartUnionCtl.Mode.N1;
+                else if (ctrl == tsGraphMode2) chartUnion.ViewMode = lornetroChartUnionCtl.Mode.N2;
+                else if (ctrl == tsGraphMode3) chartUnion.ViewMode = lornetroChartUnionCtl.Mode.N3;
+                else if (ctrl == tsGraphMode4) chartUnion.ViewMode = lornetroChartUnionCtl.Mode.N4;
+                else if (ctrl == tsGraphMode6) chartUnion.ViewMode = lornetroChartUnionCtl.Mode.N6;
                 // Data is redrawn only when switching to a mode with more charts, so the added
                 // charts get content; the current tag point is then copied from the first chart to
                 // all of them.
@@ -606,7 +605,7 @@ namespace SelteRex
                     var visibleRowsToRefIDs = new int[CurrentGrid.Rows.Count];
                     for (int i = 0; i < visibleRowsToRefIDs.Length; i ++) visibleRowsToRefIDs[i] = RowCallIndex(i);
 
-                    var prj = CreateIosoProject(false, false, dgModel == CurrentGrid, false, true);
+                    var prj = CreateLornetroProject(false, false, dgModel == CurrentGrid, false, true);
                     prj.ParamStudioProtocol = GetProtocol(false, false, dgModel == CurrentGrid, false);
                     dlg.SetPrjInfo(prj, 0, visibleRowsToRefIDs, -1);
 
@@ -843,7 +842,7 @@ namespace SelteRex
         {
             var chart = chartUnion.Selected;
             if (chart == null) return;
-            iosoChartCtl.HitTestPoint hitTestPoint = null;
+            lornetroChartCtl.HitTestPoint hitTestPoint = null;
             var grid = CurrentGrid;
             var hitPoints = chart.HitTestPoints();
             if (hitPoints.Count == 0) return;
@@ -863,7 +862,7 @@ namespace SelteRex
             {
                 var ptIndex = chart.HitTestBasePointIndex();
                 if (ptIndex < 0) return;
-                hitTestPoint = new iosoChartCtl.HitTestPoint(chart.BaseSeries, ptIndex);
+                hitTestPoint = new lornetroChartCtl.HitTestPoint(chart.BaseSeries, ptIndex);
             }
             try
             {

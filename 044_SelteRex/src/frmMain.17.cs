@@ -1,12 +1,9 @@
 #region using
 
-using IOSOAlgorithms;
 using CalraTo;
 using nmGraphs;
-using nmLog;
 using nmOptimizerLib;
 using nmProjSettings;
-using nmStatistic;
 using nmWinControls;
 using System;
 using System.Collections.Generic;
@@ -18,18 +15,11 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using nmProjInfo;
 using nmParamStudies;
-using nmOptForm;
 using Trace = System.Diagnostics.Trace;
 using Timer = System.Windows.Forms.Timer;
-using v = nmLog.iosoLog;
-using S = IOSOAlgorithms.Settings;
 using nmMUI;
-using nmMUI.nmMUISupport;
-using nmSharedConstants;
-using nmRegMUIConstants;
-using nmProjectInfo;
+using static nmMUI.nmMUISupport;
 using System.Threading;
-using ChartSupport;
 using System.Diagnostics.Contracts;
 using System.Timers;
 
@@ -42,14 +32,14 @@ namespace SelteRex
 #region void chartUnion_DoubleClick(object sender, EventArgs e)
         private void chartUnion_DoubleClick(object sender, EventArgs e)
         {
-            iosoChartCtl chartIosoCtl = chartUnion.Selected;
+            lornetroChartCtl chartIosoCtl = chartUnion.Selected;
 
             if (chartIosoCtl == null)
             {
                 return;
             }
 
-            iosoChartCtl.HitTestPoint targetPoint = null;
+            lornetroChartCtl.HitTestPoint targetPoint = null;
             DataGridView currentGrid = this.CurrentGrid;
 
             var hitTestPointList = chartIosoCtl.HitTestPoints();
@@ -97,14 +87,14 @@ namespace SelteRex
                         // among the selected output columns, then by algorithm name. A missing
                         // entry throws, the empty catch swallows it, and trackStates stays null so
                         // the base-point path below runs instead.
-                        iosoResearchExtremaCtl.AlgResult researchResult = this._extremaResearchingResults[iExtrIndex][algName];
+                        lornetroResearchExtremaCtl.AlgResult researchResult = this._extremaResearchingResults[iExtrIndex][algName];
 
                         // point tags are one-based line indexes
                         int extrLineIndex = ( int )targetPoint.Point.Tag - 1;
 
                         // The point's extremum-type custom property picks the Min or Max list. Any
                         // value other than the Min marker is treated as Max.
-                        iosoResearchExtremaCtl.CalcPoint clickedPoint = (csPointCustomProp_ExtremumType_Min == targetPoint.Point.GetCustomProperty(csPointCustomProp_ExtremumType))
+                        lornetroResearchExtremaCtl.CalcPoint clickedPoint = (csPointCustomProp_ExtremumType_Min == targetPoint.Point.GetCustomProperty(csPointCustomProp_ExtremumType))
                             ? researchResult.Min[extrLineIndex] : researchResult.Max[extrLineIndex];
 
                         trackStates = GetTrackStates(clickedPoint);
@@ -166,8 +156,8 @@ namespace SelteRex
 
                     // Jumping to a clicked point only makes sense as a dependency plot, so
                     // base-points mode is switched to range-split first.
-                    if (ChartMode == iosoChartCtl.ChartFillingModes.BasePoints)
-                        ChartMode = iosoChartCtl.ChartFillingModes.RangeSplit;
+                    if (ChartMode == lornetroChartCtl.ChartFillingModes.BasePoints)
+                        ChartMode = lornetroChartCtl.ChartFillingModes.RangeSplit;
 
                     // Unless exactly one track is already free to vary, the tracks are re-checked
                     // before the clicked values are applied.
@@ -217,8 +207,8 @@ namespace SelteRex
         {
             try
             {
-                iosoChartCtl chartCtl = (iosoChartCtl)sender;
-                if (chartCtl.Settings.InterpolationLineStyle != iosoChartCtl.ChartFillingModes.BasePoints)
+                lornetroChartCtl chartCtl = (lornetroChartCtl)sender;
+                if (chartCtl.Settings.InterpolationLineStyle != lornetroChartCtl.ChartFillingModes.BasePoints)
                     return; // need not elastic lines
 
                 if (chartCtl.BaseSeries.Points.Count == 0)
@@ -301,7 +291,7 @@ namespace SelteRex
         private bool chartUnion_OnPaintError(object sender, PaintEventArgs e, Exception exc)
         {
             // There is the case when DrawLine exception occures
-            iosoChartCtl chartCtl = (iosoChartCtl)sender;
+            lornetroChartCtl chartCtl = (lornetroChartCtl)sender;
             e.Graphics.FillRectangle(Brushes.White, chartCtl.ClientRectangle);
 
             using (Font font = new Font(chartCtl.Font, FontStyle.Bold))
@@ -497,7 +487,7 @@ namespace SelteRex
                         chartUnion.Selected.Settings.ParamIndexX = cmbParamX_SelectedGlobalParamIndex;
                         // In range-split mode with auto-check enabled, the parameter newly chosen
                         // for the axis is made the variable one.
-                        if (iosoChartCtl.ChartFillingModes.RangeSplit == chartUnion.Selected.Settings.InterpolationLineStyle && tsAutoCheckDependencyParams.Checked)
+                        if (lornetroChartCtl.ChartFillingModes.RangeSplit == chartUnion.Selected.Settings.InterpolationLineStyle && tsAutoCheckDependencyParams.Checked)
                             ResetCheckedParams(chartUnion.Selected.Settings.ParamIndexX);
                     }
                     else 
@@ -505,7 +495,7 @@ namespace SelteRex
                         {
                             cmbParamIfCalcErrrorColumn(cmbParamY, cmbParamX);
                             chartUnion.Selected.Settings.ParamIndexY = cmbParamY_SelectedGlobalParamIndex;
-                            if (iosoChartCtl.ChartFillingModes.RangeSplit == chartUnion.Selected.Settings.InterpolationLineStyle && tsAutoCheckDependencyParams.Checked)
+                            if (lornetroChartCtl.ChartFillingModes.RangeSplit == chartUnion.Selected.Settings.InterpolationLineStyle && tsAutoCheckDependencyParams.Checked)
                                 ResetCheckedParams(chartUnion.Selected.Settings.ParamIndexY);
                         }
                 }
@@ -613,7 +603,7 @@ namespace SelteRex
 
                 if (cbx.Name.IndexOf(prefix_colParamIn) > 0)
                 {
-                    iosoTrackCtl track = GetTrack(cbx);
+                    lornetroTrackCtl track = GetTrack(cbx);
                     track.Enabled = cbx.Checked;
                     int countTracks;
                     int countUncheckedTracks;
@@ -627,9 +617,9 @@ namespace SelteRex
 
                         foreach (Control ctrl in pnlTracks.Controls)
                         {
-                            if (ctrl is iosoTrackCtl)
+                            if (ctrl is lornetroTrackCtl)
                             {
-                                track = (iosoTrackCtl)ctrl;
+                                track = (lornetroTrackCtl)ctrl;
                                 if (track.Enabled)
                                     track.Checked = false;
                             }
@@ -680,7 +670,7 @@ namespace SelteRex
                 return;
 
             chartUnion.Selected.ZoomReset();
-            chartUnion.Selected.Settings.AutoAxisesMode = (iosoChartCtl.AutoAxisesModes)cmbAutoAxises.SelectedIndex;
+            chartUnion.Selected.Settings.AutoAxisesMode = (lornetroChartCtl.AutoAxisesModes)cmbAutoAxises.SelectedIndex;
 
             DrawInterpolatedData(true, false);
         }
@@ -697,20 +687,20 @@ namespace SelteRex
 
             // Checking a track is refused when it would leave no unchecked track to act as the
             // variable axis.
-            if (((iosoTrackCtl)sender).Checked)
+            if (((lornetroTrackCtl)sender).Checked)
             {
                 if (countUncheckedTracks == 0)
                 {
                     System.Windows.Forms.MessageBox.Show(this, Approximator.TrackChecked_NoVariableParam_Wrn_Msg, Approximator.TrackChecked_NoVariableParam_Wrn_Caption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
-                    ((iosoTrackCtl)sender).Checked = false;
+                    ((lornetroTrackCtl)sender).Checked = false;
                 }
             }
             else
             {
                 // With more than one free track a single dependency curve cannot be drawn, so the
                 // mode falls back to base points.
-                if (countUncheckedTracks > 1 && ChartMode == iosoChartCtl.ChartFillingModes.RangeSplit)
-                    ChartMode = iosoChartCtl.ChartFillingModes.BasePoints;
+                if (countUncheckedTracks > 1 && ChartMode == lornetroChartCtl.ChartFillingModes.RangeSplit)
+                    ChartMode = lornetroChartCtl.ChartFillingModes.BasePoints;
             }
 
             ResetXStepsEnabled(false);
@@ -795,13 +785,13 @@ namespace SelteRex
             }
         }
 
-        private iosoChartCtl.ChartFillingModes ChartMode
+        private lornetroChartCtl.ChartFillingModes ChartMode
         {
             get
             {
                 return rbChartModeDependency.Checked ?
-                    iosoChartCtl.ChartFillingModes.RangeSplit :
-                    iosoChartCtl.ChartFillingModes.BasePoints;
+                    lornetroChartCtl.ChartFillingModes.RangeSplit :
+                    lornetroChartCtl.ChartFillingModes.BasePoints;
             }
 
             set
@@ -811,7 +801,7 @@ namespace SelteRex
                 if (value == ChartMode)
                     return;
 
-                if (iosoChartCtl.ChartFillingModes.RangeSplit == value)
+                if (lornetroChartCtl.ChartFillingModes.RangeSplit == value)
                     rbChartModeDependency.Checked = true;
                 else
                     rbChartModePoints.Checked = true;
@@ -830,7 +820,7 @@ namespace SelteRex
                 }
 
                 // Base-points mode frees all tracks, and range-split mode checks them again.
-                if (ChartMode == iosoChartCtl.ChartFillingModes.BasePoints)
+                if (ChartMode == lornetroChartCtl.ChartFillingModes.BasePoints)
                     UncheckTracks();
                 else
                     CheckTracks();
@@ -842,7 +832,7 @@ namespace SelteRex
 
                 // In range-split mode the sliders are reseeded from the current row before
                 // drawing.
-                if (iosoChartCtl.ChartFillingModes.RangeSplit == ChartMode)
+                if (lornetroChartCtl.ChartFillingModes.RangeSplit == ChartMode)
                     SetTracksValues(CurrentRowIndex, true);
 
                 DrawInterpolatedData(true, false);

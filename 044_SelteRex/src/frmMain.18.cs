@@ -7,14 +7,14 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using Microsoft.Win32;
 using nmGraphs;
-using nmMUI.nmMUISupport;
+using static nmMUI.nmMUISupport;
 using nmOptimizerLib;
 using nmParamStudies;
 using nmWinControls;
-using CalraTo.SelteRexModel;
-using CalraTo.SelteRexModel.Algorithms;
+using static CalraTo.SelteRexModel;
+using static CalraTo.SelteRexModel.Algorithms;
 using nmProjInfo;
-using iosoResearchExtremaCtl;
+using static SelteRex.lornetroResearchExtremaCtl;
 using CalraTo;
 
 namespace SelteRex
@@ -103,7 +103,7 @@ namespace SelteRex
         {
             try
             {
-                foreach (iosoChartCtl c in chartUnion.Charts)
+                foreach (lornetroChartCtl c in chartUnion.Charts)
                 {
                     // The decimal value is truncated to int for every chart.
                     c.Settings.HistoryLineAmount = (int)nudHistoryLineAmount.Value;
@@ -138,7 +138,7 @@ namespace SelteRex
                 _dlgSettings.Groups = AvailableAlgCtlsGroups(d);
                 // The dialog is seeded from the selected chart only, but on OK the values are
                 // written to every chart.
-                iosoChartCtl cc = chartUnion.Selected;
+                lornetroChartCtl cc = chartUnion.Selected;
 
                 _dlgSettings.GeneralPointsBorderColor = cc.Settings.BasePointsProps.General.BorderColor;
                 _dlgSettings.GeneralPointsBorderWidth = cc.Settings.BasePointsProps.General.BorderWidth;
@@ -177,7 +177,7 @@ namespace SelteRex
 
                 ResetVisibleAlgCtls(d);
 
-                foreach (iosoChartCtl c in chartUnion.Charts)
+                foreach (lornetroChartCtl c in chartUnion.Charts)
                 {
                     Series s = BaseSeries(c);
 
@@ -360,7 +360,7 @@ namespace SelteRex
             }
 
             UpdateHeaderCheckboxesAndTracks();
-            InitIosoActiveProject();
+            InitLornetroActiveProject();
             UpdateParamComboBoxes(0, GetInParamColsCount(false, false));
             UpdateGraph(false);
 
@@ -701,7 +701,7 @@ namespace SelteRex
 
             try
             {
-                pi0 = CreateIosoProject(false, false, true, true, false);
+                pi0 = CreateLornetroProject(false, false, true, true, false);
 
                 // The project type is ProtocolOnly while the task is created, then switched to
                 // AllData for the Pareto search.

@@ -1,7 +1,7 @@
 using CalraTo;
 using iosoLog;
 using nmGraphs;
-using nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using nmParamStudies;
 using nmProjInfo;
 using nmProjSettings;
@@ -15,11 +15,9 @@ using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml;
-using Utils;
 using static CalraTo.SelteRexModel;
 using static SelteRex.frmMain;
 using Axis = System.Windows.Forms.DataVisualization.Charting.Axis;
-using Label = System.Windows.Forms.DataVisualization.Charting.Label;
 using Legend = System.Windows.Forms.DataVisualization.Charting.Legend;
 using Series = System.Windows.Forms.DataVisualization.Charting.Series;
 using SeriesChartType = System.Windows.Forms.DataVisualization.Charting.SeriesChartType;
@@ -102,7 +100,7 @@ namespace SelteRex
         private static bool AssertsToLog = true;
         private enum UpdateGuiOnBaseDataChangedModes { NoRedraw = 0, NoPrepare = 1, ForcePrepare = 2 }
         private enum ReinterpolateOnColHeaderCheckedChangedModes { Repproximate = 0, Recalculate = 1, Redraw = 2 }
-        private enum RebuildModelModes { None = 0, Exe = 1, Amdl = 2 }
+        private enum RebuildModelModes { None = 0, Exe = 1, Amdl = 2, New = None, NoCalc = None }
         private delegate bool CheckParamColIs(DataGridViewColumn col);
         private static string CalcErrorTag = "Error";
         private static readonly string EOL = nmDynamicObject.EndOfLine;

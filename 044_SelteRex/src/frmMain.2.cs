@@ -8,20 +8,13 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Windows.Input;
 
-using iosoCrossAll;
 
-using iosoLogger;
 
-using iosoLogger__;
 
-using iosoOptimizer;
 
-using iosoProject.Settings;
 
-using iosoProject.Settings.SpecializedProject.Dialogs;
 
-using CalraTo.SelteRexModel.Algorithms;
-using CalraTo.InterpolationMethods;
+using static CalraTo.SelteRexModel.Algorithms;
 
 using nmGraphs;
 
@@ -42,8 +35,8 @@ namespace SelteRex
             // The chart union is treated as holding exactly six charts.
             for (int i = 0; i < 6; i++)
             {
-                iosoChartCtl chartCtl = chartUnion[i];
-                chartCtl.Settings.InterpolationLineStyle = iosoChartCtl.ChartFillingModes.BasePoints;
+                lornetroChartCtl chartCtl = chartUnion[i];
+                chartCtl.Settings.InterpolationLineStyle = lornetroChartCtl.ChartFillingModes.BasePoints;
                 chartCtl.Settings.ParamIndexX = 0;
                 chartCtl.Settings.ParamIndexY = 0;
                 ReinitChart(chartCtl.Chart);
@@ -138,11 +131,11 @@ namespace SelteRex
             UpdateGraph(false);
         }
 
-        private bool isNudXStepsEnabled(iosoChartCtl.ChartSettings settings)
+        private bool isNudXStepsEnabled(lornetroChartCtl.ChartSettings settings)
         {
             // The step count applies only in RangeSplit mode, and only when neither axis shows a
             // calculation error item.
-            return (iosoChartCtl.ChartFillingModes.RangeSplit == settings.InterpolationLineStyle) && (!IsErrorItemGlobalIndex(settings.ParamIndexX) && !IsErrorItemGlobalIndex(settings.ParamIndexY));
+            return (lornetroChartCtl.ChartFillingModes.RangeSplit == settings.InterpolationLineStyle) && (!IsErrorItemGlobalIndex(settings.ParamIndexX) && !IsErrorItemGlobalIndex(settings.ParamIndexY));
         }
 
         private bool isNudXStepsEnabled()
@@ -150,13 +143,13 @@ namespace SelteRex
             return isNudXStepsEnabled(chartUnion.Selected.Settings);
         }
 
-        private iosoChartCtl.AutoAxisesModes AutoAxisesMode
+        private lornetroChartCtl.AutoAxisesModes AutoAxisesMode
         {
             get
             {
                 // The parametric grid always uses InterpolationResult, whatever the selected chart
                 // is set to.
-                return (dgModel == CurrentGrid) ? chartUnion.Selected.Settings.AutoAxisesMode : iosoChartCtl.AutoAxisesModes.InterpolationResult;
+                return (dgModel == CurrentGrid) ? chartUnion.Selected.Settings.AutoAxisesMode : lornetroChartCtl.AutoAxisesModes.InterpolationResult;
             }
         }
 
@@ -395,7 +388,7 @@ namespace SelteRex
             for (int i = pnlTracks.Controls.Count - 1; i >= 0; i--)
             {
                 Control ctr = pnlTracks.Controls[i];
-                if ((ctr != null) && (ctr is iosoTrackCtl))
+                if ((ctr != null) && (ctr is lornetroTrackCtl))
                     pnlTracks.Controls.RemoveAt(i);
             }
         }
@@ -476,14 +469,14 @@ namespace SelteRex
         {
             // Track events are frozen while the bounds change. The finally block always unfreezes
             // them, even if a column fails.
-            iosoTrackCtl.FreezeEvents(true);
+            lornetroTrackCtl.FreezeEvents(true);
             try
             {
                 foreach (DataGridViewColumn col in CurrentGrid.Columns)
                 {
                     if (IsInParamCol(col))
                     {
-                        iosoTrackCtl track = GetTrack(col);
+                        lornetroTrackCtl track = GetTrack(col);
                         double min, max;
                         CalcColWithExtremaInParamMinMax(col.Index, out min, out max);
                         // A column without finite values gives the range [0, 0]. An infinite or
@@ -509,7 +502,7 @@ namespace SelteRex
             }
             finally
             {
-                iosoTrackCtl.FreezeEvents(false);
+                lornetroTrackCtl.FreezeEvents(false);
             }
         }
 
@@ -517,7 +510,7 @@ namespace SelteRex
         {
             RemoveHeaderCheckboxesAndTracks();
 
-            iosoTrackCtl track = null;
+            lornetroTrackCtl track = null;
 
             DataGridView grid = CurrentGrid;
 
@@ -536,7 +529,7 @@ namespace SelteRex
                     ctl.CheckedChanged += new EventHandler(cbxColHeader_CheckedChanged);
                     if (IsInParamCol(col))
                     {
-                        track = new iosoTrackCtl();
+                        track = new lornetroTrackCtl();
                         track.CheckedChanged += new EventHandler(track_CheckedChanged);
                         track.ValueChanged += new EventHandler(track_ValueChanged);
                         track.Name = GetTrackName(col);
@@ -706,7 +699,7 @@ namespace SelteRex
                             // so the box belongs to an input column, which has a track.
                             if (0 < cbx.Name.IndexOf(prefix_colParamIn))
                             {
-                                iosoTrackCtl track = GetTrack(cbx);
+                                lornetroTrackCtl track = GetTrack(cbx);
                                 if (track.Enabled != cbx.Checked)
                                     track.Enabled = cbx.Checked;
                             }
@@ -843,7 +836,7 @@ namespace SelteRex
                         cbx.Left = (col == colChecked) ? displayRect.Left + (displayRect.Width - cbx.Width) / 2 : displayRect.Left + 2;
                         if (IsInParamCol(col))
                         {
-                            iosoTrackCtl track = GetTrack(col);
+                            lornetroTrackCtl track = GetTrack(col);
                             track.Left = displayRect.Left;
                             track.Visible = cbx.Visible;
                         }

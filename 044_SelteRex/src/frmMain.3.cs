@@ -1,6 +1,4 @@
-using iosoResearchExtremaCtl;
-using iosoShared;
-using IOSO_Snippets;
+using static SelteRex.lornetroResearchExtremaCtl;
 using nmShared;
 using System;
 using System.Collections.Generic;
@@ -275,7 +273,7 @@ namespace SelteRex
                 return BaseSeries(chartUnion.Selected);
             }
         }
-        private static Series BaseSeries(iosoChartCtl chartCtl)
+        private static Series BaseSeries(lornetroChartCtl chartCtl)
         {
             return Utils.Chart.BaseSeries(chartCtl);
         }
@@ -289,7 +287,7 @@ namespace SelteRex
             {
                 for (int i = 0; i < 6; i++)
                 {
-                    iosoChartCtl chartCtl = chartUnion[i];
+                    lornetroChartCtl chartCtl = chartUnion[i];
                     UpdateGraph(chartCtl, chartCtl.Settings.ParamIndexX, chartCtl.Settings.ParamIndexY);
                 }
             }
@@ -303,7 +301,7 @@ namespace SelteRex
         /// and selection series, refills them from the visible checked rows, and then rescales the
         /// axes.
         /// </summary>
-        private void UpdateGraph(iosoChartCtl chartCtl, int paramX, int paramY)
+        private void UpdateGraph(lornetroChartCtl chartCtl, int paramX, int paramY)
         {
             try
             {
@@ -488,7 +486,7 @@ namespace SelteRex
             return -1;
         }
 
-        private int ChartPointIndexFromRowNumber(iosoChartCtl chartCtl, int rowIndex)
+        private int ChartPointIndexFromRowNumber(lornetroChartCtl chartCtl, int rowIndex)
         {
             return Utils.Chart.PointIndexFromCallIndex(chartCtl, RowCallIndex(rowIndex));
         }
@@ -771,7 +769,7 @@ namespace SelteRex
                 // All six linked charts are reset to the same X and Y pair.
                 for (int i = 0; i < 6; i++)
                 {
-                    iosoChartCtl chartCtl = chartUnion[i];
+                    lornetroChartCtl chartCtl = chartUnion[i];
                     chartCtl.Settings.ParamIndexX = selectedGlobalParamIndexX;
                     chartCtl.Settings.ParamIndexY = selectedGlobalParamIndexY;
                 }

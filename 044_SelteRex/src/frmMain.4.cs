@@ -1,8 +1,7 @@
 using iosoLog;
 using CalraTo;
-using nmDebug;
 using nmMUI;
-using nmMUI.nmMUISupport;
+using static nmMUI.nmMUISupport;
 using nmParamStudies;
 using nmProjSettings;
 using System;
@@ -284,24 +283,24 @@ namespace SelteRex
             return res;
         }
 
-        iosoTrackCtl GetTrack(string nameCbx)
+        lornetroTrackCtl GetTrack(string nameCbx)
         {
             Control res = this.pnlTracks.Controls["track_" + nameCbx];
-            iosoTrackCtl track = (iosoTrackCtl)res;
+            lornetroTrackCtl track = (lornetroTrackCtl)res;
             return track;
         }
 
-        iosoTrackCtl GetTrack(DataGridViewColumn col)
+        lornetroTrackCtl GetTrack(DataGridViewColumn col)
         {
             return GetTrack(HeaderCheckBoxName(col.Name));
         }
 
-        iosoTrackCtl GetTrack(int colIndex)
+        lornetroTrackCtl GetTrack(int colIndex)
         {
             return GetTrack(CurrentGrid.Columns[colIndex]);
         }
 
-        iosoTrackCtl GetTrack(CheckBox cbx)
+        lornetroTrackCtl GetTrack(CheckBox cbx)
         {
             return GetTrack(cbx.Name);
         }

@@ -5,13 +5,13 @@ using System.Windows.Forms;
 using System.Threading;
 using nmShared;
 using CalraTo;
-using CalraTo.SelteRexModel;
-using CalraTo.SelteRexModel.Algorithms;
+using static CalraTo.SelteRexModel;
+using static CalraTo.SelteRexModel.Algorithms;
 using nmProjInfo;
 using nmWinControls;
 using System.Collections.Concurrent;
 using nmGraphs;
-using nmMUI.nmMUISupport;
+using static nmMUI.nmMUISupport;
 using nmProjSettings;
 using nmOptimizerLib;
 using System.Drawing;
@@ -184,11 +184,11 @@ namespace SelteRex
             return col;
         }
 
-        private void CollectParamsAndAlgsListsForCalc(lornetroCheckCtl ctlOnly, out DataGridViewColumn col, out Dictionary<int, List<double[]>> algItemsData, out Dictionary<int, List<double[]>> algItemsData2, out List<lornetroCheckCtl> checkCtls, out List<InterpolateItemAlgData> algItems)
+        private void CollectParamsAndAlgsListsForCalc(iosoCheckCtl ctlOnly, out DataGridViewColumn col, out Dictionary<int, List<double[]>> algItemsData, out Dictionary<int, List<double[]>> algItemsData2, out List<iosoCheckCtl> checkCtls, out List<InterpolateItemAlgData> algItems)
         {
             algItemsData = new Dictionary<int, List<double[]>>();
             algItemsData2 = new Dictionary<int, List<double[]>>();
-            checkCtls = new List<lornetroCheckCtl>();
+            checkCtls = new List<iosoCheckCtl>();
 
             #region алгоритмы
 
@@ -209,7 +209,7 @@ namespace SelteRex
             else
             {
                 checkCtls = AlgorithmsControls(true, false);
-                foreach (lornetroCheckCtl algChkCtl in checkCtls)
+                foreach (iosoCheckCtl algChkCtl in checkCtls)
                 {
                     algSelectedNames.Add(AlgName(algChkCtl));
                 }
@@ -231,7 +231,7 @@ namespace SelteRex
             #region заполнение данных
 
             DataGridViewColumn col;
-            List<lornetroCheckCtl> checkCtls;
+            List<iosoCheckCtl> checkCtls;
             List<InterpolateItemAlgData> algItems;
             Dictionary<int, List<double[]>> algItemsData;
             Dictionary<int, List<double[]>> algItemsData2;
@@ -287,7 +287,7 @@ namespace SelteRex
             #region заполнение данных
 
             DataGridViewColumn col;
-            List<lornetroCheckCtl> checkCtls;
+            List<iosoCheckCtl> checkCtls;
             List<InterpolateItemAlgData> algItems;
             Dictionary<int, List<double[]>> algItemsData;
             Dictionary<int, List<double[]>> algItemsData2;
@@ -320,7 +320,7 @@ namespace SelteRex
         }
         private void FillApprColsAndDrawInterpolatedDataInvoke(List<InterpolateItemAlgData> algItems, Dictionary<int, List<double[]>> algItemsData, Dictionary<int, List<double[]>> algItemsData2, ConcurrentDictionary<IAlgorithm, Exception> exceptions, DataGridView grid)
         {
-            lornetroDebug.WriteNewTimePoint("FillApprColsAndDrawInterpolatedDataInvoke. Start", 1);
+            iosoDebug.WriteNewTimePoint("FillApprColsAndDrawInterpolatedDataInvoke. Start", 1);
 
             //NOTE: Этот код обеспечивает заполнение во всех алгоритмах. С Invoke!
 
@@ -353,7 +353,7 @@ namespace SelteRex
 
             DrawInterpolatedDataInvoke(false, false);
 
-            lornetroDebug.WriteNewTimePoint("FillApprColsAndDrawInterpolatedDataInvoke. Finish");
+            iosoDebug.WriteNewTimePoint("FillApprColsAndDrawInterpolatedDataInvoke. Finish");
         }
 
         private void UncheckedParametersVisibilityReset(bool resetColFormats = true)
@@ -399,7 +399,7 @@ namespace SelteRex
                 {
                     // Global parameter indexes list the inputs first and then the outputs. For
                     // example, with 3 inputs, index 4 is output 1.
-                    col = ParamCol(paramIndexX < inParCount ? lornetroDataGridViewColumnType.Input : lornetroDataGridViewColumnType.Output, paramIndexX < inParCount ? paramIndexX : paramIndexX - inParCount);
+                    col = ParamCol(paramIndexX < inParCount ? iosoDataGridViewColumnType.Input : iosoDataGridViewColumnType.Output, paramIndexX < inParCount ? paramIndexX : paramIndexX - inParCount);
                     // A chart pointing at a column that is now hidden falls back to the parameter
                     // currently selected in the combo box.
                     if (col.Visible == false)
@@ -412,7 +412,7 @@ namespace SelteRex
                 #region chart Y col
                 if (paramIndexY >= 0)
                 {
-                    col = ParamCol(paramIndexY < inParCount ? lornetroDataGridViewColumnType.Input : lornetroDataGridViewColumnType.Output, paramIndexY < inParCount ? paramIndexY : paramIndexY - inParCount);
+                    col = ParamCol(paramIndexY < inParCount ? iosoDataGridViewColumnType.Input : iosoDataGridViewColumnType.Output, paramIndexY < inParCount ? paramIndexY : paramIndexY - inParCount);
                     if (col.Visible == false)
                     {
                         ctl.Settings.ParamIndexY = cmbParamY_SelectedGlobalParamIndex;
@@ -478,7 +478,7 @@ namespace SelteRex
 
         private void FillApprColInternal(int selectedParamColIndex, List<double[]> data, List<double[]> data2, IAlgorithm alg, List<int> selectedOutParamColIndexes, DataGridView grid)
         {
-            lornetroDebug.WriteNewTimePoint("FillApprCol. Start");
+            iosoDebug.WriteNewTimePoint("FillApprCol. Start");
 
             try
             {
@@ -488,11 +488,11 @@ namespace SelteRex
                 int paramIndex = ParamIndex(dgModel.Columns[selectedParamColIndex].Name, out isOut);
                 AddToLogAssertIf("FillApprCol - param not found", (paramIndex < 0));
 
-                DataGridViewColumn col = dgModel.Columns[ColParamName(lornetroDataGridViewColumnType.Output, paramIndex, null)];
+                DataGridViewColumn col = dgModel.Columns[ColParamName(iosoDataGridViewColumnType.Output, paramIndex, null)];
 
-                lornetroCheckCtl ctl = FindAlgCtl(alg.Name);
+                iosoCheckCtl ctl = FindAlgCtl(alg.Name);
                 AddToLogAssertIf("FillApprCol. Condition: null != ctl", null == ctl);
-                DataGridViewColumn colAppr = dgModel.Columns[ColParamName(lornetroDataGridViewColumnType.OutputApproximation, paramIndex, ctl.Name)];
+                DataGridViewColumn colAppr = dgModel.Columns[ColParamName(iosoDataGridViewColumnType.OutputApproximation, paramIndex, ctl.Name)];
                 AddToLogAssertIf("FillApprCol: колонка аппроксимации не найдена", null == colAppr);
 
                 AddToLogAssertIf("FillApprCol - только у выходных параметров могут быть доп.колонки аппроксимации.", isOut);
@@ -644,7 +644,7 @@ namespace SelteRex
                 throw ex;
             }
 
-            lornetroDebug.WriteNewTimePoint("FillApprCol. Finish");
+            iosoDebug.WriteNewTimePoint("FillApprCol. Finish");
         }
         #endregion FillApprCol
 
@@ -727,7 +727,7 @@ namespace SelteRex
 
         dlgAlgToPow _dlgToPow;
 
-        private void SetCoeffDeterm(lornetroCheckCtl ctl, IAlgorithm alg)
+        private void SetCoeffDeterm(iosoCheckCtl ctl, IAlgorithm alg)
         {
             if (_ignoreSetCoeffDeterm == true)
                 return;
@@ -781,9 +781,9 @@ namespace SelteRex
             ResetCoeffDeterm(AlgorithmsControls(false, false));
         }
 
-        private void ResetCoeffDeterm(List<lornetroCheckCtl> checkCtls)
+        private void ResetCoeffDeterm(List<iosoCheckCtl> checkCtls)
         {
-            foreach (lornetroCheckCtl ctl in checkCtls)
+            foreach (iosoCheckCtl ctl in checkCtls)
             {
                 if (ctl.Checked)
                 {
@@ -792,7 +792,7 @@ namespace SelteRex
             }
         }
 
-        private void ResetCoeffDeterm(lornetroCheckCtl ctl)
+        private void ResetCoeffDeterm(iosoCheckCtl ctl)
         {
             Point pt = GetCurrentXYParams();
             if (pt.X < 0 || pt.Y < 0)
@@ -856,7 +856,7 @@ namespace SelteRex
             // index below the input count should map to a column.
             for (int i = 0; i < inpColsCount; i++)
             {
-                DataGridViewColumn col = ParamCol(lornetroDataGridViewColumnType.Input, i);
+                DataGridViewColumn col = ParamCol(iosoDataGridViewColumnType.Input, i);
                 if (col == null)
                     throw new Exception("Internal error.");
 

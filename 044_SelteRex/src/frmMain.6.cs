@@ -7,23 +7,17 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 
-using lornetroAlgorithmWithDependency = CalraTo.SelteRexModel.Algorithms.AlgorithWithDependency;
-using Extrema = CalraTo.SelteRexModel.Algorithms.Extrema;
 using lornetroUtils = CalraTo.Utils;
 using lornetroSortedDataListElem = CalraTo.Utils.SortedDataListElem;
-using dlgZedGraph;
 
-using lornetroAlgorithmsData = CalraTo.SelteRexModel.Algorithms.AlgorithmsData;
+using lornetroAlgorithmsData = CalraTo.SelteRexModel.Algorithms;
 using System.IO.Compression;
-using NMParamStudies.Properties;
 using lornetroAlgorithm = CalraTo.SelteRexModel.Algorithms.Algorithm;
 using lornetroBarycentricAlgorithms = CalraTo.SelteRexModel.Algorithms.BarycentricBase;
-using dsTabPage = NMParamStudies.winDesign.cdTabPage;
 
 using lornetroSortedDataList = System.Collections.Generic.List<CalraTo.Utils.SortedDataListElem>;
 using lornetroSortedDataListDictionary =
   System.Collections.Generic.Dictionary<double, System.Collections.Generic.List<CalraTo.Utils.SortedDataListElem>>;
-using lornetroExporter = CalraTo.CustomProgramTypes.LORNETROApproximationTool.ExportData;
 
 using dsWaitAction = nmWinControls.frmCustomProgress.vbWaitAction;
 
@@ -131,7 +125,7 @@ namespace SelteRex
             index, algsXSlave, selectedParamIndexY, selectedParamIndexXSlave, tracks, algsY_asBarycentric,
             additionalFromDlgToPow: true);
 
-          lornetroCheckCtl powAlgCtl = FindAlgCtl(algsY_asBarycentric.Name);
+          iosoCheckCtl powAlgCtl = FindAlgCtl(algsY_asBarycentric.Name);
 
           // Нужно раскраситься как исходный алгоритм
           string seriesToPowName = AlgDlgToPowName(algsY_asBarycentric);
@@ -208,14 +202,14 @@ namespace SelteRex
       InterpolatedDataAlgCollectPoints(chartCtl, selectedParamColIndexX, ndata, reverseAxises, isCalcErrrorColumnX, isCalcErrrorColumnY, xIndex, algsY2, yIndex, yIndex2, tracks, algY, algX2,
         out listX, out listY, out listCallIndex);
 
-      lornetroDebug.WriteNewTimePoint("DrawInterpolatedDataAlg. Before ChartSeriesAllZeroPointsValues_PATCH", 0, false, "   ");
+      iosoDebug.WriteNewTimePoint("DrawInterpolatedDataAlg. Before ChartSeriesAllZeroPointsValues_PATCH", 0, false, "   ");
       ChartSeriesAllZeroPointsValues_PATCH(listX, listY); // Костыль: если все Y-координаты серии нулевые, то их непостижимым образом принимают все нулями и для чего-то отнимают Emin от maxYv
-      lornetroDebug.WriteNewTimePoint("DrawInterpolatedDataAlg. Before DrawInterpolatedDataSeries", 0, false, "   ");
+      iosoDebug.WriteNewTimePoint("DrawInterpolatedDataAlg. Before DrawInterpolatedDataSeries", 0, false, "   ");
 
-      lornetroCheckCtl algCtl = FindAlgCtl(algY.Name);
+      iosoCheckCtl algCtl = FindAlgCtl(algY.Name);
       Series seriesYSeries = DrawInterpolatedDataSeries(chartCtl, algY.Name, listX, listY, listCallIndex, reverseAxises, seriesName, xIndex, yIndex);
 
-      lornetroDebug.WriteNewTimePoint("DrawInterpolatedDataAlg. Finish iteration", 0, false, "   ");
+      iosoDebug.WriteNewTimePoint("DrawInterpolatedDataAlg. Finish iteration", 0, false, "   ");
 
       // Local extrema are computed only when X is not another model output.
       if (yIndex2 < 0) // Если доп. параметр не задействован, то рассчитываются локальные экстремумы
@@ -229,7 +223,7 @@ namespace SelteRex
                                                   List<lornetroTrackCtl> tracks, lornetroAlgorithm algY, lornetroAlgorithm algY2,
                                                   out List<Double> listX, out List<Double> listY, out List<int> listCallIndex)
     {
-      lornetroDebug.WriteNewTimePoint("DrawInterpolatedDataSeries. Before collect data", 0, false, "   ");
+      iosoDebug.WriteNewTimePoint("DrawInterpolatedDataSeries. Before collect data", 0, false, "   ");
 
       listX = new List<double>();
       listY = new List<double>();
@@ -534,10 +528,10 @@ namespace SelteRex
 
       series.BorderWidth = propsLine.Size.Width;
       series.BorderColor = series.Color;
-      lornetroCheckCtl.SetLineBorderStyle(series, propsLine.Type);
+      iosoCheckCtl.SetLineBorderStyle(series, propsLine.Type);
     }
 
-    private void SetSeriesDrawStyle(Series series, double seriesColorAlphaPercent, lornetroCheckCtl checkCtl, lornetroChartCtl.ChartFillingModes interpolationLineStyle)
+    private void SetSeriesDrawStyle(Series series, double seriesColorAlphaPercent, iosoCheckCtl checkCtl, lornetroChartCtl.ChartFillingModes interpolationLineStyle)
     {
       SetSeriesDrawStyle(series, seriesColorAlphaPercent, checkCtl.LinePointProps.Line, checkCtl.LinePointProps.Points, checkCtl.LinePointProps.UsePointsOnLine, interpolationLineStyle);
     }
@@ -547,7 +541,7 @@ namespace SelteRex
       if (String.IsNullOrEmpty(seriesName))
         seriesName = algName;
 
-      lornetroCheckCtl algCtl = FindAlgCtl(algName);
+      iosoCheckCtl algCtl = FindAlgCtl(algName);
 
       List<Series> series = GetAlgSeriesShadowsList(chartCtl, seriesName, chartCtl.Settings.HistoryLineAmount - 1, false);
 
@@ -661,7 +655,7 @@ namespace SelteRex
       return "Pareto_" + seriesAlgName;
     }
 
-    void ClearSeriesHistory(lornetroCheckCtl ctlOnly = null)
+    void ClearSeriesHistory(iosoCheckCtl ctlOnly = null)
     {
       lornetroChartCtl[] charts = chartUnion.Charts;
 
@@ -669,14 +663,14 @@ namespace SelteRex
         ClearSeriesHistory(ctl, ctlOnly);
     }
 
-    void ClearSeriesHistory(lornetroChartCtl chartCtl, lornetroCheckCtl ctlOnly = null)
+    void ClearSeriesHistory(lornetroChartCtl chartCtl, iosoCheckCtl ctlOnly = null)
     {
       if (null == _model || 0 == _model.AlgorithmList.Count)
         return;
 
-      List<lornetroCheckCtl> ctls = null != ctlOnly ? new List<lornetroCheckCtl>(new lornetroCheckCtl[] { ctlOnly }) : AlgorithmsControls(false, false);
+      List<iosoCheckCtl> ctls = null != ctlOnly ? new List<iosoCheckCtl>(new iosoCheckCtl[] { ctlOnly }) : AlgorithmsControls(false, false);
 
-      foreach (lornetroCheckCtl ctl in ctls)
+      foreach (iosoCheckCtl ctl in ctls)
         ClearSeriesHistory(chartCtl, AlgName(ctl));
     }
 

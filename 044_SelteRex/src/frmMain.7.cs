@@ -9,7 +9,7 @@ namespace SelteRex
 {
     public partial class frmMain : Form
     {
-        private void DrawExtremaSeries(iosoChartCtl chartCtl, Series seriesAlg, int xParamIndex, int yParamIndex, bool reverseAxises, iosoCheckCtl checkCtl)
+        private void DrawExtremaSeries(lornetroChartCtl chartCtl, Series seriesAlg, int xParamIndex, int yParamIndex, bool reverseAxises, iosoCheckCtl checkCtl)
         {
             // A negative index means no parameter is selected, so nothing is drawn and any earlier
             // extrema series stays on the chart.
@@ -95,7 +95,7 @@ namespace SelteRex
             catch (Exception) { }
         }
 
-        private void DrawParetoSeries(iosoChartCtl chartCtl, int xParamIndex, int yParamIndex, int yParamIndex2, bool reverseAxises, iosoCheckCtl checkCtl)
+        private void DrawParetoSeries(lornetroChartCtl chartCtl, int xParamIndex, int yParamIndex, int yParamIndex2, bool reverseAxises, iosoCheckCtl checkCtl)
         {
             try
             {
@@ -316,7 +316,7 @@ namespace SelteRex
             UpdateParamComboBoxes(0, colsModel.Count - 1);
             CreateHeaderCheckboxesAndTracks();
             ApprColsReinit(CurrentGrid);
-            InitIosoActiveProject();
+            InitLornetroActiveProject();
             GraphTracksUpdate();
             UpdateGraph(false);
             DrawInterpolatedDataInvoke(false, false);
@@ -361,7 +361,7 @@ namespace SelteRex
             }
             CreateHeaderCheckboxesAndTracks();
             ApprColsReinit(CurrentGrid);
-            InitIosoActiveProject();
+            InitLornetroActiveProject();
             UpdateParamComboBoxes(0, colsModel.Count - 1);
             UpdateGraph(false);
             DrawInterpolatedDataInvoke(false, false);
@@ -556,7 +556,7 @@ namespace SelteRex
         /// A missing node leaves pointProps as it is, and every missing attribute keeps its current
         /// value.
         /// </summary>
-        private void LoadPointsProps(System.Xml.XmlNode xmlNodeParent, string nodeName, iosoChartCtl.PointProperties pointProps)
+        private void LoadPointsProps(System.Xml.XmlNode xmlNodeParent, string nodeName, lornetroChartCtl.PointProperties pointProps)
         {
             var xmlNode = xmlNodeParent.SelectSingleNode(nodeName);
             if (xmlNode == null)
@@ -572,7 +572,7 @@ namespace SelteRex
         /// In this form the border values sit in a child Border node. Missing values fall back to
         /// propsOld, and a missing Border node leaves the border of propsNew as it is.
         /// </summary>
-        private System.Xml.XmlNode LoadPointsProps2(System.Xml.XmlNode xmlNodeLine, string nodePointsName, iosoChartCtl.PointProperties propsOld, iosoChartCtl.PointProperties propsNew)
+        private System.Xml.XmlNode LoadPointsProps2(System.Xml.XmlNode xmlNodeLine, string nodePointsName, lornetroChartCtl.PointProperties propsOld, lornetroChartCtl.PointProperties propsNew)
         {
             var xmlNode = xmlNodeLine.SelectSingleNode(nodePointsName);
             if (xmlNode == null)
@@ -589,7 +589,7 @@ namespace SelteRex
             return xmlNode;
         }
 
-        private void SavePointsProps(System.Xml.XmlNode xmlNodeParent, string nodeName, iosoChartCtl.PointProperties pointProps)
+        private void SavePointsProps(System.Xml.XmlNode xmlNodeParent, string nodeName, lornetroChartCtl.PointProperties pointProps)
         {
             var xmlNode = CalraTo.XmlNodeExtension.AppendNode(xmlNodeParent, nodeName);
             AppendAttributeColor(xmlNode, "BorderColor", pointProps.BorderColor);
@@ -603,7 +603,7 @@ namespace SelteRex
         /// This writes the nested Border form that LoadPointsProps2 reads; SavePointsProps writes
         /// the flat form for LoadPointsProps.
         /// </summary>
-        private System.Xml.XmlNode SavePointsProps2(System.Xml.XmlNode xmlNodeParent, string nodeName, iosoChartCtl.PointProperties pointProps)
+        private System.Xml.XmlNode SavePointsProps2(System.Xml.XmlNode xmlNodeParent, string nodeName, lornetroChartCtl.PointProperties pointProps)
         {
             var xmlNode = CalraTo.XmlNodeExtension.AppendNode(xmlNodeParent, nodeName);
             AppendAttributeColor(xmlNode, "Color", pointProps.Color);
@@ -616,11 +616,6 @@ namespace SelteRex
         }
 
         #region frmMain_Nn
-        /// <summary>
-        /// NoCalc loads models without rebuilding them; the other modes make load errors end the
-        /// program.
-        /// </summary>
-        private enum RebuildModelModes { NoCalc, FromProps, FromFile };
         #endregion
 
     }

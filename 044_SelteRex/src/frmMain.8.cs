@@ -1,15 +1,9 @@
-using iosoChartCtl;
-using iosoCommonCtl;
-using iosoOptimization;
 using CalraTo;
 using static CalraTo.Utils;
 using nmGraphs;
-using nmInitControlsSupport;
-using nmLib;
-using nmMUI.nmMUISupport;
-using nmMUIConst;
-using nmMUILib;
-using nmOptimizer;
+using static nmMUI.nmMUISupport;
+using static nmRegMUIConst.nmMUIConst;
+using static nmOptimizerLib.nmOptimizer;
 using nmParamStudies;
 using nmProjInfo;
 using nmSharedConst;
@@ -216,7 +210,7 @@ namespace SelteRex
             {
                 CreateHeaderCheckboxesAndTracks(columnsToCheck);
                 ApprColsReinit(CurrentGrid);
-                InitIosoActiveProject();
+                InitLornetroActiveProject();
             }
             catch { }
             finally
@@ -281,7 +275,7 @@ namespace SelteRex
             {
                 var nodes = xmlNodeCharts.SelectNodes("Chart");
 
-                chartUnion.ViewMode = (iosoChartUnionCtl.Mode)xmlNodeCharts.GetAttributeInt("ViewMode", 0);
+                chartUnion.ViewMode = (lornetroChartUnionCtl.Mode)xmlNodeCharts.GetAttributeInt("ViewMode", 0);
                 selectedIndex = xmlNodeCharts.GetAttributeInt("SelectedIndex", 0);
                 // Chart-settings events are frozen while the selected chart is restored, so the
                 // controls are not refilled partway through. The full refresh happens once, in
@@ -302,11 +296,11 @@ namespace SelteRex
                     var chartCtl = chartUnion[i];
                     var chartSettings = chartCtl.Settings;
 
-                    chartSettings.AutoAxisesMode = (iosoChartCtl.AutoAxisesModes)node.GetAttributeInt("AutoAxisesMode", (int)chartSettings.AutoAxisesMode);
+                    chartSettings.AutoAxisesMode = (lornetroChartCtl.AutoAxisesModes)node.GetAttributeInt("AutoAxisesMode", (int)chartSettings.AutoAxisesMode);
                     chartSettings.ParamIndexX = node.GetAttributeInt("ParamIndexX", chartSettings.ParamIndexX);
                     chartSettings.ParamIndexY = node.GetAttributeInt("ParamIndexY", chartSettings.ParamIndexY);
                     chartSettings.XSteps = node.GetAttributeInt("XSteps", chartSettings.XSteps);
-                    chartSettings.InterpolationLineStyle = (iosoChartCtl.ChartFillingModes)node.GetAttributeInt("InterpolationLineStyle", (int)chartSettings.InterpolationLineStyle);
+                    chartSettings.InterpolationLineStyle = (lornetroChartCtl.ChartFillingModes)node.GetAttributeInt("InterpolationLineStyle", (int)chartSettings.InterpolationLineStyle);
                     chartSettings.HistoryLineAmount = node.GetAttributeInt("HistoryLineAmount", chartSettings.HistoryLineAmount);
                     var xmlNodeBasePoinsProps = node.SelectSingleNode("BasePointsProps");
                     if (xmlNodeBasePoinsProps != null)
@@ -378,15 +372,15 @@ namespace SelteRex
                 switch (chartUnion.ViewMode)
                 {
                     
-                    case iosoChartUnionCtl.Mode.N1:
+                    case lornetroChartUnionCtl.Mode.N1:
                         tsGraphMode1.Checked = true; break;
-                    case iosoChartUnionCtl.Mode.N2:
+                    case lornetroChartUnionCtl.Mode.N2:
                         tsGraphMode2.Checked = true; break;
-                    case iosoChartUnionCtl.Mode.N3:
+                    case lornetroChartUnionCtl.Mode.N3:
                         tsGraphMode3.Checked = true; break;
-                    case iosoChartUnionCtl.Mode.N4:
+                    case lornetroChartUnionCtl.Mode.N4:
                         tsGraphMode4.Checked = true; break;
-                    case iosoChartUnionCtl.Mode.N6:
+                    case lornetroChartUnionCtl.Mode.N6:
                         tsGraphMode6.Checked = true; break;
                 }
 
@@ -447,14 +441,14 @@ namespace SelteRex
             
             // Track events are frozen while the interpolation is drawn, so that track changes do
             // not set off redraws. The freeze is always released.
-            iosoTrackCtl.FreezeEvents(true);
+            lornetroTrackCtl.FreezeEvents(true);
             try
             {
                 DrawInterpolatedData(false, false);
             }
             finally
             {
-                iosoTrackCtl.FreezeEvents(false);
+                lornetroTrackCtl.FreezeEvents(false);
             }
             ResetToolStripsEnabled();
             UpdateCheckBoxColumnState();

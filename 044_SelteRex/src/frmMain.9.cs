@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using CalraTo;
-using nmParamStudies.Graph;
 namespace SelteRex
 {
     public partial class frmMain : System.Windows.Forms.Form
@@ -29,7 +28,7 @@ namespace SelteRex
                 if (selectedOnly)
                     DrawInterpolatedData(inParamsCount, fixedColsCount, chartUnion.Selected);
                 else
-                    foreach (iosoChartCtl chartCtl in chartUnion.ActiveCharts)
+                    foreach (lornetroChartCtl chartCtl in chartUnion.ActiveCharts)
                         DrawInterpolatedData(inParamsCount, fixedColsCount, chartCtl);
                 return null;
             }
@@ -473,14 +472,14 @@ namespace SelteRex
         /// Sets the axis ranges from the current function alone, or from the combined extent of all
         /// series.
         /// </summary>
-        private void ResetChartAreaMixMax(iosoChartCtl chartCtl)
+        private void ResetChartAreaMixMax(lornetroChartCtl chartCtl)
         {
             try
             {
                 if (chartCtl == null || chartCtl.Chart.Series.Count == 0)
                     return;
                 System.Windows.Forms.DataVisualization.Charting.Axis ax = chartCtl.Chart.ChartAreas[0].AxisX;
-                if (AutoAxisesMode == iosoChartCtl.AutoAxisesModes.CurrentFunction)
+                if (AutoAxisesMode == lornetroChartCtl.AutoAxisesModes.CurrentFunction)
                     ResetChartAreaMixMax(chartCtl.Chart, BaseSeries(chartCtl));
                 else
                 {

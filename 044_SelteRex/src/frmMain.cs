@@ -11,7 +11,7 @@ using iosoLog;
 using nmGraphs;
 using nmProjInfo;
 using System.Security.Cryptography;
-using nmMUI.nmMUISupport;
+using static nmMUI.nmMUISupport;
 using Microsoft.Win32;
 using System.Linq.Expressions;
 
@@ -167,7 +167,7 @@ namespace SelteRex
         {
             _model.Mode = SelteRexModel.Modes.Interactive;
             _rebuildModel = RebuildModelModes.None;
-            _lornetroProjSrcType = LornetroProjSrcTypes.Undefined;
+            _iosoProjSrcType = IosoProjSrcTypes.Undefined;
             bool init_log = true;
             string fileToApprox = null;
             int iModelToBuild = -1;
@@ -187,21 +187,21 @@ namespace SelteRex
                 {
                     _model.Mode = SelteRexModel.Modes.Batch;
                 }
-                else if (String.Compare("-" + lornetroApproximationModelClient.CommandLineArgument_iosoprojparam, cmd, true) == 0 || String.Compare("/" + lornetroApproximationModelClient.CommandLineArgument_iosoprojparam, cmd, true) == 0)
+                else if (String.Compare("-" + iosoApproximationModelClient.CommandLineArgument_iosoprojparam, cmd, true) == 0 || String.Compare("/" + iosoApproximationModelClient.CommandLineArgument_iosoprojparam, cmd, true) == 0)
                 {
-                    _lornetroProjSrcType = LornetroProjSrcTypes.Parametric;
+                    _iosoProjSrcType = IosoProjSrcTypes.Parametric;
                 }
-                else if (String.Compare("-" + lornetroApproximationModelClient.CommandLineArgument_iosoprojtask, cmd, true) == 0 || String.Compare("/" + lornetroApproximationModelClient.CommandLineArgument_iosoprojtask, cmd, true) == 0)
+                else if (String.Compare("-" + iosoApproximationModelClient.CommandLineArgument_iosoprojtask, cmd, true) == 0 || String.Compare("/" + iosoApproximationModelClient.CommandLineArgument_iosoprojtask, cmd, true) == 0)
                 {
-                    _lornetroProjSrcType = LornetroProjSrcTypes.CurrentTask;
+                    _iosoProjSrcType = IosoProjSrcTypes.CurrentTask;
                 }
-                else if (String.Compare("-" + lornetroApproximationModelClient.CommandLineArgument_iosoprojfull, cmd, true) == 0 || String.Compare("/" + lornetroApproximationModelClient.CommandLineArgument_iosoprojfull, cmd, true) == 0)
+                else if (String.Compare("-" + iosoApproximationModelClient.CommandLineArgument_iosoprojfull, cmd, true) == 0 || String.Compare("/" + iosoApproximationModelClient.CommandLineArgument_iosoprojfull, cmd, true) == 0)
                 {
-                    _lornetroProjSrcType = LornetroProjSrcTypes.FullProtocol;
+                    _iosoProjSrcType = IosoProjSrcTypes.FullProtocol;
                 }
-                else if (cmd.Length > lornetroApproximationModelClient.CommandLineArgument_model.Length + 2 && (String.Compare("-" + lornetroApproximationModelClient.CommandLineArgument_model, cmd.Substring(0, lornetroApproximationModelClient.CommandLineArgument_model.Length + 1), true) == 0 || String.Compare("/" + lornetroApproximationModelClient.CommandLineArgument_model, cmd.Substring(0, lornetroApproximationModelClient.CommandLineArgument_model.Length + 1), true) == 0))
+                else if (cmd.Length > iosoApproximationModelClient.CommandLineArgument_model.Length + 2 && (String.Compare("-" + iosoApproximationModelClient.CommandLineArgument_model, cmd.Substring(0, iosoApproximationModelClient.CommandLineArgument_model.Length + 1), true) == 0 || String.Compare("/" + iosoApproximationModelClient.CommandLineArgument_model, cmd.Substring(0, iosoApproximationModelClient.CommandLineArgument_model.Length + 1), true) == 0))
                 {
-                    string value = cmd.Substring(lornetroApproximationModelClient.CommandLineArgument_model.Length + 2);
+                    string value = cmd.Substring(iosoApproximationModelClient.CommandLineArgument_model.Length + 2);
                     // A value that is not a number falls back to -1, the same as when the option
                     // is missing.
                     if (!int.TryParse(value, out iModelToBuild))
@@ -209,11 +209,11 @@ namespace SelteRex
                         iModelToBuild = -1;
                     }
                 }
-                else if (cmd.Length > lornetroApproximationModelClient.CommandLineArgument_logfile.Length + 2 && (String.Compare("-" + lornetroApproximationModelClient.CommandLineArgument_logfile, cmd.Substring(0, lornetroApproximationModelClient.CommandLineArgument_logfile.Length + 1), true) == 0 || String.Compare("/" + lornetroApproximationModelClient.CommandLineArgument_logfile, cmd.Substring(0, lornetroApproximationModelClient.CommandLineArgument_logfile.Length + 1), true) == 0))
+                else if (cmd.Length > iosoApproximationModelClient.CommandLineArgument_logfile.Length + 2 && (String.Compare("-" + iosoApproximationModelClient.CommandLineArgument_logfile, cmd.Substring(0, iosoApproximationModelClient.CommandLineArgument_logfile.Length + 1), true) == 0 || String.Compare("/" + iosoApproximationModelClient.CommandLineArgument_logfile, cmd.Substring(0, iosoApproximationModelClient.CommandLineArgument_logfile.Length + 1), true) == 0))
                 {
                     // Quotes are stripped so a path quoted on the command line is stored without
                     // them. A value that is empty after trimming keeps the earlier log file name.
-                    string value = cmd.Substring(lornetroApproximationModelClient.CommandLineArgument_logfile.Length + 2).Replace("\"","").Replace("'","").Trim();
+                    string value = cmd.Substring(iosoApproximationModelClient.CommandLineArgument_logfile.Length + 2).Replace("\"","").Replace("'","").Trim();
                     if (value.Length > 0)
                     {
                         _model.LogFileName = value;
@@ -267,7 +267,7 @@ namespace SelteRex
             {
                 _sourcePath = fileToApprox;
                 _projInfo = null;
-                _checkedLornetroModels = null;
+                _checkedIosoModels = null;
                 // LoadFromFile can change the mode, so the mode parsed from the command line is
                 // saved and restored around it.
                 SelteRexModel.Modes saveMode = _model.Mode;

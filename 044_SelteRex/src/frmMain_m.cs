@@ -11,7 +11,7 @@ using nmWinControls;
 using CalraTo;
 using nmSharedConst;
 using nmRegMUIConst;
-using nmMUI.nmMUISupport;
+using static nmMUI.nmMUISupport;
 using static nmMUI.nmMUISupport.Approximator;
 
 namespace SelteRex
@@ -300,7 +300,7 @@ namespace SelteRex
             CreateHeaderCheckboxesAndTracks();
             ResetColFormats(dgModel);
             ApprColsReinit(CurrentGrid);
-            InitIosoActiveProject();
+            InitLornetroActiveProject();
             // The grid is enabled only when there are parameter columns beyond the fixed leading
             // ones.
             dgModel.Enabled = dgModel.ColumnCount > GetFixedColsCount();
@@ -481,7 +481,7 @@ namespace SelteRex
                 UpdateHeaderCheckboxesAndTracks();
                 ResetParamApprColsVisible();
                 //
-                iosoTrackCtl.FreezeEvents(true);
+                lornetroTrackCtl.FreezeEvents(true);
                 // The freeze flags are raised while pending messages are pumped, so queued chart
                 // and track events do not redraw during loading. They are then restored to their
                 // earlier values, not simply cleared.
@@ -497,7 +497,7 @@ namespace SelteRex
                 _freezeDrawInterpolatedData = loadingDataFromFile_freezeDrawInterpolatedData_tmp;
                 _freezeChartCtlLineEvents = loadingDataFromFile_freezeChartCtlLineEvents_tmp;
                 _freezeChartSettingsControlsEvents = loadingDataFromFile_freezeChartSettingsControlsEvents_tmp;
-                iosoTrackCtl.FreezeEvents(false);
+                lornetroTrackCtl.FreezeEvents(false);
                 //
                 foreach (SelteRexModel.Algorithms algs in _model.AlgorithmList)
                 {
@@ -518,7 +518,7 @@ namespace SelteRex
                         }
                     }
                 }
-                foreach (iosoChartCtl c in chartUnion.Charts)
+                foreach (lornetroChartCtl c in chartUnion.Charts)
                 {
                     c.UpdateGeneralPointsDrawStyle();
                     c.UpdateSelectedPointDrawStyle();
@@ -675,7 +675,7 @@ namespace SelteRex
         /// <summary>
         /// Nothing is drawn while drawing is frozen, without a chart, or when there are no inputs.
         /// </summary>
-        private void DrawInterpolatedData(int inParamCount, int leftColsCount, iosoChartCtl chartCtl)
+        private void DrawInterpolatedData(int inParamCount, int leftColsCount, lornetroChartCtl chartCtl)
         {
             if (_freezeDrawInterpolatedData) return;
             if (chartCtl == null) return;
@@ -729,7 +729,7 @@ namespace SelteRex
         /// output. When the output is on the X axis, reverseAxises is set. An error item leaves X
         /// at -1 and plots the other axis's output. Two inputs give false.
         /// </summary>
-        private bool DrawInterpolatedData_CorrectParamIndexes(int inParamCount, int leftColsCount, iosoChartCtl chartCtl,
+        private bool DrawInterpolatedData_CorrectParamIndexes(int inParamCount, int leftColsCount, lornetroChartCtl chartCtl,
             out int selectedParamColIndexX, out int selectedParamColIndexY, out bool reverseAxises)
         {
             int selectedItemsParamIndexX_ = chartCtl.Settings.ParamIndexX;

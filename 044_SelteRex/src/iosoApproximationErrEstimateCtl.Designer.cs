@@ -1,4 +1,3 @@
-using progOptimization.Controls;
 
 namespace SelteRex
 {
@@ -20,11 +19,11 @@ namespace SelteRex
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            iosoChartCtl.ChartSettings chartSettings1 = new iosoChartCtl.ChartSettings();
+            lornetroChartCtl.ChartSettings chartSettings1 = new lornetroChartCtl.ChartSettings();
             this.cmbOutParams = new System.Windows.Forms.ComboBox();
-            this.histogram = new iosoFrequencyDiagramCtl();
+            this.histogram = new lornetroFrequencyDiagramCtl();
             this.timer1 = new System.Windows.Forms.Timer(this.components);
-            this.chart = new iosoChartCtl();
+            this.chart = new lornetroChartCtl();
             this.pnlRadioButtons = new System.Windows.Forms.Panel();
             this.rbRelative = new System.Windows.Forms.RadioButton();
             this.rbAbsolute = new System.Windows.Forms.RadioButton();
@@ -61,7 +60,7 @@ namespace SelteRex
             this.histogram.UserMarkToolTip = "";
             this.histogram.UserMarkVisible = true;
             this.histogram.UserMarkXValue = 0D;
-            this.histogram.OnUpdateView += new iosoFrequencyDiagramCtl.OnUpdateViewEventHandler(this.histogram_OnUpdateView);
+            this.histogram.OnUpdateView += new lornetroFrequencyDiagramCtl.OnUpdateViewEventHandler(this.histogram_OnUpdateView);
             // 
             // chart
             // 
@@ -163,9 +162,9 @@ namespace SelteRex
         #endregion
 
         private System.Windows.Forms.ComboBox cmbOutParams;
-        private iosoFrequencyDiagramCtl histogram;
+        private lornetroFrequencyDiagramCtl histogram;
         private System.Windows.Forms.Timer timer1;
-        private iosoChartCtl chart;
+        private lornetroChartCtl chart;
         private System.Windows.Forms.Panel pnlRadioButtons;
         private System.Windows.Forms.RadioButton rbRelative;
         private System.Windows.Forms.RadioButton rbAbsolute;

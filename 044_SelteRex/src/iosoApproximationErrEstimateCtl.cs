@@ -1,8 +1,6 @@
 using CalraTo;
 using nmShared;
 using nmSharedConst;
-using progOptimization.Controls;
-using progOptimization.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -307,7 +305,7 @@ namespace SelteRex
             }
             //
             histogram.SetData(new List<string>() {cmbOutParams.Text },
-                d1, null, 0, iosoFrequencyDiagram.SourceTypes.InputParams2Dim, true, rbAbsolute.Checked);
+                d1, null, 0, lornetroFrequencyDiagram.SourceTypes.InputParams2Dim, true, rbAbsolute.Checked);
             chartArea.AxisX.Interval = (chartArea.AxisX.Maximum - chartArea.AxisX.Minimum) / 6.0;
             chartArea.AxisY.Interval = (chartArea.AxisY.Maximum - chartArea.AxisY.Minimum) / 6.0;
         }
@@ -324,7 +322,7 @@ namespace SelteRex
             UpdateView();
         }
         //
-        private void histogram_OnUpdateView(object sender, int selectedParam, iosoFrequencyDiagram.Limit limitX, iosoFrequencyDiagram.Limit limitY)
+        private void histogram_OnUpdateView(object sender, int selectedParam, lornetroFrequencyDiagram.Limit limitX, lornetroFrequencyDiagram.Limit limitY)
         {   //
             // In relative mode the X limits are widened to at least -0.5..0.5. Absolute mode keeps
             // the computed limits.

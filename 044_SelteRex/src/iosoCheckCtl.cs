@@ -26,7 +26,7 @@ namespace SelteRex
 
 		#region Binding to meaning
 		Boolean	_disableOnUncheck;
-		public iosoChartCtl.ChartFillingModes _chartMode;
+		public lornetroChartCtl.ChartFillingModes _chartMode;
 		#endregion
 
 		private CheckModes _checkMode = CheckModes.Check;
@@ -187,7 +187,7 @@ namespace SelteRex
 				_dlgLineProps.UsePointsOnLine = value;
 				// Markers are hidden only when points are off in RangeSplit mode. In every other
 				// case the marker is set back to PointStyle.
-				if( !value && ChartMode == iosoChartCtl.ChartFillingModes.RangeSplit )
+				if( !value && ChartMode == lornetroChartCtl.ChartFillingModes.RangeSplit )
 					LineSampleSeries.MarkerStyle = MarkerStyle.None;
 				else
 				if( LineSampleSeries.MarkerStyle != PointStyle  )
@@ -291,7 +291,7 @@ namespace SelteRex
             LineSampleSeries.Points.Clear();
 			var ca = chartSampleLine.ChartAreas [LineSampleSeries.ChartArea];
 			var centerY = ca.AxisY.Minimum + (ca.AxisY.Maximum - ca.AxisY.Minimum) / 2;
-			if( _chartMode == iosoChartCtl.ChartFillingModes.PointSplit )
+			if( _chartMode == lornetroChartCtl.ChartFillingModes.PointSplit )
 			{
 				LineSampleSeries.Points.Add( new 
 					System.Windows.Forms.DataVisualization.Charting.DataPoint(
@@ -321,7 +321,7 @@ namespace SelteRex
 		/// Setting the current value does nothing. Writing the public field _chartMode directly
 		/// skips the rebuild.
 		/// </summary>
-		public iosoChartCtl.ChartFillingModes ChartMode
+		public lornetroChartCtl.ChartFillingModes ChartMode
 		{
 			get { return _chartMode;  }
 			set {  

@@ -168,7 +168,7 @@ namespace SelteRex
 
                         iosoCheckCtl ctl = new iosoCheckCtl();
                         ctl.BackColor = item.BackColor;
-                        ctl.ChartMode = iosoChartCtl.ChartFillingModes.BasePoints;
+                        ctl.ChartMode = lornetroChartCtl.ChartFillingModes.BasePoints;
                         ctl.Checked = item.Checked;
                         ctl.CheckMode = iosoCheckCtl.CheckModes.Check;
                         ctl.DisableOnUncheck = false;
@@ -300,7 +300,7 @@ namespace SelteRex
             // ctlCheck5
             // 
             this.ctlCheck5.BackColor = Color.LemonChiffon;
-            this.ctlCheck5.ChartMode = iosoChartCtl.ChartFillingModes.BasePoints;
+            this.ctlCheck5.ChartMode = lornetroChartCtl.ChartFillingModes.BasePoints;
             this.ctlCheck5.Checked = false;
             this.ctlCheck5.CheckMode = iosoCheckCtl.CheckModes.Check;
             this.ctlCheck5.DisableOnUncheck = false;
@@ -336,7 +336,7 @@ namespace SelteRex
             // ctlCheck4
             // 
             this.ctlCheck4.BackColor = Color.LemonChiffon;
-            this.ctlCheck4.ChartMode = iosoChartCtl.ChartFillingModes.BasePoints;
+            this.ctlCheck4.ChartMode = lornetroChartCtl.ChartFillingModes.BasePoints;
             this.ctlCheck4.Checked = false;
             this.ctlCheck4.CheckMode = iosoCheckCtl.CheckModes.Check;
             this.ctlCheck4.DisableOnUncheck = false;
@@ -372,7 +372,7 @@ namespace SelteRex
             // ctlCheck3
             // 
             this.ctlCheck3.BackColor = Color.LemonChiffon;
-            this.ctlCheck3.ChartMode = iosoChartCtl.ChartFillingModes.BasePoints;
+            this.ctlCheck3.ChartMode = lornetroChartCtl.ChartFillingModes.BasePoints;
             this.ctlCheck3.Checked = false;
             this.ctlCheck3.CheckMode = iosoCheckCtl.CheckModes.Check;
             this.ctlCheck3.DisableOnUncheck = false;
@@ -422,7 +422,7 @@ namespace SelteRex
             // ctlCheck2
             // 
             this.ctlCheck2.BackColor = Color.MintCream;
-            this.ctlCheck2.ChartMode = iosoChartCtl.ChartFillingModes.BasePoints;
+            this.ctlCheck2.ChartMode = lornetroChartCtl.ChartFillingModes.BasePoints;
             this.ctlCheck2.Checked = false;
             this.ctlCheck2.CheckMode = iosoCheckCtl.CheckModes.Check;
             this.ctlCheck2.DisableOnUncheck = false;
@@ -458,7 +458,7 @@ namespace SelteRex
             // ctlCheck1
             // 
             this.ctlCheck1.BackColor = Color.MintCream;
-            this.ctlCheck1.ChartMode = iosoChartCtl.ChartFillingModes.BasePoints;
+            this.ctlCheck1.ChartMode = lornetroChartCtl.ChartFillingModes.BasePoints;
             this.ctlCheck1.Checked = false;
             this.ctlCheck1.CheckMode = iosoCheckCtl.CheckModes.Check;
             this.ctlCheck1.DisableOnUncheck = false;

@@ -511,7 +511,7 @@ namespace SelteRex
 				PostPaint(sender, e);
 		}
 
-		public event lornetroChartBaseCtl.EventHandlerOnPaintError OnPaintError;
+		public event iosoChartBaseCtl.EventHandlerOnPaintError OnPaintError;
 
 		bool RaiseOnPaintError(object sender, PaintEventArgs e, Exception exc)
 		{
@@ -885,7 +885,7 @@ namespace SelteRex
             this.graph1_3.HitTestOnClick += new SelteRex.lornetroChartCtl.HitTestOnClickEventHandler(this.charts_HitTestOnClick);
             this.graph1_3.DoubleClick += new System.EventHandler(this.charts_DoubleClick);
             this.graph1_3.PostPaint += new System.EventHandler<System.Windows.Forms.DataVisualization.Charting.ChartPaintEventArgs>(this.charts_PostPaint);
-            this.graph1_3.OnPaintError += new SelteRex.lornetroChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
+            this.graph1_3.OnPaintError += new SelteRex.iosoChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
             this.graph1_3.MouseDown += new System.Windows.Forms.MouseEventHandler(this.graph_MouseDown);
             this.graph1_3.MouseMove += new System.Windows.Forms.MouseEventHandler(this.graph_MouseMove);
             this.graph1_3.MouseUp += new System.Windows.Forms.MouseEventHandler(this.graph_MouseUp);
@@ -915,7 +915,7 @@ namespace SelteRex
             this.graph1_2.HitTestOnClick += new SelteRex.lornetroChartCtl.HitTestOnClickEventHandler(this.charts_HitTestOnClick);
             this.graph1_2.DoubleClick += new System.EventHandler(this.charts_DoubleClick);
             this.graph1_2.PostPaint += new System.EventHandler<System.Windows.Forms.DataVisualization.Charting.ChartPaintEventArgs>(this.charts_PostPaint);
-            this.graph1_2.OnPaintError += new SelteRex.lornetroChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
+            this.graph1_2.OnPaintError += new SelteRex.iosoChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
             this.graph1_2.MouseDown += new System.Windows.Forms.MouseEventHandler(this.graph_MouseDown);
             this.graph1_2.MouseMove += new System.Windows.Forms.MouseEventHandler(this.graph_MouseMove);
             this.graph1_2.MouseUp += new System.Windows.Forms.MouseEventHandler(this.graph_MouseUp);
@@ -945,7 +945,7 @@ namespace SelteRex
             this.graph1_1.HitTestOnClick += new SelteRex.lornetroChartCtl.HitTestOnClickEventHandler(this.charts_HitTestOnClick);
             this.graph1_1.DoubleClick += new System.EventHandler(this.charts_DoubleClick);
             this.graph1_1.PostPaint += new System.EventHandler<System.Windows.Forms.DataVisualization.Charting.ChartPaintEventArgs>(this.charts_PostPaint);
-            this.graph1_1.OnPaintError += new SelteRex.lornetroChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
+            this.graph1_1.OnPaintError += new SelteRex.iosoChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
             this.graph1_1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.graph_MouseDown);
             this.graph1_1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.graph_MouseMove);
             this.graph1_1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.graph_MouseUp);
@@ -990,7 +990,7 @@ namespace SelteRex
             this.graph2_3.HitTestOnClick += new SelteRex.lornetroChartCtl.HitTestOnClickEventHandler(this.charts_HitTestOnClick);
             this.graph2_3.DoubleClick += new System.EventHandler(this.charts_DoubleClick);
             this.graph2_3.PostPaint += new System.EventHandler<System.Windows.Forms.DataVisualization.Charting.ChartPaintEventArgs>(this.charts_PostPaint);
-            this.graph2_3.OnPaintError += new SelteRex.lornetroChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
+            this.graph2_3.OnPaintError += new SelteRex.iosoChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
             this.graph2_3.MouseDown += new System.Windows.Forms.MouseEventHandler(this.graph_MouseDown);
             this.graph2_3.MouseMove += new System.Windows.Forms.MouseEventHandler(this.graph_MouseMove);
             this.graph2_3.MouseUp += new System.Windows.Forms.MouseEventHandler(this.graph_MouseUp);
@@ -1020,7 +1020,7 @@ namespace SelteRex
             this.graph2_2.HitTestOnClick += new SelteRex.lornetroChartCtl.HitTestOnClickEventHandler(this.charts_HitTestOnClick);
             this.graph2_2.DoubleClick += new System.EventHandler(this.charts_DoubleClick);
             this.graph2_2.PostPaint += new System.EventHandler<System.Windows.Forms.DataVisualization.Charting.ChartPaintEventArgs>(this.charts_PostPaint);
-            this.graph2_2.OnPaintError += new SelteRex.lornetroChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
+            this.graph2_2.OnPaintError += new SelteRex.iosoChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
             this.graph2_2.MouseDown += new System.Windows.Forms.MouseEventHandler(this.graph_MouseDown);
             this.graph2_2.MouseMove += new System.Windows.Forms.MouseEventHandler(this.graph_MouseMove);
             this.graph2_2.MouseUp += new System.Windows.Forms.MouseEventHandler(this.graph_MouseUp);
@@ -1050,7 +1050,7 @@ namespace SelteRex
             this.graph2_1.HitTestOnClick += new SelteRex.lornetroChartCtl.HitTestOnClickEventHandler(this.charts_HitTestOnClick);
             this.graph2_1.DoubleClick += new System.EventHandler(this.charts_DoubleClick);
             this.graph2_1.PostPaint += new System.EventHandler<System.Windows.Forms.DataVisualization.Charting.ChartPaintEventArgs>(this.charts_PostPaint);
-            this.graph2_1.OnPaintError += new SelteRex.lornetroChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
+            this.graph2_1.OnPaintError += new SelteRex.iosoChartBaseCtl.EventHandlerOnPaintError(this.charts_OnPaintError);
             this.graph2_1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.graph_MouseDown);
             this.graph2_1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.graph_MouseMove);
             this.graph2_1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.graph_MouseUp);

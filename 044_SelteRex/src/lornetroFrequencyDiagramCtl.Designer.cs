@@ -69,7 +69,7 @@ namespace SelteRex
             Series series4 = new Series();
             DataPoint dataPoint42 = new DataPoint(12.5D, 0D);
             DataPoint dataPoint43 = new DataPoint(12.5D, 10D);
-            this.chart = new lornetroChartBaseCtl();
+            this.chart = new iosoChartBaseCtl();
             ((System.ComponentModel.ISupportInitialize)(this.chart)).BeginInit();
             this.SuspendLayout();
             // 
@@ -302,6 +302,6 @@ namespace SelteRex
 
         #endregion
 
-        private lornetroChartBaseCtl chart;
+        private iosoChartBaseCtl chart;
     }
 }

@@ -39,7 +39,7 @@ namespace SelteRex
             Clear(true);
         }
 
-        public lornetroChartBaseCtl Chart { get { return chart; } }
+        public iosoChartBaseCtl Chart { get { return chart; } }
 
         private void ClearDiagrams(bool full)
         {

@@ -12,7 +12,7 @@ using static CalraTo.SelteRexModel;
 using nmProjSettings;
 using nmSharedConst;
 using nmWinControls;
-using nmMUI.nmMUISupport.Approximator;
+using static nmMUI.nmMUISupport.Approximator;
 
 
 namespace SelteRex
@@ -170,7 +170,7 @@ namespace SelteRex
         {
             InitializeComponent();
             this.InitTextValues();
-            lornetroBorderHelper.Attach(dgMain);
+            iosoBorderHelper.Attach(dgMain);
             ClearData();
 
             if (frmMain.DebugMode)
@@ -1432,7 +1432,7 @@ namespace SelteRex
             try
             {
 
-                lornetroDebug.WriteNewTimePoint("Research.Start: " + (_parallel ? "parallel " : "") + (_noCash ? "noCash" : ""), 0, true, parentPrefix: "   ");
+                iosoDebug.WriteNewTimePoint("Research.Start: " + (_parallel ? "parallel " : "") + (_noCash ? "noCash" : ""), 0, true, parentPrefix: "   ");
                 List<int> inParamVarIndexes;
                 var minInParamVals = GetInParamStartVals(out inParamVarIndexes);
                 var yVals = new List<double>();
@@ -1455,9 +1455,9 @@ namespace SelteRex
                 // scan evaluates each point and its neighbours itself.
                 if (!_noCash)
                 {
-                    lornetroDebug.WriteNewTimePoint("yValsCalc.Start", 0, false, parentPrefix: "   ");
+                    iosoDebug.WriteNewTimePoint("yValsCalc.Start", 0, false, parentPrefix: "   ");
                     yVals = yValsCalc(testCount, inParamVarIndexes, alg, paramMaxPoints, varInParams);
-                    lornetroDebug.WriteNewTimePoint("yValsCalc.Finish", 0, false, parentPrefix: "   ");
+                    iosoDebug.WriteNewTimePoint("yValsCalc.Finish", 0, false, parentPrefix: "   ");
                     if (yVals == null)
                         return;
                 }
@@ -1468,13 +1468,13 @@ namespace SelteRex
                 AlgResult oneAlgResult = new AlgResult(alg);
 
                 frmMain.AddToLog("Research3D.Start");
-                lornetroDebug.WriteNewTimePoint("Research3D.Start", 0, false, parentPrefix: "   ");
+                iosoDebug.WriteNewTimePoint("Research3D.Start", 0, false, parentPrefix: "   ");
                 if (!Research3D(varInParams, paramMaxPoints, _noCash ? null : yVals.ToArray(), cbxUseBorderPoints.Checked, minListStopHere, maxListStopHere, oneAlgResult.Min, oneAlgResult.Max, testCount))
                 {
                     frmMain.AddToLog("Research3D.Break");
                     return;
                 }
-                lornetroDebug.WriteNewTimePoint("Research3D.Finish", 0, false, parentPrefix: "   ");
+                iosoDebug.WriteNewTimePoint("Research3D.Finish", 0, false, parentPrefix: "   ");
                 frmMain.AddToLog("Research3D.Finish");
 
 
@@ -1483,7 +1483,7 @@ namespace SelteRex
                 // FindExtremum also skips refinement for them.
                 if (testCount < 0)
                     RaiseResearched(ExtremaResult);
-                lornetroDebug.WriteNewTimePoint("Research.Finish", 0, false, parentPrefix: "   ");
+                iosoDebug.WriteNewTimePoint("Research.Finish", 0, false, parentPrefix: "   ");
             }
             catch (Exception ex)
             {

@@ -9,7 +9,7 @@ using nmShared;
 
 namespace nmCore
 {
-    public class iosoExternalManagement2 : iosoExternalManagement
+    public partial class iosoExternalManagement2 : iosoExternalManagement
     {
         /// <summary>An external command asks to change the current task.</summary>
         public static event EventHandler_ModifyCurrentTask ModifyCurrentTask;

@@ -18,6 +18,7 @@ namespace nmPrintSupport
 	{
 		posDownRight,
 		posRightDown,
+		AllInNewPage, // The name that nmMain uses: a table that does not fit goes on to new pages (the branch of neither of the two above).
 		PaperOrientation = posDownRight // The names that nmTaskSetting uses.
 	}
 	

@@ -185,6 +185,14 @@ namespace AdvancedDataGridView
             return node;
         }
 
+        public bool Remove(TreeGridNode node)
+        {
+            if (!_list.Contains(node)) return false;
+            node.Hide();
+            _list.Remove(node);
+            return true;
+        }
+
         public void Clear()
         {
             foreach (TreeGridNode node in _list)

@@ -6,9 +6,14 @@
  *  - MathParser: parses and evaluates expressions for real (numbers, pi, e, + - * / ^, comparisons,
  *    and/or, sin ... max); FastParseExpression is the same parser as a plain export.
  *  - StateManager keeps the state it is given; FontCOMHelper reports the ANSI character range.
- *  - Licence classes (nmLicense, RegCodeHelper, DllFuncCallHpr, sigmaLicServerCore, sigmaLicClientCore,
- *    and sigmaTaskGenerator/sigmaNLPacketGenerator that work under a licence) always refuse: their
- *    class factory answers CLASS_E_NOTLICENSED, and RegisterIOSODefender/UnregisterIOSODefender fail.
+ *  - Licence classes (nmLicense, sigmaLicServerCore, sigmaLicClientCore, and sigmaTaskGenerator/
+ *    sigmaNLPacketGenerator that work under a licence) always refuse: their class factory answers
+ *    CLASS_E_NOTLICENSED, and RegisterIOSODefender/UnregisterIOSODefender fail.
+ *  - Activation request only (it grants nothing): DllFuncCallHpr.GetRegInfo in register mode (1) writes
+ *    this machine's hardware description (machine id, host name, processor model) to the given file and
+ *    leaves every limit and licence value at zero/empty; RegCodeHelper.GetProgID/GetRegCode return hashes
+ *    (FNV-1a) of that description. Every other mode of GetRegInfo and ManageNetLicense refuse with
+ *    CLASS_E_NOTLICENSED.
  *  - The network helper class (COMNtwrkHlprClass) is not served here.
  */
 #define _GNU_SOURCE
@@ -18,6 +23,9 @@
 #include <ctype.h>
 #include <math.h>
 #include <locale.h>
+#include <stdio.h>
+#include <unistd.h>
+#include <iconv.h>
 
 typedef int32_t HRESULT;
 typedef uint16_t WCHAR;
@@ -27,6 +35,7 @@ typedef struct { uint32_t d1; uint16_t d2, d3; uint8_t d4[8]; } GUID;
 #define E_NOTIMPL                   ((HRESULT)0x80004001)
 #define E_NOINTERFACE               ((HRESULT)0x80004002)
 #define E_POINTER                   ((HRESULT)0x80004003)
+#define E_FAIL                      ((HRESULT)0x80004005)
 #define E_OUTOFMEMORY               ((HRESULT)0x8007000E)
 #define CLASS_E_NOAGGREGATION       ((HRESULT)0x80040110)
 #define CLASS_E_CLASSNOTAVAILABLE   ((HRESULT)0x80040111)
@@ -43,10 +52,12 @@ static const GUID CLSID_StateManager  = {0x6947C8C9, 0x5CC2, 0x41BC, {0xB8,0x4C,
 static const GUID IID_IStateManager   = {0x808EFF4B, 0xD880, 0x4188, {0xBA,0xAC,0x5B,0xFB,0x35,0x78,0x92,0xB7}};
 static const GUID CLSID_FontCOMHelper = {0x5E461DCD, 0x20AE, 0x4A5E, {0x88,0x66,0x15,0x60,0xBA,0xEC,0xDD,0x8B}};
 static const GUID IID_IFontCOMHelper  = {0x1EA69454, 0xEA01, 0x43FF, {0xB6,0xC1,0x2D,0xEA,0x6C,0xBB,0xF7,0x16}};
+static const GUID CLSID_RegCodeHelper  = {0x965E80B1, 0xF9E5, 0x48CD, {0xAA,0xA4,0x25,0x90,0x68,0xDB,0x13,0xE6}};
+static const GUID IID_IRegCodeHelper   = {0xA0D4C05A, 0x816A, 0x4A25, {0xB2,0xEB,0x26,0xA3,0xC3,0x5C,0x18,0x6E}};
+static const GUID CLSID_DllFuncCallHpr = {0xCFFA50DB, 0xBF3C, 0x4FFC, {0xA4,0x44,0x28,0xF4,0xC0,0x49,0x59,0xEE}};
+static const GUID IID_IDllFuncCallHpr  = {0x673B3067, 0xDE10, 0x4155, {0x90,0x85,0x33,0x0A,0x42,0xD0,0x04,0x3C}};
 static const GUID CLSID_Licensed[] = {
     {0x69AE4EEE, 0x698E, 0x44AB, {0xB3,0xFA,0x06,0x29,0x7A,0xAF,0x7C,0x5A}}, /* nmLicense */
-    {0x965E80B1, 0xF9E5, 0x48CD, {0xAA,0xA4,0x25,0x90,0x68,0xDB,0x13,0xE6}}, /* RegCodeHelper */
-    {0xCFFA50DB, 0xBF3C, 0x4FFC, {0xA4,0x44,0x28,0xF4,0xC0,0x49,0x59,0xEE}}, /* DllFuncCallHpr */
     {0x45622554, 0x5E71, 0x45A6, {0x98,0x99,0x05,0xF2,0x99,0xC8,0xEE,0x5A}}, /* sigmaLicServerCore */
     {0x0ED5E75F, 0x8585, 0x4571, {0xAD,0x9D,0xBB,0xAC,0xE5,0x93,0x84,0x9B}}, /* sigmaLicClientCore */
     {0xDD97322A, 0x64D6, 0x40EB, {0xBA,0x1E,0x0E,0x84,0x73,0x91,0xAB,0x30}}, /* sigmaTaskGenerator */
@@ -308,10 +319,109 @@ static HRESULT fh_GetFontInfo(Object *o, int32_t font, int32_t *first, int32_t *
     return S_OK;
 }
 
+/* This machine's hardware description for an activation request: machine id, host name, processor model. */
+static void describe(char *buf, size_t size)
+{
+    char id[64] = "", host[256] = "", cpu[256] = "", line[512];
+    FILE *f = fopen("/etc/machine-id", "r");
+    if (f) { if (fgets(id, sizeof id, f)) id[strcspn(id, "\n")] = 0; fclose(f); }
+    gethostname(host, sizeof host - 1);
+    if ((f = fopen("/proc/cpuinfo", "r"))) {
+        while (fgets(line, sizeof line, f))
+            if (!strncmp(line, "model name", 10) && strchr(line, ':')) {
+                char *v = strchr(line, ':') + 1;
+                snprintf(cpu, sizeof cpu, "%s", v + (*v == ' '));
+                cpu[strcspn(cpu, "\n")] = 0;
+                break;
+            }
+        fclose(f);
+    }
+    snprintf(buf, size, "MachineId=%s\r\nHostName=%s\r\nCPU=%s\r\n", id, host, cpu);
+}
+
+static uint64_t fnv1a(const char *s, uint64_t h) { while (*s) h = (h ^ (uint8_t)*s++) * 0x100000001B3ULL; return h; }
+
+/* Mono's COM interop takes a System.Array return as an interface pointer: the byte array is made in the
+   runtime that loaded this library (its exported embedding calls) and handed back through its COM wrapper. */
+extern void *mono_domain_get(void), *mono_get_byte_class(void), *mono_get_corlib(void);
+extern void *mono_class_from_name(void *image, const char *name_space, const char *name);
+extern void *mono_class_get_method_from_name(void *klass, const char *name, int param_count);
+extern void *mono_array_new(void *domain, void *eclass, uintptr_t n);
+extern char *mono_array_addr_with_size(void *array, int size, uintptr_t idx);
+extern void *mono_runtime_invoke(void *method, void *obj, void **params, void **exc);
+extern void *mono_object_unbox(void *obj);
+
+static HRESULT byte_array(const uint64_t *data, size_t n, void **ret)
+{
+    void *exc = NULL, *a, *p;
+    if (!ret) return E_POINTER;
+    a = mono_array_new(mono_domain_get(), mono_get_byte_class(), n * sizeof(uint64_t));
+    memcpy(mono_array_addr_with_size(a, 1, 0), data, n * sizeof(uint64_t));
+    p = mono_runtime_invoke(mono_class_get_method_from_name(mono_class_from_name(mono_get_corlib(),
+        "System.Runtime.InteropServices", "Marshal"), "GetIUnknownForObject", 1), NULL, &a, &exc);
+    if (exc || !p) return E_FAIL;
+    *ret = *(void **)mono_object_unbox(p);
+    return S_OK;
+}
+
+/* IRegCodeHelper.GetRegCode(): the request code, a hash of the description (no key of any kind). */
+static HRESULT rc_GetRegCode(Object *o, void **ret)
+{
+    char desc[1024];
+    uint64_t h[2];
+    describe(desc, sizeof desc);
+    h[0] = fnv1a(desc, 0xCBF29CE484222325ULL);
+    h[1] = fnv1a(desc, h[0]);
+    return byte_array(h, 2, ret);
+}
+
+/* IRegCodeHelper.GetProgID(): the hardware id, a hash of the description. */
+static HRESULT rc_GetProgID(Object *o, void **ret)
+{
+    char desc[1024];
+    uint64_t h;
+    describe(desc, sizeof desc);
+    h = fnv1a(desc, 0x84222325CBF29CE4ULL);
+    return byte_array(&h, 1, ret);
+}
+
+/* IDllFuncCallHpr.GetRegInfo(...): register mode (KeyWhatToDo 1) writes the description to IOSODir (a
+   Windows path: '\' as '/'); the registration itself (every other mode) is refused. */
+static HRESULT dh_GetRegInfo(Object *o, int32_t *hWnd, int32_t *key, const WCHAR *dir, int32_t *varMax,
+    int32_t *objMax, int32_t *conMax, int32_t *simMax, int32_t *cpuMax, WCHAR **owner, WCHAR **org,
+    int32_t *ey, int32_t *em, int32_t *ed, int32_t *lang, int32_t *licType, int32_t *licNo, int32_t *tsCode,
+    int32_t *tsy, int32_t *tsm, int32_t *tsd)
+{
+    int32_t *values[] = { varMax, objMax, conMax, simMax, cpuMax, ey, em, ed, licType, licNo, tsCode, tsy, tsm, tsd };
+    WCHAR **texts[] = { owner, org };
+    char desc[1024], path[4096] = "", *in = (char *)dir, *out = path;
+    size_t n = 0, left = sizeof path - 1;
+    if (!key || *key != 1) return CLASS_E_NOTLICENSED;
+    if (dir) while (dir[n]) n++;
+    iconv_t cd = iconv_open("UTF-8", "UTF-16LE");
+    n *= 2;
+    iconv(cd, &in, &n, &out, &left);
+    iconv_close(cd);
+    for (char *c = path; *c; c++) if (*c == '\\') *c = '/';
+    describe(desc, sizeof desc);
+    FILE *f = fopen(path, "wb");
+    if (!f) return E_FAIL;
+    fputs(desc, f);
+    fclose(f);
+    for (size_t i = 0; i < sizeof values / sizeof values[0]; i++) if (values[i]) *values[i] = 0;
+    for (size_t i = 0; i < 2; i++) if (texts[i] && *texts[i]) { ((uint32_t *)*texts[i])[-1] = 0; (*texts[i])[0] = 0; }
+    return S_OK;
+}
+
+/* IDllFuncCallHpr.ManageNetLicense(...): refused. */
+static HRESULT dh_ManageNetLicense(Object *o) { return CLASS_E_NOTLICENSED; }
+
 #define DISPATCH_SLOTS obj_QueryInterface, obj_AddRef, obj_Release, obj_NotImpl, obj_NotImpl, obj_NotImpl, obj_NotImpl
 static void *vtbl_MathParser[] = { DISPATCH_SLOTS, mp_ParseExpression };
 static void *vtbl_StateManager[] = { DISPATCH_SLOTS, sm_SetState };
 static void *vtbl_FontCOMHelper[] = { DISPATCH_SLOTS, fh_GetFontInfo };
+static void *vtbl_RegCodeHelper[] = { DISPATCH_SLOTS, rc_GetRegCode, rc_GetProgID };
+static void *vtbl_DllFuncCallHpr[] = { DISPATCH_SLOTS, dh_GetRegInfo, dh_ManageNetLicense };
 
 /* Class factory: one static factory per served class. */
 typedef struct Factory {
@@ -350,6 +460,8 @@ static void *vtbl_Factory[] = { cf_QueryInterface, cf_AddRef, cf_Release, cf_Cre
 static Factory f_MathParser = { vtbl_Factory, vtbl_MathParser, &IID_IMathParser };
 static Factory f_StateManager = { vtbl_Factory, vtbl_StateManager, &IID_IStateManager };
 static Factory f_FontCOMHelper = { vtbl_Factory, vtbl_FontCOMHelper, &IID_IFontCOMHelper };
+static Factory f_RegCodeHelper = { vtbl_Factory, vtbl_RegCodeHelper, &IID_IRegCodeHelper };
+static Factory f_DllFuncCallHpr = { vtbl_Factory, vtbl_DllFuncCallHpr, &IID_IDllFuncCallHpr };
 static Factory f_Licensed = { vtbl_Factory, NULL, NULL };
 
 /* Standard entry of an in-process COM server. */
@@ -361,6 +473,8 @@ HRESULT DllGetClassObject(const GUID *rclsid, const GUID *riid, void **ppv)
     if (same_guid(rclsid, &CLSID_MathParser)) f = &f_MathParser;
     else if (same_guid(rclsid, &CLSID_StateManager)) f = &f_StateManager;
     else if (same_guid(rclsid, &CLSID_FontCOMHelper)) f = &f_FontCOMHelper;
+    else if (same_guid(rclsid, &CLSID_RegCodeHelper)) f = &f_RegCodeHelper;
+    else if (same_guid(rclsid, &CLSID_DllFuncCallHpr)) f = &f_DllFuncCallHpr;
     else
         for (size_t i = 0; i < sizeof(CLSID_Licensed) / sizeof(CLSID_Licensed[0]); i++)
             if (same_guid(rclsid, &CLSID_Licensed[i])) f = &f_Licensed;

@@ -31,8 +31,8 @@ public class COMNtwrkHlprLibLibTests
     {
         const int CLASS_E_NOTLICENSED = unchecked((int)0x80040112);
         Assert.Equal(CLASS_E_NOTLICENSED, Assert.Throws<COMException>(() => new nmLicenseClass().Init(new byte[] { 1 })).ErrorCode);
-        Assert.Equal(CLASS_E_NOTLICENSED, Assert.Throws<COMException>(() => new RegCodeHelperClass().GetRegCode()).ErrorCode);
-        Assert.Equal(CLASS_E_NOTLICENSED, Assert.Throws<COMException>(() => new DllFuncCallHpr()).ErrorCode);
+        int hWnd = 0, iRetCode = 0;
+        Assert.Equal(CLASS_E_NOTLICENSED, Assert.Throws<COMException>(() => new DllFuncCallHpr().ManageNetLicense(ref hWnd, "", 0, 0, ref iRetCode)).ErrorCode);
         Assert.Equal(CLASS_E_NOTLICENSED, Assert.Throws<COMException>(() => new sigmaLicClientCoreClass()).ErrorCode);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using nmSharedConst;
 using norteNo;
@@ -6,18 +7,33 @@ using Xunit;
 
 public class norteNoTests
 {
-    // The activation request needs the licence engine's registration code: its stand-in refuses, so no
-    // Act_Info_*.act file is written and the refusal is in the RegInfo log.
+    class RegInfoReader : nmRegInfo
+    {
+        public RegInfoReader() : base(null, true, false) { }
+        public void Read(string dir) => GetRegInfo(2, null, "", dir);
+    }
+
+    // Register writes the activation request (request code, then this machine's hardware description) and
+    // grants nothing: reading the registration is still refused and no activation is loaded.
     [Fact]
-    public void RegisterWritesNoRequestFileWhenTheEngineRefuses()
+    public void RegisterWritesTheRequestFileAndGrantsNoLicence()
     {
         string dir = Run.TempDir(), log = Path.Combine(Run.BinDir, nmLogFileName.RegInfo);
         long before = File.Exists(log) ? new FileInfo(log).Length : 0;
+        var reg = new RegInfoReader();
 
-        new nmRegInfo(null, true, false).Register("1.0", Path.Combine(dir, "Reg_Info"));
+        reg.Register("1.0", Path.Combine(dir, "Reg_Info"));
+        reg.Read(dir + "/");
 
-        Assert.Empty(Directory.GetFiles(dir));
-        string text = File.ReadAllText(log);
-        Assert.Contains("GetRegInfo failed 2 (iLRKey1)", text.Substring((int)before));
+        string act = Assert.Single(Directory.GetFiles(dir));
+        Assert.Equal("Act_Info_" + BitConverter.ToString(nmActivationHelper.GenerateProgIDByHWIDUniqCode()) + "_1.0.act", Path.GetFileName(act));
+        string[] lines = File.ReadAllLines(act);
+        Assert.Equal(BitConverter.ToString(nmActivationHelper.GenerateActivationRequestCode()), lines[0]);
+        Assert.Equal("MachineId=" + File.ReadAllText("/etc/machine-id").Trim(), lines[1]);
+        Assert.Equal("HostName=" + Environment.MachineName, lines[2]);
+        string text = File.ReadAllText(log).Substring((int)before);
+        Assert.Contains("End GetRegInfo 1", text);
+        Assert.Contains("GetRegInfo failed (iLRKey2)", text);
+        Assert.False(nmRegInfo.IsActivated());
     }
 }

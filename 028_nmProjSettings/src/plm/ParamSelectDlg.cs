@@ -84,7 +84,7 @@ namespace nmProjSettings.plm
 			// Cleared first so a stale selection stays only if no parameter matches SelectedID.
 			trvMain.SelectedNode = null;
 
-			var rootNode = trvMain.GetRoot();
+			var rootNode = nmTvMainHelper.GetRoot(trvMain);
 
 			foreach (TreeNode tn in rootNode.Nodes)
 			{
@@ -95,7 +95,7 @@ namespace nmProjSettings.plm
 					if (nmTvMainHelper.IsFileDat(fileNode))
 						foreach (TreeNode paramNode in fileNode.Nodes)
 						{
-							if (paramNode.IsParam())
+							if (nmTvMainHelper.IsParam(paramNode))
 							{
 								var param = nmTvMainHelper.ToParamInfo(ProjInfo, paramNode);
 								if (this.SelectedID == param.ID && paramNode != trvMain.SelectedNode)
@@ -129,7 +129,7 @@ namespace nmProjSettings.plm
 				SelectedID = (trvMain.SelectedNode != null && trvMain.SelectedNode.Tag is uint)
 					? (uint)trvMain.SelectedNode.Tag : 0;
 				// OK stays disabled unless a parameter node is selected.
-				pbOk.Enabled = trvMain.SelectedNode.IsParam();
+				pbOk.Enabled = nmTvMainHelper.IsParam(trvMain.SelectedNode);
 
 			}
 			catch (Exception exc)
@@ -150,7 +150,7 @@ namespace nmProjSettings.plm
 			if (trvMain.SelectedNode != null)
 				if (e.X > treeNode.Bounds.X)
 					if (e.X < treeNode.Bounds.Right
-						&& trvMain.SelectedNode.IsParam())
+						&& nmTvMainHelper.IsParam(trvMain.SelectedNode))
 						this.DialogResult = System.Windows.Forms.DialogResult.OK;
 
 		}

@@ -249,7 +249,7 @@ namespace SolvaTra
             {//только что создали новый проект
                 //занести в модельку данные временного модуля - главного вызова
                 //отобразить только строку главного вызова
-                nmCalcInfo ii=new nmCalcInfo{ iModelID = 0, sModelName = "Все модели", CalcMode = nmModelModeStatus.Suspend };
+                nmCalcInfo ii=new nmCalcInfo{ iModelID = 0, sModelName = "Все модели", CalcMode = nmModelModeStatus.mcmWaiting };
                 // This row's ItemTag has no PreviewLabel, so code that touches labels must skip ID
                 // 0.
                 var lvi = new ListViewItem(ii.sModelName) { Tag = new ItemTag { calcInfo = ii } };
@@ -262,7 +262,7 @@ namespace SolvaTra
                 iModelID = modelID,
                 sModelName = modelName,
                 iHandler = iMaxTimeCalcLimit,
-                CalcMode = nmModelModeStatus.Suspend,
+                CalcMode = nmModelModeStatus.mcmWaiting,
                 Tag = 0,
                 iTimeRunLimit = iMaxTimeCalcLimit,
                 dblTimeCurRun = 0,
@@ -338,7 +338,7 @@ namespace SolvaTra
             UpdateSubItem(item, ColIndexes.Status, CalcStatusHelper.GetStrStatus(mdlInfo.CalcMode));
 
             TimeSpan tempSpan = new TimeSpan(0);
-            if (mdlInfo.CalcMode == nmModelModeStatus.Run)
+            if (mdlInfo.CalcMode == nmModelModeStatus.mcmRunning)
             {
 
                 tempSpan = new TimeSpan(0, 0, (int)mdlInfo.dblTimeCurRun);
@@ -373,7 +373,7 @@ namespace SolvaTra
             tempSpan = new TimeSpan(0, 0,
                 (int)(isAll
                     ? mdlInfo.dblTimeFrmFrstRun
-                    : mdlInfo.dblTimeFrmFrstRun + (mdlInfo.CalcMode == nmModelModeStatus.Run
+                    : mdlInfo.dblTimeFrmFrstRun + (mdlInfo.CalcMode == nmModelModeStatus.mcmRunning
                           ? mdlInfo.dblTimeCurRun
                           : 0)));
             UpdateSubItem(item, ColIndexes.SumDuration, tempSpan.ToString());
@@ -449,7 +449,7 @@ namespace SolvaTra
                     }
                     else
                     {
-                        if (mdlInfo.CalcMode == nmModelModeStatus.Run)
+                        if (mdlInfo.CalcMode == nmModelModeStatus.mcmRunning)
                         {
                             mdlInfo.dblTimeCurRun += seconds;
                             // Listeners get milliseconds, so 12.4 s is reported as 12400.
@@ -529,7 +529,7 @@ namespace SolvaTra
                     var mdlInfo = itemTag.calcInfo;
                     if (mdlInfo.iModelID == 0)
                     {
-                        mdlInfo.CalcMode = nmModelModeStatus.Run;
+                        mdlInfo.CalcMode = nmModelModeStatus.mcmRunning;
                         mdlInfo.dblTimeFrmFrstRun = 0;
                         FillItem(item);
                     }
@@ -552,7 +552,7 @@ namespace SolvaTra
             var lvi = CallInfoItem;
             if (lvi == null)
                 return;
-            ((ItemTag)CallInfoItem.Tag).calcInfo.CalcMode = calculationFinished ? nmModelModeStatus.Stop : nmModelModeStatus.Suspend;
+            ((ItemTag)CallInfoItem.Tag).calcInfo.CalcMode = calculationFinished ? nmModelModeStatus.mcmShutdown : nmModelModeStatus.mcmWaiting;
             FillItem(lvi);
         }
 
@@ -578,7 +578,7 @@ namespace SolvaTra
         {
             var item = FindItemByModelID(modelId);
             // An unknown ID reports Suspend.
-            return item == null ? nmModelModeStatus.Suspend : ((ItemTag) item.Tag).calcInfo.CalcMode;
+            return item == null ? nmModelModeStatus.mcmWaiting : ((ItemTag) item.Tag).calcInfo.CalcMode;
         }
 
         public void UpdateModelStatus(long iModelID, nmModelModeStatus mmsNewStatus, object additionalInfo = null)
@@ -594,19 +594,19 @@ namespace SolvaTra
                 // Statuses not listed below are ignored after the metric update.
                 switch (mmsNewStatus)
                 {
-                    case nmModelModeStatus.Run:
+                    case nmModelModeStatus.mcmRunning:
                         this.UpdtModelStatusToRun(curItem);
                         break;
-                    case nmModelModeStatus.Stop:
+                    case nmModelModeStatus.mcmShutdown:
                         this.UpdtModelStatusToStopped(curItem);
                         break;
-                    case nmModelModeStatus.Suspend:
+                    case nmModelModeStatus.mcmWaiting:
                         this.UpdtModelStatusToWait(curItem);
                         break;
-                    case nmModelModeStatus.ResultsCopy:
+                    case nmModelModeStatus.mcmResultsCopy:
                         this.UpdtModelStatusToResultsCopy(curItem);
                         break;
-                    case nmModelModeStatus.WaitForReconnect:
+                    case nmModelModeStatus.mcmWaitReconnect:
                         // For WaitForReconnect, additionalInfo must be a boxed int error code;
                         // null or any other type throws on the cast.
                         this.UpdtModelStatusToWaitReconnect(curItem, (int) additionalInfo);
@@ -665,8 +665,8 @@ namespace SolvaTra
             // call handlers.
             if (mdlInfo.iModelID != 0) //если это не строка главного вызова
             {
-                if (mdlInfo.CalcMode == nmModelModeStatus.Stop) return;
-                mdlInfo.CalcMode = nmModelModeStatus.Stop;
+                if (mdlInfo.CalcMode == nmModelModeStatus.mcmShutdown) return;
+                mdlInfo.CalcMode = nmModelModeStatus.mcmShutdown;
                 mdlInfo.Tag = 0;
                 mdlInfo.dblTimeLastRun = mdlInfo.nmi.CalculationLastTime = mdlInfo.dblTimeCurRun;
                 // Stop adds the finished run to the running total. For example, a total of 100 s
@@ -689,8 +689,8 @@ namespace SolvaTra
             
             if (mdlInfo.iModelID != 0) //если это не строка главного вызова
             {
-                if (mdlInfo.CalcMode == nmModelModeStatus.Suspend) return;
-                mdlInfo.CalcMode = nmModelModeStatus.Suspend;
+                if (mdlInfo.CalcMode == nmModelModeStatus.mcmWaiting) return;
+                mdlInfo.CalcMode = nmModelModeStatus.mcmWaiting;
                 mdlInfo.Tag = 0;
                 // Unlike Stop, suspending records the run as the previous time but does not add it
                 // to the total.
@@ -710,7 +710,7 @@ namespace SolvaTra
 
             if (mdlInfo.iModelID != 0) //если это не строка главного вызова
             {
-                mdlInfo.CalcMode = nmModelModeStatus.Run;
+                mdlInfo.CalcMode = nmModelModeStatus.mcmRunning;
                 mdlInfo.Tag = 0;
                 // The run being replaced becomes the previous time before the counter restarts.
                 // There is no early return, so Run on a model that is already running also
@@ -734,7 +734,7 @@ namespace SolvaTra
             {
                 // Unlike Run, Stop and Suspend, this also applies to the summary row, and run
                 // times are left unchanged.
-                mdlInfo.CalcMode = nmModelModeStatus.ResultsCopy;
+                mdlInfo.CalcMode = nmModelModeStatus.mcmResultsCopy;
                 mdlInfo.Tag = 0;
             }
             itemTag.calcInfo = mdlInfo;
@@ -753,11 +753,11 @@ namespace SolvaTra
             {
                 // The same status repeated with the same error code changes nothing, and the list
                 // is not refreshed.
-                if (mdlInfo.CalcMode == nmModelModeStatus.WaitForReconnect && 
+                if (mdlInfo.CalcMode == nmModelModeStatus.mcmWaitReconnect && 
                     mdlInfo.Tag != null && (int)mdlInfo.Tag == errCode) 
                         return;
                 // Like ResultsCopy, this applies to the summary row as well.
-                mdlInfo.CalcMode = nmModelModeStatus.WaitForReconnect;
+                mdlInfo.CalcMode = nmModelModeStatus.mcmWaitReconnect;
                 mdlInfo.Tag = errCode;
 
             }
@@ -795,7 +795,7 @@ namespace SolvaTra
                 new XAttribute("timeLimit", (int)mdlInfo.iTimeRunLimit > -1
                             ? new TimeSpan(0, 0, (int) mdlInfo.iTimeRunLimit).ToString()
                             : ""),
-                new XAttribute("timeCurRun", mdlInfo.CalcMode == nmModelModeStatus.Run
+                new XAttribute("timeCurRun", mdlInfo.CalcMode == nmModelModeStatus.mcmRunning
                             ? new TimeSpan(0, 0, (int) mdlInfo.dblTimeCurRun).ToString()
                             : ""),
                 new XAttribute("timeLastRun", new TimeSpan(0, 0, (int)mdlInfo.dblTimeLastRun).ToString()),
@@ -811,7 +811,7 @@ namespace SolvaTra
             if (lvi == null)
                 return;
             var itemTag = (ItemTag) lvi.Tag;
-            itemTag.calcInfo.CalcMode = nmModelModeStatus.Run;
+            itemTag.calcInfo.CalcMode = nmModelModeStatus.mcmRunning;
             // A new call restarts the summary row's counter from zero.
             itemTag.calcInfo.dblTimeCurRun = 0;
             FillItem(lvi);
@@ -823,7 +823,7 @@ namespace SolvaTra
             if (lvi == null)
                 return;
             var itemTag = (ItemTag) lvi.Tag;
-            itemTag.calcInfo.CalcMode = nmModelModeStatus.Suspend;
+            itemTag.calcInfo.CalcMode = nmModelModeStatus.mcmWaiting;
             // The finished call's duration becomes the summary row's previous time.
             itemTag.calcInfo.dblTimeLastRun = itemTag.calcInfo.dblTimeCurRun;
             FillItem(lvi);
@@ -834,7 +834,7 @@ namespace SolvaTra
             var lvi = CallInfoItem;
             if (lvi == null)
                 return;
-            ((ItemTag)lvi.Tag).calcInfo.CalcMode = nmModelModeStatus.Stop;
+            ((ItemTag)lvi.Tag).calcInfo.CalcMode = nmModelModeStatus.mcmShutdown;
             FillItem(lvi);
         }
 

@@ -138,9 +138,9 @@ namespace SolvaTra
         private void ReinitConnectionTestImage()
         {
             pbConnectionsTest.ImageIndex = nmProjInfoCls.ConnectionStatus ==
-                                           nmProjInfoCls.ConnectionStatusTypes.NotChecked
+                                           nmProjInfoCls.ConnectionStatusTypes.Untested
                 ? 0
-                : nmProjInfoCls.ConnectionStatus == nmProjInfoCls.ConnectionStatusTypes.Failure
+                : nmProjInfoCls.ConnectionStatus == nmProjInfoCls.ConnectionStatusTypes.Fail
                     ? 2
                     : 1;
         }
@@ -1165,9 +1165,9 @@ namespace SolvaTra
         {
             // The Selective view shows neither info group and is handled like the point views
             // elsewhere, because isOptimGUI is false for it.
-            gbTaskInfo.Visible = StatusShowUiType.Manual == uiType || StatusShowUiType.Task == uiType;
-            gbParamInfo.Visible = StatusShowUiType.Params == uiType;
-            var isResidentCalculationMode = m_ProjInfo.Type == nmProjDataExchangeType.Resident;
+            gbTaskInfo.Visible = StatusShowUiType.OptimManual == uiType || StatusShowUiType.OptimAuto == uiType;
+            gbParamInfo.Visible = StatusShowUiType.Parametric == uiType;
+            var isResidentCalculationMode = m_ProjInfo.Type == nmProjDataExchangeType.OPTIMAWEB;
             cbGetCalcedResult.Visible = isResidentCalculationMode;
 
             pbTerm.Visible = isResidentCalculationMode;
@@ -1197,7 +1197,7 @@ namespace SolvaTra
             get
             {
                 return
-                    StatusShowUiType.Manual == m_enmStatusShowUiType;
+                    StatusShowUiType.OptimManual == m_enmStatusShowUiType;
             }
         }
 
@@ -1206,7 +1206,7 @@ namespace SolvaTra
             get
             {
                 return
-                    StatusShowUiType.Params == m_enmStatusShowUiType;
+                    StatusShowUiType.Parametric == m_enmStatusShowUiType;
             }
         }
 
@@ -1215,7 +1215,7 @@ namespace SolvaTra
             get
             {
                 return
-                    StatusShowUiType.Task == m_enmStatusShowUiType;
+                    StatusShowUiType.OptimAuto == m_enmStatusShowUiType;
             }
         }
 
@@ -1324,7 +1324,7 @@ namespace SolvaTra
         private void pbShowCalcNodesStatInfoInit()
         {
             // The second argument is true for every view except Params.
-            pbShowCalcNodesStatInfo.Init(m_ProjInfo, !(m_enmStatusShowUiType == StatusShowUiType.Params),
+            pbShowCalcNodesStatInfo.Init(m_ProjInfo, !(m_enmStatusShowUiType == StatusShowUiType.Parametric),
                 CurrentCallIndex);
         }
 
@@ -1376,7 +1376,7 @@ namespace SolvaTra
             // not a snapshot. Other views are always enabled, and m_ProjInfo is only dereferenced
             // in the Params case.
             pbCalcControl.Enabled =
-                uiType != StatusShowUiType.Params ||
+                uiType != StatusShowUiType.Parametric ||
                 (m_ProjInfo.ParamStudioProtocol.Count > 0 && !m_ProjInfo.IsSnapshotProject);
         }
 

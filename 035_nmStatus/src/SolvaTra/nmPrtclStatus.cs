@@ -355,13 +355,13 @@ namespace SolvaTra
                 {
                     // Only the first model's files are touched. This rewrites the project's own
                     // format settings to decimal with 10 digits, not just the display.
-                    if (nmpiProj != null && nmProjDataExchangeType.nmMANY_TO_MANY == nmpiProj.Type)
+                    if (nmpiProj != null && nmProjDataExchangeType.OPTIMAWEB == nmpiProj.Type)
                     {// установить формат точности фукций входных и выходных файлов параметров
                         foreach (nmDataFileInfo dfInfo in nmpiProj.Models[0].InFiles)
                         {
                             foreach (nmFileParamInfo fpInfo in dfInfo.Params)
                             {
-                                fpInfo.Format.FormatType = nmFileParamFormatType.FORMAT_TYPE_DECIMAL;
+                                fpInfo.Format.FormatType = nmFileParamFormatType.Float;
                                 fpInfo.Format.Precision = 10;
                             }
                         }
@@ -370,7 +370,7 @@ namespace SolvaTra
                         {
                             foreach (nmFileParamInfo fpInfo in dfInfo.Params)
                             {
-                                fpInfo.Format.FormatType = nmFileParamFormatType.FORMAT_TYPE_DECIMAL;
+                                fpInfo.Format.FormatType = nmFileParamFormatType.Float;
                                 fpInfo.Format.Precision = 10;
                             }
                         }
@@ -596,7 +596,7 @@ namespace SolvaTra
             for (int i = firstRecommendedPointRowIndex + 1; i < this.grdsProtocol.InParamsGrid.RowCount; i += 2)
             {
                 nmProtocolPoint rowPoint = new nmProtocolPoint();
-                rowPoint.CalcDateTime = default(DateTime).NowUTC();
+                rowPoint.CalcDateTime = nmSharedConst.DateTimeExtension.NowUTC(default(DateTime));
                 rowPoint.InParams = new object[colCountIn - 1];
                 for (int j = 1; j < colCountIn; ++j)
                 {

@@ -42,26 +42,26 @@ namespace nmStatus
             Color fore_color = Color.DimGray;
             string category_str = "";
 
-            if( _category == MessageCategory.mctNotify )
+            if( _category == MessageCategory.Information )
             {
                 category_str = nmMUI.nmMUISupportForm.nmStatus_MessageType_notification;
             }
-            else if( _category == MessageCategory.mctError )
+            else if( _category == MessageCategory.Error )
             {
                 category_str = nmMUI.nmMUISupportForm.nmStatus_MessageType_error;
                 color = Color.MistyRose;
             }
-            else if( _category == MessageCategory.mctWarning )
+            else if( _category == MessageCategory.Warning )
             {
                 category_str = nmMUI.nmMUISupportForm.nmStatus_MessageType_warning;
                 color = Color.Moccasin;
             }
-            else if( _category == MessageCategory.mctCritical )
+            else if( _category == MessageCategory.CriticalError )
             {
                 category_str = nmMUI.nmMUISupportForm.nmStatus_MessageType_critical;
                 color = Color.LightPink;
             }
-            else if( _category == MessageCategory.mctStop )
+            else if( _category == MessageCategory.Stop )
             {
                 category_str = nmMUI.nmMUISupportForm.nmStatus_MessageType_stop;
                 color = Color.LightGreen;
@@ -80,7 +80,7 @@ namespace nmStatus
             lvi.SubItems.Add( _timestamp.ToString() );
 
             // Any type other than common or stdout is labelled "stderror".
-            string type_str = _type == JournalType.jtCommon ? nmMUI.nmMUISupportForm.nmStatus_LogType_common : _type == JournalType.jtStdout ? "stdout" : "stderror";
+            string type_str = _type == JournalType.General ? nmMUI.nmMUISupportForm.nmStatus_LogType_common : _type == JournalType.StdOut ? "stdout" : "stderror";
             lvi.SubItems.Add( type_str );
 
             // The row shows only the text before the first "[lornetro_detail]" marker. For
@@ -107,23 +107,23 @@ namespace nmStatus
             StringBuilder sb = new StringBuilder();
 
             string category_str = "";
-            if( _category == MessageCategory.mctNotify )
+            if( _category == MessageCategory.Information )
             {
                 category_str = nmMUI.nmMUISupportForm.nmStatus_MessageType_notification;
             }
-            else if( _category == MessageCategory.mctError )
+            else if( _category == MessageCategory.Error )
             {
                 category_str = nmMUI.nmMUISupportForm.nmStatus_MessageType_error;
             }
-            else if( _category == MessageCategory.mctWarning )
+            else if( _category == MessageCategory.Warning )
             {
                 category_str = nmMUI.nmMUISupportForm.nmStatus_MessageType_warning;
             }
-            else if( _category == MessageCategory.mctCritical )
+            else if( _category == MessageCategory.CriticalError )
             {
                 category_str = nmMUI.nmMUISupportForm.nmStatus_MessageType_critical;
             }
-            else if( _category == MessageCategory.mctStop )
+            else if( _category == MessageCategory.Stop )
             {
                 category_str = nmMUI.nmMUISupportForm.nmStatus_MessageType_stop;
             }
@@ -135,7 +135,7 @@ namespace nmStatus
 
             sb.Append( _timestamp.ToString() + "\t" );
 
-            string type_str = _type == JournalType.jtCommon ? nmMUI.nmMUISupportForm.nmStatus_LogType_common : _type == JournalType.jtStdout ? "stdout" : "stderror";
+            string type_str = _type == JournalType.General ? nmMUI.nmMUISupportForm.nmStatus_LogType_common : _type == JournalType.StdOut ? "stdout" : "stderror";
             sb.Append( type_str + "\t" );
 
             sb.Append( _message.Replace( "[lornetro_detail]", "" ) );
@@ -152,9 +152,9 @@ namespace nmStatus
             {
                 if( _modelID == conditions.modelID || conditions.modelID == 0 )
                 {
-                    return ( conditions.general && _type == JournalType.jtCommon )
-                        || ( conditions.stdout && _type == JournalType.jtStdout )
-                        || ( conditions.stderror && _type == JournalType.jtStderror );
+                    return ( conditions.general && _type == JournalType.General )
+                        || ( conditions.stdout && _type == JournalType.StdOut )
+                        || ( conditions.stderror && _type == JournalType.StdError );
                 }
             }
             return false;

@@ -134,7 +134,7 @@ namespace nmStatus
             if (ProjParamCalcNeed != null)
                 return ProjParamCalcNeed(this, projForParamCalc, out currentPointFilesTmpDirs);
             else
-                return nmProjSettings.RunCoreResults.parametersAreWrong;
+                return nmProjSettings.RunCoreResults.Unexpected;
         }
         public event nmProjSettings.iosoModelLinksWithBtnsCtl.EventHandlerAfterProjParamCalc AfterProjParamCalc;
         private void RaiseAfterProjParamCalc(nmProjInfoCls proj, bool success)

@@ -61,7 +61,7 @@ namespace nmStatus
 		public void ProjInfoUpdate(nmProjInfo.nmProjInfoCls proj_info, UInt32 task_or_study_id)
 		{
 			/// Режим обменника, возможно не требуется управлять статусами моделей
-			if (proj_info!=null && nmProjInfo.nmProjDataExchangeType.nmProjDataExchangeType_Exchanger == proj_info.Type)
+			if (proj_info!=null && nmProjInfo.nmProjDataExchangeType.OPTIMAWEB == proj_info.Type)
 				return;
 			
 			_projInfo = proj_info;
@@ -160,7 +160,7 @@ namespace nmStatus
 							// This second pass goes through the public overload. It needs the
 							// TreeNodeModels and Statistics entries added above, so it must stay
 							// after them.
-							UpdateStatus(ms.ID, id_cnn, 0, nmModelModeStatus.nmWaitForModel, null);
+							UpdateStatus(ms.ID, id_cnn, 0, nmModelModeStatus.mcmWaiting, null);
 						}
 					}
 				}
@@ -202,7 +202,7 @@ namespace nmStatus
 					strWorkLoad = "0/" + processes.ToString();
 				}
 			
-				string strStatus = CalcStatusHelper.GetStrStatus(nmModelModeStatus.nmWaitForModel);
+				string strStatus = CalcStatusHelper.GetStrStatus(nmModelModeStatus.mcmWaiting);
 				TreeGridNode nd;
 				// An index out of range, including -1 from AddConnectionTreeNode, appends the row
 				// at the end.
@@ -214,7 +214,7 @@ namespace nmStatus
 				// UpdateStatus casts this Tag back to ConnectionInfo, so it must hold one. Model
 				// rows hold the iosoModelProcesses instead.
 				nd.Tag = ci;
-				nd.ImageIndex = (int)nmModelModeStatus.nmWaitForModel;
+				nd.ImageIndex = (int)nmModelModeStatus.mcmWaiting;
 				
 				System.Drawing.Font f = new Font("Arial", 8);
 
@@ -250,7 +250,7 @@ namespace nmStatus
 		{
 			TreeGridNode tr_node = treeGridView.Nodes.Add(new object[] { modelName, "", "", 0, "", "" });
 			tr_node.Tag = mps;
-			tr_node.ImageIndex = (int)nmModelModeStatus.nmModelStart;
+			tr_node.ImageIndex = (int)nmModelModeStatus.mcmRunning;
 			tr_node.DefaultCellStyle.Font = boldFont;
 			tr_node.DataGridView.Rows[tr_node.RowIndex].DefaultCellStyle.BackColor = iosoColor.BackPmStatusChart;
 			tr_node.Cells[colCalls.Index].Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
@@ -263,7 +263,7 @@ namespace nmStatus
 		public void StopStatus()
 		{
 			/// Для обменника не требуется обрабатывать статусы моделей
-			if (_projInfo == null || nmProjInfo.nmProjDataExchangeType.nmProjDataExchangeType_Exchanger == _projInfo.Type)
+			if (_projInfo == null || nmProjInfo.nmProjDataExchangeType.OPTIMAWEB == _projInfo.Type)
 				return;
 			// Running processes are cleared on every connection, then the statistics are saved for
 			// the current task. A later ProjInfoUpdate for the same task restores them.
@@ -293,7 +293,7 @@ namespace nmStatus
 				//
 				// 1. Новые подключения
 				//
-				case nmModelModeStatus.nmWaitForModel: 
+				case nmModelModeStatus.mcmWaiting: 
 					// Waiting only repaints when no process is running on the connection.
 					if (cnnStatus.CurrentProcesses == 0)	// если не запущена не одна модель то меняем цвет и статус.
 					{
@@ -304,7 +304,7 @@ namespace nmStatus
 				//
 				// 2. Модель загружена и начинаем взаимодействие
 				//
-				case nmModelModeStatus.nmModelStart: 
+				case nmModelModeStatus.mcmRunning: 
 					// The check comes before ProcessStarted, so only the first of several parallel
 					// processes changes colour and text.
 					if (cnnStatus.CurrentProcesses == 0)
@@ -317,7 +317,7 @@ namespace nmStatus
 				//
 				// 3. Копирование результатов в модель
 				//
-				case nmModelModeStatus.nmResultCopyToModel:
+				case nmModelModeStatus.mcmResultsCopy:
 					if (cnnStatus.CurrentProcesses == 0)
 					{
 						dataGridViewRow.DefaultCellStyle.BackColor = iosoColor.clrChartColorResultsCopyForModel;
@@ -329,7 +329,7 @@ namespace nmStatus
 				// 4. Отключение
 				//~ выход из режима ожидания спец. события. 
 				//~ соединение с ЯМ после RReconnectTimeoutSec секунд задремви для того чтобы освободить ресурсы
-				case nmModelModeStatus.nmProcessFromWaitState: 
+				case nmModelModeStatus.mcmWaitReconnect: 
 					{
 						// additionalInfo must be a boxed int here. Null or another type throws,
 						// and the public overload swallows the exception, leaving the rest of the
@@ -344,11 +344,11 @@ namespace nmStatus
 				//
 				// 5. Закончили
 				//
-				case nmModelModeStatus.nmModelFinish: 
+				case nmModelModeStatus.mcmShutdown: 
 					// A finish only repaints when the previous status was not result copying and
 					// this is the last running process. The count is checked before
 					// ProcessFinished lowers it, so 1 here means none will remain.
-					if ((oldStatus == null) || ((nmModelModeStatus)oldStatus != nmModelModeStatus.nmResultCopyToModel))
+					if ((oldStatus == null) || ((nmModelModeStatus)oldStatus != nmModelModeStatus.mcmResultsCopy))
 						if (cnnStatus.CurrentProcesses == 1)	
 						{
 							dataGridViewRow.DefaultCellStyle.BackColor = iosoColor.clrChartColorFinishedForModel;
@@ -408,7 +408,7 @@ namespace nmStatus
 		public void UpdateStatus(UInt32 idModel, string idConnection, UInt32 idCore, nmModelModeStatus status, object additionalInfo = null)
 		{
 			// Events are ignored with no project or in exchanger mode.
-			if (_projInfo == null || nmProjInfo.nmProjDataExchangeType.nmProjDataExchangeType_Exchanger == _projInfo.Type)
+			if (_projInfo == null || nmProjInfo.nmProjDataExchangeType.OPTIMAWEB == _projInfo.Type)
 				return;
 			// An unknown model or connection id throws on a lookup. The exception is caught below,
 			// so such events are dropped silently.

@@ -150,16 +150,16 @@ namespace nmStatus
 
   public bool isManualGUI
   {
-   get { return StatusShowUiType.GUI_TYPE__Manual == m_enmStatusShowUiType; }
+   get { return StatusShowUiType.OptimManual == m_enmStatusShowUiType; }
   }
   public bool isParamGUI
   {
-   get { return StatusShowUiType.GUI_TYPE__ParametricCalcs == m_enmStatusShowUiType; }
+   get { return StatusShowUiType.Parametric == m_enmStatusShowUiType; }
   }
 
   public bool isTaskGUI
   {
-   get { return StatusShowUiType.GUI_TYPE__Task == m_enmStatusShowUiType; }
+   get { return StatusShowUiType.OptimAuto == m_enmStatusShowUiType; }
   }
 
   public bool isOptimGUI
@@ -175,7 +175,7 @@ namespace nmStatus
 
   public bool isSelectiveGUI
   {
-   get { return StatusShowUiType.GUI_TYPE__Selective == m_enmStatusShowUiType; }
+   get { return StatusShowUiType.Selective == m_enmStatusShowUiType; }
   }
 
   /// <summary>
@@ -233,7 +233,7 @@ namespace nmStatus
    picUseSOpt.Visible = null != _projInfo &&
     _projInfo.Tasks.SelectedTask != null &&
     _projInfo.Tasks.SelectedTask.Algorithms != null &&
-    _projInfo.Tasks.SelectedTask.Algorithms.CurrentAlgID == nmTaskAlgorithms.LORNETROAlgID &&
+    _projInfo.Tasks.SelectedTask.Algorithms.CurrentAlgID == nmTaskAlgorithms.IOSOAlgID &&
     3 == nmActivationHelper.GetOptimType() &&
     nmRegInfo.ActiveRegInfo.IsPartiallyActivation();
 
@@ -248,7 +248,7 @@ namespace nmStatus
 
   private void ResetOptimModeSwitcher()
   {
-   if (m_enmStatusShowUiType == StatusShowUiType.GUI_TYPE__Task)
+   if (m_enmStatusShowUiType == StatusShowUiType.OptimAuto)
    {
     // Блокируем переключатель режимов
     lblOptimModeSwitcher.Enabled = false;
@@ -267,8 +267,8 @@ namespace nmStatus
    // the calculation mode.
    lblOptType.Text = null == _projInfo || null == _projInfo.Tasks.SelectedTask
     ? ""
-    : nmTaskAlgorithms.LORNETROAlgID == _projInfo.Tasks.SelectedTask.Algorithms.CurrentAlgID
-     ? nmTaskAlgorithms.LORNETROAlgID + " " + (IsParallelMode() ? "PM" : "NM")
+    : nmTaskAlgorithms.IOSOAlgID == _projInfo.Tasks.SelectedTask.Algorithms.CurrentAlgID
+     ? nmTaskAlgorithms.IOSOAlgID + " " + (IsParallelMode() ? "PM" : "NM")
      : _projInfo.Tasks.SelectedTask.Algorithms.CurrentAlgID;
 
    ResetControlsEnabled();

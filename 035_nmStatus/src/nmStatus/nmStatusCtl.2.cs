@@ -307,7 +307,7 @@ namespace nmStatus
             this.chartNm.ShortView = false;
             this.helpProvider.SetShowHelp(this.chartNm, true);
             this.chartNm.Size = new System.Drawing.Size(175, 85);
-            this.chartNm.State = nmChart.nmChartState.chartStateDesignCounting;
+            this.chartNm.State = nmChart.nmChartState.Normal;
             this.chartNm.TabIndex = 5;
             this.chartNm.NeedOpenModel += new nmChart.nmChartCtl.NeedOpenModelEventHandler(this.chartNm_NeedOpenModel);
             this.chartNm.DoCalc += new nmChart.nmChartCtl.DoCalcEventHandler(this.chartNm_DoCalc);
@@ -632,8 +632,8 @@ namespace nmStatus
             this.graphTop.AutoSize = true;
             this.graphTop.BackButtonVisible = false;
             this.graphTop.BackColor = System.Drawing.SystemColors.Control;
-            this.graphTop.CurDrawType = nmProjInfo.GraphType.gtLine;
-            this.graphTop.DataSetType = nmProjInfo.nmGraphDataSetType.Main;
+            this.graphTop.CurDrawType = nmProjInfo.GraphType.gpXYPlot;
+            this.graphTop.DataSetType = nmProjInfo.nmGraphDataSetType.Undefined;
             this.graphTop.FormatsArr = null;
             this.graphTop.GraphIndex = -1;
             this.graphTop.GraphPainterRedrawBackGroundOnly = false;
@@ -658,8 +658,8 @@ namespace nmStatus
             this.graphBottom.AutoSize = true;
             this.graphBottom.BackButtonVisible = false;
             this.graphBottom.BackColor = System.Drawing.SystemColors.Control;
-            this.graphBottom.CurDrawType = nmProjInfo.GraphType.gtLine;
-            this.graphBottom.DataSetType = nmProjInfo.nmGraphDataSetType.Main;
+            this.graphBottom.CurDrawType = nmProjInfo.GraphType.gpXYPlot;
+            this.graphBottom.DataSetType = nmProjInfo.nmGraphDataSetType.Undefined;
             this.graphBottom.FormatsArr = null;
             this.graphBottom.GraphIndex = -1;
             this.graphBottom.GraphPainterRedrawBackGroundOnly = false;

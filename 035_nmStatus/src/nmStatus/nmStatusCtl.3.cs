@@ -155,7 +155,7 @@ namespace nmStatus
                 nmShared.SharedLog.AddToLogAssertIf("nmStatusCtl.RespondOnResetModelProject: предполагается, что включено свойство LoadDefaultValues. Иначе дефолтные значения не установятся.", !modelLinksSelective.SetDefaultValues);
                 // Model Links Visual
                 modelLinksSelective.SetData(m, true);
-                m.Stage = nmProjInfo.nmModelInfo.ReadinessStages.Model;
+                m.Stage = nmProjInfo.nmModelInfo.ReadinessStages.Ready;
 
                 // No Clean (только выяснить из-за каких моделей необходимо почистить выхода и какие параметры этих моделей чекнуть.
                 nmProjInfo.nmModelInfo modeCurrent = m;
@@ -357,20 +357,20 @@ namespace nmStatus
             {
                 // The stage is written through m_ProjInfo.Models by ID, not on the passed
                 // instance.
-                m_ProjInfo.Models[model.ID].Stage = success ? nmModelInfo.ReadinessStages.Calc : nmModelInfo.ReadinessStages.No;
+                m_ProjInfo.Models[model.ID].Stage = success ? nmModelInfo.ReadinessStages.Ready : nmModelInfo.ReadinessStages.CalculationRequired;
             }
             // Reset models get their stage after the destination models. A model that is both
             // reset and downstream of another reset model therefore ends as Model, not Calc.
             foreach (var model in models)
             {
-                m_ProjInfo.Models[model.ID].Stage = success ? nmModelInfo.ReadinessStages.Model : nmModelInfo.ReadinessStages.No;
+                m_ProjInfo.Models[model.ID].Stage = success ? nmModelInfo.ReadinessStages.Ready : nmModelInfo.ReadinessStages.CalculationRequired;
             }
         }
 
        public void PlmTableDlgUpdate(bool onlyIfVisible)
        {
             nmProjInfo.iosoProjectDataPoint dataPoint = null;
-           nmProjSettings.plm.PlmTableDlg.ActiveDialog.UpdateData(m_ProjInfo, nmMUI.nmMUISupportForm.nmProjSettings_PlmTableDlg_Text_PlmLornetroVals, nmProjInfo.PlmTableModes.Both, dataPoint, onlyIfVisible);
+           nmProjSettings.plm.PlmTableDlg.ActiveDialog.UpdateData(m_ProjInfo, nmMUI.nmMUISupportForm.nmProjSettings_PlmTableDlg_Text_PlmLornetroVals, nmProjInfo.PlmTableModes.PlmIosoVals, dataPoint, onlyIfVisible);
         }
 
 
@@ -427,7 +427,7 @@ namespace nmStatus
                 // again.
                 if (m_ProjInfo != nmpiProj)
                 {
-                    m_enmStatusShowUiType = nmProjInfo.StatusShowUiType.NotSet;
+                    m_enmStatusShowUiType = nmProjInfo.StatusShowUiType.None;
                 }
                 bool projectNotChanged = m_ProjInfo == nmpiProj;
                 // True for switching to another project as well as for closing, whenever a
@@ -441,13 +441,13 @@ namespace nmStatus
                 {
                     // A Manual project forces the manual view; leaving a Manual project returns to
                     // the task view.
-                    if (m_enmStatusShowUiType != nmProjInfo.StatusShowUiType.OnManual && nmpiProj.Type == nmProjInfo.nmProjDataExchangeType.Manual)
+                    if (m_enmStatusShowUiType != nmProjInfo.StatusShowUiType.OptimManual && nmpiProj.Type == nmProjInfo.nmProjDataExchangeType.Manual)
                     {
-                        SetCurStudyType(StatusShowUiType.OnManual, true);
+                        SetCurStudyType(StatusShowUiType.OptimManual, true);
                     }
-                    else if (m_enmStatusShowUiType == nmProjInfo.StatusShowUiType.OnManual && nmpiProj.Type != nmProjInfo.nmProjDataExchangeType.Manual)
+                    else if (m_enmStatusShowUiType == nmProjInfo.StatusShowUiType.OptimManual && nmpiProj.Type != nmProjInfo.nmProjDataExchangeType.Manual)
                     {
-                        SetCurStudyType(StatusShowUiType.OnTask, true);
+                        SetCurStudyType(StatusShowUiType.OptimAuto, true);
                     }
 
                 }
@@ -472,7 +472,7 @@ namespace nmStatus
                     dlgApproximationСompareUpdateProtocol();
                     if (this.isOptimGUI)
                     {
-                        SetCurStudyType(StatusShowUiType.OnTask, true);
+                        SetCurStudyType(StatusShowUiType.OptimAuto, true);
                     }
                 }
                 else
@@ -535,20 +535,20 @@ namespace nmStatus
                 }
 
                 // Charts and process lists are rebound only while no calculation is running.
-                if (isRunning == nmStatusRunningState.Closed)
+                if (isRunning == nmStatusRunningState.NotRunning)
                 {
                     uint idTask = 0;
                     var uiType = this.UiType;
-                    if (uiType == StatusShowUiType.OnParam || uiType == StatusShowUiType.OnTask || StatusShowUiType.OnPath == uiType)
+                    if (uiType == StatusShowUiType.Parametric || uiType == StatusShowUiType.OptimAuto || StatusShowUiType.OptimManual == uiType)
                     {
                         this.calcStatusNm.Visible = !IsParallelMode();
 
                         chartPm.ProjInfoUpdate(nmpiProj);
-                        if (uiType == StatusShowUiType.OnParam)
+                        if (uiType == StatusShowUiType.Parametric)
                         {
                             idTask = nmpiProj.idCurrentParamTask;
                         }
-                        if (uiType == StatusShowUiType.OnTask)
+                        if (uiType == StatusShowUiType.OptimAuto)
                         {
                             idTask = currentTaskId;
                         }
@@ -582,13 +582,13 @@ namespace nmStatus
                 comparisonResult = new nmProjInfo.nmProjInfoCls.ProjectComparisonResult();
                 if (projectNotChanged)
                 {
-                    comparisonResult.Difference = nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.No;
+                    comparisonResult.Difference = nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.None;
                 }
                 else
                 {
-                    comparisonResult.Difference = nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.New;
+                    comparisonResult.Difference = nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.Full;
                 }
-                if (comparisonResult.Difference == nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.No && m_ProjInfo != null)
+                if (comparisonResult.Difference == nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.None && m_ProjInfo != null)
                 {
 
                     comparisonResult = m_ProjInfo.HasProjectChanged(nmProjInfo.nmProjInfoCls.ActiveProjectOld);
@@ -600,7 +600,7 @@ namespace nmStatus
 
                 // The data table is rebuilt only when the project differs, which keeps its state
                 // otherwise.
-                if (comparisonResult.Difference != nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.No)
+                if (comparisonResult.Difference != nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.None)
                 {
                     modelDataTable.ProjInfo = m_ProjInfo;
 
@@ -617,7 +617,7 @@ namespace nmStatus
                     }
                 }
 
-                if (!IsParallelMode() && comparisonResult.Difference != nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.No
+                if (!IsParallelMode() && comparisonResult.Difference != nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.None
                     && m_ProjInfo != null  && m_ProjInfo.Models.Count > 0)
                 {
                     // Falls back to Models[0] when the chart has no selection or the selected
@@ -687,7 +687,7 @@ namespace nmStatus
         static void AppendCondition(Dictionary<uint, string> conditions, uint id, string sID, int type, int limitType, double limitBottom, double limitTop)
         {
             string content = null;
-            if ((int)nmProjInfo.nmOutTaskParamType.Min == type)
+            if ((int)nmProjInfo.nmOutTaskParamType.Minimized == type)
             {
                 content += "minimize";
             }
@@ -695,15 +695,15 @@ namespace nmStatus
             {
                 content += "maximize";
             }
-            if ((int)nmOutTaskParamLimitType.Bottom ==limitType)
+            if ((int)nmOutTaskParamLimitType.MinLimited ==limitType)
             {
                 content += nmShared.nmMathHelper.SmartRound(limitBottom, 999, 4).ToString() + " < " + sID;
             }
-            else if ((int)nmOutTaskParamLimitType.Top == limitType)
+            else if ((int)nmOutTaskParamLimitType.MaxLimited == limitType)
             {
                 content += sID + " < " + nmShared.nmMathHelper.SmartRound(limitTop, 999, 4).ToString();
             }
-            else if ((int)nmOutTaskParamLimitType.BottomTop == limitType)
+            else if ((int)nmOutTaskParamLimitType.MinMaxLimited == limitType)
             {
                 content += nmShared.nmMathHelper.SmartRound(limitBottom, 999, 4).ToString() + " < "
                         + sID + " < " + nmShared.nmMathHelper.SmartRound(limitTop, 999, 4).ToString();
@@ -744,7 +744,7 @@ namespace nmStatus
 
             foreach (nmProjInfo.nmInTaskParamInfo param in m_ProjInfo.Tasks.SelectedTask.InParams)
             {
-                if (nmInTaskParamType.Variable == param.Type)
+                if (nmInTaskParamType.Independent == param.Type)
                 {
                     conditions.Add(param.RefID, string.Format("[{0} ... {1}]", nmShared.nmMathHelper.SmartRound(param.LimitBottom, 999, 4), nmShared.nmMathHelper.SmartRound(param.LimitTop, 999, 4)));
                 }
@@ -786,7 +786,7 @@ namespace nmStatus
             }
             chartNm.ProgressBarVisible = (projInfo != null && projInfo.Models.Count > 1);
             modelsProcessesStatus.Visible = false;
-            if (m_ProjInfo != null && nmProjDataExchangeType.ParametricStudy == m_ProjInfo.Type)
+            if (m_ProjInfo != null && nmProjDataExchangeType.OPTIMAWEB == m_ProjInfo.Type)
             {
                 this.ModelLinksVisible = true;
                 picShortViewShowHide.Visible = true;
@@ -808,7 +808,7 @@ namespace nmStatus
         private void ProjInfoUpdateGuiPM()
         {
 
-            if (isRunning == nmStatusRunningState.Closed)
+            if (isRunning == nmStatusRunningState.NotRunning)
             {
                 this.mainStatus.ProjectMode = nmSharedConst.nmProjectMode.Parallel;
                 calcStatusPmUpdate();
@@ -821,7 +821,7 @@ namespace nmStatus
             splcCharts.BringToFront();
             chartNm.Visible = false;
             this.ModelLinksVisible = false;
-            picShortViewShowHide.Visible = m_ProjInfo != null && m_ProjInfo.Type == nmProjDataExchangeType.ParametricStudy;
+            picShortViewShowHide.Visible = m_ProjInfo != null && m_ProjInfo.Type == nmProjDataExchangeType.OPTIMAWEB;
         }
 
         

@@ -34,7 +34,7 @@ namespace nmStatus
         /// </summary>
         private void modelLinksSetParamDefaultValue(nmProjSettings.iosoModelLinksWithBtnsCtl modelLinks, nmProjInfo.nmFileParamInfo p)
         {
-            if (nmProjInfo.nmFileParamType.Trans == p.Type)
+            if (nmProjInfo.nmFileParamType.Transfer == p.Type)
             {
                 object cachedVal;
                 if (!modelLinks.CachedValues.TryGetValue(p.RefID, out cachedVal))
@@ -60,7 +60,7 @@ namespace nmStatus
                 // keeps it as is; any other format converts it to double, e.g. "2.5" becomes 2.5
                 // under the current culture. A null, an empty string or any other type stores
                 // null.
-                modelLinks.SetCachedValue(p.ID, (p.defaultValue != null && (!(p.defaultValue is String) || !String.IsNullOrEmpty((String)p.defaultValue)) && (p.defaultValue is String || p.defaultValue is double)) ? ((p.Format.FormatType == nmFileParamFormatType.Variant) ? p.defaultValue : Convert.ToDouble(p.defaultValue)) : null);
+                modelLinks.SetCachedValue(p.ID, (p.defaultValue != null && (!(p.defaultValue is String) || !String.IsNullOrEmpty((String)p.defaultValue)) && (p.defaultValue is String || p.defaultValue is double)) ? ((p.Format.FormatType == nmFileParamFormatType.NotSpecified) ? p.defaultValue : Convert.ToDouble(p.defaultValue)) : null);
             }
         }
         /// <summary>
@@ -89,13 +89,13 @@ namespace nmStatus
             {
                 // Unless the caller already reports a parameter-set difference, the difference is
                 // worked out here.
-                if (nmProjInfoCls.ProjectComparisonResult.Differences.ModelParameters != pcResult.Difference)
+                if (nmProjInfoCls.ProjectComparisonResult.Differences.Partial != pcResult.Difference)
                 {
                     // A null ProjInfo marks the first call, which always forces a full reset.
                     // Later calls compare against ActiveProjectOld.
                     if (modelLinks.ProjInfo == null) //Признак того, что tabDetail_LayoutUpdate вызван первый раз.
                     {
-                        pcResult.Difference = nmProjInfoCls.ProjectComparisonResult.Differences.ModelParameters;
+                        pcResult.Difference = nmProjInfoCls.ProjectComparisonResult.Differences.Partial;
                     }
                     else
                     {
@@ -105,7 +105,7 @@ namespace nmStatus
                 // This must come after the null check above, because that check uses the
                 // still-unassigned ProjInfo as the first-call marker.
                 modelLinks.ProjInfo = m_ProjInfo;
-                var forceUpdate = nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.ModelParameters == pcResult.Difference;
+                var forceUpdate = nmProjInfo.nmProjInfoCls.ProjectComparisonResult.Differences.Partial == pcResult.Difference;
                 modelLinks.SetData(modelForParams, forceUpdate);
                 if (forceUpdate)
                 {
@@ -144,7 +144,7 @@ namespace nmStatus
                             // one that involves Output, and one where neither side is Trans. They
                             // are only logged; the default is still reset.
                             nmProjInfoCls.AddToLogAssertIf("UpdateModelLinks. Изменился тип параметра - и он выходной? Это недопустимо.", nmProjInfo.nmFileParamType.Output == pair.Old.Type || nmProjInfo.nmFileParamType.Output == pair.New.Type);
-                            nmProjInfoCls.AddToLogAssertIf("UpdateModelLinks. Изменился тип параметра - и он не трансфер? Это недопустимо.", nmProjInfo.nmFileParamType.Trans != pair.Old.Type && nmProjInfo.nmFileParamType.Trans != pair.New.Type);
+                            nmProjInfoCls.AddToLogAssertIf("UpdateModelLinks. Изменился тип параметра - и он не трансфер? Это недопустимо.", nmProjInfo.nmFileParamType.Transfer != pair.Old.Type && nmProjInfo.nmFileParamType.Transfer != pair.New.Type);
                             modelLinksSetParamDefaultValue(modelLinks, pair.New);
                         }
                     }
@@ -226,7 +226,7 @@ namespace nmStatus
                 UpdateModelDataTableCachedVals();
                 UpdateModelDataTableConditions();
 
-                pnlNvgBtnsMode.Visible = (StatusShowUiType.Manual != uiType);
+                pnlNvgBtnsMode.Visible = (StatusShowUiType.OptimManual != uiType);
 
                 pnlCalcControlSingleCall.Visible = isSelectiveGUI;
                 // Selective mode shrinks the top panel to 5 px below the mode bar and remembers
@@ -430,7 +430,7 @@ namespace nmStatus
             protected set
             {
                 m_enmStatusShowUiType = value;
-                iosoApproximationModelClient.CurrentCommandLineArguments = StatusShowUiType.Param == m_enmStatusShowUiType ? "-" + iosoApproximationModelClient.CommandLineArgument_iosoprojparam : "-" + iosoApproximationModelClient.CommandLineArgument_iosoprojtask;
+                iosoApproximationModelClient.CurrentCommandLineArguments = StatusShowUiType.Parametric == m_enmStatusShowUiType ? "-" + iosoApproximationModelClient.CommandLineArgument_iosoprojparam : "-" + iosoApproximationModelClient.CommandLineArgument_iosoprojtask;
             }
         }
 
@@ -515,7 +515,7 @@ namespace nmStatus
         /// </summary>
         void ShowOptimManualUISafe()
         {
-            if (StatusShowUiType.Manual == UiType)
+            if (StatusShowUiType.OptimManual == UiType)
             {
                 return;
             }
@@ -533,7 +533,7 @@ namespace nmStatus
             {
                 // UiType must be set before ResetGraphModeUI and nmPrcssStatusSetGUIType, because
                 // both read it.
-                UiType = StatusShowUiType.Manual;
+                UiType = StatusShowUiType.OptimManual;
                 ResetGraphModeUI();
 
                 modelsProcessesStatus.Visible = false;
@@ -596,7 +596,7 @@ namespace nmStatus
 
         void ShowParametricUISafe()
         {
-            if (StatusShowUiType.Param == UiType)
+            if (StatusShowUiType.Parametric == UiType)
             {
                 return;
             }
@@ -617,7 +617,7 @@ namespace nmStatus
                 // saved.
                 SaveStatusSelectiveValuesIfNeed();
 
-                UiType = StatusShowUiType.Param;
+                UiType = StatusShowUiType.Parametric;
                 ResetGraphModeUI();
 
                 modelDataTable.ShowCurrentTaskParamInfo = false;
@@ -735,14 +735,14 @@ namespace nmStatus
                 }
             }
 
-            if (StatusShowUiType.OptimAuto == nmstNewType || StatusShowUiType.Manual == nmstNewType) //Тут не надо присваивать m_ProjInfo.SelTask т.к. это может привести к неприятному эффекту (как-то со сбросом счета).
+            if (StatusShowUiType.OptimAuto == nmstNewType || StatusShowUiType.OptimManual == nmstNewType) //Тут не надо присваивать m_ProjInfo.SelTask т.к. это может привести к неприятному эффекту (как-то со сбросом счета).
             {
                 if (m_ProjInfo != null && m_ProjInfo.Tasks.SelectedExists)
                 {
                     m_ProjInfo.Mode = m_ProjInfo.Tasks.SelectedTask.CurrentProjMode;
                 }
             }
-            else if (StatusShowUiType.Param == nmstNewType)
+            else if (StatusShowUiType.Parametric == nmstNewType)
             {
                 if (m_ProjInfo != null)
                 {
@@ -786,7 +786,7 @@ namespace nmStatus
             // to finish. None changes no view.
             switch (nmstNewType)
             {
-                case StatusShowUiType.Param:
+                case StatusShowUiType.Parametric:
                     if (this.InvokeRequired)
                     {
                         this.Invoke(new MethodInvoker(ShowParametricUISafe));
@@ -796,7 +796,7 @@ namespace nmStatus
                         ShowParametricUISafe();
                     }
                     break;
-                case StatusShowUiType.Manual:
+                case StatusShowUiType.OptimManual:
                     if (this.InvokeRequired)
                     {
                         this.Invoke(new MethodInvoker(ShowOptimManualUISafe));
@@ -827,7 +827,7 @@ namespace nmStatus
                     }
                     break;
             }
-            if (nmstNewType != StatusShowUiType.Manual && nmstNewType != StatusShowUiType.None && !IsParallelMode()) {
+            if (nmstNewType != StatusShowUiType.OptimManual && nmstNewType != StatusShowUiType.None && !IsParallelMode()) {
                 SynchronizeCurrentModelsNM(); //Уточняем (актуализируем) модели с которыми работаем - пересчитываем текущие синглтоны.
             }
             ResetSelectiveCalcGraphRedrawMode();
@@ -977,9 +977,9 @@ namespace nmStatus
 
                         // Working nodes are left as they are. All others are set back to the queue
                         // state, and modelsProcessesStatus is told of each change.
-                        if (node.Status != nmModelModeStatus.nmModelWorking)
+                        if (node.Status != nmModelModeStatus.mcmRunning)
                         {
-                            node.Status = nmModelModeStatus.nmModelInQueue;
+                            node.Status = nmModelModeStatus.mcmWaiting;
                             node.BackGround = iosoColor.clrChartColorWaitingForModel;
                             node.Text = sDuration;
                             node.StatusText = "";
@@ -1004,9 +1004,9 @@ namespace nmStatus
                 {
                     nmModelModeStatus status;
                     status = (nmModelModeStatus)calcStatusNm.Invoke(new GetModelStatusDelegate(calcStatusNm.GetModelStatus), new object[] { (long)model.ID });
-                    if (status == nmModelModeStatus.nmModelWorking)
+                    if (status == nmModelModeStatus.mcmRunning)
                     {
-                        calcStatusNm.Invoke(new UpdateModelStatusDelegate(calcStatusNm.UpdateModelStatus), new object[] { (long)model.ID, nmModelModeStatus.nmModelInQueue, null });
+                        calcStatusNm.Invoke(new UpdateModelStatusDelegate(calcStatusNm.UpdateModelStatus), new object[] { (long)model.ID, nmModelModeStatus.mcmWaiting, null });
                     }
                 }
             }
@@ -1017,7 +1017,7 @@ namespace nmStatus
             }
 
             // Вычисления расхода времени.
-            if (StatusShowUiType.Param == UiType)
+            if (StatusShowUiType.Parametric == UiType)
             {
                 m_ProjInfo.GetCurrentParametricStudy().LastCalcTime = mainStatus.GetCalcTime();
             }

@@ -129,13 +129,13 @@ namespace nmStatus
                     {
                         // File-format parameters are left out, so inParamsMap positions count only
                         // non-file parameters.
-                        if (param.Format.FormatType == nmFileParamFormatType.ftpFile)
+                        if (param.Format.FormatType == nmFileParamFormatType.String)
                             continue;
 
                         inputParams.Add(param);
 
                         int paramIdx = -1;
-                        if (param.Type == nmFileParamType.tDataResult)
+                        if (param.Type == nmFileParamType.Out)
                         {
                             // A result-type parameter is looked up by RefID among project inputs
                             // first. If it is not there, its output position is offset past all
@@ -524,7 +524,7 @@ namespace nmStatus
             }
 
             // Once stopped, the terminate button is disabled whatever core is selected.
-            if (isRunning == nmStatusRunningState.Stopped)
+            if (isRunning == nmStatusRunningState.NotRunning)
             {
                 DisableTermBut();
                 return;
@@ -808,7 +808,7 @@ namespace nmStatus
             // With no subscriber the out list stays null and PARAMETERS_NOT_SET is returned.
             if (null != ProjParamCalcNeed)
                 return ProjParamCalcNeed(this, projForParamCalc, out currentPointFilesTmpDirs);
-            return nmProjSettings.RunCoreResults.PARAMETERS_NOT_SET;
+            return nmProjSettings.RunCoreResults.Unexpected;
         }
         #endregion
 
@@ -881,7 +881,7 @@ namespace nmStatus
         {
             // In selective mode, pressing start while stopped drops model stages before
             // subscribers run.
-            if (isSelectiveGUI && isRunning == nmStatusRunningState.Stopped)
+            if (isSelectiveGUI && isRunning == nmStatusRunningState.NotRunning)
                 DropModelStages();
             if (hOnStartStopCalcProcessInvited != null)
                 nmShared.MTDelegate.Invoke(hOnStartStopCalcProcessInvited);

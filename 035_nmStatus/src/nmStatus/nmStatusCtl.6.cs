@@ -191,7 +191,7 @@ namespace nmStatus
         protected bool mainStatus_BeforeTimer(object sender)
         {
             if (m_ProjInfo == null) return false;
-            return !m_ProjInfo.LockObject.IsLocked(nmProjInfoLockType.AllCalc);
+            return !m_ProjInfo.LockObject.IsLocked(nmProjInfoLockType.CoreCalcProtocolChange);
         }
 
         private void mainStatus_BreakCalculation(object sender)
@@ -251,7 +251,7 @@ namespace nmStatus
 
             // Проверим, что хотя бы одно соединение доступно
 
-            nmProjInfo.nmProjInfoCls.ConnectionStatus = dlg.IsConnectionOk ? nmProjInfo.nmProjInfoCls.ConnectionStatusTypes.Ok : nmProjInfo.nmProjInfoCls.ConnectionStatusTypes.Error;
+            nmProjInfo.nmProjInfoCls.ConnectionStatus = dlg.IsConnectionOk ? nmProjInfo.nmProjInfoCls.ConnectionStatusTypes.Ok : nmProjInfo.nmProjInfoCls.ConnectionStatusTypes.Fail;
 
             return false;
         }
@@ -491,7 +491,7 @@ namespace nmStatus
                 // Scan mode uses only the top graph. It is first set up from the parameter-study
                 // settings, then switched to the selective-mode settings and the draw type. It
                 // also makes the selective parametric study the current one in the project.
-                if (UiType == StatusShowUiType.GraphScanMode)
+                if (UiType == StatusShowUiType.Selective)
                 {
                     var graphSettings = m_ProjInfo.ParamStudioGraphSettings.Graps[0].GetCopy();
                     ParamGraphUpdate(graphTop, graphSettings, true);
@@ -502,7 +502,7 @@ namespace nmStatus
 
                     linkSelectiveGraphImageSrc.BackColor = graphTop.m_GraphSettings.GraphPicture.BackColor;
 
-                    graphTop.CurDrawType = GraphType.GraphScan;
+                    graphTop.CurDrawType = GraphType.gpXYPlot;
 
                     // Selects the last protocol point. An empty protocol gives -1.
                     graphTop.SelIndex = m_ProjInfo.ParamStudioProtocol.Count - 1;
@@ -574,10 +574,10 @@ namespace nmStatus
 
             // None is treated as All, and Matrix falls back to _2D for task graphs. Any other
             // unlisted data set type returns without drawing.
-            if (graphSettings.DataSetType == nmGraphDataSetType.None)
+            if (graphSettings.DataSetType == nmGraphDataSetType.Undefined)
                 graphSettings.DataSetType = nmGraphDataSetType.All;
             if (GraphType.Matrix == graphSettings.grType)
-                graphSettings.grType = GraphType._2D;
+                graphSettings.grType = GraphType.gpXYPlot;
 
             nmGraphDataSetType _dataSetType = graphSettings.DataSetType;
             int iIndex = _currentIteration_Task;
@@ -591,15 +591,15 @@ namespace nmStatus
             {
                 default:
                     return;
-                case nmGraphDataSetType.All:
+                case nmGraphDataSetType.History:
                     paramCaptions = rgp.History.GetVisibleParams().ToArray();
                     FillRowIndexLists_History(iIndex, alRowsIndexesNotFiltered, bFullUpdate);
                     break;
-                case nmGraphDataSetType.ObjImpr:
+                case nmGraphDataSetType.ObjectiveImprovement:
                     paramCaptions = rgp.ObjImpr.GetVisibleParams().ToArray();
                     FillRowIndexLists_ObjImpr(iIndex, alRowsIndexesNotFiltered);
                     break;
-                case nmGraphDataSetType.pareto:
+                case nmGraphDataSetType.ParetoSet:
                     paramCaptions = rgp.Pareto.GetVisibleParams().ToArray();
                     FillRowIndexLists_Pareto(iIndex, alRowsIndexesNotFiltered);
                     break;
@@ -754,16 +754,16 @@ namespace nmStatus
             ArrayList l_arlOutputParamsSynthetic = new ArrayList();
             foreach (nmOutTaskParamInfo otpi in nmti.OutParams)
             {
-                if (otpi.Type != nmOutTaskParamType.nmotptNone)
+                if (otpi.Type != nmOutTaskParamType.Uncontrolled)
                 {
                     nmFileParamInfo OutParam = (nmFileParamInfo)m_ProjInfo.ElemFromID((uint)(otpi.RefID));
-                    if (OutParam != null && nmFileParamType.nmfptOut == OutParam.Type)
+                    if (OutParam != null && nmFileParamType.Out == OutParam.Type)
                         l_arlOutputParamsSynthetic.Add(OutParam);
                 }
             }
             foreach (nmSyntheticTaskParamInfo stpi in nmti.SyntheticParams)
             {
-                if (stpi.Type != nmSyntheticTaskParamType.nmstptNone)
+                if (stpi.Type != nmSyntheticTaskParamType.Uncontrolled)
                     l_arlOutputParamsSynthetic.Add(stpi);
             }
 
@@ -834,8 +834,8 @@ namespace nmStatus
                     }
                     else
                     {
-                        bool MaxOrMin = (stpi2 == null) ? nmOutTaskParamType.nmotptMax == nmti.OutParams[iSyntheticInd].Type
-                                                        : nmSyntheticTaskParamType.nmstptMax == stpi2.Type;
+                        bool MaxOrMin = (stpi2 == null) ? nmOutTaskParamType.Maximized == nmti.OutParams[iSyntheticInd].Type
+                                                        : nmSyntheticTaskParamType.Maximized == stpi2.Type;
                         // Only rows that strictly improve the running best are kept: larger for a
                         // Max objective, smaller otherwise. Example for a minimized value over
                         // rows 5, 7, 3, 3, 2: rows 0, 2 and 4 are kept. Equal values do not count

@@ -137,7 +137,7 @@ namespace nmStatus
                         _dlgApproximationСompare.ResetCtlsEnabled();
                         break;
                 }
-                nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.ViewChanged;
+                nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GUI;
             }
             catch (Exception)
             {
@@ -220,7 +220,7 @@ namespace nmStatus
                 SharedLog.AddToLogAssertIf("chartNm_DoCalc. Уже идет общий расчет. Рассчитывать одиночную модель можно только вне прочих расчетов.", true);
                 return;
             }
-            CurrentModelLinks.Calculate(nmProjSettings.iosoModelLinksWithBtnsCtl.CalculateModes.DoSingleCalcOfOneModule);
+            CurrentModelLinks.Calculate(nmProjSettings.iosoModelLinksWithBtnsCtl.CalculateModes.SelectedModelOnly);
         }
 
         private void OnPicShortViewShowHide_NM(bool newModeIsShortView)
@@ -463,7 +463,7 @@ namespace nmStatus
         {
             switch (code)
             {
-                case nmProjInfoCls.NotifyCodes.ProtocolChanged:
+                case nmProjInfoCls.NotifyCodes.TaskSelectedIndexChanged:
                     // Only protocol changes of this control's own project are handled. Handled
                     // codes return true; all others return null.
                     if (null != m_ProjInfo &&
@@ -472,7 +472,7 @@ namespace nmStatus
                         _dlgApproximationСompare.Visible)
                         dlgApproximationСompareUpdateProtocol();
                     return true;
-                case nmProjInfoCls.NotifyCodes.ProtocolAdded:
+                case nmProjInfoCls.NotifyCodes.StudySelectedIndexChanged:
                     if (null != m_ProjInfo &&
                         sender is nmProjInfoCls &&
                         sender == m_ProjInfo &&
@@ -505,7 +505,7 @@ namespace nmStatus
                     case "GraphHistogram":
                     case "GraphCriteria":
                         tsi.Enabled = (
-                            StatusShowUiType.ParetoFront != UiType);
+                            StatusShowUiType.Selective != UiType);
                         break;
                     case "GraphMatrix":
                     case "Radar":
@@ -716,7 +716,7 @@ namespace nmStatus
 
         private void DropModelStage(nmModelInfo m, bool setToProjInfo, bool refresh)
         {
-            ResetModelStage(m, nmModelInfo.ReadinessStages.Source, setToProjInfo, refresh);
+            ResetModelStage(m, nmModelInfo.ReadinessStages.None, setToProjInfo, refresh);
         }
 
         private void DropModelStages(bool setToProjInfo, bool refresh)
@@ -731,7 +731,7 @@ namespace nmStatus
         {
             if (null == m_ProjInfo) return;
             foreach (nmModelInfo m in m_ProjInfo.Models)
-                ResetModelStage(m, isSelectiveGUI ? m.Stage : nmModelInfo.ReadinessStages.Source, false, false);
+                ResetModelStage(m, isSelectiveGUI ? m.Stage : nmModelInfo.ReadinessStages.None, false, false);
             if (refresh)
                 chartNm.Refresh();
         }
@@ -756,7 +756,7 @@ namespace nmStatus
                     m_ProjInfo.StatusSelectivePreCalc = false;
                     // The point number is 1-based. With three protocol points, selIndex is 2 and
                     // the point is passed as 3.
-                    UpdateCurrentPoint(new iosoProjectDataPoint(nmProjInfo.iosoProjectDataPoint.SrcTypes.Protocol,
+                    UpdateCurrentPoint(new iosoProjectDataPoint(nmProjInfo.iosoProjectDataPoint.SrcTypes.Default,
                         m_ProjInfo.idCurrentParamTask,
                         selIndex + 1,
                         pr));
@@ -854,7 +854,7 @@ namespace nmStatus
             graphTop.SelIndex = m_ProjInfo.ParamStudioProtocol.Count - 1;
             ResetLinkSelectiveGraphImageSrcText();
             m_ProjInfo.GraphSettingsSelectiveMode = graphTop.m_GraphSettings.GetCopy();
-            nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GraphsChanged;
+            nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GUI;
         }
 
         private void cpuNodes_OnShowCPUSettings(object sender, EventArgs e)

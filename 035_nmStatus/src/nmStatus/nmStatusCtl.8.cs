@@ -27,12 +27,12 @@ namespace nmStatus
 			chartPm.ProjInfoUpdate(m_ProjInfo);
 
 			uint nSelectedTask = 0;
-			if (UiType == StatusShowUiType.OPTIM)
+			if (UiType == StatusShowUiType.Parametric)
 			{
 				nSelectedTask = m_ProjInfo.idCurrentParamTask;
 			}
 
-			if (UiType == StatusShowUiType.PARALLEL_OPTIM)
+			if (UiType == StatusShowUiType.OptimAuto)
 			{
 				nSelectedTask = m_ProjInfo.Tasks.SelectedTask.ID;
 			}

@@ -274,7 +274,7 @@ namespace nmStatus
 
                 chartNm.ChartBackColor = nmMUI.nmMUISupport.clrGraphBackColorDefault;
 
-                chartNm.State = nmChartState.Filtered;
+                chartNm.State = nmChartState.StatusIntegrated;
 
                 calcStatusManual.InitSplitters();
 

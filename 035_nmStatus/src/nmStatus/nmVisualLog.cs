@@ -158,8 +158,8 @@ namespace nmStatus
 
             foreach (nmModelInfo mdl in _projInfo.Models)
             {
-				if ( (nmProjDataExchangeType.NO_DATAEXCHANGE != _projInfo.Type) &&
-					(IosoConnectionModes.INPROCESS == _projInfo.Connections[mdl.connectionSettingsUID].ConnectionMode))
+				if ( (nmProjDataExchangeType.OPTIMAWEB != _projInfo.Type) &&
+					(IosoConnectionModes.LocalFilesPresented == _projInfo.Connections[mdl.connectionSettingsUID].ConnectionMode))
 				{
 					_modelsIdByName.Add(mdl.Name, mdl.ID);
 					_modelsNameById.Add(mdl.ID, mdl.Name);

@@ -1941,7 +1941,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
             nmFileParamFormatType FormatType = nmFileTypeDetector.FileParamTypeDetect(default_value, CultureInfo.CurrentCulture);
             if (FormatType == nmFileParamFormatType.tpNone) FormatType = nmFileParamFormatType.tpReal;
             if (parameter.data_type == data_format.tb_none) FormatType = nmFileParamFormatType.tpJuliDateTime;
-            ParsedParam pp;
+            ParsedParam pp = new ParsedParam();
             pp.sRefPointName = sRefPointString;
             pp.FormatType = FormatType;
             pp.sName = parameter.name;

@@ -1525,7 +1525,7 @@ namespace nmProjSettings.plugins.NX
                 fpType = nmFileParamFormatType.Number;
             }
 
-            ParsedParam pp;
+            ParsedParam pp = new ParsedParam();
             pp.sRefPointName = sParameterTemplateName;
             pp.FormatType = fpType;
             pp.sName = sParamName;

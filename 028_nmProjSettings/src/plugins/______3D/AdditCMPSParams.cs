@@ -34,5 +34,10 @@ namespace nmProjSettings.plugins.КОМПАС3D
 
         public bool bSaveScreenShoot;
         public String sScreenShootFileName;
+
+        /// <summary>
+        /// Set from the dialog's "ignore warnings" box.
+        /// </summary>
+        public bool bIgnoreWarning;
     }
 }// namespace nmProjSettings.plugins.КОМПАС3D

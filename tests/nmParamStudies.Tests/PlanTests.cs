@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using nmParamStudies;
+using nmProjInfo;
+using Tests;
+using Xunit;
+
+public class PlanTests
+{
+    static PlanTests()
+    {
+        // The MUI library lies in bin/MUI/English, where the programs find it.
+        AppDomain.CurrentDomain.AssemblyResolve += (o, e) =>
+        {
+            string path = Path.Combine(Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
+            return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+        };
+    }
+
+    /// <summary>A parameter definition as the plan grid leaves it: bounds, count and the step between.</summary>
+    static PrmValueDef Def(string name, double lo, double hi, int count, bool checkedInHypercube)
+    {
+        return new PrmValueDef { sName = name, sModel = "Beam", oLowerBound = lo, oUpperBound = hi, oPointsCount = count,
+            oStep = (hi - lo) / (count - 1), sVals = lo.ToString(), sFormat = "G", IsRandomValues = checkedInHypercube };
+    }
+
+    [Fact]
+    public void PlansForTwoParametersHaveTheirCountAndStayInBounds()
+    {
+        // As nmParamStudiesCtl.RunPointGenerator: one definition set per plan, then Generate.
+        var dlg = new dlgParametricValGenerator();
+        dlg.PvdValsDefArrays = new List<PrmValueDef[]> {
+            new[] { Def("W", 0, 1, 3, false), Def("H", 10, 20, 5, false) },
+            new[] { Def("W", 0, 1, 3, true), Def("H", 10, 20, 5, true) } };
+
+        List<List<double>> full = dlg.Generate();
+        Assert.Equal(15, full.Count);
+        Assert.Equal(new[] { 0, 0.5, 1 }, full.Select(r => r[0]).Distinct().OrderBy(v => v));
+        Assert.Equal(new[] { 10, 12.5, 15, 17.5, 20 }, full.Select(r => r[1]).Distinct().OrderBy(v => v));
+
+        TabControl tabs = dlg.Controls.OfType<TabControl>().Single();
+        tabs.SelectedIndex = 1;
+        ((NumericUpDown)tabs.TabPages[1].Controls.Find("nudPoints", true).Single()).Value = 6;
+        List<List<double>> lhs = dlg.Generate();
+        Assert.Equal(6, lhs.Count);
+        Assert.All(lhs, r => Assert.InRange(r[0], 0, 1));
+        Assert.All(lhs, r => Assert.InRange(r[1], 10, 20));
+        // Latin hypercube: each of the 6 strata of W holds one point.
+        Assert.Equal(6, lhs.Select(r => (int)Math.Min(5, r[0] * 6)).Distinct().Count());
+    }
+}

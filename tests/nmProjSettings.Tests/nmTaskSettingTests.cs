@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using nmGrid;
+using nmProjInfo;
+using nmTaskSetting;
+using Tests;
+using Xunit;
+
+public class nmTaskSettingTests
+{
+    static nmTaskSettingTests()
+    {
+        // The MUI library lies in bin/MUI/English, where the programs find it.
+        AppDomain.CurrentDomain.AssemblyResolve += (o, e) =>
+        {
+            string path = Path.Combine(Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
+            return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+        };
+    }
+
+    /// <summary>A project with one model (inputs W and H, output Mass) and a task, as the program builds it.</summary>
+    static nmProjInfoCls MakeProject(string dir)
+    {
+        nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
+        nmProjInfoCls p = new nmProjInfoCls();
+        nmProjInfoCls.ActiveProject = p;
+        nmModelInfo m = p.Models.AddNew();
+        m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
+        nmDataFileInfo fin = m.InFiles.AddNew();
+        fin.ID = p.IdNew(); fin.Name = "in"; fin.LocalPath = "in.txt"; fin.FileTempate = "W = 1\r\nH = 2";
+        foreach (string name in new[] { "W", "H" })
+        {
+            nmFileParamInfo x = fin.Params.AddNew();
+            x.ID = p.IdNew(); x.Name = name; x.Type = nmFileParamType.In;
+        }
+        nmDataFileInfo fout = m.OutFiles.AddNew();
+        fout.ID = p.IdNew(); fout.Name = "out"; fout.LocalPath = "out.txt"; fout.FileTempate = "Mass = 0";
+        nmFileParamInfo mass = fout.Params.AddNew();
+        mass.ID = p.IdNew(); mass.Name = "Mass"; mass.Type = nmFileParamType.Out;
+        nmTaskInfo t = p.Tasks.AddNew();
+        t.ID = p.IdNew(); t.Name = "Lightest";
+        p.Tasks.Selected = 0;
+        p.SynchronizeModels();
+        return p;
+    }
+
+    static T Find<T>(Control parent, string name) where T : Control
+    {
+        return (T)parent.Controls.Find(name, true).First();
+    }
+
+    [Fact]
+    public void TaskInputsAndOutputsShowInTheTaskGrids()
+    {
+        nmProjInfoCls p = MakeProject(Run.TempDir());
+        Form form = new Form { Width = 1000, Height = 700 };
+        nmTaskSettingCtl ctl = new nmTaskSettingCtl { Dock = DockStyle.Fill };
+        form.Controls.Add(ctl);
+        object[,] inArr = null, outArr = null;
+        form.Shown += (s, e) =>
+        {
+            try
+            {
+                ctl.ProjInfoUpdate(ref p);
+                Application.DoEvents();
+                inArr = (object[,])Find<nmGridCtl>(ctl, "grdInput").ValueArr;
+                outArr = (object[,])Find<nmGridCtl>(ctl, "grdOutput").ValueArr;
+            }
+            finally { form.Close(); }
+        };
+        Application.Run(form);
+
+        // Row 0 holds the headers; column 2 the file parameter names.
+        Assert.Equal(3, inArr.GetLength(0));
+        Assert.Equal("W", inArr[1, 2]);
+        Assert.Equal("H", inArr[2, 2]);
+        Assert.Equal(2, outArr.GetLength(0));
+        Assert.Equal("Mass", outArr[1, 2]);
+    }
+}
