@@ -444,6 +444,7 @@ namespace nmResult
             this.tableInfo.TabIndex = 18;
             this.tableInfo.TopOffset = 0;
             this.tableInfo.DialogShowAbnormalPointInfo += new nmGridProtocol.iosoTableInfoCtl.DialogShowAbnormalPointInfoEventHandler(this.tableInfo_DialogShowAbnormalPointInfo);
+            this.tableInfo.CurrentCallIndexChanged += new nmGridProtocol.CurrentCallIndexChangedEventHandler(this.tableInfo_CurrentCallIndexChanged);
             // 
             // tabInfo
             // 

@@ -174,7 +174,7 @@ namespace nmMain
 		private ToolStripButton btrBtnHelp;
 		private HelpProvider helpProvider;
 		private ToolTip toolTip;
-		private SaveFileDialog saveFileDialog;
+		private System.Windows.Forms.SaveFileDialog saveFileDialog;
 		private ProgressBar _prgrsBar = new ProgressBar();
 		private ToolStripSeparator btrGraphSeparatorSimple;
 		private ToolStripButton btrBtnFilters;

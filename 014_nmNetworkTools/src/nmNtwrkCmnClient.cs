@@ -64,7 +64,8 @@ namespace nmNetworkTools
         mmemAlreadyExct = 1,
         mmemRunAndWait = 2,
         mmemUnknown = 3,
-        mmemLoadFile = 4
+        mmemLoadFile = 4,
+        nmMMExecMode_Hide = mmemRun // The name that nmProjInfo's iosoSingleCore uses.
     }
 
     //  Agent server shutdown according to type

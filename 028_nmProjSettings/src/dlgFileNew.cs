@@ -611,7 +611,7 @@ namespace nmProjSettings
 				case nmNetworkLibErrCodes.iosoBrowseFileLibCouldNotCreateInstance:
 					// For these two errors the connections are postprocessed before the error is
 					// reported, and the dialog stays open.
-					nmNetworkTools.COMNtwrkHlprClassSingleton.PostprocessConnections(excludeMachineManagerSources: true);
+					nmNetworkTools.COMNtwrkHlprClassSingleton.PostprocessConnections();
 					nmProjInfo.nmProjInfoHelper.OnNtwrlErr(null, 0, (int)iNetErr, errMessage);
 					return;
 				default:
@@ -929,7 +929,7 @@ namespace nmProjSettings
 				// If the chosen source already feeds another transfer file in this model, the user
 				// must confirm. No prompt appears when the current file is already one of that
 				// source's consumers.
-				var vDataFileIDsForEachTransfer = m_nmpiProjInfo.CollectTransfers(new[] { Model }, skipDisabledModels: false, returnListOfEachTransfers: true);
+				var vDataFileIDsForEachTransfer = m_nmpiProjInfo.CollectTransfers(new[] { Model });
 				foreach (var kvp in vDataFileIDsForEachTransfer)
 					if (ctd.TransferFileInfo.ID == kvp.Key)
 					{

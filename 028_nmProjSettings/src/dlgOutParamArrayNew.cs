@@ -229,10 +229,10 @@ namespace nmProjSettings
                 nmArrayInfoStatistics.StatFlags statFlags = nmArrayInfoStatistics.StatFlags.StandardDeviationStdOrVar | 
                     nmArrayInfoStatistics.StatFlags.Average | nmArrayInfoStatistics.StatFlags.Min | nmArrayInfoStatistics.StatFlags.Max;
                 var stat = nmArrayInfoStatistics.ComputeStatistics(arrVal, statFlags, _ai.StandardDeviationFullSample);
-                lblSdVal.Text = nmMathHelper.SmartRound(stat.sd, 999).ToString();
-                lblAverageVal.Text = nmMathHelper.SmartRound(stat.ave, 999).ToString();
-                lblMinVal.Text = nmMathHelper.SmartRound(stat.min, 999).ToString();
-                lblMaxVal.Text = nmMathHelper.SmartRound(stat.max, 999).ToString();
+                lblSdVal.Text = nmMathHelper.SmartRound(stat.StdDev, 999).ToString();
+                lblAverageVal.Text = nmMathHelper.SmartRound(stat.Average, 999).ToString();
+                lblMinVal.Text = nmMathHelper.SmartRound(stat.Min, 999).ToString();
+                lblMaxVal.Text = nmMathHelper.SmartRound(stat.Max, 999).ToString();
                 // Full sample divides by n (σ). Otherwise n-1 is used (s), as the checkbox tooltip
                 // states.
                 lblSdEqualSign.Text = cbxSDFullSample.Checked ? "σ =" : "s =";
@@ -283,7 +283,7 @@ namespace nmProjSettings
                 }
 
 
-                int colCount = _ai.AnalyzeColumnsInLine(_textViewer.Lines, posRefPointLine).arrColCount;
+                int colCount = _ai.AnalyzeColumnsInLine(_textViewer.Lines, posRefPointLine).Item1;
                 // This is a difference of character indices, not a line count. It is positive only
                 // when the array covers some text.
                 int rowCount = endLineCharIndex - startLineCharIndex;
@@ -384,7 +384,7 @@ namespace nmProjSettings
             {
                 // The array's own index is passed so that it is not reported as overlapping
                 // itself. IndexOf gives -1 when the ID is not among the keys.
-                var existElem = nmRichEditHelper.ArrayPosIntersectCln(_textViewer, _dfi, vpos, _dfi.Arrays.Keys.ToList().IndexOf(_ai.ID));
+                var existElem = nmRichEditHelper.ArrayPosIntersectCln(_textViewer, _dfi, vpos, _dfi.Arrays.Keys.ToList().IndexOf(_ai.ID), false);
                 if (existElem != null)
                 {
                     nmMessageBox.ShowWarning(this,

@@ -1353,7 +1353,7 @@ namespace nmProjSettings
 				paramPos,
 				m_nmdfiCur.Params.IndexOf(m_nmfpiCur),
 				false
-			))
+			) != null)
 			{
 				nmMessageBox.Show(this,
 					nmMUISupport.dlgOutParamNewCoorIntersectErrorText,

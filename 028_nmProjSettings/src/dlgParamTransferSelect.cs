@@ -56,7 +56,8 @@ namespace nmProjSettings
             bool showTransfers = false,
             System.Collections.Generic.HashSet<uint> ignoreElemList = null,
             bool bCheckOut = false,
-            bool showStringID = false)
+            bool showStringID = false,
+            bool showArrays = false) // The callers' twelfth argument: this tree lists no arrays, so it is not read.
         {
             //
             // Required for Windows Form Designer support
@@ -306,7 +307,7 @@ namespace nmProjSettings
                             // when showTransfers) or if it is the target parameter itself, which
                             // stops a parameter from being chosen as its own source. nmfpiCur must
                             // be non-null whenever a file reaches this loop.
-                            if (nmProjInfo.nmProjInfoHelper.CheckParamType(nmpiCur, true, showTransfers, true) == false
+                            if (nmProjInfo.nmProjInfoHelper.CheckParamType(nmpiCur, true, showTransfers, true, false) == false
                                 || nmpiCur.ID == nmfpiCur.ID)
                             {
                                 tnpToRemove.Add(nmpControl);

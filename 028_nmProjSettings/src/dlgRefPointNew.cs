@@ -262,7 +262,7 @@ namespace nmProjSettings
 			nmRefPoint refPoint = RefPoint;
 			int iRefPointLenght = refPoint.Name.Length;
 			TemplateLinesCash templateCash = nmRichEditHelper.GetLinesCash( m_RichTextBox );
-			int iPos = templateCash.RefPointsCashe.GetRefPointPos(templateCash.Text() ,refPoint.Name, refPoint.Index);
+			int iPos = templateCash.RefPointsCashe.GetRefPointPos(templateCash.Text ,refPoint.Name, refPoint.Index);
 			// A missing occurrence or an empty name returns silently, leaving the dialog open with
 			// no message.
 			if( iPos < 0 || iRefPointLenght <= 0 )
@@ -280,7 +280,7 @@ namespace nmProjSettings
 			txtPos.clrBackColor = nmMUI.nmMUISupport.clrBackColorRefPoint;
 			// The reference point's own index is passed so that it is not reported as overlapping
 			// itself.
-			if( nmRichEditHelper.ParamPosIntersectCln(m_RichTextBox, m_nmdfiCur, txtPos, txtPos.iRefIndex, true) )
+			if( nmRichEditHelper.ParamPosIntersectCln(m_RichTextBox, m_nmdfiCur, txtPos, txtPos.iRefIndex, true) != null )
 			{
 				nmMessageBox.Show( this, nmMUI.nmMUISupport.dlgOutParamNewCoorIntersectErrorText, nmMUI.nmMUISupport.dlgOutParamNewCoorIntersectErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Error );
 				return;

@@ -736,7 +736,7 @@ namespace nmProjSettings
                 m_nmdfiCur,
                 nmetpParamPos,
                 m_nmdfiCur.Params.IndexOf(m_nmfpiCur),
-                false))
+                false) != null)
             {
                 nmWinControls.nmMessageBox.Show(
                     this,

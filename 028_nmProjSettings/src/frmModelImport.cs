@@ -384,7 +384,7 @@ namespace nmProjSettings
 				return;
 			}
 
-			_ProjInfoSource.Synchronize();
+			_ProjInfoSource.SynchronizeModels();
 			nmTvMainHelper.Update(trvMain, _ProjInfoSource, true, true, true);
 			trvMain.EndUpdate();
 		}
@@ -514,7 +514,7 @@ namespace nmProjSettings
 			}
 
 			_ProjInfoTarget.CheckAndMergeConnectionsIfNeed();
-			_ProjInfoTarget.Synchronize();
+			_ProjInfoTarget.SynchronizeModels();
 		}
 
 		private void lbTarget_ItemChecked(object sender, ItemCheckedEventArgs e)

@@ -755,7 +755,7 @@ namespace nmProjSettings
 			// Every element referring to idSrc is checked. Only references from the destination
 			// model that are transfer destinations (or files whose transfer file is idSrc) produce
 			// left-grid rows.
-			foreach (uint id in prjInf.IdFindRefs(idSrc, false))
+			foreach (uint id in prjInf.IdFindRefs(idSrc))
 			{
 				if (prjInf.IdToModel(id).ID == mDst.ID)
 				{

@@ -400,7 +400,7 @@ namespace nmProjSettings
                                     // are marked Untrusted.
                                     foreach (nmModelInfo mm in projForParamCalc.Models)
                                     {
-                                        ProjInfo.CollectModelTransDestinations(mm, false, ref lbCommentingOutExtParams, ref lbCommentingOutTransParams, ref connectedModels);
+                                        ProjInfo.CollectModelTransDestinations(mm, false, out lbCommentingOutExtParams, out lbCommentingOutTransParams, out connectedModels);
                                         foreach (nmModelInfo cm in connectedModels)
                                         {
                                             if (!dstModels.Contains(cm))

@@ -27,7 +27,8 @@ namespace nmProjSettings
         /// Dispatches on ModelTypeGuid; each branch returns, and the custom open-path fallback at
         /// the end runs only when no branch matched or the Excel branch fell through.
         /// </summary>
-        public static void Open(this nmModelInfo mi, Control parent, UpdateProject callbackUpdateProject)
+        // The callers in iosoModelLinksWithBtnsCtl and nmStatus pass a third argument (false); nothing here reads it.
+        public static void Open(this nmModelInfo mi, Control parent, UpdateProject callbackUpdateProject, bool bFlag = false)
         {
             IConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(mi.connectionSettingsUID);
             bool islocalcon = lornetroConnectionInfoHelper.IsLocalConnection(ci);

@@ -592,7 +592,7 @@ namespace nmProjSettings
                     // leaves the project unchanged. Restoring Checked raises CheckedChanged and
                     // may re-enter Apply, but by then the option matches the project and this
                     // branch is skipped.
-                    if (nmModelSafeFileInfo.SafeFilesExists(null))
+                    if (nmModelSafeFileInfo.SafeFilesExists((nmProjInfoCls)null))
                     {
                         if (DialogResult.OK != nmMessageBox.ShowQuestionOkCancel("Обнаружены ранее сохраненные файлы. Изменить формат хранения на новый (OK) или отменить изменение (Cancel)?", MessageBoxDefaultButton.Button1))
                         {

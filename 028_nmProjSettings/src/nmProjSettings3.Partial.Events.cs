@@ -376,7 +376,7 @@ namespace nmProjSettings
           nmRefPoint selectedRefPoint = (nmRefPoint)dfFileText.SelectedElem.Tag;
           if (selectedRefPoint.ID == refPointItem.ID)
           {
-            dfFileText.RemoveSelectionForSelectedElem();
+            dfFileText.RemoveSelectedElem();
           }
         }
         this.dfFileText.Refresh();
@@ -521,7 +521,7 @@ namespace nmProjSettings
           // Redraw is suspended while selections are removed one batch at a time and is restored
           // in finally, so an exception cannot leave the editor frozen.
           nmRichEditHelper.SetRedraw(dfFileText, false);
-          nmTextView.nmTextViewerSelectionList selectionList = this.dfFileText.SelectionList;
+          nmTextView.nmTextViewerSelectionList selectionList = this.dfFileText.ElemList;
           System.Collections.Generic.List<nmTextView.nmTextViewerSelection> refPointsSelections = new List<nmTextView.nmTextViewerSelection>();
           // Reference point selections are first copied to a separate array, so the selection list
           // is not changed while it is being walked.
@@ -533,7 +533,7 @@ namespace nmProjSettings
               refPointsSelections.Add(selection);
             }
           }
-          dfFileText.RemoveSelectionByArr(refPointsSelections.ToArray());
+          dfFileText.RemoveElems(refPointsSelections.ToArray());
           fileInfo.RefPoints.Clear();
           this.lstRefPoint.Items.Clear();
         }

@@ -532,9 +532,9 @@ namespace nmProjSettings
             // The delta is scaled by 14.4 per unit, so a delta of 1 adds 14 (14.4 truncated). A
             // new width of 144 or less is ignored, so columns never shrink to 144 or below through
             // this method.
-            int iW = currGrid.Grid.ColWidth[i] + (int)(iColWidthDelta * 14.4);
+            int iW = currGrid.Grid.get_ColWidth(i) + (int)(iColWidthDelta * 14.4);
             if (iW > 144)
-                currGrid.Grid.ColWidth[i] = iW;
+                currGrid.Grid.set_ColWidth(i, iW);
         }
 
         protected void CurrentGridChangeRowHeight(int iRowHeightDelta)
@@ -546,9 +546,9 @@ namespace nmProjSettings
             if (i < 0 || i >= currGrid.Grid.Rows)
                 return;
             // Same scaling and 144 floor as the column width.
-            int iH = currGrid.Grid.RowHeight[i] + (int)(iRowHeightDelta * 14.4);
+            int iH = currGrid.Grid.get_RowHeight(i) + (int)(iRowHeightDelta * 14.4);
             if (iH > 144)
-                currGrid.Grid.RowHeight[i] = iH;
+                currGrid.Grid.set_RowHeight(i, iH);
         }
 
         // Saving look-and-feel settings
@@ -671,7 +671,7 @@ namespace nmProjSettings
                 return;
             cbxCoreLoadModeAdaptive.Checked = (CoresLoadModes.adaptive == m_ProjInfo.CoresLoadMode);
             // Synchronize runs before the controls and tree are filled from the project.
-            m_ProjInfo.Synchronize();
+            m_ProjInfo.SynchronizeModels();
             ProjInfoUpdateControls(false);
             nmTvMainHelper.Update(trvMain, m_ProjInfo, true, true, true,
                 true, null, iosoProjTemplateType.All, false, true, false, true, true, true, false);

@@ -426,7 +426,7 @@ namespace nmProjSettings
                 // Models[0] is the imported model, since the scratch project was created empty.
                 if (!src_proj.AddModel(proj1.Models[0], null))
                 { return false; }
-                src_proj.Synchronize();
+                src_proj.SynchronizeModels();
 
                 src_proj.CheckAndMergeConnectionsIfNeed();
 

@@ -912,7 +912,7 @@ namespace nmProjSettings
 					nmdfi,
 					etp,
 					-1,
-					false);
+					false) != null;
 
 				if (yesTest)
 				{

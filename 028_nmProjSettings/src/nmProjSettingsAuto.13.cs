@@ -642,7 +642,7 @@ namespace nmProjSettings
                     nmTvMainHelper.ParamImageIndexFromInfo(
                     nmfpi.ID, nmfpi.Type, nmfpi.Format.FormatType);
                 TreeNode ndParam = nmTvMainHelper.AddChildUnique(this.m_ProjInfo, ndFile, nmfpi.Name,
-                    nmProjInfoElemType.Param, imageindx, nmfpi.ID, -1);
+                    nmProjInfoElemType.Param, imageindx, nmfpi.ID);
                 ndParam.Tag = nmfpi.ID;
             }
             m_ProjInfo.AddFileParam(nmdfi, nmfpi, pos);

@@ -625,7 +625,7 @@ namespace nmProjSettings
                 nmDataFileInfo3.Encoding = nmDataFileInfo2.Encoding;
                 nmDataFileInfo3.nmdfiTransferFile = nmDataFileInfo2;
                 nmDataFileInfo3.nmdfiTransferFile.bCopyFullFile = true;
-                DataFileAdd(nmTvMainHelper.FindModel(m_ProjInfo, trvMain, nmModelInfo.ID), nmDataFileInfo3, nmFileType.nmftInputFile, nmDataFileInfo2.Name, nmDataFileInfo2.FileFormat, nmDataFileInfo2.bAllowZeroFileLen, bDoSort: true);
+                DataFileAdd(nmTvMainHelper.FindModel(m_ProjInfo, trvMain, nmModelInfo.ID), nmDataFileInfo3, nmFileType.nmftInputFile, nmDataFileInfo2.Name, nmDataFileInfo2.FileFormat, nmDataFileInfo2.bAllowZeroFileLen);
             }
             finally
             {

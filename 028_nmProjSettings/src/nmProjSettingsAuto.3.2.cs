@@ -155,7 +155,7 @@ namespace nmProjSettings
         {
             // The model is synchronized before any grid is refilled so the lists show consistent
             // data.
-            m_ProjInfo.Synchronize();
+            m_ProjInfo.SynchronizeModels();
 
             if (bUpdateView)
             {

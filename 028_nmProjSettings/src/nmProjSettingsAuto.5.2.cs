@@ -212,7 +212,7 @@ namespace nmProjSettings
                     // Transfer nodes are added without a name check. For other files, null is
                     // returned when the name is already taken, which leads to the prompt below.
                     System.Windows.Forms.TreeNode ndChild = nmProjInfo.nmFileType.DataFileTransfer == nmftFileType ?
-                        nmTvMainHelper.AddChild(ndModel, sNodeText, iImageIndex, (uint)0) : m_ProjInfo.DataFileInfoCheckNameUnique(sNodeText) ?
+                        nmTvMainHelper.AddChild(ndModel, sNodeText, iImageIndex, (uint)0) : m_ProjInfo.DataFileInfoCheckNameUnique(sNodeText, null) ?
                         nmTvMainHelper.AddChildUnique(m_ProjInfo, ndModel, sNodeText, pit, iImageIndex, 0) : null;
                     if (null == ndChild)
                     {
@@ -744,7 +744,7 @@ namespace nmProjSettings
 
                     if (null != m_ProjInfo)
                     {
-                        m_ProjInfo.Synchronize();
+                        m_ProjInfo.SynchronizeModels();
                         nmTvMainHelper.Update(trvMain, m_ProjInfo, true, true, true);
                     }
                 }
@@ -792,7 +792,7 @@ namespace nmProjSettings
 
                 if (null != m_ProjInfo)
                 {
-                    m_ProjInfo.Synchronize();
+                    m_ProjInfo.SynchronizeModels();
                     nmTvMainHelper.Update(trvMain, m_ProjInfo, true, true, true, true, null, nmProjInfo.iosoProjTemplateType.Server, true);
                 }
             }

@@ -374,7 +374,7 @@ namespace nmProjSettings
                             nmWinControls.nmMessageBox.ShowWarning(ex.Message, nmMUI.nmMUISupport.dlgOutParamNewCoorIntersectErrorCaption);
                             continue;
                         }
-                        if (nmRichEditHelper.ParamPosIntersectCln(this.dfFileText, fInfo, fPosAdd, -1, false))
+                        if (nmRichEditHelper.ParamPosIntersectCln(this.dfFileText, fInfo, fPosAdd, -1, false) != null)
                         {
                             // On an overlap the user may skip the parameter and continue, but only
                             // while more parameters remain; an overlap on the last parameter ends

@@ -303,7 +303,7 @@ namespace nmProjSettings
             // The list entry is mapped back to its position in fi.RefPoints, so the position list
             // from RefPointPosClnGet must be in the same order as fi.RefPoints; a null entry means
             // the ref point text could not be located in the current file text.
-            nmElemTextPos poss = nmRichEditHelper.RefPointPosClnGet(dfFileText,fi.RefPoints)[fi.RefPoints.IndexOf((nmRefPoint)lstRefPoint.SelectedItem)];
+            nmElemTextPos poss = nmRichEditHelper.RefPointPosClnGet(dfFileText,fi.RefPoints).Item(fi.RefPoints.IndexOf((nmRefPoint)lstRefPoint.SelectedItem));
             if (null == poss)
                 {
                 nmWinControls.nmMessageBox.Show(this,

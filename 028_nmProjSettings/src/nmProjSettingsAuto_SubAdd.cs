@@ -428,7 +428,7 @@ namespace nmProjSettings
 					nmArrayInfo ai = new nmArrayInfo();
 					ai.StartingLineNumber = dfFileText.SelectionStart.Y;
 					ai.Name = "Массив";
-					(arrAddCount, TempRowRanges, TempOutputsDataLineCounter, TempParamsLineCounter) = ai.AnalyzeArray(dfFileText.Lines);
+					(arrAddCount, TempRowRanges, TempOutputsDataLineCounter, TempParamsLineCounter) = ai.AnalyzeArray(dfFileText.Lines, -1);
 					// Analysis that finds no elements or no row ranges ends the command silently.
 					if (arrAddCount == 0 || TempRowRanges.Count == 0)
 					{
@@ -436,7 +436,7 @@ namespace nmProjSettings
 					}
 					(int SelectedTextStart, int SelectedTextLength) beforeSelect = (dfFileText.SelectedTextStart, dfFileText.SelectedTextLength);
 
-					using (dlgOutParamArrayNew dlg = new dlgOutParamArrayNew(dfFileText, m_ProjInfo, curDataFileInfo, ai, TempRowRanges.Count, arrAddCount, true))
+					using (dlgOutParamArrayNew dlg = new dlgOutParamArrayNew(dfFileText, m_ProjInfo, curDataFileInfo, ai, TempRowRanges.Count, arrAddCount, true, true))
 					{
                         dlg.SelectArray();
 						dlg.ShowDialog(this);

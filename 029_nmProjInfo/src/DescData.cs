@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 
 namespace nmProjInfo
 {
-    public class DescData
+    public partial class DescData
     {
         private List<ProfileInfo> _profiles = new List<ProfileInfo>();
         private string _cur_profile_id = "";

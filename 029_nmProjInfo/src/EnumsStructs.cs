@@ -104,6 +104,7 @@ namespace nmProjInfo
         PointDash = 4,
         PointDashPoint = 5,
         ltNone = Hidden, nmLTNone = Hidden, LINE_NONE = Hidden, Clear = Hidden, Dashed = Dash, Dotted = Point, FineDashed = PointDash, FineDotted = PointDashPoint // The same values under the names that nmGraphs uses.
+        , None = Hidden, Transparent = Hidden, DashDot = PointDash, DashDotDot = PointDashPoint, ltSolid = Solid, ltDash = Dash, ltDashDot = PointDash // The names that SelteRex uses.
     }
 
     [Serializable]
@@ -241,6 +242,7 @@ namespace nmProjInfo
         MessageToPrj = 10, DateTime = 11, Matrix = 12,
         INTEGER = Integer, Int = Integer, nmFPFT_Int = Integer, nmFileParamFormatTypeInt = Integer, nmFileParamFormatTypeInteger = Integer, nmInteger = Integer, nmTypeInt = Integer, nmfpfInteger = Integer, nppFormatTypeInteger = Integer, Number = Float, Real = Float, fptFloat = Float, nmDouble = Float, nmFPFT_Real = Float, nmFileParamFormatTypeFloat = Float, nmParamFormatFloat = Float, nmTypeFloat = Float, nmfpfReal = Float, nppFormatTypeFloat = Float, prfFloat = Float, tpReal = Float, VALUE = Float, nmFileParamFormatTypeExponential = Exponential, nppFormatTypeExponential = Exponential, Char = String, Text = String, UnicodeString = String, Dat_FormatType_Text = String, ffText = String, fptText = String, fvParamFormatTxt = String, nmFPFT_String = String, nmFileParamFormatTypeStr = String, nmFileParamFormatTypeString = String, nmTypeString = String, nmfpfString = String, nppFormatTypeText = String, paramPredefinedText = String, pformatText = String, prfString = String, text = String, Unknown = NotSpecified, ffUnknown = NotSpecified, prfUnknown = NotSpecified, tpNone = NotSpecified, Flexible = NotSpecified, pformatGeneral = NotSpecified, Const = NotSpecified, ConstFormat = NotSpecified, ffDatetime = DateTime, tpJuliDateTime = DateTime, nmfpftMatrix = Matrix, // The same values under the names that nmProjSettings uses.
         Command = 20, Embedded = 21, FreeText = 22 // The names that nmTaskSetting uses.
+        , ArrayLike = Matrix // The name that SelteRex uses.
     }
     [Serializable, DefaultValueAttribute(nmFileParamLinkType.Free)]
     public enum nmFileParamLinkType
@@ -252,6 +254,7 @@ namespace nmProjInfo
         LINK = File, nmpfltLinksTo = File, nppLinkMake = File, SERVER2SERVER = File, Sql = File, nppLinkBreak = Free, nmFileParamLinkTypeNone = Free, fparamLinkManual = Free, Value = Free, LINK_CONSTANT = Free, fvlntIntegrator = Integrator, // The same values under the names that nmProjSettings uses.
         nmfplLinked = File, ReferensFromModelFilesFixedName = File, // The names that nmTaskSetting uses.
         Text = Free // The same values under the names that nmProjSettings uses.
+        , ltNone = Free // The name that SelteRex uses.
     }
     [Serializable, DefaultValueAttribute(nmFileParamPosType.Free)]
     public enum nmFileParamPosType   
@@ -277,6 +280,7 @@ namespace nmProjInfo
         Double = Real, // The same values under the names that nmGraphs uses.
         InFileLink = 10, TransferDestination = 11, Const = 12, nmFileParamTypeDef = 13, nmFileParamTypeLabel = 14, Parameter = 15,
         FILEPARAM = In, IN = In, INPUTPARAM = In, INVAR = In, Input = In, SensParam = In, Special = In, Start = In, Variable = In, fparamTypeIn = In, fptInput = In, ftInput = In, fvpIn = In, inParam = In, ioso_in = In, nmFileParamIn = In, nmFileParamTypeIn = In, nmFileParamTypeInCal = In, nmFileParamTypeInParam = In, nmFileParamTypeOther = In, nmInput = In, nmInputParam = In, nmfptInput = In, nmptExternal = In, nppFileIn = In, OUT = Out, OUTVAR = Out, OutFileVar = Out, OutParam = Out, Output = Out, Refer = Out, Reference = Out, Responce = Out, fparamTypeOut = Out, fptOutput = Out, ftOutput = Out, fvpOut = Out, ioso_out = Out, nmFileParamOut = Out, nmFileParamTypeOut = Out, nmFileParamTypeOutCal = Out, nmFileParamTypeOutParam = Out, nmFileParamTypeOutput = Out, nmOutput = Out, nmOutputAvgScalarParam = Out, nmfptOutput = Out, nppFileOut = Out, outParam = Out, Inner = Transfer, TRANSFER = Transfer, TransferParam = Transfer, ftLoopBackTransfer = Transfer, nmFileParamTransfer = Transfer, nmTransfer = Transfer, nmptLinkedFrom = Transfer, fparamTypeInOut = Transfer, nppTransferLink = InFileLink, Constant = Const // The same values under the names that nmProjSettings uses.
+        , InParam = In, ptIn = In, ptOut = Out, ResultParam = Out // The names that SelteRex uses.
     }
 
     [Serializable, DefaultValueAttribute(nmFileDeploymentType.fdtFile)]
@@ -323,6 +327,7 @@ namespace nmProjInfo
         CaptionOnly = 2, // a parameter shown by its caption only (nmGraphs)
         Aggregate = Dependent, // The same values under the names that nmProjSettings uses.
         Math = Dependent, control = Dependent, nmInDependent = Dependent, nmitptIndependent = Independent, VariableLimit = Independent, Predefined = 3 // The names that nmTaskSetting uses.
+        , Optimized = Independent // The name that SelteRex uses.
     }
     [Serializable, DefaultValueAttribute(nmOutTaskParamType.Uncontrolled)]
     public enum nmOutTaskParamType
@@ -333,6 +338,7 @@ namespace nmProjInfo
         NoType = Uncontrolled, None = Uncontrolled, NoneValue = Uncontrolled, Maximize = Maximized, Minimize = Minimized, // The same values under the names that other callers use.
         Unknowm = Uncontrolled, Hide = Uncontrolled, MINMAX = Uncontrolled, nmOTPTObservable = Uncontrolled, PrognosisType = Uncontrolled, Max = Maximized, nmOTPTMaximin = Maximized, nmOTPTMinimax = Minimized, // The same values under the names that nmGraphs uses.
         tqOutStart = Maximized, tqOutNotExist = Uncontrolled, NotUsed = Uncontrolled, IgnoredParam = Uncontrolled // The names that nmTaskSetting uses.
+        , ObjectiveFunc = Minimized, Constraint = 3 // The names that SelteRex uses (no parameter of this model is a constraint).
     }
     /// <summary>
     /// Numbered like nmTaskParamLimitType and nmSyntheticTaskParamLimitType: Unlimited is 0 through
@@ -378,6 +384,7 @@ namespace nmProjInfo
         None = Uncontrolled, NoneValue = Uncontrolled, // The same values under the names that other callers use.
         Unknowm = Uncontrolled, Hide = Uncontrolled, COEFF = Uncontrolled, nmSTPTObservable = Uncontrolled, Prognosis = Uncontrolled, Max = Maximized, nmSTPTMaximin = Maximized, nmSTPTMinimax = Minimized, // The same values under the names that nmGraphs uses.
         stqStart = Maximized, stqNotExist = Uncontrolled, NotUsed = Uncontrolled, IgnoredParam = Uncontrolled, stptFreeForAll = Uncontrolled, nmstpltConstantValue = Uncontrolled // The names that nmTaskSetting uses.
+        , Constraint = 3 // The name that SelteRex uses (no parameter of this model is a constraint).
     }
 
     [Serializable, DefaultValueAttribute(nmSyntheticTaskParamLimitType.Unlimited)]
@@ -422,6 +429,7 @@ namespace nmProjInfo
         OPTIMAWEB, // exchange through the web service, not through files
         BASIC = Automatic, // the file exchange under the name that ProjInfoDirConverter uses
         File = Automatic, maReadiosoExchangeFile = Manual, maWriteiosoExchangeFile = Manual // The same values under the names that nmProjSettings uses.
+        , ePROJ = 10, ePOPM = 11, ProtocolOnly = 12, AllData = 13 // The project kinds that SelteRex sets while it builds a project.
     }
 
     [Serializable, DefaultValueAttribute(nmGraphResizingMode.Automatic)]

@@ -11,8 +11,10 @@ using nmSharedConst;
 
 namespace nmProjInfo
 {
+#if false // The same two delegates stand in DirectoryModel.cs, which is built.
     public delegate bool iosoCalcModelTransactionStarted(object sender, nmNtwrkClient client);
     public delegate bool iosoCalcModelOutputFileReceived(object sender, string fileId, string fileText);
+#endif
 
     public class iosoSingleCore
     {
@@ -159,7 +161,7 @@ namespace nmProjInfo
 
             nmCalcService.Start();
 
-            nmNtwrkClient client = new nmNtwrkClient(nmNtwrkClient.OBJECTS_ID_LIST.iosoSingleCoreID, nmSessionId.New("SingleCore") + (string.IsNullOrEmpty(_postfix) ? "" : ("_" + this._postfix)) );
+            nmNtwrkClient client = new nmNtwrkClient(nmNtwrkClient.OBJECTS_ID_LIST.lornetroSingleCoreID, nmSessionId.New("SingleCore") + (string.IsNullOrEmpty(_postfix) ? "" : ("_" + this._postfix)) );
 
             client.LogIsLocked = SharedLog.LogIsLocked;
               

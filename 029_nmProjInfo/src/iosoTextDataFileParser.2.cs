@@ -21,7 +21,8 @@ namespace nmProjInfo
                 BadCellFormat,
                 EmptyData,
                 TooFewCaptions,
-                TooManyCaptions
+                TooManyCaptions,
+                CellFormat = BadCellFormat, NoColData = EmptyData, CaptionsCountLess = TooFewCaptions, DataCountLess = TooManyCaptions // The names that SelteRex uses.
             }
 
             public ParseDataResult() { }

@@ -21,6 +21,17 @@ namespace nmProjInfo
                 _rows.Add((object[])row.Clone());
         }
 
+        /// <summary>
+        /// Reads the array from the text at startLineCharIndex (nmShared.nmArrayInfoParser); a negative
+        /// fixedRows reads every row of the table.
+        /// </summary>
+        public nmArrayVal(string text, int startLineCharIndex, out char usedDelimiter, out char usedDecimalSeparator,
+            char[] delimiters, bool multiDelimiters, int fixedRows, int startCol, int countCol)
+            : this(nmShared.nmArrayInfoParser.ParseArray(text, startLineCharIndex, out usedDelimiter, out usedDecimalSeparator,
+                delimiters, multiDelimiters, fixedRows < 0 ? int.MaxValue : fixedRows, startCol, countCol))
+        {
+        }
+
         public int RowCount { get { return _rows.Count; } }
 
         public object[] this[int row] { get { return _rows[row]; } }

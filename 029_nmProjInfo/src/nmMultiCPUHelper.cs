@@ -5,7 +5,7 @@ using System.Collections;
 
 namespace nmProjInfo
 {
-    public class ValuePropertyHelper
+    public partial class ValuePropertyHelper
     {
         /// <summary>
         /// Maps each parameter id to its raw description fields, using the same line rules as

@@ -36,7 +36,7 @@ namespace nmProjInfo
         /// A copy for a calculation worker: the models bound to the worker's connection, the tasks
         /// and studies that mode names (All: every one), and no calculation protocol.
         /// </summary>
-        public nmProjInfoCls CreateCopy(IConnectionInfo connection, iosoProjCopyTaskMode mode)
+        public nmProjInfoCls CreateCopy(IConnectionInfo connection, iosoProjCopyTaskMode mode = iosoProjCopyTaskMode.All)
         {
             nmProjInfoCls copy = CreateCopy();
             copy.Models = Models.CreateCopy(connection);

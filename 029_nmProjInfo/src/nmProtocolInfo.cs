@@ -196,7 +196,8 @@ namespace nmProjInfo
             ///<summary>Ненормально рассчитан хотя бы один синтетический параметр.</summary>
             SynteticAbnormal,
             PointIsNormal = Normal, // The same values under the names that other callers use.
-            PPSNormal = Normal // The names that nmTaskSetting uses.
+            PPSNormal = Normal, // The names that nmTaskSetting uses.
+            NORMAL = Normal // The name that SelteRex uses.
         }
 
         /// <summary>

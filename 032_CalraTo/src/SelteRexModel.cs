@@ -1503,7 +1503,8 @@ namespace CalraTo
           Linear = 0,
           Constant = 1,
           Zero = 2,
-          Vector = 3
+          Vector = 3,
+          MultiVariantKV3 = Vector, RBF_MODE_OPTIMIZE = Vector, Recommended = Vector // the names the approximation program uses for the vector RBF
         }
 
         public Modes Mode;

@@ -7,7 +7,6 @@ using nmSharedConst;
 using nmMUI;
 using norteNo;
 using nmWinControls;
-using LocalMUI = lornetro.nmMUI.frmMain;
 using nmMUISupport = nmMUI.nmMUISupport;
 using nmMUISupportForm = nmMUI.nmMUISupportForm;
 using nmShared;

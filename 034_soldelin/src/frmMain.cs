@@ -9,7 +9,6 @@ using System.Drawing;
 using System.IO;
 using System.Security.AccessControl;
 using System.Windows.Forms;
-using static nmShared.lornetroVersion;
 
 namespace soldelin
 {

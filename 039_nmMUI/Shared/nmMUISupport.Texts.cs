@@ -204,6 +204,7 @@ namespace nmMUI
         public static readonly string csModelCriticalErrorCaption = "Model critical error";
         public static readonly string csModelCriticalErrorPrefix = "Critical model error: ";
         public static readonly string csModelErrMessagePrefix = "Model \"{0}\", file {1}: ";
+        public static readonly string csModelNewAllSWModelCaption = "SolidWorks model (any version)";
         public static readonly string csModelNewANSYSCaption = "ANSYS model";
         public static readonly string csModelNewANSYSCaptionL32 = "ANSYS model (Linux 32-bit)";
         public static readonly string csModelNewANSYSCaptionL64 = "ANSYS model (Linux 64-bit)";
@@ -541,8 +542,11 @@ namespace nmMUI
         public static readonly string cs_nmProjSettings_nmDrawModel_Settins_Name_Settings = "Settings";
         public static readonly string cs_nmProjSettings_nmProjSettingsAuto_CannotRemoveModelBecauseLoopLinkExists_Message = "The model is part of a loop and cannot be removed.";
         public static readonly string cs_nmProjSettings_nmProjSettingsAuto_CannotRemoveModelBecauseTransferLinkExists_Message = "The model has transfer links and cannot be removed.";
+        public static readonly string cs_nmProjSettings_nmProjSettingsAuto_CannotRemoveDataFileBecauseTransferLinkExists_Message = "Data file \"{0}\" has transfer links and cannot be removed.";
+        public static readonly string cs_nmProjSettings_nmProjSettingsAuto_CannotRemoveDataFileBecauseTransferLinkExists_Message2 = "Parameters of data file \"{0}\" take part in transfers; the file cannot be removed.";
         public static readonly string cs_nmProjSettings_nmProjSettingsAuto_DataFileProperties_Error_Caption = "Data file properties";
         public static readonly string cs_nmProjSettings_nmProjSettingsAuto_ModelRemove_Caption = "Remove model";
+        public static readonly string cs_nmProjSettings_nmProjSettingsAuto_RemoveDataFile_Caption = "Remove data file";
         public static readonly string cs_nmProjSettings_nmProjSettingsAuto_trvMain_AfterSelect_Error_Caption = "Project tree";
         public static readonly string cs_nmProjSettings_nmProjectChart_tsmCalcModel_Text = "Calculation";
         public static readonly string cs_nmProjSettings_nmProjectChart_tsmDelete_Text = "Delete";
@@ -594,6 +598,7 @@ namespace nmMUI
         public static readonly string cs_sCreoDesc = "Creo Parametric model";
         public static readonly string cs_sCreoModelExeFileName = "WelraRa.exe";
         public static readonly string cs_sExcelDesc = "Microsoft Excel model";
+        public static readonly string cs_sExcelModelExeFileName = "RendaRia.exe";
         public static readonly string cs_sF3DDesc = "FLOW-3D model";
         public static readonly string cs_sF3DFileInfoPostProcInputFile = "Post-processor input file:";
         public static readonly string cs_sF3DFileInfoPostProcOutputFile = "Post-processor output file:";
@@ -604,13 +609,16 @@ namespace nmMUI
         public static readonly string cs_sKOMPASDesc = "KOMPAS-3D model";
         public static readonly string cs_sKOMPASModelExeFileName = "WelraLio.exe";
         public static readonly string cs_sMATLABDesc = "MATLAB model";
+        public static readonly string cs_sMATLABModelStartScriptFileName = "IOSOintMATLAB.cmd";
         public static readonly string cs_sMathcadDesc = "Mathcad model";
+        public static readonly string cs_sMathcadModelExeFileName = "IOSOintMathcad.exe";
         public static readonly string cs_sNXDesc = "Siemens NX model";
         public static readonly string cs_sNXModelExeFileName = "IOSOintNX.exe";
         public static readonly string cs_sPythonDesc = "Python script model";
         public static readonly string cs_sSSHModuleFileName = "IOSOintSSH.exe";
         public static readonly string cs_sSSHStartScriptFileName = "start.bat";
         public static readonly string cs_sSWDefaultModelName = "SolidWorks model";
+        public static readonly string cs_sSWDesc = "SolidWorks model";
         public static readonly string cs_sSWDesc2010 = "SolidWorks 2010 model";
         public static readonly string cs_sSWDesc2012 = "SolidWorks 2012 model";
         public static readonly string cs_sSWDesc2013 = "SolidWorks 2013 model";
@@ -1066,6 +1074,8 @@ namespace nmMUI
         public static readonly string nmProjSettingsAutoArrayRemoveCaption = "Remove array";
         public static readonly string nmProjSettingsAutoArrayRemoveTransferParamExist = "Array {0} has transfer parameters and cannot be removed.";
         public static readonly string nmProjSettingsAutoDataFileAddAlreadyExistOnThisLocalPath = "The local path {0} is already used by file \"{1}\".";
+        public static readonly string nmProjSettingsAutoDataFileRemoveCaption = "Remove data file";
+        public static readonly string nmProjSettingsAutoDataFileRemoveText = "Remove data file \"{0}\" ({1}) from the model?";
         public static readonly string nmProjSettingsAutoDataFileAddAlreadyExistOnThisLocalPath2 = "The local path {0} is already used by file \"{1}\". Use it anyway?";
         public static readonly string nmProjSettingsAutoDataFileAddCaption = "Add data file";
         public static readonly string nmProjSettingsAutoDataFileAddIsAdded = "The file was added to {0}.";

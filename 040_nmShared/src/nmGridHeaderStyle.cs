@@ -30,7 +30,7 @@ namespace nmShared
         UserDefined = 4, //0100
         nmGHSMultiColumn = Col, nmGHSColSpan = Col, // the names that nmGraphs uses
         Normal = None, nmGridScrolling = UserDefined, // The same values under the names that nmProjSettings uses.
-        FlatBorders = None, // The names that nmTaskSetting uses.
-        FlexFlat = None // The names that nmProtocol uses.
+        FlatBorders = Row, // The names that nmTaskSetting uses.
+        FlexFlat = Row // The names that nmProtocol uses.
     }
 }

@@ -8,6 +8,7 @@ using norteNo;
 using nmShared;
 using nmWinControls;
 using CalraTo;
+using nmSharedConst;
 
 namespace SelteRex
 {

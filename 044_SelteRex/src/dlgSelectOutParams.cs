@@ -174,7 +174,7 @@ namespace SelteRex
 
         void DetectStartLine()
         {
-            _startLineIndex = nmProjInfo.lornetroTextDataFileParser.DetectStartLine(_lines, cbxFirstLineIsColCaptions.Checked, DecimalDelimiter, new[] { ColDelimiter });
+            _startLineIndex = nmProjInfo.iosoTextDataFileParser.DetectStartLine(_lines, cbxFirstLineIsColCaptions.Checked, DecimalDelimiter, new[] { ColDelimiter });
         }
 
         public List<double[]> Data
@@ -193,12 +193,12 @@ namespace SelteRex
             var colDelimiter = ColDelimiter;
             // The start line is detected again with the current delimiters and checkbox state.
             DetectStartLine();
-            var tParseResult = nmProjInfo.lornetroTextDataFileParser.ParseData(
+            var tParseResult = nmProjInfo.iosoTextDataFileParser.ParseData(
                 _lines, _startLineIndex, cbxFirstLineIsColCaptions.Checked, decimalDelimiter, new[] { colDelimiter },
                 out _data, out _paramsCaptions);
             switch (tParseResult.Code)
             {
-                case nmProjInfo.lornetroTextDataFileParser.ParseDataResult.Codes.CellFormat:
+                case nmProjInfo.iosoTextDataFileParser.ParseDataResult.Codes.CellFormat:
                     MessageBox.Show(
                         this,
                         string.Format(nmMUI.nmMUISupport.Approximator.frmMain_LoadCsvFormatErrMsg, tParseResult.LineIndex + 1, tParseResult.CellIndex + 1),
@@ -206,10 +206,10 @@ namespace SelteRex
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
                     return ParsingResult = false;
-                case nmProjInfo.lornetroTextDataFileParser.ParseDataResult.Codes.NoColData:
+                case nmProjInfo.iosoTextDataFileParser.ParseDataResult.Codes.NoColData:
                     // No message is shown for this result; parsing simply fails.
                     return ParsingResult = false;
-                case nmProjInfo.lornetroTextDataFileParser.ParseDataResult.Codes.CaptionsCountLess:
+                case nmProjInfo.iosoTextDataFileParser.ParseDataResult.Codes.CaptionsCountLess:
                     MessageBox.Show(
                         this,
                         string.Format(nmMUI.nmMUISupport.Approximator.frmMain_LoadCsvFormatErrMsg3, tParseResult.Captions, tParseResult.DataColumns),
@@ -217,7 +217,7 @@ namespace SelteRex
                     // The captions are dropped but the data is still accepted.
                     _paramsCaptions.Clear();
                     break;
-                case nmProjInfo.lornetroTextDataFileParser.ParseDataResult.Codes.DataCountLess:
+                case nmProjInfo.iosoTextDataFileParser.ParseDataResult.Codes.DataCountLess:
                     MessageBox.Show(
                         this,
                         string.Format(nmMUI.nmMUISupport.Approximator.frmMain_LoadCsvFormatErrMsg4, tParseResult.Captions, tParseResult.DataColumns),

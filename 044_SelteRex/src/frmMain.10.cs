@@ -4,6 +4,7 @@ namespace SelteRex
   using System.IO;
   using System.Text;
   using System.Windows.Forms;
+  using static SelteRex.Utils;
   using System.Xml;
   using nmProjInfo;
   using iosoLog;
@@ -16,6 +17,8 @@ namespace SelteRex
   using nmProjSettings;
   using nmWinControls;
   using Microsoft.Win32;
+  using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
+  using License = SelteRex.Utils.License;
   using nmRegMUIConst;
 
   public partial class frmMain : Form
@@ -187,7 +190,7 @@ namespace SelteRex
       // The document is stored as gzip-packed UTF-8, so a reader must unpack it before parsing the
       // XML. The write happens outside the try, so IO errors here reach the caller.
       xml = xmlDocument.OuterXml;
-      data = CalraTo.Utils.Compressor.Pack(Encoding.UTF8.GetBytes(xml), CalraTo.Utils.Compressor.Type.Gzip);
+      data = CalraTo.Utils.Compressor.Pack(Encoding.UTF8.GetBytes(xml), CalraTo.Utils.Compressor.Type.GZip);
       File.WriteAllBytes(filePath, data);
       // Path, title, recent-files list and the confirmation are updated only for a full project
       // save, not for a settings-only save.

@@ -6,9 +6,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using SelteRex.Helpers.UI.Grid;
-using static SelteRex.Helpers.UI.Grid.DataGridViewHelper;
-using SelteRex.Helpers.UI.Grid;
 
 namespace SelteRex
 {
@@ -663,7 +660,7 @@ namespace SelteRex
         {
             bool needUpdateHeaderCheckbox = false;
 
-            var cAppr = ParamApproximationCols(ctl);
+            var cAppr = ParamApproximationCols(ctl, false);
             foreach (var colAppr in cAppr)
             {
                 var colOutput = OutColByAppr(colAppr);

@@ -18,6 +18,8 @@ namespace SelteRex {
     using static CalraTo.SelteRexModel.Algorithms;
     using nmShared;
     using nmMUISupport = nmMUI.nmMUISupport;
+    using static nmMUI.nmMUISupport;
+    using SelteRex.Properties;
     using System.Drawing;
     using nmSharedConst;
     using static nmRegMUIConst.nmMUIConst;
@@ -91,8 +93,8 @@ namespace SelteRex {
                 // difference forces the dialog to start from the newly built project.
                 var needReset = _dlgResearching.ParetoProjModel == null || _dlgResearching.ParetoProjModel.Tasks.SelectedTask == null;
                 if (!needReset) {
-                    var paramNames1 = nmProjInfoHelper.GetParamNames(_dlgResearching.ParetoProjModel);
-                    var paramNames2 = nmProjInfoHelper.GetParamNames(proj);
+                    var paramNames1 = nmProjInfoHelper.GetParamNames(_dlgResearching.ParetoProjModel, true, false, true, false, null);
+                    var paramNames2 = nmProjInfoHelper.GetParamNames(proj, true, false, true, false, null);
                     needReset = paramNames1.Count != paramNames2.Count;
                     if (!needReset) {
                         for (var x = 0; x < paramNames1.Count; x++) {
@@ -162,7 +164,7 @@ namespace SelteRex {
                 var param = new Parameter();
                 param.Name = inParamNames[n];
                 if (!inParamNamesChanged) inParamNamesChanged = param.Name != _dlgResearching.ExtremaInParams[n].Name;
-                Utils.CalcMinMax(inParamsVectors, n, out param.Min, out param.Max);
+                CalraTo.Utils.CalcMinMax(inParamsVectors, n, out param.Min, out param.Max);
                 // A parameter with equal Min and Max over the selected rows cannot be varied, so
                 // it gets zero steps and is held at its track value. A variable parameter is held
                 // at the rounded midpoint of its range.
@@ -379,7 +381,7 @@ namespace SelteRex {
         }
         private void frmMain_Load(object sender, EventArgs e) {
             try {
-                Utils.ResetThreadNumberDecimalSeparator();
+                CalraTo.Utils.ResetThreadNumberDecimalSeparator();
                 ClearGUI();
                 InitAlgCtls();
                 var backColor = Color.WhiteSmoke;
@@ -437,7 +439,7 @@ namespace SelteRex {
                 _timerScroll.Elapsed += _timerScroll_Elapsed;
                 _timerScroll.Interval = 500;
                 if (_model.Mode == Modes.Remote)
-                    _model.Start();
+                    _model.Start(false);
             }
             catch (Exception) {
                 return;
@@ -520,7 +522,7 @@ namespace SelteRex {
                 else {
                     var setter = _dlgAlgProperties.Text = Approximator.frmThirdPartyAlgSettings_Text;
                     _dlgAlgProperties.ExtendedOptions |= dlgAlgProps.Options.Apply;
-                    if (!UpdatedlgAlgProperties(ctl)) return;
+                    if (!UpdatedlgAlgProperties(ctl, false)) return;
                     _dlgAlgProperties.ShowDialog(this);
                     _dlgAlgProperties.StartPosition = FormStartPosition.Manual;
                 }

@@ -56,7 +56,7 @@ namespace SelteRex
                 // over a base point wins the double-click.
                 for (int i = (hitTestPointList.Count - 1); i >= 0; --i)
                 {
-                    if (this.IsExtremaSeries(hitTestPointList[i].Series))
+                    if (IsExtremaSeries(hitTestPointList[i].Series))
                     {
                         targetPoint = hitTestPointList[i];
                         break;

@@ -8,6 +8,7 @@ using System.Windows.Forms.DataVisualization.Charting;
 using Microsoft.Win32;
 using nmGraphs;
 using static nmMUI.nmMUISupport;
+using nmMUISupport = nmMUI.nmMUISupport;
 using nmOptimizerLib;
 using nmParamStudies;
 using nmWinControls;
@@ -524,6 +525,7 @@ namespace SelteRex
         /// </summary>
         void _dlgResearching_NeedReset(object sender, EventArgs e)
         {
+            LocalYesNoCancel(out var yes, out var no, out var cancel);
             DialogResult dr = nmMessageBox.ShowQuestionYesNoCancel(string.Format(nmMUISupport.Approximator.ResearchClear_Msg, yes, no, cancel));
 
             if (DialogResult.Cancel == dr)
@@ -592,6 +594,7 @@ namespace SelteRex
                 nmMessageBox.Show(nmMUISupport.Approximator.ResearchCompletedEmpty_Msg);
                 return false;
             }
+            LocalYesNoCancel(out var yes, out var no, out var cancel);
             DialogResult dr = nmMessageBox.ShowQuestionYesNoCancel(string.Format(nmMUISupport.Approximator.ResearchCompletedExtrema_Msg,
                                                                                  j, k, yes, no, cancel));
             if (DialogResult.Cancel == dr)

@@ -15,6 +15,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml;
+using static SelteRex.Utils;
 using static CalraTo.SelteRexModel;
 using static SelteRex.frmMain;
 using Axis = System.Windows.Forms.DataVisualization.Charting.Axis;
@@ -98,13 +99,13 @@ namespace SelteRex
         private static object _log_lock_object = new();
 
         private static bool AssertsToLog = true;
-        private enum UpdateGuiOnBaseDataChangedModes { NoRedraw = 0, NoPrepare = 1, ForcePrepare = 2 }
-        private enum ReinterpolateOnColHeaderCheckedChangedModes { Repproximate = 0, Recalculate = 1, Redraw = 2 }
+        private enum UpdateGuiOnBaseDataChangedModes { NoRedraw = 0, NoPrepare = 1, ForcePrepare = 2, BaseDataFillered = NoPrepare, bdcFilterChanged = NoPrepare, bdcDataChanged = ForcePrepare }
+        private enum ReinterpolateOnColHeaderCheckedChangedModes { Repproximate = 0, Recalculate = 1, Redraw = 2, Interpolate = Repproximate, InputParamChanged = Repproximate, rociInOn = Repproximate, OutParamChanged = Recalculate, rociInOff = Redraw, Default = Redraw }
         private enum RebuildModelModes { None = 0, Exe = 1, Amdl = 2, New = None, NoCalc = None }
         private delegate bool CheckParamColIs(DataGridViewColumn col);
         private static string CalcErrorTag = "Error";
         private static readonly string EOL = nmDynamicObject.EndOfLine;
-        private enum RowCollectVisibilityModes { All = 0, VisibleOnly = 1, VisibleAndErrLimited = 2 }
+        private enum RowCollectVisibilityModes { All = 0, VisibleOnly = 1, VisibleAndErrLimited = 2, VisibleAndLimitMarked = VisibleAndErrLimited, UnvisibleAndNotLimitMarked = All }
 
         #region Settings
 

@@ -494,7 +494,7 @@ namespace SelteRex
                         double value = init ? track.Minimum + (track.Maximum - track.Minimum) / 2.0 : track.Value;
                         // если текущее значение не соответствует границам, то скорректируем его
                         if (track.Value != value)
-                            track.Value = value.ToDouble();
+                            track.Value = Utils.ToDouble(value);
                         if (track.Steps != 100)
                             track.Steps = 100;
                     }

@@ -650,7 +650,7 @@ namespace SelteRex
 
         public static double CalcError(double val, double valAppr)
         {
-            return nmShared.nmMathHelper.CalcError(val, valAppr);
+            return nmShared.nmMathHelper.CalcError(val, valAppr, false);
         }
 
         private double CalcApprRow(List<double[]> data, IAlgorithm alg, DataGridViewColumn colY, DataGridViewColumn colAppr, int rowDataIndex, DataGridViewRow row, int yIndex)

@@ -586,8 +586,8 @@ namespace SelteRex
       if (dataX.Count > 0 && dataY.Count > 0)
       {
         Double firstX, lastX, firstY, lastY;
-        lornetroUtils.CalcMinMax(dataX, out firstX, out lastX);
-        lornetroUtils.CalcMinMax(dataY, out firstY, out lastY);
+        Utils.CalcMinMax(dataX, out firstX, out lastX);
+        Utils.CalcMinMax(dataY, out firstY, out lastY);
         ResetChartArea(chartCtl.Chart, firstX, lastX, firstY, lastY);
       }
 

@@ -324,11 +324,11 @@ namespace SelteRex
                             var name = xmlNodeAlgCtl.GetAttribute("Name");
                             // Files older than version 4 skip RBF line settings. Up to version 6,
                             // "lagrange" settings are applied to the Polynomial control.
-                            if (version < 4 && Utils.ToLower(name) == "rbf") 
+                            if (version < 4 && name.ToLower() == "rbf") 
                             {
                                 continue;
                             }
-                            if (version <= 6 && Utils.ToLower(name) == "lagrange") 
+                            if (version <= 6 && name.ToLower() == "lagrange") 
                             {
                                 name = "Polynomial";
                             }

@@ -18,7 +18,7 @@ namespace SelteRex
             // successful draw.
             if (_freezeDrawInterpolatedData)
                 return null;
-            CalraTo.iosoDebug.WriteNewTimePoint("DrawInterpolatedData. Start");
+            iosoDebug.WriteNewTimePoint("DrawInterpolatedData. Start");
             try
             {
                 // The input and fixed column counts are read once and shared by every chart drawn
@@ -43,7 +43,7 @@ namespace SelteRex
             }
             finally
             {
-                CalraTo.iosoDebug.WriteNewTimePoint("DrawInterpolatedData. Finish");
+                iosoDebug.WriteNewTimePoint("DrawInterpolatedData. Finish");
             }
         }
         /// <summary>
@@ -524,8 +524,8 @@ namespace SelteRex
         {
             nmProjInfo.nmDynamicObject dynObj = new nmProjInfo.nmDynamicObject();
             dynObj.ShowMinMaxInPropertyDisplayName = false;
-            dynObj.UseIosoTypeConverter = true;
-            dynObj.LoadPropertiesFromIOSOOptDescString(manager.Locales[this.CurrentLocale].Template);
+            dynObj.UseLornetroTypeConverter = true;
+            dynObj.LoadPropertiesFromLORNETROOptDescString(manager.Locales[this.CurrentLocale].Template);
             // Empty properties are first filled with the template defaults, one "name=value" line
             // each, and then applied.
             if (string.IsNullOrWhiteSpace(manager.Properties))

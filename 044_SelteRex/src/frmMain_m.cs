@@ -50,7 +50,7 @@ namespace SelteRex
                     projInfo = new nmProjInfoCls();
                     foreach (nmModelInfo modelInfo in _checkedIosoModels)
                     {
-                        projInfo.Models.Add(modelInfo.CreateCopy());
+                        projInfo.Models.Add(modelInfo.CreateCopy(null));
                     }                    
                     foreach (nmModelInfo modelInfo in projInfo.Models)
                     {
@@ -784,7 +784,7 @@ namespace SelteRex
             List<iosoCheckCtl> algsChB = AlgorithmsControls(false, false);
             foreach (iosoCheckCtl alg in algsChB)
             {
-                SetCoeffDeterm(alg);
+                SetCoeffDeterm(alg, null);
             }
         }
 

@@ -257,7 +257,7 @@ namespace SelteRex
 				var l = _dlgLineProps.Line;
 				l.Type = value;
 				_dlgLineProps.Line = l;
-				lblLineType.LineType = value;
+				lblLineType.LineType = (solriLinelLine.LineTypes)value;
 				SetLineBorderStyle(LineSampleSeries, value);
 
 				if( LineSampleSeries.Color != newColor ) 
@@ -491,7 +491,7 @@ namespace SelteRex
 			if( DialogResult.OK != _dlgLineProps.ShowDialog(this) ) return;
 			LinePointProps = _dlgLineProps.Properties;
 			lblLineType.LineColor = _dlgLineProps.Line.Type == nmLineType.None ? Color.Transparent : _dlgLineProps.Line.Color;
-			lblLineType.LineType = _dlgLineProps.Line.Type;
+			lblLineType.LineType = (solriLinelLine.LineTypes)_dlgLineProps.Line.Type;
 			lblLineType.LineWidth = _dlgLineProps.Line.Size.Width;
 			LineSampleSeries.Color = _dlgLineProps.Line.Type == nmLineType.None ? Color.Transparent : _dlgLineProps.Line.Color;
 			SetLineBorderStyle(LineSampleSeries, _dlgLineProps.Line.Type);

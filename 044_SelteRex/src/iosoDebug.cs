@@ -11,7 +11,7 @@ public class iosoDebug
     /// init only resets the baseline. Otherwise, indent changes the running depth by that amount;
     /// exceptions are swallowed.
     /// </summary>
-    public static void WriteNewTimePoint(string mark, int indent = 0, bool init = false, string indentFilling = "   ")
+    public static void WriteNewTimePoint(string mark, int indent = 0, bool init = false, string indentFilling = "   ", string parentPrefix = "")
     {
         try
         {

@@ -69,12 +69,114 @@ namespace SelteRex
 
         ChartSettings _settings = new ChartSettings();
         Point _lastMouse;
+        object _currentTagPoint;
 
         public lornetroChartCtl()
         {
             ChartAreas.Add(new ChartArea("Default"));
             Series.Add(new Series("Base") { ChartType = SeriesChartType.Point, ChartArea = "Default" });
+            Series.Add(new Series("Selection") { ChartType = SeriesChartType.Point, ChartArea = "Default", Enabled = false });
             UpdateGeneralPointsDrawStyle();
+            UpdateSelectedPointDrawStyle();
+            AxisViewChanged += RememberZoom;
+        }
+
+        /// <summary>The chart itself (callers reach the series and areas through it).</summary>
+        public iosoChartBaseCtl Chart { get { return this; } }
+
+        /// <summary>The series that marks the base point of the current row.</summary>
+        public Series SelectionSeries { get { return Series["Selection"]; } }
+
+        public Series AddSeries(string name)
+        {
+            var series = new Series(name) { ChartArea = Area.Name };
+            Series.Add(series);
+            return series;
+        }
+
+        /// <summary>The call index (the Tag of the base point) of the current row.</summary>
+        public object CurrentTagPoint
+        {
+            get { return _currentTagPoint; }
+            set { _currentTagPoint = value; UpdateSelectionPoint(); }
+        }
+
+        /// <summary>The index in the base series of the current point, -1 when there is none.</summary>
+        public int CurrentPointByIndex
+        {
+            get
+            {
+                var points = BaseSeries.Points;
+                for (int i = 0; i < points.Count; i++)
+                    if (Equals(points[i].Tag, _currentTagPoint)) return i;
+                return -1;
+            }
+            set { CurrentTagPoint = value >= 0 && value < BaseSeries.Points.Count ? BaseSeries.Points[value].Tag : null; }
+        }
+
+        public DataPoint SelectedBasePoint
+        {
+            get { var i = CurrentPointByIndex; return i < 0 ? null : BaseSeries.Points[i]; }
+        }
+
+        void UpdateSelectionPoint()
+        {
+            var basePt = SelectedBasePoint;
+            var sel = SelectionSeries;
+            if (basePt != null && sel.Points.Count > 0)
+            {
+                sel.Points[0].XValue = basePt.XValue;
+                sel.Points[0].YValues = basePt.YValues;
+                sel.Points[0].Tag = basePt.Tag;
+            }
+            sel.Enabled = BaseSeries.Enabled && basePt != null && sel.Points.Count > 0;
+        }
+
+        bool _zoomEnabled;
+        double[] _lastZoom;
+
+        /// <summary>Zooming by selecting a range with the mouse.</summary>
+        public bool ZoomEnabled
+        {
+            get { return _zoomEnabled; }
+            set
+            {
+                _zoomEnabled = value;
+                var area = Area;
+                area.CursorX.IsUserSelectionEnabled = area.CursorY.IsUserSelectionEnabled = value;
+                area.AxisX.ScaleView.Zoomable = area.AxisY.ScaleView.Zoomable = value;
+            }
+        }
+
+        /// <summary>A chart that zooms by mouse selection is not dragged onto another chart.</summary>
+        public bool CanStartDrag { get { return !_zoomEnabled; } }
+
+        public bool IsZoomed { get { return Area.AxisX.ScaleView.IsZoomed || Area.AxisY.ScaleView.IsZoomed; } }
+
+        /// <summary>Zooms again to the last zoomed view.</summary>
+        public void ZoomIn()
+        {
+            if (_lastZoom == null) return;
+            Area.AxisX.ScaleView.Zoom(_lastZoom[0], _lastZoom[1]);
+            Area.AxisY.ScaleView.Zoom(_lastZoom[2], _lastZoom[3]);
+        }
+
+        void RememberZoom(object sender, ViewEventArgs e)
+        {
+            if (IsZoomed)
+            {
+                var x = Area.AxisX.ScaleView; var y = Area.AxisY.ScaleView;
+                _lastZoom = new[] { x.ViewMinimum, x.ViewMaximum, y.ViewMinimum, y.ViewMaximum };
+            }
+        }
+
+        public void ZoomReset()
+        {
+            foreach (var area in ChartAreas)
+            {
+                area.AxisX.ScaleView.ZoomReset(0);
+                area.AxisY.ScaleView.ZoomReset(0);
+            }
         }
 
         public ChartSettings Settings
@@ -99,11 +201,9 @@ namespace SelteRex
         public void UpdateSelectedPointDrawStyle()
         {
             var p = _settings.BasePointsProps.Selected;
-            foreach (var pt in BaseSeries.Points.Where(pt => pt.IsCustomPropertySet("Selected")))
-            {
-                pt.MarkerStyle = p.Style; pt.MarkerColor = p.Color; pt.MarkerSize = p.Size;
-                pt.MarkerBorderColor = p.BorderColor; pt.MarkerBorderWidth = p.BorderWidth;
-            }
+            var s = SelectionSeries;
+            s.MarkerStyle = p.Style; s.MarkerColor = p.Color; s.MarkerSize = p.Size;
+            s.MarkerBorderColor = p.BorderColor; s.MarkerBorderWidth = p.BorderWidth; s.Color = p.Color;
         }
 
         protected override void OnMouseMove(MouseEventArgs e)

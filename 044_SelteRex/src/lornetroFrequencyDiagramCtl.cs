@@ -303,12 +303,12 @@ namespace SelteRex
                     double[] vals2 = (null != _hits2 && _hits2.Count > 0) ? _hits2[_selectedParam] : null;
                     double mn, mx;
                     if (null != vals && vals.Length > 0)
-                        Utils.CalcMinMax(vals, out mn, out mx);
+                        CalraTo.Utils.CalcMinMax(vals, out mn, out mx);
                     else
                         mn = mx = 0; 
                     double mn2, mx2;
                     if (null != vals2 && vals2.Length > 0)
-                        Utils.CalcMinMax(vals2, out mn2, out mx2);
+                        CalraTo.Utils.CalcMinMax(vals2, out mn2, out mx2);
                     else
                         mn2 = mx2 = 0;
                     // When one data set is missing, its range counts as 0..0, so the Y axis then

@@ -83,7 +83,7 @@ namespace RenleZa {
         const string DT_PARAM_ID = @"# design table parameter ";
         const string GV_PARAM_ID = @"# global variable";
 
-        static BaseApiObject NCA = (BaseApiObject)System.Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("B6A3B81B-D40F-42DD-9FD6-6BC7646C5171")));
+        static BaseApiObject NCA = (BaseApiObject)System.Activator.CreateInstance(swUtils.swUtils.GetTypeFromCLSID(new Guid("B6A3B81B-D40F-42DD-9FD6-6BC7646C5171")));
         static NIKCommonApiLib.InteractiveApplication IA;
         static bool _FS_load_ok = false;
         const string FS_PARAM_ID = @"# Flow Simulation";
@@ -228,7 +228,7 @@ namespace RenleZa {
            try
             {
                 string key = "SldWorks.Application";
-                Type type = Type.GetTypeFromProgID(key);
+                Type type = swUtils.swUtils.GetTypeFromProgID(key);
                 // StartSwApp writes the process id into pid. exitSW and LoadFlowSimulation depend
                 // on that value.
                 swApp = (SldWorks)swUtils.swUtils.StartSwApp(ref pid);
@@ -377,10 +377,10 @@ namespace RenleZa {
                 }
                 while (true);
 
-                Marshal.ReleaseComObject(swSheet);
+                swUtils.swUtils.ReleaseComObject(swSheet);
                 swSheet = null;
                 swDesTable.Detach();
-                Marshal.ReleaseComObject(swDesTable);
+                swUtils.swUtils.ReleaseComObject(swDesTable);
                 swDesTable = null;
             }
             catch (Exception ex)
@@ -1496,7 +1496,7 @@ namespace RenleZa {
                 if (swDesTable != null)
                 {
                     swDesTable.Detach();
-                    Marshal.ReleaseComObject(swDesTable);
+                    swUtils.swUtils.ReleaseComObject(swDesTable);
                     swDesTable = null;
                 }
             }
@@ -2797,7 +2797,7 @@ namespace RenleZa {
                     {
                         swApp.CloseAllDocuments(true);
                         swApp.ExitApp();
-                        Marshal.ReleaseComObject(swApp);
+                        swUtils.swUtils.ReleaseComObject(swApp);
                     }
                 }
                 catch (Exception ex)

@@ -18,14 +18,37 @@ namespace swUtils
         /// </summary>
         public static object StartSwApp(ref int pid)
         {
-            const string progID = "SldWorks.Application";
-            Type swType;
-            try { swType = Type.GetTypeFromProgID(progID); }
-            catch (NotImplementedException) { swType = typeof(SldWorks).Assembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ProgIdAttribute>()?.Value == progID); }
-
-            SldWorks swApp = (SldWorks)Activator.CreateInstance(swType);
+            SldWorks swApp = (SldWorks)Activator.CreateInstance(GetTypeFromProgID("SldWorks.Application"));
             pid = swApp.GetProcessID();
             return swApp;
+        }
+
+        /// <summary>
+        /// The COM class registered under progID. Mono has no COM activation: there it is the class of the API's
+        /// assembly that carries that ProgID.
+        /// </summary>
+        public static Type GetTypeFromProgID(string progID)
+        {
+            try { return Type.GetTypeFromProgID(progID); }
+            catch (NotImplementedException) { return typeof(SldWorks).Assembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ProgIdAttribute>()?.Value == progID); }
+        }
+
+        /// <summary>
+        /// The COM class registered under clsid; under Mono the class of the Flow Simulation API's assembly that
+        /// carries that Guid.
+        /// </summary>
+        public static Type GetTypeFromCLSID(Guid clsid)
+        {
+            try { return Marshal.GetTypeFromCLSID(clsid); }
+            catch (PlatformNotSupportedException) { return typeof(NIKCommonApiLib.BaseApiObject).Assembly.GetTypes().FirstOrDefault(t => t.IsClass && t.GUID == clsid); }
+        }
+
+        /// <summary>
+        /// Releases a COM object; an object of the API's own assembly (under Mono) holds no COM reference.
+        /// </summary>
+        public static void ReleaseComObject(object o)
+        {
+            if (Marshal.IsComObject(o)) Marshal.ReleaseComObject(o);
         }
     }
 }

@@ -5,6 +5,7 @@
 //   <cell> = <number or text>           a value, e.g.  A1 = 2
 //   <cell> = =<formula>                 a formula of cells (A1, Sheet2!B3) and numbers, e.g.  C1 = =A1*B1+1
 //   macro <name>: <cell> = <formula>    a macro; running it stores the formula's value in the cell
+//   name <name> = <sheet>!<cell>          a named cell
 // Reading Value2 of a formula cell computes it from the current cells. Cell formats (fill colour, borders, bold)
 // are kept in memory only; the file holds the values.
 using System;
@@ -79,9 +80,9 @@ namespace Microsoft.Office.Interop.Excel
         readonly ApplicationClass _app;
         internal Workbooks(ApplicationClass app) { _app = app; }
 
-        public Workbook Open(string Filename, object UpdateLinks, object ReadOnly, object Format, object Password, object WriteResPassword,
-            object IgnoreReadOnlyRecommended, object Origin, object Delimiter, object Editable, object Notify, object Converter,
-            object AddToMru, object Local, object CorruptLoad)
+        public Workbook Open(string Filename, object UpdateLinks = null, object ReadOnly = null, object Format = null, object Password = null, object WriteResPassword = null,
+            object IgnoreReadOnlyRecommended = null, object Origin = null, object Delimiter = null, object Editable = null, object Notify = null, object Converter = null,
+            object AddToMru = null, object Local = null, object CorruptLoad = null)
         {
             var book = new Workbook(_app, Path.GetFullPath(Filename));
             _app.Open.Add(book);
@@ -112,7 +113,7 @@ namespace Microsoft.Office.Interop.Excel
         public AddIn Add(string Filename, object CopyFile)
         {
             if (!File.Exists(Filename)) throw new FileNotFoundException("Add-in not found", Filename);
-            var a = new AddIn(Path.GetFileName(Filename));
+            var a = new AddIn(Path.GetFileName(Filename)) { FullName = Path.GetFullPath(Filename) };
             _list.Add(a);
             return a;
         }
@@ -123,9 +124,38 @@ namespace Microsoft.Office.Interop.Excel
         internal AddIn(string name) { Name = name; }
         public string Name { get; }
         public bool Installed { get; set; }
+        public string FullName { get; internal set; }
     }
 
-    public class Workbook
+    public interface _Workbook
+    {
+        void Close(object SaveChanges, object Filename, object RouteWorkbook);
+    }
+
+    /// <summary>A named cell of the workbook.</summary>
+    public interface Name
+    {
+        string Name { get; }
+        Range RefersToRange { get; }
+    }
+
+    class NameClass : Name
+    {
+        internal NameClass(string name, Range refersTo) { _name = name; RefersToRange = refersTo; }
+        readonly string _name;
+        string Name.Name { get { return _name; } }
+        public Range RefersToRange { get; }
+    }
+
+    public class Names : IEnumerable<Name>
+    {
+        internal readonly List<Name> List = new List<Name>();
+        public int Count { get { return List.Count; } }
+        public IEnumerator<Name> GetEnumerator() { return List.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return List.GetEnumerator(); }
+    }
+
+    public class Workbook : _Workbook
     {
         readonly ApplicationClass _app;
         internal readonly Dictionary<string, Worksheet> SheetsByName = new Dictionary<string, Worksheet>(StringComparer.OrdinalIgnoreCase);
@@ -138,6 +168,7 @@ namespace Microsoft.Office.Interop.Excel
             FullName = path;
             VBProject = new VBProject(app.Vbe);
             Worksheet sheet = null;
+            var names = new List<KeyValuePair<string, string>>();
             foreach (string raw in File.ReadAllLines(path))
             {
                 string line = raw.Trim();
@@ -145,6 +176,11 @@ namespace Microsoft.Office.Interop.Excel
                 if (line.StartsWith("[") && line.EndsWith("]")) { sheet = AddSheet(line.Substring(1, line.Length - 2)); continue; }
                 int eq = line.IndexOf('=');
                 string left = line.Substring(0, eq).Trim(), right = line.Substring(eq + 1).Trim();
+                if (left.StartsWith("name "))
+                {
+                    names.Add(new KeyValuePair<string, string>(left.Substring(5).Trim(), right));
+                    continue;
+                }
                 if (left.StartsWith("macro "))
                 {
                     int colon = left.IndexOf(':');
@@ -153,6 +189,12 @@ namespace Microsoft.Office.Interop.Excel
                 else (sheet ?? AddSheet("Sheet1")).CellText[left.ToUpperInvariant()] = right;
             }
             Worksheets = new Sheets(this);
+            foreach (var n in names)
+            {
+                int bang = n.Value.IndexOf('!');
+                Worksheet s = bang < 0 ? SheetAt(1) : SheetsByName[n.Value.Substring(0, bang)];
+                Names.List.Add(new NameClass(n.Key, s.Range[n.Value.Substring(bang + 1)]));
+            }
             VBProject.VBComponents.AddModule("Module1", _macros.Keys);
         }
 
@@ -174,9 +216,12 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         internal Worksheet SheetAt(int i) { return SheetsByName[_order[i - 1]]; }
+        internal int SheetCount { get { return _order.Count; } }
 
         public string FullName { get; }
         public Sheets Worksheets { get; }
+        public Names Names { get; } = new Names();
+        public Application Application { get { return _app; } }
         public VBProject VBProject { get; }
         public void Activate() { _app.ActiveWorkbook = this; }
 
@@ -229,8 +274,9 @@ namespace Microsoft.Office.Interop.Excel
     {
         readonly Workbook _book;
         internal Sheets(Workbook book) { _book = book; }
+        public int Count { get { return _book.SheetCount; } }
         /// <summary>By name, or by 1-based number.</summary>
-        public object this[object Index]
+        public dynamic this[object Index]
         {
             get { return Index is int ? _book.SheetAt((int)Index) : _book.SheetsByName[Convert.ToString(Index)]; }
         }
@@ -243,6 +289,7 @@ namespace Microsoft.Office.Interop.Excel
         internal readonly Dictionary<string, object> Formats = new Dictionary<string, object>();
         internal Worksheet(Workbook book, string name) { Book = book; Name = name; Range = new RangeIndexer(this); }
         public string Name { get; }
+        public void Activate() { Book.Activate(); }
         /// <summary>All cells of the sheet; Cells[row, column] is one cell (1-based).</summary>
         public Range Cells { get { return new Range(this, 1, 1, 1048576, 16384); } }
         /// <summary>Range["A1"], Range["A1:B2"].</summary>
@@ -300,6 +347,27 @@ namespace Microsoft.Office.Interop.Excel
         readonly int _row, _col, _rows, _cols;
         internal Range(Worksheet sheet, int row, int col, int rows, int cols)
         { _sheet = sheet; _row = row; _col = col; _rows = rows; _cols = cols; Resize = new ResizeIndexer(this); }
+
+        public Worksheet Worksheet { get { return _sheet; } }
+        /// <summary>The absolute address, "$A$1" or "$A$1:$B$2".</summary>
+        public string Address
+        {
+            get
+            {
+                string a = "$" + Excel.Name(_row, _col).Insert(Excel.Name(_row, _col).IndexOfAny("0123456789".ToCharArray()), "$");
+                if (_rows == 1 && _cols == 1) return a;
+                string b = Excel.Name(_row + _rows - 1, _col + _cols - 1);
+                return a + ":$" + b.Insert(b.IndexOfAny("0123456789".ToCharArray()), "$");
+            }
+        }
+        public Range Cells { get { return this; } }
+        public int Count { get { return _rows * _cols; } }
+        /// <summary>Whether the top left cell holds a formula.</summary>
+        public dynamic HasFormula
+        {
+            get { string v; return _sheet.CellText.TryGetValue(Excel.Name(_row, _col), out v) && v.StartsWith("="); }
+        }
+        public object Select() { _sheet.Activate(); return true; }
 
         /// <summary>Resize[rows, columns] from the top left cell.</summary>
         public ResizeIndexer Resize { get; }

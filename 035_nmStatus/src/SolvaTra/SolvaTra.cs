@@ -381,7 +381,7 @@ namespace SolvaTra
             // The status colour replaces the row's fore colour, including the black set above for
             // the summary row. mdlInfo.Tag is set to the error code by WaitForReconnect and to 0
             // by the other status changes.
-            Color color = CalcStatusHelper.DetectColor(mdlInfo.CalcMode, mdlInfo.Tag);
+            Color color = CalcStatusHelper.DetectColor(mdlInfo.CalcMode);
             item.ForeColor = color;
             foreach (ListViewItem.ListViewSubItem subitem in item.SubItems)
             {

@@ -1885,7 +1885,7 @@ namespace SolvaTra
                 {
                     foreach (nmModelInfo modelInfo in m_ProjInfo.Models)
                     {
-                        ipList.Add(lornetroConnectionInfoHelper.IpFromUID(modelInfo.connectionSettingsUID));
+                        ipList.Add(lornetroTCPConnectionInfo.IpFromUID(modelInfo.connectionSettingsUID));
                     }
                 }
                 else
@@ -1895,7 +1895,7 @@ namespace SolvaTra
                         foreach (var connection in lornetroModelProccess.Value.Connections)
                         {
                             if (!connection.Value.Checked) continue;
-                            ipList.Add(lornetroConnectionInfoHelper.IpFromUID(connection.Key));
+                            ipList.Add(lornetroTCPConnectionInfo.IpFromUID(connection.Key));
                         }
                     }
                 }

@@ -36,8 +36,8 @@ namespace nmStatus
             this.pnlStatusBorderHider = new System.Windows.Forms.Panel();
             this.spltStatusBorderHiderRight = new System.Windows.Forms.Splitter();
             this.calcStatusNm = new SolvaTra.SolvaTra();
-            this.calcStatusPm = new SolvaTra.nmCalcStationStatus();
-            this.modelsProcessesStatus = new SolvaTra.iosoModelsProcessesStatusCtl();
+            this.calcStatusPm = new nmStatus.nmCalcStationStatus();
+            this.modelsProcessesStatus = new nmStatus.iosoModelsProcessesStatusCtl();
             this.splcModelLinks = new System.Windows.Forms.SplitContainer();
             this.chartNm = new nmChart.nmChartCtl();
             this.chartPm = new nmChart.nmPMStatusChartCtl();
@@ -303,7 +303,7 @@ namespace nmStatus
             this.chartNm.Margin = new System.Windows.Forms.Padding(4);
             this.chartNm.Name = "chartNm";
             this.chartNm.ProgressBarVisible = false;
-            this.chartNm.SelectedID = ((uint)(0u));
+            this.chartNm.SelectedID = ((int)(0u));
             this.chartNm.ShortView = false;
             this.helpProvider.SetShowHelp(this.chartNm, true);
             this.chartNm.Size = new System.Drawing.Size(175, 85);
@@ -487,7 +487,7 @@ namespace nmStatus
             this.helpProvider.SetShowHelp(this.calcStatusManual, true);
             this.calcStatusManual.Size = new System.Drawing.Size(197, 246);
             this.calcStatusManual.TabIndex = 4;
-            this.calcStatusManual.CurrentPointsComplete += new SolvaTra.CurrentPointsCompleteEventHandler(this.calcStatusManual_CurrentPointsComplete);
+            this.calcStatusManual.CurrentPointsComplete += new SolvaTra.nmPrtclStatus.CurrentPointsCompleteEventHandler(this.calcStatusManual_CurrentPointsComplete);
             // 
             // tabDetail
             // 

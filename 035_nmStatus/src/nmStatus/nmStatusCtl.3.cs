@@ -167,7 +167,7 @@ namespace nmStatus
                 RespondOnModelReset(modeCurrent, true, out transDstParamIds, out transDstFilIds, out transDstModels);
 
                 // Transfer & Tech
-                Dictionary<string, nmProjInfoElemIndex> dicDstFiles = m_ProjInfo.CollectTransParamsDstFiles(transDstParamIds);
+                Dictionary<string, nmProjInfoElemIndex> dicDstFiles = m_ProjInfo.CollectTransParamsDstFiles(transDstParamIds, null);
                 m_ProjInfo.CollectTransDstFiles(transDstFilIds, dicDstFiles);
 
                 nmTmpProjInfo tmpProjInfo = new nmTmpProjInfo(m_ProjInfo, modelLinksSelective.CachedValues);
@@ -607,7 +607,7 @@ namespace nmStatus
 
                     if (m_ProjInfo != null && m_ProjInfo.Models.Count > 0)
                     {
-                        modelDataTable.SetData(nmProjSettings.lornetroModelDataTableCtl.Modes.ComparisonTable, m_ProjInfo.SortModels().Values.ToArray(), true, ModelDataTableInitSyntethics(), ModelDataTableInitConditions());
+                        modelDataTable.SetData(nmProjSettings.iosoModelDataTableCtl.Modes.ComparisonTable, m_ProjInfo.SortModels().Values.ToArray(), true, ModelDataTableInitSyntethics(), ModelDataTableInitConditions());
 
                         UpdateModelDataTableCachedVals();
                     }
@@ -653,9 +653,9 @@ namespace nmStatus
         /// from the task's protocol point first, so each item can take its value, or null when none
         /// is cached.
         /// </summary>
-        private List<nmProjSettings.lornetroModelDataTableCtl.ItemData> ModelDataTableInitSyntethics()
+        private List<nmProjSettings.iosoModelDataTableCtl.ItemData> ModelDataTableInitSyntethics()
         {
-            List<nmProjSettings.lornetroModelDataTableCtl.ItemData> items = null;
+            List<nmProjSettings.iosoModelDataTableCtl.ItemData> items = null;
 
             bool isShowSynthetics=true;
             modelDataTable.ShowSynthetics = isShowSynthetics;
@@ -668,10 +668,10 @@ namespace nmStatus
             {
                 modelDataTable.SetCachedValues(m_ProjInfo.ProtocolPointToCachedValues(modelDataTable.GetProtocolPoint(m_ProjInfo, curTask, false, false), curTask), true);
 
-                items = new List<nmProjSettings.lornetroModelDataTableCtl.ItemData>();
+                items = new List<nmProjSettings.iosoModelDataTableCtl.ItemData>();
                 foreach (nmProjInfo.nmSyntheticTaskParamInfo syntParam in curTask.SyntheticParams)
                 {
-                    items.Add(new nmProjSettings.lornetroModelDataTableCtl.ItemData(syntParam.ID, syntParam.StringID, syntParam.Name, syntParam.Formula, modelDataTable.CachedValues.ContainsKey(syntParam.ID) ? modelDataTable.CachedValues[syntParam.ID] : null, syntParam));
+                    items.Add(new nmProjSettings.iosoModelDataTableCtl.ItemData(syntParam.ID, syntParam.StringID, syntParam.Name, syntParam.Formula, modelDataTable.CachedValues.ContainsKey(syntParam.ID) ? modelDataTable.CachedValues[syntParam.ID] : null, syntParam));
                 }
             }
 

@@ -5,7 +5,6 @@ using System.Net.NetworkInformation;
 using System.ServiceModel;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using ExpandableGridView;
 using CalraTo;
 using norteNo;
 using nmChart;
@@ -714,7 +713,7 @@ namespace nmStatus
             // Stages are dropped only when this is called directly. The _Selective, _Parametric,
             // _Optimization and _Default wrappers suppress it.
             if (!_dontDropStages)
-                DropModelStages();
+                DropModelStages(true, true);
         }
 
         /// <summary>
@@ -882,7 +881,7 @@ namespace nmStatus
             // In selective mode, pressing start while stopped drops model stages before
             // subscribers run.
             if (isSelectiveGUI && isRunning == nmStatusRunningState.NotRunning)
-                DropModelStages();
+                DropModelStages(true, true);
             if (hOnStartStopCalcProcessInvited != null)
                 nmShared.MTDelegate.Invoke(hOnStartStopCalcProcessInvited);
         }

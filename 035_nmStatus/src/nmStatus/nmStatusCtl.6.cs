@@ -11,7 +11,6 @@ using System.ServiceModel;
 using System.Windows;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using ExpandableGridView;
 using SolvaTra;
 using nmChart;
 using nmCore;
@@ -244,7 +243,7 @@ namespace nmStatus
                 }
             }
 
-            var dlg = new dlgTestConnection();
+            var dlg = new nmProjSettings.dlgTestConnection();
             dlg.ConnectionInfo.AddRange(cnInfos.Values.ToList());
 
             dlg.ShowDialog(this);
@@ -797,7 +796,7 @@ namespace nmStatus
                 iSyntheticInd = -1;
                 for (int i = 0; i < nmti.OutParams.Count; i++)
                 {
-                    if (fpi.Name.Equals(((nmFileParamInfo)(m_ProjInfo.ElemFromID((uint)nmti.OutParams[i].RefID))).Name))
+                    if (fpi.Name.Equals(((nmFileParamInfo)(m_ProjInfo.ElemFromID((uint)nmti.OutParams.Item(i).RefID))).Name))
                     {
                         iSyntheticInd = i;
                         break;
@@ -805,7 +804,7 @@ namespace nmStatus
                 }
             }
             else
-                iSyntheticInd = nmti.SyntheticParams.IndexOf(nmti.SyntheticParams[stpi2.ID]);
+                iSyntheticInd = nmti.SyntheticParams.IndexOf(nmti.SyntheticParams.Item(stpi2.ID));
 
             if (iSyntheticInd < 0)
                 return false;
@@ -834,7 +833,7 @@ namespace nmStatus
                     }
                     else
                     {
-                        bool MaxOrMin = (stpi2 == null) ? nmOutTaskParamType.Maximized == nmti.OutParams[iSyntheticInd].Type
+                        bool MaxOrMin = (stpi2 == null) ? nmOutTaskParamType.Maximized == nmti.OutParams.Item(iSyntheticInd).Type
                                                         : nmSyntheticTaskParamType.Maximized == stpi2.Type;
                         // Only rows that strictly improve the running best are kept: larger for a
                         // Max objective, smaller otherwise. Example for a minimized value over

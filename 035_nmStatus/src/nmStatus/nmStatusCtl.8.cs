@@ -8,7 +8,6 @@ using nmProjInfo;
 using nmChart;
 using nmGraphs;
 using norteNo;
-using ExpandableGridView;
 using nmMUI;
 using nmMUISupport = nmMUI.nmMUISupport;
 using nmRegMUIConst;

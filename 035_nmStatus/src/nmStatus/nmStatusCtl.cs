@@ -28,8 +28,6 @@ using System.Windows.Forms.DataVisualization.Charting;
 
 
 using System.Xml.Serialization;
-using ExpandableGridView;
-using ExpandableGridView.GridView;
 using Newtonsoft.Json;
 
 
@@ -323,7 +321,7 @@ namespace nmStatus
                 // Constructor errors are swallowed, and are logged only outside design mode. After
                 // a failure, setup stops at the step that threw and the control is kept
                 // half-initialized.
-                if (!this.DesignModeIOSO())
+                if (!this.DesignModeLORNETRO())
                 {
                     nmShared.SharedLog.AddToLog("nmStatusCtl. Конструктор", ex, true);
                 }

@@ -159,7 +159,7 @@ namespace nmStatus
             foreach (nmModelInfo mdl in _projInfo.Models)
             {
 				if ( (nmProjDataExchangeType.OPTIMAWEB != _projInfo.Type) &&
-					(IosoConnectionModes.LocalFilesPresented == _projInfo.Connections[mdl.connectionSettingsUID].ConnectionMode))
+					(IosoConnectionModes.SSHcommand == _projInfo.Connections[mdl.connectionSettingsUID].ConnectionMode))
 				{
 					_modelsIdByName.Add(mdl.Name, mdl.ID);
 					_modelsNameById.Add(mdl.ID, mdl.Name);

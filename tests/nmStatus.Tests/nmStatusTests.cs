@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using nmProjInfo;
+using nmShared;
+using nmSharedConst;
+using nmStatus;
+using Xunit;
+
+namespace Tests
+{
+    public class nmStatusTests
+    {
+        // A run of a model on an SSH connection sends a general line, its stdout and its stderr to the
+        // status log: the log lists the three messages and saves them, one line each, to a text file.
+        [Fact]
+        public void RunMessagesAreShownInTheLogAndSavedToAFile()
+        {
+            Ui.Init();
+            var proj = new nmProjInfoCls();
+            var ssh = lornetroSSHCommandConnectionInfo.CreateDefault();
+            proj.Connections[ssh.GetUniqID()] = ssh;
+            var model = new nmModelInfo { ID = proj.IdNew(), Name = "M", connectionSettingsUID = ssh.GetUniqID() };
+            proj.Models.Add(model);
+            proj.Mode = nmProjectMode.NM;
+            uint modelId = model.ID;
+
+            string path = Path.Combine(Run.TempDir(), "run.sshlog");
+            var form = new Form { Width = 900, Height = 400 };
+            var log = new nmVisualLog { Dock = DockStyle.Fill };
+            form.Controls.Add(log);
+            ListView list = null;
+            bool init = false;
+            Ui.Show(form, () =>
+            {
+                init = log.InitLog(ref proj);
+                var t = new DateTime(2026, 1, 2, 3, 4, 5);
+                log.AddLogMessage(MessageCategory.Information, 1, modelId, t, JournalType.General, "model started");
+                log.AddLogMessage(MessageCategory.Information, 1, modelId, t, JournalType.StdOut, "iteration 1 done");
+                log.AddLogMessage(MessageCategory.Error, 1, modelId, t, JournalType.StdError, "disk is full");
+                list = Ui.Find<ListView>(log, l => true);
+                Ui.OnNextForm(form, dlg =>
+                {
+                    Ui.Find<ComboBox>(dlg, c => c.Text == "").Text = path;
+                    Ui.Find<Button>(dlg, b => b.Text.Replace("&", "") == "Save").PerformClick();
+                });
+                Ui.Find<ToolStrip>(log, s => s.Items.ContainsKey("tsbSaveLog")).Items["tsbSaveLog"].PerformClick();
+            });
+
+            Assert.True(init);
+            Assert.Equal(3, list.VirtualListSize);
+            string[] lines = File.ReadAllLines(path);
+            Assert.Equal(3, lines.Length);
+            Assert.EndsWith("\tstdout\titeration 1 done", lines[1]);
+            Assert.EndsWith("\tstderror\tdisk is full", lines[2]);
+        }
+    }
+}
