@@ -255,8 +255,8 @@ namespace RendaRia
         AddIn xlAddIn = xlAddIns.Add(sFullAddinFileName, false);
         xlAddIn.Installed = false;
         xlAddIn.Installed = true;
-        Marshal.ReleaseComObject(xlAddIn);
-        Marshal.ReleaseComObject(xlAddIns);
+        ComRoute.ReleaseComObject(xlAddIn);
+        ComRoute.ReleaseComObject(xlAddIns);
       }
       catch (System.Exception err)
       {
@@ -304,11 +304,11 @@ namespace RendaRia
               xlAddIn.Installed = true;
               alActivatedAddIns.Add(xlAddIn.Name);
             }
-            Marshal.ReleaseComObject(xlAddIn);
+            ComRoute.ReleaseComObject(xlAddIn);
             xlAddIn = null;
-            Marshal.ReleaseComObject(xlAddIns1);
+            ComRoute.ReleaseComObject(xlAddIns1);
           }
-          Marshal.ReleaseComObject(xlAddIns);
+          ComRoute.ReleaseComObject(xlAddIns);
           xlAddIns = null;
           string sResult = "";
           // Requested add-ins that Excel did not list are loaded from file. All failures for this
@@ -465,13 +465,13 @@ namespace RendaRia
               {
                 if (rsResizedTL != null)
                 {
-                  Marshal.ReleaseComObject(rsResizedTL);
+                  ComRoute.ReleaseComObject(rsResizedTL);
                   rsResizedTL = null;
                 }
 
                 if (rgTopLeft != null)
                 {
-                  Marshal.ReleaseComObject(rgTopLeft);
+                  ComRoute.ReleaseComObject(rgTopLeft);
                   rgTopLeft = null;
                 }
               }
@@ -482,19 +482,19 @@ namespace RendaRia
               {
                 Range objRange = objSheet.Range[prm.Address];
                 objRange.Value2 = Convert.ToDouble(prm.ParamDefaultVal);
-                Marshal.ReleaseComObject(objRange);
+                ComRoute.ReleaseComObject(objRange);
               }
               catch
               {
                 Range objRange  = objSheet.Range[prm.Address];
                 objRange.Value2 = prm.ParamDefaultVal;
-                Marshal.ReleaseComObject(objRange);
+                ComRoute.ReleaseComObject(objRange);
               }
             }
-            Marshal.ReleaseComObject(objSheet);
+            ComRoute.ReleaseComObject(objSheet);
             objSheet = null;
           }
-          Marshal.ReleaseComObject(objSheets);
+          ComRoute.ReleaseComObject(objSheets);
           objSheets = null;
         }
       }
@@ -561,11 +561,11 @@ namespace RendaRia
             Worksheet objSheet = (Worksheet)(objSheets[prm.SheetName]);
             Range objRange = objSheet.Range[prm.Address];
             prm.ParamDefaultVal = objRange.Value2;
-            Marshal.ReleaseComObject(objRange);
+            ComRoute.ReleaseComObject(objRange);
             objRange = null;
-            Marshal.ReleaseComObject(objSheet);
+            ComRoute.ReleaseComObject(objSheet);
           }
-          Marshal.ReleaseComObject(objSheets);
+          ComRoute.ReleaseComObject(objSheets);
           objSheets = null;
         }
       }
@@ -851,7 +851,7 @@ namespace RendaRia
             // Closing with false discards unsaved changes, so a failed run does not save partially
             // written inputs.
             file.WorkBook.Close(false, Type.Missing, Type.Missing);
-            Marshal.ReleaseComObject(file.WorkBook);
+            ComRoute.ReleaseComObject(file.WorkBook);
           }
           catch (System.Exception)
           {
@@ -876,7 +876,7 @@ namespace RendaRia
         {
           _excelApp.Quit();
           _excelApp.DisplayAlerts = true;
-          Marshal.ReleaseComObject(_excelApp);
+          ComRoute.ReleaseComObject(_excelApp);
         }
         catch(System.Exception)
         {
@@ -909,7 +909,7 @@ namespace RendaRia
       {
         nmExcelFile file = _ExcelFiles.GetExcelFileByIndex(na);
         file.WorkBook.Close(false, Type.Missing, Type.Missing);
-        Marshal.ReleaseComObject(file.WorkBook);
+        ComRoute.ReleaseComObject(file.WorkBook);
         file.WorkBook = null;
       }
       _ExcelFiles = null;
@@ -931,7 +931,7 @@ namespace RendaRia
         {
           nmExcelFile file = _ExcelFiles.GetExcelFileByIndex(na);
           file.WorkBook.Close(file.SaveFileAfterCalc, Type.Missing, Type.Missing);
-          Marshal.ReleaseComObject(file.WorkBook);
+          ComRoute.ReleaseComObject(file.WorkBook);
           file.WorkBook = null;
           file          = null;
         }//for (int na = 0; na < _ExcelFiles.Count(); na++)
@@ -940,7 +940,7 @@ namespace RendaRia
         {
           _excelApp.Quit();
           _excelApp.DisplayAlerts = true;
-          Marshal.ReleaseComObject(_excelApp);
+          ComRoute.ReleaseComObject(_excelApp);
           _excelApp = null;
         }
         GC.GetTotalMemory(true); //Здесь ОБЯЗАТЕЛЬНО сначала ПОЛНАЯ(!!!)(на своих ошибках НАУЧИЛИСЬ), затем полная но только Gen2

@@ -35,7 +35,7 @@ namespace nmProjSettings {
         }
         public static bool CheckExcelInstallation() {
             // This only checks that the ProgID is registered; it never starts the application.
-            Type ExcelObjType = Type.GetTypeFromProgID("Excel.Application");
+            Type ExcelObjType = RendaRia.ComRoute.GetTypeFromProgID("Excel.Application");
             if (null == ExcelObjType)
                 return false;
             return true;
