@@ -5,7 +5,12 @@ namespace nmSharedConst
 {
     public static class DateTimeExtension
     {
-        public static DateTime NowUTC(DateTime dt = default(DateTime))
+        public static DateTime NowUTC()
+        {
+            return DateTime.UtcNow;
+        }
+
+        public static DateTime NowUTC(this DateTime dt)
         {
             return DateTime.UtcNow;
         }

@@ -128,6 +128,12 @@ namespace nmGraphs
             }
         }
 
+        /// <summary>The slot of the chart among the six: its index in the stored graph settings (nmParamStudies, nmResult).</summary>
+        public int this[nmGraphCtl chart]
+        {
+            get { return Array.IndexOf(_charts, chart); }
+        }
+
         public bool IsActiveChart(nmGraphCtl chart)
         {
             return Array.IndexOf(ActiveCharts, chart) >= 0;

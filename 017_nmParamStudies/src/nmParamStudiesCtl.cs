@@ -107,7 +107,6 @@ namespace nmParamStudies {
                 grdsProtocol.ContextMenuStrip.Items.IndexOf(mniRecalcPoint) + 1,
                 mniCopyPointToStatus
             );
-            InitCopyPointToInitialPointMenuItem(mniCopyPointToStatus);
 
         }
         #endregion InitGridProtocolMenuItems
@@ -497,7 +496,7 @@ namespace nmParamStudies {
 
                     CalcFormulas(nmpiProjInfo.ParamStudioProtocol);
 
-                    grdsProtocol.ProjInfoUpdate(nmpiProjInfo, nmpiProjInfo == null ? null : nmpiProjInfo.ParamStudioProtocol, bIsFullUpdate);
+                    grdsProtocol.ProjInfoUpdate(nmpiProjInfo, nmpiProjInfo == null ? null : nmpiProjInfo.ParamStudioProtocol, bIsFullUpdate, nmpiProjInfo == null ? null : nmpiProjInfo.GetCurrentParametricStudy().Task);
 
                     //Номер выделенной строки грида
                     {

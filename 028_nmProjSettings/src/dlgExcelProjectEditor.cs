@@ -1998,7 +1998,7 @@ namespace nmProjSettings
 				{
 					try
 					{
-						Excel.Range reg = wsSheet.Range[sCoor, Type.Missing];
+						Excel.Range reg = wsSheet.get_Range(sCoor, Type.Missing);
 						// Excel работает в режиме корректировки
 						if (reg.HasFormula && tabExcelParams.SelectedTab != tpParamsOut)
 						{
@@ -2185,7 +2185,7 @@ namespace nmProjSettings
 				if (wsSheet.Name == param.SheetName)
 				{
 					wsSheet.Activate();
-					Excel.Range reg = wsSheet.Range[param.Address, Type.Missing];
+					Excel.Range reg = wsSheet.get_Range(param.Address, Type.Missing);
 					reg.Select();
 					InitExcelEditorsToOldParam((lv == lvParamsIn), param);
 					return;

@@ -127,7 +127,8 @@ namespace nmProjInfo
         Histogram = gpHistogramPlot, gtHistogram = gpHistogramPlot, nmgt_HistogramPlot = gpHistogramPlot, nmGTHistPlot = gpHistogramPlot,
         Matrix = gpMatrix, gtMatrix = gpMatrix, Grid_Matrix = gpMatrix,
         Criteria = gpCriter, Criterium = gpCriter, gtCriteries = gpCriter, nmgt_Criteries = gpCriter,
-        Picture = gpPicture, gtPicture = gpPicture, Radar = gpRadar, gtRadar = gpRadar // The same values under the names that nmGraphs uses.
+        Picture = gpPicture, gtPicture = gpPicture, Radar = gpRadar, gtRadar = gpRadar, // The same values under the names that nmGraphs uses.
+        gt100AChart = gpXYPlot, gt2Matrix = gpMatrix // The names that nmParamStudies uses.
     }
     public enum GraphAxisType
     {
@@ -242,7 +243,8 @@ namespace nmProjInfo
         MessageToPrj = 10, DateTime = 11, Matrix = 12,
         INTEGER = Integer, Int = Integer, nmFPFT_Int = Integer, nmFileParamFormatTypeInt = Integer, nmFileParamFormatTypeInteger = Integer, nmInteger = Integer, nmTypeInt = Integer, nmfpfInteger = Integer, nppFormatTypeInteger = Integer, Number = Float, Real = Float, fptFloat = Float, nmDouble = Float, nmFPFT_Real = Float, nmFileParamFormatTypeFloat = Float, nmParamFormatFloat = Float, nmTypeFloat = Float, nmfpfReal = Float, nppFormatTypeFloat = Float, prfFloat = Float, tpReal = Float, VALUE = Float, nmFileParamFormatTypeExponential = Exponential, nppFormatTypeExponential = Exponential, Char = String, Text = String, UnicodeString = String, Dat_FormatType_Text = String, ffText = String, fptText = String, fvParamFormatTxt = String, nmFPFT_String = String, nmFileParamFormatTypeStr = String, nmFileParamFormatTypeString = String, nmTypeString = String, nmfpfString = String, nppFormatTypeText = String, paramPredefinedText = String, pformatText = String, prfString = String, text = String, Unknown = NotSpecified, ffUnknown = NotSpecified, prfUnknown = NotSpecified, tpNone = NotSpecified, Flexible = NotSpecified, pformatGeneral = NotSpecified, Const = NotSpecified, ConstFormat = NotSpecified, ffDatetime = DateTime, tpJuliDateTime = DateTime, nmfpftMatrix = Matrix, // The same values under the names that nmProjSettings uses.
         Command = 20, Embedded = 21, FreeText = 22 // The names that nmTaskSetting uses.
-        , ArrayLike = Matrix // The name that SelteRex uses.
+        , ArrayLike = Matrix, // The name that SelteRex uses.
+        ftSQLRefDate = DateTime, ftFloat0 = Integer // The names that nmParamStudies uses.
     }
     [Serializable, DefaultValueAttribute(nmFileParamLinkType.Free)]
     public enum nmFileParamLinkType
@@ -280,7 +282,8 @@ namespace nmProjInfo
         Double = Real, // The same values under the names that nmGraphs uses.
         InFileLink = 10, TransferDestination = 11, Const = 12, nmFileParamTypeDef = 13, nmFileParamTypeLabel = 14, Parameter = 15,
         FILEPARAM = In, IN = In, INPUTPARAM = In, INVAR = In, Input = In, SensParam = In, Special = In, Start = In, Variable = In, fparamTypeIn = In, fptInput = In, ftInput = In, fvpIn = In, inParam = In, ioso_in = In, nmFileParamIn = In, nmFileParamTypeIn = In, nmFileParamTypeInCal = In, nmFileParamTypeInParam = In, nmFileParamTypeOther = In, nmInput = In, nmInputParam = In, nmfptInput = In, nmptExternal = In, nppFileIn = In, OUT = Out, OUTVAR = Out, OutFileVar = Out, OutParam = Out, Output = Out, Refer = Out, Reference = Out, Responce = Out, fparamTypeOut = Out, fptOutput = Out, ftOutput = Out, fvpOut = Out, ioso_out = Out, nmFileParamOut = Out, nmFileParamTypeOut = Out, nmFileParamTypeOutCal = Out, nmFileParamTypeOutParam = Out, nmFileParamTypeOutput = Out, nmOutput = Out, nmOutputAvgScalarParam = Out, nmfptOutput = Out, nppFileOut = Out, outParam = Out, Inner = Transfer, TRANSFER = Transfer, TransferParam = Transfer, ftLoopBackTransfer = Transfer, nmFileParamTransfer = Transfer, nmTransfer = Transfer, nmptLinkedFrom = Transfer, fparamTypeInOut = Transfer, nppTransferLink = InFileLink, Constant = Const // The same values under the names that nmProjSettings uses.
-        , InParam = In, ptIn = In, ptOut = Out, ResultParam = Out // The names that SelteRex uses.
+        , InParam = In, ptIn = In, ptOut = Out, ResultParam = Out, // The names that SelteRex uses.
+        tpIn = In // The names that nmParamStudies uses.
     }
 
     [Serializable, DefaultValueAttribute(nmFileDeploymentType.fdtFile)]
@@ -316,7 +319,8 @@ namespace nmProjInfo
     {
         rcvpTable,
         rcvpTableGraph,
-        rcvpGraph
+        rcvpGraph,
+        grid = rcvpTable, gridAndGraph = rcvpTableGraph, graph = rcvpGraph // The names that nmParamStudies uses.
     }
     [Serializable, DefaultValueAttribute(nmInTaskParamType.Independent)]
     public enum nmInTaskParamType
@@ -429,7 +433,8 @@ namespace nmProjInfo
         OPTIMAWEB, // exchange through the web service, not through files
         BASIC = Automatic, // the file exchange under the name that ProjInfoDirConverter uses
         File = Automatic, maReadiosoExchangeFile = Manual, maWriteiosoExchangeFile = Manual // The same values under the names that nmProjSettings uses.
-        , ePROJ = 10, ePOPM = 11, ProtocolOnly = 12, AllData = 13 // The project kinds that SelteRex sets while it builds a project.
+        , ePROJ = 10, ePOPM = 11, ProtocolOnly = 12, AllData = 13, // The project kinds that SelteRex sets while it builds a project.
+        dxRestorePartCurrent = 14 // The names that nmParamStudies uses.
     }
 
     [Serializable, DefaultValueAttribute(nmGraphResizingMode.Automatic)]
@@ -457,7 +462,8 @@ namespace nmProjInfo
         ObjectiveImprovement = 2,
         History = 3,
         Protocol = History, // The same values under the names that other callers use.
-        dstNoDefinition = Undefined, Fixed = Undefined, dstPareto = ParetoSet, PARETO = ParetoSet, All = ParetoSet, dstObjImpr = ObjectiveImprovement, dstHistory = History, EQUAL_TIME = History, ParetoFilteredMarked = History // The same values under the names that nmGraphs uses.
+        dstNoDefinition = Undefined, Fixed = Undefined, dstPareto = ParetoSet, PARETO = ParetoSet, All = ParetoSet, dstObjImpr = ObjectiveImprovement, dstHistory = History, EQUAL_TIME = History, ParetoFilteredMarked = History, // The same values under the names that nmGraphs uses.
+        tarfSimple = Undefined // The names that nmParamStudies uses.
     }
 
     [Serializable, DefaultValueAttribute(nmColumnFillType.Solid)]

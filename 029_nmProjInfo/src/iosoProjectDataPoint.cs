@@ -13,7 +13,8 @@ namespace nmProjInfo
             Default = 1,
             Optimization = 2,
             Parametric = 3,
-            NotSelected = Unknown // The same values under the names that nmProjSettings uses.
+            NotSelected = Unknown, // The same values under the names that nmProjSettings uses.
+            _isParamStudyGrid_ = Parametric // The names that nmParamStudies uses.
         };
 
         public nmProtocolPoint Protocol = null;

@@ -280,6 +280,14 @@ namespace nmProjInfo
             return Path.Combine(GetRootDirectoryWorkPath(null, task), callIndex.ToString(CallIndexFolderNameTemplate));
         }
 
+        /// <summary>
+        /// The work folder of the study in the active project (nmParamStudies).
+        /// </summary>
+        public static String GetRootDirectoryWorkPath(nmParametricTask study)
+        {
+            return GetRootDirectoryWorkPath(null, study);
+        }
+
         public static String GetRootDirectoryWorkPath(nmParametricTask study, Int32 callIndex)
         {
             return Path.Combine(GetRootDirectoryWorkPath(null, study), callIndex.ToString(CallIndexFolderNameTemplate));

@@ -411,7 +411,8 @@ namespace nmProjInfo
             GUI = 0x200,
             None = Clean, Common = Other, DirtyOverall = Other, DirtyModelsSafeFiles = ModelSettings, DirtyProjectInfo = ModelParameters, GridIn = GUI, TreeView = GUI, MergedRunConditions = TaskSettings, eOptions = ModelSettings, // The same values under the names that nmProjSettings uses.
             DFProjInfo = TaskParameters, diffPaintStudio = GUI, // The names that nmTaskSetting uses.
-            ProjInfoGridStoredSettings = GUI // The names that nmProtocol uses.
+            ProjInfoGridStoredSettings = GUI, // The names that nmProtocol uses.
+            Protocol = ParamProtocol, ChartOption = GUI, State = Other // The names that nmParamStudies uses.
         }
 
         public enum FillProtocolPointResult

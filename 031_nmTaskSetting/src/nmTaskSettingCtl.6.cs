@@ -151,7 +151,7 @@ namespace nmTaskSetting
 				int I = nmti.OutParams.IndexOf(OutPar);
 				nmFileParamInfo fpi = m_ProjInfo.IdToFileParam(OutPar.RefID);
 				string strID = m_ProjInfo.GetStringID(OutPar);
-				ARR[I, 0] = (I + 1).ToString();
+				ARR[I, 0] = I + 1;
 				ARR[I, 1] = strID;
 				ARR[I, 4] = ModelFromParamRefID(OutPar.RefID).Name;
 				ARR[I, 2] = m_ProjInfo.IdToFileParamName(OutPar.RefID);
@@ -216,7 +216,7 @@ namespace nmTaskSetting
 				int I = nmti.SyntheticParams.IndexOf(SynPar);
 				string strID = SynPar.StringID;
 				// ----
-				ARR[I, 0] = (I + 1).ToString();
+				ARR[I, 0] = I + 1;
 				ARR[I, 1] = strID;
 				ARR[I, 2] = SynPar.Name;
 				ARR[I, 3] = SynPar.Description;

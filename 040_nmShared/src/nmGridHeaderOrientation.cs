@@ -18,6 +18,7 @@ namespace nmShared
         nmGHOTop = Vertical, // the name that nmGraphs uses
         nmGridHeaderOrientationVertical = Vertical, nmGridVertical = Vertical, // The same values under the names that nmProjSettings uses.
         ghoFixedRowsFixedCols = Vertical, // The names that nmTaskSetting uses.
-        Row = Vertical, Column = Horizontal, BackToFront = Horizontal // The names that nmProtocol uses.
+        Row = Vertical, Column = Horizontal, BackToFront = Horizontal, // The names that nmProtocol uses.
+        forHorz = Horizontal // The names that nmParamStudies uses.
     }
 }

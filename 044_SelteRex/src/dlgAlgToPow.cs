@@ -118,7 +118,7 @@ namespace SelteRex
                 var alg = SelectedAlgorithm;
                 if (alg is SelteRexModel.Algorithms.BarycentricBase)
                     dfFormula.Text = ((SelteRexModel.Algorithms.BarycentricBase)SelectedAlgorithm).PowToString((double)nudC.Value, (double)nudS.Value,
-                                     SelteRexModel.Algorithms.BarycentricBase.PowToStringModes.ab_with_non_factorized_denominator, PowCoeffRounding);
+                                     SelteRexModel.Algorithms.BarycentricBase.PowToStringModes.MultiplicationSign | SelteRexModel.Algorithms.BarycentricBase.PowToStringModes.ShowY, PowCoeffRounding);
                 else dfFormula.Text = "ERROR: function is not supported by this algorithm.";
             }
             catch (Exception ex)

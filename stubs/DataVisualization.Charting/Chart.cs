@@ -22,18 +22,18 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public enum ChartDashStyle { NotSet, Dash, DashDot, DashDotDot, Dot, Solid }
 
-    public class LabelStyle
+    public partial class LabelStyle
     {
         public Color ForeColor { get; set; } = Color.Black;
         public Font Font { get; set; } = new Font(FontFamily.GenericSansSerif, 8f);
     }
 
-    public class Grid
+    public partial class Grid
     {
         public Color LineColor { get; set; } = Color.Black;
     }
 
-    public class TickMark : Grid
+    public partial class TickMark : Grid
     {
         public bool Enabled { get; set; } = true;
     }
@@ -64,7 +64,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         }
     }
 
-    public class Axis
+    public partial class Axis
     {
         public AxisEnabled Enabled { get; set; }
         public double Minimum { get; set; } = double.NaN;
@@ -83,7 +83,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public CustomLabelsCollection CustomLabels { get; } = new CustomLabelsCollection();
     }
 
-    public class ChartArea
+    public partial class ChartArea
     {
         public string Name { get; set; } = "";
         public Color BorderColor { get; set; } = Color.Black;
@@ -93,13 +93,13 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public Axis AxisY2 { get; } = new Axis() { Enabled = AxisEnabled.False };
     }
 
-    public class Legend
+    public partial class Legend
     {
         public string Name { get; set; } = "";
         public bool Enabled { get; set; } = true;
     }
 
-    public class DataPoint
+    public partial class DataPoint
     {
         public DataPoint() { }
         public DataPoint(double xValue, double yValue)
@@ -122,7 +122,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public string AxisLabel { get; set; } = "";
     }
 
-    public class DataPointCollection : Collection<DataPoint>
+    public partial class DataPointCollection : Collection<DataPoint>
     {
         /// <summary>A non-numeric X is kept as the point's axis label; X is then the point's position.</summary>
         public int AddXY(object xValue, double yValue)
@@ -134,7 +134,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         }
     }
 
-    public class Title
+    public partial class Title
     {
         public Title() { }
         public Title(string text) { Text = text; }
@@ -145,7 +145,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public bool IsDockedInsideChartArea { get; set; }
     }
 
-    public class Series
+    public partial class Series
     {
         public Series() { }
         public Series(string name) : this() { Name = name; }
@@ -178,7 +178,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
     }
 
     /// <summary>A collection of the chart that has it redrawn when it changes.</summary>
-    public class ChartCollection<T> : Collection<T>
+    public partial class ChartCollection<T> : Collection<T>
     {
         private readonly Control _owner;
 
@@ -202,11 +202,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
         }
     }
 
-    public class Chart : Control, ISupportInitialize
+    public partial class Chart : Control, ISupportInitialize
     {
         public Chart()
         {
-            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true);
             BackColor = Color.White;
             ChartAreas = new ChartCollection<ChartArea>(this);
             Legends = new ChartCollection<Legend>(this);
@@ -239,6 +239,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
             Range(area.AxisX, Series.SelectMany(s => s.Points).Select(p => p.XValue), out xMin, out xMax);
             Range(area.AxisY, Series.SelectMany(s => s.Points).Select(p => p.YValues[0]), out yMin, out yMax);
             Range(area.AxisY2, new double[] { yMin, yMax }, out y2Min, out y2Max);
+            ApplyZoomAndPixels(area, plot, ref xMin, ref xMax, ref yMin, ref yMax);
             Func<double, float> X = v => plot.Left + (float)((v - xMin) / (xMax - xMin) * plot.Width);
             Func<double, float> Y = v => plot.Bottom - (float)((v - yMin) / (yMax - yMin) * plot.Height);
             Func<double, float> Y2 = v => plot.Bottom - (float)((v - y2Min) / (y2Max - y2Min) * plot.Height);
@@ -257,7 +258,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 // series
                 g.SetClip(plot);
                 g.SmoothingMode = SmoothingMode.AntiAlias;
-                foreach (Series s in Series)
+                foreach (Series s in Series.Where(x => x.Enabled && x.ChartType != SeriesChartType.Point))
                     for (int i = 1; i < s.Points.Count; i++)
                     {
                         Color color = s.Points[i].Color.IsEmpty ? s.Color : s.Points[i].Color;
@@ -271,6 +272,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                                 g.DrawLine(pen, X(p0.XValue), Y(p0.YValues[0]), X(p1.XValue), Y(p1.YValues[0]));
                         }
                     }
+                DrawMarkers(g, X, Y);
                 g.ResetClip();
 
                 // titles
@@ -289,6 +291,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     g.Restore(state);
                 }
             }
+            OnPostPaint(new ChartPaintEventArgs(this, g, this));
         }
 
         /// <summary>

@@ -292,8 +292,10 @@ namespace Microsoft.Office.Interop.Excel
         public void Activate() { Book.Activate(); }
         /// <summary>All cells of the sheet; Cells[row, column] is one cell (1-based).</summary>
         public Range Cells { get { return new Range(this, 1, 1, 1048576, 16384); } }
-        /// <summary>Range["A1"], Range["A1:B2"].</summary>
-        public RangeIndexer Range { get; }
+        /// <summary>Range["A1"], Range["A1:B2"] (a field, so that get_Range below, the interop's other
+        /// form of the same indexed property, can stand beside it).</summary>
+        public readonly RangeIndexer Range;
+        public Range get_Range(object Cell1, object Cell2 = null) { return Range[Cell1, Cell2]; }
 
         public class RangeIndexer
         {

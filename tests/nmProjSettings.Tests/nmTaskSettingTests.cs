@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using nmGrid;
@@ -47,9 +46,10 @@ public class nmTaskSettingTests
         return p;
     }
 
-    static T Find<T>(Control parent, string name) where T : Control
+    /// <summary>A grid of the control by its field (the per-type tabs may be out of the tab control).</summary>
+    static nmGridCtl Grid(nmTaskSettingCtl ctl, string name)
     {
-        return (T)parent.Controls.Find(name, true).First();
+        return (nmGridCtl)typeof(nmTaskSettingCtl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctl);
     }
 
     [Fact]
@@ -66,10 +66,17 @@ public class nmTaskSettingTests
             {
                 ctl.ProjInfoUpdate(ref p);
                 Application.DoEvents();
-                inArr = (object[,])Find<nmGridCtl>(ctl, "grdInput").ValueArr;
-                outArr = (object[,])Find<nmGridCtl>(ctl, "grdOutput").ValueArr;
+                inArr = (object[,])Grid(ctl, "grdInput").ValueArr;
+                outArr = (object[,])Grid(ctl, "grdOutput").ValueArr;
             }
-            finally { form.Close(); }
+            finally
+            {
+                // The per-type tabs that the control keeps out of its tab control go with it.
+                foreach (FieldInfo f in typeof(nmTaskSettingCtl).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+                    if (f.FieldType == typeof(TabPage) && ((TabPage)f.GetValue(ctl)).Parent == null)
+                        ((TabPage)f.GetValue(ctl)).Dispose();
+                form.Close();
+            }
         };
         Application.Run(form);
 
