@@ -233,6 +233,9 @@ namespace nmGraphs
             set { this.cbxUseLimitAccuracy.Visible = value; }
         }
 
+        /// <summary>The approximation program (044) sets it off: this dialog's texts are not wrapped either way.</summary>
+        public bool WrapText { get; set; }
+
         public bool ShowFilteredOnly
         {
             get { return this.cbxShowFilteredOnly.Visible; }

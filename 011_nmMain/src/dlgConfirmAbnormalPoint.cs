@@ -14,7 +14,6 @@ using iosoLog;
 using nmProjSettings;
 using nmProjInfo;
 
-using static nmProtocol.nmProtConstants;
 
 
 namespace nmMain

@@ -50,7 +50,7 @@ namespace COMNtwrkHlprLibLib
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
 		[DispId(10)]
-		public virtual extern void SendInFile([In] int iModelID, [In, MarshalAs(UnmanagedType.BStr)] string sInFilePath, [In] System.Array arrInFileContent, out bool pbResult);
+		public virtual extern void SendInFile([In] int iModelID, [In, MarshalAs(UnmanagedType.BStr)] string sInFilePath, [In, MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_UI1)] System.Array arrInFileContent, out bool pbResult);
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
 		[DispId(11)]

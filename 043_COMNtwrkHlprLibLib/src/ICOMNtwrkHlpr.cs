@@ -31,7 +31,7 @@ namespace COMNtwrkHlprLibLib
 		[DispId(0x00000009)]
 		void RequestSafeFile ([In] int iModelID,[In,MarshalAs(UnmanagedType.BStr)] string sPathToSafeFile,out bool pbResult) ; 
 		[DispId(0x0000000A)]
-		void SendInFile ([In] int iModelID,[In,MarshalAs(UnmanagedType.BStr)] string sInFilePath,[In] System.Array arrInFileContent,out bool pbResult) ; 
+		void SendInFile ([In] int iModelID,[In,MarshalAs(UnmanagedType.BStr)] string sInFilePath,[In, MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_UI1)] System.Array arrInFileContent,out bool pbResult) ; 
 		[DispId(0x0000000B)]
 		void SendInFile2 ([In] int iModelID,[In,MarshalAs(UnmanagedType.BStr)] string sDstFilePath,[In,MarshalAs(UnmanagedType.BStr)] string sSrcFilePath,out bool pbResult) ; 
 		[DispId(0x0000000C)]

@@ -650,7 +650,6 @@ namespace SelteRex
             this.pnlVertexDiagrams.Controls.Add(this.graphVertexDiagrams);
             // charts
             this.chartUnion.Dock = DockStyle.Fill;
-            this.chartUnion.SelectedChanged += new EventHandler(this.chartUnion_SelectedChanged);
             this.chartUnion.DoubleClick += new EventHandler(this.chartUnion_DoubleClick);
             this.chartUnion.Resize += new EventHandler(this.chartUnion_Resize);
             this.chartUnion.HitTestOnClick += new lornetroChartCtl.HitTestOnClickEventHandler(this.chartUnion_HitTestOnClick);

@@ -14,7 +14,15 @@
  *    leaves every limit and licence value at zero/empty; RegCodeHelper.GetProgID/GetRegCode return hashes
  *    (FNV-1a) of that description. Every other mode of GetRegInfo and ManageNetLicense refuse with
  *    CLASS_E_NOTLICENSED.
- *  - The network helper class (COMNtwrkHlprClass) is not served here.
+ *  - The network helper (COMNtwrkHlprClass, ICOMNtwrkHlpr in the vtable order of 043) is created and
+ *    answers as a helper that reaches no model agent: LogWorkMode and the cache folder of Init are
+ *    kept in the object; ConnectToModelServer, SyncH2HBathCopy, RequestOutFile, RequestSafeFile,
+ *    SendInFile(2), RunModel and CopyFile answer false, Connected false, InitModel 0 (undefined),
+ *    SyncRequest and AsyncRequestEnd fail with HRESULT_FROM_WIN32(ERROR_NOT_CONNECTED) (no array),
+ *    AsyncRequestBegin and ClearLog take the call; ShutdownAllServers and TermModelsByIDContext
+ *    answer true (no server and no model of the helper runs). Not served: the model agent itself
+ *    (connection, model run and file transfer on a calculation node) and the helper's events
+ *    (_ICOMNtwrkHlprEvents: no caller subscribes).
  */
 #define _GNU_SOURCE
 #include <stdint.h>
@@ -56,6 +64,8 @@ static const GUID CLSID_RegCodeHelper  = {0x965E80B1, 0xF9E5, 0x48CD, {0xAA,0xA4
 static const GUID IID_IRegCodeHelper   = {0xA0D4C05A, 0x816A, 0x4A25, {0xB2,0xEB,0x26,0xA3,0xC3,0x5C,0x18,0x6E}};
 static const GUID CLSID_DllFuncCallHpr = {0xCFFA50DB, 0xBF3C, 0x4FFC, {0xA4,0x44,0x28,0xF4,0xC0,0x49,0x59,0xEE}};
 static const GUID IID_IDllFuncCallHpr  = {0x673B3067, 0xDE10, 0x4155, {0x90,0x85,0x33,0x0A,0x42,0xD0,0x04,0x3C}};
+static const GUID CLSID_COMNtwrkHlpr  = {0x569D38C5, 0x43FD, 0x4459, {0x94,0x1C,0xC3,0x89,0x9D,0x48,0xBA,0xB3}};
+static const GUID IID_ICOMNtwrkHlpr   = {0x7324B281, 0x5CC5, 0x47FD, {0xBA,0x80,0xC5,0x04,0xC7,0xEE,0x3E,0x16}};
 static const GUID CLSID_Licensed[] = {
     {0x69AE4EEE, 0x698E, 0x44AB, {0xB3,0xFA,0x06,0x29,0x7A,0xAF,0x7C,0x5A}}, /* nmLicense */
     {0x45622554, 0x5E71, 0x45A6, {0x98,0x99,0x05,0xF2,0x99,0xC8,0xEE,0x5A}}, /* sigmaLicServerCore */
@@ -416,18 +426,88 @@ static HRESULT dh_GetRegInfo(Object *o, int32_t *hWnd, int32_t *key, const WCHAR
 /* IDllFuncCallHpr.ManageNetLicense(...): refused. */
 static HRESULT dh_ManageNetLicense(Object *o) { return CLASS_E_NOTLICENSED; }
 
+/* The network helper: the object keeps what it is given; no model agent is ever reached. */
+#define HR_NOT_CONNECTED ((HRESULT)0x800708CA)   /* HRESULT_FROM_WIN32(ERROR_NOT_CONNECTED) */
+
+typedef struct NetHelper {
+    Object obj;
+    int32_t logWorkMode;   /* LogWorkMode */
+    WCHAR *cacheDir;       /* Init(sCacheDirectoryPath) */
+} NetHelper;
+
+static uint32_t nh_Release(NetHelper *h)
+{
+    int r = --h->obj.refs;
+    if (r == 0) { free(h->cacheDir); free(h); }
+    return r;
+}
+
+/* A VARIANT_BOOL answer: -1 true, 0 false. */
+static HRESULT answer(int16_t *pb, int ok) { if (!pb) return E_POINTER; *pb = ok ? -1 : 0; return S_OK; }
+
+static HRESULT nh_ConnectToModelServer(NetHelper *h, const WCHAR *user, const WCHAR *pass, const WCHAR *session,
+    int32_t modelID, const WCHAR *ip, uint16_t port, int32_t ssl, int16_t *pbResult) { return answer(pbResult, 0); }
+static HRESULT nh_ShutdownAllServers(NetHelper *h, int32_t type, int16_t *pbResult) { return answer(pbResult, 1); }
+static HRESULT nh_TermModelsByIDContext(NetHelper *h, int32_t context, int32_t killMode, int16_t *pbResult) { return answer(pbResult, 1); }
+static HRESULT nh_SyncRequest(NetHelper *h, const WCHAR *user, const WCHAR *pass, int32_t modelID, const WCHAR *ip,
+    uint16_t port, const WCHAR *path, int32_t type, int32_t ssl, void **ret)
+{
+    if (ret) *ret = NULL;
+    return HR_NOT_CONNECTED;
+}
+static HRESULT nh_AsyncRequestBegin(NetHelper *h) { return S_OK; }
+static HRESULT nh_AsyncRequestEnd(NetHelper *h, void **ret)
+{
+    if (ret) *ret = NULL;
+    return HR_NOT_CONNECTED;
+}
+static HRESULT nh_SyncH2HBathCopy(NetHelper *h, const WCHAR *user, const WCHAR *pass, int32_t modelID, const WCHAR *ip,
+    uint16_t port, const WCHAR *ipDest, uint16_t portDest, int32_t ssl, const WCHAR *task, int16_t *pbResult) { return answer(pbResult, 0); }
+static HRESULT nh_RequestFile(NetHelper *h, int32_t modelID, const WCHAR *path, int16_t *pbResult) { return answer(pbResult, 0); }
+static HRESULT nh_SendInFile(NetHelper *h, int32_t modelID, const void *a, const void *b, int16_t *pbResult) { return answer(pbResult, 0); }
+static HRESULT nh_RunModel(NetHelper *h, int32_t modelID, int32_t runType, const WCHAR *exec, const WCHAR *param,
+    int16_t showGUI, int32_t completionSign, double delay, int16_t *pbResult) { return answer(pbResult, 0); }
+static HRESULT nh_InitModel(NetHelper *h, int32_t modelID, int32_t runType, const WCHAR *id, int32_t outFiles,
+    const WCHAR *settings, int32_t *ret)
+{
+    if (!ret) return E_POINTER;
+    *ret = 0;   /* undefined: the model was not initialised */
+    return S_OK;
+}
+static HRESULT nh_CopyFile(NetHelper *h, int32_t modelID, const WCHAR *src, const WCHAR *dest, int16_t *ret) { return answer(ret, 0); }
+static HRESULT nh_ClearLog(NetHelper *h) { return S_OK; }
+static HRESULT nh_Init(NetHelper *h, const WCHAR *dir)
+{
+    size_t n = 0;
+    if (dir) while (dir[n]) n++;
+    free(h->cacheDir);
+    h->cacheDir = malloc((n + 1) * sizeof(WCHAR));
+    if (!h->cacheDir) return E_OUTOFMEMORY;
+    if (n) memcpy(h->cacheDir, dir, n * sizeof(WCHAR));
+    h->cacheDir[n] = 0;
+    return S_OK;
+}
+static HRESULT nh_Connected(NetHelper *h, const WCHAR *session, const WCHAR *ip, int16_t *ret) { return answer(ret, 0); }
+static HRESULT nh_put_LogWorkMode(NetHelper *h, int32_t mode) { h->logWorkMode = mode; return S_OK; }
+
 #define DISPATCH_SLOTS obj_QueryInterface, obj_AddRef, obj_Release, obj_NotImpl, obj_NotImpl, obj_NotImpl, obj_NotImpl
 static void *vtbl_MathParser[] = { DISPATCH_SLOTS, mp_ParseExpression };
 static void *vtbl_StateManager[] = { DISPATCH_SLOTS, sm_SetState };
 static void *vtbl_FontCOMHelper[] = { DISPATCH_SLOTS, fh_GetFontInfo };
 static void *vtbl_RegCodeHelper[] = { DISPATCH_SLOTS, rc_GetRegCode, rc_GetProgID };
 static void *vtbl_DllFuncCallHpr[] = { DISPATCH_SLOTS, dh_GetRegInfo, dh_ManageNetLicense };
+static void *vtbl_COMNtwrkHlpr[] = { obj_QueryInterface, obj_AddRef, nh_Release, obj_NotImpl, obj_NotImpl, obj_NotImpl,
+    obj_NotImpl, nh_ConnectToModelServer, nh_ShutdownAllServers, nh_TermModelsByIDContext, nh_SyncRequest,
+    nh_AsyncRequestBegin, nh_AsyncRequestEnd, nh_SyncH2HBathCopy, nh_RequestFile /* RequestOutFile */,
+    nh_RequestFile /* RequestSafeFile */, nh_SendInFile, nh_SendInFile /* SendInFile2 */, nh_RunModel, nh_InitModel,
+    nh_CopyFile, nh_ClearLog, nh_Init, nh_Connected, nh_put_LogWorkMode };
 
 /* Class factory: one static factory per served class. */
 typedef struct Factory {
     void **vtbl;
     void **obj_vtbl;     /* NULL: a licensed class that is refused */
     const GUID *iid;
+    size_t size;         /* of the object; 0: a plain Object */
 } Factory;
 
 static HRESULT cf_QueryInterface(Factory *f, const GUID *riid, void **ppv)
@@ -445,13 +525,13 @@ static HRESULT cf_CreateInstance(Factory *f, void *outer, const GUID *riid, void
     *ppv = NULL;
     if (outer) return CLASS_E_NOAGGREGATION;
     if (!f->obj_vtbl) return CLASS_E_NOTLICENSED;
-    Object *o = malloc(sizeof(Object));
+    Object *o = calloc(1, f->size ? f->size : sizeof(Object));
     if (!o) return E_OUTOFMEMORY;
     o->vtbl = f->obj_vtbl;
     o->refs = 1;
     o->iid = f->iid;
     HRESULT hr = obj_QueryInterface(o, riid, ppv);
-    obj_Release(o);
+    ((uint32_t (*)(Object *))o->vtbl[2])(o);
     return hr;
 }
 static HRESULT cf_LockServer(Factory *f, int32_t lock) { return S_OK; }
@@ -462,6 +542,7 @@ static Factory f_StateManager = { vtbl_Factory, vtbl_StateManager, &IID_IStateMa
 static Factory f_FontCOMHelper = { vtbl_Factory, vtbl_FontCOMHelper, &IID_IFontCOMHelper };
 static Factory f_RegCodeHelper = { vtbl_Factory, vtbl_RegCodeHelper, &IID_IRegCodeHelper };
 static Factory f_DllFuncCallHpr = { vtbl_Factory, vtbl_DllFuncCallHpr, &IID_IDllFuncCallHpr };
+static Factory f_COMNtwrkHlpr = { vtbl_Factory, vtbl_COMNtwrkHlpr, &IID_ICOMNtwrkHlpr, sizeof(NetHelper) };
 static Factory f_Licensed = { vtbl_Factory, NULL, NULL };
 
 /* Standard entry of an in-process COM server. */
@@ -475,6 +556,7 @@ HRESULT DllGetClassObject(const GUID *rclsid, const GUID *riid, void **ppv)
     else if (same_guid(rclsid, &CLSID_FontCOMHelper)) f = &f_FontCOMHelper;
     else if (same_guid(rclsid, &CLSID_RegCodeHelper)) f = &f_RegCodeHelper;
     else if (same_guid(rclsid, &CLSID_DllFuncCallHpr)) f = &f_DllFuncCallHpr;
+    else if (same_guid(rclsid, &CLSID_COMNtwrkHlpr)) f = &f_COMNtwrkHlpr;
     else
         for (size_t i = 0; i < sizeof(CLSID_Licensed) / sizeof(CLSID_Licensed[0]); i++)
             if (same_guid(rclsid, &CLSID_Licensed[i])) f = &f_Licensed;

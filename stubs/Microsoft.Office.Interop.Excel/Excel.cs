@@ -225,28 +225,24 @@ namespace Microsoft.Office.Interop.Excel
         public VBProject VBProject { get; }
         public void Activate() { _app.ActiveWorkbook = this; }
 
-        /// <summary>Saves the cells back into the workbook file when SaveChanges is true.</summary>
+        /// <summary>Saves the workbook (cells, macros, names) back into its file when SaveChanges is true.</summary>
         public void Close(object SaveChanges, object Filename, object RouteWorkbook)
         {
-            if (SaveChanges is bool && (bool)SaveChanges)
-            {
-                var lines = new List<string>();
-                foreach (string n in _order)
-                {
-                    lines.Add("[" + n + "]");
-                    lines.AddRange(SheetsByName[n].CellText.Select(c => c.Key + " = " + c.Value));
-                }
-                lines.AddRange(_macros.Select(m => "macro " + m.Key + ": " + m.Value.Key + " = " + m.Value.Value));
-                File.WriteAllLines(FullName, lines);
-            }
+            if (SaveChanges is bool && (bool)SaveChanges) File.WriteAllLines(FullName, FileLines());
             _app.Open.Remove(this);
             _app.Projects.Remove(VBProject);
         }
 
-        /// <summary>Writes the cells and macros into Filename, in the workbook file format.</summary>
+        /// <summary>Writes the workbook (cells, macros, names) into Filename, in the workbook file format.</summary>
         public void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended,
             object CreateBackup, XlSaveAsAccessMode AccessMode, object ConflictResolution, object AddToMru, object TextCodepage,
             object TextVisualLayout, object Local)
+        {
+            File.WriteAllLines(Convert.ToString(Filename), FileLines());
+        }
+
+        /// <summary>The workbook file: its sheets with their cells, its macros and its named cells.</summary>
+        List<string> FileLines()
         {
             var lines = new List<string>();
             foreach (string n in _order)
@@ -255,7 +251,8 @@ namespace Microsoft.Office.Interop.Excel
                 lines.AddRange(SheetsByName[n].CellText.Select(c => c.Key + " = " + c.Value));
             }
             lines.AddRange(_macros.Select(m => "macro " + m.Key + ": " + m.Value.Key + " = " + m.Value.Value));
-            File.WriteAllLines(Convert.ToString(Filename), lines);
+            lines.AddRange(Names.Select(n => "name " + n.Name + " = " + n.RefersToRange.Worksheet.Name + "!" + n.RefersToRange.Address.Replace("$", "")));
+            return lines;
         }
 
         internal void RunMacro(string name)

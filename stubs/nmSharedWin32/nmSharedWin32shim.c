@@ -16,6 +16,9 @@ extern int GdipDisposeImage(void *image);
 intptr_t SendMessageW(void *hwnd, unsigned msg, intptr_t wparam, intptr_t lparam) { return 0; }
 intptr_t SendMessage(void *hwnd, unsigned msg, intptr_t wparam, intptr_t lparam) { return 0; }
 int RedrawWindow(void *hwnd, void *rcUpdate, void *rgnUpdate, unsigned flags) { return 1; }
+/* The approximation program's chart area (044) asks whether a window is a child of a chart: the window tree
+   of Mono's X11 driver is not seen from here, so no window is (its mouse-wheel redirection stays idle). */
+int IsChild(void *parent, void *hwnd) { return 0; }
 
 void *CreateCompatibleBitmap(void *hdc, int width, int height)
 {

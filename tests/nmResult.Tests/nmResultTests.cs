@@ -13,20 +13,23 @@ namespace Tests
 {
     public class nmResultTests
     {
-        // A task of one model (inputs x1, x2, output y, criterion f) with four calls over two
-        // iterations, whose last Pareto set holds calls 2 and 4: the results view shows the Pareto set
-        // and the search history of the task in its grids.
+        // Before the test method is compiled, which loads the project model and with it the MUI library.
+        static nmResultTests() { Ui.Init(); }
+
+        // A task of one model (inputs x1, x2; outputs y1, y2, both minimised; criterion f) with four
+        // calls over two iterations, whose last Pareto set holds calls 2 and 4: the results view shows
+        // the Pareto set and the search history of the task in its grids.
         [Fact]
         public void ParetoSetAndHistoryOfTheTaskAreShownInTheGrids()
         {
-            Ui.Init();
             var proj = new nmProjInfoCls();
             var m = new nmModelInfo { ID = proj.IdNew(), Name = "M" };
             var fin = new nmDataFileInfo { ID = proj.IdNew(), Name = "in" };
             var fout = new nmDataFileInfo { ID = proj.IdNew(), Name = "out" };
             fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x1", Type = nmFileParamType.In });
             fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x2", Type = nmFileParamType.In });
-            fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y", Type = nmFileParamType.Out });
+            fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y1", Type = nmFileParamType.Out });
+            fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y2", Type = nmFileParamType.Out });
             m.InFiles.Add(fin);
             m.OutFiles.Add(fout);
             proj.Models.Add(m);
@@ -39,13 +42,17 @@ namespace Tests
                 {
                     CallIndex = i + 1,
                     IterationIndex = i / 2,
-                    Protocol = new nmProtocolPoint { InParams = new object[] { 1.0 + i, 2.0 * i }, OutParams = new object[] { 10.0 - i }, SyntheticParams = new object[] { 5.0 * i } }
+                    Protocol = new nmProtocolPoint { InParams = new object[] { 1.0 + i, 2.0 * i }, OutParams = new object[] { 10.0 - i, 1.0 + i * i }, SyntheticParams = new object[] { 5.0 * i } }
                 });
             task.ParetoPoints.Add(new nmParetoPoint { IterationIndex = 0, PointIndexes = new[] { 2 } });
             task.ParetoPoints.Add(new nmParetoPoint { IterationIndex = 1, PointIndexes = new[] { 2, 4 } });
             proj.Tasks.Add(task);
+            proj.SharedSynchronizedTask = task;
             proj.Tasks.Selected = 0;
             nmProjInfoCls.ActiveProject = proj;
+            // The default task whose grid and graph settings a new result profile starts from.
+            if (nmProjInfoCls.Default.Project.Tasks.Count == 0)
+                nmProjInfoCls.Default.Project.Tasks.Add(new nmTaskInfo());
 
             var form = new Form { Width = 1100, Height = 700 };
             var ctl = new nmResultCtl { Dock = DockStyle.Fill };
@@ -59,7 +66,11 @@ namespace Tests
                 history = Ui.Find<nmGridCtl>(ctl, g => g.Name == "grdHistory");
                 string shot = Environment.GetEnvironmentVariable("NMRESULT_SHOT");
                 if (!string.IsNullOrEmpty(shot))
+                {
+                    Ui.Find<TabControl>(ctl, t => t.Name == "tabMain").SelectedIndex = 0;
+                    for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
                     Process.Start("import", "-window root " + shot).WaitForExit();
+                }
             });
 
             // A header row and a row per Pareto point of the last iteration, numbered by call.
