@@ -310,7 +310,7 @@ namespace SelteRex
             }
             foreach (var row in data)
             {
-                AppendRow(dgModel, row, false, false, false);
+                AppendRow(dgModel, row, false, false, true);
             }
             InitAlgorithms();
             UpdateParamComboBoxes(0, colsModel.Count - 1);
@@ -357,7 +357,7 @@ namespace SelteRex
             }
             foreach (var row in model.Data)
             {
-                AppendRow(dgModel, row, false, false, false);
+                AppendRow(dgModel, row, false, false, true);
             }
             CreateHeaderCheckboxesAndTracks();
             ApprColsReinit(CurrentGrid);

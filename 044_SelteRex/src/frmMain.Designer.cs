@@ -420,7 +420,7 @@ namespace SelteRex
             this.colChecked2.Name = "colChecked2"; this.colChecked2.HeaderText = ""; this.colChecked2.Width = 24; this.colChecked2.Frozen = true;
             this.colNumber2.Name = "colNumber2"; this.colNumber2.HeaderText = "#"; this.colNumber2.Width = 40; this.colNumber2.ReadOnly = true; this.colNumber2.Frozen = true;
             this.dgModel.Name = "dgModel"; this.dgModel.Dock = DockStyle.Fill; this.dgModel.AllowUserToAddRows = false; this.dgModel.RowHeadersVisible = false;
-            this.dgModel.Columns.AddRange(new DataGridViewColumn[] { this.colChecked, this.colNumber });
+            this.dgModel.Columns.AddRange(new DataGridViewColumn[] { this.colNumber, this.colChecked });
             this.dgModel.ContextMenuStrip = this.mnuGrids;
             this.dgModel.CellBeginEdit += new DataGridViewCellCancelEventHandler(this.grids_CellBeginEdit);
             this.dgModel.CellEndEdit += new DataGridViewCellEventHandler(this.grids_CellEndEdit);
@@ -433,7 +433,7 @@ namespace SelteRex
             this.dgModel.ColumnHeadersHeightChanged += new EventHandler(this.grds_ColumnHeadersHeightChanged);
             this.pageModel.Text = "Model"; this.pageModel.Controls.Add(this.dgModel);
             this.dgParametric.Name = "dgParametric"; this.dgParametric.Dock = DockStyle.Fill; this.dgParametric.AllowUserToAddRows = false; this.dgParametric.RowHeadersVisible = false;
-            this.dgParametric.Columns.AddRange(new DataGridViewColumn[] { this.colChecked2, this.colNumber2 });
+            this.dgParametric.Columns.AddRange(new DataGridViewColumn[] { this.colNumber2, this.colChecked2 });
             this.dgParametric.ContextMenuStrip = this.mnuGrids;
             this.dgParametric.CellBeginEdit += new DataGridViewCellCancelEventHandler(this.grids_CellBeginEdit);
             this.dgParametric.CellEndEdit += new DataGridViewCellEventHandler(this.grids_CellEndEdit);

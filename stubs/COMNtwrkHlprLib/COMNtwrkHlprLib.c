@@ -490,6 +490,16 @@ static HRESULT nh_Init(NetHelper *h, const WCHAR *dir)
 static HRESULT nh_Connected(NetHelper *h, const WCHAR *session, const WCHAR *ip, int16_t *ret) { return answer(ret, 0); }
 static HRESULT nh_put_LogWorkMode(NetHelper *h, int32_t mode) { h->logWorkMode = mode; return S_OK; }
 
+/* A class derived from the coclass (014's singleton) calls the coclass constructor, an internal call that
+   Mono's runtime does not hold (it reports it as "out of sync"); the object itself is made by the class
+   factory before, so the constructor has nothing to do. Registered when Mono loads this library. */
+extern void mono_add_internal_call(const char *name, const void *method);
+static void nh_ctor(void *self) { }
+__attribute__((constructor)) static void register_ctor(void)
+{
+    mono_add_internal_call("COMNtwrkHlprLibLib.COMNtwrkHlprClass::.ctor", nh_ctor);
+}
+
 #define DISPATCH_SLOTS obj_QueryInterface, obj_AddRef, obj_Release, obj_NotImpl, obj_NotImpl, obj_NotImpl, obj_NotImpl
 static void *vtbl_MathParser[] = { DISPATCH_SLOTS, mp_ParseExpression };
 static void *vtbl_StateManager[] = { DISPATCH_SLOTS, sm_SetState };

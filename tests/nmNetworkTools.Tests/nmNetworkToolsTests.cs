@@ -76,6 +76,19 @@ namespace nmNetworkToolsTests
             Assert.Equal("<?xml version=\"1.0\"?>\n<r/>", xml.FilePath);
         }
 
+        // The network helper of the engine stand-in (043) reaches no model agent: a client is made and
+        // every answer says "not connected".
+        [Fact]
+        public void ClientWithoutAModelAgentIsNotConnected()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(COMNtwrkHlprLibLib.MathParserClass).Module.ModuleHandle);
+            var client = new nmNtwrkClient(nmNtwrkClient.OBJECTS_ID_LIST.nmNtwrkFileHelperID, "Test");
+            var agent = new lornetroTCPConnectionInfo { IP = "127.0.0.1", Port = 4000 };
+            Assert.Equal(LORNETRO_CONNECTTOMODELSERVER_REZULT.lornetroCtmsr_Error, client.ConnectToModelServer2("s1", 1, 1, "Test", 1, agent, "", false));
+            Assert.False(client.Connected());
+            Assert.Null(client.RequestFile(1, agent, "/in.txt"));
+        }
+
         [Fact]
         public void FileHelperWritesAndReadsFilesOfThisMachineDirectly()
         {

@@ -57,9 +57,10 @@ public class nmProjSettingsTests
         }
     }
 
-    // The control makes its network client (nmAsyncRecordRequest) when it is made; under Mono that needs
-    // the network helper class (COMNtwrkHlprClass) of the 043 stand-in, which does not serve it yet.
-    [Fact(Skip = "stubs/COMNtwrkHlprLib does not serve COMNtwrkHlprClass")]
+    // The control makes its network client (nmAsyncRecordRequest) when it is made; the 043 stand-in serves
+    // it. Under Mono the control then stops in nmPropertySettings.FindGridViewEdit: Mono's PropertyGrid
+    // holds its PropertyGridView inside a border control, not among its own controls, so the view is null.
+    [Fact(Skip = "Mono's PropertyGrid: nmPropertySettings.FindGridViewEdit finds no PropertyGridView")]
     public void SettingsControlShowsTheModelsFilesAndParameters()
     {
         string dir = Run.TempDir();

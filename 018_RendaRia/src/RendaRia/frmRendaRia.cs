@@ -890,8 +890,9 @@ namespace RendaRia
       }
       this.WriteErrMsg(sErrMsg);
       if (_mutex != null && _mutex.isLocked) _mutex.Unlock();
-      // Invoke moves the exit onto the UI thread, because ErrorExit may run on the polling thread.
-      this.Invoke(new MethodInvoker(AppExitSafe));
+      // BeginInvoke moves the exit onto the UI thread, because ErrorExit may run on the polling thread; it does not
+      // wait, as the Closing handler that the exit raises waits for the polling thread to end.
+      this.BeginInvoke(new MethodInvoker(AppExitSafe));
     }
 
     private void AppExitSafe()
