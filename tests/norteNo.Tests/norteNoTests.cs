@@ -19,7 +19,7 @@ public class norteNoTests
     public void RegisterWritesTheRequestFileAndGrantsNoLicence()
     {
         string dir = Run.TempDir(), log = Path.Combine(Run.BinDir, nmLogFileName.RegInfo);
-        long before = File.Exists(log) ? new FileInfo(log).Length : 0;
+        int before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
         var reg = new RegInfoReader();
 
         reg.Register("1.0", Path.Combine(dir, "Reg_Info"));
@@ -31,7 +31,7 @@ public class norteNoTests
         Assert.Equal(BitConverter.ToString(nmActivationHelper.GenerateActivationRequestCode()), lines[0]);
         Assert.Equal("MachineId=" + File.ReadAllText("/etc/machine-id").Trim(), lines[1]);
         Assert.Equal("HostName=" + Environment.MachineName, lines[2]);
-        string text = File.ReadAllText(log).Substring((int)before);
+        string text = File.ReadAllText(log).Substring(before);
         Assert.Contains("End GetRegInfo 1", text);
         Assert.Contains("GetRegInfo failed (iLRKey2)", text);
         Assert.False(nmRegInfo.IsActivated());
