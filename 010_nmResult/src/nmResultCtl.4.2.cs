@@ -813,7 +813,7 @@ namespace nmResult
                 {
                     // Each chart's settings are looked up by the index the union assigns to that
                     // chart.
-                    GraphUpdate(graph, graphSettings[Array.IndexOf(graphUnion.Charts, graph)], bFullUpdate, false);
+                    GraphUpdate(graph, graphSettings[graphUnion[graph]], bFullUpdate, false);
                 }
 
                 graphUnion.UpdateCurrentSettings();

@@ -99,7 +99,7 @@ namespace nmResult
                             if (taskInfo != null)
                             {
                                 nmGraphs.nmGraphCtl sel = this.graphUnion.Selected;
-                                this.GraphUpdate(sel, taskInfo.GraphSettings.Graps[this.graphUnion.SelectedIndex], false, false);
+                                this.GraphUpdate(sel, taskInfo.GraphSettings.Graps[this.graphUnion[sel]], false, false);
                             }
                         }
                     }

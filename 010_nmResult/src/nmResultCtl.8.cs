@@ -900,7 +900,7 @@ namespace nmResult
                 // in the union. It then gets the patched data set type.
                 if (graph.m_GraphSettings == null)
                 {
-                    int graphIndex = Array.IndexOf(graphUnion.Charts, graph);
+                    int graphIndex = graphUnion[graph];
                     // Настройки для него есть
                     nmGraphSettings gSettings = m_ProjInfo.Tasks.SelectedTask.GraphSettings.Graps[graphIndex];
                     graphUnion.Selected.SetGraphSettings(gSettings);

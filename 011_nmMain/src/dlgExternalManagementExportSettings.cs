@@ -270,7 +270,7 @@ namespace nmMain
 
                 // The argument order is optimization flag first, then models flag, which is the
                 // reverse of the tab order. Swapping them exports the wrong sections.
-                iosoExternalManagement2.Save(dfTaskFilePath.Text, cbxExportOptimizationSettings.Checked, cbxExportModelsSettings.Checked);
+                nmCore.iosoExternalManagement2.Save(dfTaskFilePath.Text, cbxExportOptimizationSettings.Checked, cbxExportModelsSettings.Checked);
             }
             catch (Exception)
             {

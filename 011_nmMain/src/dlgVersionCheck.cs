@@ -23,12 +23,12 @@ namespace nmMain
 
         private void InitTextValues_nmMain_dlgVersionCheck()
         {
-            this.Text = nmMain.nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_Text;
-            pbCancel.Text = nmMain.nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_Button_pbCancel_Text;
-            pbOk.Text     = nmMain.nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_Button_pbOk_Text;
-            dfDescPre.Text = nmMain.nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_TextBox_DescPre_Text;
-            dfInfo.Text = nmMain.nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_TextBox_Info_Text;
-            dfDescPost.Text = nmMain.nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_TextBox_DescPost_Text;
+            this.Text = nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_Text;
+            pbCancel.Text = nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_Button_pbCancel_Text;
+            pbOk.Text     = nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_Button_pbOk_Text;
+            dfDescPre.Text = nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_TextBox_DescPre_Text;
+            dfInfo.Text = nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_TextBox_Info_Text;
+            dfDescPost.Text = nmMUI.nmMUISupportForm.nmMain_dlgVersionCheck_TextBox_DescPost_Text;
         }
 
         /// <summary>
@@ -39,16 +39,16 @@ namespace nmMain
         {
             // This replaces the fixed help file name set in InitializeComponent with the help file
             // for the current language, so it must run after that call.
-            helpProvider.HelpNamespace = nmMain.nmMUI.nmMuiSettings.GetPathToCurrentLang();
-            helpProvider.SetHelpString(this.dfInfo, nmMain.nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_TextBox_dfInfo_helpProvider_HelpString);
+            helpProvider.HelpNamespace = nmMUI.nmMuiSettings.GetPathToCurrentLang();
+            helpProvider.SetHelpString(this.dfInfo, nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_TextBox_dfInfo_helpProvider_HelpString);
             helpProvider.SetHelpNavigator(this.dfInfo, HelpNavigator.Topic);
-            helpProvider.SetHelpKeyword(this.dfInfo, nmMain.nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_TextBox_dfInfo_helpProvider_HelpKeyword);
-            helpProvider.SetHelpString(this.pbOk, nmMain.nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_Button_pbOk_helpProvider_HelpString);
+            helpProvider.SetHelpKeyword(this.dfInfo, nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_TextBox_dfInfo_helpProvider_HelpKeyword);
+            helpProvider.SetHelpString(this.pbOk, nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_Button_pbOk_helpProvider_HelpString);
             helpProvider.SetHelpNavigator(this.pbOk, HelpNavigator.Topic);
-            helpProvider.SetHelpKeyword(this.pbOk, nmMain.nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_Button_pbOk_helpProvider_HelpKeyword);
-            helpProvider.SetHelpString(this.pbCancel, nmMain.nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_Button_pbCancel_helpProvider_HelpString);
+            helpProvider.SetHelpKeyword(this.pbOk, nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_Button_pbOk_helpProvider_HelpKeyword);
+            helpProvider.SetHelpString(this.pbCancel, nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_Button_pbCancel_helpProvider_HelpString);
             helpProvider.SetHelpNavigator(this.pbCancel, HelpNavigator.Topic);
-            helpProvider.SetHelpKeyword(this.pbCancel, nmMain.nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_Button_pbCancel_helpProvider_HelpKeyword);
+            helpProvider.SetHelpKeyword(this.pbCancel, nmMUI.nmMUISupportHelp.nmMain_dlgVersionCheck_Button_pbCancel_helpProvider_HelpKeyword);
         }
 
 

@@ -113,7 +113,7 @@ namespace nmMain
             var pbBrowse = new Button { Text = "...", Location = new Point(376, 7), Width = 75 };
             pbBrowse.Click += (s, e) =>
             {
-                using (var dlg = new OpenFileDialog { FileName = tbPath.Text })
+                using (var dlg = new System.Windows.Forms.OpenFileDialog { FileName = tbPath.Text })
                     if (dlg.ShowDialog(this) == DialogResult.OK)
                         tbPath.Text = dlg.FileName;
             };

@@ -1157,7 +1157,7 @@ namespace nmMain
             this.nmDetailCtl1.ProjInfoChanged += new System.EventHandler(this.nmDetailCtl1_ProjInfoChanged);
             this.nmDetailCtl1.ProjViewChanged += new nmDetail.EventHandlerDetailViewInfo(this.nmDetailCtl1_ProjViewChanged);
             this.nmDetailCtl1.CalculatedTaskModified += new nmShared.EventHandlerCalculatedTaskModified(this.nmDetailCtl1_CalculatedTaskModified);
-            this.nmDetailCtl1.BeforeProjParamCalc += new nmProjSettings.lornetroModelLinksWithBtnsCtl.EventHandlerBeforeProjParamCalc(this.nmDetailCtl1_BeforeProjParamCalc);
+            this.nmDetailCtl1.BeforeProjParamCalc += new nmProjSettings.iosoModelLinksWithBtnsCtl.EventHandlerBeforeProjParamCalc(this.nmDetailCtl1_BeforeProjParamCalc);
             this.nmDetailCtl1.hProjParamCalcNeed += new nmProjSettings.EventHandlerProjSettingsParamCalcNeed(this.nmDetailCtl1_hProjParamCalcNeed);
             this.nmDetailCtl1.RequestDoMainVerb += new nmSharedConst.EventHandlerRequestDoMainVerb(this.nmDetailCtl1_RequestDoMainVerb);
             this.nmDetailCtl1.BeforeActivateControl += new nmDetail.nmDetailCtl.BeforeActivateControlEventHandler(this.nmDetailCtl_BeforeActivateControl);

@@ -67,11 +67,11 @@ namespace nmDetail
         protected RunCoreResults FireProjParamCalcNeed(nmProjInfoCls projForParamCalc, 
             out List<string> currentPointFilesTmpDirs)
         {
-            // With no subscriber the out list stays null and Error is returned.
+            // With no subscriber the out list stays null and Unexpected is returned.
             currentPointFilesTmpDirs = null;
             if (this.hProjParamCalcNeed != null)
                 return hProjParamCalcNeed(this, projForParamCalc, out currentPointFilesTmpDirs);
-            return RunCoreResults.Error;
+            return RunCoreResults.Unexpected;
         }
 
         public event EventHandlerCalculatedTaskCopied CalculatedTaskCopied;
@@ -738,18 +738,18 @@ namespace nmDetail
                         m_nmStatusCtl.ProjInfoUpdate(ref m_ProjInfo);
 
                         // Falls back to a UiType derived from the target state: ncsFinding gives
-                        // ForPoints, ncsSettings gives ForCurrPoint, and ncsFindingPost gives
-                        // ForFoundPoint.
+                        // Parametric, ncsSettings gives Selective, and ncsFindingPost gives
+                        // OptimAuto.
                         if (m_nmStatusCtl.UiType == nmProjInfo.StatusShowUiType.None)
                         {
                             // иногда получаем сообщения, что UiType не установлен:
                             nmShared.SharedLog.AddToLogAssert("nmDetailCtl.ActivateControl. StatusShowUiType.None == UiType");
 
                             m_nmStatusCtl.SetCurStudyType(
-                                nmNvg == nmNvgState.ncsFinding ?    nmProjInfo.StatusShowUiType.ForPoints :
-                                (nmNvg == nmNvgState.ncsSettings ?  nmProjInfo.StatusShowUiType.ForCurrPoint : 
+                                nmNvg == nmNvgState.ncsFinding ?    nmProjInfo.StatusShowUiType.Parametric :
+                                (nmNvg == nmNvgState.ncsSettings ?  nmProjInfo.StatusShowUiType.Selective : 
                                 (nmNvg == nmNvgState.ncsFindingPost ? 
-                                            nmProjInfo.StatusShowUiType.ForFoundPoint : nmProjInfo.StatusShowUiType.None)), false);
+                                            nmProjInfo.StatusShowUiType.OptimAuto : nmProjInfo.StatusShowUiType.None)), false);
                         }
                         
 
@@ -1339,30 +1339,30 @@ namespace nmDetail
                 // Ping notices go to the status view (through ncsSettings) and to the project
                 // settings view.
                 SendNotification(nmNvgState.ncsSettings, 
-                    (bBefore) ? (nmShared.DetailControlNotificationCode.dncBeforeCheckPing) : 
-                                (nmShared.DetailControlNotificationCode.dncAfterCheckPing), 
+                    (bBefore) ? (nmShared.DetailControlNotificationCode.dcncOnBeforeCheckPing) : 
+                                (nmShared.DetailControlNotificationCode.dcncOnAfterCheckPing), 
                     null);
 
                 SendNotification(nmNvgState.ncsRun, 
-                    (bBefore) ? (nmShared.DetailControlNotificationCode.dncBeforeCheckPing) : 
-                                (nmShared.DetailControlNotificationCode.dncAfterCheckPing), 
+                    (bBefore) ? (nmShared.DetailControlNotificationCode.dcncOnBeforeCheckPing) : 
+                                (nmShared.DetailControlNotificationCode.dcncOnAfterCheckPing), 
                     null);
         }
 
         public void OnAfterAutoRefreshModeSwitch(bool bRefreshAuto)
         {
             // Broadcast to every existing view.
-            SendNotification(nmNvgState.ncsUndef, nmShared.DetailControlNotificationCode.dncAfterAutoRefreshSwitch, bRefreshAuto);
+            SendNotification(nmNvgState.ncsUndef, nmShared.DetailControlNotificationCode.dcncOnAfterAutoRefreshModeSwitch, bRefreshAuto);
         }
 
         public void OnRefreshNeed()
         {
-            SendNotification(nmNvgState.ncsUndef, nmShared.DetailControlNotificationCode.dncRefreshNeedRemote, null);
+            SendNotification(nmNvgState.ncsUndef, nmShared.DetailControlNotificationCode.dcncOnRefreshNeed, null);
         }
 
         public void OnBeforeSafe()
         {
-            SendNotification(nmNvgState.ncsUndef, nmShared.DetailControlNotificationCode.dncBeforeSafe, null);
+            SendNotification(nmNvgState.ncsUndef, nmShared.DetailControlNotificationCode.dcncOnBeforeSave, null);
         }
 
         #endregion

@@ -22,6 +22,7 @@ namespace nmProjSettings
             Files = 1,
             In = 2,
             Out = 3,
+            ComparisonTable = 4,
         }
 
         public enum SortDataObjects
@@ -36,6 +37,17 @@ namespace nmProjSettings
             public uint ID;
             public object Tag;
             public bool IsInput;
+            public string StringID;
+            public string Name;
+            public string Formula;
+            public object Value;
+
+            public ItemData() { }
+
+            public ItemData(uint id, string stringID, string name, string formula, object value, object tag)
+            {
+                ID = id; StringID = stringID; Name = name; Formula = formula; Value = value; Tag = tag;
+            }
 
             public bool isProjParam { get { return Tag is nmFileParamInfo; } }
             public nmFileParamInfo asProjParam { get { return Tag as nmFileParamInfo; } }
@@ -46,6 +58,7 @@ namespace nmProjSettings
 
             public override string ToString()
             {
+                if (Name != null) return Name;
                 if (Tag is nmFileParamInfo) return ((nmFileParamInfo)Tag).Name;
                 if (Tag is nmDataFileInfo) return ((nmDataFileInfo)Tag).Name;
                 if (Tag is nmModelInfo) return ((nmModelInfo)Tag).Name;
@@ -71,6 +84,8 @@ namespace nmProjSettings
         private readonly Label _caption = new Label();
         private readonly List<ItemData> _inputs = new List<ItemData>();
         private readonly List<ItemData> _outputs = new List<ItemData>();
+        private readonly List<ItemData> _synthetics = new List<ItemData>();
+        private Dictionary<uint, string> _conditions = new Dictionary<uint, string>();
         private Dictionary<uint, object> _cachedValues = new Dictionary<uint, object>();
         private bool _filling;
 
@@ -88,6 +103,9 @@ namespace nmProjSettings
             _grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             _grid.Columns.Add("colName", "");
             _grid.Columns.Add("colValue", "");
+            _grid.Columns.Add("colCondition", "");
+            _grid.Columns[2].ReadOnly = true;
+            _grid.Columns[2].Visible = false;
             _grid.Columns[0].ReadOnly = true;
             _grid.CurrentCellChanged += (s, e) => { if (!_filling && CurrentItemChanged != null) CurrentItemChanged(this, (int)CurrentItemId); };
             _grid.CellEndEdit += grid_CellEndEdit;
@@ -153,6 +171,7 @@ namespace nmProjSettings
             if (clearCachedValues) ClearCachedValues();
             _inputs.Clear();
             _outputs.Clear();
+            _synthetics.Clear();
             if (m != null)
             {
                 if (Modes.Files == mode)
@@ -174,6 +193,62 @@ namespace nmProjSettings
             Fill();
         }
 
+        /// <summary>
+        /// The table of several models (ComparisonTable): the input and output parameters of each model,
+        /// then the synthetic items; conditions (item ID, text) are shown with ShowConditions.
+        /// </summary>
+        public void SetData(Modes mode, nmModelInfo[] models, bool clearCachedValues, List<ItemData> synthetics, Dictionary<uint, string> conditions)
+        {
+            Mode = mode;
+            Model = null;
+            if (clearCachedValues) ClearCachedValues();
+            _inputs.Clear();
+            _outputs.Clear();
+            foreach (nmModelInfo m in models ?? new nmModelInfo[0])
+            {
+                foreach (nmDataFileInfo f in m.InFiles)
+                    foreach (nmFileParamInfo p in f.Params) Add(_inputs, p.ID, p, true);
+                foreach (nmDataFileInfo f in m.OutFiles)
+                    foreach (nmFileParamInfo p in f.Params) Add(_outputs, p.ID, p, false);
+            }
+            _caption.Text = "";
+            SetData(mode, _inputs, _outputs, synthetics, conditions ?? new Dictionary<uint, string>());
+        }
+
+        /// <summary>Shows the given items; null conditions keep the current ones.</summary>
+        public void SetData(Modes mode, List<ItemData> inputs, List<ItemData> outputs, List<ItemData> synthetics, Dictionary<uint, string> conditions)
+        {
+            Mode = mode;
+            List<ItemData> ins = new List<ItemData>(inputs ?? new List<ItemData>());
+            List<ItemData> outs = new List<ItemData>(outputs ?? new List<ItemData>());
+            _inputs.Clear();
+            _inputs.AddRange(ins);
+            _outputs.Clear();
+            _outputs.AddRange(outs);
+            _synthetics.Clear();
+            if (synthetics != null) _synthetics.AddRange(synthetics);
+            if (conditions != null) _conditions = conditions;
+            Fill();
+        }
+
+        public void SetConditions(Dictionary<uint, string> conditions)
+        {
+            _conditions = conditions ?? new Dictionary<uint, string>();
+            Fill();
+        }
+
+        /// <summary>
+        /// A protocol point of the values in the table, with the synthetic parameters of task computed
+        /// from them; null when the values do not make a point.
+        /// </summary>
+        public nmProtocolPoint GetProtocolPoint(nmProjInfoCls projInfo, nmTaskInfo task, bool useDefaults, bool errorOnEmptyParams)
+        {
+            nmProtocolPoint point = projInfo.CreateProtocolPoint(new Dictionary<uint, object>(_cachedValues), useDefaults, null, true, true, errorOnEmptyParams);
+            if (point != null && task != null)
+                nmTaskParamHelper.CalcTaskSyntheticParamsInPlace(projInfo, task, point, true, true, false);
+            return point;
+        }
+
         private void Add(List<ItemData> list, uint id, object tag, bool isInput)
         {
             if (HiddenItems != null && HiddenItems.Contains(id)) return;
@@ -186,9 +261,12 @@ namespace nmProjSettings
             try
             {
                 _grid.Rows.Clear();
-                foreach (ItemData item in _inputs.Concat(_outputs))
+                _grid.Columns[2].Visible = ShowConditions;
+                foreach (ItemData item in _inputs.Concat(_outputs).Concat(_synthetics))
                 {
-                    int i = _grid.Rows.Add(item.ToString(), ValueText(item));
+                    string condition;
+                    _conditions.TryGetValue(item.ID, out condition);
+                    int i = _grid.Rows.Add(item.ToString(), ValueText(item), condition);
                     _grid.Rows[i].Tag = item;
                     if (!item.IsInput) _grid.Rows[i].Cells[1].ReadOnly = true;
                 }
@@ -203,7 +281,7 @@ namespace nmProjSettings
                 return v.ToString();
             if (SetDefaultValues && item.isProjParam)
                 return Convert.ToString(item.asProjParam.defaultValue);
-            return "";
+            return item.Value == null ? "" : item.Value.ToString();
         }
 
         public void ClearData()
@@ -211,12 +289,13 @@ namespace nmProjSettings
             Model = null;
             _inputs.Clear();
             _outputs.Clear();
+            _synthetics.Clear();
             Fill();
         }
 
         public ItemData IdToItem(uint id)
         {
-            return _inputs.Concat(_outputs).FirstOrDefault(i => i.ID == id);
+            return _inputs.Concat(_outputs).Concat(_synthetics).FirstOrDefault(i => i.ID == id);
         }
 
         public int RowIndex(uint id)
@@ -346,6 +425,7 @@ namespace nmProjSettings
             if (value is string && double.TryParse((string)value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d))
                 value = d;
             if (value == null) _cachedValues.Remove(item.ID); else _cachedValues[item.ID] = value;
+            item.Value = value;
             if (ValueEndEdit != null) ValueEndEdit(this, item);
         }
 

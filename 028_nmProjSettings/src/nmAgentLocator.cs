@@ -39,6 +39,18 @@ namespace nmNetworkTools
         public bool PingUnlimited { get; set; }
         public bool ShowPropertiesMode { get; set; }
         public bool TileMode { get { return _list.View == View.Tile; } set { _list.View = value ? View.Tile : View.List; } }
+        public bool PingNodeMode { get; set; }
+        public Size TileSize { get { return _list.TileSize; } }
+
+        public event nmEventHandlerTileSizeChanged TileSizeChanged;
+
+        /// <summary>Adds the project's agents ("host:port") that are not listed yet.</summary>
+        public void AddRawIP(List<string> hostIDs)
+        {
+            if (hostIDs == null) return;
+            foreach (string h in hostIDs)
+                if (!string.IsNullOrEmpty(h) && Find(h) == null) _list.Items.Add(h);
+        }
 
         public bool AutoRefresh
         {

@@ -65,7 +65,7 @@ namespace soldelin
         /// </summary>
         public static new void Activate()
         {
-            using (var dlg = new OpenFileDialog { Title = nmMUISupportForm.soldelin_frmAboutInProgDlg_frmSelectActType_rbLocalAct, Filter = "*.LIC|*.LIC|*.*|*.*" })
+            using (var dlg = new System.Windows.Forms.OpenFileDialog { Title = nmMUISupportForm.soldelin_frmAboutInProgDlg_frmSelectActType_rbLocalAct, Filter = "*.LIC|*.LIC|*.*|*.*" })
             {
                 if (dlg.ShowDialog() != DialogResult.OK)
                     return;

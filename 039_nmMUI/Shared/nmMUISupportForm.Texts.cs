@@ -1605,6 +1605,7 @@ namespace nmMUI
         public static readonly string nmResult_nmResultCtl_Label_label4_Text = "Current criterion:";
         public static readonly string nmResult_nmResultCtl_Label_label7_Text = "Iteration:";
         public static readonly string nmResult_nmResultCtl_Label_label8_Text = "Profile:";
+        public static readonly string nmParamStudies_nmParamStudiesCtl_MenuItem_mniCopyToInitialPoints_Text = "Copy to initial points";
         public static readonly string nmResult_nmResultCtl_MenuItem_mniCopyToParametricStudies_Text = "Copy to parametric studies";
         public static readonly string nmResult_nmResultCtl_MenuItem_mniCopyToStatus_Text = "Copy to status";
         public static readonly string nmResult_nmResultCtl_MenuItem_mniCopyToUserMark_Text = "Set as user mark";

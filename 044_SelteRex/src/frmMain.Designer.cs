@@ -343,6 +343,8 @@ namespace SelteRex
             this.ctlAlgRbfHarmonic = new iosoCheckCtl();
             this.ctlAlgRbfQuadraticAuto = new iosoCheckCtl();
             this.SuspendLayout();
+            // The model page is the one selected first, so its grid is the current one from the start.
+            this._currentGrid = this.dgModel;
             // toolbar
             this.toolStripTop.Items.AddRange(new ToolStripItem[] { this.tsLoad, this.tsSaveProject, this.tsCreateModel, this.tsInterpolate, this.tsFilter, this.tsCheckColumns, this.tsSaveSettingsAsDefault, this.tsRegistration });
             this.toolStripTop.Items.Add(new ToolStripSeparator());
@@ -427,7 +429,6 @@ namespace SelteRex
             this.dgModel.CellContentClick += new DataGridViewCellEventHandler(this.grids_CellContentClick);
             this.dgModel.CellMouseDown += new DataGridViewCellMouseEventHandler(this.grids_CellMouseDown);
             this.dgModel.ColumnWidthChanged += new DataGridViewColumnEventHandler(this.grids_ColumnWidthChanged);
-            this.dgModel.Resize += new EventHandler(this.grids_Resize);
             this.dgModel.RowEnter += new DataGridViewCellEventHandler(this.grids_RowEnter);
             this.dgModel.Scroll += new ScrollEventHandler(this.grids_Scroll);
             this.dgModel.ColumnHeadersHeightChanged += new EventHandler(this.grds_ColumnHeadersHeightChanged);
@@ -440,13 +441,13 @@ namespace SelteRex
             this.dgParametric.CellContentClick += new DataGridViewCellEventHandler(this.grids_CellContentClick);
             this.dgParametric.CellMouseDown += new DataGridViewCellMouseEventHandler(this.grids_CellMouseDown);
             this.dgParametric.ColumnWidthChanged += new DataGridViewColumnEventHandler(this.grids_ColumnWidthChanged);
-            this.dgParametric.Resize += new EventHandler(this.grids_Resize);
             this.dgParametric.RowEnter += new DataGridViewCellEventHandler(this.grids_RowEnter);
             this.dgParametric.Scroll += new ScrollEventHandler(this.grids_Scroll);
             this.dgParametric.ColumnHeadersHeightChanged += new EventHandler(this.grds_ColumnHeadersHeightChanged);
             this.pageParametric.Text = "Parametric"; this.pageParametric.Controls.Add(this.dgParametric);
             this.tabGrids.Controls.Add(this.pageModel); this.tabGrids.Controls.Add(this.pageParametric);
             this.tabGrids.Dock = DockStyle.Fill;
+            this.tabGrids.SelectedTab = this.pageModel;
             this.tabGrids.SelectedIndexChanged += new EventHandler(this.tabGrids_SelectedIndexChanged);
             this.pnlGrid.Dock = DockStyle.Left; this.pnlGrid.Width = 420;
             this.pnlGrid.Controls.Add(this.tabGrids);
@@ -688,6 +689,9 @@ namespace SelteRex
             this.FormClosed += new FormClosedEventHandler(this.frmMain_FormClosed);
             this.ResumeLayout(false);
             this.PerformLayout();
+            // Wired once the grids' tab is chosen: their handler reads the current grid from the selected tab.
+            this.dgModel.Resize += new EventHandler(this.grids_Resize);
+            this.dgParametric.Resize += new EventHandler(this.grids_Resize);
         }
     }
 }

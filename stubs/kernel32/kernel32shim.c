@@ -2,13 +2,14 @@
    (mapped by <dllmap dll="kernel32.dll" target="libkernel32shim.so"/> in the program's .config):
    console control (the handler is accepted, a break is sent as SIGINT), startup info (zero-filled
    apart from cb: a process started by the main program is started hidden, wShowWindow = 0, SW_HIDE),
-   and a toolhelp process snapshot read from /proc. */
+   a toolhelp process snapshot read from /proc, and the performance counter (CLOCK_MONOTONIC, in ns). */
 #include <dirent.h>
 #include <signal.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
 
 typedef struct {
     uint32_t cb;
@@ -35,6 +36,15 @@ int SetConsoleCtrlHandler(void *handler, int add) { return 1; }
 int FreeConsole(void) { return 1; }
 int AttachConsole(uint32_t pid) { return 1; }
 uint32_t GetLastError(void) { return last_error; }
+
+int QueryPerformanceFrequency(int64_t *f) { *f = 1000000000; return 1; }
+int QueryPerformanceCounter(int64_t *c)
+{
+    struct timespec ts;
+    clock_gettime(CLOCK_MONOTONIC, &ts);
+    *c = (int64_t)ts.tv_sec * 1000000000 + ts.tv_nsec;
+    return 1;
+}
 
 int GenerateConsoleCtrlEvent(uint32_t event, uint32_t pid)
 {

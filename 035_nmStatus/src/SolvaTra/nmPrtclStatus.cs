@@ -596,7 +596,7 @@ namespace SolvaTra
             for (int i = firstRecommendedPointRowIndex + 1; i < this.grdsProtocol.InParamsGrid.RowCount; i += 2)
             {
                 nmProtocolPoint rowPoint = new nmProtocolPoint();
-                rowPoint.CalcDateTime = nmSharedConst.DateTimeExtension.NowUTC(default(DateTime));
+                rowPoint.CalcDateTime = default(DateTime).NowUTC();
                 rowPoint.InParams = new object[colCountIn - 1];
                 for (int j = 1; j < colCountIn; ++j)
                 {

@@ -73,7 +73,7 @@ namespace nmStatus
 
                     cbxStartTime.Checked       = value.DeferredTimeUsed;
 
-                    DateTime dtNow             = nmSharedConst.DateTimeExtension.NowUTC(default(DateTime));
+                    DateTime dtNow             = default(DateTime).NowUTC();
                     // A stored date outside the picker's MinDate to MaxDate throws. The throw is
                     // logged, and the controls after it keep their old values.
                     dtpStartDate.Value         = value.DeferredTimeUsed ? _runConditions.DeferredTime : dtNow;

@@ -43,7 +43,8 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
         private Control FindGridViewEdit()
         {
 
-            foreach (Control ctrl in PropGrid.Controls)
+            // Mono holds the view one level down, inside a border control.
+            foreach (Control ctrl in PropGrid.Controls.Cast<Control>().Concat(PropGrid.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>())))
             {
                 if ("PropertyGridView" == ctrl.GetType().Name)
                 { _propertyGridView = ctrl; break; }
@@ -51,7 +52,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
 
             foreach (Control ctrlview in _propertyGridView.Controls)
             {
-                if ("GridViewEdit" == ctrlview.GetType().Name)
+                if ("GridViewEdit" == ctrlview.GetType().Name || "PropertyGridTextBox" == ctrlview.GetType().Name)
                 { _propertyGridViewEdit = ctrlview; break; }
             }
             return _propertyGridViewEdit;

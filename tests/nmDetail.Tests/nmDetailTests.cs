@@ -1,0 +1,51 @@
+using System.IO;
+using System.Windows.Forms;
+using nmProjInfo;
+using nmSharedConst;
+using Xunit;
+
+namespace Tests
+{
+    public class nmDetailTests
+    {
+        static nmDetailTests()
+        {
+            Ui.Init();
+            // The class registration of the network helper's stand-in (043) is made by its module
+            // initializer, which Mono runs only once a type of that module is touched.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(COMNtwrkHlprLibLib.MathParserClass).Module.ModuleHandle);
+        }
+
+        // The detail area shows one view at a time: the project view (ncsRun) with the project's models,
+        // then on the switch to the parametric studies (ncsParamStudy) that view, the project view hidden.
+        [Fact]
+        public void SwitchesBetweenProjectAndParametricViews()
+        {
+            string dir = Run.TempDir();
+            nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
+            var p = new nmProjInfoCls();
+            nmProjInfoCls.ActiveProject = p;
+            nmModelInfo m = p.Models.AddNew();
+            m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
+
+            var form = new Form { Width = 800, Height = 600 };
+            var detail = new nmDetail.nmDetailCtl { Dock = DockStyle.Fill };
+            form.Controls.Add(detail);
+            Ui.Show(form, () =>
+            {
+                // The host hands the settings key first, as nmMainCtl does.
+                detail.RegLoadSettings(Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\nmDetail.Tests"));
+                detail.ProjInfoUpdate(ref p);
+                detail.ActivateControl(nmNvgState.ncsRun);
+                Control project = detail.ControlByIndex(nmNvgState.ncsRun);
+                Assert.IsType<nmProjSettings.nmProjSettingsCtl>(project);
+                Assert.True(project.Visible);
+
+                detail.ActivateControl(nmNvgState.ncsParamStudy);
+                Assert.IsType<nmParamStudies.nmParamStudiesCtl>(detail.ControlByIndex(nmNvgState.ncsParamStudy));
+                Assert.True(detail.ControlByIndex(nmNvgState.ncsParamStudy).Visible);
+                Assert.False(project.Visible);
+            });
+        }
+    }
+}
