@@ -467,7 +467,7 @@ namespace nmMain {
 
             // ret stays nmNoVal unless the user declines or the core answers. Only nmNoBreak skips
             // the core call and resumes the status monitor.
-            nmCore.lornetroBreakResult ret = nmCore.lornetroBreakResult.nmNoVal;
+            nmCore.iosoBreakResult ret = nmCore.iosoBreakResult.nmNoVal;
 
             // The stop runs on its own thread, so this method returns true once the thread starts,
             // not when the break finishes. The caller never sees the break outcome; it is only
@@ -486,11 +486,11 @@ namespace nmMain {
                                         nmMUISupport.nmMainCtlManualUserChangedDataCloseProjectQuest,
                                         null,
                                         MessageBoxDefaultButton.Button2)) {
-                                    ret = nmCore.lornetroBreakResult.nmNoBreak;
+                                    ret = nmCore.iosoBreakResult.nmNoBreak;
                                 }
                             }
                         }
-                        if(ret != nmCore.lornetroBreakResult.nmNoBreak) {
+                        if(ret != nmCore.iosoBreakResult.nmNoBreak) {
 
                             // m_Core.DoVerbUserBreak must run on the control's UI thread. From
                             // this worker it is marshalled with Invoke, which blocks until the
@@ -508,7 +508,7 @@ namespace nmMain {
 
                             // nmSaveResultAndContinue means the calculation keeps going but its
                             // results so far are written with a project save.
-                            if(nmCore.lornetroBreakResult.nmSaveResultAndContinue == ret) {
+                            if(nmCore.iosoBreakResult.nmSaveResultAndContinue == ret) {
                                 DoVerbProjSave();
                             }
                         }
@@ -517,7 +517,7 @@ namespace nmMain {
                     }
                     // This runs even after an exception above, so a declined or refused break
                     // resumes the status monitor that StopStatus paused.
-                    if(ret == nmCore.lornetroBreakResult.nmNoBreak) {
+                    if(ret == nmCore.iosoBreakResult.nmNoBreak) {
                         StatusCtl.ContinueStatus();
                     }
                 } catch(Exception exU1) {

@@ -83,7 +83,9 @@ namespace nmThreadCore
         MinorLess = -1,
 
         /// <summary>Версия модуля на сервере нижу на существенную величину</summary>
-        MajorLess = -2
+        MajorLess = -2,
+
+        Done = Equal, CalcModuleMinorMore = MinorMore, CalcModuleMajorMore = MajorMore, CalcModuleMinorLess = MinorLess, CalcModuleMajorLess = MajorLess // The same values under the names that nmMain uses.
     }
 
     public partial class nmThreadCoreCls

@@ -128,7 +128,9 @@ namespace nmProjInfo
         Matrix = gpMatrix, gtMatrix = gpMatrix, Grid_Matrix = gpMatrix,
         Criteria = gpCriter, Criterium = gpCriter, gtCriteries = gpCriter, nmgt_Criteries = gpCriter,
         Picture = gpPicture, gtPicture = gpPicture, Radar = gpRadar, gtRadar = gpRadar, // The same values under the names that nmGraphs uses.
-        gt100AChart = gpXYPlot, gt2Matrix = gpMatrix // The names that nmParamStudies uses.
+        gt100AChart = gpXYPlot, gt2Matrix = gpMatrix, // The names that nmParamStudies uses.
+        XYGraph = gpXYPlot, eXYData = gpXYPlot, Histogramma = gpHistogramPlot, eHistData = gpHistogramPlot, Criteries = gpCriter, eCritData = gpCriter, // The same values under the names that nmMain uses.
+        grtSection = 6, grtSectionXY = 7, grtDTO = 8 // Kinds that nmMain names; nothing draws them.
     }
     public enum GraphAxisType
     {
@@ -320,7 +322,8 @@ namespace nmProjInfo
         rcvpTable,
         rcvpTableGraph,
         rcvpGraph,
-        grid = rcvpTable, gridAndGraph = rcvpTableGraph, graph = rcvpGraph // The names that nmParamStudies uses.
+        grid = rcvpTable, gridAndGraph = rcvpTableGraph, graph = rcvpGraph, // The names that nmParamStudies uses.
+        Grid = rcvpTable, PresGrid = rcvpTable, eTable = rcvpTable, GridAndGraph = rcvpTableGraph, PresGridChart = rcvpTableGraph, eTableGraph = rcvpTableGraph, Graph = rcvpGraph, PresChart = rcvpGraph, eGraph = rcvpGraph // The same values under the names that nmMain uses.
     }
     [Serializable, DefaultValueAttribute(nmInTaskParamType.Independent)]
     public enum nmInTaskParamType
@@ -435,6 +438,8 @@ namespace nmProjInfo
         File = Automatic, maReadiosoExchangeFile = Manual, maWriteiosoExchangeFile = Manual // The same values under the names that nmProjSettings uses.
         , ePROJ = 10, ePOPM = 11, ProtocolOnly = 12, AllData = 13, // The project kinds that SelteRex sets while it builds a project.
         dxRestorePartCurrent = 14 // The names that nmParamStudies uses.
+        , EnumDEAutomatic = Automatic, nmPDEAuto = Automatic, nmPDExchangeFileAuto = Automatic, Direct = Automatic, pdSimple = Automatic, pdtInner = Automatic, EnumDEManual = Manual, nmPDEManual = Manual, nmPDExchangeFileManual = Manual, pdStatistic = Manual, pdtExDTPhariable = Manual // The same values under the names that nmMain uses.
+        , External = 15, IOSO = 16, PLM = 17, OMO = 18, Module = 19, nmLornetroOpen = 20 // Kinds that nmMain names; nothing sets them.
     }
 
     [Serializable, DefaultValueAttribute(nmGraphResizingMode.Automatic)]
@@ -503,7 +508,9 @@ namespace nmProjInfo
         DataFile = 15, Dataset = 16, DatasetParam = 17,
         Project = Proj, nmProjInfoElemData = Proj, nmProjInfoElemModel = Model, nmProjInfoModel = Model, petModel = Model, nmProjInfoFileExe = ModelFileExe, DataIn = ModelFileIn, nmProjInfoDataFileIn = ModelFileIn, nmProjInfoElemInputFile = ModelFileIn, pietInFile = ModelFileIn, DataOut = ModelFileOut, OutFile = ModelFileOut, nmProjInfoDataFileOut = ModelFileOut, nmProjInfoElemOutputFile = ModelFileOut, pietOutFile = ModelFileOut, PI_PARAM = ModelFileInParam, etFileParam = ModelFileInParam, nmProjInfoParamIn = ModelFileInParam, nmpieFileParam = ModelFileInParam, ModelParam = ModelFileInParam, etFileParamOut = ModelFileOutParam, nmProjInfoParamOut = ModelFileOutParam, PI_RP = ModelFileInRefPoint, Reference = ModelFileInRefPoint, PI_OUTRP = ModelFileOutRefPoint, nmProjInfoDataFileSafe = ModelFileSafe, pietUnknown = Unknown, Template = Unknown, petDataFile = DataFile, nmProjInfoElemFile = DataFile, SrcFile = DataFile, DstFile = DataFile, // The same values under the names that nmProjSettings uses.
         FileParam = ModelFileInParam, // The names that nmTaskSetting uses.
-        FILE_PARAM = ModelFileInParam, Param = ModelFileInParam, ModelArray = ModelFileOutArray // The same values under the names that nmProjSettings uses.
+        FILE_PARAM = ModelFileInParam, Param = ModelFileInParam, ModelArray = ModelFileOutArray, // The same values under the names that nmProjSettings uses.
+        PrgRun = ModelFileExe, LevelModel = Model, ModFile = Model, // The same values under the names that nmMain uses.
+        PrgDllRun = 18, PrgScriptRun = 19, LevelModelAnalysis = 20 // Kinds that nmMain names beside the ones above; nothing sets them.
     }
 
     public enum nmProjInfoLockType
@@ -511,7 +518,8 @@ namespace nmProjInfo
         CoreCalcProtocolChange,
         GuiCalcProtocolLoad,
         Lock_CanUse, GraphCtr, // Kinds that nmGraphs names; the locker knows only the two above.
-        nmpilOther = 4, Calculate = 5 // Kinds that nmParamStudies and nmProtocol name; the locker knows only the first two.
+        nmpilOther = 4, Calculate = 5, // Kinds that nmParamStudies and nmProtocol name; the locker knows only the first two.
+        LOCK_PROJ_OTHER = nmpilOther, nm_LockRead = 6, Notifications = 7, Write = 8, stateLock = 9 // Kinds that nmMain names; the locker knows only the first two.
     }
 
     /// <summary>
@@ -541,7 +549,9 @@ namespace nmProjInfo
         Parametric,
         OptimManual,
         OptimAuto,
-        Selective
+        Selective,
+        UNDEFINED = None, Planing = None, AS_RESULT = Parametric, ParamDevAnalysis = Parametric, Queue = Parametric, ParamStudio = Parametric, tpParametric = Parametric, SHOW_PARAMETRIC_TASK_STATUS = Parametric,
+        StudyParametric1 = OptimAuto, SHOW_CP_STATUS = OptimAuto, tpCalc = OptimAuto, tpProject = OptimAuto, StudyParametric2 = OptimManual, tpDynamicModel = OptimManual, SelectiveCalc = Selective // The same values under the names that nmMain uses.
     }
 
     #endregion

@@ -412,7 +412,9 @@ namespace nmProjInfo
             None = Clean, Common = Other, DirtyOverall = Other, DirtyModelsSafeFiles = ModelSettings, DirtyProjectInfo = ModelParameters, GridIn = GUI, TreeView = GUI, MergedRunConditions = TaskSettings, eOptions = ModelSettings, // The same values under the names that nmProjSettings uses.
             DFProjInfo = TaskParameters, diffPaintStudio = GUI, // The names that nmTaskSetting uses.
             ProjInfoGridStoredSettings = GUI, // The names that nmProtocol uses.
-            Protocol = ParamProtocol, ChartOption = GUI, State = Other // The names that nmParamStudies uses.
+            Protocol = ParamProtocol, ChartOption = GUI, State = Other, // The names that nmParamStudies uses.
+            NoChanges = Clean, Undefined = Clean, IsDirtyByIsDirty = Other, Data = Other, ProjectData = Other, CalcProtocol = TaskProtocol, Calcuated = TaskProtocol, Results = TaskProtocol, ParamStudioProtocol = ParamProtocol,
+            ProjInfo = ModelParameters, ModelInfo = ModelSettings, Tasks = TaskParameters, Settings = TaskSettings, GraphView = GUI, GridView = GUI // The same values under the names that nmMain uses.
         }
 
         public enum FillProtocolPointResult
@@ -472,7 +474,9 @@ namespace nmProjInfo
             GUI = 0x40,
             SafeFiles = 0x80,
             AllWithoutSafeFiles = 0x01 | 0x02 | 0x04 | 0x08 | 0x10 | 0x20 | 0x40,
-            All = 0x01 | 0x02 | 0x04 | 0x08 | 0x10 | 0x20 | 0x40 | 0x80
+            All = 0x01 | 0x02 | 0x04 | 0x08 | 0x10 | 0x20 | 0x40 | 0x80,
+            IncludeAll = All, XmlStorageAll = All, IncludeModelsSettings = AllWithoutSafeFiles, // The same values under the names that nmMain uses.
+            LoadRuntime = Project, LoadMetaData = Project, LoadRuntimeParams = Tasks, LoadCrashInfo = Protocols, LoadTimeLine = Protocols, LoadOnlineSettings = Connections, LoadNetMessages = Connections, LoadGraphChartGrid = GUI | ParamStudies // The parts that nmMain loads by these names.
         }
         
         public enum iosoProjCopyTaskMode

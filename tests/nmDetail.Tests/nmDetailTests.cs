@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using nmProjInfo;
 using nmSharedConst;
@@ -16,10 +19,21 @@ namespace Tests
             System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(COMNtwrkHlprLibLib.MathParserClass).Module.ModuleHandle);
         }
 
+        /// <summary>The controls of c and those its fields hold finalize no more: under Mono their finalizers
+        /// would use the display after it is gone.</summary>
+        static void NoFinalizers(object c, HashSet<object> seen)
+        {
+            if (c == null || !seen.Add(c)) return;
+            GC.SuppressFinalize(c);
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance))
+                if (typeof(System.ComponentModel.Component).IsAssignableFrom(f.FieldType)) NoFinalizers(f.GetValue(c), seen);
+            if (c is Control ctl) foreach (Control k in ctl.Controls) NoFinalizers(k, seen);
+        }
+
         // The detail area shows one view at a time: the project view (ncsRun) with the project's models,
-        // then on the switch to the parametric studies (ncsParamStudy) that view, the project view hidden.
+        // then on the switch to the run status (ncsSettings) that view, the project view hidden.
         [Fact]
-        public void SwitchesBetweenProjectAndParametricViews()
+        public void SwitchesBetweenProjectAndStatusViews()
         {
             string dir = Run.TempDir();
             nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
@@ -41,10 +55,11 @@ namespace Tests
                 Assert.IsType<nmProjSettings.nmProjSettingsCtl>(project);
                 Assert.True(project.Visible);
 
-                detail.ActivateControl(nmNvgState.ncsParamStudy);
-                Assert.IsType<nmParamStudies.nmParamStudiesCtl>(detail.ControlByIndex(nmNvgState.ncsParamStudy));
-                Assert.True(detail.ControlByIndex(nmNvgState.ncsParamStudy).Visible);
+                detail.ActivateControl(nmNvgState.ncsSettings);
+                Assert.IsType<nmStatus.nmStatusCtl>(detail.ControlByIndex(nmNvgState.ncsSettings));
+                Assert.True(detail.ControlByIndex(nmNvgState.ncsSettings).Visible);
                 Assert.False(project.Visible);
+                NoFinalizers(form, new HashSet<object>());
             });
         }
     }

@@ -23,6 +23,9 @@ public class nmProjSettingsTests
         // The class registration of the network helper's stand-in (043) is made by its module
         // initializer, which Mono runs only once a type of that module is touched.
         System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(COMNtwrkHlprLibLib.MathParserClass).Module.ModuleHandle);
+        // No Windows Forms context is installed on the test thread, so the stand-in's COM objects are released
+        // where they are finalized, not posted to a message loop that is gone when the domain unloads.
+        WindowsFormsSynchronizationContext.AutoInstall = false;
     }
 
     /// <summary>A project with one model (input file "in" with W and H, output file "out" with Mass).</summary>
@@ -31,17 +34,21 @@ public class nmProjSettingsTests
         nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
         nmProjInfoCls p = new nmProjInfoCls();
         nmProjInfoCls.ActiveProject = p;
-        nmModelInfo m = p.Models.AddNew();
+        p.Type = nmProjDataExchangeType.maReadiosoExchangeFile; // the type that shows the auto view
+        nmModelInfo m = new nmModelInfo();
         m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
+        p.AddModel(m); // as the settings control adds a model: with its process entry
         nmDataFileInfo fin = m.InFiles.AddNew();
-        fin.ID = p.IdNew(); fin.Name = "in"; fin.LocalPath = "in.txt"; fin.FileTempate = "W = 1\r\nH = 2";
+        fin.ID = p.IdNew(); fin.Name = "in"; fin.LocalPath = Path.Combine(dir, "in.txt"); fin.FileTempate = "W = 1\r\nH = 2";
+        File.WriteAllText(fin.LocalPath, fin.FileTempate); // a local model's files are read from disk
         foreach (string name in new[] { "W", "H" })
         {
             nmFileParamInfo x = fin.Params.AddNew();
             x.ID = p.IdNew(); x.Name = name; x.Type = nmFileParamType.In;
         }
         nmDataFileInfo fout = m.OutFiles.AddNew();
-        fout.ID = p.IdNew(); fout.Name = "out"; fout.LocalPath = "out.txt"; fout.FileTempate = "Mass = 0";
+        fout.ID = p.IdNew(); fout.Name = "out"; fout.LocalPath = Path.Combine(dir, "out.txt"); fout.FileTempate = "Mass = 0";
+        File.WriteAllText(fout.LocalPath, fout.FileTempate);
         nmFileParamInfo mass = fout.Params.AddNew();
         mass.ID = p.IdNew(); mass.Name = "Mass"; mass.Type = nmFileParamType.Out;
         p.SynchronizeModels();
@@ -57,10 +64,22 @@ public class nmProjSettingsTests
         }
     }
 
-    // The control makes its network client (nmAsyncRecordRequest) when it is made; the 043 stand-in serves
-    // it. Under Mono the control then stops in nmPropertySettings.FindGridViewEdit: Mono's PropertyGrid
-    // holds its PropertyGridView inside a border control, not among its own controls, so the view is null.
-    [Fact(Skip = "Mono's PropertyGrid: nmPropertySettings.FindGridViewEdit finds no PropertyGridView")]
+    /// <summary>Disposes the controls that c and its children hold but keep out of their trees: their
+    /// finalizers would use the display after it is gone.</summary>
+    static void DisposeUnparented(Control c, HashSet<object> seen)
+    {
+        if (!seen.Add(c)) return;
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance))
+            if (typeof(Control).IsAssignableFrom(f.FieldType) && f.GetValue(c) is Control k && !(k is Form))
+            {
+                DisposeUnparented(k, seen);
+                if (k.Parent == null && !k.IsDisposed) k.Dispose();
+            }
+        foreach (Control k in c.Controls) DisposeUnparented(k, seen);
+    }
+
+    // The control makes its network client (nmAsyncRecordRequest) when it is made; the 043 stand-in serves it.
+    [Fact]
     public void SettingsControlShowsTheModelsFilesAndParameters()
     {
         string dir = Run.TempDir();
@@ -75,7 +94,8 @@ public class nmProjSettingsTests
             {
                 ctl.ProjInfoUpdate(ref p);
                 Application.DoEvents();
-                TreeView tree = (TreeView)ctl.Controls.Find("trvMain", true).First();
+                // The models tree (the task page holds another trvMain).
+                TreeView tree = (TreeView)ctl.Controls.Find("pnlTrMainTrTemplates", true).First().Controls["trvMain"];
                 tree.ExpandAll();
                 Application.DoEvents();
                 texts = All(tree.Nodes).Select(n => n.Text).ToArray();
@@ -84,7 +104,12 @@ public class nmProjSettingsTests
                     using (Process shot = Process.Start("import", "-window root \"" + Path.Combine(dir, "settings.png") + "\""))
                         shot.WaitForExit(20000);
             }
-            finally { form.Close(); }
+            finally
+            {
+                // Every control that it keeps out of its tree (such as the task page's per-type tabs) goes with it.
+                DisposeUnparented(ctl, new HashSet<object>());
+                form.Close();
+            }
         };
         Application.Run(form);
 
