@@ -530,7 +530,8 @@ namespace nmGraphs
         public enum ProjectSettingType
         {
             Default = 0,
-            Active
+            Active,
+            eOnlyDefaultProjectSettings = Default // The name that nmMain uses.
         }
 
         /// <summary>

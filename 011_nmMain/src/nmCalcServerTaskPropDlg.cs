@@ -77,14 +77,14 @@ namespace nmMain
             cbServers.SelectedIndex = 0;
             //cbTask
             сbTask.Items.Clear();
-            // The profile whose id_lornetro equals _id_selected is selected; if several match, the
+            // The profile whose id_ioso equals _id_selected is selected; if several match, the
             // last one wins. If none match, the combo has no selection.
             foreach (nmProjInfo.DESCGenerator.ProfilesSimpleDesc s in l_pd)
             {
                 // Items are the ProfilesSimpleDesc objects themselves, so the combo shows their
                 // ToString text.
                 int ind = сbTask.Items.Add(s);
-                if (s.id_lornetro == _id_selected)
+                if (s.id_ioso == _id_selected)
                 {
                     сbTask.SelectedIndex = ind;
                 }

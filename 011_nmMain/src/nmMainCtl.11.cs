@@ -731,7 +731,7 @@ namespace nmMain
         {
             // The total comes from the task's ExecLimit, and the timer starts only when
             // bStartTimer is set.
-            StatusCtl.SetTotalVal((uint)nmti.ExecLimit, bStartTimer);
+            StatusCtl.SetTotalVal(nmti.ExecLimit, bStartTimer);
 
             nmParetoPoint pt = new nmParetoPoint();
             pt.IterationIndex = nmti.iEndedIter;

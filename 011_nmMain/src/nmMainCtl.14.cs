@@ -590,7 +590,7 @@ namespace nmMain
             if (objCurGrid != null)
             {
                 nmGrid.nmGridCtl objGrid = (nmGrid.nmGridCtl)objCurGrid;
-                if ((objGrid.FlagsOfUserOperationsEnabled & (int)nmGrid.nmGridCtl.UserOperations.abilityToUserOperationAsk4SetupParametersFilters) == 0)
+                if ((objGrid.FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Filters) == 0)
                     return false;
                 objGrid.MenuShowFilters();
                 return true;
@@ -886,7 +886,7 @@ namespace nmMain
             if (objCurGrid == null)
                 return false;
             nmGrid.nmGridCtl objGrid = (nmGrid.nmGridCtl)objCurGrid;
-            if ((objGrid.FlagsOfUserOperationsEnabled & (int)nmGrid.nmGridCtl.UserOperations.abilityToUserOperationAsk4SetupParametersFilters) == 0)
+            if ((objGrid.FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Filters) == 0)
                 return false;
             return true;
         }
@@ -1156,9 +1156,9 @@ namespace nmMain
 
 
             // основная проверка свойств
-            if ((nUserProperties & (int)nmGrid.nmGridCtl.UserOperations.abilityToUserOperationCopy) == 0)
+            if ((nUserProperties & (int)nmShared.nmFlagsOfUserOperationsEnabled.Copy) == 0)
                 return false;
-            if ((nUserProperties & (int)nmGrid.nmGridCtl.UserOperations.abilityToUserOperationDelete) == 0)
+            if ((nUserProperties & (int)nmShared.nmFlagsOfUserOperationsEnabled.Delete) == 0)
                 return false;
 
 
@@ -1207,7 +1207,7 @@ namespace nmMain
                 nUserProperties = objGrid.FlagsOfUserOperationsEnabled;
 
             // основная проверка свойств
-            if ((nUserProperties & (int)nmGrid.nmGridCtl.UserOperations.abilityToUserOperationCopy) == 0)
+            if ((nUserProperties & (int)nmShared.nmFlagsOfUserOperationsEnabled.Copy) == 0)
                 return false;
 
             if (objGrid.RowCount <= 1)
@@ -1242,7 +1242,7 @@ namespace nmMain
                 nUserProperties = objGrid.FlagsOfUserOperationsEnabled;
 
             // основная проверка свойств
-            if ((nUserProperties & (int)nmGrid.nmGridCtl.UserOperations.abilityToUserOperationPaste) == 0)
+            if ((nUserProperties & (int)nmShared.nmFlagsOfUserOperationsEnabled.Paste) == 0)
                 return false;
 
             if (!IsGridSelectedColumnsPasteEnabled(objGrid))

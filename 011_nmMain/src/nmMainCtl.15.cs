@@ -67,7 +67,7 @@ namespace nmMain
         /// Nothing is raised while the application is exiting. A handler exception is logged with
         /// the code and the argument (or "null") and is not passed on to the caller.
         /// </summary>
-        protected virtual void RaiseOnControlMessage(iosoControlMessage code, object arg)
+        protected virtual void RaiseOnControlMessage(iosoControlMessage code, object arg = null)
         {
             if (iosoExternalManagement.IsApplicationExiting) //2104
                 return;
@@ -117,9 +117,9 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            // Each verb tests its own bit of GridUserOperationsEnabled. A clear bit disables the
+            // Each verb tests its own bit of nmFlagsOfUserOperationsEnabled. A clear bit disables the
             // verb whatever the grid's size.
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Sorting) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Sort) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -152,7 +152,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Sorting) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Sort) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -184,7 +184,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.MoveLeftRight) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Move) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -217,7 +217,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.MoveLeftRight) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Move) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -249,7 +249,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Precision) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Resize) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -281,7 +281,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Precision) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Resize) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -313,7 +313,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Precision) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Resize) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -345,7 +345,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Precision) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Resize) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -377,7 +377,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Precision) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Resize) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -411,7 +411,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Precision) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Resize) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -448,7 +448,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.ColumnFormat) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Columns) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -480,7 +480,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Precision) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Resize) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -512,7 +512,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Visibility) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Hide) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -548,7 +548,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Orientation) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Orientation) == 0)
                 return false;
 
             return true;
@@ -578,7 +578,7 @@ namespace nmMain
             {
                 FlagsOfUserOperationsEnabled = g.FlagsOfUserOperationsEnabled;
             }
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Visibility) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Hide) == 0)
                 return false;
 
             if (g.ColCount < 0) return false;
@@ -614,7 +614,7 @@ namespace nmMain
             }
 
 
-            if ((FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.RowInsert) == 0)
+            if ((FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Insert) == 0)
                 return false;
 
             return true;
@@ -743,7 +743,7 @@ namespace nmMain
             if (m_ProjInfo.oCurrentGrid != null)
             {
                 nmGrid.nmGridCtl g = (nmGrid.nmGridCtl)m_ProjInfo.oCurrentGrid;
-                return ((g.FlagsOfUserOperationsEnabled & (int)nmProjInfo.GridUserOperationsEnabled.Filter) != 0);
+                return ((g.FlagsOfUserOperationsEnabled & (int)nmShared.nmFlagsOfUserOperationsEnabled.Filters) != 0);
             }
             else
                 if (m_ProjInfo.oCurrentGraph != null)

@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using System.ServiceModel;
 
 using nmMUI;
+using nmSharedConst;
 
 using nmMUIMsg = nmMUI.nmMUISupport;
 

@@ -21,7 +21,7 @@ namespace nmMain
     {
 		// =========================================
 		// *** Низкоуровневые методы ***
-        private bool ApplyProjInfo(nmProjInfoCls projInfo, bool bIsImport, bool restore, string sFileName)
+        private bool ApplyProjInfo(nmProjInfoCls projInfo, bool bIsImport, bool restore, string sFileName = null)
         {
             // Returns before freezing, so nothing has to be undone.
             if (projInfo == null)

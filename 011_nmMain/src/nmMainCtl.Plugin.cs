@@ -613,16 +613,16 @@ namespace nmMain
         {
           foreach (PlmParamLink paramLink in nmProjSettings.plm.PlmTableDlg.ActiveDialog.PlmParamLinks)
           {
-            if (null != paramLink.LornetroParam)
+            if (null != paramLink.IosoParam)
             {
               PlmParameter plmParam = paramLink.PlmParam;
-              if (nmFileParamType.Output == paramLink.LornetroParam.Type)
+              if (nmFileParamType.Output == paramLink.IosoParam.Type)
               {
-                nmOutTaskParamInfo lornetroParam = taskInfo.OutParams.Item(paramLink.LornetroParam.ID);
+                nmOutTaskParamInfo lornetroParam = taskInfo.OutParams.Item(paramLink.IosoParam.ID);
                 if (null == lornetroParam)
                 {
                   AddToLogAssert(String.Format("PlmTableDlg_NeedApplyParamValues. Output LORNETRO parameter '{0}' linked to PLM parameter '{1}' not found in the task. LORNETRO param ID = {2}",
-                    paramLink.LornetroParam.Name, paramLink.PlmParam.Name, paramLink.LornetroParam.ID));
+                    paramLink.IosoParam.Name, paramLink.PlmParam.Name, paramLink.IosoParam.ID));
                 }
                 else
                 {
@@ -643,15 +643,15 @@ namespace nmMain
                   }
                 }
               }
-              else if (nmFileParamType.Input == paramLink.LornetroParam.Type)
+              else if (nmFileParamType.Input == paramLink.IosoParam.Type)
               {
-                nmInTaskParamInfo lornetroParam = taskInfo.InParams.Item(paramLink.LornetroParam.ID);
+                nmInTaskParamInfo lornetroParam = taskInfo.InParams.Item(paramLink.IosoParam.ID);
                 if (null == lornetroParam)
                 {
                   // Input and output misses are logged under different prefixes, which matters
                   // when searching the log.
                   nmShared.SharedLog.AddToLogAssert(String.Format("nmTaskCtl.PlmTableDlg_NeedApplyParamValues. Input LORNETRO parameter '{0}' linked to PLM parameter '{1}' not found in the task. LORNETRO param ID = {2}",
-                    paramLink.LornetroParam.Name, paramLink.PlmParam.Name, paramLink.LornetroParam.ID));
+                    paramLink.IosoParam.Name, paramLink.PlmParam.Name, paramLink.IosoParam.ID));
                 }
                 else
                 {
@@ -659,7 +659,7 @@ namespace nmMain
                   Double maxVals = plmParam.MaxValExists ? plmParam.MaxValWithDeviation : Double.NaN;
                   nmShared.SharedLog.AddToLogAssertIf(String.Format(
                     "PlmTableDlg_NeedApplyParamValues. Нет ни верхней, ни нижней границы! Что это за требование PLM? LORNETRO parameter '{0}' ID = {1} linked to PLM parameter '{2}'.",
-                    paramLink.LornetroParam.Name, paramLink.LornetroParam.ID, paramLink.PlmParam.Name),
+                    paramLink.IosoParam.Name, paramLink.IosoParam.ID, paramLink.PlmParam.Name),
                     Double.IsNaN(minVals) && Double.IsNaN(maxVals));
                   // NaN never equals anything, so a parameter with both bounds missing becomes a
                   // Range with no limits written, and one missing bound gives a one-sided Range.
@@ -682,7 +682,7 @@ namespace nmMain
               {
                 // Parameters that are neither input nor output are only logged and left unchanged.
                 nmShared.SharedLog.AddToLogAssert(String.Format("PlmTableDlg_NeedApplyParamValues. Как сюда попал трансфер? LORNETRO parameter '{0}' ID = {1} linked to PLM parameter '{2}'.",
-                  paramLink.LornetroParam.Name, paramLink.LornetroParam.ID, paramLink.PlmParam.Name));
+                  paramLink.IosoParam.Name, paramLink.IosoParam.ID, paramLink.PlmParam.Name));
               }
             }
           }

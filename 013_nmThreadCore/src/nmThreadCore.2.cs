@@ -56,14 +56,17 @@ namespace nmThreadCore
     public delegate void nmCoreEventHandler_RecommendedPointsUpdate(object sender, nmProtocolPoint[] points);
     public delegate void nmServerTimeoutWaitingEventHandler_OnServerTimeout(object sender);
     [Serializable]
-    public enum nmCalcType { None, Param, Task }
+    public enum nmCalcType { None, Param, Task,
+        CT_NONE = None, ctUnknown = None, ctParamStudioMode = Param, CT_NON_PARALLEL = Param, ctTaskMode = Task, OptimRestart = Task // The same values under the names that nmMain uses.
+    }
     public enum TerminateAllModelsReasons
     {
         StopComputation, ///< Остановка счета.
         TermForRestart, ///< Прерывание процессов для очередной прерасчетной итерации
-        Abnormal ///< Нестандартное завершение (обрыв связи, ошибка выполнения системной операции и т.д.)
+        Abnormal, ///< Нестандартное завершение (обрыв связи, ошибка выполнения системной операции и т.д.)
+        Cancel = StopComputation, Timeout = TermForRestart, Error = Abnormal // The same values under the names that nmMain uses.
     }
-    public enum ConfirmAbnormalPointRetVals { Yes, No, Retry }
+    public enum ConfirmAbnormalPointRetVals { Yes, No, Retry, Accept = Yes, Reject = No /* The same values under the names that nmMain uses. */ }
     public delegate DialogResult nmThreadCoreEventHandler_OnShowMessageBox(object sender, string message, string caption, MessageBoxButtons button, MessageBoxIcon icon);
     public delegate ConfirmAbnormalPointRetVals nmThreadCoreEventHandler_OnDialogConfirmAbnormalPoint(object sender, int errorCode, string caption, string message, string modelName, string fileName, string paramName, string refPoint, string taskInfo, Dictionary<string, string> logs, string ip, int elapsedSeconds);
     public delegate void nmThreadCoreEventHandler_BreakCalculation(object sender);

@@ -90,7 +90,9 @@ namespace nmProjSettings
 	{
 		OK,
 		Cancel,
-		Unexpected
+		Unexpected,
+		rcrOk = OK, rcrCancel = Cancel, rcrError = Unexpected, // The same values under the names that nmMain uses.
+		Unknown = 3 // Not run yet (nmMain)
 	};
 	#endregion //enum RunCoreResults
 

@@ -62,7 +62,8 @@ namespace nmProjInfo
     public enum nmCPUType
     {
         ctMaster = 0,
-        ctSlave = 1
+        ctSlave = 1,
+        nmCPULocal = ctMaster, eWin = ctMaster, nmCPUTypeClient = ctSlave // The same values under the names that nmMain uses.
     }
 
     [Serializable, DefaultValueAttribute(nmCPUType.ctMaster)]
@@ -143,7 +144,9 @@ namespace nmProjInfo
     {
         None = 0,
         Universal = 1,
-        Lotsman = 2
+        Lotsman = 2,
+        Unknown = None, // The name that nmMain uses.
+        Kompas = 3, ModelOptions = 4 // Kinds that nmMain names.
     }
     public enum PlmTableModes
     {
@@ -189,13 +192,15 @@ namespace nmProjInfo
     {
         HideAll,
         ShowAll,
-        ShowList
+        ShowList,
+        eHideAll = HideAll, siNothing = HideAll, eShowAll = ShowAll, siAll = ShowAll, eShowListed = ShowList, siList = ShowList // The same values under the names that nmMain uses.
     }
     [Serializable, DefaultValueAttribute(nmCrashInfoUnknownShowType.Show)]
     public enum nmCrashInfoUnknownShowType
     {
         Hide,
-        Show
+        Show,
+        eHideAll = Hide, siUnknownHide = Hide, eShowAll = Show, siUnknownShow = Show // The same values under the names that nmMain uses.
     }
 
     /// <summary>
@@ -208,7 +213,7 @@ namespace nmProjInfo
         AlreadyRuning,
         RunToEveryCall,
         RunToFirstCall,
-        Terminal = RunToEveryCall, // The same values under the names that other callers use.
+        Terminal = RunToEveryCall, nmExeRunCommand = RunToEveryCall, // The same values under the names that other callers use.
         exrtCMD = RunToEveryCall, CosoleIO = RunToEveryCall, Local = RunToEveryCall, LocalFile = RunToEveryCall, OnFiles = RunToEveryCall, ExeOuter = RunToEveryCall, nmfertVisualStandart = RunToEveryCall, exrtCMDT = RunToFirstCall, ExeInner = RunToFirstCall, nmctNeedUserLogon = RunToFirstCall, manWaitSaveFiles = AlreadyRuning // The same values under the names that nmProjSettings uses.
     }
 
@@ -222,7 +227,8 @@ namespace nmProjInfo
         OutputDataFileUnlocking,
         ProcessTermination,
         manuallyly = 2,
-        waitAllFilesClosed = OutputDataFileUnlocking, ContinuationIfMessage = ProcessTermination // The same values under the names that nmProjSettings uses.
+        waitAllFilesClosed = OutputDataFileUnlocking, ContinuationIfMessage = ProcessTermination, // The same values under the names that nmProjSettings uses.
+        nmComplWaitingFiles = OutputDataFileUnlocking // The name that nmMain uses.
     }
 
     [Serializable, DefaultValueAttribute(nmFileType.In)]
@@ -266,7 +272,7 @@ namespace nmProjInfo
         Free,
         Fixed,
         Zero = Free, // The same values under the names that other callers use.
-        Line = 2, RefPoint = 3,
+        Line = 2, RefPoint = 3, nmFileParamPosTypeAROUNDREFPOINT = RefPoint, // (the last is the name that nmMain uses)
         FixedField = Fixed, nmFileParamPosFixed = Fixed, nmFileParamPosTypeFixed = Fixed, nppFixed = Fixed, fparamPosByChar = Fixed, FileFromPos = Fixed, nmFPPT_ByPosition = Fixed, DELIMITER = Free, FreeField = Free, nmFileParamPosTypeFree = Free, nppDelim = Free, nmfppNameTab = Free, nmFPPT_ByName = Free, fpKey = Free, fppTable = Free, nmPosCustom = Free, nmPosExcelVal = Free, fprNone = Free, FileLine = Line, SpecifyLineNum = Line, fpLine = Line, fppLine = Line, nmfppLineNumber = Line, fppRefPoint = RefPoint, fprRefPoint = RefPoint // The same values under the names that nmProjSettings uses.
     }
     /// <summary>
@@ -307,7 +313,8 @@ namespace nmProjInfo
         dftConnectionAPI,
         Text = dftStandart, // The same values under the names that other callers use.
         Ascii = dftStandart, ParamText = dftStandart, SIMPLE = dftStandart, TemplateText = dftStandart, nmDFF_TEXT = dftStandart, nmDataFileAscii = dftStandart, nmDataFileFormatStandart = dftStandart, Binary = dftStandart, Cplx = dftStandart, FVXML = dftFVXML, fvDT = dftFVXML, nmDFF_FVDT = dftFVXML, nmDataFileFormatFVXml = dftFVXML, FLOW3D = dftFLOW3DXML, Flow3d = dftFLOW3DXML, nmDataFileFormatFlow3DXml = dftFLOW3DXML, XML = dftStandartXML, Xml = dftStandartXML, iosoXML = dftStandartXML, nmDFF_XML = dftStandartXML, nmDataFileFormatXmlTempl = dftStandartXML, nmDataFileXml = dftStandartXML, dffPythonCodeParser = dftPython, fm_project = dftConnectionAPI, nmDataFileCorbaNative = dftConnectionAPI, // The same values under the names that nmProjSettings uses.
-        JSON = 6 // Values that nmProjSettings uses.
+        JSON = 6, // Values that nmProjSettings uses.
+        OnDemand = 7, Table = 8, Table2D = 9 // Formats that nmMain names.
     }
 
     #endregion
@@ -335,6 +342,7 @@ namespace nmProjInfo
         Aggregate = Dependent, // The same values under the names that nmProjSettings uses.
         Math = Dependent, control = Dependent, nmInDependent = Dependent, nmitptIndependent = Independent, VariableLimit = Independent, Predefined = 3 // The names that nmTaskSetting uses.
         , Optimized = Independent // The name that SelteRex uses.
+        , nmTaskParamTypeImportant = Independent, Range = Independent, Constant = Predefined // The names that nmMain uses.
     }
     [Serializable, DefaultValueAttribute(nmOutTaskParamType.Uncontrolled)]
     public enum nmOutTaskParamType
@@ -361,6 +369,7 @@ namespace nmProjInfo
         NoneLimits = Unlimited, NotLimited = Unlimited, NoneValue = Unlimited, None = Unlimited, NotLess = MinLimited, NotMore = MaxLimited, // The same values under the names that other callers use.
         LimNone = Unlimited, Upper = MaxLimited, Lower = MinLimited, Double = MinMaxLimited, // The same values under the names that nmGraphs uses.
         limitfree = Unlimited, limitedbottom = MinLimited, limitedtop = MaxLimited, limitedbottomtop = MinMaxLimited, nmotpltNoLimits = Unlimited, nmotpltMin = MinLimited, nmotpltMax = MaxLimited, nmotpltMinMax = MinMaxLimited, NotUsed = Unlimited // The names that nmTaskSetting uses.
+        , Undefined = Unlimited, BottomLimit = MinLimited, TopLimit = MaxLimited // The names that nmMain uses (BottomLimit | TopLimit gives MinMaxLimited).
     }
     [DefaultValueAttribute(nmTaskParamType.In)]
     public enum nmTaskParamType
@@ -425,7 +434,8 @@ namespace nmProjInfo
     public enum nmSnapshotType
     {
         ssSOPM,
-        ssHTML
+        ssHTML,
+        nmSnapshot_ORPM = ssSOPM, eRawXML = ssSOPM, nmSnapshot_HTML = ssHTML, nmSnapshotTypeHTML = ssHTML // The same values under the names that nmMain uses.
     }
 
     [Serializable, DefaultValueAttribute(nmProjDataExchangeType.Automatic)]
@@ -456,7 +466,9 @@ namespace nmProjInfo
         rctPareto,
         rctObjImpr,
         rctHistory,
-        rctInfo
+        rctInfo,
+        PresParetoInformation = 4, // The Pareto information tab that nmMain names.
+        PresNondominated = rctPareto, PresNoWorseThenBase = rctObjImpr, PresAllPnts = rctHistory, PresSummaryInformation = rctInfo // The same values under the names that nmMain uses.
     }
 
     [DefaultValueAttribute(nmGraphDataSetType.Undefined)]

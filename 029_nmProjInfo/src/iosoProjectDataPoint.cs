@@ -14,7 +14,8 @@ namespace nmProjInfo
             Optimization = 2,
             Parametric = 3,
             NotSelected = Unknown, // The same values under the names that nmProjSettings uses.
-            _isParamStudyGrid_ = Parametric // The names that nmParamStudies uses.
+            _isParamStudyGrid_ = Parametric, // The names that nmParamStudies uses.
+            Undefined = Unknown, Task = Optimization, ParamStudy = Parametric // The names that nmMain uses.
         };
 
         public nmProtocolPoint Protocol = null;

@@ -389,7 +389,8 @@ namespace nmProjInfo
         {
             Untested,
             Ok,
-            Fail
+            Fail,
+            None = Untested, ctNone = Untested // The names that nmMain uses.
         }
         
         public delegate void DirtyChangedEventHandler();

@@ -197,7 +197,8 @@ namespace nmProjInfo
             SynteticAbnormal,
             PointIsNormal = Normal, // The same values under the names that other callers use.
             PPSNormal = Normal, // The names that nmTaskSetting uses.
-            NORMAL = Normal // The name that SelteRex uses.
+            NORMAL = Normal, // The name that SelteRex uses.
+            Undefined = Normal // The name that nmMain uses (no abnormal state).
         }
 
         /// <summary>

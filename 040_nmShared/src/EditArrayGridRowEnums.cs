@@ -30,6 +30,8 @@ namespace nmShared
         /// <summary>
         /// Thin inner lines between the cells (set by the table printing beside the sides)
         /// </summary>
-        dcbSmallCenter = 0x10
+        dcbSmallCenter = 0x10,
+        Above = dcbTop, Below = dcbBottom, // The same values under the names that nmMain uses.
+        Emply = 0 // No side (nmMain)
     }
 }

@@ -33,7 +33,8 @@ namespace nmShared
         /// Message from manager before close the project
         /// </summary>
         dcncOnCloseProject = 6,
-        BeginModelStart = 7, ModelStarted = 8, ModelStopped = 9 // Values that nmProjSettings uses.
+        BeginModelStart = 7, ModelStarted = 8, ModelStopped = 9, // Values that nmProjSettings uses.
+        SourceChanged = dcncOnCloseProject // The name that nmMain sends as the project closes.
     }
 
     /// <summary>

@@ -19,6 +19,7 @@ namespace nmShared
         nmGridHeaderOrientationVertical = Vertical, nmGridVertical = Vertical, // The same values under the names that nmProjSettings uses.
         ghoFixedRowsFixedCols = Vertical, // The names that nmTaskSetting uses.
         Row = Vertical, Column = Horizontal, BackToFront = Horizontal, // The names that nmProtocol uses.
-        forHorz = Horizontal // The names that nmParamStudies uses.
+        forHorz = Horizontal, // The names that nmParamStudies uses.
+        Top = Vertical, gridHeaderOrientationVert = Vertical // The names that nmMain uses.
     }
 }

@@ -14,6 +14,7 @@ namespace nmShared
         Descendent = 1,
         nmGSDAscend = Ascendent, // the name that nmGraphs uses
         None = 2,
-        Ascending = Ascendent, Descending = Descendent, nmGridSortNone = None // The same values under the names that nmProjSettings uses.
+        Ascending = Ascendent, Descending = Descendent, nmGridSortNone = None, // The same values under the names that nmProjSettings uses.
+        nmGridSortDirAsc = Ascendent, nmGridSortDirDesc = Descendent // The names that nmMain uses.
     }
 }

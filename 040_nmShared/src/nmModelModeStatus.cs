@@ -24,6 +24,8 @@ namespace nmShared
         /// <summary>
         /// Ждет переподключения
         /// </summary>
-        mcmWaitReconnect = 4
+        mcmWaitReconnect = 4,
+        mstate_calculating = mcmRunning, mstate_not_calculated = mcmWaiting, // The same values under the names that nmMain uses.
+        mstate_ok = 5 // Finished (nmMain)
     }
 }

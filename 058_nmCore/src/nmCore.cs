@@ -212,6 +212,8 @@ namespace nmCore
     /// </summary>
     public enum iosoBreakResult : int
     {
-        Yes, No, Cache
+        Yes, No, Cache,
+        nmNoBreak = No, // The same value under the name that nmMain uses.
+        nmNoVal = -1, nmSaveResultAndContinue = 3 // Cases that nmMain names: no answer yet, and a break that saves and goes on.
     }
 }

@@ -13,11 +13,39 @@ namespace nmStatus
 {
     public partial class nmStatusCtl
     {
-        private void EnableTermBut() { mainStatus.EnableTermBut(); }
+        public void EnableTermBut() { mainStatus.EnableTermBut(); }
 
-        private void DisableTermBut() { mainStatus.DisableTermBut(); }
+        public void DisableTermBut() { mainStatus.DisableTermBut(); }
 
-        private void SwitchTermTextToTryRest() { mainStatus.SwitchTermTextToTryRest(); }
+        public void SwitchTermTextToTryRest() { mainStatus.SwitchTermTextToTryRest(); }
+
+        public void SetTotalVal(nmTaskExecuteInfo elExecLimit, bool bStartTimer = false) { mainStatus.SetTotalVal(elExecLimit, bStartTimer); }
+
+        public void SetCurVal(int iCurIter, int iCurParOptPnt) { mainStatus.SetCurVal(iCurIter, iCurParOptPnt); }
+
+        public void ClearModelList() { calcStatusNm.ClearModelList(); }
+
+        /// <summary>Adds a model to the model list of the non-parallel status; iMaxTimeCalcLimit is in seconds, -1 for none.</summary>
+        public void AddModel(int modelID, string modelName, long iMaxTimeCalcLimit, nmModelInfo nmi) { calcStatusNm.AddModel(modelID, modelName, iMaxTimeCalcLimit, nmi); }
+
+        /// <summary>
+        /// The reverse of StopStatus(false): a paused status runs again and the process status resumes its timer.
+        /// </summary>
+        public void ContinueStatus()
+        {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new System.Windows.Forms.MethodInvoker(ContinueStatus));
+                return;
+            }
+            if (isRunning == nmStatusRunningState.Paused)
+            {
+                isRunning = nmStatusRunningState.Running;
+                if (IsParallelMode())
+                    timer_iteration.Start();
+            }
+            mainStatus.ContinueStatus();
+        }
 
         private void SwitchTermTextToTerminate() { mainStatus.SwitchTermTextToTerminate(); }
 
