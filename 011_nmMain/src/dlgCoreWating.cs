@@ -507,7 +507,7 @@ namespace nmMain
                 lvi.SubItems.Add("");
 
             // The status colour is applied to the row and to each subitem.
-            Color clr = CalcStatusHelper.DetectColor(m.CalcMode, null);
+            Color clr = CalcStatusHelper.DetectColor(m.CalcMode);
             lvi.ForeColor = clr;
             foreach (ListViewItem.ListViewSubItem si in lvi.SubItems)
             {

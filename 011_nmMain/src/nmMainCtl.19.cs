@@ -482,7 +482,7 @@ namespace nmMain
 
       string mess = p.Crash.MakeAbnormalMessage(m_ProjInfo.Models[p.Crash.Info.ModelName]);
 
-      using (dlgConfirmAbnormalPoint dlg = new dlgConfirmAbnormalPoint(p.Crash.MakeAbnormalCaption(), mess, p.Crash.Logs, true))
+      using (dlgConfirmAbnormalPoint dlg = new dlgConfirmAbnormalPoint(p.Crash.MakeAbnormalCaption(), mess, p.Crash.Info.Logs, true))
       {
         dlg.ShowDialog(this);
       }

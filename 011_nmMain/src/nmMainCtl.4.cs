@@ -369,7 +369,7 @@ namespace nmMain
                             case nmProjInfo.nmProjInfoElemType.PrgDllRun:
                                 // Input and transit parameters need a program element selected and
                                 // the Params tab open.
-                                return (tabIndex == ((int)nmProjSettings.nmProjSettingsCtl.TabIndex.Params));
+                                return (tabIndex == ((int)nmProjSettings.nmProjSettingsCtl.TabIndexes.Params));
                         }
                     return false;
 
@@ -379,7 +379,7 @@ namespace nmMain
                         {
                             case nmProjInfo.nmProjInfoElemType.PrgRun:
                             case nmProjInfo.nmProjInfoElemType.PrgDllRun:
-                                return (!ctl.IsPythonModel()) && (tabIndex == ((int)nmProjSettings.nmProjSettingsCtl.TabIndex.Params));
+                                return (!ctl.IsPythonModel()) && (tabIndex == ((int)nmProjSettings.nmProjSettingsCtl.TabIndexes.Params));
                         }
                     return false;
 
@@ -389,7 +389,7 @@ namespace nmMain
                         {
                             case nmProjInfo.nmProjInfoElemType.LevelModel:
                             case nmProjInfo.nmProjInfoElemType.LevelModelAnalysis:
-                                return (tabIndex == ((int)nmProjSettings.nmProjSettingsCtl.TabIndex.Params));
+                                return (tabIndex == ((int)nmProjSettings.nmProjSettingsCtl.TabIndexes.Params));
                         }
                     return false;
 
@@ -409,7 +409,7 @@ namespace nmMain
                             case nmProjInfo.nmProjInfoElemType.PrgScriptRun:
                             case nmProjInfo.nmProjInfoElemType.LevelModel:
                             case nmProjInfo.nmProjInfoElemType.LevelModelAnalysis:
-                                return (!ctl.IsPythonModel()) && (tabIndex == ((int)nmProjSettings.nmProjSettingsCtl.TabIndex.Params));
+                                return (!ctl.IsPythonModel()) && (tabIndex == ((int)nmProjSettings.nmProjSettingsCtl.TabIndexes.Params));
                         }
                     return false;
 

@@ -17,7 +17,7 @@ namespace nmProjSettings
     /// Hosts both the automatic and the manual settings view. Only the one that matches the
     /// project's data exchange type is shown, and calls and events are forwarded to it.
     /// </summary>
-    public class nmProjSettingsCtl : UserControl, nmShared.IDetailControl
+    public partial class nmProjSettingsCtl : UserControl, nmShared.IDetailControl
     {
         #region member
         protected nmProjInfoCls m_ProjInfo;

@@ -19,7 +19,7 @@ namespace nmProjInfo
         Standart = 0,
         Adaptive = 1,
         Fixed = Standart, adaptive = Adaptive, // The same values under the names that nmProjSettings uses.
-        Min = Standart, ADAPTIVE = Adaptive // The names that nmMain uses.
+        Min = Standart, ADAPTIVE = Adaptive, RemoteOrLocalHostIfError = Standart // The names that nmMain uses.
     }
 
     public enum CheckNewParamNameResult

@@ -86,7 +86,8 @@ namespace nmProjInfo
         step = 3,
         iges = 4,
         stl = 5,
-        c3d = 6
+        c3d = 6,
+        required_format = not_used // The name that nmMain uses: the format the model asks for itself (the default 0).
     }
     [Serializable]
     public enum nmLabelType
@@ -215,6 +216,7 @@ namespace nmProjInfo
         RunToFirstCall,
         Terminal = RunToEveryCall, nmExeRunCommand = RunToEveryCall, // The same values under the names that other callers use.
         exrtCMD = RunToEveryCall, CosoleIO = RunToEveryCall, Local = RunToEveryCall, LocalFile = RunToEveryCall, OnFiles = RunToEveryCall, ExeOuter = RunToEveryCall, nmfertVisualStandart = RunToEveryCall, exrtCMDT = RunToFirstCall, ExeInner = RunToFirstCall, nmctNeedUserLogon = RunToFirstCall, manWaitSaveFiles = AlreadyRuning // The same values under the names that nmProjSettings uses.
+        , nmFileExeRunTypeRemote = RunToEveryCall, Script = RunToEveryCall // The names that nmMain uses.
     }
 
     /// <summary>
@@ -228,7 +230,8 @@ namespace nmProjInfo
         ProcessTermination,
         manuallyly = 2,
         waitAllFilesClosed = OutputDataFileUnlocking, ContinuationIfMessage = ProcessTermination, // The same values under the names that nmProjSettings uses.
-        nmComplWaitingFiles = OutputDataFileUnlocking // The name that nmMain uses.
+        nmComplWaitingFiles = OutputDataFileUnlocking, None = OutputDataFileUnlocking, // The names that nmMain uses.
+        Signed = 3 // The name that nmMain uses: a completion signed by the model; no other member means it.
     }
 
     [Serializable, DefaultValueAttribute(nmFileType.In)]
@@ -354,6 +357,7 @@ namespace nmProjInfo
         Unknowm = Uncontrolled, Hide = Uncontrolled, MINMAX = Uncontrolled, nmOTPTObservable = Uncontrolled, PrognosisType = Uncontrolled, Max = Maximized, nmOTPTMaximin = Maximized, nmOTPTMinimax = Minimized, // The same values under the names that nmGraphs uses.
         tqOutStart = Maximized, tqOutNotExist = Uncontrolled, NotUsed = Uncontrolled, IgnoredParam = Uncontrolled // The names that nmTaskSetting uses.
         , ObjectiveFunc = Minimized, Constraint = 3 // The names that SelteRex uses (no parameter of this model is a constraint).
+        , FXSTR = 4 // The name that nmMain uses: a string output, left out of the protocol values; no other member means it.
     }
     /// <summary>
     /// Numbered like nmTaskParamLimitType and nmSyntheticTaskParamLimitType: Unlimited is 0 through
@@ -401,6 +405,7 @@ namespace nmProjInfo
         Unknowm = Uncontrolled, Hide = Uncontrolled, COEFF = Uncontrolled, nmSTPTObservable = Uncontrolled, Prognosis = Uncontrolled, Max = Maximized, nmSTPTMaximin = Maximized, nmSTPTMinimax = Minimized, // The same values under the names that nmGraphs uses.
         stqStart = Maximized, stqNotExist = Uncontrolled, NotUsed = Uncontrolled, IgnoredParam = Uncontrolled, stptFreeForAll = Uncontrolled, nmstpltConstantValue = Uncontrolled // The names that nmTaskSetting uses.
         , Constraint = 3 // The name that SelteRex uses (no parameter of this model is a constraint).
+        , FXSTR = 4 // The name that nmMain uses: a string parameter, left out of the protocol values; no other member means it.
     }
 
     [Serializable, DefaultValueAttribute(nmSyntheticTaskParamLimitType.Unlimited)]
@@ -480,7 +485,8 @@ namespace nmProjInfo
         History = 3,
         Protocol = History, // The same values under the names that other callers use.
         dstNoDefinition = Undefined, Fixed = Undefined, dstPareto = ParetoSet, PARETO = ParetoSet, All = ParetoSet, dstObjImpr = ObjectiveImprovement, dstHistory = History, EQUAL_TIME = History, ParetoFilteredMarked = History, // The same values under the names that nmGraphs uses.
-        tarfSimple = Undefined // The names that nmParamStudies uses.
+        tarfSimple = Undefined, // The names that nmParamStudies uses.
+        eByOrder = History // The name that nmMain uses (points in the order of calculation).
     }
 
     [Serializable, DefaultValueAttribute(nmColumnFillType.Solid)]

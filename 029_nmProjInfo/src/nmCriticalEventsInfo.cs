@@ -82,7 +82,7 @@ namespace nmProjInfo
 			Copy.InfoList = InfoList.CreateCopy();
 			return Copy;
 		}
-		public bool ConfirmPoint(int iCode, string sCaption, string sDescription, string sModelName, string sFileName, string sParamName, string sRefPoint, string sTaskName, Dictionary<string, string> logs)
+		public bool ConfirmPoint(int iCode, string sCaption, string sDescription, string sModelName = null, string sFileName = null, string sParamName = null, string sRefPoint = null, string sTaskName = null, Dictionary<string, string> logs = null)
 		{
 			nmCrashInfo ObjCrashInfo = null;
 			return this.ConfirmPoint(iCode, sCaption, sDescription, sModelName, sFileName, sParamName, sRefPoint, sTaskName, logs, out ObjCrashInfo);

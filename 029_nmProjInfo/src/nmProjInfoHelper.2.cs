@@ -610,7 +610,7 @@ namespace nmProjInfo
             return dict;
         }
 
-        public static nmFileParamInfoCln GetParams(nmProjInfoCls nmProj, bool bIn, bool bTransfer = false, bool bOut = false, bool bText = false, nmModelInfo nmiToSkip = null, bool sort = false)
+        public static nmFileParamInfoCln GetParams(nmProjInfoCls nmProj, bool bIn = true, bool bTransfer = false, bool bOut = false, bool bText = false, nmModelInfo nmiToSkip = null, bool sort = false)
         {
             nmFileParamInfoCln nmFileList = new nmFileParamInfoCln();
             if (nmProj == null)

@@ -311,6 +311,12 @@ namespace nmMUI
         public static readonly string csTemplateProjNamePrefix = "Template_";
         public static readonly string csTemplateRootFictionGroupDescription = "Templates";
         public static readonly string csUnspecifiedErrCaption = "Error";
+        public static readonly string csUnspecifiedErrMsg = "An unspecified error occurred.";
+        public static readonly string nmMainCtlDeleteText = "Delete the project and all its files?";
+        public static readonly string nmMainCtlDeleteCaption = "Delete project";
+        public static readonly string nmMainCtlSaveReadonlyProhibited = "The project is opened read-only and cannot be saved.";
+        public static readonly string nmMainCtlPlmSaveToOpmxErr = "Error saving the project to the file: ";
+        public static readonly string nmMainCtlPlmCopyOpmxToDataExchangeFolderErr = "Error copying the project file to the data exchange folder: ";
         public static readonly string csUserBreakErrCaption = "Calculation stopped";
         public static readonly string csUserBreakErrMsg = "The calculation was stopped by the user.";
         public static readonly string csVRMLDataFileFilter = "VRML files (*.wrl)|*.wrl|All files (*.*)|*.*";

@@ -364,6 +364,12 @@ namespace nmMUI
         public static readonly string nmMain_CheckBox_nmSnapshotCtl_cbSendSnapshot2Email_Text = "send as an e-mail attachment";
         public static readonly string nmMain_CheckBox_nmSnapshotCtl_сbSaveSnapshot2Disk_Text = "write to the folder:";
         public static readonly string nmMain_dlgAutoSave_Button_pbCancel_Text = "Cancel";
+        public static readonly string nmMain_dlgVersionCheck_Text = "Version check";
+        public static readonly string nmMain_dlgVersionCheck_Button_pbCancel_Text = "Cancel";
+        public static readonly string nmMain_dlgVersionCheck_Button_pbOk_Text = "OK";
+        public static readonly string nmMain_dlgVersionCheck_TextBox_DescPre_Text = "Version mismatches were found between the main module and the calculation modules.\r\nRead the descriptions below and decide whether to update:";
+        public static readonly string nmMain_dlgVersionCheck_TextBox_Info_Text = "";
+        public static readonly string nmMain_dlgVersionCheck_TextBox_DescPost_Text = "- to start the calculation despite the warnings, choose \"Yes\";\r\n- to cancel the calculation, choose \"No\".";
         public static readonly string nmMain_dlgAutoSave_Button_pbOk_Text = "OK";
         public static readonly string nmMain_dlgAutoSave_CheckBox_chbAutoSave_Text = "Autosave during the calculation every:";
         public static readonly string nmMain_dlgAutoSave_Label_label1_Text = "calls of the model block";

@@ -19,7 +19,8 @@ namespace nmShared
         SSH = SSHcommand, SSHCommand = SSHcommand, LornetroConnectionModes_SSH = SSHcommand,
         lornetroDeviceCradle = 2,
         SharedFolder = 3, LocalFilesPresented = 4, // files reached straight from disk (read by nmProjInfo)
-        Remote = TCPRaw, Direct = TCPRaw, TCPIP = TCPRaw, TcpRaw = TCPRaw, imNetwork = TCPRaw, Ssh = SSHcommand, SshTunnel = SSHcommand, iosoSSHConnectionMode = SSHcommand, tcimSSHCommnadConn = SSHcommand, CoSimulation = SSHcommand, LocalPostprocess = LocalFilesPresented // The same values under the names that nmProjSettings uses.
+        Remote = TCPRaw, Direct = TCPRaw, TCPIP = TCPRaw, TcpRaw = TCPRaw, imNetwork = TCPRaw, Ssh = SSHcommand, SshTunnel = SSHcommand, iosoSSHConnectionMode = SSHcommand, tcimSSHCommnadConn = SSHcommand, CoSimulation = SSHcommand, LocalPostprocess = LocalFilesPresented, // The same values under the names that nmProjSettings uses.
+        Exchange = SharedFolder // The name that nmMain uses (a file-exchange connection).
     }
 
     /// <summary>

@@ -31,6 +31,7 @@ namespace nmShared
         nmGHSMultiColumn = Col, nmGHSColSpan = Col, // the names that nmGraphs uses
         Normal = None, nmGridScrolling = UserDefined, // The same values under the names that nmProjSettings uses.
         FlatBorders = Row, // The names that nmTaskSetting uses.
-        FlexFlat = Row // The names that nmProtocol uses.
+        FlexFlat = Row, // The names that nmProtocol uses.
+        Static = None // The name that nmMain uses (headers that do not scroll, as Normal).
     }
 }

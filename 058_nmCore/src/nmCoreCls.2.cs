@@ -764,7 +764,7 @@ namespace nmCore
         }
         #region synchronized public methods
 
-        public iosoBreakResult DoVerbUserBreak(nmSharedConst.nmMainVerbBreakModes breakMode)
+        public iosoBreakResult DoVerbUserBreak(nmSharedConst.nmMainVerbBreakModes breakMode = nmSharedConst.nmMainVerbBreakModes.Normal)
         {
             AddToLog("DoVerbUserBreak.");
 

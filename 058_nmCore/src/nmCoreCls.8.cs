@@ -741,7 +741,7 @@ namespace nmCore
 
     private bool tcore_CanDoAction(object sender, long nAction, object data)
     {
-      return CanWait();
+      return CanWait() && (CanDoAction == null || CanDoAction(sender, nAction, data));
     }
 
     /// <summary>
