@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -99,10 +98,6 @@ public class nmProjSettingsTests
                 tree.ExpandAll();
                 Application.DoEvents();
                 texts = All(tree.Nodes).Select(n => n.Text).ToArray();
-                string display = Environment.GetEnvironmentVariable("DISPLAY");
-                if (!string.IsNullOrEmpty(display))
-                    using (Process shot = Process.Start("import", "-window root \"" + Path.Combine(dir, "settings.png") + "\""))
-                        shot.WaitForExit(20000);
             }
             finally
             {

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -67,13 +66,6 @@ namespace Tests
                 Application.DoEvents();
                 pareto = Ui.Find<nmGridCtl>(ctl, g => g.Name == "grdPareto");
                 history = Ui.Find<nmGridCtl>(ctl, g => g.Name == "grdHistory");
-                string shot = Environment.GetEnvironmentVariable("NMRESULT_SHOT");
-                if (!string.IsNullOrEmpty(shot))
-                {
-                    Ui.Find<TabControl>(ctl, t => t.Name == "tabMain").SelectedIndex = 0;
-                    for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
-                    Process.Start("import", "-window root " + shot).WaitForExit();
-                }
             });
 
             // A header row and a row per Pareto point of the last iteration, numbered by call.
