@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -29,11 +30,33 @@ namespace Tests
             }
         }
 
+        static readonly List<string> Made = new List<string>();
+
         public static string TempDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "tests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
+            lock (Made)
+            {
+                if (Made.Count == 0)
+                {
+                    AppDomain.CurrentDomain.DomainUnload += RemoveMade;
+                    AppDomain.CurrentDomain.ProcessExit += RemoveMade;
+                }
+                Made.Add(dir);
+            }
             return dir;
+        }
+
+        /// <summary>The folders TempDir made go when the test domain unloads (or the process exits).</summary>
+        static void RemoveMade(object sender, EventArgs e)
+        {
+            lock (Made)
+            {
+                foreach (string dir in Made)
+                    try { Directory.Delete(dir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+                Made.Clear();
+            }
         }
     }
 }
