@@ -1,26 +1,31 @@
 // Part of nmSharedConst: shared constants read across the tree; members are the ones that callers use.
 namespace nmSharedConst
 {
-    // Flags: 024 combines the modes with | and |=.
-    [System.Flags]
-    public enum nmProjectModeUserAccess
+    // The modes a licence allows: a mask of nmProjectMode (one type, so that 011 nmMainCtl.9.cs gives a
+    // project the access mode as its mode). 024 sets Comp (licence bit 0x01) and Optimization (0x02);
+    // the demo mode allows both.
+    public static class nmProjectModeUserAccess
     {
-        None = 0,
-        Comp = 1 << 0,
-        EnumPMParallel = 1 << 1,
-        EnumPMSoldeLin = 1 << 2,
-        ForceParametric = 1 << 3,
-        ForceTransientOnly = 1 << 4,
-        Full = 1 << 5,
-        Optimization = 1 << 6,
-        Parallel = 1 << 7,
-        ProjectModeUserAccessParallel = 1 << 8,
-        ProjectModeUserAccessSingle = 1 << 9,
-        SoldeLin = 1 << 10,
-        SoldeLinLocal = 1 << 11,
-        Trial = 1 << 12,
-        puaFull = 1 << 13,
-        puaLornetro = 1 << 14,
-        puaParallel = 1 << 15,
+        public const nmProjectMode None = nmProjectMode.None;
+
+        public const nmProjectMode Optimization = nmProjectMode.Nm;
+        public const nmProjectMode EnumPMSoldeLin = Optimization;
+        public const nmProjectMode ProjectModeUserAccessSingle = Optimization;
+        public const nmProjectMode SoldeLin = Optimization;
+        public const nmProjectMode puaLornetro = Optimization;
+
+        public const nmProjectMode Comp = nmProjectMode.Pm;
+        public const nmProjectMode EnumPMParallel = Comp;
+        public const nmProjectMode Parallel = Comp;
+        public const nmProjectMode ProjectModeUserAccessParallel = Comp;
+        public const nmProjectMode SoldeLinLocal = Comp;
+        public const nmProjectMode puaParallel = Comp;
+
+        public const nmProjectMode Full = Optimization | Comp;
+        public const nmProjectMode puaFull = Full;
+
+        public const nmProjectMode ForceTransientOnly = nmProjectMode.Transient;
+        public const nmProjectMode ForceParametric = nmProjectMode.Parametric;
+        public const nmProjectMode Trial = nmProjectMode.Trial;
     }
 }

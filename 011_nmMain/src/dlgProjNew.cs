@@ -630,7 +630,7 @@ namespace nmMain
 			{
 				m_RegInfo = value;
 				// validate possible modes
-				nmProjectModeUserAccess acc_val = m_RegInfo.RegInfo.ProjectModeUserAccess;
+				nmProjectMode acc_val = m_RegInfo.RegInfo.ProjectModeUserAccess;
 				if (nmProjectModeUserAccess.ProjectModeUserAccessSingle == acc_val)
 				{
 					gbxProjectMode.Enabled = false;

@@ -426,7 +426,7 @@ namespace nmMain
 				// The value must not be null. When the registration fixes the work mode, the group
 				// is locked and the matching radio button is checked. m_nmProjMode stays unchanged
 				// until the dialog closes with OK.
-				nmProjectModeUserAccess access = m_RegInfo.RegInfo.ProjectModeUserAccess;
+				nmProjectMode access = m_RegInfo.RegInfo.ProjectModeUserAccess;
 				switch (access)
 				{
 					case nmProjectModeUserAccess.EnumPMSoldeLin:

@@ -42,6 +42,6 @@ namespace norteNo
         public int SupportLimitMonth;
         public int SupportLimitDay;
 
-        public nmProjectModeUserAccess ProjectModeUserAccess;
+        public nmProjectMode ProjectModeUserAccess;
     }
 }

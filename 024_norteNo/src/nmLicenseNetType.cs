@@ -8,6 +8,7 @@ namespace norteNo
     public enum nmLicenseNetType
     {
         Local = 0,
+        ltType_None = Local,
         SingleCorporative = 1,
         MultiCorporative = 2
     };
