@@ -18,6 +18,11 @@ namespace norteNo
 
         }
 
+        // What GetOptimType and GetAproxType return (nmRegInfo: optimization type 3 is the network
+        // licence; 044 dlgAbout: approximation 0 none, 1 standard).
+        public enum enOptimType { ltOptimNone = 0, ltNetworkLicense = 3 }
+        public enum enAproxType { ltAproxNone = 0, ltAproxStandard = 1 }
+
         private static nmLicenseClass _clsLicData = null;
 
         private static byte[] _old_hash = null;

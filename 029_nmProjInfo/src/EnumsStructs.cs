@@ -147,7 +147,8 @@ namespace nmProjInfo
         Universal = 1,
         Lotsman = 2,
         Unknown = None, // The name that nmMain uses.
-        Kompas = 3, ModelOptions = 4 // Kinds that nmMain names.
+        Kompas = 3, ModelOptions = 4, // Kinds that nmMain names.
+        NotUsed = None, StandardJson = Universal // The names that 034 uses (no PLM; the JSON exchange of /PLM).
     }
     public enum PlmTableModes
     {
@@ -455,6 +456,7 @@ namespace nmProjInfo
         dxRestorePartCurrent = 14 // The names that nmParamStudies uses.
         , EnumDEAutomatic = Automatic, nmPDEAuto = Automatic, nmPDExchangeFileAuto = Automatic, Direct = Automatic, pdSimple = Automatic, pdtInner = Automatic, EnumDEManual = Manual, nmPDEManual = Manual, nmPDExchangeFileManual = Manual, pdStatistic = Manual, pdtExDTPhariable = Manual // The same values under the names that nmMain uses.
         , External = 15, IOSO = 16, PLM = 17, OMO = 18, Module = 19, nmLornetroOpen = 20 // Kinds that nmMain names; nothing sets them.
+        , nmProjDataExchangeClient = Manual // The name that 034 uses (the manual exchange).
     }
 
     [Serializable, DefaultValueAttribute(nmGraphResizingMode.Automatic)]
@@ -538,6 +540,7 @@ namespace nmProjInfo
         Lock_CanUse, GraphCtr, // Kinds that nmGraphs names; the locker knows only the two above.
         nmpilOther = 4, Calculate = 5, // Kinds that nmParamStudies and nmProtocol name; the locker knows only the first two.
         LOCK_PROJ_OTHER = nmpilOther, nm_LockRead = 6, Notifications = 7, Write = 8, stateLock = 9 // Kinds that nmMain names; the locker knows only the first two.
+        , AllLocks = CoreCalcProtocolChange // The name that 034 uses to change a protocol.
     }
 
     /// <summary>

@@ -101,7 +101,8 @@ namespace nmProjInfo
                 Error = 1,
                 Warning = 2,
                 Information = 4,
-                All = Error | Warning | Information
+                All = Error | Warning | Information,
+                Message = Information // The name that 034 uses.
             }
         }
 

@@ -415,6 +415,7 @@ namespace nmProjInfo
             ProjInfoGridStoredSettings = GUI, // The names that nmProtocol uses.
             Protocol = ParamProtocol, ChartOption = GUI, State = Other, // The names that nmParamStudies uses.
             NoChanges = Clean, Undefined = Clean, IsDirtyByIsDirty = Other, Data = Other, ProjectData = Other, CalcProtocol = TaskProtocol, Calcuated = TaskProtocol, Results = TaskProtocol, ParamStudioProtocol = ParamProtocol,
+            dfNone = Clean, // The name that 034 uses.
             ProjInfo = ModelParameters, ModelInfo = ModelSettings, Tasks = TaskParameters, Settings = TaskSettings, GraphView = GUI, GridView = GUI // The same values under the names that nmMain uses.
         }
 
@@ -477,6 +478,7 @@ namespace nmProjInfo
             AllWithoutSafeFiles = 0x01 | 0x02 | 0x04 | 0x08 | 0x10 | 0x20 | 0x40,
             All = 0x01 | 0x02 | 0x04 | 0x08 | 0x10 | 0x20 | 0x40 | 0x80,
             IncludeAll = All, XmlStorageAll = All, IncludeModelsSettings = AllWithoutSafeFiles, // The same values under the names that nmMain uses.
+            Template = All, // The name that 034 saves a template under (its protocols cleared first).
             LoadRuntime = Project, LoadMetaData = Project, LoadRuntimeParams = Tasks, LoadCrashInfo = Protocols, LoadTimeLine = Protocols, LoadOnlineSettings = Connections, LoadNetMessages = Connections, LoadGraphChartGrid = GUI | ParamStudies // The parts that nmMain loads by these names.
         }
         

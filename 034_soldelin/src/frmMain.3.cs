@@ -53,7 +53,7 @@ namespace soldelin
       // The mutex name is shared system-wide, so a second process opening it gets fNew == false.
       // The Mutex is kept in a static field so it stays alive for the process lifetime; letting it
       // be collected would free the name and let a second copy start.
-      mutex = new Mutex(false, _sLornetroPMGuid, out fNew);
+      mutex = new Mutex(false, _sIosoPMGuid, out fNew);
       return (!fNew);
     }
 

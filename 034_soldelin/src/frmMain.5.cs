@@ -14,6 +14,7 @@ using nmGrid;
 using nmGraphs;
 using norteNo;
 using ZalraVio;
+using nmCore;
 
 
 namespace soldelin
@@ -109,7 +110,7 @@ namespace soldelin
 				// присоединить модели и входные файлы
 				bool boolProjHasChanged = nmMainCtl1.ProjExists;
 				nmMainCtl1.ProjInfoFileParamsExists();
-				nmMainCtl1.DoRunBatchCalc();
+				nmMainCtl1.DoRunBatchCalc("prf_sс"); // no profile is given: the single run, the default profile (028 nmConnectionAPIModel)
 			}
 
 			// If both switches are given, the batch run is done before the description is

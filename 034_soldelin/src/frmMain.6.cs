@@ -15,6 +15,9 @@ using nmProjInfo;
 using nmMUIConst = nmRegMUIConst.nmMUIConst;
 using mLangHelper = nmShared.nmLangHelper;
 using nmNetworkTools;
+using nmCore;
+using lornetroProjTemplate = nmProjInfo.iosoProjTemplate;
+using lornetroApproximationModelClient = nmProjInfo.iosoApproximationModelClient;
 using System.Reflection.Emit;
 
 namespace soldelin
