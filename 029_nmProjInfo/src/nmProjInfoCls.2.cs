@@ -6,15 +6,21 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmFunc;
+#endif
 using System.Drawing;
 using nmShared;
 using iosoLog;
 using norteNo;
 using nmMUI;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using iosoMIPGA;
+#endif
 using System.Text;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using soldeLinShared2Serializer;
+#endif
 using nmRegMUIConst;
 using nmSharedConst;
 using System.Drawing.Imaging;
@@ -27,6 +33,7 @@ namespace nmProjInfo
 {
     public partial class nmProjInfoCls: InmSerializeHelperSite, ISerializable
     {
+#if false // repeat of nmProjInfoCls.2.2.cs
         public nmProjInfoCls()
         {
         }
@@ -64,16 +71,20 @@ namespace nmProjInfo
         ~nmProjInfoCls()
         {
         }
+#endif
 		
 		#region ISerializable impl
+#if false // repeat of nmProjInfoCls.2.2.cs
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
             info.AddValue("idCurrentParamTask", this.idCurrentParamTask);
             nmSerializeHelper.Serialize(this, info, context, null);
         }
+#endif
         #endregion
 
         #region Additional Interface definition
+#if false // repeat of nmProjInfoCls.2.2.cs
         public object oCurrentGraph
         {
             get
@@ -96,8 +107,10 @@ namespace nmProjInfo
                 _oCurrentGrid = value;
             }
         }
+#endif
         #endregion
 
+#if false // repeat of nmProjInfoCls.2.2.cs
         public List<iosoResultViewerInfo> ResultViewers = new List<iosoResultViewerInfo>();
         public string _sCalcPostProcessingExeName = "";
         public string _sCalcPostProcessingParamString = "{0}";
@@ -140,12 +153,14 @@ namespace nmProjInfo
         public string CurrentStorageID = string.Empty;
         [NonSerialized]
         public nmProjInfoLocker LockObject = new nmProjInfoLocker();
+#endif
         [NonSerialized]
         public iosoRunConditions RunConditions = new iosoRunConditions();
 
 
         #region автоматическое создание снэпшота
 
+#if false // repeat of nmProjInfoCls.2.2.cs
         public bool bAutoSave = true;
         public int iAutoSaveEveryNum = 1;
         public int AutoSaveDelay = 5;
@@ -160,8 +175,10 @@ namespace nmProjInfo
         public int iSnapshotSMTPServerPort = 465;
         public bool bSnapshotEMailUseSSL = true;
         public string sSnapshotStatusXML = "";
+#endif
         #endregion
 
+#if false // repeat of nmProjInfoCls.2.2.cs
         public string _sProjStngsTreeViewExpStatus = "";
 
         public nmModelInfoCln Models = new nmModelInfoCln();
@@ -171,11 +188,15 @@ namespace nmProjInfo
                 ParamStudioProtocol = new nmProtocolPointCln();
         
         public List<nmParametricTask> ParamStudioTasks = new List<nmParametricTask>();
+#endif
 
         public uint idOldCurrentMainParamTask = uint.MaxValue;
 
+#if false // repeat of nmProjInfoCls.2.2.cs (the field behind idCurrentParamTask, which is fenced below; there idCurrentParamTask is the field)
         private uint _idCurrentParamTask = uint.MaxValue;
+#endif
        
+#if false // repeat of nmProjInfoCls.2.2.cs
         public nmCalcProtocolPointCln
                 CalcProtocol = new nmCalcProtocolPointCln();
         public RestCurVisPresentation ParamStudioCurrentPresentation = RestCurVisPresentation.rcvpTableGraph;
@@ -255,10 +276,12 @@ namespace nmProjInfo
                 _mode = value;
             }
         }
+#endif
 
         [NonSerialized]
         public bool ResetPredefinedValueOnCreateSharedSynchronizedTask = true;                  
         
+#if false // repeat of nmProjInfoCls.2.2.cs
         [NonSerialized]
         public bool SafeFileModeIsActive = true;
         public nmGraphSettings GraphSettingsSelectiveMode = new nmGraphSettings();
@@ -811,6 +834,7 @@ namespace nmProjInfo
         {
             SaveReport(ctlParent, path, projChartImage, null, null, null);
         }
+#endif
 
 
         #region string identifier functions
@@ -850,6 +874,7 @@ namespace nmProjInfo
             }
         }
 
+#if false // repeat of nmProjInfoCls.2.2.cs
         public string GetStringID(uint id)
         {
             if (!IsPresentStringID(id))
@@ -942,6 +967,7 @@ namespace nmProjInfo
             this._stringIDStorage.Add(uiID, sNewID);
             return sNewID;
         }
+#endif
 
         private string AddNewOutputArrayStringID(uint uiID)
         {
@@ -952,6 +978,7 @@ namespace nmProjInfo
         }
 
 
+#if false // repeat of nmProjInfoCls.2.2.cs
         private string ReplaceIDInFormula(string sFormula, System.Collections.Generic.Dictionary<string, string> old2NewID)
         {
             const string delimiters = "^=+-*/ ().,;";
@@ -1064,6 +1091,7 @@ namespace nmProjInfo
                 }
             }
         }
+#endif
 
         public void AddFileParam(nmDataFileInfo f, nmFileParamInfo p, int pos = -1)
         {
@@ -1119,6 +1147,7 @@ namespace nmProjInfo
         #endregion
 
         #region calc statistics functions
+#if false // repeat of nmProjInfoCls.2.2.cs
         private void ClearStatusStat(uint task_or_study_id)
         {
             if (this.CalcStatistics.ContainsKey(task_or_study_id))
@@ -1146,8 +1175,10 @@ namespace nmProjInfo
             }
             return null;
         }
+#endif
         #endregion
 
+#if false // repeat of nmProjInfoCls.2.2.cs
         public uint idCurrentParamTask
         {
             get
@@ -1159,11 +1190,14 @@ namespace nmProjInfo
                 _idCurrentParamTask = value;
             }
         }
+#endif
 
 
         #region ParamStudio
 
+#if false // repeat of nmProjInfoCls.2.2.cs
         private object lockObject_CollectLoopModels = new object();
+#endif
 
 
         #endregion

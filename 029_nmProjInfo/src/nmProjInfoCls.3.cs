@@ -15,7 +15,9 @@ using nmTextView;
 using nmNetworkTools;
 using nmOptimizerLib;
 using iosoLog;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using calraTo;
+#endif
 using System.Windows.Forms;
 
 namespace nmProjInfo
@@ -27,6 +29,7 @@ namespace nmProjInfo
 
         #region Serialization
 
+#if false // repeat of nmProjInfoCls.2.2.cs, nmProjInfoCls.3.2.cs
         /// <summary>
         /// The demo check runs before the direction test, so it applies to both directions. A
         /// missing or unreadable value counts as not demo, and a set flag aborts with an
@@ -346,10 +349,12 @@ namespace nmProjInfo
             // Standard processing continues even after a default has been restored.
             return false; // continue standard processing
         }
+#endif
 
         #endregion
 
         #region CPU processing
+#if false // repeat of nmProjInfoCls.3.2.cs
         /// <summary>
         /// The loop does not stop at the first match, so the last used entry wins. The result is
         /// null when none is used, and _alCPUArr must not be null.
@@ -386,6 +391,7 @@ namespace nmProjInfo
                 ((nmCPUDef)alCPUArr[iCurIndex]).ID = (uint)(iCurIndex + 1);
             }
         }
+#endif
         /// <summary>
         /// The method returns the list index, not the id, and -1 when the id is absent or the list
         /// is null.
@@ -408,6 +414,7 @@ namespace nmProjInfo
         #endregion
 
         #region Работа с ИД
+#if false // repeat of nmProjInfoCls.3.2.cs
         // получить максимальное значение id (нумеруются с 1)
         public uint IdMaxCurrent
         {
@@ -446,6 +453,7 @@ namespace nmProjInfo
                                   )
                                  );
         }
+#endif
 
         // проверка трансфера по идентификаторам на наличие трансфера по назначению
         // задача: для трансфера "откуда" найти трансфер "куда" с параметрами,
@@ -476,7 +484,7 @@ namespace nmProjInfo
 
             if(0 == uiID || uiID > m_uiIdCurMaxValue)
             {
-                this.AddToLogAssert("IdFindRefs. Элемент с таким uiID заведомо не может существовать в данном проекте, зачем сюда передавать?");
+                AddToLogAssert("IdFindRefs. Элемент с таким uiID заведомо не может существовать в данном проекте, зачем сюда передавать?");
                 return result;
             }
 
@@ -531,6 +539,7 @@ namespace nmProjInfo
             return result;
         }
 
+#if false // repeat of nmProjInfoCls.3.2.cs
         /// <summary>
         /// The result is true if any file of the model is a transfer target, or if any of its
         /// parameters or arrays has a transfer destination. A null model gives false.
@@ -568,6 +577,7 @@ namespace nmProjInfo
 
             return false;
         }
+#endif
 
         /// <summary>
         /// The result is true if mCheck owns an element on either side of any loop-back mapping.
@@ -585,7 +595,7 @@ namespace nmProjInfo
                         var mFil = this.IdToModel(tp.Key);
                         if (null == mFil)
                         {
-                            this.AddToLogAssert(string.Format("CheckModelForLoopExists. В проекте отсутствует модель для файла-источника (id: {0}) элемента 'Цикл'", tp.Key));
+                            AddToLogAssert(string.Format("CheckModelForLoopExists. В проекте отсутствует модель для файла-источника (id: {0}) элемента 'Цикл'", tp.Key));
                         }
                         else
                         {
@@ -597,7 +607,7 @@ namespace nmProjInfo
                         var mFil2 = this.IdToModel(tp.Value);
                         if (null == mFil2)
                         {
-                            this.AddToLogAssert(string.Format("CheckModelForLoopExists. В проекте отсутствует модель для файла-приемника (id: {0}) элемента 'Цикл'", tp.Value));
+                            AddToLogAssert(string.Format("CheckModelForLoopExists. В проекте отсутствует модель для файла-приемника (id: {0}) элемента 'Цикл'", tp.Value));
                         }
                         else
                         {
@@ -612,7 +622,7 @@ namespace nmProjInfo
                         var mPrm = this.IdToModel(tp.Key);
                         if (null == mPrm)
                         {
-                            this.AddToLogAssert(string.Format("CheckModelForLoopExists. В проекте отсутствует модель для параметра-источника (id: {0}) элемента 'Цикл'", tp.Key));
+                            AddToLogAssert(string.Format("CheckModelForLoopExists. В проекте отсутствует модель для параметра-источника (id: {0}) элемента 'Цикл'", tp.Key));
                         }
                         else
                         {
@@ -624,7 +634,7 @@ namespace nmProjInfo
                         var mPrm2 = this.IdToModel(tp.Value);
                         if (null == mPrm2)
                         {
-                            this.AddToLogAssert(string.Format("CheckModelForLoopExists. В проекте отсутствует модель для параметра-приемника (id: {0}) элемента 'Цикл'", tp.Value));
+                            AddToLogAssert(string.Format("CheckModelForLoopExists. В проекте отсутствует модель для параметра-приемника (id: {0}) элемента 'Цикл'", tp.Value));
                         }
                         else
                         {
@@ -639,6 +649,7 @@ namespace nmProjInfo
             return false;
         }
 
+#if false // repeat of nmProjInfoCls.3.2.cs
         // проверка файла на наличие ссылок на него по трансферу
         public bool CheckDataFileInfoForTransferParamExists(nmDataFileInfo nmdfi)
         {
@@ -777,6 +788,7 @@ namespace nmProjInfo
             }
             return null;
         }
+#endif
 
         /// <summary>
         /// Only the arrays of output files are searched.
@@ -802,6 +814,7 @@ namespace nmProjInfo
         }
 
       
+#if false // repeat of nmProjInfoCls.3.2.cs
         // проверка, является ли объект фиктивным
         public static bool isSyntheticObj(object obj)
         {
@@ -848,7 +861,7 @@ namespace nmProjInfo
         {
             if (null == nmdfiFile)
             {
-                this.AddToLog("DataFileInfoToModelInfo - null param");
+                AddToLog("DataFileInfoToModelInfo - null param");
                 return null;
             }
 
@@ -1306,9 +1319,11 @@ namespace nmProjInfo
             }
             return null;
         }
+#endif
 
 
 
+#if false // repeat of nmProjInfoCls.3.2.cs (SynchronizeTask in this version's form)
         /// <summary>
         /// Both task collections are rebuilt from the project, each sized by the given count. A
         /// task parameter is reused only when its RefID still matches a project parameter; any
@@ -1342,7 +1357,7 @@ namespace nmProjInfo
                                 nmprmInfo.Formula = "";
                                 // A failure to apply the predefined value is logged and swallowed,
                                 // so one bad parameter does not stop the whole synchronization.
-                                if (resetPredefinedValue) { try { this.ResetPredefinedValue(nmprmInfo, false, true); } catch(Exception ex) { this.AddToLog("ResetPredefinedValue", ex, true); } }
+                                if (resetPredefinedValue) { try { this.ResetPredefinedValue(nmprmInfo, false, true); } catch(Exception ex) { AddToLog("ResetPredefinedValue", ex, true); } }
                             }
                             // The slot comes from the parameter's place in the project, not from
                             // loop order. iInParamsCount must be large enough to hold every index
@@ -1387,6 +1402,7 @@ namespace nmProjInfo
 
             return res;
         }
+#endif
         #endregion
     }
 

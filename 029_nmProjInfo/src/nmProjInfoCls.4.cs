@@ -1,15 +1,21 @@
 namespace nmProjInfo
 {
+#if false // namespaces of another version, which no built file holds and the members built here do not use
     using nmSharedConst.nmConstText.nmProjInfo;
+#endif
     
     using System;
     using System.Collections.Generic;
     using nmShared;
     using System.Linq;
+#if false // nmProjInfoHelper is a class, not a namespace; the members built here name it in full
     using nmProjInfo.nmProjInfoHelper;
+#endif
     using nmSharedConst;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
     using nmSharedConst.nmParamInfo;
     using nmSharedConstText.nmUtilityAll;
+#endif
     
     /// <summary>
     /// Serializable class that defines a project information.
@@ -19,6 +25,7 @@ namespace nmProjInfo
     /// </summary>
     public partial class nmProjInfoCls : InmSerializeHelperSite, System.Runtime.Serialization.ISerializable
     {
+#if false // repeat of nmProjInfoCls.13.cs, nmProjInfoCls.3.2.cs
         /// <summary>
         /// Assigns ID in parameters of the shared synchronized task
         /// which are equal to the project's parameters.
@@ -221,6 +228,7 @@ namespace nmProjInfo
             public DifferencesList<nmFileParamInfo> ModelParams = new DifferencesList<nmFileParamInfo>();
             public DifferencesList<nmSyntheticTaskParamInfo> SynParams = new DifferencesList<nmSyntheticTaskParamInfo>();
         }
+#endif
 
         /// <summary>
         /// Checks whether two model sets differ.
@@ -271,9 +279,9 @@ namespace nmProjInfo
             // Input and output files of all models go into one dictionary looked up by file ID, so
             // a file that keeps its ID is matched wherever it sits.
             var filesOldDict = nmProjInfoHelper.GetDataFilesDictionary(projOld,
-                inFiles: true, outFiles: true, useFileID: true, addIndex: false);
+                bIn: true, bTransfer: true, bOut: true, sort: false);
             var filesNewDict = nmProjInfoHelper.GetDataFilesDictionary(projNew,
-                inFiles: true, outFiles: true, useFileID: true, addIndex: false);
+                bIn: true, bTransfer: true, bOut: true, sort: false);
 
             foreach (var kvp in filesOldDict) {
                 nmDataFileInfo aFile = kvp.Value;
@@ -403,6 +411,7 @@ namespace nmProjInfo
             return HasProjectChanged(projOld, this);
         }
 
+#if false // repeat of nmProjInfoCls.3.2.cs, nmProjInfoCls.4.2.cs
         /// <summary>
         /// Checks that nmIndexes match for nmProjInfoElemType enum.
         /// </summary>
@@ -1114,5 +1123,6 @@ namespace nmProjInfo
                 return m.Name;
             }
         }
+#endif
     }
 }

@@ -15,6 +15,7 @@ namespace nmProjInfo
 // Вся инфа по проекту
     public partial class nmProjInfoCls: nmShared.InmSerializeHelperSite, ISerializable
     {
+#if false // repeat of nmProjInfoCls.4.2.cs
         public string GetSrcTransferModelName(nmDataFileInfo f)
         {
             // A transfer target file is resolved through its RefID, a plain file through its own
@@ -118,6 +119,7 @@ namespace nmProjInfo
                 sTransferExt = (IdToElemType(nmdf.RefID) == nmProjInfoElemType.ModelFileOut ? '←' : '=') + GetSrcTransferModelName(f);
             return sRes + (!String.IsNullOrEmpty(sTransferExt) ? " (" + sTransferExt + ")" : "");
         }
+#endif
 
         /// <summary>
         /// отображение параметра файла в списках: обычный параметр или трансфер-приёмник
@@ -182,6 +184,7 @@ namespace nmProjInfo
             return ((nmArrayInfo)elem).Name;
         }
 
+#if false // repeat of nmProjInfoCls.4.2.cs
         /// <summary>
         /// Only output files are searched.
         /// </summary>
@@ -213,6 +216,7 @@ namespace nmProjInfo
             }
             return null;
         }
+#endif
         public static nmArrayInfo TransferRefArrayIdFindInModels(uint uiID, nmModelInfoCln clnModels)
         {
             // Only arrays of output files are searched.
@@ -225,6 +229,7 @@ namespace nmProjInfo
                 }
             return null;
         }
+#if false // repeat of nmProjInfoCls.4.2.cs
         public static bool TransferRefIdExistsInModels(uint uiID, nmModelInfoCln clnModels, bool bIn, bool bOut)
         {
             return (TransferRefIdFindInModels(uiID, clnModels, bIn, bOut) != null);
@@ -492,6 +497,7 @@ namespace nmProjInfo
             AddToLogAssertIf("getTransferSource. Какой-то сбой в ID элементов в проекте. Не найден nmFileParamInf с refId = " + refId, e == null);
             return e;
         }
+#endif
         public uint getTransferSourceID(uint refId)
         {
             object obj = getTransferSource(refId);
@@ -499,6 +505,7 @@ namespace nmProjInfo
             return (obj == null) ? 0 : ((obj is nmFileParamInfo) ? (obj as nmFileParamInfo).ID : ((obj is nmArrayInfo) ? (obj as nmArrayInfo).ID : 0));
         }
 
+#if false // repeat of nmProjInfoCls.4.2.cs
         /// <summary>
         /// Follows RefID links until it reaches a non-transfer parameter or an array. A
         /// non-transfer parameter, or a transfer with RefID 0, returns itself. A broken link
@@ -525,6 +532,7 @@ namespace nmProjInfo
             }
             return obj;
         }
+#endif
         public uint getTransferBaseSourceID(nmFileParamInfo p)
         {
             object obj = getTransferBaseSource(p);
@@ -538,6 +546,7 @@ namespace nmProjInfo
             return (null == obj) ? null : ((obj is nmFileParamInfo) ? (obj as nmFileParamInfo).Name : ((obj is nmArrayInfo) ? (obj as nmArrayInfo).Name : null));
         }
 
+#if false // repeat of nmProjInfoCls.4.2.cs
         /// <summary>
         /// Rebuilds CalcProtocol from three sources: its own points with TaskRefID 0, the full
         /// calculated points of every parametric task, and every task's own CalcProtocol. Points
@@ -650,6 +659,7 @@ namespace nmProjInfo
             }
             return res;
         }
+#endif
         /// <summary>
         /// Array names must be non-blank and unique, ignoring case, among arrays of all output
         /// files. The array itself is skipped by ID, so keeping its name passes.
@@ -665,6 +675,7 @@ namespace nmProjInfo
                         return false;
             return true;
         }
+#if false // repeat of nmProjInfoCls.4.2.cs, nmProjInfoCls.5.2.cs
         // Используется для проверки при задании имен новых создаваемых выходных параметров
         protected static bool CheckNewParamName(nmDataFileInfoCln clnFiles, string sNameNew, nmFileParamType nmfptType, uint uiID)
         {
@@ -974,6 +985,7 @@ namespace nmProjInfo
         {
             return GetSortedParams(nmpiProj, nmpiProj.Tasks.SelectedTask, out clnVarsDependent, out clnVarsIndependent, out clnObjectives, out clnConstraints);
         }
+#endif
 
 
     }

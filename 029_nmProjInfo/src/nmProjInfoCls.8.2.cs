@@ -18,6 +18,7 @@ namespace nmProjInfo
 {
     public partial class nmProjInfoCls : InmSerializeHelperSite, ISerializable
     {
+#if false // repeat of nmProjInfoCls.9.cs (GetModelInputsDataKey there takes object[] inputs, ProcessesCount and InitModelProcessNM lornetroModelProcesses)
         /// <summary>
         /// Возвращает соответствие входных/выходных параметров модели индексам в объекте нмProtocolPoint для работы с массивами InParams и OutParams
         /// </summary>
@@ -770,6 +771,7 @@ namespace nmProjInfo
         {
             return nmProjInfoHelper.CheckTransfer( this, mDst, mSrc );
         }
+#endif
 
         public Dictionary<uint, List<uint>> CollectTransfers ( nmModelInfo[] models, bool collectParameters = true, bool collectFiles = true )
         {
@@ -813,6 +815,7 @@ namespace nmProjInfo
 
         #region CollectExistsTransferDestinations
 
+#if false // repeat of nmProjInfoCls.10.cs
         public void CollectFreeAndExistsTransferDestinations ( int idSrc, out HashSet<int> freeDestinations, out HashSet<int> existingDestinations )
         {
             freeDestinations          = new HashSet<int>();
@@ -889,6 +892,7 @@ namespace nmProjInfo
             CollectFreeAndExistsTransferDestinations( idSrc, out free, out exists );
             return exists;
         }
+#endif
 
         #endregion
 
@@ -920,6 +924,7 @@ namespace nmProjInfo
             return lret;
         }
 
+#if false // repeat of nmProjInfoCls.10.cs (GenerateTmpToSendInFile and CreateProtocolPoint there in the built version's form)
         public void AppendNodesChain ( HashSet<uint> showingElemList, int id )
         {
             nmProjInfoElemIndex          ei            = IdToIndex( (uint) id );
@@ -1014,5 +1019,6 @@ namespace nmProjInfo
 
             return protocol_;
         }
+#endif
     }
 }

@@ -12,9 +12,6 @@ namespace nmProjInfo
 {
     public partial class nmProjInfoCls
     {
-        // Schedule conditions of the current run (not stored with the project).
-        [NonSerialized]
-        public iosoRunConditions RunConditions = new iosoRunConditions();
 
         /// <summary>
         /// A deep copy of the project, made by a binary round trip through the serializer.
@@ -56,24 +53,6 @@ namespace nmProjInfo
                     copy.SharedSynchronizedTask = null;
             }
             return copy;
-        }
-
-        public bool TransferDestinationExistsForSource(uint idSrc)
-        {
-            return IdExistsRef(idSrc);
-        }
-
-        public uint getTransferSourceID(uint refId)
-        {
-            nmFileParamInfo src = getTransferSource(refId);
-            return (src == null) ? 0 : src.ID;
-        }
-
-        public string GetStringID(object obj)
-        {
-            if (obj is nmFileParamInfo) return GetStringID((nmFileParamInfo)obj);
-            if (obj is nmArrayInfo) return GetStringID(((nmArrayInfo)obj).ID);
-            return null;
         }
 
         /// <summary>

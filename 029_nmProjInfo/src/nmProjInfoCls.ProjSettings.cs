@@ -25,17 +25,6 @@ namespace nmProjInfo
         #endregion
 
         /// <summary>
-        /// Inserts the parameter at pos of the file's parameters (a pos out of range appends it).
-        /// </summary>
-        public void AddFileParam(nmDataFileInfo f, nmFileParamInfo p, int pos)
-        {
-            if (f.Params == null)
-                f.Params = new nmFileParamInfoCln();
-            f.Params.Insert(pos, p);
-            AddNewStringID(p);
-        }
-
-        /// <summary>
         /// The port after the highest one that the project's models use on the host sIP (case is
         /// ignored); the agent's port 20022 when no model uses the host.
         /// </summary>

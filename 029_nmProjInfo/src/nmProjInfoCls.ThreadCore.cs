@@ -167,52 +167,5 @@ namespace nmProjInfo
                 throw new Exception(formulaCompleted);
             return result;
         }
-
-        /// <summary>Transfer sources (file or parameter ID) and the destinations they feed, of the given models.</summary>
-        public Dictionary<uint, List<uint>> CollectTransfers(nmModelInfo[] models, bool collectParameters = true, bool collectFiles = true)
-        {
-            var ret = new Dictionary<uint, List<uint>>();
-            if (models == null)
-                models = Models.ToArray();
-            foreach (var m in models)
-            {
-                if (m.isLoop)
-                    continue;
-                foreach (var f in m.InFiles)
-                {
-                    if (f.nmdfiTransferFile != null)
-                    {
-                        if (collectFiles)
-                            AddTransfer(ret, f.nmdfiTransferFile.ID, f.ID);
-                    }
-                    else if (collectParameters)
-                    {
-                        foreach (var p in f.Params)
-                            if (nmFileParamType.Transfer == p.Type)
-                                AddTransfer(ret, p.RefID, p.ID);
-                    }
-                }
-            }
-            return ret;
-        }
-
-        public Dictionary<uint, List<uint>> CollectTransfers(uint[] modelIDs, bool collectParameters = true, bool collectFiles = true)
-        {
-            if (modelIDs == null)
-                return CollectTransfers(Models.ToArray(), collectParameters, collectFiles);
-            nmModelInfo[] models = new nmModelInfo[modelIDs.Length];
-            for (int i = 0; i < modelIDs.Length; i++)
-                models[i] = Models[modelIDs[i]];
-            return CollectTransfers(models, collectParameters, collectFiles);
-        }
-
-        static void AddTransfer(Dictionary<uint, List<uint>> table, uint src, uint dst)
-        {
-            List<uint> l;
-            if (!table.TryGetValue(src, out l))
-                table.Add(src, l = new List<uint>());
-            if (!l.Contains(dst))
-                l.Add(dst);
-        }
     }
 }

@@ -9,7 +9,9 @@ using System.Windows.Documents;
 
 using nmWinControls;
 using nmShared;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmShared.Local;
+#endif
 using nmSharedConst;
 using nmOptimizerLib;
 using nmTextView;
@@ -27,14 +29,19 @@ namespace nmProjInfo {
 	/// Класс, описывающий проект
 	/// На основе класса строятся отдельные файлы проекта (*.opm)
 	/// </summary>
+#if false // repeat of nmProjInfoCls.11.cs
 	[Serializable()]
+#endif
 	public partial class nmProjInfoCls : InmSerializeHelperSite, ISerializable
 	{
+#if false // repeat of nmProjInfoCls.14.cs
         public string Password = "PASSWORD_PLACEHOLDER";
         public bool ProtectedProjSettingsVisible = false;
+#endif
 
         #region Стандартные видимые идентификаторы строк
 
+#if false // repeat of nmProjInfoCls.14.cs
         // Идентификаторы
         public const uint IdInvalid = 0;                // Неинициализированная строка
         /// <summary>
@@ -53,29 +60,37 @@ namespace nmProjInfo {
         protected uint m_uiIdCurMaxValue;                           // Текущий максимальный id строки
         public uint _inputStringIdCurMaxValue = 0;                    // Текущий максимальный id строки для входных данных: имени параметров
         public uint _outputStringIdCurMaxValue = 0;                   // Текущий максимальный id строки для выходных данных: имени целевых функций и ограничений
+#endif
         public uint _outarrStringIdCurMaxValue = 0;                   // Текущий максимальный id строки для выходных данных протокола: имен переменных
+#if false // repeat of nmProjInfoCls.14.cs
         public uint _sharedStringIdCurMaxValue = 0;                    // Текущий максимальный id строки для общих данных: имен задач
+#endif
 
         #region Специальные константы
+#if false // repeat of nmProjInfoCls.14.cs
         public const string OpmFileExtension = ".opm";
         public const string PopmFileExtension = ".popm";
         public const string PxmlFileExtension = ".pxml";
         public const string OpmxFileExtension = ".opmx";
 
         public const string DefaultXmlName = "project";
+#endif
         #endregion
 
 
         #endregion
 
+#if false // repeat of nmProjInfoCls.14.cs
         public bool IsDemoVersion = false;							// Это проект созданный демо-версией
 		public string Name;											// Название проекта
 		public string Description;									// Описание проекта
         public string ProgramVersion;                               // Версия программы, в которой был сохранен проект
         public string ProgramLicense;                               // Уровень лицензии, для которой доступен проект
+#endif
 
         #region ActiveProject
         #region сохранение состояния проекта-backup do  сохранения на диск (для функции undo)
+#if false // repeat of nmProjInfoCls.14.cs
         public static nmProjInfoCls ActiveProject { 
             get => _activeProject;
             set {
@@ -101,11 +116,13 @@ namespace nmProjInfo {
             } catch (Exception ex) { AddToLog("ActiveProjectStoreOld", ex, true); }
             IgnoreDirty = bkpIgnoreDirty;
         }
+#endif
         #endregion
         #endregion
 
         #region Работа с XML
 
+#if false // repeat of nmProjInfoCls.14.cs
         [NonSerialized] public bool bRefresh = false;
         /// <summary>
         /// The comparison ignores case, for example ".OPMX" matches. The extension must include the
@@ -136,7 +153,9 @@ namespace nmProjInfo {
         /// The current graph and grid are kept only in memory and are not part of any saved form of
         /// the project.
         /// </summary>
+#if false // repeat of nmProjInfoCls.14.cs
         [NonSerialized] private object _oCurrentGraph, _oCurrentGrid;
+#endif
         [NonSerialized] public bool bIsProtocolFullUpdateIsRequired = false;
 
         /// <summary>
@@ -167,15 +186,19 @@ namespace nmProjInfo {
         /// снепшот-проект, открытый через *.popm, т.е. он не имеет связи с исходным проектом
         /// </summary>
         public bool IsSnapshotProject = false;
+#endif
 
         #region Это информация для прокрутки браузера проекта. Не требующая сохранения.
+#if false // repeat of nmProjInfoCls.14.cs
         /// <summary>
         /// Written and read as proj_settings_tree_scroll_pos, and only when the GUI flag is set.
         /// </summary>
         public double _dKoef;
+#endif
         #endregion
 
         #region Настройки расчетной среды для проекта
+#if false // repeat of nmProjInfoCls.14.cs
         /// <summary>
         /// Использовать ли внешний модуль визуализации результатов после расчета.
         /// Позволяет при нажатии на кнопку расчета перехватить результаты расчета и загрузить в внешнюю программу.
@@ -187,8 +210,10 @@ namespace nmProjInfo {
         public string _sResultViewerParamString = null;
         public bool _bUseCalcPostProcessing = false;
         public bool _bUseAlreadyCountedPoints = false;
+#endif
         #endregion
 
+#if false // repeat of nmProjInfoCls.14.cs
         // Указатель на последний контрол
         [NonSerialized] public object oCurrentOtherCtl;
 
@@ -206,6 +231,7 @@ namespace nmProjInfo {
 
         // Настройки планшета графиков параметрического исследования
         public bool ParamStudioCurrentTracksVisible = false;
+#endif
         public bool StatusSelectivePreCalc = false;
             
 
@@ -213,6 +239,7 @@ namespace nmProjInfo {
         /*****              НАСТРОЙКИ И РЕСУРСЫ    ********/
 
 
+#if false // repeat of nmProjInfoCls.13.cs, nmProjInfoCls.14.cs
         /// <summary>
         /// Выбранный расчетный узел (хост)
         /// На нем будет запущено расчетное ядро
@@ -651,6 +678,7 @@ namespace nmProjInfo {
             // FromXml returns null without loading anything.
             return FromXml(xdoc.Element(DefaultXmlName), flags);
         }
+#endif
         #endregion
 
         /// <summary>
@@ -672,6 +700,7 @@ namespace nmProjInfo {
 
         #region Методы для создания и управления opmx-файлов
 
+#if false // repeat of nmProjInfoCls.14.cs
         /// <summary>
         /// Сохранить проект под сжатым наименованием в указанном папке
         /// Опционально выгрузить графики проекта И таблицы результатов
@@ -761,6 +790,7 @@ namespace nmProjInfo {
                 }
             );
         }
+#endif
 
         #endregion
     }

@@ -14,7 +14,7 @@ using nmMUI;
 
 namespace nmProjInfo
 {
-    public class nmProjInfoHelper
+    public partial class nmProjInfoHelper
     {
         public nmProjInfoHelper() { }
 

@@ -20,8 +20,9 @@ namespace nmProjInfo
     /// Static helpers over nmProjInfoCls for link checks, parameter formatting, template loading,
     /// settings-change confirmation and table ranges.
     /// </summary>
-    public class nmProjInfoHelper
+    public partial class nmProjInfoHelper
     {
+#if false // repeat of nmProjInfoHelper.2.cs
         public static bool _ignore_reinitProjSettings = false;
 
         /// <summary>
@@ -697,6 +698,7 @@ namespace nmProjInfo
 
             return paramNames;
         }
+#endif
 
         public static object[] TmpParamValuesToValueArray(nmProjInfoCls nmpiProj, bool bIn, bool bOut)
         {
@@ -734,6 +736,7 @@ namespace nmProjInfo
             return objValues.ToArray();
         }
 
+#if false // repeat of nmProjInfoHelper.2.cs
         public static double[] ParamValuesToDoubleArr(nmFileParamInfoCln clnParamInfo, object[] arrParamValues)
         {
             bool bRes           = false;
@@ -1194,5 +1197,6 @@ namespace nmProjInfo
                 }
             }
         }
+#endif
     }
 }

@@ -16,6 +16,7 @@ namespace nmShared
         Double = 3,
         Boolean = 4,
         Object = 5,
-        ArrayVal = Object, VarString = String // The same values under the names that nmProjSettings uses.
+        ArrayVal = Object, VarString = String, // The same values under the names that nmProjSettings uses.
+        Int64 = Integer // The same value under the name that nmProjInfoHelper.cs (029) uses.
     }
 }

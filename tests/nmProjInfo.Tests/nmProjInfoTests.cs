@@ -64,4 +64,34 @@ public class nmProjInfoTests
         Assert.Equal(4, t.InParams.Item(1).LimitTop);
         Assert.Equal(nmOutTaskParamType.Minimized, t.OutParams.Item(0).Type);
     }
+    /// <summary>The beam project with a second model whose input takes the beam's Mass or Volume by transfer.</summary>
+    static nmProjInfoCls MakeLinkedProject(string dir, bool fromVolume)
+    {
+        nmProjInfoCls p = MakeProject(dir, "beam.exe", "in.txt", "out.txt");
+        nmDataFileInfo beamOut = p.Models[0].OutFiles[0];
+        nmFileParamInfo volume = beamOut.Params.AddNew();
+        volume.ID = p.IdNew(); volume.Name = "Volume"; volume.Type = nmFileParamType.Out;
+        nmModelInfo plate = p.Models.AddNew();
+        plate.ID = p.IdNew(); plate.Name = "Plate"; plate.LocalPath = "plate.exe";
+        nmDataFileInfo fin = plate.InFiles.AddNew();
+        fin.ID = p.IdNew(); fin.Name = "load"; fin.LocalPath = "load.txt"; fin.FileTempate = "M = 0";
+        nmFileParamInfo load = fin.Params.AddNew();
+        load.ID = p.IdNew(); load.Name = "M"; load.Type = nmFileParamType.Transfer;
+        load.RefID = fromVolume ? volume.ID : beamOut.Params[0].ID;
+        return p;
+    }
+
+    [Fact]
+    public void ProjectChangeSeesATransferRelinkedToAnotherSource()
+    {
+        string dir = Run.TempDir();
+        nmProjInfoCls before = MakeLinkedProject(dir, false), after = MakeLinkedProject(dir, true);
+        Assert.Equal(nmProjInfoCls.ProjectComparisonResult.Differences.None, MakeLinkedProject(dir, false).HasProjectChanged(before).Difference);
+
+        nmProjInfoCls.ProjectComparisonResult res = after.HasProjectChanged(before);
+        Assert.Equal(nmProjInfoCls.ProjectComparisonResult.Differences.Partial, res.Difference);
+        uint loadID = after.Models[1].InFiles[0].Params[0].ID;
+        Assert.Equal(new[] { loadID }, res.ModelParams.Changed.Keys);
+        Assert.Equal(after.Models[0].OutFiles[0].Params[1].ID, res.ModelParams.Changed[loadID].New.RefID);
+    }
 }
