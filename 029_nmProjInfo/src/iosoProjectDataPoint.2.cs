@@ -7,8 +7,9 @@ namespace nmProjInfo
     /// <summary>
     /// Commonly used point in iosoProject. for example it is the default init point.
     /// </summary>
-    public class iosoProjectDataPoint
+    public partial class iosoProjectDataPoint
     {
+#if false // repeat of iosoProjectDataPoint.cs
         /// <summary>
         /// Type of source that created this point.
         /// </summary>
@@ -124,6 +125,7 @@ namespace nmProjInfo
                     return String.Format(nmMUISupport.iosoProjectDataPointDefinition_Unknown, CallIndex);
             }
         }
+#endif
 
         /// <summary>
         /// Generate default point for current project instance.

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace nmProjInfo
 {
-    public class iosoProjectDataPoint
+    public partial class iosoProjectDataPoint
     {
         public enum SrcTypes
         {

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace nmProjInfo
 {
-    public class iosoTextDataFileParser
+    public partial class iosoTextDataFileParser
     {
         /// <summary>
         /// Candidate column delimiters; autodetection returns an index into this string.
@@ -22,6 +22,7 @@ namespace nmProjInfo
                 EmptyData,
                 TooFewCaptions,
                 TooManyCaptions,
+                BadCellCount, // The line's cell count differs (the code that iosoTextDataFileParser.cs gives).
                 CellFormat = BadCellFormat, NoColData = EmptyData, CaptionsCountLess = TooFewCaptions, DataCountLess = TooManyCaptions // The names that SelteRex uses.
             }
 

@@ -2,12 +2,13 @@ using System;
 using System.Collections.Generic;
 using nmShared;
 using CalraTo;
-using CalraTo.Utils;
+using static CalraTo.Utils;
 
 namespace nmProjInfo
 {
-    public class iosoTextDataFileParser
+    public partial class iosoTextDataFileParser
     { 
+#if false // repeat of iosoTextDataFileParser.2.cs
         public const string DefaultColDelimiters = " \t;\"'|";  
         public const string DefaultDecimalDelimiters = ".,";
 
@@ -79,6 +80,7 @@ namespace nmProjInfo
           // совпадений не найдено
           return lines.Count;
         }
+#endif
         
         public static ParseDataResult ParseLine(string line, char[] colDelimiters, char decimalDelimiter, ref int cols, ref double[] row, int minimumCols= -1, bool multidelimiters = false)
         {

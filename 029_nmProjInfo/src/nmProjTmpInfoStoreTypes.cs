@@ -157,7 +157,7 @@ namespace nmProjInfo
     /// Коллекция - значения параметра для передачи в модели (паре Модель - выходной файл)
     /// </summary>
     [Serializable]
-    public class nmParamValueCln : System.Collections.CollectionBase
+    public partial class nmParamValueCln : System.Collections.CollectionBase
     {
         #region Функции
 

@@ -8,6 +8,7 @@ using nmShared;
 namespace nmProjInfo
 {
   
+#if false // repeat of nmProjTmpInfo.cs, nmProjTmpInfoStoreTypes.cs
     [Serializable]
     public class nmProjInfoElemIndex
     {        
@@ -101,13 +102,17 @@ namespace nmProjInfo
             return Val.ToString();
         }
     }
+#endif
     /// <summary>
     /// Коллекция введенных или рассчитанных параметров
     /// </summary>
+#if false // repeat of nmProjTmpInfoStoreTypes.cs
     [Serializable]
-    public class nmParamValueCln : System.Collections.CollectionBase
+#endif
+    public partial class nmParamValueCln : System.Collections.CollectionBase
     {
         #region Core
+#if false // repeat of nmProjTmpInfoStoreTypes.cs
         /// <summary>
         /// проверка на существование
         /// </summary>
@@ -126,6 +131,7 @@ namespace nmProjInfo
         {                                    
             return nmListHelper.Add(List, nmpvItem);
         }
+#endif
         /// <summary>
         /// Unlike the double constructor, NaN is stored here with type Double.
         /// </summary>
@@ -137,6 +143,7 @@ namespace nmProjInfo
             nmpv.Val.vt         = nmVarType.Double;
             return Add(nmpv);            
         }
+#if false // repeat of nmProjTmpInfoStoreTypes.cs
         /// <summary>
         /// добавляет в коллекцию
         /// </summary>
@@ -208,8 +215,10 @@ namespace nmProjInfo
                 Set(nmpv);
             }
         }
+#endif
         #endregion
         #region Get&&Set
+#if false // repeat of nmProjTmpInfoStoreTypes.cs
 
         /// <summary>
         /// Получить элемент по порядковому индексу
@@ -273,11 +282,15 @@ namespace nmProjInfo
             }
             return i;
         }
+#endif
         #endregion
     }
+#if false // repeat of nmProtocolInfo.cs
     [Serializable, System.Diagnostics.DebuggerDisplay("{ToStringCSV().Replace(\"\t\", \" \")}")]
-    public class nmProtocolPoint : InmSerializeHelperSite, ISerializable
+#endif
+    public partial class nmProtocolPoint : InmSerializeHelperSite, ISerializable
     {                
+#if false // repeat of nmProtocolInfo.cs
         public DateTime CalcDateTime;
         public object[] InParams;
         public object[] OutParams;
@@ -415,6 +428,7 @@ namespace nmProjInfo
                 globalParamIndex, allParamsLength), false);
             return null;            
         }
+#endif
         public static object GetValByIndex(Int32 iIndex, nmTmpProjInfo pjVals)
         {
             if (iIndex < 0)
@@ -442,6 +456,7 @@ namespace nmProjInfo
             }
             return null;
         }
+#if false // repeat of nmProtocolInfo.cs
         /// <summary>
         /// Копирует всю мяса, без непересекающихся по типам полей CallIndex & IterationIndex
         /// 
@@ -560,6 +575,7 @@ namespace nmProjInfo
         {
             return nmModelSafeFileInfo.GetUniqNameByInputArr(InParams);            
         }
+#endif
         // Конвертирует в словарь ID, значение
         public Dictionary<uint, object> ToCachedValues(nmProjInfoCls projInfo, nmTaskInfo task = null)
         {
@@ -567,6 +583,7 @@ namespace nmProjInfo
         }
     }
 
+#if false // repeat of nmProtocolInfo.cs
     [Serializable]
     [System.Diagnostics.DebuggerDisplay("Count = {Count}")]
     public class nmProtocolPointCln : System.Collections.CollectionBase
@@ -726,4 +743,5 @@ namespace nmProjInfo
             return Protocol.ToStringCSV(IterationIndex, CallIndex);
         }
     }
+#endif
 }

@@ -12,7 +12,7 @@ namespace nmProjInfo
     ///<summary>Представляет точку в протоколе.</summary>
     [Serializable]
     [DebuggerDisplay("{ToStringCSV().Replace(\"\t\", \" \")}")]
-    public class nmProtocolPoint : InmSerializeHelperSite, System.Runtime.Serialization.ISerializable
+    public partial class nmProtocolPoint : InmSerializeHelperSite, System.Runtime.Serialization.ISerializable
     {
         ///<summary>Время расчёта точки.</summary>
         public DateTime CalcDateTime = default(DateTime);

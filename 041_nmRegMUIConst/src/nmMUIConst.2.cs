@@ -4,8 +4,9 @@ namespace nmRegMUIConst
     /// Constants for registry paths, module and file names, update folders and server defaults;
     /// members of the base classes are reachable through this class as well.
     /// </summary>
-    public class nmMUIConst : nmRegMUISupport
+    public partial class nmMUIConst : nmRegMUISupport
     {
+#if false // repeat of nmMUIConst.cs
         public static string csStartExeName = "ioso.exe"; 
         public static string csRegKeyRootName = @"Software\QuariLix";
         /// <summary>
@@ -32,10 +33,12 @@ namespace nmRegMUIConst
         /// </summary>
         public static string cs_MUIDirName = @"\MUI";
         public static string cs_sCurrentLanguage = "CurrentLanguage";
+#endif
         public static string cs_sCurrentIosoModeUndefined = "";        
         public static string cs_sCurrentIosoModeNM = "NM";
         public static string cs_sCurrentIosoModePM = "PM";
         
+#if false // repeat of nmMUIConst.cs
         /// <summary>
         /// Built from the prefix at type initialization, giving "nmMUISupport".
         /// </summary>
@@ -57,6 +60,7 @@ namespace nmRegMUIConst
         public static string csDefaultUserFtpDirName     = "/www/htdocs/ioso_updates"; 
         public static string csDefaultUserFtpLogin       = ""; 
         public static string csDefaultUserFtpPassword    = "";        
+#endif
 
     }
 }

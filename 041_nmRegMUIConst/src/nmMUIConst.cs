@@ -6,7 +6,7 @@ namespace nmRegMUIConst
     /// Derives from the support classes, so their static texts are also reachable through
     /// nmMUIConst.
     /// </summary>
-    public class nmMUIConst : nmRegMUISupport
+    public partial class nmMUIConst : nmRegMUISupport
     {
         public static String csStartExeName = "ioso.exe";
         public static String csRegKeyRootName = "Software\\Contoso Labs";
