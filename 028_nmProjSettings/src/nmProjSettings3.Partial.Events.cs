@@ -65,7 +65,11 @@ namespace nmProjSettings
             }
             else
             {
-              if (nmTvMainHelper.IsSafeFiles(node))
+              if (nmTvMainHelper.IsArrayOut(node))
+              {
+                FileOutArrayProperties(node);
+              }
+              else if (nmTvMainHelper.IsSafeFiles(node))
               {
                 using (dlgModelSafeFileList dlg = new dlgModelSafeFileList(m_ProjInfo, false))
                 {

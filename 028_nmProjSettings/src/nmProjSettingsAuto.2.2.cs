@@ -258,6 +258,8 @@ namespace nmProjSettings
             PythonEditor.hAfterAddPythonParam +=
                 new nmProjSettings.plugins.PYTHON.AfterAddPythonParamEventHandler(this.PythonEditor_hAfterAddPythonParam);
             PythonEditor.hOnParamSelect += new OnParamSelectEventHandler(this.PythonEditor_hOnParamSelect);
+            PythonEditor.ParamValueChanged += new nmProjSettings.plugins.PYTHON.nmPythonEditor.ParamValueChangedHandler(this.PythonEditor_ParamValueChanged);
+            PythonEditor.AfterCalculation += new EventHandler(this.PythonEditor_AfterCalculation);
 
             #endregion
 

@@ -6,32 +6,44 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Runtime.Remoting.Messaging;
 
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmProjSettings.plugins.FVXML;
 using nmProjSettings.plugins.SOLFORGE;
+#endif
 using nmProjSettings.plugins.ANSYS;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmProjSettings.plugins.EXCEL;
 using nmProjSettings.plugins.FLOW3D;
+#endif
 using nmProjSettings.plugins.PYTHON;
 using nmProjSettings.plugins.NX;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmProjSettings.plugins.KOMPAS;
 using nmProjSettings.plugins.CONNECTIONAPI;
+#endif
 
 using iosoLog;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using lornetroIterators;
 using SWNative;
+#endif
 using nmShared;
 using nmSharedConst;
 using nmOptimizerLib;
 using nmProjInfo;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmProjInfo.headers;
 using nmProjSettings.settings;
+#endif
 using nmThreadCore;
 using nmGrid;
 using nmNetworkTools;
 
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using DebugException = nmShared.DebugException;
 using DebugAssert = nmShared.DebugAssert;
 using dmmswsApp = NativeAccess.nmSldApp;
+#endif
 
 namespace nmProjSettings
 {
@@ -39,6 +51,7 @@ namespace nmProjSettings
     {
         #region WORKING WITH LOG MODEL HELPERS
 
+#if false // repeat of nmProjSettingsAuto.2.2.cs
         private void PythonEditor_hOnParamSelect(nmFileParamInfo fpi)
         {
             // This is a no-op when the parameter has no node in the tree. EnsureVisible expands
@@ -47,6 +60,7 @@ namespace nmProjSettings
             trvMain.SelectedNode = tn;
             tn.EnsureVisible();         
         }
+#endif
         
         private void PythonEditor_ParamValueChanged(object sender, nmFileParamInfo fi, object newVal)
         {
@@ -64,7 +78,7 @@ namespace nmProjSettings
             foreach (var param in nmparams)
             {
                 object value = param.defaultValue;
-                if (param.Format.FormatType == nmFileParamFormatType.STRING)
+                if (param.Format.FormatType == nmFileParamFormatType.String)
                     values.Add(param.ID, value != null ? value : null);
                 else
                     values.Add(param.ID, value != null && value is double && !double.IsNaN((double)value) /* not assigned */ ? value : null);
@@ -74,6 +88,7 @@ namespace nmProjSettings
         }
 
 
+#if false // repeat of nmProjSettingsAuto.2.2.cs
         /// <summary>
         /// Each key must name an image in imgListMain. A key that is not found leaves the item with
         /// no image.
@@ -121,10 +136,12 @@ namespace nmProjSettings
             mniTvNodeEdit.ImageKey = "Edit";
             mniCompressStringID.ImageKey = "ResetIndexes";
         }
+#endif
         
         #endregion WORKING WITH LOG MODEL HELPERS
         #region FITWARE
 
+#if false // repeat of nmProjSettingsAuto.2.2.cs
         private void nmSSHCommandsEditor_ProjInfoChanged(object sender, EventArgs e)
         {
             // Only model senders are handled. This method returns without change when the model
@@ -161,10 +178,12 @@ namespace nmProjSettings
             sshScriptPippeline sp = sshScriptPippeline.CreateFromXmlString(cp.value);
             tnModelExec.Text = sp.Name;            
         }
+#endif
         #endregion
 
         #region PYTHON
 
+#if false // repeat of nmProjSettingsAuto.2.2.cs (PythonEditor_hAfterAddPythonParam there without IsString)
         private void PythonEditor_hAfterAddPythonParam(nmDataFileInfo dfi, bool IsInput, bool IsString)
         {
             // New Python parameters start as unlinked. Numeric display uses length 6 and precision
@@ -180,7 +199,9 @@ namespace nmProjSettings
             TreeNode ParentNode = nmTvMainHelper.Find(m_ProjInfo, trvMain, dfi);
             SimpleParamAdd(ParentNode, pi, true);
         }
+#endif
 
+#if false // repeat of nmProjSettingsAuto.2.2.cs
         private void PythonEditor_hAfterAddDataFile(nmModelInfo _mi, bool bIsInFile, nmDataFileInfo nmdfi)
         {
             string filedatafilename = nmdfi.Name;
@@ -258,7 +279,9 @@ namespace nmProjSettings
             FireProjInfoChanged();
             FireProjViewChanged();
         }
+#endif
 
+#if false // repeat of nmProjSettingsAuto.2.2.cs (PythonEditor_hCheckBeforeChangeProjSettings there without bCritical)
         /// <summary>
         /// The change is always allowed, whatever bCritical says. The only side effect is marking
         /// models and parameters dirty.
@@ -268,9 +291,11 @@ namespace nmProjSettings
             SetDirty(nmProjInfoCls.DirtyFlags.MODELS_AND_PARAMETERS);
             return true;
         }
+#endif
         #endregion
 
         #region NX
+#if false // left out: this version's handler of nmProjInfoCls.Notify is subscribed only in this file's constructor (a repeat of nmProjSettingsAuto.2.2.cs's, fenced below), and the requests it answers (safe file, PLM table) are raised by no built code
         /// <summary>
         /// Обработка сообщений при событии изменения данных плагина
         /// </summary>
@@ -330,10 +355,12 @@ namespace nmProjSettings
 
             return null;
         }
+#endif
 
         #endregion
         #region TEMPLATE SAVING
         
+#if false // repeat of nmProjSettingsAuto.2.2.cs
         lornetroTemplateStorage _templateStorage = new lornetroTemplateStorage();
         object _oRefreshTemplateFileTextView = new object();
 
@@ -343,8 +370,10 @@ namespace nmProjSettings
 
             _templateStorage.Update(strEditingTemplateText);
         }
+#endif
         #endregion //TEMPLATE SAVING
 
+#if false // repeat of nmProjSettingsAuto.2.2.cs
         /// <summary>
         /// Each control instance owns its own request, storage, preview dialog and lock objects.
         /// </summary>
@@ -356,8 +385,10 @@ namespace nmProjSettings
         bool _visibleTemplates = true;
         bool _visibleModelTypes = true;
         int _spltTemplatesBase_SplitPosition_cached = 100;
+#endif
         #region CTOR
 
+#if false // repeat of nmProjSettingsAuto.2.2.cs
         public nmProjSettingsAuto()
         {
             InitializeComponent();
@@ -550,27 +581,34 @@ namespace nmProjSettings
             #endregion
             
         }
+#endif
         
         #endregion //CTOR
 
         #region PANEL SPLITTER
+#if false // repeat of nmProjSettingsAuto.2.2.cs
         int _splitPos = -1;
 
         int _splitPos2 = -1;
+#endif
 
         #endregion
 
         #region ITEM HEIGHT (MSFLEXGRIDLIB.DLL!!!!! BUGS)
 
+#if false // repeat of nmProjSettingsAuto.2.2.cs
         int _elemHeight1 = 100;
 
         int _elemHeight2 = 100;
+#endif
 
         #endregion
 
+#if false // repeat of nmProjSettingsAuto.2.2.cs
         object _oSetCurrentProjectDataEditor = new object();
         DialogResult _drPreviousChoice = DialogResult.Cancel;
 
         nmPreviewDlg _dlgPreview = new nmPreviewDlg();
+#endif
     }
 }

@@ -2,15 +2,21 @@ using nmMUI;
 using nmOptimizerLib;
 using nmProjInfo;
 using nmProjSettings.plugins.PYTHON;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmProjSettings.PropertyGrid;
 using nmProjSettings.Transfer;
 using nmProjSettings.XMLTreeEditorImpl;
+#endif
 using nmShared;
 using nmTaskSetting;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmTaskSpace;
+#endif
 using nmTextView;
 using nmTextView.DescrFileHandler;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmUITools;
+#endif
 using nmWinControls;
 using Renci.SshNet.Messages;
 using System;
@@ -282,6 +288,7 @@ namespace nmProjSettings
             nmTvMainHelper.Update(trvMain, m_ProjInfo, true, true, true);
         }
 
+#if false // repeat of nmProjSettingsAuto.6.2.cs, nmProjSettingsAuto.7.2.cs
         /// <summary>
         /// Refreshes charts and model links after a settings change. Both charts receive m_ProjInfo
         /// by ref, so either may replace it; modelLinksUpdate and ProjInfoChangedInternal run after
@@ -735,5 +742,6 @@ namespace nmProjSettings
 
             return true;
         }
+#endif
     }
 }

@@ -17,7 +17,7 @@ namespace nmProjSettings
     /// for the root and for synthetic nodes such as exe items and the safe-files folder). Node kind
     /// is recognised mostly by ImageIndex, so icon choice and type checks must stay in step.
     /// </summary>
-    public class nmTvMainHelper
+    public partial class nmTvMainHelper
     {
         /// <summary>
         /// Список id параметров в FilePath, отмеченных как трансфер

@@ -18,8 +18,9 @@ namespace nmProjSettings
     /// <summary>
     /// Вспомогательный класс для работы с деревом
     /// </summary>
-    public class nmTvMainHelper
+    public partial class nmTvMainHelper
     {
+#if false // repeat of nmTvMainHelper.2.cs (AddChildUnique, AddChild, AddFileElems/AddParamChildNode there as AddFileParams, IsGeometryFile with its extensions, in the built version's form)
         /// <summary>
         /// Корень - это первый элемент дерева.
         /// </summary>
@@ -1002,12 +1003,14 @@ namespace nmProjSettings
         {
             return nd != null && nmTvModelIcon.ciImgIndexRootSafeFiles == nd.ImageIndex;
         }
+#endif
 
         public static bool IsArrayOut(TreeNode nd)
         {
             return nd != null && nmTvModelIcon.ciImgIndexArrayOut == nd.ImageIndex;
         }
 
+#if false // repeat of nmTvMainHelper.2.cs
         /// <summary>
         /// Переданным ноду определяет и возвращает модель
         /// </summary>
@@ -1096,6 +1099,7 @@ namespace nmProjSettings
             // output files.
             return nmmi.OutFiles.GetItem((uint)nd.Tag);
         }
+#endif
 
         /// <summary>
         /// Переданным ноду определяет и возвращает массив
@@ -1119,6 +1123,7 @@ namespace nmProjSettings
             return nmdfi.Arrays[(uint)nd.Tag];
         }
 
+#if false // repeat of nmTvMainHelper.2.cs
         public static nmFileParamInfo ToParamInfo(nmProjInfoCls nmpiProjInfo, TreeNode nd)
         {
             if (nd == null || nmpiProjInfo == null)
@@ -1447,5 +1452,6 @@ namespace nmProjSettings
         /// so Update must run before them.
         /// </summary>
         private static List<uint> _transferSourceCashe = null;
+#endif
     }
 }

@@ -299,7 +299,8 @@ namespace nmProjInfo
             {
                 None,
                 Partial,
-                Full
+                Full,
+                Empty = None // The same value under the name that nmProjSettingsAuto.6.cs (028) uses.
             }
 
             public Differences Difference; 

@@ -20,6 +20,11 @@ namespace nmProjSettings.plugins.PYTHON
         public event AfterAddDataFileEventHandler hAfterAddDataFile;
         public event AfterAddPythonParamEventHandler hAfterAddPythonParam;
         public event OnParamSelectEventHandler hOnParamSelect;
+        public delegate void ParamValueChangedHandler(object sender, nmFileParamInfo fi, object newVal);
+        // What nmProjSettingsAuto.2.cs subscribes to: an input's value set in the editor, and the end of
+        // a calculation of the script in the editor. This editor has neither, so neither is raised yet.
+        public event ParamValueChangedHandler ParamValueChanged;
+        public event EventHandler AfterCalculation;
 
         private readonly ScintillaNET.Scintilla _source = new ScintillaNET.Scintilla();
         private bool _external;
