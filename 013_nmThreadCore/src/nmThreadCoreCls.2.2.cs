@@ -773,6 +773,9 @@ namespace nmThreadCore
 					m_bTermAfterCalcEnd = false;
                     _modelSafedFiles.Clear();
                     
+                    // A fresh record for this point. FillProtocol moves it into the protocol
+                    // and puts a new one in its place.
+                    _info = new nmProjInfo.nmProtocolPoint.AditionalInfo();
                     StartCalcPointLimitTimer();
 
 					// A failed run stops the loop only when the point is not abnormal. An abnormal
@@ -800,6 +803,17 @@ namespace nmThreadCore
 					{
 						if (nmProjInfo.iosoModelCalculationState.Started == model.CalculationState)
 						{
+							lock (_info)
+							{
+								if (_info.Models.ContainsKey(model.ID))
+								{
+									_info.Models[model.ID].Finish = nmSharedConst.DateTimeExtension.NowUTC(default(DateTime));
+								}
+								else
+								{
+									AddToLog(String.Format("WARNING! StartCalcInternal. Ядро: '{0}'. Mодель: '{1}', id: {2} не найдена в списке _info.Models.", CoreName, model.Name, model.ID));
+								}
+							}
 							model.CalculationState = nmProjInfo.iosoModelCalculationState.None;
 							RaiseOnCalcModel((int)model.ID);
 						}
@@ -953,6 +967,10 @@ namespace nmThreadCore
 			// The crash incident is attached before isAbnormal is reset, because the reset
 			// discards the incident object.
 			f.cpp.Protocol.Crash = _abnormal;
+			lock (_info) { f.cpp.Protocol.Info = _info; }
+			// Replaced after the copy so the next point does not write into the record now
+			// held by the protocol.
+			_info = new nmProjInfo.nmProtocolPoint.AditionalInfo();
 			isAbnormal = false;
 			RaiseOnParamProtocolUpdate(f.cpp);
 

@@ -21,6 +21,7 @@ namespace nmThreadCore
     public partial class nmThreadCoreCls
     {
 
+#if false // repeat of nmThreadCoreCls.2.2.cs, nmThreadCoreCls.2.2.cs (there without the argument), nmThreadCoreCls.9.cs
         //----------------------------------------------------------------------------------------
         protected virtual void RaiseOnNetworkErrorBreak(Int32 iModelID,
                                                         Int32 iErrCode,
@@ -1151,6 +1152,7 @@ namespace nmThreadCore
         {
             return true;
         }
+#endif
 
     }
 

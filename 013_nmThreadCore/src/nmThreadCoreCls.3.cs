@@ -20,6 +20,7 @@ namespace nmThreadCore
 {
     public partial class nmThreadCoreCls
     {
+#if false // repeat of nmThreadCoreCls.2.2.cs, nmThreadCoreCls.3.2.cs
         protected void TerminateAllModels(
             bool paramPointClear,
             bool bSendAbnormalEvent = true,
@@ -610,8 +611,10 @@ namespace nmThreadCore
             // IsTerminatedState still treats this case as running.
             m_bTermAfterCalcEnd = isCalcIterEnd = true;
         }
+#endif
 
         #region public MakeAbnormalPoint(int crashInfoIndex) - Реинициализация IP точки абнормал
+#if false // repeat of nmThreadCoreCls.3.2.cs
         ///<summary>
         /// Реинициализация IP точки абнормала
         ///</summary>
@@ -653,8 +656,10 @@ namespace nmThreadCore
                 MakeAbnormalPoint();
             }
         }
+#endif
         #endregion
 
+#if false // repeat of nmThreadCoreCls.3.2.cs, nmThreadCoreCls.3.2.cs (there without arguments)
         protected void MakeAbnormalPoint(string ip, int modelElapsedSeconds, Dictionary<string, string> logs)
         {
             if (_abnormal == null)
@@ -831,12 +836,14 @@ namespace nmThreadCore
 
             return GenerateTmpToSendInFile(nmmiItem, nmdfiItem, srcFilePath);
         }
+#endif
 
         public bool GenerateTmpToSendInFile(nmModelInfo m, nmDataFileInfo f, string filePath)
         {
             return m_ProjInfo.GenerateTmpToSendInFile(m, f, WindowOwner, m_Log, ParamValueTruncated, filePath);
         }
 
+#if false // repeat of nmThreadCoreCls.3.2.cs
         private bool IsTerminatedState
         {
             get
@@ -988,5 +995,6 @@ namespace nmThreadCore
         {
             return GetPointFilesTmpDir(GetCurrentPointTmpRootDir());
         }
+#endif
     }
 }

@@ -147,6 +147,16 @@ namespace nmThreadCore
                             || (iosoModelCalculationState.Cached == nmmi.CalculationState))
                         {
                             AddToLog("Model " + nmmi.ID + " Finished 3, " + this.CoreName, false);
+
+                            lock (_info)
+                            {
+                                _info.Models.TryGetValue(nmmi.ID, out var im);
+                                if (null != im)
+                                {
+                                    im.Finish = DateTimeExtension.NowUTC(default(DateTime));
+                                }
+                            }
+
                             nmmi.CalculationState = iosoModelCalculationState.Finished;
                         }
                     }

@@ -16,6 +16,7 @@ namespace nmThreadCore
 {
     public partial class nmThreadCoreCls
     {
+#if false // repeat of nmThreadCoreCls.3.2.cs, nmThreadCoreCls.4.2.cs, nmThreadCoreCls.4.2.cs (there for lornetroModelProcessesList)
         private string GetPointFilesTmpDir(string pointTmpRootDir)
         {
             if (string.IsNullOrEmpty(pointTmpRootDir))
@@ -613,6 +614,7 @@ namespace nmThreadCore
             }
             ModelsConnectionLockCounters[(int)m.ID][m.connectionSettingsUID]--;
         }
+#endif
 
         public void ModelConnectionsUnlockOnError(string connectionSettingsUID)
         {
@@ -680,20 +682,21 @@ namespace nmThreadCore
                     }
                 }
 
-                // Only models marked Started on the failed connection go back to NotRun; their UID
+                // Only models marked Started on the failed connection go back to None (not run); their UID
                 // stays set, so ModelConnectionLock retries that connection for them.
-                if (iosoModelCalculationState.ModelStarted == m.CalculationState)
+                if (iosoModelCalculationState.Started == m.CalculationState)
                 {
                     if (m.connectionSettingsUID == connectionSettingsUID)
                     {
                         AddToLog($"ModelConnectionsUnlockOnError. Сбросить статус 'Started' модели '{m.Name}' (id: {m.ID}).", false);
-                        m.CalculationState = iosoModelCalculationState.ModelNotRun;
+                        m.CalculationState = iosoModelCalculationState.None;
                     }
                 }
             }
             nmProjInfoCls.AddToLog("[ModelConnectionsUnlockOnError] Exit. " + logMsg);
         }
 
+#if false // repeat of nmThreadCoreCls.4.2.cs
         // взятие ресурсной строки из пула
         bool ModelConnectionLock(nmModelInfo m, out iosoModelProcesses.ConnectionInfo ci)
         {
@@ -880,6 +883,7 @@ namespace nmThreadCore
                 AddToLog("ModelConnectionUnlock", e, true);
             }
         }
+#endif
 
     }
 }

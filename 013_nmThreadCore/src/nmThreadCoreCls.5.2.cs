@@ -138,6 +138,33 @@ namespace nmThreadCore
 			// never update TmpProjInfo at the same time.
 			lock (OnOutFileContentAvailableLock)
 			{
+				lock (_info)
+				{
+					try
+					{
+						if (_info.Models.ContainsKey(m.ID))
+						{
+							_info.Models[m.ID].Start = nmSharedConst.DateTimeExtension.NowUTC();
+							_info.Models[m.ID].SrcCalcIndex = srcPoint.cpp.CallIndex;
+						}
+						else
+						{
+							_info.Models.Add(m.ID, new nmProtocolPoint.AditionalInfo.Model(m, nmSharedConst.DateTimeExtension.NowUTC(), srcPoint.cpp.CallIndex));
+						}
+
+						var srcAdditionalInfo = srcPoint.cpp.Protocol.Info;
+						// Finish is start plus the source point's duration, so the replayed run
+						// shows the same length as the original. With no source info the duration
+						// is zero. If the source info lacks this model, the lookup throws and is
+						// only logged.
+						_info.Models[m.ID].Finish = srcAdditionalInfo == null ? _info.Models[m.ID].Start : _info.Models[m.ID].Start +
+								(srcAdditionalInfo.Models[m.ID].Finish - srcAdditionalInfo.Models[m.ID].Start);
+					}
+					catch (Exception exc)
+					{
+						AddToLog("UsePrevCalcModelResultIfPossible", exc, true);
+					}
+				}
 				nmParamValueCln outParamVals = new nmParamValueCln();
 				List<nmFileParamInfo> outParams = m.GetOutParams();
 				double[] allParams = nmProjInfoHelper.ParamValuesToDoubleArr(nmProjInfoHelper.GetParams(m_ProjInfo, false, false, true), (object[])srcPoint.cpp.Protocol.OutParams);

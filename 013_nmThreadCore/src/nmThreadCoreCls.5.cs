@@ -10,14 +10,18 @@ using System.Windows.Forms;
 
 using nmSharedConst;
 using nmShared;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmGlobalVariables;
+#endif
 using nmProjInfo;
 using nmNetworkTools;
 
 using nmMUI;
 using static nmMUI.nmMUISupport;
 using CalraTo;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using System.Collections.Generic.Extensions;
+#endif
 using Microsoft.Win32;
 
 namespace nmThreadCore
@@ -27,6 +31,7 @@ namespace nmThreadCore
     /// </summary>
     public partial class nmThreadCoreCls
     {
+#if false // repeat of nmThreadCoreCls.4.2.cs, nmThreadCoreCls.5.2.cs, nmThreadCoreCls.5.2.cs (there with double[] inputs)
         /// <summary>
         /// Returns 0 when connected, or in simulation, where no agent is contacted. Returns 1 when
         /// running is disabled or the core is terminating, and -1 on any error, including
@@ -764,5 +769,6 @@ namespace nmThreadCore
                 return DoLoop_Exit(loopElem, loopCallIndex);
             }
         }
+#endif
     }
 }

@@ -240,6 +240,21 @@ namespace nmThreadCore
                 ++index;
               }
             }
+            // An entry may already exist for this model. It is overwritten
+            // because Add would throw on a duplicate key.
+            lock (_info)
+            {
+              var mdl = new nmProtocolPoint.AditionalInfo.Model(model, new DateTime().NowUTC());
+              if (_info.Models.ContainsKey(model.ID))
+              {
+                AddToLog($"WARNING! RunNextModelInternal._info.Models.Add. Похоже, уже добавили раньше (преждевременно) или не удалили: id = {model.ID}, модель: '{model.Name}'. Реинициализировать.");
+                _info.Models[model.ID] = mdl;
+              }
+              else
+              {
+                _info.Models.Add(model.ID, mdl);
+              }
+            }
             // A cached model is set to Run without calling RunModel, so completion comes from the
             // cached result path and not from a new run.
             if (iosoModelCalculationState.Cached == model.CalculationState)
@@ -663,6 +678,29 @@ namespace nmThreadCore
         default:
           string sStdErrHlpr1 = "";
           string sErrStr1 = "";
+          // A model timeout, or a connection, socket or network-settings error, frees the failed
+          // connection and the calculation goes on; the models started on it run again.
+          if (nmNetworkLibErrCodes.EC_MODEL_TIMEOUT == networkLibErrCodes ||
+              nmNetworkLibErrCodes.EC_MODEL_TIMEOUT_RECREATE == networkLibErrCodes ||
+              nmNetworkLibErrCodes.EC_CONNECT == networkLibErrCodes ||
+              nmNetworkLibErrCodes.EC_SOCKET == networkLibErrCodes ||
+              nmNetworkLibErrCodes.EC_NETWORKSETTINGS == networkLibErrCodes)
+          {
+            this.isCalcIterEnd = false;
+            nmModelInfo = this.m_ProjInfo.Models.GetItem((uint) iModelID);
+            if (nmModelInfo != null)
+            {
+              AddToLog(String.Format("OnNtwrlErr 2: не соединиться с сервером (код: {0}). Модель: '{1}'. iModelID = {2}.", networkLibErrCodes, nmModelInfo.Name, iModelID), false);
+              ModelConnectionsUnlockOnError(nmModelInfo.connectionSettingsUID);
+            }
+            else
+            {
+              AddToLogAssert(String.Format("OnNtwrlErr 2: не соединиться с сервером и не найти модель по идентификатору " +
+                  $"iModelID = {iModelID}. Возможно, это сообщение не связано с конкретной моделью."));
+              ModelConnectionsUnlockOnError(lornetroConnectionInfoHelper.MakeUID(sErrStr, m_ProjInfo.CPUMasterNodeDefPortVal));
+            }
+            return 0;
+          }
           this.isCalcIterEnd = true;
           if (nmNetworkLibErrCodes.EC_CANT_CONNECT_TO_SERVER == networkLibErrCodes || nmNetworkLibErrCodes.EC_SERVER_TIMEOUT == networkLibErrCodes || nmNetworkLibErrCodes.EC_USER_CONTROLLED_SERVER_TIMEOUT == networkLibErrCodes)
           {

@@ -19,6 +19,7 @@ namespace nmThreadCore
 {
     public partial class nmThreadCoreCls
     {
+#if false // repeat of nmThreadCoreCls.6.2.cs
         /// <summary>
         /// Запускает модели.
         /// </summary>
@@ -458,9 +459,11 @@ namespace nmThreadCore
             }
             return true;
         }
+#endif
 
 
         #region Код запускающий нативную модель расчета через код ipcCore
+#if false // repeat of nmThreadCoreCls.6.2.cs
         private string ModelAbnormalIP(nmModelInfo m)
         {
             // The IP inside the connection UID takes precedence over m.IP.
@@ -483,6 +486,7 @@ namespace nmThreadCore
             // 000 gives 4.
             return (int)Math.Round(new TimeSpan(-m.TimeTicksTracker).TotalSeconds); // находим разницу
         }
+#endif
         #endregion Код запускающий нативную модель расчета
 
         #region Код обработки модели типа "Цикл"
@@ -493,6 +497,7 @@ namespace nmThreadCore
         #region Вспомогательные функции для моделей типа "Цикл", используемые в ProcessLoopModel
 
 
+#if false // repeat of nmThreadCoreCls.5.2.cs, nmThreadCoreCls.6.2.cs
         /// <summary>
         /// Removes from TmpProjInfo the values produced inside the loop: every output param of the
         /// loop models, every input fed from within the loop, and every back-transfer target.
@@ -931,6 +936,7 @@ namespace nmThreadCore
             m_nClnt_AfterCalcModel(null, (int)loopElem.ID);
             return 0;
         }
+#endif
         #endregion Вспомогательные функции для моделей типа "Цикл", используемые в ProcessLoopModel
         #endregion Код обработки модели типа "Цикл"
     }

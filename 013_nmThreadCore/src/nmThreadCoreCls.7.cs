@@ -19,6 +19,7 @@ namespace nmThreadCore
 
     public partial class nmThreadCoreCls
     {
+#if false // repeat of nmThreadCore.2.cs
         public class CalcPointData
         {
             public AMDataIn input;
@@ -136,13 +137,17 @@ namespace nmThreadCore
         }
 
         public static ConcurrentDictionary<uint, ConcurrentDictionary<string, iosoMatchingResultCalcPoint>> ModelInputProtocolMap = new ConcurrentDictionary<uint, ConcurrentDictionary<string, iosoMatchingResultCalcPoint>>();
+#endif
         public static ConcurrentDictionary<string, (DateTime setTimeOut, bool stopWait)> DisconnectedServers = new ConcurrentDictionary<string, (DateTime setTimeOut, bool stopWait)>();
+#if false // repeat of nmThreadCore.2.cs
         public static iosoModelProcessesList ModelsProcessesCurrent = null;
         public static Dictionary<int, int> ModelsNextConnections = new Dictionary<int, int>();
         private static ConcurrentDictionary<uint, SelteRexModel> _internalCalcApprModels = new ConcurrentDictionary<uint, SelteRexModel>();
         private static object _lockObject_DeleteDirIfEmpty = new object();
+#endif
 
         #region Protected members of nmThreadCoreCls
+#if false // repeat of nmThreadCoreCls.6.2.cs
         private ConfirmAbnormalPointRetVals DialogConfirmAbnormalPointInternal(int iErrorCode, string sCaption, string sMessage, string sModelName, string sFileName, string sParamName, string sRefPoint, string sTaskInfo, Dictionary<string, string> logs)
         {
             lock (objLock_DialogRunning)
@@ -198,10 +203,12 @@ namespace nmThreadCore
         {
             return DialogConfirmAbnormalPoint(iErrorCode, sCaption, sMessage, sModelName, sFileName, sParamName, sRefPoint, sTaskInfo, true, null);
         }
+#endif
 
         #endregion
 
         #region Вывод данных
+#if false // repeat of nmThreadCoreCls.6.2.cs
         //метод сделан открытым для использования его объектом nmThreadStudyCls
         public DialogResult ShowMessageBox(string sMsg, string sCaption, MessageBoxButtons mbiButton, MessageBoxIcon mbiIcon)
         {
@@ -239,8 +246,10 @@ namespace nmThreadCore
         {
             return ShowMessageBoxErr(sMsg, nmMUISupport.cs_nmCoreCls_ShowMessageBoxErr_Caption);
         }
+#endif
         #endregion
 
+#if false // repeat of nmThreadCore.2.cs, nmThreadCoreCls.6.2.cs
         protected bool ModelAllInParamsPresent(uint uiModelID)
         {
             if (!nmProjInfoHelper.ModelAllInParamsPresent(m_ProjInfo, uiModelID))
@@ -772,5 +781,6 @@ namespace nmThreadCore
                     }
             }
         }
+#endif
     }
 }

@@ -5,6 +5,7 @@ namespace nmThreadCore
 {
     public partial class nmThreadCoreCls
     {
+#if false // repeat of nmThreadCore.2.cs
         private partial class FormulaNode
         {
             /// <summary>
@@ -164,8 +165,10 @@ namespace nmThreadCore
             rtPartRemove,
             rtRevize /* пересчёт */
         };
+#endif
     }
 
+#if false // repeat of nmThreadCore.2.cs
     public enum TerminateAllModelsReasons
     {
         StopComputation,
@@ -245,4 +248,5 @@ namespace nmThreadCore
     public delegate void nmThreadCoreEventHandler_BreakCalculation(object sender);
     public delegate bool nmCoreEventHandler_OnServerTimeout(object sender, nmServerTimeoutWaiting stwController);
     public delegate void nmServerTimeoutWaitingEventHandler_OnServerTimeout(object sender);
+#endif
 }

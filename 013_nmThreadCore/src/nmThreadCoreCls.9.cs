@@ -740,6 +740,18 @@ namespace nmThreadCore
                         return;
                     }
                     AddToLog("Model " + iModelID.ToString() + " Finished, " + CoreName, false);
+                    lock (_info)
+                    {
+                        if (_info.Models.ContainsKey(model.ID))
+                        {
+                            // Finish times are kept in UTC.
+                            _info.Models[model.ID].Finish = nmSharedConst.DateTimeExtension.NowUTC(default(DateTime));
+                        }
+                        else
+                        {
+                            AddToLog(String.Format("WARNING! m_nClnt_AfterCalcModel. Ядро: '{0}'. Mодель: '{1}', id: {2} не найдена в списке _info.Models.", CoreName, model.Name, model.ID));
+                        }
+                    }
                     model.CalculationState = iosoModelCalculationState.Finished;
                     // The call cache is saved after the model is marked Finished, so a restart
                     // sees this model as done. A failed save throws and is logged by the outer
@@ -858,6 +870,10 @@ namespace nmThreadCore
                 }
 
                 AddToLog("Model " + m.ID.ToString() + " Finished 2, " + CoreName, false);
+                lock (_info)
+                {
+                    _info.Models[m.ID].Finish = nmSharedConst.DateTimeExtension.NowUTC(default(DateTime));
+                }
                 m.CalculationState = iosoModelCalculationState.Finished;
             }
         }

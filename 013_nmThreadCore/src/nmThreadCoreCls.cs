@@ -20,6 +20,7 @@ namespace nmThreadCore {
 	/// <summary> Это класс имеющий в себе все переменные и методы, необходимые для запуска расчета одного варианта одного дизайна </summary>
 	public partial class nmThreadCoreCls
 	{
+#if false // repeat of nmThreadCoreCls.9.cs
 		public nmThreadCoreCls(uint coreID, nmCPUDef cpuDef, string coreName, string specialModelCalcSessionID, int specialModelNodeParallelCalcCount)
 		{
 			_specialModelCalcSessionID = specialModelCalcSessionID;
@@ -87,16 +88,20 @@ namespace nmThreadCore {
 		protected bool m_bTermAfterCalcEnd = false;
 
 		protected nmCrashIncident _abnormal = null;
+#endif
 
 		private nmProtocolPoint.AditionalInfo _info = new nmProtocolPoint.AditionalInfo();
 
+#if false // repeat of nmThreadCoreCls.9.cs
 		public List<string> CurrentPointFilesTmpDirs = new List<string>();
 
 		protected RvgrType m_CurRvgrType;
 
 		protected norteNo.nmRegInfo RegInfo = null;
+#endif
 
 		#region Designs calculation management
+#if false // repeat of nmThreadCoreCls.9.cs
 		private bool _specialModelIsLastPointOnIteration = false;
 
 		/// <summary> Код ядра </summary>
@@ -120,17 +125,23 @@ namespace nmThreadCore {
 
 
 		private bool _cacheLoaded = false;
+#endif
 		public const int DisconnectedServerTimiout = 10;
+#if false // repeat of nmThreadCoreCls.9.cs
 		private nmServerTimeoutWaiting m_ServerTimeoutWaiting;
 		private bool m_bIsRuning_OnNtwrlErrServerTimeout = false;
+#endif
 		#endregion
 		#region Parametric studies algorithm support
+#if false // repeat of nmThreadCoreCls.9.cs
 		public const string csSelective = "Selective";
 		public object Tag = null; // Идентификатор запуска, например для авторасчетов
 		protected int _callIndex = -1;
 		protected int _iterationIndex = -1;
+#endif
 		#endregion
 		#region Events management
+#if false // repeat of nmThreadCoreCls.9.cs
 		private object OnOutFileContentAvailableLock = new object();
 		private object objAfterCalcModelLocker = new object();
 		private object ModelTerminatedLock = new object();
@@ -138,8 +149,10 @@ namespace nmThreadCore {
 		private bool m_bOnNtwrlErrRuning = false;
 		/// <summary> Свойство определяет, была ли ошибка в работе модели </summary>
 		protected bool m_bExceptNotCorrect = false;
+#endif
 		#endregion
 		#region NetworkClient management
+#if false // repeat of nmThreadCoreCls.9.cs
 		private const string ModelConnectionLogFileName = "ModelProcesses.txt";
 
 		/// <summary> Указывает что надо очищать/не очищать клиентские лог-файлы </summary>
@@ -165,32 +178,42 @@ namespace nmThreadCore {
 		private string _sCoreName = "";
 
 		public const string AbnormalHtmlMsgSign_i_f_m = "[i_f_m]";
+#endif
 
 		#endregion
 		#region Calc Time Limit
+#if false // repeat of nmThreadCoreCls.9.cs
 		protected Dictionary<uint, HashSet<nmModelSafeFileInfo>> _modelSafedFiles = new Dictionary<uint, HashSet<nmModelSafeFileInfo>>();
+#endif
 
 		#endregion
+#if false // repeat of nmThreadCoreCls.9.cs
 		private System.Timers.Timer m_timerCalcPointLimit = null;
 		private int m_timerCalcPointLimitElapsed = 0;
 		private ArrayList m_timerModelList = new ArrayList();
 		private bool m_checkCalcPointTimeLimitIsRuning = false;
 		private object _CheckCalcPointTimeLimitSYNC = new object();
+#endif
 		#region Кэш проектов
+#if false // repeat of nmThreadCoreCls.9.cs
 		public ThreadSafeSharedValueManager _ps_shared_values = new ThreadSafeSharedValueManager();
+#endif
 
 		#endregion
 
+#if false // repeat of nmThreadCoreCls.9.cs
 		private Dictionary<nmFileParamInfo, string> _paramsVarNameCache = new Dictionary<nmFileParamInfo, string>();
 
 		private Dictionary<string, IConnectionInfo> _connectionsCashe = new Dictionary<string, IConnectionInfo>();
 		private Dictionary<int, Dictionary<string, int>> ModelsConnectionLockCounters = new Dictionary<int, Dictionary<string, int>>();
 
 		private object _objPointSetupLock = new object();
+#endif
 
 		#region Calc Point - public methods
 
 		#region DoVerb
+#if false // repeat of nmThreadCoreCls.9.cs
 		/// <summary> Запустить параметрическое исследование </summary>
 		public bool DoVerbRun(nmProjInfoCls objProjInfo, Control wndOwner, nmCalcType calcType) // обработчик
 		{ 
@@ -318,11 +341,13 @@ namespace nmThreadCore {
 		{
 			get { return m_bIsTerm; }
 		}
+#endif
 		#endregion
 		#endregion
 		#region Callbacks
 
 		#region OnOutFileContentAvailable
+#if false // repeat of nmThreadCoreCls.9.cs
 		private void m_nClnt_OnOutFileContentAvailable(object sender, int iModelID, string sOutFileName, byte[] arrOutFileContent)
 		{
 			string sCurrentPointTmpFileName = null;
@@ -523,8 +548,10 @@ namespace nmThreadCore {
 				}
 			}
 		}
+#endif
 		#endregion
 		#region AfterCalcModel
+#if false // repeat of nmThreadCoreCls.9.cs
 		private bool isCurrentCallFinished()
 		{
 			return this.ProjAllModelsFinished();
@@ -654,8 +681,10 @@ namespace nmThreadCore {
 			}
 			return (true);
 		}
+#endif
 		#endregion
 		#region OnNtwrlErr
+#if false // repeat of nmThreadCoreCls.9.cs
 		private int m_nClnt_OnNtwrlErr(object sender, int iModelID, int iErrCode, string sErrStr)
 		{
 			// This is a plain flag, not a lock. An error reported while another one is being
@@ -679,15 +708,19 @@ namespace nmThreadCore {
 			m_bOnNtwrlErrRuning = false;
 			return (retVal);
 		}
+#endif
 		#endregion
 		#region CanDoAction
+#if false // repeat of nmThreadCoreCls.9.cs
 		private bool m_nClnt_CanDoAction(object sender, long nAction, object data)
 		{
 			// RaiseCanDoAction is not called when CanWait() is false.
 			return CanWait() && RaiseCanDoAction(nAction, data);
 		}
+#endif
 		#endregion
 		#region OnModelTerminated
+#if false // repeat of nmThreadCoreCls.9.cs
 		private void m_nClnt_ModelTerminated(object sender, int iModelID)
 		{
 			lock (ModelTerminatedLock)
@@ -718,10 +751,12 @@ namespace nmThreadCore {
 				m.CalculationState = iosoModelCalculationState.Finished;
 			}
 		}
+#endif
 		#endregion
 		#endregion
 		#region Events
 
+#if false // repeat of nmThreadCoreCls.9.cs
 		/// <summary> Вызывается перед остановкой диалога параметрического исследования (не работает в случае исключений) </summary>
 		public event nmCoreEventHandler_BeforeBreakCalculation BeforeBreakCalculation;
 		protected virtual bool RaiseBeforeBreakCalculation(bool bSilent)
@@ -938,6 +973,7 @@ namespace nmThreadCore {
 		}
 		/// <summary> Вызывается в случае прекращения расчетачасти параметрического исследования из-за сетевой ошибки </summary>
 		public event nmCoreEventHandler_OnNetworkErrorBreak OnNetworkErrorBreak;
+#endif
 		#endregion
 	}
 }

@@ -282,6 +282,8 @@ namespace nmShared
     public class lornetroConnectionInfoHelper
     {
         public static string EncryptData(string InputData) { return lornetroCrypto.Encrypt(InputData); }
+        /// <summary>The unique ID of the TCP connection to ip and port, as lornetroTCPConnectionInfo.GetUniqID makes it.</summary>
+        public static string MakeUID(string ip, int port) { return ip + ":" + port.ToString(); }
         public static string DecryptData(string InputData)
         {
             return lornetroCrypto.Decrypt(InputData);
