@@ -1,5 +1,5 @@
-// Members of nmProjInfoCls that its built files call and that none of them holds (or that stand only
-// in a version of a file left out of the build). Written from what the callers do with them.
+// Members of nmProjInfoCls that its built files call and that no file holds. Written from what the
+// callers do with them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
