@@ -15,6 +15,9 @@ namespace nmNetworkTools
     /// </summary>
     public class COMNtwrkHlprClassSingleton : COMNtwrkHlprLibLib.COMNtwrkHlprClass
     {
+        // Under Mono the object is made by the creation callback that 043 registers for its coclass when
+        // its module initializes; creating this class of another module does not initialize it.
+        static COMNtwrkHlprClassSingleton() { System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(COMNtwrkHlprLibLib.COMNtwrkHlprClass).Module.ModuleHandle); }
         private static readonly Lazy<COMNtwrkHlprClassSingleton> _instance = new Lazy<COMNtwrkHlprClassSingleton>(() => new COMNtwrkHlprClassSingleton());
 
         private static bool _isLocked = false;

@@ -14,9 +14,6 @@ namespace Tests
         static nmDetailTests()
         {
             Ui.Init();
-            // The class registration of the network helper's stand-in (043) is made by its module
-            // initializer, which Mono runs only once a type of that module is touched.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(COMNtwrkHlprLibLib.MathParserClass).Module.ModuleHandle);
         }
 
         /// <summary>The controls of c and those its fields hold finalize no more: under Mono their finalizers

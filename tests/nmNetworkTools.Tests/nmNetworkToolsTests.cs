@@ -81,7 +81,6 @@ namespace nmNetworkToolsTests
         [Fact]
         public void ClientWithoutAModelAgentIsNotConnected()
         {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(COMNtwrkHlprLibLib.MathParserClass).Module.ModuleHandle);
             var client = new nmNtwrkClient(nmNtwrkClient.OBJECTS_ID_LIST.nmNtwrkFileHelperID, "Test");
             var agent = new lornetroTCPConnectionInfo { IP = "127.0.0.1", Port = 4000 };
             Assert.Equal(LORNETRO_CONNECTTOMODELSERVER_REZULT.lornetroCtmsr_Error, client.ConnectToModelServer2("s1", 1, 1, "Test", 1, agent, "", false));

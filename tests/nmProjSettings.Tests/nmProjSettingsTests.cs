@@ -20,9 +20,6 @@ public class nmProjSettingsTests
             string path = Path.Combine(Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
             return File.Exists(path) ? Assembly.LoadFrom(path) : null;
         };
-        // The class registration of the network helper's stand-in (043) is made by its module
-        // initializer, which Mono runs only once a type of that module is touched.
-        System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(COMNtwrkHlprLibLib.MathParserClass).Module.ModuleHandle);
         // No Windows Forms context is installed on the test thread, so the stand-in's COM objects are released
         // where they are finalized, not posted to a message loop that is gone when the domain unloads.
         WindowsFormsSynchronizationContext.AutoInstall = false;
