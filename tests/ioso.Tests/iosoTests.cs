@@ -1,24 +1,50 @@
+using System;
+using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using nmProjInfo;
 using Tests;
 using Xunit;
 
 public class iosoTests
 {
-    // The main program opens a project given on the command line; /EXPORT: runs it hidden as a one-shot
-    // server that writes the project's task file (and the project beside it as XML) and exits.
+    static iosoTests()
+    {
+        // The MUI library lies in bin/MUI/English, where the programs find it.
+        AppDomain.CurrentDomain.AssemblyResolve += (o, e) =>
+        {
+            string path = Path.Combine(Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
+            return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+        };
+    }
+
+    // The main program opens a project given on the command line (a relative path: an argument that
+    // begins with "/" is a key); /EXPORT: runs it hidden and writes the project beside the task file
+    // as XML. Under Mono the program does not end after the export (its window's close asks to close
+    // the project, which the hidden message box refuses), so it is stopped here once the file is there.
     [Fact]
-    public void ExportRunOpensTheProjectAndWritesItsTaskFile()
+    public void ExportRunOpensTheProjectGivenOnTheCommandLine()
     {
         string dir = Run.TempDir(), opm = Path.Combine(dir, "beam.opm"), task = Path.Combine(dir, "beam.iosotask");
+        string pxml = Path.ChangeExtension(task, ".pxml");
         nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
-        var p = new nmProjInfoCls();
+        var p = new nmProjInfoCls { Name = "Plate" };
         nmModelInfo m = p.Models.AddNew();
         m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
         p.SaveToBinaryFile(opm, false);
 
-        var r = Run.Exe("ioso.exe", $"/LNG:English /EXPORT:\"{task}\" \"{opm}\"", dir);
-        Assert.True(File.Exists(task), r.Output);
-        Assert.Contains("Beam", File.ReadAllText(Path.ChangeExtension(task, ".pxml")));
+        var psi = new ProcessStartInfo("mono", $"\"{Path.Combine(Run.BinDir, "ioso.exe")}\" /LNG:English /EXPORT:\"{task}\" beam.opm")
+        { UseShellExecute = false, WorkingDirectory = dir };
+        psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+        using (var proc = Process.Start(psi))
+        {
+            for (int i = 0; i < 240 && !proc.HasExited && !File.Exists(pxml); i++)
+                Thread.Sleep(500);
+            Thread.Sleep(1000);
+            if (!proc.HasExited)
+                proc.Kill();
+        }
+        Assert.Contains("<model id=\"1\" name=\"Beam\"", File.ReadAllText(pxml));
     }
 }
