@@ -449,8 +449,9 @@ namespace nmProjInfo
         Automatic, 
         Manual,
         OPTIMAWEB, // exchange through the web service, not through files
+        nmProjDataExchangeType_Exchanger = OPTIMAWEB, Resident = OPTIMAWEB, nmMANY_TO_MANY = OPTIMAWEB, // The same value under the names that nmStatus uses.
         BASIC = Automatic, // the file exchange under the name that ProjInfoDirConverter uses
-        File = Automatic, maReadiosoExchangeFile = Manual, maWriteiosoExchangeFile = Manual // The same values under the names that nmProjSettings uses.
+        File = Automatic, maReadiosoExchangeFile = Automatic, maWriteiosoExchangeFile = Manual // The same values under the names that nmProjSettings uses.
         , ePROJ = 10, ePOPM = 11, ProtocolOnly = 12, AllData = 13, // The project kinds that SelteRex sets while it builds a project.
         dxRestorePartCurrent = 14 // The names that nmParamStudies uses.
         , EnumDEAutomatic = Automatic, nmPDEAuto = Automatic, nmPDExchangeFileAuto = Automatic, Direct = Automatic, pdSimple = Automatic, pdtInner = Automatic, EnumDEManual = Manual, nmPDEManual = Manual, nmPDExchangeFileManual = Manual, pdStatistic = Manual, pdtExDTPhariable = Manual // The same values under the names that nmMain uses.
@@ -535,9 +536,9 @@ namespace nmProjInfo
     {
         CoreCalcProtocolChange,
         GuiCalcProtocolLoad,
-        Lock_CanUse, GraphCtr, // Kinds that nmGraphs names; the locker knows only the two above.
-        nmpilOther = 4, Calculate = 5, // Kinds that nmParamStudies and nmProtocol name; the locker knows only the first two.
-        LOCK_PROJ_OTHER = nmpilOther, nm_LockRead = 6, Notifications = 7, Write = 8, stateLock = 9 // Kinds that nmMain names; the locker knows only the first two.
+        Lock_CanUse = GuiCalcProtocolLoad, GraphCtr = GuiCalcProtocolLoad, // The names that nmGraphs uses (painting reads the protocol).
+        nmpilOther = GuiCalcProtocolLoad, Calculate = CoreCalcProtocolChange, // The names that nmParamStudies and nmProtocol use (nmProtocol deletes protocol rows).
+        LOCK_PROJ_OTHER = nmpilOther, nm_LockRead = GuiCalcProtocolLoad, Notifications = 7, Write = 8, stateLock = 9 // Kinds that nmMain names; the locker knows only the first two.
     }
 
     /// <summary>

@@ -37,6 +37,36 @@ namespace nmCore
     /// </summary>
     public partial class nmCoreCls
     {
+#if false // repeat of nmCore.cs (RvgrType, which is built)
+        #region Остановка одной задачи при избыточности ядер при смене состава станций
+
+        /// <summary>
+        /// Логические типы модификаций.
+        /// </summary>
+        public enum RvgrType
+        {
+            /// <summary>
+            /// Неизвестный, задается при инициализации.
+            /// </summary>
+            rtUnknown = 0,
+            /// <summary>
+            /// Модификация через полное удаление.
+            /// </summary>
+            rtTotalRemove
+            ,
+            /// <summary>
+            /// Модификация через частичное удаление.
+            /// </summary>
+            rtPartRemove
+            ,
+            /// <summary>
+            /// Модификация через пересмотр.
+            /// </summary>
+            rtRevize
+        } // RvgrType
+
+        #endregion
+#endif
 
 
         private bool DoVerbTaskRunInternal(Control wndOwner)

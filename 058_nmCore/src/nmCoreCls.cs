@@ -46,6 +46,14 @@ namespace nmCore
 
 		protected int m_iCallNum;
 
+#if false // repeat of nmCore.cs (RvgrType, which is built)
+		protected enum RvgrType
+		{
+			Normal, 
+			Iterative,
+			ParallelRework
+		}
+#endif
 
 		protected RvgrType m_CurRvgrType;
 

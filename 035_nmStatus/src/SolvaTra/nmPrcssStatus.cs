@@ -1167,7 +1167,7 @@ namespace SolvaTra
             // elsewhere, because isOptimGUI is false for it.
             gbTaskInfo.Visible = StatusShowUiType.OptimManual == uiType || StatusShowUiType.OptimAuto == uiType;
             gbParamInfo.Visible = StatusShowUiType.Parametric == uiType;
-            var isResidentCalculationMode = m_ProjInfo.Type == nmProjDataExchangeType.OPTIMAWEB;
+            var isResidentCalculationMode = m_ProjInfo.Type == nmProjDataExchangeType.Resident;
             cbGetCalcedResult.Visible = isResidentCalculationMode;
 
             pbTerm.Visible = isResidentCalculationMode;

@@ -355,7 +355,7 @@ namespace SolvaTra
                 {
                     // Only the first model's files are touched. This rewrites the project's own
                     // format settings to decimal with 10 digits, not just the display.
-                    if (nmpiProj != null && nmProjDataExchangeType.OPTIMAWEB == nmpiProj.Type)
+                    if (nmpiProj != null && nmProjDataExchangeType.nmMANY_TO_MANY == nmpiProj.Type)
                     {// установить формат точности фукций входных и выходных файлов параметров
                         foreach (nmDataFileInfo dfInfo in nmpiProj.Models[0].InFiles)
                         {

@@ -61,7 +61,7 @@ namespace nmStatus
 		public void ProjInfoUpdate(nmProjInfo.nmProjInfoCls proj_info, UInt32 task_or_study_id)
 		{
 			/// Режим обменника, возможно не требуется управлять статусами моделей
-			if (proj_info!=null && nmProjInfo.nmProjDataExchangeType.OPTIMAWEB == proj_info.Type)
+			if (proj_info!=null && nmProjInfo.nmProjDataExchangeType.nmProjDataExchangeType_Exchanger == proj_info.Type)
 				return;
 			
 			_projInfo = proj_info;
@@ -263,7 +263,7 @@ namespace nmStatus
 		public void StopStatus()
 		{
 			/// Для обменника не требуется обрабатывать статусы моделей
-			if (_projInfo == null || nmProjInfo.nmProjDataExchangeType.OPTIMAWEB == _projInfo.Type)
+			if (_projInfo == null || nmProjInfo.nmProjDataExchangeType.nmProjDataExchangeType_Exchanger == _projInfo.Type)
 				return;
 			// Running processes are cleared on every connection, then the statistics are saved for
 			// the current task. A later ProjInfoUpdate for the same task restores them.
@@ -408,7 +408,7 @@ namespace nmStatus
 		public void UpdateStatus(UInt32 idModel, string idConnection, UInt32 idCore, nmModelModeStatus status, object additionalInfo = null)
 		{
 			// Events are ignored with no project or in exchanger mode.
-			if (_projInfo == null || nmProjInfo.nmProjDataExchangeType.OPTIMAWEB == _projInfo.Type)
+			if (_projInfo == null || nmProjInfo.nmProjDataExchangeType.nmProjDataExchangeType_Exchanger == _projInfo.Type)
 				return;
 			// An unknown model or connection id throws on a lookup. The exception is caught below,
 			// so such events are dropped silently.
