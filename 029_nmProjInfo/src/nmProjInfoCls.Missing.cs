@@ -156,7 +156,8 @@ namespace nmProjInfo
         /// </summary>
         public List<nmParamValue> GetPredefinedValues(nmModelInfo m, nmDataFileInfo f)
         {
-            string text = nmProjInfoHelper.FileGetText(this, m, f, true, null, false);
+            string text; // read here: FileGetText calls back here (through ReloadDefaultParamValues) after each load
+            FileLoad(m, f, null, out text);
             nmParamValueCln values = ParamsFromFileText(m, f, text);
             List<nmParamValue> result = new List<nmParamValue>();
             for (int i = 0; i < values.Count; i++)

@@ -37,7 +37,7 @@ public class nmProjSettingsTests
         p.Type = nmProjDataExchangeType.maReadiosoExchangeFile; // the type that shows the auto view
         nmModelInfo m = new nmModelInfo();
         m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
-        p.AddModel(m); // as the settings control adds a model: with its process entry
+        p.AddModel(m, nmShared.lornetroTCPConnectionInfo.CreateDefault()); // as the settings control adds a model: with its connection and process entry
         nmDataFileInfo fin = m.InFiles.AddNew();
         fin.ID = p.IdNew(); fin.Name = "in"; fin.LocalPath = Path.Combine(dir, "in.txt"); fin.FileTempate = "W = 1\r\nH = 2";
         File.WriteAllText(fin.LocalPath, fin.FileTempate); // a local model's files are read from disk
