@@ -258,7 +258,7 @@ public partial class alglib
         }
         p = PolynomialFromNodes(nodes, vals);
         var pp = p;
-        rep = new polynomialfitreport { taskrcond = 1 };
+        rep = new polynomialfitreport();
         Errors(i => barycentriccalc(pp, x[i]), y, out rep.rmserror, out rep.avgerror, out rep.avgrelerror, out rep.maxerror);
         info = 1;
     }
@@ -311,7 +311,7 @@ public partial class alglib
                 for (int j = 0; j < m; j++) a[i, j] = exact >= 0 ? (exact == j ? 1 : 0) : w[j] / (xs[i] - nodes[j]) / den;
             }
             var cand = new barycentricinterpolant { x = (double[])nodes.Clone(), y = LeastSquares(a, ys), w = w };
-            var r = new barycentricfitreport { taskrcond = 1, dbest = d };
+            var r = new barycentricfitreport { dbest = d };
             Errors(i => barycentriccalc(cand, xs[i]), ys, out r.rmserror, out r.avgerror, out r.avgrelerror, out r.maxerror);
             if (null == rep || r.rmserror < rep.rmserror) { rep = r; b = cand; }
         }
@@ -544,7 +544,7 @@ public partial class alglib
         var v = LeastSquares(a, y, penalty);
         s = Hermite(nodes, v, CubicDerivatives(nodes, v));
         var ss = s;
-        rep = new spline1dfitreport { taskrcond = 1 };
+        rep = new spline1dfitreport();
         Errors(i => spline1dcalc(ss, x[i]), y, out rep.rmserror, out rep.avgerror, out rep.avgrelerror, out rep.maxerror);
     }
 
@@ -582,7 +582,7 @@ public partial class alglib
         var v = LeastSquares(a, y);
         s = Hermite(nodes, v.Take(k).ToArray(), v.Skip(k).ToArray());
         var ss = s;
-        rep = new spline1dfitreport { taskrcond = 1 };
+        rep = new spline1dfitreport();
         Errors(i => spline1dcalc(ss, x[i]), y, out rep.rmserror, out rep.avgerror, out rep.avgrelerror, out rep.maxerror);
         info = 1;
     }
@@ -672,7 +672,7 @@ public partial class alglib
     {
         Check(null != state.xy && state.xy.GetLength(0) > 0, "idwfit: no points");
         model = new idwmodel { nx = state.nx, ny = state.ny, nlayers = state.nlayers, srad = state.srad, xy = (double[,])state.xy.Clone() };
-        rep = new idwreport { r2 = 1 };
+        rep = new idwreport();
     }
 
     public static void idwcreatecalcbuffer(idwmodel s, out idwcalcbuffer buf)
@@ -1017,7 +1017,7 @@ public partial class alglib
         Check(n >= 1 && m >= 1 && fmatrix.GetLength(0) >= n, "lsfitlinear: bad arguments");
         var cc = LeastSquares(fmatrix, y);
         c = cc;
-        rep = new lsfitreport { taskrcond = 1, terminationtype = 1 };
+        rep = new lsfitreport { terminationtype = 1 };
         Errors(i => { double f = 0; for (int j = 0; j < m; j++) f += fmatrix[i, j] * cc[j]; return f; }, y,
             out rep.rmserror, out rep.avgerror, out rep.avgrelerror, out rep.maxerror);
         info = 1;
