@@ -5,7 +5,8 @@
  * of 043 (DllGetClassObject) and <dllmap>.
  *  - MathParser: parses and evaluates expressions for real (numbers, pi, e, + - * / ^, comparisons,
  *    and/or, sin ... max); FastParseExpression is the same parser as a plain export.
- *  - StateManager keeps the state it is given; FontCOMHelper reports the ANSI character range.
+ *  - StateManager keeps the state it is given; FontCOMHelper reports the character range of the font
+ *    (from fontconfig, which libgdiplus draws with, opened at run time).
  *  - Licence classes (nmLicense, sigmaLicServerCore, sigmaLicClientCore, and sigmaTaskGenerator/
  *    sigmaNLPacketGenerator that work under a licence) always refuse: their class factory answers
  *    CLASS_E_NOTLICENSED, and RegisterIOSODefender/UnregisterIOSODefender fail.
@@ -34,6 +35,7 @@
 #include <stdio.h>
 #include <unistd.h>
 #include <iconv.h>
+#include <dlfcn.h>
 
 typedef int32_t HRESULT;
 typedef uint16_t WCHAR;
@@ -320,12 +322,89 @@ static int32_t g_state;
 /* IStateManager.SetState(int State) */
 static HRESULT sm_SetState(Object *o, int32_t state) { g_state = state; return S_OK; }
 
-/* IFontCOMHelper.GetFontInfo(int varFont, out int FirstChar, out int LastChar): the ANSI range. */
+/* Under Mono the caller's font handle (Font.ToHfont, passed as int) is libgdiplus's GpFont, cut to its
+ * low 32 bits. The font is found again among this process's writable mappings: the address with those
+ * low bits whose object reads as a GpFont of libgdiplus 6 (style 0..15, a positive size, and at offset 8
+ * the family name that libgdiplus matched). Gives that name, or 0. */
+static int gpfont_face(uint32_t low, char *face, size_t size)
+{
+    char line[512];
+    int found = 0;
+    FILE *maps = fopen("/proc/self/maps", "r");
+    if (!maps) return 0;
+    while (!found && fgets(line, sizeof line, maps)) {
+        unsigned long start, end;
+        char perms[8];
+        if (sscanf(line, "%lx-%lx %7s", &start, &end, perms) != 3 || perms[0] != 'r' || perms[1] != 'w') continue;
+        uintptr_t a = sizeof(void *) > 4 ? (((uintptr_t)start >> 16 >> 16) << 16 << 16) | low : low;
+        if (sizeof(void *) > 4 && a < start) a += (uintptr_t)1 << 16 << 16;
+        if (a < start || a % 8 || a + 32 > end) continue;
+        int32_t style = *(int32_t *)(a + 4);
+        float em = *(float *)(a + 24);
+        const char *name = *(const char **)(a + 8);
+        if (style < 0 || style > 15 || !(em > 0 && em < 1e6) || !name) continue;
+        /* the name must lie in a readable mapping too */
+        FILE *m2 = fopen("/proc/self/maps", "r");
+        char l2[512];
+        size_t avail = 0;
+        while (m2 && !avail && fgets(l2, sizeof l2, m2)) {
+            unsigned long s2, e2;
+            char p2[8];
+            if (sscanf(l2, "%lx-%lx %7s", &s2, &e2, p2) == 3 && p2[0] == 'r' && (uintptr_t)name >= s2 && (uintptr_t)name < e2)
+                avail = e2 - (uintptr_t)name;
+        }
+        if (m2) fclose(m2);
+        size_t n = 0;
+        while (n < avail && n < size - 1 && name[n] && (unsigned char)name[n] >= 0x20) n++;
+        if (n == avail) continue;
+        if (n == 0 || name[n]) continue;
+        memcpy(face, name, n + 1);
+        found = 1;
+    }
+    fclose(maps);
+    return found;
+}
+
+/* IFontCOMHelper.GetFontInfo(int varFont, out int FirstChar, out int LastChar): the lowest and highest
+ * character (up to U+FFFF) that the font holds, from its character set in fontconfig (which libgdiplus
+ * draws with); 0 and 0 when the font is not found. */
 static HRESULT fh_GetFontInfo(Object *o, int32_t font, int32_t *first, int32_t *last)
 {
+    char face[256];
     if (!first || !last) return E_POINTER;
-    *first = 0x20;
-    *last = 0xFF;
+    *first = *last = 0;
+    void *fc = dlopen("libfontconfig.so.1", RTLD_LAZY);
+    if (!fc || !gpfont_face((uint32_t)font, face, sizeof face)) return S_OK;
+    void *(*create)(void) = dlsym(fc, "FcPatternCreate");
+    int (*add)(void *, const char *, const char *) = dlsym(fc, "FcPatternAddString");
+    int (*subst)(void *, void *, int) = dlsym(fc, "FcConfigSubstitute");
+    void (*defaults)(void *) = dlsym(fc, "FcDefaultSubstitute");
+    void *(*match)(void *, void *, int *) = dlsym(fc, "FcFontMatch");
+    int (*charset)(void *, const char *, int, void **) = dlsym(fc, "FcPatternGetCharSet");
+    uint32_t (*firstpage)(void *, uint32_t *, uint32_t *) = dlsym(fc, "FcCharSetFirstPage");
+    uint32_t (*nextpage)(void *, uint32_t *, uint32_t *) = dlsym(fc, "FcCharSetNextPage");
+    void (*destroy)(void *) = dlsym(fc, "FcPatternDestroy");
+    if (!create || !add || !subst || !defaults || !match || !charset || !firstpage || !nextpage || !destroy) return S_OK;
+    void *pat = create(), *found = NULL, *cs = NULL;
+    int res;
+    add(pat, "family", face);
+    subst(NULL, pat, 0 /* FcMatchPattern */);
+    defaults(pat);
+    found = match(NULL, pat, &res);
+    if (found && charset(found, "charset", 0, &cs) == 0 /* FcResultMatch */) {
+        uint32_t map[8], next, lo = 0x10000, hi = 0;
+        for (uint32_t base = firstpage(cs, map, &next); base != 0xFFFFFFFFu && base < 0x10000; base = nextpage(cs, map, &next))
+            for (int w = 0; w < 8; w++)
+                for (int b = 0; b < 32; b++)
+                    if (map[w] >> b & 1) {
+                        uint32_t c = base + w * 32 + b;
+                        if (c < lo) lo = c;
+                        if (c > hi) hi = c;
+                    }
+        if (hi >= lo) { *first = (int32_t)lo; *last = (int32_t)hi; }
+    }
+    if (found) destroy(found);
+    destroy(pat);
     return S_OK;
 }
 
