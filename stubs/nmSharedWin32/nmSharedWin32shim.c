@@ -19,6 +19,11 @@ int RedrawWindow(void *hwnd, void *rcUpdate, void *rgnUpdate, unsigned flags) { 
 /* The approximation program's chart area (044) asks whether a window is a child of a chart: the window tree
    of Mono's X11 driver is not seen from here, so no window is (its mouse-wheel redirection stays idle). */
 int IsChild(void *parent, void *hwnd) { return 0; }
+/* The project tree of nmProjSettings (028) keeps its scroll position across view switches: the scroll bars
+   of Mono's tree view are its own managed controls, not seen from here, so no window has one (GetScrollInfo
+   fails and leaves the structure as given, as user32 does for a window without a scroll bar). */
+int GetScrollInfo(void *hwnd, int bar, void *info) { return 0; }
+int SetScrollInfo(void *hwnd, int bar, const void *info, int redraw) { return 0; }
 
 void *CreateCompatibleBitmap(void *hdc, int width, int height)
 {
