@@ -449,7 +449,8 @@ namespace nmProjInfo
         Automatic, 
         Manual,
         OPTIMAWEB, // exchange through the web service, not through files
-        nmProjDataExchangeType_Exchanger = OPTIMAWEB, Resident = OPTIMAWEB, nmMANY_TO_MANY = OPTIMAWEB, // The same value under the names that nmStatus uses.
+        nmProjDataExchangeType_Exchanger = OPTIMAWEB, Resident = OPTIMAWEB, nmMANY_TO_MANY = OPTIMAWEB, ParametricStudy = OPTIMAWEB, // The same value under the names that nmStatus uses.
+        FromClient = OPTIMAWEB, EOS = OPTIMAWEB, Internal = Automatic, // The same values under the names that nmCore uses.
         BASIC = Automatic, // the file exchange under the name that ProjInfoDirConverter uses
         File = Automatic, maReadiosoExchangeFile = Automatic, maWriteiosoExchangeFile = Manual // The same values under the names that nmProjSettings uses.
         , ePROJ = 10, ePOPM = 11, ProtocolOnly = 12, AllData = 13, // The project kinds that SelteRex sets while it builds a project.
@@ -571,6 +572,7 @@ namespace nmProjInfo
         Selective,
         UNDEFINED = None, Planing = None, AS_RESULT = Parametric, ParamDevAnalysis = Parametric, Queue = Parametric, ParamStudio = Parametric, tpParametric = Parametric, SHOW_PARAMETRIC_TASK_STATUS = Parametric,
         StudyParametric1 = OptimAuto, SHOW_CP_STATUS = OptimAuto, tpCalc = OptimAuto, tpProject = OptimAuto, StudyParametric2 = OptimManual, tpDynamicModel = OptimManual, SelectiveCalc = Selective // The same values under the names that nmMain uses.
+        , NotSet = None, OnParam = Parametric, OnTask = OptimAuto, OnManual = OptimManual, OnPath = OptimManual // The same values under the names that nmStatus uses.
     }
 
     #endregion

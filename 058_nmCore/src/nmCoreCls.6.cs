@@ -169,7 +169,7 @@ namespace nmCore
 								try
 								{
 									// EOS projects abort at once with no dialog.
-									if (nmProjDataExchangeType.OPTIMAWEB == this.m_ProjInfo.Type)
+									if (nmProjDataExchangeType.EOS == this.m_ProjInfo.Type)
 									{
 										this.m_pmBraker.AbortImmediately();
 										this.m_pmBraker.UnLock();
@@ -371,7 +371,7 @@ namespace nmCore
 						this.AddToLog("_timerCalcStop_Elapsed. Cores stopped.");
 						// EOS projects with active cores restart the timer and poll again. Other
 						// project types go on to the final cleanup even if cores are still active.
-						if (GetActiveThreadCoreCount() > 0 && nmProjDataExchangeType.OPTIMAWEB == this.m_ProjInfo.Type)
+						if (GetActiveThreadCoreCount() > 0 && nmProjDataExchangeType.EOS == this.m_ProjInfo.Type)
 						{
 							if (!this._timerCalcStop.Enabled)
 							{
@@ -386,14 +386,14 @@ namespace nmCore
 							{
 								this._arrCores = null;
 							}
-							if (this.m_ProjInfo.Type != nmProjDataExchangeType.OPTIMAWEB)
+							if (this.m_ProjInfo.Type != nmProjDataExchangeType.EOS)
 							{
 								this.DestroyClientObject();
 								this.m_bIsCalcIterEnd = true;
 							}
 							if (null != this.m_ProjInfo)
 							{
-								if (this.m_ProjInfo.Type != nmProjDataExchangeType.OPTIMAWEB)
+								if (this.m_ProjInfo.Type != nmProjDataExchangeType.EOS)
 								{
 									this.AddToLog("_timerCalcStop_Elapsed: вычисления закончены, пришло " + this.m_iOutFilesCnt.ToString() + " файлов");
 								}

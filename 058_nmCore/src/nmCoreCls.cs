@@ -551,7 +551,7 @@ namespace nmCore
 		private bool PingCPUMasterNodes()
 		{
 			// Projects fed from the client are not pinged.
-			if (nmProjDataExchangeType.OPTIMAWEB == m_ProjInfo.Type)
+			if (nmProjDataExchangeType.FromClient == m_ProjInfo.Type)
 			{
 				return true;
 			}
@@ -806,7 +806,7 @@ namespace nmCore
                 // left to compute, so the run is broken off here instead of starting an optimizer
                 // with no work.
                 if (GetActiveThreadCoreCount() == 0 
-					&& nmProjDataExchangeType.Automatic == m_ProjInfo.Type
+					&& nmProjDataExchangeType.Internal == m_ProjInfo.Type
 				)
 				{
 					DoVerbBreakInternal(true);//Всё - нечего считать больше.							

@@ -427,7 +427,7 @@ namespace nmStatus
                 // again.
                 if (m_ProjInfo != nmpiProj)
                 {
-                    m_enmStatusShowUiType = nmProjInfo.StatusShowUiType.None;
+                    m_enmStatusShowUiType = nmProjInfo.StatusShowUiType.NotSet;
                 }
                 bool projectNotChanged = m_ProjInfo == nmpiProj;
                 // True for switching to another project as well as for closing, whenever a
@@ -441,13 +441,13 @@ namespace nmStatus
                 {
                     // A Manual project forces the manual view; leaving a Manual project returns to
                     // the task view.
-                    if (m_enmStatusShowUiType != nmProjInfo.StatusShowUiType.OptimManual && nmpiProj.Type == nmProjInfo.nmProjDataExchangeType.Manual)
+                    if (m_enmStatusShowUiType != nmProjInfo.StatusShowUiType.OnManual && nmpiProj.Type == nmProjInfo.nmProjDataExchangeType.Manual)
                     {
-                        SetCurStudyType(StatusShowUiType.OptimManual, true);
+                        SetCurStudyType(StatusShowUiType.OnManual, true);
                     }
-                    else if (m_enmStatusShowUiType == nmProjInfo.StatusShowUiType.OptimManual && nmpiProj.Type != nmProjInfo.nmProjDataExchangeType.Manual)
+                    else if (m_enmStatusShowUiType == nmProjInfo.StatusShowUiType.OnManual && nmpiProj.Type != nmProjInfo.nmProjDataExchangeType.Manual)
                     {
-                        SetCurStudyType(StatusShowUiType.OptimAuto, true);
+                        SetCurStudyType(StatusShowUiType.OnTask, true);
                     }
 
                 }
@@ -472,7 +472,7 @@ namespace nmStatus
                     dlgApproximationСompareUpdateProtocol();
                     if (this.isOptimGUI)
                     {
-                        SetCurStudyType(StatusShowUiType.OptimAuto, true);
+                        SetCurStudyType(StatusShowUiType.OnTask, true);
                     }
                 }
                 else
@@ -539,16 +539,16 @@ namespace nmStatus
                 {
                     uint idTask = 0;
                     var uiType = this.UiType;
-                    if (uiType == StatusShowUiType.Parametric || uiType == StatusShowUiType.OptimAuto || StatusShowUiType.OptimManual == uiType)
+                    if (uiType == StatusShowUiType.OnParam || uiType == StatusShowUiType.OnTask || StatusShowUiType.OnPath == uiType)
                     {
                         this.calcStatusNm.Visible = !IsParallelMode();
 
                         chartPm.ProjInfoUpdate(nmpiProj);
-                        if (uiType == StatusShowUiType.Parametric)
+                        if (uiType == StatusShowUiType.OnParam)
                         {
                             idTask = nmpiProj.idCurrentParamTask;
                         }
-                        if (uiType == StatusShowUiType.OptimAuto)
+                        if (uiType == StatusShowUiType.OnTask)
                         {
                             idTask = currentTaskId;
                         }
@@ -786,7 +786,7 @@ namespace nmStatus
             }
             chartNm.ProgressBarVisible = (projInfo != null && projInfo.Models.Count > 1);
             modelsProcessesStatus.Visible = false;
-            if (m_ProjInfo != null && nmProjDataExchangeType.OPTIMAWEB == m_ProjInfo.Type)
+            if (m_ProjInfo != null && nmProjDataExchangeType.ParametricStudy == m_ProjInfo.Type)
             {
                 this.ModelLinksVisible = true;
                 picShortViewShowHide.Visible = true;
@@ -821,7 +821,7 @@ namespace nmStatus
             splcCharts.BringToFront();
             chartNm.Visible = false;
             this.ModelLinksVisible = false;
-            picShortViewShowHide.Visible = m_ProjInfo != null && m_ProjInfo.Type == nmProjDataExchangeType.OPTIMAWEB;
+            picShortViewShowHide.Visible = m_ProjInfo != null && m_ProjInfo.Type == nmProjDataExchangeType.ParametricStudy;
         }
 
         
