@@ -18,9 +18,6 @@ public class nmProjSettingsExchangeTests
             string path = Path.Combine(Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
             return File.Exists(path) ? Assembly.LoadFrom(path) : null;
         };
-        // The control makes its network client when it is made; the 043 stand-in registers its class in its
-        // module initializer, which Mono runs only once a type of that module is touched.
-        System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(COMNtwrkHlprLibLib.MathParserClass).Module.ModuleHandle);
         WindowsFormsSynchronizationContext.AutoInstall = false;
     }
 
