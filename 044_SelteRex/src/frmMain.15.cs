@@ -433,6 +433,8 @@ namespace SelteRex {
                 _formLoaded = true;
                 if (!ExecCommandLine(_args)) {
                     Application.Exit();
+                    // Mono's Application.Run goes on waiting after an Exit called in Load.
+                    Environment.Exit(0);
                     return;
                 }
                 chartUnion.SelectedChanged += chartUnion_SelectedChanged;

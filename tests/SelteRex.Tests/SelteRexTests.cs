@@ -35,8 +35,9 @@ namespace SelteRexTests
             string amdl = NewModelFile(dir);
 
             // Batch rebuild of the model as an executable: the model loads, and its encoding asks the licence engine.
-            // The refusal is written to the model's log and then shown in a message box that waits for its OK.
+            // The refusal is written to the model's log, and the program then ends.
             string text = "";
+            bool exited;
             var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(Tests.Run.BinDir, "SelteRex.exe") + "\" -m -bm:exe \"-log:" + log + "\" \"" + amdl + "\"")
             { UseShellExecute = false, WorkingDirectory = dir };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
@@ -47,12 +48,14 @@ namespace SelteRexTests
                     Thread.Sleep(500);
                     try { text = File.Exists(log) ? File.ReadAllText(log) : ""; } catch (IOException) { }
                 }
-                if (!p.HasExited) p.Kill();
+                exited = p.WaitForExit(30000);
+                if (!exited) p.Kill();
             }
 
             Assert.Contains("Model not created", text);
             Assert.Contains("Cannot load the license", text);
             Assert.False(File.Exists(Path.Combine(dir, "sq.exe")));
+            Assert.True(exited);
         }
 
         [Fact]
