@@ -73,6 +73,8 @@ namespace SelteRex
                         row_vals[i + param_cols_offset] = vals[i];
                     }
                 }
+                // A saved row brings its check mark as a number; the check-box cell shows only a bool under Mono.
+                if (!insertFixedCols) row_vals[1] = vals[1] != 0;
 
                 grid.Rows.Insert(rowIndex, row_vals);
                 if (select)

@@ -69,7 +69,7 @@ namespace SelteRex
         private RebuildModelModes _rebuildModel = RebuildModelModes.None;
         private IosoProjSrcTypes _iosoProjSrcType = IosoProjSrcTypes.Undefined;
         private nmProjInfoCls _projInfo;
-        private nmProjInfoCls LORNETROProjInfo;
+        private nmProjInfoCls LORNETROProjInfo { get { return IOSOProjInfo; } set { IOSOProjInfo = value; } }
         private nmModelInfo[] _checkedIosoModels;
         private List<PrmValueDef[]> _pvdValsDefList;
         private Dictionary<string, Dictionary<int, double>> _algParamKdts = new Dictionary<string, Dictionary<int, double>>();
