@@ -704,6 +704,8 @@ namespace SelteRex {
             try {
                 Interpolate();
                 ResetParamApprColsVisible();
+                // Again once the progress dialog is closed: under Mono it disables the window, and the fit read then shows "-".
+                ResetCoeffDeterm();
             }
             catch (Exception) { return; }
             finally {

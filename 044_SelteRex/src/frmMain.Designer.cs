@@ -20,6 +20,7 @@ namespace SelteRex
         {
             _args = args;
             InitializeComponent();
+            InitTextValues();
             _redrawDriver = new nmRedrawDriver(this);
             _dlgAlgProperties.OnApply += new EventHandler(_dlgAlgProperties_OnApply);
             _dlgAlgProperties.OnSetDefault += new EventHandler(_dlgAlgProperties_OnSetDefault);
@@ -587,7 +588,7 @@ namespace SelteRex
             this.ctlAlgUserDefined.FunctionsClick += new EventHandler(this.ctlAlgs_FunctionsClick); this.ctlAlgUserDefined.LineChanged += new EventHandler(this.ctlAlgs_LineChanged);
             this.pnlAlgorithmsInternal.Controls.Add(this.ctlAlgUserDefined);
             this.pnlAlgorithmsInternal.Controls.Add(this.lblAlgsDelimiterMultiparams);
-            this.pnlAlgorithms.Dock = DockStyle.Right; this.pnlAlgorithms.Width = 260;
+            this.pnlAlgorithms.Dock = DockStyle.Right; this.pnlAlgorithms.Width = 440;
             this.lblAlgListCaption.Dock = DockStyle.Top; this.lblAlgListCaption.Height = 20;
             this.pnlAlgorithms.Controls.Add(this.pnlAlgorithmsInternal);
             this.pnlAlgorithms.Controls.Add(this.lblAlgListCaption);
@@ -612,7 +613,7 @@ namespace SelteRex
             this.nudErrLimit.SetBounds(1388, 4, 60, 22); this.nudErrLimit.Name = "nudErrLimit";
             this.lblErrLimitPercent.SetBounds(1452, 4, 70, 22); this.lblErrLimitPercent.Name = "lblErrLimitPercent";
             this.cbxErrLimitShow.SetBounds(1526, 4, 90, 22); this.cbxErrLimitShow.Name = "cbxErrLimitShow";
-            this.cbxReapproximate.SetBounds(1620, 4, 90, 22); this.cbxReapproximate.Name = "cbxReapproximate";
+            this.cbxReapproximate.SetBounds(1620, 4, 90, 22); this.cbxReapproximate.Name = "cbxReapproximate"; this.cbxReapproximate.Checked = true;
             this.cbxGridColAutoFormat.SetBounds(1714, 4, 90, 22); this.cbxGridColAutoFormat.Name = "cbxGridColAutoFormat";
             this.pbResearch.SetBounds(1808, 4, 90, 22); this.pbResearch.Name = "pbResearch";
             this.pbParamValGenerator.SetBounds(1902, 4, 90, 22); this.pbParamValGenerator.Name = "pbParamValGenerator";
@@ -622,7 +623,7 @@ namespace SelteRex
             this.cmbParamX.DrawMode = this.cmbParamY.DrawMode = DrawMode.OwnerDrawFixed;
             this.cmbLang.Items.AddRange(new object[] { "Русский", "English" });
             this.nudXSteps.Minimum = 2; this.nudXSteps.Maximum = 10000; this.nudXSteps.Value = 50;
-            this.nudHistoryLineAmount.Maximum = 100;
+            this.nudHistoryLineAmount.Minimum = 1; this.nudHistoryLineAmount.Maximum = 100;
             this.nudErrLimit.DecimalPlaces = 2; this.nudErrLimit.Maximum = 1000000;
             this.rbChartModePoints.Checked = true;
             this.cmbParamX.SelectedIndexChanged += new EventHandler(this.cmbParam_SelectedIndexChanged);

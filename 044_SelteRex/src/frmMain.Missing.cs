@@ -18,7 +18,7 @@ namespace SelteRex
         private const string ErrLimited = "ErrLimited";
         private const string prefix_colParamIn = "colParamIn";
         private const string prefix_colParamOut = "colParamOut";
-        private const string prefix_colParamOutputApproximation = "colParamOutputApproximation";
+        private const string prefix_colParamOutputApproximation = prefix_colParamOut + "Appr";
         private const int ParamColHeaderLeftPadding = 18;
         private static readonly Color ParamOutApproximationForeColor_ValueError = Color.Red;
         private static readonly Color ParamOutApproximationForeColor_ValueNoError = Color.Black;

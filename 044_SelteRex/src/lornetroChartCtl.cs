@@ -52,7 +52,7 @@ namespace SelteRex
             public int ParamIndexX = -1;
             public int ParamIndexY = -1;
             public int XSteps = 50;
-            public int HistoryLineAmount = 0;
+            public int HistoryLineAmount = 1;
             public AutoAxisesModes AutoAxisesMode = AutoAxisesModes.SourceData;
             public ChartFillingModes InterpolationLineStyle = ChartFillingModes.BasePoints;
             public BasePointsProperties BasePointsProps = new BasePointsProperties();

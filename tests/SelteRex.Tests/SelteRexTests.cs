@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Threading;
 using System.IO;
 using CalraTo;
@@ -10,6 +14,82 @@ namespace SelteRexTests
 {
     public class SelteRexTests
     {
+        // The language module lies in MUI\<language> beside the program, where Program's resolver finds it.
+        static SelteRexTests()
+        {
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string path = Path.Combine(Tests.Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+            };
+        }
+
+        static object Member(object form, string name) => typeof(SelteRex.frmMain).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+
+        static object Call(object form, string name, params object[] args) => typeof(SelteRex.frmMain).GetMethods(BindingFlags.NonPublic | BindingFlags.Instance)
+            .First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(form, args);
+
+        // The main window as the program starts it without a file (its Load handler; the window is not shown).
+        static SelteRex.frmMain NewWindow()
+        {
+            var form = new SelteRex.frmMain(new string[0]);
+            form.CreateControl();
+            Call(form, "frmMain_Load", form, EventArgs.Empty);
+            return form;
+        }
+
+        // y = x^2 - 3x + 2 at x = 0..8, as the csv dialog hands it over: one input, one output.
+        static void LoadParabola(SelteRex.frmMain form)
+        {
+            var data = Enumerable.Range(0, 9).Select(x => new double[] { x, x * x - 3 * x + 2 }).ToList();
+            Call(form, "LoadCsvData", data, 1, new[] { "x", "y" });
+        }
+
+        [Fact]
+        public void ChoosingPolynomialInterpolationFitsTheParabolaAndShowsItsFit()
+        {
+            var form = NewWindow();
+            LoadParabola(form);
+
+            var ctl = (SelteRex.iosoCheckCtl)Member(form, "ctlAlgPolynomial");
+            ctl.Checked = true;
+
+            // The coefficient of determination of an exact fit, and the fitted values in the algorithm's column.
+            Assert.Equal("1", ctl.InfoText);
+            var grid = (DataGridView)Member(form, "dgModel");
+            var col = grid.Columns["colParamOutAppr0_ctlAlgPolynomial"];
+            Assert.True(col.Visible);
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                double x = Convert.ToDouble(row.Cells["colParamIn0"].Value);
+                Assert.Equal(x * x - 3 * x + 2, Convert.ToDouble(row.Cells[col.Index].Value), 6);
+            }
+        }
+
+        [Fact]
+        public void ASavedProjectReloadsWithTheRowsThatWereChecked()
+        {
+            string path = Path.Combine(Tests.Run.TempDir(), "parabola.apr");
+            var form = NewWindow();
+            LoadParabola(form);
+            var grid = (DataGridView)Member(form, "dgModel");
+            grid.Rows[2].Cells[1].Value = false;
+            // The save ends with a message box that waits for its OK; it is answered.
+            using (var ok = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                ok.Tick += (s, e) => { foreach (var box in Application.OpenForms.OfType<Form>().Where(f => f.Modal).ToArray()) box.Close(); };
+                ok.Start();
+                Assert.True((bool)Call(form, "SaveApprProject", path));
+            }
+
+            var reopened = NewWindow();
+            Assert.Equal(1, Call(reopened, "LoadFromFile", path, -1));
+
+            var rows = ((DataGridView)Member(reopened, "dgModel")).Rows.Cast<DataGridViewRow>().ToList();
+            Assert.Equal(9, rows.Count);
+            Assert.Equal(Enumerable.Range(0, 9).Select(i => i != 2), rows.Select(r => (bool)Call(reopened, "IsRowChecked", r)));
+        }
+
         // An approximation model of y = x^2 + 1 (one input, one output, a cubic spline), saved unprepared as the
         // approximator saves its .amdl files: the points travel in the file and the program fits them on load.
         static string NewModelFile(string dir)
