@@ -21,6 +21,7 @@ namespace SelteRex
             _args = args;
             InitializeComponent();
             InitTextValues();
+            cmbAutoAxises.SelectedIndex = (int)lornetroChartCtl.AutoAxisesModes.SourceData;
             _redrawDriver = new nmRedrawDriver(this);
             _dlgAlgProperties.OnApply += new EventHandler(_dlgAlgProperties_OnApply);
             _dlgAlgProperties.OnSetDefault += new EventHandler(_dlgAlgProperties_OnSetDefault);
@@ -538,7 +539,7 @@ namespace SelteRex
             this.ctlAlgIDW.CheckedChanged += new EventHandler(this.ctlAlgs_CheckedChanged); this.ctlAlgIDW.SettingsClick += new EventHandler(this.ctlAlgs_SettingsClick);
             this.ctlAlgIDW.FunctionsClick += new EventHandler(this.ctlAlgs_FunctionsClick); this.ctlAlgIDW.LineChanged += new EventHandler(this.ctlAlgs_LineChanged);
             this.pnlAlgorithmsInternal.Controls.Add(this.ctlAlgIDW);
-            this.pnlAlgorithmsInternal.Controls.Add(this.lblAlgsDelimiterSingleparams);
+            this.pnlAlgorithmsInternal.Controls.Add(this.lblAlgsDelimiterMultiparams);
             this.ctlAlgPenalizedSplineFit.Name = "ctlAlgPenalizedSplineFit"; this.ctlAlgPenalizedSplineFit.Dock = DockStyle.Top; this.ctlAlgPenalizedSplineFit.Height = 22;
             this.ctlAlgPenalizedSplineFit.CheckedChanged += new EventHandler(this.ctlAlgs_CheckedChanged); this.ctlAlgPenalizedSplineFit.SettingsClick += new EventHandler(this.ctlAlgs_SettingsClick);
             this.ctlAlgPenalizedSplineFit.FunctionsClick += new EventHandler(this.ctlAlgs_FunctionsClick); this.ctlAlgPenalizedSplineFit.LineChanged += new EventHandler(this.ctlAlgs_LineChanged);
@@ -587,7 +588,7 @@ namespace SelteRex
             this.ctlAlgUserDefined.CheckedChanged += new EventHandler(this.ctlAlgs_CheckedChanged); this.ctlAlgUserDefined.SettingsClick += new EventHandler(this.ctlAlgs_SettingsClick);
             this.ctlAlgUserDefined.FunctionsClick += new EventHandler(this.ctlAlgs_FunctionsClick); this.ctlAlgUserDefined.LineChanged += new EventHandler(this.ctlAlgs_LineChanged);
             this.pnlAlgorithmsInternal.Controls.Add(this.ctlAlgUserDefined);
-            this.pnlAlgorithmsInternal.Controls.Add(this.lblAlgsDelimiterMultiparams);
+            this.pnlAlgorithmsInternal.Controls.Add(this.lblAlgsDelimiterSingleparams);
             this.pnlAlgorithms.Dock = DockStyle.Right; this.pnlAlgorithms.Width = 440;
             this.lblAlgListCaption.Dock = DockStyle.Top; this.lblAlgListCaption.Height = 20;
             this.pnlAlgorithms.Controls.Add(this.pnlAlgorithmsInternal);
