@@ -773,17 +773,54 @@ namespace SelteRex
                     }
                 };
 
-                // The power form is prepared from the dialog's C and S while the charts are drawn.
-                _dlgToPow.DataChanged += (sender, interpolate) => DrawInterpolatedData(false, false);
+                _dlgToPow.DataChanged += (sender, ep) =>
+                {
+                    if (sender is dlgAlgToPow)
+                    {
+                        var dlg = (dlgAlgToPow)sender;
+                        var alg2 = dlg.SelectedAlgorithm;
+                        if (alg2 != null)
+                        {
+#if false // this tree's dlgAlgToPow gives C and S instead of one power value; the power form is prepared from them while the charts are drawn (frmMain.6.cs)
+                            int index = _model.GetParameterIndexByAlgorithmName(_ctlAlgRbf.Text);
+
+                            alg2.Prepare(dlg.PowValue, _model.CalcArrayIds, out _, index, dlg.SelectedParameterIndex);
+                            ((BarycentricBase)alg2).SortSingleParams();
+
+                            if (tsUncheckedParamsVisible.Checked)
+                                alg2.CalcRange(dlg.PowValue, _model.RangeArrayIds, out _, index);
+#endif
+                            DrawInterpolatedData(false, false);
+                        }
+                    }
+                };
 
                 // C and S that keep the power form stable over the range [a, b] of the input parameter
                 // (ALGLIB's advice for polynomialbar2pow): C = (a + b) / 2, S = (b - a) / 2.
                 _dlgToPow.RequestAutoSettings += (object sender, out double c, out double s) =>
                 {
                     double min, max;
-                    CalraTo.Utils.CalcMinMax(_model.Data, 0, out min, out max);
+                    CalraTo.Utils.CalcMinMax(GetInParamsValues(dgModel), 0, out min, out max);
                     c = (min + max) / 2;
                     s = max > min ? (max - min) / 2 : 1;
+#if false // this tree's dlgAlgToPow asks for C and S (above), not for a critical power value
+                    if (sender is dlgAlgToPow)
+                    {
+                        var dlg = (dlgAlgToPow)sender;
+
+                        var alg2 = _model.AlgBar(_ctlAlgRbf, -1, dlg.SelectedParameterIndex);
+                        if (alg2 != null)
+                        {
+                            int index = _model.GetParameterIndexByAlgorithmName(_ctlAlgRbf.Text);
+
+                            alg2.FindExtrema(_model.CalcArrayIds, out _, null, index, dlg.SelectedParameterIndex);
+                            ((BarycentricBase)alg2).SortSingleParams();
+                        }
+
+                        var pow = alg2.FindCriticalPowerValue();
+                        if (!double.IsNaN(pow)) dlg.Set_PowValue(pow);
+                    }
+#endif
                 };
 
                 _dlgToPow.ShowDialog(this);
