@@ -602,7 +602,7 @@ namespace SelteRex
         /// </summary>
         public static void CheckRow(DataGridViewCell cell, bool check)
         {
-            cell.Value = check ? 1 : 0;
+            cell.Value = check;
             DataGridViewRow row = cell.DataGridView.Rows[cell.RowIndex];
             if (row.DataGridView.CurrentCell != null && row.DataGridView.CurrentCell.IsInEditMode)
                 row.DataGridView.EndEdit();
