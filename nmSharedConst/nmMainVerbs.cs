@@ -117,7 +117,6 @@ namespace nmSharedConst
         GraphUnionMode6,
         ClearAllProtocol,
         UseAlreadyCountedPoints,
-        VerbProductAuth,
         eDiagramsRecreate2UpdateSync,
         mbGraphViewOps,
         mbViewRows,
@@ -138,7 +137,6 @@ namespace nmSharedConst
         nmVerbRestSaveAs,
         nmVerbSetLornetroMUILanguage,
         nmVerbViewSetLO,
-        ntmvTaskSelect,
         Reserved,
         EnumEnd,
 
@@ -647,6 +645,8 @@ namespace nmSharedConst
         nmVerbHelpRegister = HelpRegister,
         mnHelpRegister = HelpRegister,
         nmMainVerbRegistration = HelpRegister,
+        VerbProductAuth = HelpRegister,
+        ntmvTaskSelect = HelpRegister,
 
         mnRegManageNetLicenses = CorporativeLicenseManager,
         nmMainVerbCorporativeLicenseManager = CorporativeLicenseManager,
