@@ -2516,8 +2516,7 @@ namespace nmGraphs
 		///</summary>
 		private void cbYParams_DrawItem( object sender, System.Windows.Forms.DrawItemEventArgs e )
 		{
-			// e.Index is -1 when the combo draws with no selection, and indexing Items then
-			// throws.
+			if (e.Index < 0) return; // the combo draws with no selection
 			GraphParam t = (GraphParam)cbYParams.Items[ e.Index ]; 
 
 			// Draw the background of the ListBox control for each item.
