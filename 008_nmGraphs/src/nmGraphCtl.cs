@@ -2516,8 +2516,8 @@ namespace nmGraphs
 		///</summary>
 		private void cbYParams_DrawItem( object sender, System.Windows.Forms.DrawItemEventArgs e )
 		{
-			// e.Index is -1 when the combo draws with no selection, and indexing Items then
-			// throws.
+			// e.Index is -1 when the combo draws with no selection: there is no item to draw.
+			if (e.Index < 0) return;
 			GraphParam t = (GraphParam)cbYParams.Items[ e.Index ]; 
 
 			// Draw the background of the ListBox control for each item.
@@ -2526,9 +2526,10 @@ namespace nmGraphs
 			// Define the bounding rectangle.
 			Rectangle rectangle = new Rectangle(2, e.Bounds.Top + 2, e.Bounds.Height, e.Bounds.Height-4 );
 			
-			// Draw the text on the ListBox control for the collection of items.
+			// Draw the text on the ListBox control for the collection of items (in the combo's font where the
+			// item has none: the lists InitParams makes from the project's names carry no font).
 			e.Graphics.DrawString( t.Name,
-				t.Font, new SolidBrush( t.ForeColor ), new RectangleF(e.Bounds.X + rectangle.Width, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height ) );
+				t.Font ?? e.Font, new SolidBrush( t.ForeColor ), new RectangleF(e.Bounds.X + rectangle.Width, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height ) );
 
 			// If the ListBox has focus, draw a focus rectangle around the selected item.
 			e.DrawFocusRectangle();		

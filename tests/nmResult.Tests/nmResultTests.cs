@@ -53,9 +53,6 @@ namespace Tests
             if (nmProjInfoCls.Default.Project.Tasks.Count == 0)
                 nmProjInfoCls.Default.Project.Tasks.Add(new nmTaskInfo());
 
-            // Under Mono the Y-axis combo of nmGraphs throws while painting (DrawItem with index -1);
-            // without a handler Mono's exception dialog would interrupt the update.
-            Application.ThreadException += (s, e) => Console.WriteLine("UI exception: " + e.Exception.Message);
             var form = new Form { Width = 1100, Height = 700 };
             var ctl = new nmResultCtl { Dock = DockStyle.Fill };
             form.Controls.Add(ctl);

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using nmMain;
+using nmMUI;
+using nmProjInfo;
+using nmSharedConst;
+using Tests;
+using Xunit;
+
+// The runs of the main program (optimization, parametric study, single calculation, stop) on a project it opens:
+// each reaches the licence check, which the licence engine's stand-in always refuses, and stops with the program's
+// own message; nothing starts.
+public class iosoRunTests
+{
+    static iosoRunTests() { Ui.Init(); }
+
+    // A project of one model (inputs x1, x2 in file "in"; outputs y1, y2 in file "out") and one task minimising
+    // y1 and y2, whose protocol holds four calls over two iterations.
+    internal static string MakeProject()
+    {
+        string dir = Run.TempDir(), opm = Path.Combine(dir, "beam.opm");
+        nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
+        var proj = new nmProjInfoCls();
+        nmModelInfo m = proj.Models.AddNew();
+        m.ID = proj.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
+        var fin = new nmDataFileInfo { ID = proj.IdNew(), Name = "in" };
+        var fout = new nmDataFileInfo { ID = proj.IdNew(), Name = "out" };
+        fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x1", Type = nmFileParamType.In });
+        fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x2", Type = nmFileParamType.In });
+        fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y1", Type = nmFileParamType.Out });
+        fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y2", Type = nmFileParamType.Out });
+        m.InFiles.Add(fin);
+        m.OutFiles.Add(fout);
+        var task = new nmTaskInfo { ID = proj.IdNew(), Name = "T" };
+        foreach (nmFileParamInfo p in fin.Params) task.InParams.Add(new nmInTaskParamInfo { RefID = p.ID, StringID = p.Name });
+        foreach (nmFileParamInfo p in fout.Params) task.OutParams.Add(new nmOutTaskParamInfo { RefID = p.ID, StringID = p.Name, Type = nmOutTaskParamType.Minimized });
+        for (int i = 0; i < 4; i++)
+            task.CalcProtocol.Add(new nmCalcProtocolPoint
+            {
+                CallIndex = i + 1,
+                IterationIndex = i / 2,
+                Protocol = new nmProtocolPoint { InParams = new object[] { 1.0 + i, 2.0 * i }, OutParams = new object[] { 10.0 - i, 1.0 + i * i } }
+            });
+        proj.Tasks.Add(task);
+        proj.Tasks.Selected = 0;
+        proj.SaveToBinaryFile(opm, false);
+        // Saving locks the file for this process, as the program holds the project it has open.
+        nmProjInfoCls.UnlockSource();
+        return opm;
+    }
+
+    // Opens the project in the main control as the main window does for ioso.exe <project>, then calls act; every
+    // message box shown meanwhile is closed and its text kept in the list act gets (emptied after the open).
+    internal static void WithProject(Action<nmMainCtl, List<string>> act)
+    {
+        string opm = MakeProject();
+        var boxes = new List<string>();
+        var form = new Form { Width = 1200, Height = 800 };
+        var ctl = new nmMainCtl { Dock = DockStyle.Fill };
+        form.Controls.Add(ctl);
+        FieldInfo text = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic).GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+        var timer = new Timer { Interval = 200 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && text.DeclaringType.IsInstanceOfType(f)).ToArray())
+            {
+                boxes.Add((string)text.GetValue(box));
+                box.Close();
+            }
+        };
+        Ui.Show(form, () =>
+        {
+            timer.Start();
+            // What the main window hands its control at its start: the registration (frmMainInit) and the key
+            // of its settings (RegLoadSettings).
+            ctl.SetRegInfo(new norteNo.nmRegInfo(form, false, true));
+            ctl.RegLoadSettings(Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\iosoRunTests\nmMainCtl1"));
+            ctl.DoMainVerb(nmMainVerbs.ProjOpen, opm, true);
+            Assert.True(ctl.ProjExists, string.Join(" | ", boxes));
+            boxes.Clear();
+            try { act(ctl, boxes); }
+            finally { timer.Dispose(); }
+        });
+    }
+
+    // Calculation > Start optimization (F9): enabled for the open project's task; the core refuses at the licence
+    // check and nothing runs.
+    [Fact]
+    public void OptimizationStopsAtTheLicenceCheck()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.TaskRun));
+            Assert.False(ctl.DoMainVerb(nmMainVerbs.TaskRun));
+            Assert.Contains(nmMUISupport.csErrMsg_LicenseLimit_CalcForbidden, boxes);
+            Assert.False(ctl.IsRunning);
+        });
+    }
+}
