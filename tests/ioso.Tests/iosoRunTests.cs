@@ -11,14 +11,14 @@ using nmSharedConst;
 using Tests;
 using Xunit;
 
-// The runs of the main program (optimization, parametric study, single calculation, stop) on a project it opens:
+// The runs of the main program (optimization, parametric study, stop) on a project it opens:
 // each reaches the licence check, which the licence engine's stand-in always refuses, and stops with the program's
 // own message; nothing starts.
 public class iosoRunTests
 {
     static iosoRunTests() { Ui.Init(); }
 
-    // A project of one model (inputs x1, x2 in file "in"; outputs y1, y2 in file "out") and one task minimising
+    // A project of one model (inputs x1, x2 in its file in.dat; outputs y1, y2 in out.dat) and one task minimising
     // y1 and y2, whose protocol holds four calls over two iterations.
     internal static string MakeProject()
     {
@@ -27,8 +27,8 @@ public class iosoRunTests
         var proj = new nmProjInfoCls();
         nmModelInfo m = proj.Models.AddNew();
         m.ID = proj.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
-        var fin = new nmDataFileInfo { ID = proj.IdNew(), Name = "in" };
-        var fout = new nmDataFileInfo { ID = proj.IdNew(), Name = "out" };
+        var fin = new nmDataFileInfo { ID = proj.IdNew(), Name = "in", LocalPath = Path.Combine(dir, "in.dat") };
+        var fout = new nmDataFileInfo { ID = proj.IdNew(), Name = "out", LocalPath = Path.Combine(dir, "out.dat") };
         fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x1", Type = nmFileParamType.In });
         fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x2", Type = nmFileParamType.In });
         fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y1", Type = nmFileParamType.Out });
@@ -97,6 +97,33 @@ public class iosoRunTests
             Assert.True(ctl.MainVerbEnabled(nmMainVerbs.TaskRun));
             Assert.False(ctl.DoMainVerb(nmMainVerbs.TaskRun));
             Assert.Contains(nmMUISupport.csErrMsg_LicenseLimit_CalcForbidden, boxes);
+            Assert.False(ctl.IsRunning);
+        });
+    }
+
+    // Calculation > Start parametric studies (Ctrl+F9), through its verb's handler: the core refuses at the
+    // licence check and nothing runs.
+    [Fact]
+    public void ParametricStudyStopsAtTheLicenceCheck()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            Assert.False(ctl.DoMainVerb(nmMainVerbs.ParametricStudioRun, null, true), string.Join(" | ", boxes));
+            Assert.Contains(nmMUISupport.csErrMsg_LicenseLimit_CalcForbidden, boxes);
+            Assert.False(ctl.IsRunning);
+        });
+    }
+
+    // Calculation > Abort the process (Shift+F5): after the refused start it is disabled, and its handler finds
+    // nothing to stop.
+    [Fact]
+    public void StopFindsNothingRunningAfterTheRefusedStart()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            ctl.DoMainVerb(nmMainVerbs.TaskRun);
+            Assert.False(ctl.MainVerbEnabled(nmMainVerbs.Break));
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.Break, null, true));
             Assert.False(ctl.IsRunning);
         });
     }
