@@ -586,6 +586,7 @@ namespace nmMain
                     {
                         return DoVerbEnabledSnapshot();
                     }
+                case nmMainVerbs.CorporativeLicenseManager:
                 case nmMainVerbs.nmVerbHelpRegister:
                     {
                         return DoVerbEnabledHelpRegister();
