@@ -229,6 +229,7 @@ namespace nmMain
                     {
                         return DoVerbEnabledProjOpen();
                     }
+                case nmMainVerbs.FileImportSDSConcept:
                 case nmMainVerbs.nmVerbProjOpenPmMode:
                     {
                         return DoVerbEnabledProjOpen();
@@ -310,6 +311,7 @@ namespace nmMain
                     {
                         return DoVerbEnabledFileConvert();
                     }
+                case nmMainVerbs.FileImport:
                 case nmMainVerbs.nmVerbFileClose:
                     {
                         // File close is enabled only in Plm mode, where project close is disabled.
@@ -578,6 +580,8 @@ namespace nmMain
                     {
                         return DoVerbEnabledAbout();
                     }
+                case nmMainVerbs.CalcPostProcessing:
+                case nmMainVerbs.ResultViewersSetting:
                 case nmMainVerbs.nmVerbProjAutoSave:
                     {
                         return DoVerbEnabledProjAutoSave();
@@ -638,6 +642,7 @@ namespace nmMain
                     {
                         return DoVerbEnabledGraphUnionMode();
                     }
+                case nmMainVerbs.ConfigDefaultSettings:
                 case nmMainVerbs.nmVerbRestOptions:
                     {
                         return true; // even exist or not
