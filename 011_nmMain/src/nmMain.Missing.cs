@@ -156,7 +156,7 @@ namespace nmMain
             StartPosition = FormStartPosition.CenterParent;
             MinimizeBox = false;
             ClientSize = new Size(600, 400);
-            var pnlButtons = new Panel { Dock = DockStyle.Bottom, Height = 36 };
+            var pnlButtons = new Panel { Dock = DockStyle.Bottom, Height = 36, Width = 600 };
             var pbOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Top | AnchorStyles.Right, Location = new Point(434, 6) };
             var pbCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Top | AnchorStyles.Right, Location = new Point(515, 6) };
             pnlButtons.Controls.AddRange(new Control[] { pbOk, pbCancel });

@@ -165,9 +165,10 @@ namespace nmProjInfo
 
         public nmTaskInfo AddNew ()
         {
-            // A new task starts as a copy of the active project's shared synchronized task when
-            // the default project has a task, otherwise as a blank task.
-            return this[Add (null==nmProjInfoCls.Default.Task ? new nmTaskInfo () : nmProjInfoCls.ActiveProject.SharedSynchronizedTask.CreateCopy (false))];
+            // A new task starts as a copy of the active project's shared synchronized task (of the
+            // default task when no project is active) when the default project has a task,
+            // otherwise as a blank task.
+            return this[Add (null==nmProjInfoCls.Default.Task ? new nmTaskInfo () : (nmProjInfoCls.ActiveProject?.SharedSynchronizedTask ?? nmProjInfoCls.Default.Task).CreateCopy (false))];
         }
 
         public bool CheckBounds(int iIndex)
