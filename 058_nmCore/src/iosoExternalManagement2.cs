@@ -1,6 +1,7 @@
 // The external management of a run as the calculation core calls it (iosoExternalManagement2),
 // written from its calls in the core: the task change that an external command asks for, the
-// column map of the protocol report at the start of a run, and the report and exit at its end.
+// column map of the protocol report at the start of a run, and the report and exit at its end (a hidden
+// run's windows are hidden first, so the main window closes without asking).
 // Everything else is the external management of nmShared that it extends.
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -47,6 +48,11 @@ namespace nmCore
                 return;
             ApplicationState = ApplicationStates.Exiting;
             StopWaiting();
+            // A hidden run's main window is shown transparent: hidden now, it closes without the close
+            // questions, which a hidden run answers Cancel.
+            if (!Visible)
+                foreach (Form form in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+                    form.Hide();
             Application.Exit();
         }
     }
