@@ -451,7 +451,7 @@ namespace nmProjInfo
         Manual,
         OPTIMAWEB, // exchange through the web service, not through files
         BASIC = Automatic, // the file exchange under the name that ProjInfoDirConverter uses
-        File = Automatic, maReadiosoExchangeFile = Manual, maWriteiosoExchangeFile = Manual // The same values under the names that nmProjSettings uses.
+        File = Automatic, maReadiosoExchangeFile = Automatic, maWriteiosoExchangeFile = Manual // The same values under the names that nmProjSettings uses.
         , ePROJ = 10, ePOPM = 11, ProtocolOnly = 12, AllData = 13, // The project kinds that SelteRex sets while it builds a project.
         dxRestorePartCurrent = 14 // The names that nmParamStudies uses.
         , EnumDEAutomatic = Automatic, nmPDEAuto = Automatic, nmPDExchangeFileAuto = Automatic, Direct = Automatic, pdSimple = Automatic, pdtInner = Automatic, EnumDEManual = Manual, nmPDEManual = Manual, nmPDExchangeFileManual = Manual, pdStatistic = Manual, pdtExDTPhariable = Manual // The same values under the names that nmMain uses.
