@@ -131,11 +131,12 @@ namespace nmProjInfo
         }
 
         /// <summary>
-        /// The values that the model's current file holds for the parameters of the file.
+        /// The values that the model's current file holds for the parameters of the file (its text as
+        /// loaded: FileGetText, when it loads a file, calls ReloadDefaultParamValues, which calls this).
         /// </summary>
         public List<nmParamValue> GetPredefinedValues(nmModelInfo m, nmDataFileInfo f)
         {
-            string text = nmProjInfoHelper.FileGetText(this, m, f, true, null, false);
+            string text = nmProjInfoHelper.FileGetText(this, m, f, false, null, false);
             nmParamValueCln values = ParamsFromFileText(m, f, text);
             List<nmParamValue> result = new List<nmParamValue>();
             for (int i = 0; i < values.Count; i++)
