@@ -279,7 +279,6 @@ namespace nmProjInfo
                 }
             }
 
-            System.Windows.Forms.MessageBox.Show("fff");
             // => добавляем задачки оптимизации
             foreach (nmTaskInfo optTask in proj_info.Tasks)
             {
