@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using nmMain;
+using nmProjInfo;
+using nmShared;
+using Tests;
+using Xunit;
+
+public class iosoProjectTests
+{
+    static iosoProjectTests()
+    {
+        // The MUI library lies in bin/MUI/English, where the programs find it.
+        AppDomain.CurrentDomain.AssemblyResolve += (o, e) =>
+        {
+            string path = Path.Combine(Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
+            return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+        };
+    }
+
+    /// <summary>An automatic project "BeamProj" with one model whose input file "in" holds W = 1, saved as dir/beam.opm.</summary>
+    static nmProjInfoCls MakeProject(string dir)
+    {
+        nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
+        var p = new nmProjInfoCls();
+        p.Name = "BeamProj"; p.Description = "a beam"; p.Type = nmProjDataExchangeType.Automatic;
+        nmModelInfo m = p.Models.AddNew();
+        m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
+        nmDataFileInfo fin = m.InFiles.AddNew();
+        fin.ID = p.IdNew(); fin.Name = "in"; fin.LocalPath = Path.Combine(dir, "in.txt"); fin.FileTempate = "W = 1";
+        File.WriteAllText(fin.LocalPath, fin.FileTempate);
+        nmFileParamInfo w = fin.Params.AddNew();
+        w.ID = p.IdNew(); w.Name = "W"; w.Type = nmFileParamType.In;
+        p.SynchronizeModels();
+        p.SaveToBinaryFile(Path.Combine(dir, "beam.opm"), false);
+        return p;
+    }
+
+    static void SetText(Form dlg, string field, string text) =>
+        ((TextBox)dlg.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg)).Text = text;
+
+    // /GD opens the project, writes its description (<project>.desc, its parameters and run profiles) and the
+    // picture of its schema beside it, and exits.
+    [Fact]
+    public void DescriptionRunWritesTheProjectsDescription()
+    {
+        string dir = Run.TempDir();
+        MakeProject(dir);
+
+        var r = Run.Exe("ioso.exe", "/LNG:English /GD beam.opm", dir);
+        string desc = Path.Combine(dir, "beam.desc");
+        Assert.True(File.Exists(desc), r.Output);
+        string text = File.ReadAllText(desc);
+        Assert.Contains("<desc name=\"BeamProj\" desc=\"a beam\" file=\"beam.opm\"", text);
+        Assert.Contains("<parameter name=\"W\"", text);
+        Assert.True(File.Exists(Path.Combine(dir, "beam.jpg")));
+    }
+
+    // File > New: the dialog lets OK be pressed only while the project has a name.
+    [Fact]
+    public void NewProjectDialogWantsAName()
+    {
+        using (var dlg = new dlgProjNew())
+        {
+            dlg.ProjName = "Plate";
+            Assert.True(dlg.AcceptButton is Button ok && ok.Enabled);
+            dlg.ProjName = "";
+            Assert.False(((Button)dlg.AcceptButton).Enabled);
+        }
+    }
+
+    // The password set on a project is kept in the saved file; on opening, a wrong one is refused and
+    // the right one lets the settings show.
+    [Fact]
+    public void PasswordSetOnAProjectIsCheckedWhenItIsOpened()
+    {
+        string dir = Run.TempDir();
+        nmProjInfoCls.ActiveProject = MakeProject(dir);
+        using (var dlg = new dlgChangeProjPassword())
+        {
+            dlg.Show(); // a button clicks only on a shown form
+            SetText(dlg, "dfPassword", "s3cret");
+            SetText(dlg, "dfPassword2", "s3cret");
+            ((Button)dlg.AcceptButton).PerformClick();
+            Assert.Equal(DialogResult.OK, dlg.DialogResult);
+        }
+        nmProjInfoCls.ActiveProject.SaveToBinaryFile(Path.Combine(dir, "beam.opm"), false);
+        nmProjInfoCls.ActiveProject = nmProjInfoCls.LoadFromBinaryFile(Path.Combine(dir, "beam.opm"));
+        Assert.NotNull(nmProjInfoCls.ActiveProject.Password);
+
+        // A hidden run answers the error box itself, so the wrong password's message does not wait for a click.
+        lornetroExternalManagement.Started = true; lornetroExternalManagement.Visible = false;
+        try
+        {
+            using (var dlg = new dlgCheckProjPassword())
+            {
+                dlg.Show();
+                SetText(dlg, "dfPassword", "guess");
+                ((Button)dlg.AcceptButton).PerformClick();
+                Assert.NotEqual(DialogResult.OK, dlg.DialogResult);
+                SetText(dlg, "dfPassword", "s3cret");
+                ((Button)dlg.AcceptButton).PerformClick();
+                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+            }
+        }
+        finally
+        {
+            lornetroExternalManagement.Started = false; lornetroExternalManagement.Visible = true;
+        }
+    }
+}
