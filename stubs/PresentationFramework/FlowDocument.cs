@@ -1,12 +1,12 @@
-// Stand-in for WPF's System.Windows.Documents.FlowDocument (PresentationFramework) under Mono: only the type, so that
-// the signatures that name it resolve; nothing calls it in the jobs that run under Mono.
+// Stand-in for WPF's System.Windows.Documents.FlowDocument (PresentationFramework) under Mono: the type that the
+// signatures name; its paragraphs and text are in Documents.cs (the project report builds and reads one).
 using System.Reflection;
 
 [assembly: AssemblyVersion("4.0.0.0")]
 
 namespace System.Windows.Documents
 {
-    public class FlowDocument
+    public partial class FlowDocument
     {
     }
 }
