@@ -58,6 +58,22 @@ public class iosoProjectTests
         Assert.True(File.Exists(Path.Combine(dir, "beam.jpg")));
     }
 
+    // File > Write report: the report of the project, with the comments typed in the report dialog (its rich
+    // text box), is written as a PDF.
+    [Fact]
+    public void ReportWritesTheProjectAndTheCommentsAsPdf()
+    {
+        string dir = Run.TempDir();
+        nmProjInfoCls p = MakeProject(dir);
+        string pdf = Path.Combine(dir, "beam_report.pdf");
+        using (var comments = new RichTextBox { Text = "checked by QA" })
+            Assert.True(p.SaveReport(null, pdf, null, comments.GetFlowDocument(), null));
+        string text = File.ReadAllText(pdf);
+        Assert.StartsWith("%PDF", text);
+        Assert.Contains("(Model: Beam", text);
+        Assert.Contains("(checked by QA)", text);
+    }
+
     // File > New: the dialog lets OK be pressed only while the project has a name.
     [Fact]
     public void NewProjectDialogWantsAName()
