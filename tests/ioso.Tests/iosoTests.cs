@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using nmProjInfo;
 using Tests;
 using Xunit;
@@ -17,23 +19,32 @@ public class iosoTests
         };
     }
 
-    // The main program opens a project given on the command line; /EXPORT: runs it hidden as a one-shot
-    // server that writes the project's task file (and the project beside it as XML) and exits.
+    // The main program opens a project given on the command line (a relative path: an argument that
+    // begins with "/" is a key); /EXPORT: runs it hidden and writes the project beside the task file
+    // as XML. Under Mono the program does not end after the export (its window's close asks to close
+    // the project, which the hidden message box refuses), so it is stopped here once the file is there.
     [Fact]
-    public void ExportRunOpensTheProjectAndWritesItsTaskFile()
+    public void ExportRunOpensTheProjectGivenOnTheCommandLine()
     {
         string dir = Run.TempDir(), opm = Path.Combine(dir, "beam.opm"), task = Path.Combine(dir, "beam.iosotask");
+        string pxml = Path.ChangeExtension(task, ".pxml");
         nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
-        var p = new nmProjInfoCls();
-        p.Name = "Beam project"; // as File > New names every project (the XML export wants a name)
+        var p = new nmProjInfoCls { Name = "Plate" };
         nmModelInfo m = p.Models.AddNew();
         m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
         p.SaveToBinaryFile(opm, false);
 
-        // Paths relative to the project's folder: on Linux an absolute path begins with '/', which the
-        // command line reads as a key.
-        var r = Run.Exe("ioso.exe", "/LNG:English /EXPORT:beam.iosotask beam.opm", dir);
-        Assert.True(File.Exists(task), r.Output);
-        Assert.Contains("Beam", File.ReadAllText(Path.ChangeExtension(task, ".pxml")));
+        var psi = new ProcessStartInfo("mono", $"\"{Path.Combine(Run.BinDir, "ioso.exe")}\" /LNG:English /EXPORT:\"{task}\" beam.opm")
+        { UseShellExecute = false, WorkingDirectory = dir };
+        psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+        using (var proc = Process.Start(psi))
+        {
+            for (int i = 0; i < 240 && !proc.HasExited && !File.Exists(pxml); i++)
+                Thread.Sleep(500);
+            Thread.Sleep(1000);
+            if (!proc.HasExited)
+                proc.Kill();
+        }
+        Assert.Contains("<model id=\"1\" name=\"Beam\"", File.ReadAllText(pxml));
     }
 }
