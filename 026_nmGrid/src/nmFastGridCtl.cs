@@ -65,8 +65,10 @@ namespace nmGrid
                 _graphics.Dispose();
                 _graphics = null;
             }
-            // The grid is hidden before the base class disposes it.
-            grdMain.Visible = false;
+            // The grid is hidden before the base class disposes it; from the finalizer (disposing false) its window
+            // is left alone: under Mono the display is gone by then and the call ended the process with an error.
+            if (disposing)
+                grdMain.Visible = false;
             if (disposing)
             {
                 if (components != null)

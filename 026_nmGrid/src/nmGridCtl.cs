@@ -310,8 +310,9 @@ namespace nmGrid
                 m_pn = null ;
             }
             // Hidden before the base dispose, so the control is not repainted while its parts are
-            // being released.
-            this.Visible = false;
+            // being released; not from the finalizer (under Mono the display is gone by then).
+            if (disposing)
+                this.Visible = false;
             base.Dispose( disposing );
         }
     }
