@@ -19,6 +19,11 @@ int RedrawWindow(void *hwnd, void *rcUpdate, void *rgnUpdate, unsigned flags) { 
 /* The approximation program's chart area (044) asks whether a window is a child of a chart: the window tree
    of Mono's X11 driver is not seen from here, so no window is (its mouse-wheel redirection stays idle). */
 int IsChild(void *parent, void *hwnd) { return 0; }
+/* The project settings tree (028) keeps its scroll position through Get/SetScrollInfo: Mono's X11 driver keeps
+   a tree view's scroll bars inside the control, out of reach here, so both fail (return 0) and leave the
+   SCROLLINFO as given (the position kept is 0). */
+int GetScrollInfo(void *hwnd, int bar, void *info) { return 0; }
+int SetScrollInfo(void *hwnd, int bar, void *info, int redraw) { return 0; }
 
 void *CreateCompatibleBitmap(void *hdc, int width, int height)
 {
