@@ -455,7 +455,8 @@ namespace nmProjInfo
         , ePROJ = 10, ePOPM = 11, ProtocolOnly = 12, AllData = 13, // The project kinds that SelteRex sets while it builds a project.
         dxRestorePartCurrent = 14 // The names that nmParamStudies uses.
         , EnumDEAutomatic = Automatic, nmPDEAuto = Automatic, nmPDExchangeFileAuto = Automatic, Direct = Automatic, pdSimple = Automatic, pdtInner = Automatic, EnumDEManual = Manual, nmPDEManual = Manual, nmPDExchangeFileManual = Manual, pdStatistic = Manual, pdtExDTPhariable = Manual // The same values under the names that nmMain uses.
-        , External = 15, IOSO = 16, PLM = 17, OMO = 18, Module = 19, nmLornetroOpen = 20 // Kinds that nmMain names; nothing sets them.
+        , External = 15, IOSO = 16, PLM = 17, Module = 19, nmLornetroOpen = 20 // Kinds that nmMain names; nothing sets them.
+        , OMO = Automatic // The name that nmMain uses for the project whose settings page is the model tree (its setup verbs).
         , nmProjDataExchangeClient = Manual // The name that 034 uses (the manual exchange).
     }
 
