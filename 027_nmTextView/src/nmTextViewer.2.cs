@@ -11,6 +11,7 @@ namespace nmTextView
 {
     public partial class nmTextViewer : System.Windows.Forms.UserControl, IMessageFilter
     {
+#if false // repeat of nmTextViewer.cs
         public enum TextSelectMode
         {
             None = 0,
@@ -193,6 +194,7 @@ namespace nmTextView
             Select (pos, 0);
         }
 
+#endif
         public nmTextViewerSelectionList SelectionList
         {
             get { return m_selList; }
@@ -235,6 +237,7 @@ namespace nmTextView
             _selectedElem = null;
         }
 
+#if false // repeat of nmTextViewer.cs
         /// <summary>
         /// Calculates symbol coordinates by pixel coordinates
         /// </summary>
@@ -2313,5 +2316,6 @@ namespace nmTextView
                 _shown = true;
             }
         }
+#endif
     }
 }

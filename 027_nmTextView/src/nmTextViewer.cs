@@ -11,7 +11,7 @@ namespace nmTextView
     /// <summary>
     /// Control draws selectable text
     /// </summary>
-    public class nmTextViewer : UserControl, IMessageFilter
+    public partial class nmTextViewer : UserControl, IMessageFilter
     {
         private System.Windows.Forms.Panel pnlMain;
         private System.Windows.Forms.HScrollBar scrollH;
