@@ -275,9 +275,11 @@ namespace nmChart {
 		}		
 	}
 
+#if false // repeat of ArrowType.cs, which is built
 	/// <summary>
 	/// Тип дуги.
 	/// </summary>
 	public enum ArrowType : byte { DoubleArrow, LeftArrow }
+#endif
 
 }

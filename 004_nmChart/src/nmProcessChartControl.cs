@@ -23,6 +23,7 @@ namespace nmChart {
 		Standart = Normal // The name nmProjSettings uses.
 	};	
 
+#if false // repeat of nmChartElemArrows.cs, which is built
 	/// <summary>
 	/// Перечисление указывающее направление смещения относительно время закрепленного в элементе.
 	/// </summary>
@@ -42,6 +43,7 @@ namespace nmChart {
 
 		Both	=3
 	};
+#endif
 
 	/// <summary>
 	/// Режим отображения хода вычислений.
@@ -56,6 +58,7 @@ namespace nmChart {
 		cpmWaitReconnect	=3
 	};
 
+#if false // repeat of PolyLineType.cs and the delegate files (ElemClickHandler.cs ... ShowWholeChartEventHandler.cs), which are built
 	/// <summary>
 	/// Тип ломаной линии связи.
 	/// </summary>
@@ -117,4 +120,5 @@ namespace nmChart {
 	/// Показ схемы целиком.
 	/// </summary>
 	public delegate void ShowWholeChartEventHandler();
+#endif
 }
