@@ -17,6 +17,7 @@ namespace nmChart
 {
 	public partial class nmChartCtl : System.Windows.Forms.UserControl
 	{
+#if false // repeat of nmChartCtl.deispatcher.cs (the four delegates) and nmChartCtl.form.cs (CtrlStatus, CallStatistics), which are built
 		public delegate void ApproximationModelUpdatedEventHandler(object sender, int modelId);
 
 		public delegate void NeedUpdateApproximationModelEventHandler(object sender, int modelId);
@@ -138,6 +139,7 @@ namespace nmChart
 				_totalCalls++;
 			}
 		}
+#endif
 
 		private void ChangeModelShowGui(nmChartElemCtl currentChartElem, bool newVal)
 		{
@@ -697,6 +699,7 @@ namespace nmChart
 			}
 		}
 
+#if false // repeat of nmChartCtl.progressbar.cs, which is built
 		private void _progressCalcTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
 			// The progress bar is updated on the UI thread.
@@ -731,6 +734,7 @@ namespace nmChart
 				}
 			}));
 		}
+#endif
 
         // Получаем указания выбор картинки отметки модели
         private Image ControlCheckImage(nmChartElemCtl chartElem)
@@ -772,6 +776,7 @@ namespace nmChart
 		}
 	}
 
+#if false // repeat of nmCircle.cs, which is built
 	internal class nmCircle
 	{
 		public static int Radius = 4;
@@ -925,4 +930,5 @@ namespace nmChart
 
 		}
 	}
+#endif
 }

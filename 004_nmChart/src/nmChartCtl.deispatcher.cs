@@ -3,7 +3,6 @@ using nmProjInfo;
 using nmShared;
 using nmSharedConst;
 using nmWinControls;
-using ProjStorage;
 using System;
 
 namespace nmChart

@@ -4,7 +4,6 @@ using nmShared;
 using nmSharedConst;
 using System;
 using System.Windows.Forms;
-using ProjStorage;
 using nmWinControls;
 using System.Timers;
 

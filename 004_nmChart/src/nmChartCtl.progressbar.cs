@@ -1,6 +1,5 @@
 using nmProjInfo;
 using nmShared;
-using nmSimul;
 using nmWinControls;
 using System;
 
