@@ -1882,7 +1882,11 @@ namespace nmGridProtocol
         #region Обработчики событий экспорта
         public bool CheckExcelInstallation()
         {
-            Type typeFromProgID = System.Type.GetTypeFromProgID("Excel.Application");
+            Type typeFromProgID;
+            // Mono has no COM activation by ProgID: there the Excel interop's application class stands
+            // for the class registered as "Excel.Application".
+            try { typeFromProgID = System.Type.GetTypeFromProgID("Excel.Application"); }
+            catch (NotImplementedException) { typeFromProgID = typeof(Microsoft.Office.Interop.Excel.ApplicationClass); }
             if (null == typeFromProgID) return false;
             // Beyond the ProgID being registered, the resolved type's full name must contain both
             // "Excel" and "Interop". Any other name counts as not installed.

@@ -77,7 +77,7 @@ namespace nmExcelRichExportSupport
                     {
                         Range rng = (Range)ws.Cells[_iValsIndex - 1 + iCurrentLine - 1, _iStartColOffset + 1];
                         rng.Borders[XlBordersIndex.xlEdgeBottom].LineStyle = XlLineStyle.xlContinuous;
-                        Marshal.ReleaseComObject(rng);
+                        Release(rng);
                     }
                 }
             }

@@ -1,0 +1,261 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using nmMain;
+using nmProjInfo;
+using nmSharedConst;
+using Tests;
+using Xunit;
+using Timer = System.Windows.Forms.Timer;
+
+// The export and import jobs of the main program and its settings dialogs, run through the main control on a project
+// it opens: each dialog is filled in and confirmed as a user would, and the project (or the file written) keeps what
+// was set.
+public class iosoExportTests
+{
+    static iosoExportTests() { Ui.Init(); }
+
+    static readonly FieldInfo BoxText = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic)
+        .GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+
+    // A project of one model, saved in a new folder; the defaults are read from (and saved to) that folder.
+    static string MakeProject()
+    {
+        string dir = Run.TempDir(), opm = Path.Combine(dir, "beam.opm");
+        nmProjInfoCls.Default.Load(Path.Combine(dir, "defaults.ini"), Path.Combine(dir, "defaults2.ini"));
+        var p = new nmProjInfoCls();
+        nmModelInfo m = p.Models.AddNew();
+        m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
+        p.SaveToBinaryFile(opm, false);
+        nmProjInfoCls.UnlockSource();
+        return opm;
+    }
+
+    // Opens a new project in the main control as the main window does for ioso.exe <project>, then calls act with
+    // the control and the texts of the message boxes shown meanwhile (each answered No where it asks, else OK).
+    // Every other window that opens is handed to the next of dialogs, in order.
+    static void WithProject(Action<nmMainCtl, List<string>> act, params Action<Form>[] dialogs)
+    {
+        string opm = MakeProject();
+        // The parameter table dialog is made once a process and let go by a main control's Dispose; a new one
+        // stands for the next control, as in a new run of the program.
+        if (nmProjSettings.plm.PlmTableDlg.ActiveDialog == null)
+            nmProjSettings.plm.PlmTableDlg.ActiveDialog = new nmProjSettings.plm.PlmTableDlg();
+        var boxes = new List<string>();
+        var pending = new Queue<Action<Form>>();
+        var handled = new HashSet<Form>();
+        var form = new Form { Width = 1200, Height = 800 };
+        var ctl = new nmMainCtl { Dock = DockStyle.Fill };
+        form.Controls.Add(ctl);
+        // An exception left unhandled in a window's message (the results grid's tooltip on a mouse move while the
+        // project is applied) would end the message loop; it is kept with the boxes instead.
+        ThreadExceptionEventHandler unhandled = (s, e) => boxes.Add("unhandled: " + e.Exception);
+        Application.ThreadException += unhandled;
+        var timer = new Timer { Interval = 200 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != form && f.Visible && !handled.Contains(f)).ToArray())
+            {
+                if (BoxText.DeclaringType.IsInstanceOfType(f))
+                {
+                    boxes.Add((string)BoxText.GetValue(f));
+                    Button yes = Ui.Find<Button>(f, b => b.Text.Replace("&", "") == "No");
+                    (yes ?? Ui.Find<Button>(f, b => b.DialogResult == DialogResult.OK))?.PerformClick();
+                    if (yes == null && f.Visible) f.Close();
+                }
+                else if (pending.Count > 0)
+                {
+                    handled.Add(f);
+                    try { pending.Dequeue()(f); }
+                    catch (Exception ex) { boxes.Add(ex.ToString()); f.Close(); }
+                }
+            }
+        };
+        Ui.Show(form, () =>
+        {
+            timer.Start();
+            ctl.SetRegInfo(new norteNo.nmRegInfo(form, false, true));
+            ctl.RegLoadSettings(Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\iosoExportTests\nmMainCtl1"));
+            ctl.DoMainVerb(nmMainVerbs.ProjOpen, opm, true);
+            Assert.True(ctl.ProjExists, string.Join(" | ", boxes));
+            boxes.Clear();
+            foreach (Action<Form> d in dialogs) pending.Enqueue(d);
+            try { act(ctl, boxes); }
+            finally { timer.Dispose(); Application.ThreadException -= unhandled; }
+        });
+    }
+
+    static T Dlg<T>(Form f) where T : Form
+    {
+        Assert.IsType<T>(f);
+        return (T)f;
+    }
+
+    static void Ok(Form f)
+    {
+        Button ok = Ui.Find<Button>(f, b => b.Name == "pbOk") ?? (Button)f.AcceptButton;
+        Assert.True(ok.Enabled, f.GetType().Name + ": OK is disabled");
+        ok.PerformClick();
+    }
+
+    // Mono's file dialog: types the name into its file name box and presses Save (or Open).
+    static Action<Form> FileDialog(string path)
+    {
+        return f =>
+        {
+            Ui.Find<ComboBox>(f, c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            ((Button)f.AcceptButton).PerformClick();
+        };
+    }
+
+    // Project > Autosave...: the calls and minutes set in the dialog are the project's after OK.
+    [Fact]
+    public void AutoSaveDialogKeepsWhatIsSet()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            nmProjInfoCls.Dirty = 0;
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.ProjAutoSave), string.Join(" | ", boxes));
+            Assert.True(ctl.ProjInfo.bAutoSave);
+            Assert.Equal(7, ctl.ProjInfo.iAutoSaveEveryNum);
+            Assert.Equal(12, ctl.ProjInfo.AutoSaveDelay);
+            Assert.NotEqual((nmProjInfoCls.DirtyFlags)0, nmProjInfoCls.Dirty & nmProjInfoCls.DirtyFlags.Data);
+        }, f =>
+        {
+            var d = Dlg<dlgAutoSave>(f);
+            d.AutoSave = true; d.EveryNum = 7; d.Delay = 12;
+            Ok(d);
+        });
+    }
+
+    // File > Sharing...: the folder and interval set in the snapshot dialog are the project's after OK.
+    [Fact]
+    public void SnapshotDialogKeepsWhatIsSet()
+    {
+        string folder = Run.TempDir();
+        WithProject((ctl, boxes) =>
+        {
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.ProjSnapshot));
+            Assert.True(ctl.ProjInfo.bSaveSnapshot2Disk);
+            Assert.Equal(folder, ctl.ProjInfo.sSnapshotSaveFolder);
+            Assert.Equal(3, ctl.ProjInfo.iCreateSnapshotEveryMin);
+        }, f =>
+        {
+            var d = Dlg<dlgSnapshotSettings>(f);
+            d.SaveSnapshot2Disk = true; d.SnapshotSaveFolder = folder; d.CreateSnapshotEveryMin = 3;
+            Ok(d);
+        });
+    }
+
+    // Project > External result processing...: a module that does not exist keeps OK disabled; an existing one
+    // and its command line are the project's after OK.
+    [Fact]
+    public void PostProcessingDialogKeepsWhatIsSetAndRefusesAMissingModule()
+    {
+        string module = Path.Combine(Run.TempDir(), "post.sh");
+        File.WriteAllText(module, "#!/bin/sh\n");
+        WithProject((ctl, boxes) =>
+        {
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.CalcPostProcessing));
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.CalcPostProcessing));
+            Assert.True(ctl.ProjInfo._bUseCalcPostProcessing);
+            Assert.Equal(module, ctl.ProjInfo._sCalcPostProcessingExeName);
+            Assert.Equal("{0} done", ctl.ProjInfo._sCalcPostProcessingParamString);
+        }, f =>
+        {
+            var d = Dlg<dlgCalcPostProcessing>(f);
+            d.UseCalcPostProcessing = true;
+            d.CalcPostProcessingParamString = "{0} done";
+            d.CalcPostProcessingExeName = module + ".none";
+            Application.DoEvents();
+            Assert.False(Ui.Find<Button>(d, b => b.Name == "pbOk").Enabled);
+            d.CalcPostProcessingExeName = module;
+            Application.DoEvents();
+            Ok(d);
+        });
+    }
+
+    // File > Export > Project settings...: the project's settings written as a Word (RTF) document.
+    [Fact]
+    public void ProjectSettingsExportWritesTheDocument()
+    {
+        string doc = Path.Combine(Run.TempDir(), "settings.doc");
+        WithProject((ctl, boxes) =>
+        {
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.FileExportProjectSettings));
+            string text = File.ReadAllText(doc);
+            Assert.StartsWith(@"{\rtf1", text);
+            Assert.Contains("beam.exe", text);
+        }, FileDialog(doc));
+    }
+
+    const string Sds = "Task\n  Model\n    Name = \"M\"\n    ExePath = \"m.sh\"\n    InputFile\n      Name = \"in\"\n{0}      Parameter\n        Name = \"X1\"\n      End\n      Parameter\n        Name = \"X2\"\n      End\n    End\n    OutputFile\n      Name = \"out\"\n      Destination = \"out.txt\"\n      Parameter\n        Name = \"F\"\n      End\n    End\n  End\n  Independent\n    Parameter = \"X1\"\n    LowerBound = 0\n    UpperBound = 1\n  End\n  Constraint\n    Parameter = \"F\"\n    UpperBound = 9\n  End\n  Objective\n    Parameter = \"F\"\n    Direction = \"Maximize\"\n  End\nEnd\n";
+
+    // File > Import > From an SDS project...: the open project is closed (not saved), the chosen .sds converted to a
+    // project beside it and opened, with its model and task; one whose input file has no destination is refused with
+    // the converter's message.
+    [Fact]
+    public void SdsImportOpensTheConvertedProjectAndRefusesAMistakenOne()
+    {
+        string dir = Run.TempDir(), good = Path.Combine(dir, "good.sds"), bad = Path.Combine(dir, "bad.sds");
+        File.WriteAllText(good, string.Format(Sds, "      Destination = \"in.txt\"\n"));
+        File.WriteAllText(bad, string.Format(Sds, ""));
+        File.WriteAllText(Path.Combine(dir, "in.txt"), "");
+        WithProject((ctl, boxes) =>
+        {
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.FileImportSDSConcept));
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.FileImportSDSConcept), string.Join(" | ", boxes));
+            Assert.True(File.Exists(Path.Combine(dir, "good.opm")), string.Join(" | ", boxes));
+            Assert.Equal("M", ctl.ProjInfo.Models[0].Name);
+            Assert.Equal(2, ctl.ProjInfo.Tasks[0].InParams.Count);
+            Assert.Equal(1, ctl.ProjInfo.Tasks[0].OutParams.Count);
+
+            ctl.DoMainVerb(nmMainVerbs.FileImportSDSConcept);
+            Assert.Contains(boxes, b => b.Contains("Local path is not found for the file (model \"M\""));
+            Assert.False(ctl.ProjExists);
+        }, FileDialog(good), FileDialog(bad));
+    }
+
+    // The calculation server's toolbar button: Place posts the project file to the server's fixed address on this
+    // machine (http://localhost:5234) and shows the project id it answers.
+    [Fact]
+    public void CalcServerDialogPostsTheProjectAndShowsTheAnswer()
+    {
+        var listener = new HttpListener();
+        listener.Prefixes.Add("http://localhost:5234/");
+        listener.Start();
+        string received = null;
+        var server = new Thread(() =>
+        {
+            HttpListenerContext c = listener.GetContext();
+            using (var r = new StreamReader(c.Request.InputStream)) received = c.Request.Url.AbsolutePath + " " + c.Request.ContentType + " " + r.ReadToEnd();
+            byte[] answer = System.Text.Encoding.UTF8.GetBytes("{\"ProjectId\":\"p-17\",\"FileName\":\"beam.opm\",\"Status\":\"Queued\"}");
+            c.Response.ContentType = "application/json";
+            c.Response.OutputStream.Write(answer, 0, answer.Length);
+            c.Response.Close();
+        }) { IsBackground = true };
+        server.Start();
+        try
+        {
+            WithProject((ctl, boxes) =>
+            {
+                ctl.SendToServer();
+                DateTime end = DateTime.Now.AddSeconds(30);
+                while (!boxes.Any(b => b.Contains("p-17")) && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                Assert.Contains(boxes, b => b.Contains("p-17"));
+                Assert.StartsWith("/api/v1/Projects multipart/form-data", received);
+                Assert.Contains("name=file", received);
+            }, f => Ui.Find<Button>(Dlg<nmCalcServerTaskPropDlg>(f), b => b.Name == "pbOk").PerformClick());
+        }
+        finally { listener.Close(); }
+    }
+}
