@@ -42,6 +42,7 @@ public class iosoRunTests
             task.CalcProtocol.Add(new nmCalcProtocolPoint
             {
                 CallIndex = i + 1,
+                TaskRefID = task.ID,
                 IterationIndex = i / 2,
                 Protocol = new nmProtocolPoint { InParams = new object[] { 1.0 + i, 2.0 * i }, OutParams = new object[] { 10.0 - i, 1.0 + i * i } }
             });
@@ -125,6 +126,25 @@ public class iosoRunTests
             Assert.False(ctl.MainVerbEnabled(nmMainVerbs.Break));
             Assert.True(ctl.DoMainVerb(nmMainVerbs.Break, null, true));
             Assert.False(ctl.IsRunning);
+        });
+    }
+
+    // Optimize > Protocol in the navigation panel: the protocol view (025) lists the task's four calls.
+    [Fact]
+    public void ProtocolViewListsTheTasksCalls()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            ctl.nmNvgPnlButtonPress(nmNvgState.ncsProtocol);
+            Application.DoEvents();
+            var grid = Ui.Find<nmGrid.nmGridCtl>(Ui.Find<nmProtocol.nmProtocolCtl>(ctl, c => true), g => g.Name == "grdMain");
+            // A header row and a row a call: the last is call 4 of task T (x1 = 4, y1 = 7).
+            Assert.Equal(5, grid.RowCount);
+            var header = Enumerable.Range(0, grid.ColCount).Select(c => Convert.ToString(grid.ValueFromCell(0, c))).ToList();
+            Assert.Equal("4", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("Call No."))));
+            Assert.Equal("Tasks : T", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("Task"))));
+            Assert.Equal("4", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("x1"))));
+            Assert.Equal("7", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("y1"))));
         });
     }
 }
