@@ -11,14 +11,14 @@ using nmSharedConst;
 using Tests;
 using Xunit;
 
-// The runs of the main program (optimization, parametric study, single calculation, stop) on a project it opens:
+// The runs of the main program (optimization, parametric study, stop) on a project it opens:
 // each reaches the licence check, which the licence engine's stand-in always refuses, and stops with the program's
 // own message; nothing starts.
 public class iosoRunTests
 {
     static iosoRunTests() { Ui.Init(); }
 
-    // A project of one model (inputs x1, x2 in file "in"; outputs y1, y2 in file "out") and one task minimising
+    // A project of one model (inputs x1, x2 in its file in.dat; outputs y1, y2 in out.dat) and one task minimising
     // y1 and y2, whose protocol holds four calls over two iterations.
     internal static string MakeProject()
     {
@@ -27,8 +27,8 @@ public class iosoRunTests
         var proj = new nmProjInfoCls();
         nmModelInfo m = proj.Models.AddNew();
         m.ID = proj.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
-        var fin = new nmDataFileInfo { ID = proj.IdNew(), Name = "in" };
-        var fout = new nmDataFileInfo { ID = proj.IdNew(), Name = "out" };
+        var fin = new nmDataFileInfo { ID = proj.IdNew(), Name = "in", LocalPath = Path.Combine(dir, "in.dat") };
+        var fout = new nmDataFileInfo { ID = proj.IdNew(), Name = "out", LocalPath = Path.Combine(dir, "out.dat") };
         fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x1", Type = nmFileParamType.In });
         fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x2", Type = nmFileParamType.In });
         fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y1", Type = nmFileParamType.Out });
@@ -42,6 +42,7 @@ public class iosoRunTests
             task.CalcProtocol.Add(new nmCalcProtocolPoint
             {
                 CallIndex = i + 1,
+                TaskRefID = task.ID,
                 IterationIndex = i / 2,
                 Protocol = new nmProtocolPoint { InParams = new object[] { 1.0 + i, 2.0 * i }, OutParams = new object[] { 10.0 - i, 1.0 + i * i } }
             });
@@ -98,6 +99,52 @@ public class iosoRunTests
             Assert.False(ctl.DoMainVerb(nmMainVerbs.TaskRun));
             Assert.Contains(nmMUISupport.csErrMsg_LicenseLimit_CalcForbidden, boxes);
             Assert.False(ctl.IsRunning);
+        });
+    }
+
+    // Calculation > Start parametric studies (Ctrl+F9), through its verb's handler: the core refuses at the
+    // licence check and nothing runs.
+    [Fact]
+    public void ParametricStudyStopsAtTheLicenceCheck()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            Assert.False(ctl.DoMainVerb(nmMainVerbs.ParametricStudioRun, null, true), string.Join(" | ", boxes));
+            Assert.Contains(nmMUISupport.csErrMsg_LicenseLimit_CalcForbidden, boxes);
+            Assert.False(ctl.IsRunning);
+        });
+    }
+
+    // Calculation > Abort the process (Shift+F5): after the refused start it is disabled, and its handler finds
+    // nothing to stop.
+    [Fact]
+    public void StopFindsNothingRunningAfterTheRefusedStart()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            ctl.DoMainVerb(nmMainVerbs.TaskRun);
+            Assert.False(ctl.MainVerbEnabled(nmMainVerbs.Break));
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.Break, null, true));
+            Assert.False(ctl.IsRunning);
+        });
+    }
+
+    // Optimize > Protocol in the navigation panel: the protocol view (025) lists the task's four calls.
+    [Fact]
+    public void ProtocolViewListsTheTasksCalls()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            ctl.nmNvgPnlButtonPress(nmNvgState.ncsProtocol);
+            Application.DoEvents();
+            var grid = Ui.Find<nmGrid.nmGridCtl>(Ui.Find<nmProtocol.nmProtocolCtl>(ctl, c => true), g => g.Name == "grdMain");
+            // A header row and a row a call: the last is call 4 of task T (x1 = 4, y1 = 7).
+            Assert.Equal(5, grid.RowCount);
+            var header = Enumerable.Range(0, grid.ColCount).Select(c => Convert.ToString(grid.ValueFromCell(0, c))).ToList();
+            Assert.Equal("4", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("Call No."))));
+            Assert.Equal("Tasks : T", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("Task"))));
+            Assert.Equal("4", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("x1"))));
+            Assert.Equal("7", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("y1"))));
         });
     }
 }
