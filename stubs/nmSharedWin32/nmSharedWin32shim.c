@@ -37,8 +37,3 @@ int DeleteObject(void *h)
 {
     return h != 0 && GdipDisposeImage(h) == 0;
 }
-
-/* The project settings page (028) keeps its tree's scroll position: the scroll bars of Mono's X11 controls are
-   not seen from here, so a window has none, which Win32 answers with 0 (the caller's SCROLLINFO is left as it was). */
-int GetScrollInfo(void *hwnd, int bar, void *si) { return 0; }
-int SetScrollInfo(void *hwnd, int bar, const void *si, int redraw) { return 0; }
