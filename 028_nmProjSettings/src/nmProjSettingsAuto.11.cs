@@ -8,7 +8,9 @@ using nmOptimizerLib;
 using nmProjInfo;
 using nmSharedConst;
 using nmShared;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmTreeView;
+#endif
 using nmTaskSetting;
 using static nmMUI.nmMUISupportForm;
 
@@ -16,6 +18,7 @@ namespace nmProjSettings
 {
   public partial class nmProjSettingsAuto : UserControl, IDetailControl
   {
+#if false // repeat of nmProjSettingsAuto.10.2.cs
     public void ProjInfoUpdateInternal(ref nmProjInfo.nmProjInfoCls nmpiProj)
     {
       // Grid columns for both input and output parameters are rebuilt whenever a different project
@@ -125,12 +128,14 @@ namespace nmProjSettings
       FillTransferLinksIfSelected();
       FillCpuListIfSelected();
     }
+#endif
 
     private void UpdateModelSafeFileList(uint idSelected, uint idSingleModel)
     {
       modelSafeFileList.UpdateData(m_ProjInfo, idSelected, idSingleModel, PasswordProtected);
     }
 
+#if false // repeat of nmProjSettingsAuto.10.2.cs, nmProjSettingsAuto.Events.cs
     public bool IsDirty
     {
       get { return m_bIsDirty; }
@@ -287,8 +292,10 @@ namespace nmProjSettings
       // Returns true for every verb, including ones no case handles.
       return true;
     }
+#endif
 
     #region ProjInfoChanged
+#if false // repeat of nmProjSettingsAuto.Events.cs
     private event EventHandler hProjInfoChanged;
     public event EventHandler ProjInfoChanged { add { hProjInfoChanged += value; } remove { hProjInfoChanged -= value; } }
     private event EventHandlerProjSettingsViewInfo hProjViewChanged;
@@ -373,6 +380,7 @@ namespace nmProjSettings
       if (NeedResetParamsFromDefault != null)
         NeedResetParamsFromDefault(this, EventArgs.Empty);
     }
+#endif
 
     void RaiseOnResetModelProject(nmModelInfo m)
     {
@@ -384,6 +392,7 @@ namespace nmProjSettings
 
     #region ModelsPanels properties
 
+#if false // repeat of nmProjSettingsAuto.Events.cs
     private void modelsProcesses_MaxProcessesLimitChanged(object sender, EventArgs e)
     {
       SetAddEnblState();
@@ -440,9 +449,11 @@ namespace nmProjSettings
         return;
       modelsProcesses.SelectedConnectionID = id2;
     }  
+#endif
     #endregion
 
     #region Treaview Selected Node
+#if false // repeat of nmProjSettingsAuto.Events.cs, nmProjSettingsAuto.cs
     private void trvMain_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e)
     {
       // Only the root label is protected from editing.
@@ -558,10 +569,12 @@ namespace nmProjSettings
     {
       _curDragNode_trvMain = null;
     }
+#endif
     #endregion
 
     #region SelectedNode Editors
 
+#if false // repeat of nmProjSettingsAuto.Events.cs
     private void SetCurrentProjectDataEditor(TreeNode nd)
     {
       // Redraw is suspended while switching editors and restored in finally, even when an editor
@@ -637,6 +650,7 @@ namespace nmProjSettings
         else
           tbpDataExchangeFile.Text = nmProjSettings_nmProjSettingsAuto_TabPage_tbpDataExchangeFile_Text_ModelSettings;
     }
+#endif
 
     private nmDataFileInfo DataFileFromNode(TreeNode nd, nmModelInfo mi)
     {
@@ -668,6 +682,7 @@ namespace nmProjSettings
       SetEditorPanelVisible(pnlPlugins, splEditors, modelSafeFileList, pnlStandart);
     }
 
+#if false // left out: its tab caption (..._Text_SafeFilesSettings) is held by no built text of nmMUISupportForm
     void SetCurrentProjectDataEditor_SafeFiles(TreeNode nd, nmModelInfo mi)
     {
       tbpDataExchangeFile.Text = nmProjSettings_nmProjSettingsAuto_TabPage_tbpDataExchangeFile_Text_SafeFilesSettings;
@@ -681,7 +696,9 @@ namespace nmProjSettings
 
       _previousEditor = modelSafeFileList;
     }
+#endif
 
+#if false // repeat of nmProjSettingsAuto.Events.cs
     void SetCurrentProjectDataEditor_Standard(TreeNode nd)
     {
       var mi = nmTvMainHelper.ToModelInfo(m_ProjInfo, nd);
@@ -717,6 +734,7 @@ namespace nmProjSettings
 
       _previousEditor = pnlStandart;
     }
+#endif
     #endregion
   }
 }

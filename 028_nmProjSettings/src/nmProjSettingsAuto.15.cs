@@ -1,14 +1,22 @@
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using lornetroEditors;
+#endif
 using iosoLog;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using lornetroWebDesigns.RBDO;
 using lornetroWebServerCommon;
+#endif
 using nmMUI;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmMUI.ModelImport;
 using nmModelDBApi;
 using nmModelImport;
+#endif
 using nmNetworkTools;
 using nmOptimizerLib;
+#if false // namespaces of another version, which no built file holds and the members built here do not use
 using nmProjDataSettings;
+#endif
 using nmProjInfo;
 using nmProjSettings.plugins.FlowVision;
 using nmShared;
@@ -29,6 +37,7 @@ namespace nmProjSettings
   public partial class nmProjSettingsAuto : UserControl, IDetailControl
   {
     #region setting cpu and node addresses
+#if false // repeat of nmProjSettingsAuto.12.2.cs
     private void SetAddEnblState()
     {
       lblNotSetCalcPointNum.Text = modelsProcesses.MaxProcesses.ToString();
@@ -65,10 +74,12 @@ namespace nmProjSettings
         m_ProjInfo.CPUSlaveNodeDefPortVal = dlg.SlavePortValue;
       }
     }
+#endif
     #endregion
 
     #region methods used by child usercontrols (SWEditor, nmtabBeforeStartCmds,...)
     #region hAfterAddParam hAfterAddParams 
+#if false // repeat of nmProjSettingsAuto.12.2.cs
     private void SWEditor_hAfterAddParam(nmDataFileInfo nmdfi, nmFileParamInfo fpiNew)
     {
       if (null == nmdfi)
@@ -118,9 +129,11 @@ namespace nmProjSettings
     {
       ProjInfoUpdateControls(true);
     }
+#endif
     #endregion
 
     #region hBeforeAddParam hBeforeAddParams hBeforeRemove
+#if false // repeat of nmProjSettingsAuto.12.2.cs
     private bool SWEditor_hBeforeRemoveParam(nmDataFileInfo nmdfi, nmFileParamInfo fpiRemove)
     {
       return TestFileParam4Remove(fpiRemove, true);
@@ -131,11 +144,13 @@ namespace nmProjSettings
       TreeNode tnFileParams = nmTvMainHelper.Find(m_ProjInfo, trvMain, nmdfi);
       return DataFileRemove(tnFileParams, false, true, bDoSelectNode);
     }
+#endif
     bool Integrator_hCheckBeforeChangeProjSettings(bool bCritical)
     {
       return CheckBeforeChangeProjSettings(bCritical);
     }
 
+#if false // repeat of nmProjSettingsAuto.12.2.cs
     private void SWEditor_hAfterAddDataFile(nmModelInfo _mi, bool bIsInFile, nmDataFileInfo nmdfi)
     {
       string s_FileName = nmdfi.Name;
@@ -153,9 +168,11 @@ namespace nmProjSettings
       tnModel.Tag = nmdfi.ID;
       ProjInfoUpdateControls(true);
     }
+#endif
     #endregion
 
     #region hBefore...
+#if false // repeat of nmProjSettingsAuto.12.2.cs
     private bool SWEditor_hBeforeAddParam(nmDataFileInfo nmdfi, nmFileParamInfo fpiNew)
     {
       if (!CheckBeforeChangeProjSettings(true))
@@ -249,8 +266,10 @@ namespace nmProjSettings
         return false;
       return true;
     }
+#endif
     #endregion
 
+#if false // repeat of nmProjSettingsAuto.12.2.cs
     private void mniAddFVDTFile_Click(object sender, EventArgs e)
     {
       TreeNode tnSel = trvMain.SelectedNode;
@@ -269,17 +288,21 @@ namespace nmProjSettings
           DataFileAdd(nmFileType.INPUT, tnSel, nmDataFileFormat.Microsoft_Excel, 0);
       }
     }
+#endif
 
     #region hBeforeChangeOrRemoveDataFile
 
+#if false // repeat of nmProjSettingsAuto.12.2.cs
     private bool ExcelEditor_hBeforeChangeOrRemoveDataFile(nmModelInfo _mi, nmDataFileInfo nmdfi, string sNewTemplate)
     {
       if (!m_ProjInfo.ParamsFromFileTextCheck(_mi, nmdfi, sNewTemplate))
         return false;
       return true;
     }
+#endif
     #endregion
 
+#if false // repeat of nmProjSettingsAuto.12.2.cs
     private void InitDefaultModelTimeLimit(nmModelInfo nmmi)
     {
       nmmi.Days = 0;
@@ -287,8 +310,10 @@ namespace nmProjSettings
       nmmi.Minutes = 10;
       nmmi.Secunds = 0;
     }
+#endif
 
     #region AddModelFilesAndParams
+#if false // repeat of nmProjSettingsAuto.13.2.cs
     public bool AddFVModelFilesAndParamsSafe(string sPathToFVProject, string sPathToFVStartFile)
     {
       nmModelInfo nmmi = new nmModelInfo();
@@ -447,8 +472,10 @@ namespace nmProjSettings
         FileTempate = ""
       };
     }
+#endif
     #endregion
 
+#if false // repeat of nmProjSettingsAuto.13.2.cs, nmProjSettingsAuto.16.2.cs
     private delegate bool AddModelAndParamsByXmlApiFilesDelegate(string sPathToApiIOFolder, OptDataIn odiTask);
     public bool AddModelAndParamsByXmlApiFiles(string sPathToApiIOFolder, OptDataIn odiTask)
     {
@@ -462,8 +489,10 @@ namespace nmProjSettings
       object[] oo = new object[2] { sPathToFVProject, sPathToFVStartFile };
       return (bool)this.Invoke(new AddFVModelFilesAndParamsDelegate(AddFVModelFilesAndParamsSafe), oo);
     }
+#endif
     #endregion
 
+#if false // repeat of nmProjSettingsAuto.13.2.cs
     private void mniTvNodeUpdateTempateContent_Click(object sender, EventArgs e)
     {
       try
@@ -543,8 +572,10 @@ namespace nmProjSettings
         nmMessageBox.ShowError(this, err.Message);
       }
     }
+#endif
 
     #region Agent
+#if false // repeat of nmProjSettingsAuto.13.2.cs
     private void pbAgentSettingsChangePassword_Click(object sender, EventArgs e)
     {
       using (dlgLogin dlg = new dlgLogin())
@@ -552,9 +583,11 @@ namespace nmProjSettings
         dlg.ShowDialog(this);
       }
     }
+#endif
     #endregion
 
     #region import model from xml model file
+#if false // repeat of nmProjSettingsAuto.13.2.cs
     private void mniTvNodeModelImport_Click(object sender, EventArgs e)
     {
       try
@@ -596,8 +629,10 @@ namespace nmProjSettings
         nmShared.SharedLog.AddToLog("nmProjSettingsAuto.mniTvNodeModelRun_Click", err, true);
       }
     }
+#endif
     #endregion
 
+#if false // repeat of nmProjSettingsAuto.13.2.cs
     private void XMLTreeEditor_OnCreateXMLParam(string sParamName, string sXPathExpr, string sSampleValue)
     {
       TreeNode tnSelFile = this.TvNodeChainToFileFromSelectedNode();
@@ -613,8 +648,10 @@ namespace nmProjSettings
       this.FtAddXMLParam(nmTvMainHelper.IsFileDatIn(tnSelFile) ? nmFileParamType.FP_IN :
         nmFileParamType.FP_OUT, fpft, sParamName, sXPathExpr, sSampleValue);
     }
+#endif
 
     #region File param info detail
+#if false // repeat of nmProjSettingsAuto.13.2.cs
     private void lblFileTemplateCurElemInfoSetTextForXml(nmFileParamInfo p)
     {
       if (null == p)
@@ -667,9 +704,11 @@ namespace nmProjSettings
           }
       }
     }
+#endif
     #endregion
 
     #region TEMPLATES
+#if false // repeat of nmProjSettingsAuto.13.2.cs
     private void TemplatesVisible(bool show)
     {
       Control ctlTemplates = trvTemplates;
@@ -691,6 +730,7 @@ namespace nmProjSettings
       }
       splitterTrMainAndTemplates.Enabled = lvModelTypes.Visible || trvTemplates.Visible;
     }
+#endif
     #endregion
   }
 }

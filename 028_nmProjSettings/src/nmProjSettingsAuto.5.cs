@@ -16,6 +16,7 @@ namespace nmProjSettings
         /// confirmation comes first, then the settings-change check, then the loop-link and
         /// transfer-link checks, and finally the user's OK. Any of these can stop the removal.
         /// </summary>
+#if false // repeat of nmProjSettingsAuto.5.2.cs
         protected bool ModelRemove(TreeNode nd)
         {
             nmModelInfo modelInfo = nmTvMainHelper.ToModelInfo(this.m_ProjInfo, nd);
@@ -597,6 +598,7 @@ namespace nmProjSettings
                 throw new Exception(ex.Message, ex);
             }
         }
+#endif
 
         /// <summary>
         /// A Python model's source file is paired with a .input file and a .output file of the same
@@ -625,6 +627,7 @@ namespace nmProjSettings
         /// selected node's Tag is a uint. The selection is reapplied after the saved state has been
         /// loaded, so the selection takes precedence.
         /// </summary>
+#if false // repeat of nmProjSettingsAuto.5.2.cs
         private void UpdateTree(nmTreeView trv = null, bool restoreTrvStatus = true, uint selectNodeID = 0U)
         {
             this.SetRedraw(false);
@@ -710,5 +713,6 @@ namespace nmProjSettings
                 }
             }
         }
+#endif
     }
 }

@@ -14,6 +14,7 @@ namespace nmProjSettings
 {
   public partial class nmProjSettingsAuto : UserControl, nmShared.IDetailControl
   {
+#if false // repeat of nmProjSettingsAuto.9.2.cs
     protected void RefPointAdd(TreeNode ndFile, string sRefPointText)
     {
       try
@@ -821,6 +822,7 @@ namespace nmProjSettings
         }
       }
     }
+#endif
 
     protected void SelectCurrentNodeInStandartXMLFile()
     {
