@@ -84,7 +84,12 @@ public class iosoRunTests
             Assert.True(ctl.ProjExists, string.Join(" | ", boxes));
             boxes.Clear();
             try { act(ctl, boxes); }
-            finally { timer.Dispose(); }
+            finally
+            {
+                timer.Dispose();
+                // The window goes without closing the project: its lock on the file goes too.
+                nmProjInfoCls.UnlockSource();
+            }
         });
     }
 

@@ -757,7 +757,7 @@ namespace nmStatus
                 }
             }
 
-            if (cpuNodes.ProjectMode != m_ProjInfo.Mode)
+            if (m_ProjInfo != null && cpuNodes.ProjectMode != m_ProjInfo.Mode)
             {
                 // ProjectMode events are frozen during the assignment. The previous freeze state,
                 // not false, is restored in finally, so an outer freeze is kept.
