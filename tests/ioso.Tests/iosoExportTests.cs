@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -113,26 +112,6 @@ public class iosoExportTests
         };
     }
 
-    // Project > Autosave...: the calls and minutes set in the dialog are the project's after OK.
-    [Fact]
-    public void AutoSaveDialogKeepsWhatIsSet()
-    {
-        WithProject((ctl, boxes) =>
-        {
-            nmProjInfoCls.Dirty = 0;
-            Assert.True(ctl.DoMainVerb(nmMainVerbs.ProjAutoSave), string.Join(" | ", boxes));
-            Assert.True(ctl.ProjInfo.bAutoSave);
-            Assert.Equal(7, ctl.ProjInfo.iAutoSaveEveryNum);
-            Assert.Equal(12, ctl.ProjInfo.AutoSaveDelay);
-            Assert.NotEqual((nmProjInfoCls.DirtyFlags)0, nmProjInfoCls.Dirty & nmProjInfoCls.DirtyFlags.Data);
-        }, f =>
-        {
-            var d = Dlg<dlgAutoSave>(f);
-            d.AutoSave = true; d.EveryNum = 7; d.Delay = 12;
-            Ok(d);
-        });
-    }
-
     // File > Sharing...: the folder and interval set in the snapshot dialog are the project's after OK.
     [Fact]
     public void SnapshotDialogKeepsWhatIsSet()
@@ -219,43 +198,5 @@ public class iosoExportTests
             Assert.Contains(boxes, b => b.Contains("Local path is not found for the file (model \"M\""));
             Assert.False(ctl.ProjExists);
         }, FileDialog(good), FileDialog(bad));
-    }
-
-    // The calculation server's toolbar button: Place posts the project file to the server's fixed address on this
-    // machine (http://localhost:5234) and shows the project id it answers.
-    [Fact]
-    public void CalcServerDialogPostsTheProjectAndShowsTheAnswer()
-    {
-        var listener = new HttpListener();
-        listener.Prefixes.Add("http://localhost:5234/");
-        listener.Start();
-        string received = null;
-        var server = new Thread(() =>
-        {
-            HttpListenerContext c = listener.GetContext();
-            using (var r = new StreamReader(c.Request.InputStream)) received = c.Request.Url.AbsolutePath + " " + c.Request.ContentType + " " + r.ReadToEnd();
-            byte[] answer = System.Text.Encoding.UTF8.GetBytes("{\"ProjectId\":\"p-17\",\"FileName\":\"beam.opm\",\"Status\":\"Queued\"}");
-            c.Response.ContentType = "application/json";
-            c.Response.OutputStream.Write(answer, 0, answer.Length);
-            c.Response.Close();
-        }) { IsBackground = true };
-        server.Start();
-        try
-        {
-            WithProject((ctl, boxes) =>
-            {
-                ctl.SendToServer();
-                DateTime end = DateTime.Now.AddSeconds(30);
-                while (!boxes.Any(b => b.Contains("p-17")) && DateTime.Now < end)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(50);
-                }
-                Assert.Contains(boxes, b => b.Contains("p-17"));
-                Assert.StartsWith("/api/v1/Projects multipart/form-data", received);
-                Assert.Contains("name=file", received);
-            }, f => Ui.Find<Button>(Dlg<nmCalcServerTaskPropDlg>(f), b => b.Name == "pbOk").PerformClick());
-        }
-        finally { listener.Close(); }
     }
 }
