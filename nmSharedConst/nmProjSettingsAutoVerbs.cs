@@ -18,21 +18,6 @@ namespace nmSharedConst
         MoveDown,
         MoveUp,
         SafeFiles,
-        cLornetroCLIENTMANAGER,
-        cLornetroMODELOPTIMIZERREfPoint,
-        cLornetroMODELOPTIMIZERWin,
-        cMethModelTypeFileIn,
-        cMethModelTypeFileOut,
-        cMethModelTypeInParam,
-        cMethModelTypeIoParam,
-        cMethModelTypeLoopBackAncor,
-        cMethModelTypeOutParam,
-        cMethModelTypeScriptId,
-        cMethModelTypeStatusText,
-        cSettingsVerbTreeNodeMoveDown,
-        cSettingsVerbTreeNodeMoveUp,
-        cSettingsVerbTreeNodePropObj,
-        cSettingsVerbTreeNodeSafeFiles,
         m_nmVerbDraw,
         trvCmdPropModel,
 
@@ -52,5 +37,11 @@ namespace nmSharedConst
         ID_Project_MoveDown = MoveDown, nmProjMoveDown = MoveDown, trvTopMoveDown = MoveDown,
         nmProjSettingsSafeFiles = SafeFiles, trvCmdShowFilesHash = SafeFiles,
         ID_ConnectionEditor = ConnectionEditor, nmProjSettingsConnectionEditor = ConnectionEditor,
+        // The names the settings control's built DoMainVerb tests (nmProjSettingsAuto.Events.cs) for the same commands.
+        cMethModelTypeScriptId = AddModel, cMethModelTypeFileIn = AddFileIn, cMethModelTypeFileOut = AddFileOut,
+        cMethModelTypeLoopBackAncor = AddFileTransit, cMethModelTypeInParam = AddParamIn, cMethModelTypeIoParam = AddParamTransit,
+        cMethModelTypeOutParam = AddParamOut, cMethModelTypeStatusText = AddParamText, cLornetroMODELOPTIMIZERREfPoint = AddReferencePoint,
+        cLornetroMODELOPTIMIZERWin = Find, cSettingsVerbTreeNodeMoveUp = MoveUp, cSettingsVerbTreeNodeMoveDown = MoveDown,
+        cSettingsVerbTreeNodeSafeFiles = SafeFiles, cSettingsVerbTreeNodePropObj = trvCmdPropModel, cLornetroCLIENTMANAGER = FtcModelConnectionSettingItem,
     }
 }
