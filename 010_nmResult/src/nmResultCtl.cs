@@ -574,13 +574,17 @@ public partial class nmResultCtl : UserControl, IDetailControl, IiosoDataViewSup
             nmProjSettings.plm.PlmTableDlg.ActiveDialog.NeedUpdateFilters -= PlmTableDlg_NeedUpdateFilters;
         }
 
-        // Each inner grid is disposed before the wrapper that holds it.
+        // Each inner grid is disposed before the wrapper that holds it, only on an explicit dispose:
+        // from the finalizer their windows are gone.
+        if (disposing)
+        {
         grdHistory.Grid.Dispose();
         grdHistory.Dispose();
         grdObjImpr.Grid.Dispose();
         grdObjImpr.Dispose();
         grdPareto.Grid.Dispose();
         grdPareto.Dispose();
+        }
         base.Dispose(disposing);
     }
 }

@@ -633,8 +633,6 @@ namespace nmProjSettings
                     m_waitDlg.ShowDialog();
                     m_waitDlg = null;
                 }
-                // Ends the message loop that ShowDialog started on this thread.
-                Application.ExitThread();
             }
             /// <summary>
             /// Spins until the wait dialog is created, has a handle and is visible, sleeping
