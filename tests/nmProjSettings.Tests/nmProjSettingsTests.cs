@@ -111,4 +111,45 @@ public class nmProjSettingsTests
         Assert.Contains("W", texts);
         Assert.Contains("Mass", texts);
     }
+
+    static Control View(nmProjSettingsCtl ctl, string name)
+    {
+        return (Control)typeof(nmProjSettingsCtl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctl);
+    }
+
+    // An Automatic project (the default type) is edited in the auto view, a Manual one in the manual view.
+    [Fact]
+    public void EachExchangeTypeShowsItsOwnView()
+    {
+        string dir = Run.TempDir();
+        nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
+        nmProjInfoCls auto = new nmProjInfoCls { Type = nmProjDataExchangeType.Automatic };
+        nmProjInfoCls manual = new nmProjInfoCls { Type = nmProjDataExchangeType.Manual };
+        nmProjInfoCls.ActiveProject = auto;
+        Form form = new Form { Width = 1000, Height = 700 };
+        nmProjSettingsCtl ctl = new nmProjSettingsCtl { Dock = DockStyle.Fill };
+        form.Controls.Add(ctl);
+        bool[] shown = null;
+        form.Shown += (s, e) =>
+        {
+            try
+            {
+                ctl.ProjInfoUpdate(ref auto);
+                Application.DoEvents();
+                bool autoAuto = View(ctl, "nmProjAuto").Visible, autoManual = View(ctl, "nmProjManual").Visible;
+                nmProjInfoCls.ActiveProject = manual;
+                ctl.ProjInfoUpdate(ref manual);
+                Application.DoEvents();
+                shown = new[] { autoAuto, autoManual, View(ctl, "nmProjAuto").Visible, View(ctl, "nmProjManual").Visible };
+            }
+            finally
+            {
+                DisposeUnparented(ctl, new HashSet<object>());
+                form.Close();
+            }
+        };
+        Application.Run(form);
+
+        Assert.Equal(new[] { true, false, false, true }, shown);
+    }
 }
