@@ -1066,7 +1066,7 @@ namespace nmThreadCore
 
 					Terminate();
 
-					if (!bSilent && m_ProjInfo.Type != nmProjInfo.nmProjDataExchangeType.OPTIMAWEB)
+					if (!bSilent && m_ProjInfo.Type != nmProjInfo.nmProjDataExchangeType.SelfSubmodel)
 					{
 						AddToLog("DoVerbBreakInternal: Вычисления закончены, пришло " + m_iOutFilesCnt.ToString() + " файлов");
 					}
@@ -1095,7 +1095,7 @@ namespace nmThreadCore
             }
 
             // Self-submodel projects have no external models to terminate.
-            if (m_ProjInfo.Type != nmProjInfo.nmProjDataExchangeType.OPTIMAWEB)
+            if (m_ProjInfo.Type != nmProjInfo.nmProjDataExchangeType.SelfSubmodel)
             {
                 AddToLog("DoVerbBreakInternal before TerminateAllModels()");
 

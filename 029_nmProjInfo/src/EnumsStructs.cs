@@ -451,7 +451,8 @@ namespace nmProjInfo
         Manual,
         OPTIMAWEB, // exchange through the web service, not through files
         nmProjDataExchangeType_Exchanger = OPTIMAWEB, Resident = OPTIMAWEB, nmMANY_TO_MANY = OPTIMAWEB, ParametricStudy = OPTIMAWEB, // The same value under the names that nmStatus uses.
-        FromClient = OPTIMAWEB, EOS = OPTIMAWEB, Internal = Automatic, // The same values under the names that nmCore uses.
+        FromClient = OPTIMAWEB, EOS = OPTIMAWEB, SelfSubmodel = OPTIMAWEB, Internal = Automatic, // The same values under the names that nmCore uses.
+        NO_DATAEXCHANGE = OPTIMAWEB, // The same value under the name that nmStatus uses.
         BASIC = Automatic, // the file exchange under the name that ProjInfoDirConverter uses
         File = Automatic, maReadiosoExchangeFile = Automatic, maWriteiosoExchangeFile = Manual // The same values under the names that nmProjSettings uses.
         , ePROJ = 10, ePOPM = 11, ProtocolOnly = 12, AllData = 13, // The project kinds that SelteRex sets while it builds a project.

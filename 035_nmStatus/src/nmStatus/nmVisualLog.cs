@@ -158,7 +158,7 @@ namespace nmStatus
 
             foreach (nmModelInfo mdl in _projInfo.Models)
             {
-				if ( (nmProjDataExchangeType.OPTIMAWEB != _projInfo.Type) &&
+				if ( (nmProjDataExchangeType.NO_DATAEXCHANGE != _projInfo.Type) &&
 					(IosoConnectionModes.SSHcommand == _projInfo.Connections[mdl.connectionSettingsUID].ConnectionMode))
 				{
 					_modelsIdByName.Add(mdl.Name, mdl.ID);
