@@ -32,6 +32,7 @@ namespace nmSharedConst
         ncsSettings = SingleCalcStatus,
         nvgStatus_Calc = SingleCalcStatus,
         SelectiveNvg = SingleCalcStatus,
+        stQueueCalc = SingleCalcStatus,
         // protocol of the single calculations (ncsParamStudy: nmParamStudiesCtl without profiles)
         SingleCalcProtocol,
         ncsParamStudy = SingleCalcProtocol,
@@ -143,7 +144,6 @@ namespace nmSharedConst
         stParamAnalysis,
         stParamDeviationAnalysis,
         stParamStudyCalc,
-        stQueueCalc,
         stQueueResult,
         stResult,
         stServerTasks,

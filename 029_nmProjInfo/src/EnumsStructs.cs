@@ -574,8 +574,8 @@ namespace nmProjInfo
         OptimManual,
         OptimAuto,
         Selective,
-        UNDEFINED = None, Planing = None, AS_RESULT = Parametric, ParamDevAnalysis = Parametric, Queue = Parametric, ParamStudio = Parametric, tpParametric = Parametric, SHOW_PARAMETRIC_TASK_STATUS = Parametric,
-        StudyParametric1 = OptimAuto, SHOW_CP_STATUS = OptimAuto, tpCalc = OptimAuto, tpProject = OptimAuto, StudyParametric2 = OptimManual, tpDynamicModel = OptimManual, SelectiveCalc = Selective // The same values under the names that nmMain uses.
+        UNDEFINED = None, Planing = None, AS_RESULT = Parametric, ParamDevAnalysis = Parametric, ParamStudio = Parametric, tpParametric = Parametric, SHOW_PARAMETRIC_TASK_STATUS = Parametric,
+        StudyParametric1 = OptimAuto, SHOW_CP_STATUS = OptimAuto, tpProject = OptimAuto, StudyParametric2 = OptimManual, tpDynamicModel = OptimManual, SelectiveCalc = Selective, tpCalc = Selective, Queue = Selective // The same values under the names that nmMain uses.
         , NotSet = None, OnParam = Parametric, OnTask = OptimAuto, OnManual = OptimManual, OnPath = OptimManual // The same values under the names that nmStatus uses.
     }
 

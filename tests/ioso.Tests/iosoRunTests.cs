@@ -20,7 +20,7 @@ public class iosoRunTests
 
     // A project of one model (inputs x1, x2 in its file in.dat; outputs y1, y2 in out.dat) and one task minimising
     // y1 and y2, whose protocol holds four calls over two iterations.
-    internal static string MakeProject()
+    internal static string MakeProject(bool templates = false)
     {
         string dir = Run.TempDir(), opm = Path.Combine(dir, "beam.opm");
         nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
@@ -30,9 +30,10 @@ public class iosoRunTests
         var fin = new nmDataFileInfo { ID = proj.IdNew(), Name = "in", LocalPath = Path.Combine(dir, "in.dat") };
         var fout = new nmDataFileInfo { ID = proj.IdNew(), Name = "out", LocalPath = Path.Combine(dir, "out.dat") };
         fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x1", Type = nmFileParamType.In });
-        fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x2", Type = nmFileParamType.In });
+        fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x2", Type = nmFileParamType.In, FieldNumber = 1 });
         fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y1", Type = nmFileParamType.Out });
-        fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y2", Type = nmFileParamType.Out });
+        fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y2", Type = nmFileParamType.Out, FieldNumber = 1 });
+        if (templates) { File.WriteAllText(fin.LocalPath, "1.5;2.5"); File.WriteAllText(fout.LocalPath, "0;0"); }
         m.InFiles.Add(fin);
         m.OutFiles.Add(fout);
         var task = new nmTaskInfo { ID = proj.IdNew(), Name = "T" };
@@ -56,9 +57,9 @@ public class iosoRunTests
 
     // Opens the project in the main control as the main window does for ioso.exe <project>, then calls act; every
     // message box shown meanwhile is closed and its text kept in the list act gets (emptied after the open).
-    internal static void WithProject(Action<nmMainCtl, List<string>> act)
+    internal static void WithProject(Action<nmMainCtl, List<string>> act, bool templates = false)
     {
-        string opm = MakeProject();
+        string opm = MakeProject(templates);
         var boxes = new List<string>();
         var form = new Form { Width = 1200, Height = 800 };
         var ctl = new nmMainCtl { Dock = DockStyle.Fill };
@@ -150,6 +151,36 @@ public class iosoRunTests
             Assert.Equal("Tasks : T", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("Task"))));
             Assert.Equal("4", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("x1"))));
             Assert.Equal("7", Convert.ToString(grid.ValueFromCell(4, header.IndexOf("y1"))));
+        });
+    }
+
+    // Calculation > Single calculation, at the single calculation's status page: the point is built from the values
+    // the input file's template holds and goes to the core as a one-point parametric run (the status shows the
+    // Selective mode, not an optimization's), which refuses at the licence check.
+    [Fact]
+    public void SingleCalculationStopsAtTheLicenceCheck()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            ctl.nmNvgPnlButtonPress(nmNvgState.nvgStatus_Calc);
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.SingleCallRun));
+            ctl.DoMainVerb(nmMainVerbs.SingleCallRun);
+            Assert.Contains(nmMUISupport.csErrMsg_LicenseLimit_CalcForbidden, boxes);
+            Assert.Equal(StatusShowUiType.Selective, Ui.Find<nmStatus.nmStatusCtl>(ctl, c => true).UiType);
+            Assert.False(ctl.IsRunning);
+        }, true);
+    }
+
+    // The same on a project whose input file (the template) is missing: it stops before the core, naming the file.
+    [Fact]
+    public void SingleCalculationWithoutTheTemplateSaysSo()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            ctl.nmNvgPnlButtonPress(nmNvgState.nvgStatus_Calc);
+            ctl.DoMainVerb(nmMainVerbs.SingleCallRun);
+            Assert.Contains(nmMUISupport.nmProjSettingsAutoDataFilePropertiesTemplateNotFoundText + " " + ctl.ProjInfo.Models[0].InFiles[0].LocalPath, boxes);
+            Assert.DoesNotContain(nmMUISupport.csErrMsg_LicenseLimit_CalcForbidden, boxes);
         });
     }
 }
