@@ -18,9 +18,9 @@ public class iosoRunTests
 {
     static iosoRunTests() { Ui.Init(); }
 
-    // A project of one model (inputs x1, x2 in its file in.dat; outputs y1, y2 in out.dat) and one task minimising
-    // y1 and y2, whose protocol holds four calls over two iterations.
-    internal static string MakeProject()
+    // A project of one model (inputs x1, x2 in its file in.dat; outputs y1, y2 (or y1..y<outputs>) in out.dat) and
+    // one task minimising its outputs, whose protocol holds four calls over two iterations.
+    internal static string MakeProject(int outputs = 2)
     {
         string dir = Run.TempDir(), opm = Path.Combine(dir, "beam.opm");
         nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
@@ -31,8 +31,7 @@ public class iosoRunTests
         var fout = new nmDataFileInfo { ID = proj.IdNew(), Name = "out", LocalPath = Path.Combine(dir, "out.dat") };
         fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x1", Type = nmFileParamType.In });
         fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x2", Type = nmFileParamType.In });
-        fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y1", Type = nmFileParamType.Out });
-        fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y2", Type = nmFileParamType.Out });
+        for (int i = 1; i <= outputs; i++) fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y" + i, Type = nmFileParamType.Out });
         m.InFiles.Add(fin);
         m.OutFiles.Add(fout);
         var task = new nmTaskInfo { ID = proj.IdNew(), Name = "T" };
@@ -44,7 +43,7 @@ public class iosoRunTests
                 CallIndex = i + 1,
                 TaskRefID = task.ID,
                 IterationIndex = i / 2,
-                Protocol = new nmProtocolPoint { InParams = new object[] { 1.0 + i, 2.0 * i }, OutParams = new object[] { 10.0 - i, 1.0 + i * i } }
+                Protocol = new nmProtocolPoint { InParams = new object[] { 1.0 + i, 2.0 * i }, OutParams = new object[] { 10.0 - i, 1.0 + i * i, 3.0 }.Take(outputs).ToArray() }
             });
         proj.Tasks.Add(task);
         proj.Tasks.Selected = 0;
@@ -56,9 +55,9 @@ public class iosoRunTests
 
     // Opens the project in the main control as the main window does for ioso.exe <project>, then calls act; every
     // message box shown meanwhile is closed and its text kept in the list act gets (emptied after the open).
-    internal static void WithProject(Action<nmMainCtl, List<string>> act)
+    internal static void WithProject(Action<nmMainCtl, List<string>> act, int outputs = 2)
     {
-        string opm = MakeProject();
+        string opm = MakeProject(outputs);
         var boxes = new List<string>();
         var form = new Form { Width = 1200, Height = 800 };
         var ctl = new nmMainCtl { Dock = DockStyle.Fill };

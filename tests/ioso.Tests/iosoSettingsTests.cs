@@ -52,7 +52,7 @@ public class iosoSettingsTests
     }
 
     /// <summary>Runs act on the dialog of type T once the program shows it (modally).</summary>
-    static void OnDialog<T>(Action<T> act) where T : Form
+    internal static void OnDialog<T>(Action<T> act) where T : Form
     {
         var t = new Timer { Interval = 200 };
         t.Tick += (s, e) =>
@@ -65,7 +65,7 @@ public class iosoSettingsTests
         t.Start();
     }
 
-    static T Field<T>(object o, string name) =>
+    internal static T Field<T>(object o, string name) =>
         (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
     // Project > Project properties: an empty name leaves OK disabled (the dialog's check); a new name and

@@ -1,0 +1,65 @@
+using System.IO;
+using System.Windows.Forms;
+using nmMain;
+using nmProjInfo;
+using nmSharedConst;
+using Tests;
+using Xunit;
+
+// The tasks of a project the main program opens: their properties, and the demo limits (2 criteria, 5 variables,
+// 5 constraints) that the engine stand-in's refusal leaves in force.
+public class iosoTaskTests
+{
+    static iosoTaskTests() { Ui.Init(); }
+
+    // Project > Optimization tasks > Task properties: a new name and description of task T are in the project
+    // after Save and reopen.
+    [Fact]
+    public void TaskPropertiesAreKeptAfterSaveAndReopen()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            iosoSettingsTests.OnDialog<nmTaskSetting.dlgTaskNew>(d =>
+            {
+                d.TaskName = "Tbeam";
+                d.TaskDescription = "two criteria";
+                iosoSettingsTests.Field<Button>(d, "pbOk").PerformClick();
+            });
+            // The menu asks first when it opens (that makes the task settings view); the view, shown, holds task T
+            // selected in its tree, for which the item is enabled.
+            ctl.MainVerbEnabled(nmMainVerbs.TaskProperties);
+            ctl.nmNvgPnlButtonPress(nmNvgState.TaskSettings);
+            Application.DoEvents();
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.TaskProperties));
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.TaskProperties));
+            // Saved as File > Save does (ProjSave reads the program's version manifest beside the entry program,
+            // which here is the test runner).
+            string saved = Path.Combine(Path.GetDirectoryName(ctl.ProjInfo.ProjFilePath), "saved.opm");
+            ctl.ProjInfo.SaveToBinaryFile(saved, false);
+            nmProjInfoCls.UnlockSource();
+            nmTaskInfo t = nmProjInfoCls.LoadFromBinaryFile(saved).Tasks[0];
+            Assert.Equal("Tbeam", t.Name);
+            Assert.Equal("two criteria", t.Description);
+            Assert.Empty(boxes);
+        });
+    }
+
+    // Project > Optimization tasks > Modify task, on a calculated task minimising three outputs: the demo allows
+    // two criteria, so the program says so and the task is not taken into modification (its protocol stays).
+    [Fact]
+    public void ModifyRefusesATaskOverTheDemoCriteriaLimit()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            // As above: the menu asks, the task settings view shows T selected.
+            ctl.MainVerbEnabled(nmMainVerbs.TaskModify);
+            ctl.nmNvgPnlButtonPress(nmNvgState.TaskSettings);
+            Application.DoEvents();
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.TaskModify));
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.TaskModify));
+            Assert.Contains("The number of criteria exceeds the maximum (2).", boxes);
+            Assert.Equal(4, ctl.ProjInfo.Tasks.SelectedTask.CalcProtocol.Count);
+            Assert.False(ctl.ProjInfo.Tasks.SelectedTask.PreReworkMode);
+        }, 3);
+    }
+}
