@@ -221,6 +221,7 @@ namespace nmMain
                     {
                         return DoVerbEnabledProjNew();
                     }
+                case nmMainVerbs.ProjOpenSamples:
                 case nmMainVerbs.nmVerbProjOpen:
                     {
                         return DoVerbEnabledProjOpen();
