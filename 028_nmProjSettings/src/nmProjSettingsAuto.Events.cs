@@ -682,6 +682,7 @@ namespace nmProjSettings
             pnlStandart.Visible = true;
             splEditors.Visible = false;
             pnlPlugins.Visible = false;
+            modelSafeFileList.Visible = false; // it fills the same panel (Mono docks both Fill panels over it all)
 
             // mi.connectionSettingsUID must exist in Connections for data file and parameter nodes
             // of a model.
