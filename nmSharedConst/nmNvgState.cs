@@ -42,6 +42,7 @@ namespace nmSharedConst
         ncsModelPoint = EkOptimization_VarOne,
         nmResults = EkOptimization_VarOne,
         nmNvgResults = EkOptimization_VarOne,
+        nvgCalc_Graph = EkOptimization_VarOne, // its graphs, enabled when a protocol holds a point (nmMainCtl.12.cs)
         // status of a parametric study (ncsFinding: the Parametric status)
         EkOptimization_VarOneStatus,
         ncsFinding = EkOptimization_VarOneStatus,
@@ -125,7 +126,6 @@ namespace nmSharedConst
         nmsSelectT,
         nmskeCalcProcess,
         nmskeServerQueue,
-        nvgCalc_Graph,
         nvgCalc_PointProp,
         nvgOptimTaskResult,
         nvgSingleCalc,
