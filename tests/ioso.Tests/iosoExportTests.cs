@@ -40,7 +40,11 @@ public class iosoExportTests
     // Every other window that opens is handed to the next of dialogs, in order.
     static void WithProject(Action<nmMainCtl, List<string>> act, params Action<Form>[] dialogs)
     {
-        string opm = MakeProject();
+        WithProject(MakeProject(), act, dialogs);
+    }
+
+    static void WithProject(string opm, Action<nmMainCtl, List<string>> act, params Action<Form>[] dialogs)
+    {
         // The parameter table dialog is made once a process and let go by a main control's Dispose; a new one
         // stands for the next control, as in a new run of the program.
         if (nmProjSettings.plm.PlmTableDlg.ActiveDialog == null)
@@ -198,5 +202,25 @@ public class iosoExportTests
             Assert.Contains(boxes, b => b.Contains("Local path is not found for the file (model \"M\""));
             Assert.False(ctl.ProjExists);
         }, FileDialog(good), FileDialog(bad));
+    }
+
+    // The navigation panel's results item (its graphs) and File > Export > Chart...: the selected graph is written
+    // as a bitmap; with the project page shown there is no graph and the export is disabled.
+    [Fact]
+    public void GraphExportWritesTheShownGraph()
+    {
+        string bmp = Path.Combine(Run.TempDir(), "graph.bmp");
+        WithProject(iosoRunTests.MakeProject(), (ctl, boxes) =>
+        {
+            Assert.False(ctl.MainVerbEnabled(nmMainVerbs.FileExportGraph));
+            var nav = Ui.Find<nmNvgPnl.nmNvgPnlCtl>(ctl, c => true);
+            Assert.True(nav.GetEnableState(nmNvgState.nmNvgResults));
+            nav.SetSelectedID(nmNvgState.nmNvgResults);
+            Application.DoEvents();
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.FileExportGraph), string.Join(" | ", boxes));
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.FileExportGraph));
+            using (var image = new System.Drawing.Bitmap(bmp))
+                Assert.True(image.Width > 100 && image.Height > 100);
+        }, FileDialog(bmp));
     }
 }
