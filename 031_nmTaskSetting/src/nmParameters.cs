@@ -294,6 +294,11 @@ namespace nmTaskSetting
                 cell.Value = objValNew;
             else
                 cell.Value = valOld;
+            // The limit type just set opens or closes the row's bound cells.
+            if (e.ColumnIndex == 6 && sender == OutputGrid)
+                SetBounds(OutputGrid, e.RowIndex, (int)m_Task.OutParams.Item(e.RowIndex).LimitType, m_Task.OutParams.Item(e.RowIndex).LimitBottom, m_Task.OutParams.Item(e.RowIndex).LimitTop);
+            else if (e.ColumnIndex == 6 && sender == SyntheticGrid)
+                SetBounds(SyntheticGrid, e.RowIndex, (int)m_Task.SyntheticParams.Item(e.RowIndex).LimitType, m_Task.SyntheticParams.Item(e.RowIndex).LimitBottom, m_Task.SyntheticParams.Item(e.RowIndex).LimitTop);
         }
 
         private void dgv_CellEnter(object sender, DataGridViewCellEventArgs e)

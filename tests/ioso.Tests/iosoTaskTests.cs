@@ -62,4 +62,36 @@ public class iosoTaskTests
             Assert.False(ctl.ProjInfo.Tasks.SelectedTask.PreReworkMode);
         }, outputs: 3);
     }
+
+    // Project > Optimization tasks > Select task > Settings, "All parameters": y1 made min-max limited in the grid
+    // (bounds 0..1), then 7 typed as its upper bound: the cell and the task keep 7, and so does the saved project.
+    [Fact]
+    public void BoundTypedInTheParametersGridIsKept()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            // A task not yet calculated: editing it asks nothing.
+            ctl.ProjInfo.Tasks.SelectedTask.CalcProtocol.Clear();
+            ctl.nmNvgPnlButtonPress(nmNvgState.TaskSettings);
+            Application.DoEvents();
+            var view = (nmTaskSetting.nmTaskSettingCtl)iosoSettingsTests.Field<nmDetail.nmDetailCtl>(ctl, "nmDetailCtl1").ControlByIndex(nmNvgState.TaskSettings);
+            DataGridView grid = iosoSettingsTests.Field<nmTaskSetting.nmParameters>(view, "nmParameters").OutputGrid;
+            foreach (var (col, text) in new[] { (6, "Min-max limited"), (8, "7") })
+            {
+                grid.CurrentCell = grid.Rows[0].Cells[col];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = text;
+                grid.EndEdit();
+            }
+            Assert.Equal(7.0, System.Convert.ToDouble(grid.Rows[0].Cells[8].Value));
+            string saved = Path.Combine(Path.GetDirectoryName(ctl.ProjInfo.ProjFilePath), "saved.opm");
+            ctl.ProjInfo.SaveToBinaryFile(saved, false);
+            nmProjInfoCls.UnlockSource();
+            nmOutTaskParamInfo y1 = nmProjInfoCls.LoadFromBinaryFile(saved).Tasks[0].OutParams.Item(0);
+            Assert.Equal(nmOutTaskParamLimitType.MinMaxLimited, y1.LimitType);
+            Assert.Equal(0.0, y1.LimitBottom);
+            Assert.Equal(7.0, y1.LimitTop);
+            Assert.Empty(boxes);
+        });
+    }
 }
