@@ -54,6 +54,7 @@ namespace nmSharedConst
         nvgPS = EkOptimization_VarOneProtocol,
         ParamStudio = EkOptimization_VarOneProtocol,
         eParametric = EkOptimization_VarOneProtocol,
+        nmNvgParamStudies = EkOptimization_VarOneProtocol, // its status and export verbs cast its control to nmParamStudiesCtl (nmMainCtl.5.cs)
         // the optimization task (ncsParams: nmTaskSettingCtl)
         EkSimuTask,
         ncsParams = EkSimuTask,
@@ -113,7 +114,6 @@ namespace nmSharedConst
         ncsStatus,
         nmGridCurrentTest,
         nmNvgDecVars,
-        nmNvgParamStudies,
         nmNvgReports,
         nmNvgStateCurrent,
         nmNvgStateParamFilters,

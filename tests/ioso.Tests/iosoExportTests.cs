@@ -223,4 +223,26 @@ public class iosoExportTests
                 Assert.True(image.Width > 100 && image.Height > 100);
         }, FileDialog(bmp));
     }
+
+    // Single calculation > Protocol, the grid's context menu Export... as an Excel file (the second file type): the
+    // workbook holds the single calculations' points, inputs and outputs.
+    [Fact]
+    public void ProtocolExcelExportWritesThePoints()
+    {
+        string xls = Path.Combine(Run.TempDir(), "protocol.xls");
+        WithProject(iosoRunTests.MakeProject(single: true), (ctl, boxes) =>
+        {
+            ctl.nmNvgPnlButtonPress(nmNvgState.SingleCalcProtocol);
+            Application.DoEvents();
+            var grid = Ui.Find<nmGridProtocol.nmGridProtocolCtl>(ctl, c => c.Visible);
+            Ui.Find<Control>(grid, c => c.ContextMenuStrip != null).ContextMenuStrip.Items["mniExport"].PerformClick();
+            string book = File.ReadAllText(xls);
+            Assert.Contains("y1", book);
+            foreach (string value in new[] { "= 4", "= 6", "= 7", "= 10" }) Assert.Contains(value, book);
+        }, f =>
+        {
+            Ui.Find<ComboBox>(f, c => c.DropDownStyle == ComboBoxStyle.DropDownList && c.Items.Count == 2).SelectedIndex = 1;
+            FileDialog(xls)(f);
+        });
+    }
 }
