@@ -245,4 +245,23 @@ public class iosoExportTests
             FileDialog(xls)(f);
         });
     }
+
+    // Parametric studies > Protocol and File > Export > Parametric study protocol... (a text file, the first file
+    // type): each line holds a point's inputs and outputs; on the project page the export is disabled.
+    [Fact]
+    public void ParametricProtocolExportWritesThePoints()
+    {
+        string txt = Path.Combine(Run.TempDir(), "protocol.txt");
+        WithProject(iosoRunTests.MakeProject(single: true), (ctl, boxes) =>
+        {
+            Assert.False(ctl.MainVerbEnabled(nmMainVerbs.FileExportParametric));
+            ctl.nmNvgPnlButtonPress(nmNvgState.nmNvgParamStudies);
+            Application.DoEvents();
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.FileExportParametric), string.Join(" | ", boxes));
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.FileExportParametric));
+            string[] lines = File.ReadAllLines(txt);
+            Assert.Contains("y1", lines[0]);
+            Assert.Equal(new[] { "4", "6", "7", "10" }, lines.Last().Split('\t').Skip(1).Select(v => double.Parse(v, System.Globalization.CultureInfo.InvariantCulture).ToString()));
+        }, FileDialog(txt));
+    }
 }

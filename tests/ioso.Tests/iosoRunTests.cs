@@ -20,7 +20,7 @@ public class iosoRunTests
 
     // A project of one model (inputs x1, x2 in its file in.dat; outputs y1, y2 (or y1..y<outputs>) in out.dat) and
     // one task minimising its outputs, whose protocol holds four calls over two iterations (with single: also the
-    // single calculations' protocol).
+    // protocols of the single calculations and of the default parametric study).
     internal static string MakeProject(bool templates = false, int outputs = 2, bool single = false)
     {
         string dir = Run.TempDir(), opm = Path.Combine(dir, "beam.opm");
@@ -49,7 +49,7 @@ public class iosoRunTests
             });
         proj.Tasks.Add(task);
         proj.Tasks.Selected = 0;
-        if (single) foreach (nmCalcProtocolPoint c in task.CalcProtocol) proj.GetParametricStudy_Selective().ParamStudioProtocol.Add(c.Protocol.CreateCopy());
+        if (single) foreach (nmCalcProtocolPoint c in task.CalcProtocol) { proj.GetParametricStudy_Selective().ParamStudioProtocol.Add(c.Protocol.CreateCopy()); proj.GetParametricStudy_Default().ParamStudioProtocol.Add(c.Protocol.CreateCopy()); }
         proj.SaveToBinaryFile(opm, false);
         // Saving locks the file for this process, as the program holds the project it has open.
         nmProjInfoCls.UnlockSource();
