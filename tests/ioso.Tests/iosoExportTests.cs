@@ -223,4 +223,45 @@ public class iosoExportTests
                 Assert.True(image.Width > 100 && image.Height > 100);
         }, FileDialog(bmp));
     }
+
+    // Single calculation > Protocol, the grid's context menu Export... as an Excel file (the second file type): the
+    // workbook holds the single calculations' points, inputs and outputs.
+    [Fact]
+    public void ProtocolExcelExportWritesThePoints()
+    {
+        string xls = Path.Combine(Run.TempDir(), "protocol.xls");
+        WithProject(iosoRunTests.MakeProject(single: true), (ctl, boxes) =>
+        {
+            ctl.nmNvgPnlButtonPress(nmNvgState.SingleCalcProtocol);
+            Application.DoEvents();
+            var grid = Ui.Find<nmGridProtocol.nmGridProtocolCtl>(ctl, c => c.Visible);
+            Ui.Find<Control>(grid, c => c.ContextMenuStrip != null).ContextMenuStrip.Items["mniExport"].PerformClick();
+            string book = File.ReadAllText(xls);
+            Assert.Contains("y1", book);
+            foreach (string value in new[] { "= 4", "= 6", "= 7", "= 10" }) Assert.Contains(value, book);
+        }, f =>
+        {
+            Ui.Find<ComboBox>(f, c => c.DropDownStyle == ComboBoxStyle.DropDownList && c.Items.Count == 2).SelectedIndex = 1;
+            FileDialog(xls)(f);
+        });
+    }
+
+    // Parametric studies > Protocol and File > Export > Parametric study protocol... (a text file, the first file
+    // type): each line holds a point's inputs and outputs; on the project page the export is disabled.
+    [Fact]
+    public void ParametricProtocolExportWritesThePoints()
+    {
+        string txt = Path.Combine(Run.TempDir(), "protocol.txt");
+        WithProject(iosoRunTests.MakeProject(single: true), (ctl, boxes) =>
+        {
+            Assert.False(ctl.MainVerbEnabled(nmMainVerbs.FileExportParametric));
+            ctl.nmNvgPnlButtonPress(nmNvgState.nmNvgParamStudies);
+            Application.DoEvents();
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.FileExportParametric), string.Join(" | ", boxes));
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.FileExportParametric));
+            string[] lines = File.ReadAllLines(txt);
+            Assert.Contains("y1", lines[0]);
+            Assert.Equal(new[] { "4", "6", "7", "10" }, lines.Last().Split('\t').Skip(1).Select(v => double.Parse(v, System.Globalization.CultureInfo.InvariantCulture).ToString()));
+        }, FileDialog(txt));
+    }
 }
