@@ -55,7 +55,7 @@ namespace nmProjInfo
         OutputFile = 5,
         Group = 6, // a folder node of the template tree
         standart = 10, All = standart, standard2 = 11, standard2MultiSolve = 12, CAEOne = 13, OptiSpace = 14, ittConnection = 15,
-        ittNone = None, Default = None, lornetroProject = Project, frmNuMetaDox = Project, TaskSet = Models, nmModelInfo = Models, ittModel = Models, Server = Models, prjTemplateTypeAgent = Models, ProcFile = ExeFile, nmFileExeInfo = ExeFile, ittStartupParams = ExeFile, DataIn = InputFile, nmDataFileInfoDatIn = InputFile, ittInput = InputFile, DataOut = OutputFile, nmDataFileInfoDatOut = OutputFile, ittOutput = OutputFile, plm = Group, nmptxtMixed = Group // The same values under the names that nmProjSettings uses.
+        ittNone = None, Default = None, lornetroProject = Project, frmNuMetaDox = Project, TaskSet = Models, nmModelInfo = Models, ittModel = Models, Server = Models, prjTemplateTypeAgent = Models, ProcFile = ExeFile, nmFileExeInfo = ExeFile, ittStartupParams = ExeFile, DataIn = InputFile, nmDataFileInfoDatIn = InputFile, ittInput = InputFile, DataOut = OutputFile, nmDataFileInfoDatOut = OutputFile, ittOutput = OutputFile, plm = Group, nmptxtMixed = standart // The same values under the names that nmProjSettings uses.
     }
 
     [Serializable]
