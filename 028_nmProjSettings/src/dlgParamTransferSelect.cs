@@ -22,6 +22,7 @@ namespace nmProjSettings
         private System.ComponentModel.IContainer components;
 
     private nmProjInfo.nmProjInfoCls m_ProjInfo;
+    private System.Windows.Forms.TreeNode m_ndSelected; // the last selected node: Mono's TreeView forgets its selection when the closed dialog's handle goes
 
         /// <summary>
         /// Designer-only constructor: passes null project data, so the tree is filtered against
@@ -359,13 +360,14 @@ namespace nmProjSettings
 
         private void trvMain_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
         {
+            m_ndSelected = e.Node;
             ResetButtonsEnabled();
         }
 
         /// <summary>
         /// Returns the selected parameter's ID, or 0 when nothing valid is selected. The getter
-        /// reads SelectedNode.Tag without a null check, so it needs a selected node once project
-        /// data is set.
+        /// reads the selected (or last selected) node's Tag without a null check, so it needs a
+        /// selected node once project data is set.
         /// </summary>
         public uint RefID
         {
@@ -377,7 +379,8 @@ namespace nmProjSettings
                 }
                 // Non-parameter nodes (models, files) also have uint tags; IdToFileParam returning
                 // null for them is what turns a model or file selection into 0.
-                uint uiID = (uint)(trvMain.SelectedNode.Tag is uint ? (uint)trvMain.SelectedNode.Tag : 0);
+                System.Windows.Forms.TreeNode nd = trvMain.SelectedNode ?? m_ndSelected;
+                uint uiID = (uint)(nd.Tag is uint ? (uint)nd.Tag : 0);
                 nmProjInfo.nmFileParamInfo nmfpiCur = m_ProjInfo.IdToFileParam(uiID);
                 if (nmfpiCur != null)
                 {
