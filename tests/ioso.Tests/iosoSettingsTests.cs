@@ -116,4 +116,37 @@ public class iosoSettingsTests
         Assert.True(ctl.DoMainVerb(nmMainVerbs.TaskAdd));
         Assert.Contains("Third", ctl.ProjInfo.Tasks.Cast<nmTaskInfo>().Select(t => t.Name));
     }
+
+    // A connection (transfer) from the Add Transfer Parameter dialog's "...": the source dialog offers the first
+    // model's output y1 to the second model's input file, gives it back after it closes, and the transfer parameter
+    // (of the type that dialog names Parameter) is in the project after save and reload.
+    [Fact]
+    public void TransferSourceIsPickedAndKept()
+    {
+        string opm = iosoRunTests.MakeProject();
+        nmProjInfoCls p = nmProjInfoCls.LoadFromBinaryFile(opm);
+        nmModelInfo beam = p.Models.Cast<nmModelInfo>().First(), post = p.Models.AddNew();
+        post.ID = p.IdNew(); post.Name = "Post"; post.LocalPath = "post.exe";
+        var fin = new nmDataFileInfo { ID = p.IdNew(), Name = "postin", LocalPath = Path.Combine(Path.GetDirectoryName(opm), "postin.dat") };
+        post.InFiles.Add(fin);
+        var t = new nmFileParamInfo { ID = p.IdNew(), Name = "t", Type = nmFileParamType.Parameter };
+        uint y1 = beam.OutFiles[0].Params[0].ID;
+        using (var dlg = new nmProjSettings.dlgParamTransferSelect(p, post, fin, t, null, 0, true, false, null, false, false))
+        {
+            OnDialog<nmProjSettings.dlgParamTransferSelect>(d =>
+            {
+                d.RefID = y1;
+                Field<Button>(d, "pbOk").PerformClick();
+            });
+            Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+            t.RefID = dlg.RefID;
+        }
+        fin.Params.Add(t);
+        string saved = Path.Combine(Path.GetDirectoryName(opm), "beam2.opm");
+        p.SaveToBinaryFile(saved, false);
+        nmProjInfoCls.UnlockSource();
+        nmFileParamInfo q = nmProjInfoCls.LoadFromBinaryFile(saved).Models.Cast<nmModelInfo>().Single(m => m.Name == "Post").InFiles[0].Params[0];
+        Assert.Equal(nmFileParamType.Transfer, q.Type);
+        Assert.Equal(y1, q.RefID);
+    }
 }
