@@ -55,7 +55,7 @@ namespace nmProjInfo
         OutputFile = 5,
         Group = 6, // a folder node of the template tree
         standart = 10, All = standart, standard2 = 11, standard2MultiSolve = 12, CAEOne = 13, OptiSpace = 14, ittConnection = 15,
-        ittNone = None, Default = None, lornetroProject = Project, frmNuMetaDox = Project, TaskSet = Models, nmModelInfo = Models, ittModel = Models, Server = Models, prjTemplateTypeAgent = Models, ProcFile = ExeFile, nmFileExeInfo = ExeFile, ittStartupParams = ExeFile, DataIn = InputFile, nmDataFileInfoDatIn = InputFile, ittInput = InputFile, DataOut = OutputFile, nmDataFileInfoDatOut = OutputFile, ittOutput = OutputFile, plm = Group, nmptxtMixed = Group // The same values under the names that nmProjSettings uses.
+        ittNone = None, Default = None, lornetroProject = Project, frmNuMetaDox = Project, TaskSet = Models, nmModelInfo = Models, ittModel = Models, Server = Models, prjTemplateTypeAgent = Models, ProcFile = ExeFile, nmFileExeInfo = ExeFile, ittStartupParams = ExeFile, DataIn = InputFile, nmDataFileInfoDatIn = InputFile, ittInput = InputFile, DataOut = OutputFile, nmDataFileInfoDatOut = OutputFile, ittOutput = OutputFile, plm = Group, nmptxtMixed = standart // The same values under the names that nmProjSettings uses.
     }
 
     [Serializable]
@@ -292,7 +292,7 @@ namespace nmProjInfo
         Real, // compared against by the grid and protocol helpers
         InFile = In, OutParamInDataFile = Transfer, OutFile = Out, // The same values under the names that other callers use.
         Double = Real, // The same values under the names that nmGraphs uses.
-        InFileLink = 10, TransferDestination = 11, Const = 12, nmFileParamTypeDef = 13, nmFileParamTypeLabel = 14, Parameter = 15,
+        InFileLink = 10, TransferDestination = 11, Const = 12, nmFileParamTypeDef = 13, nmFileParamTypeLabel = 14, Parameter = Transfer, // Parameter: the transfer type under the name dlgParamNew uses
         IN = In, INPUTPARAM = In, INVAR = In, Input = In, SensParam = In, Special = In, Start = In, Variable = In, fparamTypeIn = In, fptInput = In, ftInput = In, fvpIn = In, inParam = In, ioso_in = In, nmFileParamIn = In, nmFileParamTypeIn = In, nmFileParamTypeInCal = In, nmFileParamTypeInParam = In, nmFileParamTypeOther = In, nmInput = In, nmInputParam = In, nmfptInput = In, nmptExternal = In, nppFileIn = In, OUT = Out, OUTVAR = Out, OutFileVar = Out, OutParam = Out, Output = Out, Refer = Out, Reference = Out, Responce = Out, fparamTypeOut = Out, fptOutput = Out, ftOutput = Out, fvpOut = Out, ioso_out = Out, nmFileParamOut = Out, nmFileParamTypeOut = Out, nmFileParamTypeOutCal = Out, nmFileParamTypeOutParam = Out, nmFileParamTypeOutput = Out, nmOutput = Out, nmOutputAvgScalarParam = Out, nmfptOutput = Out, nppFileOut = Out, outParam = Out, Inner = Transfer, TRANSFER = Transfer, TransferParam = Transfer, ftLoopBackTransfer = Transfer, nmFileParamTransfer = Transfer, nmTransfer = Transfer, nmptLinkedFrom = Transfer, fparamTypeInOut = Transfer, nppTransferLink = InFileLink, FILEPARAM = InFileLink, Constant = Const // The same values under the names that nmProjSettings uses.
         , InParam = In, ptIn = In, ptOut = Out, ResultParam = Out, // The names that SelteRex uses.
         tpIn = In // The names that nmParamStudies uses.
