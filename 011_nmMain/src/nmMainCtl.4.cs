@@ -703,9 +703,11 @@ namespace nmMain
             RegSaveSettingsReopenFileList(regKey);
             RegistryKey regChildKey = regKey.CreateSubKey(this.nmNvgPnlCtl1.Name);
             // SetValue stores the int Width as a DWORD and the bool Visible as the string "True"
-            // or "False", so code reading these values must parse the text.
+            // or "False", so code reading these values must parse the text. The panel's Visible is
+            // read only while this control is shown (in a hidden window, as /EXPORT: runs, it reads
+            // false and the next start had no navigation panel).
             regChildKey.SetValue("Width", this.nmNvgPnlCtl1.Width);
-            regChildKey.SetValue("Visible", this.nmNvgPnlCtl1.Visible);
+            if (this.Visible) regChildKey.SetValue("Visible", this.nmNvgPnlCtl1.Visible);
             this.nmNvgPnlCtl1.RegSaveSettings(regChildKey);
             this.nmDetailCtl1.RegSaveSettings(regKey.CreateSubKey(this.nmDetailCtl1.Name));
             return;
