@@ -176,6 +176,10 @@ namespace nmMain {
                 nmNvgPnlCtl1.SetActiveState(nmSharedConst.nmNvgState.nvgStatus_Calc, false);
 
                 //если счет не идет - Протоколы рассчетов доступны, если есть Задачи
+                // Every page of the panel opens for a project (the project page, the group pages);
+                // the lines below narrow those that need more. EnableAll(false) at the start and
+                // on close had no counterpart, so the project page could not be returned to.
+                nmNvgPnlCtl1.EnableAll(m_ProjInfo != null);
                 nmNvgPnlCtl1.SetEnableState(nmSharedConst.nmNvgState.nvgTask, m_ProjInfo != null);
                 nmNvgPnlCtl1.SetEnableState(nmSharedConst.nmNvgState.nvgTaskParams, m_ProjInfo != null && IsFileParamsExists);
                 nmNvgPnlCtl1.SetEnableState(nmSharedConst.nmNvgState.nvgTaskDetail, m_ProjInfo != null && IsFileParamsExists);

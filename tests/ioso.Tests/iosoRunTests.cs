@@ -20,7 +20,7 @@ public class iosoRunTests
 
     // A project of one model (inputs x1, x2 in its file in.dat; outputs y1, y2 in out.dat) and one task minimising
     // y1 and y2, whose protocol holds four calls over two iterations.
-    internal static string MakeProject()
+    internal static string MakeProject(bool pareto = false)
     {
         string dir = Run.TempDir(), opm = Path.Combine(dir, "beam.opm");
         nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
@@ -46,6 +46,7 @@ public class iosoRunTests
                 IterationIndex = i / 2,
                 Protocol = new nmProtocolPoint { InParams = new object[] { 1.0 + i, 2.0 * i }, OutParams = new object[] { 10.0 - i, 1.0 + i * i } }
             });
+        if (pareto) task.ParetoPoints.Add(new nmParetoPoint { IterationIndex = 1, PointIndexes = new[] { 1, 2, 3, 4 } }); // the Pareto set of iteration 2: all four calls
         proj.Tasks.Add(task);
         proj.Tasks.Selected = 0;
         proj.SaveToBinaryFile(opm, false);
@@ -56,9 +57,9 @@ public class iosoRunTests
 
     // Opens the project in the main control as the main window does for ioso.exe <project>, then calls act; every
     // message box shown meanwhile is closed and its text kept in the list act gets (emptied after the open).
-    internal static void WithProject(Action<nmMainCtl, List<string>> act)
+    internal static void WithProject(Action<nmMainCtl, List<string>> act, bool pareto = false)
     {
-        string opm = MakeProject();
+        string opm = MakeProject(pareto);
         var boxes = new List<string>();
         var form = new Form { Width = 1200, Height = 800 };
         var ctl = new nmMainCtl { Dock = DockStyle.Fill };
