@@ -178,8 +178,8 @@ namespace nmResult
             this.grdPareto.GridFont = new System.Drawing.Font("Arial", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdPareto.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdPareto.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdPareto.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
-            this.grdPareto.HeaderStyle = nmShared.nmGridHeaderStyle.None;
+            this.grdPareto.HeaderOrientation = nmShared.nmGridHeaderOrientation.nmHeaderOrientationHorisontal;
+            this.grdPareto.HeaderStyle = nmShared.nmGridHeaderStyle.nmHeaderStyleFlat;
             this.helpProvider.SetHelpKeyword(this.grdPareto, "Results/Pareto_set.htm");
             this.helpProvider.SetHelpNavigator(this.grdPareto, System.Windows.Forms.HelpNavigator.Topic);
             this.grdPareto.Location = new System.Drawing.Point(0, 0);
@@ -276,8 +276,8 @@ namespace nmResult
             this.grdObjImpr.GridFont = new System.Drawing.Font("Arial", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdObjImpr.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdObjImpr.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdObjImpr.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
-            this.grdObjImpr.HeaderStyle = nmShared.nmGridHeaderStyle.None;
+            this.grdObjImpr.HeaderOrientation = nmShared.nmGridHeaderOrientation.nmHeaderOrientationHorisontal;
+            this.grdObjImpr.HeaderStyle = nmShared.nmGridHeaderStyle.nmHeaderStyleFlat;
             this.helpProvider.SetHelpKeyword(this.grdObjImpr, "Results/Objective_improvement.htm");
             this.helpProvider.SetHelpNavigator(this.grdObjImpr, System.Windows.Forms.HelpNavigator.Topic);
             this.grdObjImpr.Location = new System.Drawing.Point(0, 0);
@@ -390,8 +390,8 @@ namespace nmResult
             this.grdHistory.GridFont = new System.Drawing.Font("Arial", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.grdHistory.GridForeColor = System.Drawing.SystemColors.WindowText;
             this.grdHistory.GridForeColorFixed = System.Drawing.SystemColors.ControlText;
-            this.grdHistory.HeaderOrientation = nmShared.nmGridHeaderOrientation.Horizontal;
-            this.grdHistory.HeaderStyle = nmShared.nmGridHeaderStyle.None;
+            this.grdHistory.HeaderOrientation = nmShared.nmGridHeaderOrientation.nmHeaderOrientationHorisontal;
+            this.grdHistory.HeaderStyle = nmShared.nmGridHeaderStyle.nmHeaderStyleFlat;
             this.helpProvider.SetHelpKeyword(this.grdHistory, "Results/History.htm");
             this.helpProvider.SetHelpNavigator(this.grdHistory, System.Windows.Forms.HelpNavigator.Topic);
             this.grdHistory.Location = new System.Drawing.Point(0, 0);

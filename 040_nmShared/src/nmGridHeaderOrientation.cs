@@ -20,6 +20,7 @@ namespace nmShared
         ghoFixedRowsFixedCols = Vertical, // The names that nmTaskSetting uses.
         Row = Vertical, Column = Horizontal, BackToFront = Horizontal, // The names that nmProtocol uses.
         forHorz = Horizontal, // The names that nmParamStudies uses.
+        nmHeaderOrientationHorisontal = Horizontal, // The name that nmResult uses (its grids list the parameters down the left).
         Top = Vertical, gridHeaderOrientationVert = Vertical // The names that nmMain uses.
     }
 }

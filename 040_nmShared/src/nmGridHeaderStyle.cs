@@ -32,6 +32,7 @@ namespace nmShared
         Normal = None, nmGridScrolling = UserDefined, // The same values under the names that nmProjSettings uses.
         FlatBorders = Row, // The names that nmTaskSetting uses.
         FlexFlat = Row, // The names that nmProtocol uses.
+        nmHeaderStyleFlat = Row, // The name that nmResult uses (the header column of its transposed grids).
         Static = None // The name that nmMain uses (headers that do not scroll, as Normal).
     }
 }
