@@ -288,12 +288,12 @@ namespace nmSharedConst
         mbViewResults = ViewResults,
         mvViewResult = ViewResults,
         nmVerbViewNavParamStudy = ViewResults,
-        mnViewGroupCalc_Result = ViewResults,
+        mnViewGroupCalc_Result = ViewProtocol, // its handler shows the task protocol (nvgTaskProtocol)
 
         mbViewProtocol = ViewProtocol,
         mvViewProtocol = ViewProtocol,
         nmVerbViewNavResults = ViewProtocol,
-        mnViewGroupCalc_Params = ViewProtocol,
+        mnViewGroupCalc_Params = ViewResults, // its handler shows the results and their graphs (nvgCalc_Graph)
 
         mvViewsBarShow = ViewViewsBarShow,
         nmVerbViewViewsBarShow = ViewViewsBarShow,

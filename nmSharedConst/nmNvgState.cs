@@ -42,6 +42,7 @@ namespace nmSharedConst
         ncsModelPoint = EkOptimization_VarOne,
         nmResults = EkOptimization_VarOne,
         nmNvgResults = EkOptimization_VarOne,
+        nvgCalc_Graph = EkOptimization_VarOne, // View > Results; enabled with a protocol point
         // status of a parametric study (ncsFinding: the Parametric status)
         EkOptimization_VarOneStatus,
         ncsFinding = EkOptimization_VarOneStatus,
@@ -78,6 +79,7 @@ namespace nmSharedConst
         Protocol = EkSimuProtocol,
         ParametricStudy = EkSimuProtocol,
         CalcProtocol = EkSimuProtocol,
+        nmNvgReports = EkSimuProtocol, // View > Protocol is enabled with it
         // approximation: starts the approximizer, selects no page (nmMainCtl nmNvgPnlCtl1_ButtonClick)
         EkApproximization,
         nmnsMachineLearning = EkApproximization,
@@ -112,7 +114,6 @@ namespace nmSharedConst
         nmGridCurrentTest,
         nmNvgDecVars,
         nmNvgParamStudies,
-        nmNvgReports,
         nmNvgStateCurrent,
         nmNvgStateParamFilters,
         nmNvgStatus,
@@ -125,7 +126,6 @@ namespace nmSharedConst
         nmsSelectT,
         nmskeCalcProcess,
         nmskeServerQueue,
-        nvgCalc_Graph,
         nvgCalc_PointProp,
         nvgOptimTaskResult,
         nvgSingleCalc,
