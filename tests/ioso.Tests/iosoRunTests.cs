@@ -46,7 +46,8 @@ public class iosoRunTests
                 IterationIndex = i / 2,
                 Protocol = new nmProtocolPoint { InParams = new object[] { 1.0 + i, 2.0 * i }, OutParams = new object[] { 10.0 - i, 1.0 + i * i } }
             });
-        if (pareto) task.ParetoPoints.Add(new nmParetoPoint { IterationIndex = 1, PointIndexes = new[] { 1, 2, 3, 4 } }); // the Pareto set of iteration 2: all four calls
+        // With pareto: the Pareto set of iteration 2 (all four calls) and a parametric study of one point.
+        if (pareto) { task.ParetoPoints.Add(new nmParetoPoint { IterationIndex = 1, PointIndexes = new[] { 1, 2, 3, 4 } }); proj.GetParametricStudy_Default().ParamStudioProtocol.Add(new nmProtocolPoint { InParams = new object[] { 5.0, 6.0 }, OutParams = new object[] { 3.0, 4.0 } }); }
         proj.Tasks.Add(task);
         proj.Tasks.Selected = 0;
         proj.SaveToBinaryFile(opm, false);
@@ -60,6 +61,9 @@ public class iosoRunTests
     internal static void WithProject(Action<nmMainCtl, List<string>> act, bool pareto = false)
     {
         string opm = MakeProject(pareto);
+        // The parameter table dialog is made once a process and let go by a main control's Dispose: a new one for
+        // the next control (a view created after the first test's window went threw without it).
+        if (nmProjSettings.plm.PlmTableDlg.ActiveDialog == null) nmProjSettings.plm.PlmTableDlg.ActiveDialog = new nmProjSettings.plm.PlmTableDlg();
         var boxes = new List<string>();
         var form = new Form { Width = 1200, Height = 800 };
         var ctl = new nmMainCtl { Dock = DockStyle.Fill };
