@@ -42,6 +42,23 @@ public class iosoViewsTests
         });
     }
 
+    // A run in a hidden window (ioso.exe /EXPORT:) saves its settings on closing: the navigation panel stays shown
+    // for the next start.
+    [Fact]
+    public void HiddenRunKeepsTheNavigationPanelShown()
+    {
+        var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\iosoViewsTests\" + Guid.NewGuid().ToString("N"));
+        key.CreateSubKey("nmNvgPnlCtl1").SetValue("Visible", true);
+        using (var form = new Form())
+        {
+            var ctl = new nmMainCtl();
+            form.Controls.Add(ctl);
+            ctl.RegLoadSettings(key);
+            ctl.RegSaveSettings(key);
+        }
+        Assert.Equal("True", key.OpenSubKey("nmNvgPnlCtl1").GetValue("Visible"));
+    }
+
     // View > Results: the Pareto set of the task's calls in its table (the calls down the top, y1 and y2 beside)
     // and in its graph (y1 over y2); the graph's format menu switches it to a histogram and its properties dialog
     // draws the plot's line dotted.
