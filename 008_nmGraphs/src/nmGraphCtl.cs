@@ -2526,10 +2526,11 @@ namespace nmGraphs
 			// Define the bounding rectangle.
 			Rectangle rectangle = new Rectangle(2, e.Bounds.Top + 2, e.Bounds.Height, e.Bounds.Height-4 );
 			
-			// Draw the text on the ListBox control for the collection of items (in the combo's font where the
-			// item has none: the lists InitParams makes from the project's names carry no font).
+			// Draw the text on the ListBox control for the collection of items (in the combo's font and colour where
+			// the item has none: the lists InitParams and the grids' GetVisibleParams make carry neither, and an empty
+			// colour drew the names transparent).
 			e.Graphics.DrawString( t.Name,
-				t.Font ?? e.Font, new SolidBrush( t.ForeColor ), new RectangleF(e.Bounds.X + rectangle.Width, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height ) );
+				t.Font ?? e.Font, new SolidBrush( t.ForeColor.IsEmpty ? e.ForeColor : t.ForeColor ), new RectangleF(e.Bounds.X + rectangle.Width, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height ) );
 
 			// If the ListBox has focus, draw a focus rectangle around the selected item.
 			e.DrawFocusRectangle();		
