@@ -81,6 +81,7 @@ namespace nmSharedConst
         Protocol = EkSimuProtocol,
         ParametricStudy = EkSimuProtocol,
         CalcProtocol = EkSimuProtocol,
+        nmNvgReports = EkSimuProtocol, // View > Protocol is enabled with it
         // approximation: starts the approximizer, selects no page (nmMainCtl nmNvgPnlCtl1_ButtonClick)
         EkApproximization,
         nmnsMachineLearning = EkApproximization,
@@ -114,7 +115,6 @@ namespace nmSharedConst
         ncsStatus,
         nmGridCurrentTest,
         nmNvgDecVars,
-        nmNvgReports,
         nmNvgStateCurrent,
         nmNvgStateParamFilters,
         nmNvgStatus,

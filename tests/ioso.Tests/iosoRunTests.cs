@@ -21,7 +21,7 @@ public class iosoRunTests
     // A project of one model (inputs x1, x2 in its file in.dat; outputs y1, y2 (or y1..y<outputs>) in out.dat) and
     // one task minimising its outputs, whose protocol holds four calls over two iterations (with single: also the
     // protocols of the single calculations and of the default parametric study).
-    internal static string MakeProject(bool templates = false, int outputs = 2, bool single = false)
+    internal static string MakeProject(bool templates = false, int outputs = 2, bool single = false, bool pareto = false)
     {
         string dir = Run.TempDir(), opm = Path.Combine(dir, "beam.opm");
         nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
@@ -47,6 +47,8 @@ public class iosoRunTests
                 IterationIndex = i / 2,
                 Protocol = new nmProtocolPoint { InParams = new object[] { 1.0 + i, 2.0 * i }, OutParams = new object[] { 10.0 - i, 1.0 + i * i, 3.0 }.Take(outputs).ToArray() }
             });
+        // With pareto: the Pareto set of iteration 2 (all four calls) and a parametric study of one point.
+        if (pareto) { task.ParetoPoints.Add(new nmParetoPoint { IterationIndex = 1, PointIndexes = new[] { 1, 2, 3, 4 } }); proj.GetParametricStudy_Default().ParamStudioProtocol.Add(new nmProtocolPoint { InParams = new object[] { 5.0, 6.0 }, OutParams = new object[] { 3.0, 4.0 } }); }
         proj.Tasks.Add(task);
         proj.Tasks.Selected = 0;
         if (single) foreach (nmCalcProtocolPoint c in task.CalcProtocol) { proj.GetParametricStudy_Selective().ParamStudioProtocol.Add(c.Protocol.CreateCopy()); proj.GetParametricStudy_Default().ParamStudioProtocol.Add(c.Protocol.CreateCopy()); }
@@ -58,9 +60,12 @@ public class iosoRunTests
 
     // Opens the project in the main control as the main window does for ioso.exe <project>, then calls act; every
     // message box shown meanwhile is closed and its text kept in the list act gets (emptied after the open).
-    internal static void WithProject(Action<nmMainCtl, List<string>> act, bool templates = false, int outputs = 2)
+    internal static void WithProject(Action<nmMainCtl, List<string>> act, bool templates = false, int outputs = 2, bool pareto = false)
     {
-        string opm = MakeProject(templates, outputs);
+        string opm = MakeProject(templates, outputs, pareto: pareto);
+        // The parameter table dialog is made once a process and let go by a main control's Dispose: a new one for
+        // the next control (a view created after the first test's window went threw without it).
+        if (nmProjSettings.plm.PlmTableDlg.ActiveDialog == null) nmProjSettings.plm.PlmTableDlg.ActiveDialog = new nmProjSettings.plm.PlmTableDlg();
         var boxes = new List<string>();
         var form = new Form { Width = 1200, Height = 800 };
         var ctl = new nmMainCtl { Dock = DockStyle.Fill };
