@@ -21,7 +21,7 @@ public class iosoRunTests
     // A project of one model (inputs x1, x2 in its file in.dat; outputs y1, y2 (or y1..y<outputs>) in out.dat) and
     // one task minimising its outputs, whose protocol holds four calls over two iterations (with single: also the
     // protocols of the single calculations and of the default parametric study).
-    internal static string MakeProject(bool templates = false, int outputs = 2, bool single = false, bool pareto = false)
+    internal static string MakeProject(bool templates = false, int outputs = 2, bool single = false, bool pareto = false, string inText = "1.5;2.5")
     {
         string dir = Run.TempDir(), opm = Path.Combine(dir, "beam.opm");
         nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
@@ -33,7 +33,7 @@ public class iosoRunTests
         fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x1", Type = nmFileParamType.In });
         fin.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "x2", Type = nmFileParamType.In, FieldNumber = 1 });
         for (int i = 1; i <= outputs; i++) fout.Params.Add(new nmFileParamInfo { ID = proj.IdNew(), Name = "y" + i, Type = nmFileParamType.Out, FieldNumber = i - 1 });
-        if (templates) { File.WriteAllText(fin.LocalPath, "1.5;2.5"); File.WriteAllText(fout.LocalPath, string.Join(";", Enumerable.Repeat("0", outputs))); }
+        if (templates) { File.WriteAllText(fin.LocalPath, inText); File.WriteAllText(fout.LocalPath, string.Join(";", Enumerable.Repeat("0", outputs))); }
         m.InFiles.Add(fin);
         m.OutFiles.Add(fout);
         var task = new nmTaskInfo { ID = proj.IdNew(), Name = "T" };
@@ -59,10 +59,11 @@ public class iosoRunTests
     }
 
     // Opens the project in the main control as the main window does for ioso.exe <project>, then calls act; every
-    // message box shown meanwhile is closed and its text kept in the list act gets (emptied after the open).
-    internal static void WithProject(Action<nmMainCtl, List<string>> act, bool templates = false, int outputs = 2, bool pareto = false)
+    // message box shown meanwhile is closed (unless answer answers it) and its text kept in the list act gets
+    // (emptied after the open).
+    internal static void WithProject(Action<nmMainCtl, List<string>> act, bool templates = false, int outputs = 2, bool pareto = false, string inText = "1.5;2.5", Func<Form, string, bool> answer = null)
     {
-        string opm = MakeProject(templates, outputs, pareto: pareto);
+        string opm = MakeProject(templates, outputs, pareto: pareto, inText: inText);
         // The parameter table dialog is made once a process and let go by a main control's Dispose: a new one for
         // the next control (a view created after the first test's window went threw without it).
         if (nmProjSettings.plm.PlmTableDlg.ActiveDialog == null) nmProjSettings.plm.PlmTableDlg.ActiveDialog = new nmProjSettings.plm.PlmTableDlg();
@@ -77,7 +78,7 @@ public class iosoRunTests
             foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && text.DeclaringType.IsInstanceOfType(f)).ToArray())
             {
                 boxes.Add((string)text.GetValue(box));
-                box.Close();
+                if (answer == null || !answer(box, boxes.Last())) box.Close();
             }
         };
         Ui.Show(form, () =>

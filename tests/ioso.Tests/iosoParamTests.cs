@@ -1,0 +1,54 @@
+using System.Linq;
+using System.Windows.Forms;
+using nmMain;
+using nmMUI;
+using nmProjInfo;
+using nmSharedConst;
+using Xunit;
+
+public class iosoParamTests
+{
+    // The project page, the input file's text "1.5;2.5" (x1, x2) and "3.5" on its second line (a field no parameter
+    // covers) selected, its context menu's "Add input parameter": the project's results go (both questions answered
+    // OK), the new parameter's dialog is answered with the name x3, and x3 is an input of the file, at line 2, after
+    // save and reload.
+    [Fact]
+    public void InputParameterAddedFromTheFilesTextIsKept()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            ctl.nmNvgPnlButtonPress(nmNvgState.Project);
+            var page = Tests.Ui.Find<nmProjSettings.nmProjSettingsAuto>(ctl, c => true);
+            var tree = iosoSettingsTests.Field<TreeView>(page, "trvMain");
+            nmDataFileInfo fin = ctl.ProjInfo.Models[0].InFiles[0];
+            tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text == fin.Name);
+            Application.DoEvents();
+            var text = iosoSettingsTests.Field<nmTextView.nmTextViewer>(page, "dfFileText");
+            text.Select(8, 3);
+            Assert.Equal("3.5", text.SelectedText);
+            iosoSettingsTests.OnDialog<nmProjSettings.dlgParamNew>(d =>
+            {
+                d.ParamName = "x3";
+                iosoSettingsTests.Field<Button>(d, "pbOk").PerformClick();
+            });
+            page.DoMainVerb(nmProjSettingsAutoVerbs.AddParamIn);
+            Assert.Equal(nmMUISupport.nmProjInfoHelperCheckBeforeChangeProjSettingsConfirmTextCritical, boxes.First());
+            nmFileParamInfo x3 = fin.Params.Cast<nmFileParamInfo>().Single(p => p.Name == "x3");
+            Assert.Equal(nmFileParamType.In, x3.Type);
+            Assert.Equal(1, x3.LineNumber);
+            string saved = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(ctl.ProjInfo.ProjFilePath), "beam2.opm");
+            ctl.ProjInfo.SaveToBinaryFile(saved, false);
+            nmProjInfoCls.UnlockSource();
+            Assert.Equal(nmFileParamType.In, nmProjInfoCls.LoadFromBinaryFile(saved).Models[0].InFiles[0].Params.Cast<nmFileParamInfo>().Single(p => p.Name == "x3").Type);
+        }, true, inText: "1.5;2.5\n3.5", answer: (box, msg) =>
+        {
+            // Both questions before the results go: this change deletes them, and really.
+            if (msg != nmMUISupport.nmProjInfoHelperCheckBeforeChangeProjSettingsConfirmTextCritical && msg != nmMUISupport.nmProjInfoHelperCheckBeforeChangeProjSettingsConfirmReallyText) return false;
+            box.DialogResult = DialogResult.OK;
+            return true;
+        });
+    }
+
+    static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) =>
+        nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+}
