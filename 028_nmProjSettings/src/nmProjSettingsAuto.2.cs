@@ -78,7 +78,7 @@ namespace nmProjSettings
             foreach (var param in nmparams)
             {
                 object value = param.defaultValue;
-                if (param.Format.FormatType == nmFileParamFormatType.String)
+                if (param.Format.FormatType == nmFileParamFormatType.STRING)
                     values.Add(param.ID, value != null ? value : null);
                 else
                     values.Add(param.ID, value != null && value is double && !double.IsNaN((double)value) /* not assigned */ ? value : null);
