@@ -268,7 +268,7 @@ namespace nmSharedConst
         mbViewProjectSettings = ViewProjectSettings,
         mvViewProjSettings = ViewProjectSettings,
         nmVerbViewNavPicture = ViewProjectSettings,
-        mnViewGroupTask = ViewProjectSettings,
+        mnViewGroupCalc_PointProps = ViewProjectSettings, // its handler selects nvgTaskDetail, a page of no item: no verb of nmMain shows the project page
 
         mbViewPSs = ViewParametricStudios,
         mvViewParamStudiosSettings = ViewParametricStudios,
@@ -278,7 +278,7 @@ namespace nmSharedConst
         mbViewTaskSettings = ViewTaskSettings,
         mvViewTaskSettings = ViewTaskSettings,
         nmVerbViewNavUI = ViewTaskSettings,
-        mnViewGroupCalc_PointProps = ViewTaskSettings,
+        mnViewGroupTask = ViewTaskSettings, // its handler shows the optimization task (nvgTask)
 
         mbViewStatus = ViewStatus,
         mvViewStatus = ViewStatus,

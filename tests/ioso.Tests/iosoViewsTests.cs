@@ -96,6 +96,18 @@ public class iosoViewsTests
         }, pareto: true);
     }
 
+    // View > Task settings shows the optimization task (Optimize > Task), from the project page the project opens on.
+    [Fact]
+    public void TaskSettingsShowTheOptimizationTask()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.ViewTaskSettings));
+            ctl.DoMainVerb(nmMainVerbs.ViewTaskSettings);
+            Assert.NotNull(Shown<nmTaskSetting.nmTaskSettingCtl>(ctl, "m_nmTaskSettingCtl"));
+        });
+    }
+
     // Parametric studies > Protocol: the study's point, x1 and x2 in the input table, y1 and y2 in the output one.
     [Fact]
     public void ParametricStudiesShowTheStudysPoint()
