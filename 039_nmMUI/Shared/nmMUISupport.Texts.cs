@@ -880,7 +880,7 @@ namespace nmMUI
         public static readonly string nmMainCtlCannotConvertManualNmToPmProjectCaption = "Project conversion";
         public static readonly string nmMainCtlCannotConvertManualNmToPmProjectText = "A manual project cannot be converted to a parallel one.";
         public static readonly string nmMainCtlCloseCaption = "Close project";
-        public static readonly string nmMainCtlCloseText = "Save the changes of the project?";
+        public static readonly string nmMainCtlCloseText = "Close the project?";
         public static readonly string nmMainCtlCol = "   Col ";
         public static readonly string nmMainCtlConceptFilter = "SDS concept files (*.sds)|*.sds|All files (*.*)|*.*";
         public static readonly string nmMainCtlDataTimeErrCaption = "Date and time";

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using nmMain;
 using nmProjInfo;
 using nmShared;
+using nmSharedConst;
 using Tests;
 using Xunit;
 
@@ -85,6 +86,21 @@ public class iosoProjectTests
             dlg.ProjName = "";
             Assert.False(((Button)dlg.AcceptButton).Enabled);
         }
+    }
+
+    // File > Close right after File > Save only asks to confirm the close (a changed project is asked "Save project"
+    // with Yes/No/Cancel).
+    [Fact]
+    public void ClosingASavedProjectOnlyAsksToClose()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            // What File > Save does once the file is written (ProjSaveBase); the save itself reads the program's
+            // version manifest beside the entry program, here the test runner.
+            ctl.IsDirty = false;
+            ctl.DoMainVerb(nmMainVerbs.ProjClose);
+            Assert.Equal(new[] { "Close the project?" }, boxes);
+        });
     }
 
     // The password set on a project is kept in the saved file; on opening, a wrong one is refused and
