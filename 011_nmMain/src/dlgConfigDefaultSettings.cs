@@ -140,11 +140,12 @@ namespace nmMain
                     rb = rbErrors_HideAll;
                     break;
                 case nmCrashInfoShowType.eShowListed:
-                    rb = rbErrors_UnknownShow;
+                    rb = rbErrors_ShowList;
                     break;
             }
             // The handler ignores its sender. It only syncs gbErrors_Unknown.Enabled with
             // rbErrors_ShowList.Checked, so this call just refreshes that group's state.
+            if (rb != null) rb.Checked = true;
             rbsErrors_CheckedChanged(rb, null);
             //
             switch (projInfo.CrashInfoSettings.UnknownShowType)

@@ -69,6 +69,25 @@ public class iosoHelpTests
         });
     }
 
+    // File > Parameters: the error diagnosis chosen and saved with OK is the one ticked when the dialog opens again.
+    [Fact]
+    public void DefaultSettingsShowTheSavedDiagnosis()
+    {
+        bool shown = false;
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            using (OnNextForm(f => f is dlgConfigDefaultSettings, f =>
+            {
+                Ui.Find<RadioButton>(f, r => r.Name == "rbErrors_ShowList").Checked = true;
+                Ui.Find<Button>(f, b => b.Name == "pbOk").PerformClick();
+            }))
+                ctl.DoMainVerb(nmMainVerbs.ConfigDefaultSettings);
+            using (OnNextForm(f => f is dlgConfigDefaultSettings, f => { shown = Ui.Find<RadioButton>(f, r => r.Name == "rbErrors_ShowList").Checked; f.Close(); }))
+                ctl.DoMainVerb(nmMainVerbs.ConfigDefaultSettings);
+        });
+        Assert.True(shown);
+    }
+
     // Help > Check for updates (its item stays hidden in the window) sends its request; no update server answers
     // here, and the program says so.
     [Fact]
