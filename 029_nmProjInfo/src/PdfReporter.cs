@@ -26,7 +26,7 @@ namespace nmProjInfo
             iosoProjectDataPoint currentPoint = null, PlmParamLinkList plmParamLinks = null)
         {
             FlowDocument doc = new FlowDocument();
-            doc.Blocks.Add(new Paragraph(new Run("Project: " + (proj.ProjFilePath ?? ""))) { FontSize = 18 });
+            doc.Blocks.Add(new Paragraph(new Run("Project: " + proj.Name + "  (" + proj.ProjFilePath + ")")) { FontSize = 18 });
             foreach (nmModelInfo m in proj.Models)
             {
                 doc.Blocks.Add(new Paragraph(new Run("Model: " + m.Name + "  (" + m.LocalPath + ")")) { FontSize = 14 });
@@ -57,7 +57,7 @@ namespace nmProjInfo
             StringBuilder sb = new StringBuilder();
             sb.Append(kind).Append(": ").Append(f.Name).Append("  (").Append(f.LocalPath).Append(')');
             foreach (nmFileParamInfo p in f.Params)
-                sb.Append("\n    ").Append(p.Name).Append(" = ").Append(Convert.ToString(p.defaultValue));
+                sb.Append("\n    ").Append(p.Name).Append(" = ").Append(nmShared.nmConverter.DefaultToStringValue(p.defaultValue));
             doc.Blocks.Add(new Paragraph(new Run(sb.ToString())));
         }
 

@@ -72,6 +72,8 @@ public class iosoProjectTests
         Assert.StartsWith("%PDF", text);
         Assert.Contains("(Model: Beam", text);
         Assert.Contains("(checked by QA)", text);
+        Assert.Contains("(Project: BeamProj", text);
+        Assert.DoesNotContain("System.Object", text);
     }
 
     // File > New: the dialog lets OK be pressed only while the project has a name.
