@@ -170,7 +170,7 @@ namespace nmTaskSetting
 				trvMain.BeginUpdate();
 				// The selected index is read before tvInit clears the nodes, and is -1 when there
 				// is no project.
-				int iSelectedTask = ( null == m_ProjInfo ) ? -1 : SelectedTaskIndex;
+				int iSelectedTask = ( null == m_ProjInfo ) ? -1 : m_ProjInfo.Tasks.Selected;
 				// While the flag is set, ProjInfoChangedInternal does nothing unless it is forced,
 				// so clearing the tree reports no change.
 				SetNodeSelecting(true);

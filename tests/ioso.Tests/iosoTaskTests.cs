@@ -94,4 +94,30 @@ public class iosoTaskTests
             Assert.Empty(boxes);
         });
     }
+    // Project > Optimization tasks > Select task after Add task, with the task settings view shown (its tree holds
+    // the added task Tbeam selected): T, chosen in the dialog, is the project's selected task.
+    [Fact]
+    public void SelectTaskKeepsTheChosenTask()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            iosoSettingsTests.OnDialog<nmTaskSetting.dlgTaskNew>(d =>
+            {
+                d.TaskName = "Tbeam";
+                iosoSettingsTests.Field<Button>(d, "pbOk").PerformClick();
+            });
+            ctl.MainVerbEnabled(nmMainVerbs.TaskAdd);
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.TaskAdd));
+            ctl.nmNvgPnlButtonPress(nmNvgState.TaskSettings);
+            Application.DoEvents();
+            Assert.Equal("Tbeam", ctl.ProjInfo.Tasks.SelectedTask.Name);
+            iosoSettingsTests.OnDialog<dlgTaskSelect>(d =>
+            {
+                d.TaskSelected = 0;
+                iosoSettingsTests.Field<Button>(d, "pbOk").PerformClick();
+            });
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.TaskSelect));
+            Assert.Equal("T", ctl.ProjInfo.Tasks.SelectedTask.Name);
+        });
+    }
 }
