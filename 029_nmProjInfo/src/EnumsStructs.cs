@@ -265,7 +265,7 @@ namespace nmProjInfo
         File,
         None = Free, // The same values under the names that other callers use.
         Integrator = 10,
-        LINK = File, nmpfltLinksTo = File, nppLinkMake = File, SERVER2SERVER = File, Sql = File, nppLinkBreak = Free, nmFileParamLinkTypeNone = Free, fparamLinkManual = Free, Value = Free, LINK_CONSTANT = Free, fvlntIntegrator = Integrator, // The same values under the names that nmProjSettings uses.
+        LINK = File, nmpfltLinksTo = File, nppLinkMake = File, SERVER2SERVER = File, Sql = File, fparamLinkManual = File, nppLinkBreak = Free, nmFileParamLinkTypeNone = Free, Value = Free, LINK_CONSTANT = Free, fvlntIntegrator = Integrator, // The same values under the names that nmProjSettings uses.
         nmfplLinked = File, ReferensFromModelFilesFixedName = File, // The names that nmTaskSetting uses.
         Text = Free // The same values under the names that nmProjSettings uses.
         , ltNone = Free // The name that SelteRex uses.

@@ -40,13 +40,45 @@ public class iosoParamTests
             ctl.ProjInfo.SaveToBinaryFile(saved, false);
             nmProjInfoCls.UnlockSource();
             Assert.Equal(nmFileParamType.In, nmProjInfoCls.LoadFromBinaryFile(saved).Models[0].InFiles[0].Params.Cast<nmFileParamInfo>().Single(p => p.Name == "x3").Type);
-        }, true, inText: "1.5;2.5\n3.5", answer: (box, msg) =>
+        }, true, inText: "1.5;2.5\n3.5", answer: ResultsGo);
+    }
+
+    // Both questions before the results go: this change deletes them, and really.
+    static bool ResultsGo(Form box, string msg)
+    {
+        if (msg != nmMUISupport.nmProjInfoHelperCheckBeforeChangeProjSettingsConfirmTextCritical && msg != nmMUISupport.nmProjInfoHelperCheckBeforeChangeProjSettingsConfirmReallyText) return false;
+        box.DialogResult = DialogResult.OK;
+        return true;
+    }
+
+    // As above on the output file, its text "0;0" (y1, y2) and "Stress = 0" below: the 0 of Stress selected, "Add
+    // output parameter" answered with the name Stress: Stress is an output of the file, at line 2.
+    [Fact]
+    public void OutputParameterIsAddedFromTheFilesText()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
         {
-            // Both questions before the results go: this change deletes them, and really.
-            if (msg != nmMUISupport.nmProjInfoHelperCheckBeforeChangeProjSettingsConfirmTextCritical && msg != nmMUISupport.nmProjInfoHelperCheckBeforeChangeProjSettingsConfirmReallyText) return false;
-            box.DialogResult = DialogResult.OK;
-            return true;
-        });
+            ctl.nmNvgPnlButtonPress(nmNvgState.Project);
+            var page = Tests.Ui.Find<nmProjSettings.nmProjSettingsAuto>(ctl, c => true);
+            var tree = iosoSettingsTests.Field<TreeView>(page, "trvMain");
+            nmDataFileInfo fout = ctl.ProjInfo.Models[0].OutFiles[0];
+            System.IO.File.WriteAllText(fout.LocalPath, "0;0\nStress = 0");
+            tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text == fout.Name);
+            Application.DoEvents();
+            var text = iosoSettingsTests.Field<nmTextView.nmTextViewer>(page, "dfFileText");
+            text.Select(13, 1);
+            Assert.Equal("0", text.SelectedText);
+            iosoSettingsTests.OnDialog<nmProjSettings.dlgOutParamNew>(d =>
+            {
+                d.ParamName = "Stress";
+                iosoSettingsTests.Field<Button>(d, "pbOk").PerformClick();
+                if (d.DialogResult != DialogResult.OK) d.Close(); // an OK it refuses leaves it open
+            });
+            page.DoMainVerb(nmProjSettingsAutoVerbs.AddParamOut);
+            nmFileParamInfo stress = fout.Params.Cast<nmFileParamInfo>().Single(p => p.Name == "Stress");
+            Assert.Equal(nmFileParamType.Out, stress.Type);
+            Assert.Equal(1, stress.LineNumber);
+        }, true, answer: ResultsGo);
     }
 
     static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) =>
