@@ -92,6 +92,9 @@ namespace soldelin
 				// hidden.
 				Opacity = 100d; // делается прозрачным при загрузке
 				ShowInTaskbar = true;
+				// Under Mono, ShowInTaskbar makes the window anew and leaves the form and its controls not Created, so a
+				// page made later (a project opened from the menu) got no window: the form is created again.
+				CreateControl();
 			}
 
 			// The wait dialog is closed only after the project is loaded, so it covers the whole
