@@ -145,7 +145,7 @@ namespace nmMain
             }
             // The handler ignores its sender. It only syncs gbErrors_Unknown.Enabled with
             // rbErrors_ShowList.Checked, so this call just refreshes that group's state.
-            if (rb != null) rb.Checked = true;
+            rb.Checked = true;
             rbsErrors_CheckedChanged(rb, null);
             //
             switch (projInfo.CrashInfoSettings.UnknownShowType)
