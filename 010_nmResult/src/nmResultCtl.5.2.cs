@@ -756,9 +756,9 @@ namespace nmResult
             try
             {
                 nmGrid.nmGridCtl nmGridCtl = (nmGrid.nmGridCtl)sender;
-                // No task is selected, so no tooltip is shown and the event is reported as not
-                // handled.
-                bool flag2 = nmProjInfo.nmTaskInfoCln.ciInvalidIndex == this.m_ProjInfo.Tasks.Selected;
+                // No project or no task is selected, so no tooltip is shown and the event is reported
+                // as not handled.
+                bool flag2 = !flag || nmProjInfo.nmTaskInfoCln.ciInvalidIndex == this.m_ProjInfo.Tasks.Selected;
                 if (flag2)
                 {
                     result = false;
