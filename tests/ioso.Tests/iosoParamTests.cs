@@ -17,13 +17,8 @@ public class iosoParamTests
     {
         iosoRunTests.WithProject((ctl, boxes) =>
         {
-            ctl.nmNvgPnlButtonPress(nmNvgState.Project);
-            var page = Tests.Ui.Find<nmProjSettings.nmProjSettingsAuto>(ctl, c => true);
-            var tree = iosoSettingsTests.Field<TreeView>(page, "trvMain");
             nmDataFileInfo fin = ctl.ProjInfo.Models[0].InFiles[0];
-            tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text == fin.Name);
-            Application.DoEvents();
-            var text = iosoSettingsTests.Field<nmTextView.nmTextViewer>(page, "dfFileText");
+            var text = FileText(ctl, fin, out var page);
             text.Select(8, 3);
             Assert.Equal("3.5", text.SelectedText);
             iosoSettingsTests.OnDialog<nmProjSettings.dlgParamNew>(d =>
@@ -58,14 +53,9 @@ public class iosoParamTests
     {
         iosoRunTests.WithProject((ctl, boxes) =>
         {
-            ctl.nmNvgPnlButtonPress(nmNvgState.Project);
-            var page = Tests.Ui.Find<nmProjSettings.nmProjSettingsAuto>(ctl, c => true);
-            var tree = iosoSettingsTests.Field<TreeView>(page, "trvMain");
             nmDataFileInfo fout = ctl.ProjInfo.Models[0].OutFiles[0];
             System.IO.File.WriteAllText(fout.LocalPath, "0;0\nStress = 0");
-            tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text == fout.Name);
-            Application.DoEvents();
-            var text = iosoSettingsTests.Field<nmTextView.nmTextViewer>(page, "dfFileText");
+            var text = FileText(ctl, fout, out var page);
             text.Select(13, 1);
             Assert.Equal("0", text.SelectedText);
             iosoSettingsTests.OnDialog<nmProjSettings.dlgOutParamNew>(d =>
@@ -79,6 +69,17 @@ public class iosoParamTests
             Assert.Equal(nmFileParamType.Out, stress.Type);
             Assert.Equal(1, stress.LineNumber);
         }, true, answer: ResultsGo);
+    }
+
+    // The project page with the file selected in its tree: the text of the file's template.
+    static nmTextView.nmTextViewer FileText(nmMainCtl ctl, nmDataFileInfo file, out nmProjSettings.nmProjSettingsAuto page)
+    {
+        ctl.nmNvgPnlButtonPress(nmNvgState.Project);
+        page = Tests.Ui.Find<nmProjSettings.nmProjSettingsAuto>(ctl, c => true);
+        var tree = iosoSettingsTests.Field<TreeView>(page, "trvMain");
+        tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text == file.Name);
+        Application.DoEvents();
+        return iosoSettingsTests.Field<nmTextView.nmTextViewer>(page, "dfFileText");
     }
 
     static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) =>
