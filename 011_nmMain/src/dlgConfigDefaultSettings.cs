@@ -143,9 +143,9 @@ namespace nmMain
                     rb = rbErrors_ShowList;
                     break;
             }
+            rb.Checked = true;
             // The handler ignores its sender. It only syncs gbErrors_Unknown.Enabled with
             // rbErrors_ShowList.Checked, so this call just refreshes that group's state.
-            rb.Checked = true;
             rbsErrors_CheckedChanged(rb, null);
             //
             switch (projInfo.CrashInfoSettings.UnknownShowType)

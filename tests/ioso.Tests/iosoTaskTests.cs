@@ -94,6 +94,7 @@ public class iosoTaskTests
             Assert.Empty(boxes);
         });
     }
+
     // Project > Optimization tasks > Select task after Add task, with the task settings view shown (its tree holds
     // the added task Tbeam selected): T, chosen in the dialog, is the project's selected task.
     [Fact]
