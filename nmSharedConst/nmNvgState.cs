@@ -37,7 +37,7 @@ namespace nmSharedConst
         SingleCalcProtocol,
         ncsParamStudy = SingleCalcProtocol,
         nmsCalculate = SingleCalcProtocol,
-        nvgCalc = SingleCalcProtocol,
+        nvgSingleCalc = SingleCalcProtocol,
         // parametric studies: their points (ncsModelPoint: nmResultCtl)
         EkOptimization_VarOne,
         ncsModelPoint = EkOptimization_VarOne,
@@ -55,6 +55,7 @@ namespace nmSharedConst
         ParamStudio = EkOptimization_VarOneProtocol,
         eParametric = EkOptimization_VarOneProtocol,
         nmNvgParamStudies = EkOptimization_VarOneProtocol, // its status and export verbs cast its control to nmParamStudiesCtl (nmMainCtl.5.cs)
+        nvgCalc = EkOptimization_VarOneProtocol, // enabled with a parametric run, as nvgSingleCalc with a single one (nmMainCtl.12.cs)
         // the optimization task (ncsParams: nmTaskSettingCtl)
         EkSimuTask,
         ncsParams = EkSimuTask,
@@ -129,7 +130,6 @@ namespace nmSharedConst
         nmskeServerQueue,
         nvgCalc_PointProp,
         nvgOptimTaskResult,
-        nvgSingleCalc,
         nvgSingleCalc_PointProp,
         nvgTaskDetail,
         nvgTaskParams,

@@ -5,13 +5,13 @@ namespace nmSharedConst
     {
         public static bool IsSingleCall(this nmNvgState state)
         {
-            return state == nmNvgState.nvgCalc || state == nmNvgState.nvgCalc_Graph || state == nmNvgState.nvgCalc_PointProp
+            return state == nmNvgState.nvgCalc_Graph
                 || state == nmNvgState.nvgStatus_Calc || state == nmNvgState.nvgSingleCalc || state == nmNvgState.nvgSingleCalc_PointProp;
         }
 
         public static bool IsParametric(this nmNvgState state)
         {
-            return state == nmNvgState.nvgPS || state == nmNvgState.nvgStatus_Parametric;
+            return state == nmNvgState.nvgPS || state == nmNvgState.nvgStatus_Parametric || state == nmNvgState.nvgCalc_PointProp;
         }
 
         public static bool IsTask(this nmNvgState state)

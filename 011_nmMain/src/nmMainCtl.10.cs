@@ -521,8 +521,8 @@ namespace nmMain
         #endregion
 
         /// <summary>
-        /// Restricts the binary header to the version enum and string; any other type throws
-        /// SerializationException. Both header reads in LoadParetoDynamicLists catch that exception
+        /// Restricts the binary header to the version (the enum, or the int the writer stores) and
+        /// string; any other type throws SerializationException. Both header reads in LoadParetoDynamicLists catch that exception
         /// and fall back to rebuilding the lists.
         /// </summary>
         sealed class ParetoHeaderBinder : System.Runtime.Serialization.SerializationBinder
@@ -531,6 +531,8 @@ namespace nmMain
             {
                 if (typeName == typeof(nmVersionConst.InternalVersions).FullName)
                     return typeof(nmVersionConst.InternalVersions);
+                if (typeName == typeof(int).FullName)
+                    return typeof(int);
                 if (typeName == typeof(string).FullName)
                     return typeof(string);
                 throw new System.Runtime.Serialization.SerializationException("Unexpected type in pareto file header: " + typeName);

@@ -280,7 +280,7 @@ namespace nmProjSettings
             if (_cachedValues != null && _cachedValues.TryGetValue(item.ID, out v) && v != null)
                 return v.ToString();
             if (SetDefaultValues && item.isProjParam)
-                return Convert.ToString(item.asProjParam.defaultValue);
+                return nmShared.nmConverter.DefaultToStringValue(item.asProjParam.defaultValue);
             return item.Value == null ? "" : item.Value.ToString();
         }
 

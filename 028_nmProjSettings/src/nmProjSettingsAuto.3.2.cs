@@ -284,7 +284,7 @@ namespace nmProjSettings
             TreeNode ndSelectNew = nd.NextNode != null ? nd.NextNode :
                 nd.PrevNode != null ? nd.PrevNode : nd.Parent;
 
-            tv.Nodes.Remove(nd);
+            nd.Remove();
 
             if (bDoSelectNode)
                 tv.SelectedNode = ndSelectNew;

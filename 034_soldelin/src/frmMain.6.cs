@@ -576,9 +576,9 @@ namespace soldelin
                                         bool bValue;
                                         if (bool.TryParse((string)oValue2, out bValue))
                                         {
+                                            ShowInTaskbar = bValue;
                                             Visible = bValue;
                                             Opacity = (bValue ? 100 : 0);
-                                            ShowInTaskbar = bValue;
                                             BringToFront();
                                             // The shared flag is set to true even when the command
                                             // hid the window.
