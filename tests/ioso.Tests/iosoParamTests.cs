@@ -71,12 +71,33 @@ public class iosoParamTests
         }, true, answer: ResultsGo);
     }
 
-    // The project page with the file selected in its tree: the text of the file's template.
-    static nmTextView.nmTextViewer FileText(nmMainCtl ctl, nmDataFileInfo file, out nmProjSettings.nmProjSettingsAuto page)
+    // The project page, x1 selected in its tree, its context menu's Remove, OK on "Remove parameter x1?" (and on the
+    // results' questions): x1's node leaves the tree.
+    [Fact]
+    public void RemovedParameterLeavesTheTree()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            var tree = Tree(ctl, out var page);
+            tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text == "x1");
+            iosoSettingsTests.Field<ToolStripMenuItem>(page, "mniTvNodeRemove").PerformClick();
+            Assert.Contains(string.Format(nmMUISupport.nmProjSettingsAutoFileParamRemoveConfirm, "x1"), boxes);
+            Assert.DoesNotContain(Nodes(tree.Nodes), n => n.Text == "x1");
+        }, answer: (box, msg) => { box.DialogResult = DialogResult.OK; return true; });
+    }
+
+    // The project page's tree.
+    static TreeView Tree(nmMainCtl ctl, out nmProjSettings.nmProjSettingsAuto page)
     {
         ctl.nmNvgPnlButtonPress(nmNvgState.Project);
         page = Tests.Ui.Find<nmProjSettings.nmProjSettingsAuto>(ctl, c => true);
-        var tree = iosoSettingsTests.Field<TreeView>(page, "trvMain");
+        return iosoSettingsTests.Field<TreeView>(page, "trvMain");
+    }
+
+    // The project page with the file selected in its tree: the text of the file's template.
+    static nmTextView.nmTextViewer FileText(nmMainCtl ctl, nmDataFileInfo file, out nmProjSettings.nmProjSettingsAuto page)
+    {
+        var tree = Tree(ctl, out page);
         tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text == file.Name);
         Application.DoEvents();
         return iosoSettingsTests.Field<nmTextView.nmTextViewer>(page, "dfFileText");
