@@ -105,6 +105,24 @@ public class iosoProjectTests
         });
     }
 
+    // A project saved, closed and opened again (File > Open): the Pareto lists saved beside it are read, not rebuilt
+    // (a rebuild marks the project changed), so File > Close then only asks to confirm.
+    [Fact]
+    public void ReopenedProjectOnlyAsksToClose()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            string opm = ctl.ProjInfo.ProjFilePath;
+            // Saved as File > Save writes it (ProjSave reads the program's version manifest beside the entry program,
+            // here the test runner); closed without the question.
+            ctl.ProjInfo.SaveToBinaryFile(opm, false);
+            ctl.DoMainVerb(nmMainVerbs.ProjClose, true);
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.ProjOpen, opm, true));
+            ctl.DoMainVerb(nmMainVerbs.ProjClose);
+            Assert.Equal(new[] { "Close the project?" }, boxes);
+        }, templates: true);
+    }
+
     // The password set on a project is kept in the saved file; on opening, a wrong one is refused and
     // the right one lets the settings show.
     [Fact]
