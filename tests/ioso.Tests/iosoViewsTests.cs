@@ -108,13 +108,15 @@ public class iosoViewsTests
         });
     }
 
-    // Parametric studies > Protocol: the study's point, x1 and x2 in the input table, y1 and y2 in the output one.
+    // View > Parametric studies shows the parametric studies' protocol: the study's point, x1 and x2 in the input
+    // table, y1 and y2 in the output one.
     [Fact]
     public void ParametricStudiesShowTheStudysPoint()
     {
         iosoRunTests.WithProject((ctl, boxes) =>
         {
-            ctl.nmNvgPnlButtonPress(nmNvgState.EkOptimization_VarOneProtocol);
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.ViewParametricStudios));
+            ctl.DoMainVerb(nmMainVerbs.ViewParametricStudios);
             var studies = Shown<nmParamStudies.nmParamStudiesCtl>(ctl, "m_nmParamStudiesCtl");
             Assert.NotNull(studies);
             string[][] input = Drawn(Ui.Find<nmGrid.nmGridCtl>(studies, g => g.Name == "grdInput"));
