@@ -39,6 +39,8 @@ public class iosoSettingsTests
         p.SaveToBinaryFile(opm, false);
         nmProjInfoCls.UnlockSource(); // the save keeps the file locked, as for the project it has open
 
+        // A control of iosoRunTests.WithProject let the parameter table dialog go with it: a new one, as it makes.
+        if (nmProjSettings.plm.PlmTableDlg.ActiveDialog == null) nmProjSettings.plm.PlmTableDlg.ActiveDialog = new nmProjSettings.plm.PlmTableDlg();
         var form = new Form();
         ctl = new nmMainCtl();
         form.Controls.Add(ctl);
@@ -148,5 +150,29 @@ public class iosoSettingsTests
         nmFileParamInfo q = nmProjInfoCls.LoadFromBinaryFile(saved).Models.Cast<nmModelInfo>().Single(m => m.Name == "Post").InFiles[0].Params[0];
         Assert.Equal(nmFileParamType.Transfer, q.Type);
         Assert.Equal(y1, q.RefID);
+    }
+
+    // The project tree's Properties… on a data file of a new file's encoding (as the SDS import leaves it), "Change
+    // the settings anyway?" answered No (keep the results): the file dialog opens with UTF-8 chosen, and no error
+    // box comes.
+    [Fact]
+    public void DataFilePropertiesShowTheEncoding()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            ctl.nmNvgPnlButtonPress(nmNvgState.Project);
+            var page = Ui.Find<nmProjSettings.nmProjSettingsAuto>(ctl, c => true);
+            var tree = Field<TreeView>(page, "trvMain");
+            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == "out");
+            string encoding = null;
+            OnDialog<nmProjSettings.dlgFileNew>(d =>
+            {
+                encoding = Field<ComboBox>(d, "cmbEncoding").Text;
+                Field<Button>(d, "pbCancel").PerformClick();
+            });
+            Field<ToolStripMenuItem>(page, "mniTvNodeProps").PerformClick();
+            Assert.Equal("UTF-8", encoding);
+            Assert.Equal(new[] { nmMUI.nmMUISupport.nmProjInfoHelperCheckBeforeChangeProjSettingsConfirmText }, boxes);
+        }, true, answer: (box, msg) => { box.DialogResult = DialogResult.No; return true; });
     }
 }
