@@ -522,8 +522,8 @@ namespace nmMain
 
         /// <summary>
         /// Restricts the binary header to the version (the enum, or the int the writer stores) and
-        /// string; any other type throws SerializationException. Both header reads in LoadParetoDynamicLists catch that exception
-        /// and fall back to rebuilding the lists.
+        /// string; any other type throws SerializationException. Both header reads in
+        /// LoadParetoDynamicLists catch that exception and fall back to rebuilding the lists.
         /// </summary>
         sealed class ParetoHeaderBinder : System.Runtime.Serialization.SerializationBinder
         {

@@ -45,10 +45,7 @@ public class iosoExportTests
 
     static void WithProject(string opm, Action<nmMainCtl, List<string>> act, params Action<Form>[] dialogs)
     {
-        // The parameter table dialog is made once a process and let go by a main control's Dispose; a new one
-        // stands for the next control, as in a new run of the program.
-        if (nmProjSettings.plm.PlmTableDlg.ActiveDialog == null)
-            nmProjSettings.plm.PlmTableDlg.ActiveDialog = new nmProjSettings.plm.PlmTableDlg();
+        iosoRunTests.NewPlmTableDlg();
         var boxes = new List<string>();
         var pending = new Queue<Action<Form>>();
         var handled = new HashSet<Form>();

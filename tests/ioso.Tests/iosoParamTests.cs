@@ -87,7 +87,7 @@ public class iosoParamTests
     }
 
     // The project page's tree.
-    static TreeView Tree(nmMainCtl ctl, out nmProjSettings.nmProjSettingsAuto page)
+    internal static TreeView Tree(nmMainCtl ctl, out nmProjSettings.nmProjSettingsAuto page)
     {
         ctl.nmNvgPnlButtonPress(nmNvgState.Project);
         page = Tests.Ui.Find<nmProjSettings.nmProjSettingsAuto>(ctl, c => true);
@@ -103,6 +103,6 @@ public class iosoParamTests
         return iosoSettingsTests.Field<nmTextView.nmTextViewer>(page, "dfFileText");
     }
 
-    static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) =>
+    internal static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) =>
         nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
 }

@@ -58,15 +58,20 @@ public class iosoRunTests
         return opm;
     }
 
+    // The parameter table dialog is made once a process and let go by a main control's Dispose: a new one for the
+    // next control (a view created after the first test's window went threw without it).
+    internal static void NewPlmTableDlg()
+    {
+        if (nmProjSettings.plm.PlmTableDlg.ActiveDialog == null) nmProjSettings.plm.PlmTableDlg.ActiveDialog = new nmProjSettings.plm.PlmTableDlg();
+    }
+
     // Opens the project in the main control as the main window does for ioso.exe <project>, then calls act; every
     // message box shown meanwhile is closed (unless answer answers it) and its text kept in the list act gets
     // (emptied after the open).
     internal static void WithProject(Action<nmMainCtl, List<string>> act, bool templates = false, int outputs = 2, bool pareto = false, string inText = "1.5;2.5", Func<Form, string, bool> answer = null)
     {
         string opm = MakeProject(templates, outputs, pareto: pareto, inText: inText);
-        // The parameter table dialog is made once a process and let go by a main control's Dispose: a new one for
-        // the next control (a view created after the first test's window went threw without it).
-        if (nmProjSettings.plm.PlmTableDlg.ActiveDialog == null) nmProjSettings.plm.PlmTableDlg.ActiveDialog = new nmProjSettings.plm.PlmTableDlg();
+        NewPlmTableDlg();
         var boxes = new List<string>();
         var form = new Form { Width = 1200, Height = 800 };
         var ctl = new nmMainCtl { Dock = DockStyle.Fill };

@@ -39,8 +39,7 @@ public class iosoSettingsTests
         p.SaveToBinaryFile(opm, false);
         nmProjInfoCls.UnlockSource(); // the save keeps the file locked, as for the project it has open
 
-        // A control of iosoRunTests.WithProject let the parameter table dialog go with it: a new one, as it makes.
-        if (nmProjSettings.plm.PlmTableDlg.ActiveDialog == null) nmProjSettings.plm.PlmTableDlg.ActiveDialog = new nmProjSettings.plm.PlmTableDlg();
+        iosoRunTests.NewPlmTableDlg();
         var form = new Form();
         ctl = new nmMainCtl();
         form.Controls.Add(ctl);
@@ -160,10 +159,8 @@ public class iosoSettingsTests
     {
         iosoRunTests.WithProject((ctl, boxes) =>
         {
-            ctl.nmNvgPnlButtonPress(nmNvgState.Project);
-            var page = Ui.Find<nmProjSettings.nmProjSettingsAuto>(ctl, c => true);
-            var tree = Field<TreeView>(page, "trvMain");
-            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == "out");
+            var tree = iosoParamTests.Tree(ctl, out var page);
+            tree.SelectedNode = iosoParamTests.Nodes(tree.Nodes).First(n => n.Text == "out");
             string encoding = null;
             OnDialog<nmProjSettings.dlgFileNew>(d =>
             {
