@@ -259,10 +259,10 @@ namespace nmTaskSetting
                 SetInputRow(InputGrid.CurrentCell.RowIndex);
         }
 
-        /// <summary>True when the grids hold the parameters of this task, row by row.</summary>
+        /// <summary>True when the grids hold this very task's values, its parameters row by row.</summary>
         public bool IsTaskCompatible(nmTaskInfo task)
         {
-            if (task == null || m_ProjInfo == null)
+            if (task == null || task != m_Task || m_ProjInfo == null)
                 return false;
             if (InputGrid.RowCount != task.InParams.Count || OutputGrid.RowCount != task.OutParams.Count ||
                 SyntheticGrid.RowCount != task.SyntheticParams.Count)

@@ -364,7 +364,7 @@ namespace nmTaskSetting
 					if (DialogResult.OK != dlg.ShowDialog(this))
 						return;
 					if (dlg.TaskName.Equals(nmti.Name, StringComparison.InvariantCultureIgnoreCase))
-						return;
+						break;
 					bIsCorrectName = true;
 
 					string sName = dlg.TaskName.ToUpper();

@@ -343,8 +343,8 @@ namespace nmTaskSetting
                 //Force filling in
                 if (!fillinfo)
                 {
-                    // Refill is skipped only when both grids already hold rows and the parameter
-                    // layout fits the new task; otherwise the grids are rebuilt.
+                    // Refill is skipped only when both grids already hold rows and were filled
+                    // for this very task; otherwise the grids are rebuilt.
                     if(grdInput.RowCount > 1 && grdOutput.RowCount > 1)
                     {
                         if (this.nmParameters.IsTaskCompatible(nmti))

@@ -12,26 +12,30 @@ public class iosoTaskTests
 {
     static iosoTaskTests() { Ui.Init(); }
 
-    // Project > Optimization tasks > Task properties: a new name and description of task T are in the project
-    // after Save and reopen.
+    // Project > Optimization tasks > Task properties: a new description of task T alone, then a new name, are in the
+    // project after Save and reopen.
     [Fact]
     public void TaskPropertiesAreKeptAfterSaveAndReopen()
     {
         iosoRunTests.WithProject((ctl, boxes) =>
         {
-            iosoSettingsTests.OnDialog<nmTaskSetting.dlgTaskNew>(d =>
-            {
-                d.TaskName = "Tbeam";
-                d.TaskDescription = "two criteria";
-                iosoSettingsTests.Field<Button>(d, "pbOk").PerformClick();
-            });
             // The menu asks first when it opens (that makes the task settings view); the view, shown, holds task T
             // selected in its tree, for which the item is enabled.
             ctl.MainVerbEnabled(nmMainVerbs.TaskProperties);
             ctl.nmNvgPnlButtonPress(nmNvgState.TaskSettings);
             Application.DoEvents();
             Assert.True(ctl.MainVerbEnabled(nmMainVerbs.TaskProperties));
-            Assert.True(ctl.DoMainVerb(nmMainVerbs.TaskProperties));
+            foreach (var (name, description) in new[] { ("T", "two criteria"), ("Tbeam", "two criteria") })
+            {
+                iosoSettingsTests.OnDialog<nmTaskSetting.dlgTaskNew>(d =>
+                {
+                    d.TaskName = name;
+                    d.TaskDescription = description;
+                    iosoSettingsTests.Field<Button>(d, "pbOk").PerformClick();
+                });
+                Assert.True(ctl.DoMainVerb(nmMainVerbs.TaskProperties));
+                Assert.Equal(description, ctl.ProjInfo.Tasks[0].Description);
+            }
             // Saved as File > Save does (ProjSave reads the program's version manifest beside the entry program,
             // which here is the test runner).
             string saved = Path.Combine(Path.GetDirectoryName(ctl.ProjInfo.ProjFilePath), "saved.opm");
@@ -96,12 +100,16 @@ public class iosoTaskTests
     }
 
     // Project > Optimization tasks > Select task after Add task, with the task settings view shown (its tree holds
-    // the added task Tbeam selected): T, chosen in the dialog, is the project's selected task.
+    // the added task Tbeam selected): T, chosen in the dialog, is the project's selected task, and the view's grids
+    // show T's values.
     [Fact]
     public void SelectTaskKeepsTheChosenTask()
     {
         iosoRunTests.WithProject((ctl, boxes) =>
         {
+            nmInTaskParamInfo x1 = ctl.ProjInfo.Tasks.SelectedTask.InParams.Item(0);
+            x1.Type = nmInTaskParamType.Independent;
+            x1.LimitTop = 42;
             iosoSettingsTests.OnDialog<nmTaskSetting.dlgTaskNew>(d =>
             {
                 d.TaskName = "Tbeam";
@@ -112,6 +120,9 @@ public class iosoTaskTests
             ctl.nmNvgPnlButtonPress(nmNvgState.TaskSettings);
             Application.DoEvents();
             Assert.Equal("Tbeam", ctl.ProjInfo.Tasks.SelectedTask.Name);
+            var view = (nmTaskSetting.nmTaskSettingCtl)iosoSettingsTests.Field<nmDetail.nmDetailCtl>(ctl, "nmDetailCtl1").ControlByIndex(nmNvgState.TaskSettings);
+            DataGridView grid = iosoSettingsTests.Field<nmTaskSetting.nmParameters>(view, "nmParameters").InputGrid;
+            Assert.NotEqual("42", System.Convert.ToString(grid.Rows[0].Cells[8].Value));
             iosoSettingsTests.OnDialog<dlgTaskSelect>(d =>
             {
                 d.TaskSelected = 0;
@@ -119,6 +130,8 @@ public class iosoTaskTests
             });
             Assert.True(ctl.DoMainVerb(nmMainVerbs.TaskSelect));
             Assert.Equal("T", ctl.ProjInfo.Tasks.SelectedTask.Name);
+            // The view's grids now show T's bound (x1 up to 42), not Tbeam's that they were filled for.
+            Assert.Equal("42", System.Convert.ToString(grid.Rows[0].Cells[8].Value));
         });
     }
 }
