@@ -113,7 +113,15 @@ namespace ACT_Helper
                         
             // The script is written as UTF-16 into the helper's own directory, overwriting any
             // earlier copy, so that directory must be writable.
-            File.WriteAllText(scriptFullName, scriptContent, System.Text.Encoding.Unicode);
+            try
+            {
+                File.WriteAllText(scriptFullName, scriptContent, System.Text.Encoding.Unicode);
+            }
+            catch (Exception ex)
+            {
+                System.Console.WriteLine("System error: script file " + scriptFullName + " has not been written. System message: " + ex.Message);
+                return "";
+            }
 
             // The result is the batch flag plus the run-script flag followed by the quoted full
             // script path, for example: -B  -R"C:\Tools\installWbex.py".
