@@ -206,7 +206,7 @@ namespace nmChart
 								{
 									if( yMin < node.Center.Y && node.Center.Y < yMax)
 									{
-										node.MoveX(-iShift);
+										node.MoveX((j > 2 ? line2.ToControl.ElemIndex.Type == nmProjInfoElemType.Model : line2.Type == PolyLineType.In2In) ? -iShift : iShift);
 									} // if node inside
 								} // if( node != null)
 
