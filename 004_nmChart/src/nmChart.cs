@@ -435,6 +435,8 @@ namespace nmChart
 			if (_currentChartElemForMenu == null)
 				return;
 
+			nmChartElemCtl chartElemForMenu = _currentChartElemForMenu;
+
 			try
 			{
 				// Сохраняем всё в папку аппроксиматора, чтобы не смешивать рабочие проекты.
@@ -496,7 +498,7 @@ namespace nmChart
 						         return;
 						     }
 
-						     nmModelInfo modelInfo = (nmModelInfo)m_ProjInfo.ElemFromIndex(_currentChartElemForMenu.ElemIndex);
+						     nmModelInfo modelInfo = (nmModelInfo)m_ProjInfo.ElemFromIndex(chartElemForMenu.ElemIndex);
 						     nmModelInfo localModelInfo = nmProjInfoCls.ActiveProject.Models[modelInfo.ID];
 						     modelInfo.ApproximationModel.ModelPath = path;
 
@@ -504,13 +506,13 @@ namespace nmChart
 						     {
 						         modelInfo.ApproximationModel.CopyTo(localModelInfo.ApproximationModel, true);
 
-						         if (_currentChartElemForMenu.InvokeRequired)
+						         if (chartElemForMenu.InvokeRequired)
 						         {
-						             _currentChartElemForMenu.Invoke(new MethodInvoker(_currentChartElemForMenu.UpdateApproximationViewFromBaseModel));
+						             chartElemForMenu.Invoke(new MethodInvoker(chartElemForMenu.UpdateApproximationViewFromBaseModel));
 						         }
 						         else
 						         {
-						             _currentChartElemForMenu.UpdateApproximationViewFromBaseModel();
+						             chartElemForMenu.UpdateApproximationViewFromBaseModel();
 						         }
 
 						     }
