@@ -328,10 +328,10 @@ namespace nmChart {
           _SelectElem = false;
           return;
         }
-        if (nmfpi.Type == nmProjInfo.nmFileParamType.Output && !ctlModel.LeftExpanded)
-          ctlModel.LeftExpanded = true;
-        if (nmfpi.Type == nmProjInfo.nmFileParamType.Input && !ctlModel.RightExpanded)
+        if (nmfpi.Type == nmProjInfo.nmFileParamType.Output && !ctlModel.RightExpanded)
           ctlModel.RightExpanded = true;
+        if (nmfpi.Type == nmProjInfo.nmFileParamType.Input && !ctlModel.LeftExpanded)
+          ctlModel.LeftExpanded = true;
         m_uiSelectedID = nmdfi.ID;
         SelectElem(m_uiSelectedID);
       }
