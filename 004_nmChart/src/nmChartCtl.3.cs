@@ -734,8 +734,9 @@ namespace nmChart
                 return;
             }
 
-            foreach (int i in linesToDelete)
+            for (int j = linesToDelete.Count - 1; j >= 0; j--)
             {
+                int i = (int)linesToDelete[j];
                 PolyLine lineToDelete = (PolyLine)m_Lines[i];
                 m_Lines.RemoveAt(i);
                 if (lineToDelete.Node != null)
