@@ -940,9 +940,9 @@ namespace nmChart
                 // calls use the bar width, at least 200: 5000 ms on a 150 px bar gives 200 steps
                 // of 25 ms. The int cast applies before dividing by 20.
                 int iStepsCount = _callStat.AverageCompletedMillisecods < 2000f
-                                    ? (int)_callStat.AverageCompletedMillisecods / 20
+                                    ? Math.Max(1, (int)_callStat.AverageCompletedMillisecods / 20)
                                     : progressBar.Width > 200 ? progressBar.Width : 200;
-                _progressCalcTimer.Interval = _callStat.AverageCompletedMillisecods / iStepsCount;
+                _progressCalcTimer.Interval = Math.Max(1.0, _callStat.AverageCompletedMillisecods / iStepsCount);
                 _progressCalcTimer.Start();
             }
         }
