@@ -356,8 +356,8 @@ namespace nmChart
 
 			if (m.Msg == WM_MOUSEWHEEL)
 			{
-				int delta = m.WParam.ToInt32() >> 16;
-				nmWin32.SendMessage(pnlMain.Handle, WM_VSCROLL, delta > 0 ? SB_LINEUP : SB_LINEDOWN, pnlMain.Handle);
+				int delta = (short)((m.WParam.ToInt64() >> 16) & 0xFFFF);
+				nmWin32.SendMessage(pnlMain.Handle, WM_VSCROLL, delta > 0 ? SB_LINEUP : SB_LINEDOWN, IntPtr.Zero);
 			}
 			base.WndProc(ref m);
 		}
