@@ -691,6 +691,7 @@ namespace nmChart
                 plLine.Cleanup();
 
             }
+            RecalcLinePoints((PolyLine)m_Lines[m_Lines.IndexOf(line)]);
         }
         #endregion
 
