@@ -74,7 +74,7 @@ namespace nmChart
         private void OnPaint_LoopElem(PaintEventArgs pe)
         {
             pe.Graphics.Clear(BackColor);
-            Rectangle rect = new Rectangle(this.Location, this.Size);
+            Rectangle rect = new Rectangle(ClientRectangle.Location, this.Size);
 
             System.Drawing.Drawing2D.GraphicsPath rhomb = nmGDIPlusHelper.CreateRhomb(new Point(rect.Left, rect.Top + rect.Height / 2), new Point(rect.Left + rect.Width / 2, rect.Top));
 
