@@ -490,6 +490,9 @@ namespace nmChart
             SizeF size = g.MeasureString(sHeaderText, this.HeaderFont);
             PointF location = new PointF(rcDrawRect.X + nmPMStatusChartCtl.Offset
                 , rcDrawRect.Y + (rcDrawRect.Height / 2 - size.Height / 2));
+
+            g.DrawString(sHeaderText, this.HeaderFont
+                , new System.Drawing.SolidBrush(clrForeGround), location);
         }
 
         private void DrawColumn(Graphics g, Rectangle rcDrawRect
@@ -903,7 +906,7 @@ namespace nmChart
                 // Keeps Value within range before Maximum changes.
                 if (this.pbCountBar.Value > this._optimRetPointCount)
                     this.pbCountBar.Value = this._optimRetPointCount;
-                this.pbCountBar.Maximum = optimRetPointCount;
+                this.pbCountBar.Maximum = this._optimRetPointCount;
             }
 
             // If the count passes the maximum, the maximum grows instead of Value going past it.
