@@ -644,7 +644,9 @@ namespace nmChart
                         }
                     }
                 }
+                Image oldImage = picBox.Image;
                 picBox.Image = bitmap;
+                if (oldImage != null) oldImage.Dispose();
                 picBox.Refresh();
             }
             catch (Exception)
