@@ -250,9 +250,9 @@ namespace nmGridProtocol
 		{
 			if (data.Count > 0)
 			{
-				// Columns are taken only from the model-host keys of the first date entry in data.
-				// Keys seen only on later dates get no column of their own.
-				var dataDateToFirst = data.Values.ToList()[0].ToList();
+				// Columns are taken from the model-host keys of all date entries in data.
+				// Each key gets one column, however many dates it appears on.
+				var dataDateToFirst = data.Values.SelectMany(d => d).GroupBy(kv => kv.Key).Select(g => g.First()).ToList();
 				var modelsSorted = _projInfo.SortModels().Values.ToList();
 
 				var inSortedOrder = new List<KeyValuePair<string, Dictionary<int, nmProtocolPoint.AditionalInfo.Model>>>();
