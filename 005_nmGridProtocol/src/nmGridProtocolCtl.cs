@@ -1067,7 +1067,7 @@ namespace nmGridProtocol
                 // inputs take 0..3, and output columns 1 and 2 become 4 and 5.
                 m_iSelectedParamIndex = sender == InParamsGrid ? InParamsGrid.CurrentColumnIndex - 1
                     : sender == OutParamsGrid ? InParamsGrid.ColCount + OutParamsGrid.CurrentColumnIndex - 2
-                    : InParamsGrid.ColCount + OutParamsGrid.CurrentColumnIndex + SynParamsGrid.CurrentColumnIndex - 2;
+                    : InParamsGrid.ColCount + OutParamsGrid.ColCount + SynParamsGrid.CurrentColumnIndex - 3;
                 SelectedRowIndex = iRowIndex;
                 // Only the input grid shows a highlighted cursor. When another grid is entered,
                 // the input grid's cursor colours are set to its plain colours, and
@@ -2150,9 +2150,9 @@ namespace nmGridProtocol
 
         private string HeaderTooltip(nmGrid.nmGridCtl grid, int iArrColIndex, nmGrid.nmGridCtl grd)
         {
-            // Column -1 is the call number column. Parameter columns start at array column 1,
+            // Column 0 is the call number column. Parameter columns start at array column 1,
             // hence the - 1 below.
-            if (-1 == iArrColIndex)
+            if (0 == iArrColIndex)
                 return nmMUISupport
                     .cs_nmResult_nmResultCtl_ToolTipText_CalculationNumber;
 
@@ -3426,6 +3426,7 @@ namespace nmGridProtocol
                 // This is the last grid row covered by the paste. For example, with the selection
                 // starting at row 3, 4 pasted rows and an existing header, rows 3..6 are updated.
                 int iRowEnd = iRowSelStart + iPastedRowCount - iHeaderRow;
+                AddNewProtocolPoint(iAddedRowCount);
                 UpdateProtocolPoint(iRowSelStart, iRowEnd);
                 if (IsParamStudio)
                 {
@@ -3434,7 +3435,6 @@ namespace nmGridProtocol
                         nmProjInfoCls.IndexShiftDirection.Increase,
                         iRowEnd - iRowSelStart);
                 }
-                AddNewProtocolPoint(iAddedRowCount);
                 UpdateRowStatusList();
                 FireChangeRowOnPaste(this, iRowSelStart, iRowEnd);
                 int iColCount = iColSelEnd - iColSelStart + 1;
