@@ -324,7 +324,7 @@ namespace nmGraphs
 
                         // Non-short-circuit & and | are used, and each value lands in at most one
                         // bin because of the break.
-                        if ((m_darrXData[i] >= dblStartVal) & ((m_darrXData[i] < dblEndVal) | bFlag))
+                        if ((m_darrXData[i] >= dblStartVal) & ((m_darrXData[i] < dblEndVal) | (bFlag & (m_darrXData[i] <= dMaxX))))
                         {
                             m_darrYData[j] += 1.0d;
                             break;
