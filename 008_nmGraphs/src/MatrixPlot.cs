@@ -160,10 +160,10 @@ namespace nmGraphs
       nmGraph2 gr2 = threadFuncParams.gr2;
       if (rRealBox.Width <= 0 || rRealBox.Height <= 0)
         return;
-      // The bitmap is replaced before drawing starts, so a paint that happens mid-render shows a
-      // partly drawn image.
-      this._bmpCashedGraphImage = new Bitmap(rRealBox.Width, rRealBox.Height);
-      using (Graphics graphics = Graphics.FromImage((Image) this._bmpCashedGraphImage))
+      // The cells are drawn into a new bitmap that replaces the cached one only when the render
+      // finishes, so a paint that happens mid-render shows the previous image.
+      Bitmap bmpNew = new Bitmap(rRealBox.Width, rRealBox.Height);
+      using (Graphics graphics = Graphics.FromImage((Image) bmpNew))
       {
         // Cancellation is checked once per cell. A CancelMatrixDraw call made before this reset is
         // lost.
@@ -277,6 +277,7 @@ namespace nmGraphs
           }
         }
       }
+      this._bmpCashedGraphImage = bmpNew;
     }
 
     public void CancelMatrixDraw() => this._bCancelMatrixDraw = true;
