@@ -197,12 +197,12 @@ namespace nmGraphs
 					}
 				}
 			}
-			else if (m_bShowFiltered == false && darrDataFiltered != null)
+			else if (darrDataFiltered != null)
 			{
 				dblMaxVal = RetVal(darrDataFiltered);
 			}
 
-			if (m_bShowFiltered == false && darrDataFiltered != null)
+			if (darrDataFiltered != null)
 			{
 				for (int i = 0; i < darrDataFiltered.Length; i++)
 				{
@@ -236,12 +236,12 @@ namespace nmGraphs
 					}
 				}
 			}
-			else if (m_bShowFiltered == false && darrDataFiltered != null)
+			else if (darrDataFiltered != null)
 			{
 				dblMinVal = RetVal(darrDataFiltered);
 			}
 
-			if (m_bShowFiltered == false && darrDataFiltered != null)
+			if (darrDataFiltered != null)
 			{
 				for (int i = 0; i < darrDataFiltered.Length; i++)
 				{
