@@ -1696,9 +1696,9 @@ namespace nmGraphs
             {
                 return null;
             }
-            // The selected settings are read without a null check on nmti.Filter or
-            // ParamStudioProtocolFilter.
-            nmProjInfo.nmFilterParamSettings fpsArray = (nmti != null) ? nmti.Filter.m_FilterSettings : nmpi.ParamStudioProtocolFilter.m_FilterSettings;
+            // A filter that has not been created yet is treated as empty settings.
+            nmProjInfo.nmFilter srcFilter = (nmti != null) ? nmti.Filter : nmpi.ParamStudioProtocolFilter;
+            nmProjInfo.nmFilterParamSettings fpsArray = (srcFilter != null) ? srcFilter.m_FilterSettings : null;
             #region источник данных, если пуст, то тогда его инициализировать
             if ((fpsArray == null) || (fpsArray.Count == 0))
             {
