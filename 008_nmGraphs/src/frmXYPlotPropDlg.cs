@@ -683,6 +683,8 @@ namespace nmGraphs
 			m_bLoad = true;	
 			rbValidMarker.Checked = true;
 			tabSymbolSettings.SelectedTab = tpSymbolForeground;
+			tpSymbolBackground.Controls.Remove(pnlSymbolSettings);
+			tpSymbolForeground.Controls.Add(pnlSymbolSettings);
 			m_bLoad = false;
 			
 			m_gbXYData = gbXYData;		
