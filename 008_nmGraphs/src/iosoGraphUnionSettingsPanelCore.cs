@@ -1024,18 +1024,19 @@ namespace nmGraphs
             // points panel is sized to match. For example, in the horizontal layout with heights
             // 40 + 4 + 40 and a 16 px caption, the height is 100; without the Pareto part it is
             // 56.
-            pnlSettingsPointsDelimiter.Visible = pnlSettingsPointsParetoRange.Visible = (nmGraphDataSetType.ParetoFilteredMarked == settings.DataSetType);
+            bool showParetoRange = (nmGraphDataSetType.ParetoFilteredMarked == settings.DataSetType);
+            pnlSettingsPointsDelimiter.Visible = pnlSettingsPointsParetoRange.Visible = showParetoRange;
             if (Vertical)
             {
                 pnlSettingsPoints.Width =
-                    pnlSettingsPointsDelimiter.Visible ?
+                    showParetoRange ?
                     pnlSettingsPointsFilteredRange.Width + pnlSettingsPointsDelimiter.Width + pnlSettingsPointsParetoRange.Width :
                     pnlSettingsPointsFilteredRange.Width;
             }
             else
             {
                 pnlSettingsPoints.Height =
-                    pnlSettingsPointsDelimiter.Visible ?
+                    showParetoRange ?
                     pnlSettingsPointsFilteredRange.Height + pnlSettingsPointsDelimiter.Height + pnlSettingsPointsParetoRange.Height + lblCaptionPoints.Height :
                     pnlSettingsPointsFilteredRange.Height + lblCaptionPoints.Height
                     ;
@@ -1340,10 +1341,13 @@ namespace nmGraphs
         private void cbYParams_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (GraphCurrent == null) return;
-            GraphParam gItem = (GraphParam)cbYParams.SelectedItem;
-            // The Y axis label takes the parameter's role colour. This handler raises no
-            // SettingChanged.
-            GraphCurrent.m_GraphSettings.Graph1.Axises.nmaLeft.Label.Color = gItem.ForeColor;
+            if (cbYParams.SelectedItem != null)
+            {
+                GraphParam gItem = (GraphParam)cbYParams.SelectedItem;
+                // The Y axis label takes the parameter's role colour. This handler raises no
+                // SettingChanged.
+                GraphCurrent.m_GraphSettings.Graph1.Axises.nmaLeft.Label.Color = gItem.ForeColor;
+            }
             GraphCurrent.Do_cbYParams_Select(cbYParams.SelectedIndex);
         }
         /// <summary>
@@ -1366,8 +1370,11 @@ namespace nmGraphs
             if (GraphCurrent == null) return;
             try
             {
-                GraphParam gItem = (GraphParam)cbXParams.SelectedItem;
-                GraphCurrent.m_GraphSettings.Graph1.Axises.nmaBottom.Label.Color = gItem.ForeColor;
+                if (cbXParams.SelectedItem != null)
+                {
+                    GraphParam gItem = (GraphParam)cbXParams.SelectedItem;
+                    GraphCurrent.m_GraphSettings.Graph1.Axises.nmaBottom.Label.Color = gItem.ForeColor;
+                }
                 GraphCurrent.Do_cbXParams_Select(cbXParams.SelectedIndex);
                 this.RaiseSettingChanged(nameof(cbXParams_SelectedIndexChanged));
             }
