@@ -1767,7 +1767,7 @@ namespace nmGraphs {
                         return m_HistPlot.m_arrIndexs;
                     }
                     case GraphType.Matrix: {
-                        if (m_MatrixPlot == null || m_MatrixPlot._arrGraphs.Length <= 0) {
+                        if (m_MatrixPlot == null || m_MatrixPlot._arrGraphs == null || m_MatrixPlot._arrGraphs.Length <= 0) {
                             return null;
                         }
                         return ((HistPlot)(m_MatrixPlot._arrGraphs[0, 0])).m_arrIndexs;
@@ -1804,7 +1804,7 @@ namespace nmGraphs {
                         return m_HistPlot.m_arrIndexsFiltered;
                     }
                     case GraphType.Matrix: {
-                        if (m_MatrixPlot == null || m_MatrixPlot._arrGraphs.Length <= 0) {
+                        if (m_MatrixPlot == null || m_MatrixPlot._arrGraphs == null || m_MatrixPlot._arrGraphs.Length <= 0) {
                             return null;
                         }
                         return ((HistPlot)(m_MatrixPlot._arrGraphs[0, 0])).m_arrIndexsFiltered;
@@ -2174,7 +2174,7 @@ namespace nmGraphs {
                         bool bTwoDimension = false;
                         if (!nmtiItem.ParetoDynamicList.IterationExists(iDrawIterNum)) {
                             bTwoDimension = nmProjInfoCls.CalcTaskObjectives(m_ProjInfo, m_ProjInfo.Tasks.SelectedTask) < 2;
-                            if (bTwoDimension) {
+                            if (!bTwoDimension) {
                                 nmtiItem.ParetoDynamicList.Collect();
                             }
                         }
