@@ -708,7 +708,7 @@ namespace nmGraphs
 						else
 						{
 							int i1 = iDataRealIndex - this._outParamCount - this._inParamCount;
-							nmSyntheticTaskParamInfo tpInfo = _nmti.SyntheticParams.Item(i1);
+							nmSyntheticTaskParamInfo tpInfo = _nmti == null ? null : _nmti.SyntheticParams.Item(i1);
 							bool isPrognosisType = _nmti == null || tpInfo.Type != nmSyntheticTaskParamType.Prognosis;
 							trackLine.ForeColor1 = isPrognosisType ? nmDrawColumnFromTaskDataHelper.clrCol_CritOutParam : nmDrawColumnFromTaskDataHelper.clrCol_OutSynParam;
 							trackLine.ContourBackColor1 = isPrognosisType ? nmDrawColumnFromTaskDataHelper.clrCol_OutSynParam_ContourBack : nmDrawColumnFromTaskDataHelper.clrCol_CritOutParam_ContourBack;
@@ -1298,9 +1298,13 @@ namespace nmGraphs
 				return;
 			}
 
-			for (int i = 1; i < this._iArrColIndex.Length; i++)
+			for (int i = 0; i < this._iArrColIndex.Length; i++)
 			{
 				int ColIndex = _iArrColIndex[i];
+				if (-1 == ColIndex)
+				{
+					continue;
+				}
 
 				object val = _graph._MarkParams[ColIndex].dValue;
 				if (null == val)
@@ -1314,7 +1318,7 @@ namespace nmGraphs
 				}
 
 				Point pos = this._trackerLines[i].ValueToPos(
-					Convert.ToDouble(_graph._MarkParams[i - 1].dValue));
+					Convert.ToDouble(_graph._MarkParams[ColIndex].dValue));
 
 				DrawPointMarker(g, _graph.ptMarkerLabel2, pos);
 				DrawPointMarker(g, _graph.ptMarkerLabel, pos);
