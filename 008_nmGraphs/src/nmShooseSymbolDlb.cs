@@ -154,10 +154,19 @@ namespace nmGraphs
 		#endregion
 
 		#region Events
+		private bool m_bClosingOnActivate = false;
 		private void lvSymbols_ItemActivate(object sender, System.EventArgs e)
 		{
-			FireBeforeClose();
-			this.Hide ();
+			m_bClosingOnActivate = true;
+			try
+			{
+				FireBeforeClose();
+				this.Hide ();
+			}
+			finally
+			{
+				m_bClosingOnActivate = false;
+			}
 		}
 
 		private void lvSymbols_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -188,6 +197,8 @@ namespace nmGraphs
 		/// </summary>
 		private void nmShooseSymbolDlb_Leave(object sender, System.EventArgs e)
 		{
+			if(m_bClosingOnActivate)
+				return;
 			FireBeforeClose(true);
 			this.Hide ();
 		}
