@@ -385,7 +385,7 @@ namespace nmResult
             try
             {
                 this.m_iParetoGridUpdateThreadId = Thread.CurrentThread.ManagedThreadId;
-                if (bFullUpdate && nmti != null && nmti.GridSettings.Pareto != null && nmti.GridSettings.Pareto.ColumnArr != null)
+                if (bFullUpdate && nmti != null && nmti.GridSettings != null && nmti.GridSettings.Pareto != null && nmti.GridSettings.Pareto.ColumnArr != null)
                 {
                     this.grdPareto.ColumnArr = nmti.GridSettings.Pareto.ColumnArr;
                 }
