@@ -286,7 +286,7 @@ namespace nmResult
                     // layout survives an append without the stored objects being changed by the
                     // grid.
                     if (task != null && task.GridSettings.History != null && task.GridSettings.History.ColumnArr != null && gridColumn.Length == task.GridSettings.History.ColumnArr.Length
-                        && settings.HistoryGridInited)
+                        && settings != null && settings.HistoryGridInited)
                     {
                         nmGridColumnInfo[] tempHistoryArr = new nmGridColumnInfo[task.GridSettings.History.ColumnArr.Length];
                         for (int i = 0; i < tempHistoryArr.Length; i++)
