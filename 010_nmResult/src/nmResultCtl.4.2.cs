@@ -1037,12 +1037,11 @@ namespace nmResult
             string s = nmMUISupport.nmResultCtlGetCurParetoNumCurentPPNum;
             if (m_ProjInfo.Tasks.SelectedTask.ParetoPoints == null || m_ProjInfo.Tasks.SelectedTask.ParetoPoints.Count == 0)
                 return s + "0";
-            // A null-PointIndexes check is done on the item at index Count, but the length is read
-            // from the item for the current last iteration.
-            int count = m_ProjInfo.Tasks.SelectedTask.ParetoPoints.ItemByIterationIndex(
-                m_ProjInfo.Tasks.SelectedTask.ParetoPoints.Count).PointIndexes != null ?
-                m_ProjInfo.Tasks.SelectedTask.ParetoPoints.ItemByIterationIndex(
-                m_ProjInfo.Tasks.SelectedTask.CurrentLastIterationIndex).PointIndexes.Length : 0;
+            // The count is taken from the item for the current last iteration; an iteration
+            // without a Pareto item (yet) counts 0.
+            nmParetoPoint pp = m_ProjInfo.Tasks.SelectedTask.ParetoPoints.ItemByIterationIndex(
+                m_ProjInfo.Tasks.SelectedTask.CurrentLastIterationIndex);
+            int count = pp != null && pp.PointIndexes != null ? pp.PointIndexes.Length : 0;
             return s + count;
         }
         private string GetObjImprString()
@@ -1131,8 +1130,8 @@ namespace nmResult
                     // Every column array is corrected: || would stop after the first true, so a
                     // correction in Pareto would skip ObjImpr and History.
                     bool ret = nmGridCtl.CorrectGridIndexes_PATCH(nmrguip.Pareto.ColumnArr)
-                        || nmGridCtl.CorrectGridIndexes_PATCH(nmrguip.ObjImpr.ColumnArr)
-                        || nmGridCtl.CorrectGridIndexes_PATCH(nmrguip.History.ColumnArr);
+                        | nmGridCtl.CorrectGridIndexes_PATCH(nmrguip.ObjImpr.ColumnArr)
+                        | nmGridCtl.CorrectGridIndexes_PATCH(nmrguip.History.ColumnArr);
 
                     nmti.GridSettings.Pareto = nmrguip.Pareto.CreateCopy();
                     nmti.GridSettings.ObjImpr = nmrguip.ObjImpr.CreateCopy();
