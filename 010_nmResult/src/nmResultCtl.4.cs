@@ -803,8 +803,10 @@ namespace nmResult
             if (m_ProjInfo.Tasks.SelectedTask.ParetoPoints == null ||
                 m_ProjInfo.Tasks.SelectedTask.ParetoPoints.Count == 0)
                 return sRetVal + "0";
-            int iCountPP = m_ProjInfo.Tasks.SelectedTask.ParetoPoints.ItemByIterationIndex(m_ProjInfo.Tasks.SelectedTask.ParetoPoints.Count).PointIndexes != null
-                ? m_ProjInfo.Tasks.SelectedTask.ParetoPoints.ItemByIterationIndex(m_ProjInfo.Tasks.SelectedTask.CurrentLastIterationIndex).PointIndexes.Length
+            // An iteration without a Pareto item (yet) counts 0.
+            nmParetoPoint pp = m_ProjInfo.Tasks.SelectedTask.ParetoPoints.ItemByIterationIndex(m_ProjInfo.Tasks.SelectedTask.CurrentLastIterationIndex);
+            int iCountPP = pp != null && pp.PointIndexes != null
+                ? pp.PointIndexes.Length
                 : 0;
 
             return sRetVal + iCountPP.ToString();
@@ -893,9 +895,9 @@ namespace nmResult
                 // Коррекция Индексов колонок
                 bool resultIsGridIndexChanged =
                     false
-                    || nmGridCtl.CorrectGridIndexes_PATCH(val_GUIProfile.Pareto.ColumnArr)
-                    || nmGridCtl.CorrectGridIndexes_PATCH(val_GUIProfile.ObjImpr.ColumnArr)
-                    || nmGridCtl.CorrectGridIndexes_PATCH(val_GUIProfile.History.ColumnArr);
+                    | nmGridCtl.CorrectGridIndexes_PATCH(val_GUIProfile.Pareto.ColumnArr)
+                    | nmGridCtl.CorrectGridIndexes_PATCH(val_GUIProfile.ObjImpr.ColumnArr)
+                    | nmGridCtl.CorrectGridIndexes_PATCH(val_GUIProfile.History.ColumnArr);
 
                 task.GridSettings.Pareto = val_GUIProfile.Pareto.CreateCopy();
                 task.GridSettings.ObjImpr = val_GUIProfile.ObjImpr.CreateCopy();
