@@ -103,7 +103,10 @@ namespace nmResult {
 			{
 
 			}
-			SetRedraw(true);
+			finally
+			{
+				SetRedraw(true);
+			}
 		}
 
 		/// <summary>
