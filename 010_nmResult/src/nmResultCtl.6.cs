@@ -1099,7 +1099,7 @@ public partial class nmResultCtl : UserControl, IDetailControl, IiosoDataViewSup
             {
                 return;
             }
-            for (int i = num; i <= num2; i++)
+            for (int i = Math.Max(num, 1); i <= num2; i++)
             {
                 // Column 0 holds the 1-based calculation number, and CalcProtocol is zero-based,
                 // so calculation 5 maps to CalcProtocol[4].
