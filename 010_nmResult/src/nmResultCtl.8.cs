@@ -125,7 +125,10 @@ namespace nmResult
             catch (System.Exception)
             {                
             }
-            SetRedraw(true);
+            finally
+            {
+                SetRedraw(true);
+            }
         }
 
         /// <summary>
