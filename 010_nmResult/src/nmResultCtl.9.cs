@@ -35,14 +35,14 @@ namespace nmResult
 
         /// <summary>
         /// Returns null when there is no project or no selected task, or when the grid's current
-        /// row index is 1 or less. Otherwise it returns the point built from the current row.
+        /// row index is 0 or less. Otherwise it returns the point built from the current row.
         /// </summary>
         public iosoProjectDataPoint CurrentPoint
         {
             get
             {
                 if (m_ProjInfo == null || !m_ProjInfo.Tasks.SelectedExists ||
-                    SelectedGrid.CurrentRowIndex <= 1)
+                    SelectedGrid.CurrentRowIndex <= 0)
                 {
                     return null;
                 }
