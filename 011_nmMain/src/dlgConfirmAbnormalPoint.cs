@@ -189,7 +189,7 @@ namespace nmMain
             string strHTMLFile = Application.LocalUserAppDataPath + "\\" + sFileName;
             // The file name is fixed and append is false, so each dialog overwrites the previous
             // report in the per-user app data folder.
-            StreamWriter Writer = new StreamWriter(strHTMLFile, false, Encoding.Default);
+            StreamWriter Writer = new StreamWriter(strHTMLFile, false, Encoding.GetEncoding("windows-1251"));
             Writer.Write(strRes);
             Writer.Close();
 
