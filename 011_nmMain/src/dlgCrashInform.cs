@@ -645,7 +645,7 @@ namespace nmMain
 				return;
 
 			// Dropping any kept copy makes ApplyChanges read the now empty list, so OK removes
-			// every entry from the project.
+			// every listed entry from the project. Entries of other tasks stay.
 			m_clnLvi = null;
 			ClearListView();
 		}
@@ -656,6 +656,10 @@ namespace nmMain
 		private void ApplyChanges()
 		{
 			System.Collections.IList InfoList = null;
+
+			// Without a project there is nothing to write to.
+			if (m_ProjInfo == null)
+				return;
 			
 			// While the list mode is off, the items live only in m_clnLvi and the list view is
 			// empty, so the kept copy is the source.
@@ -664,9 +668,19 @@ namespace nmMain
 			else
 				InfoList = lvInfo.Items;
 
-			// The project list is rebuilt only from the shown or kept items. Entries that
-			// FillListView skipped because they name a different task are not re-added.
+			// The project list is rebuilt from the shown or kept items. Entries that
+			// FillListView skipped because they name a different task are kept as they are.
+			string strTask = m_ProjInfo.Tasks.Selected != nmTaskInfoCln.ciInvalidIndex? m_ProjInfo.Tasks.SelectedTask.Name: null;
+			List<nmCrashInfo> otherTasks = new List<nmCrashInfo>();
+			for (int i = 0; i < m_ProjInfo.CrashInfoSettings.InfoList.Count; ++i)
+			{
+				nmCrashInfo oci = m_ProjInfo.CrashInfoSettings.InfoList.Item(i);
+				if ((oci.TaskName != null) && (oci.TaskName.Length != 0) && !nmCrashInfo.IsEqualStr(oci.TaskName, strTask))
+					otherTasks.Add(oci);
+			}
 			m_ProjInfo.CrashInfoSettings.InfoList.Clear();
+			foreach (nmCrashInfo oci in otherTasks)
+				m_ProjInfo.CrashInfoSettings.InfoList.Add(oci);
 
 			foreach (ListViewItem lvi in InfoList)
 			{
