@@ -272,12 +272,15 @@ namespace nmMain
                 // reverse of the tab order. Swapping them exports the wrong sections.
                 nmCore.iosoExternalManagement2.Save(dfTaskFilePath.Text, cbxExportOptimizationSettings.Checked, cbxExportModelsSettings.Checked);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                DialogResult = DialogResult.None;
+                return;
             }
 
-            // The dialog returns OK once the settings are copied and Save has been called, even if
-            // an exception was caught above.
+            // The dialog returns OK only once the settings are copied and Save has completed
+            // without an exception.
             DialogResult = DialogResult.OK;
         }
 
