@@ -147,6 +147,7 @@ namespace nmMain
                                         "Успех",
                                         MessageBoxButtons.OK,
                                         MessageBoxIcon.Information);
+                                    this.DialogResult = System.Windows.Forms.DialogResult.OK;
                                 }
                                 else
                                 {
@@ -281,7 +282,7 @@ namespace nmMain
             // 
             // pbOk
             // 
-            this.pbOk.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.pbOk.DialogResult = System.Windows.Forms.DialogResult.None;
             this.pbOk.Location = new System.Drawing.Point(580, 253);
             this.pbOk.Name = "pbOk";
             this.pbOk.Size = new System.Drawing.Size(114, 34);
