@@ -628,8 +628,8 @@ namespace nmMain
 
             if (NetwkFileVersion == 0)
             {
-                // Under hidden external management no dialog is shown; the result of Collect is
-                // returned. If the project has no tasks, execution falls through to true.
+                // Under hidden external management no dialog is shown; false is returned when any
+                // Collect fails. Otherwise, or if the project has no tasks, execution falls through to true.
                 if (lornetroExternalManagement.Started && !lornetroExternalManagement.Visible)
                 {
                     foreach (nmTaskInfo task in m_ProjInfo.Tasks)
@@ -638,7 +638,8 @@ namespace nmMain
 
                         task.ParetoDynamicList = new iosoParetoList(task);
                         var rslt = task.ParetoDynamicList.Collect();
-                        return rslt;
+                        if (!rslt)
+                            return rslt;
                     }
                 }
                 else
