@@ -315,10 +315,10 @@ namespace nmMain {
 
                     case DialogResult.No:
                         break;
-                    // The result of the save is not checked, so Yes always lets the caller
-                    // continue.
+                    // Yes lets the caller continue only if the save succeeds.
                     case DialogResult.Yes:
-                        DoVerbProjSave();
+                        if(!DoVerbProjSave())
+                            return false;
                         break;
                     // Cancel and any other dialog result, such as closing the box, stop the
                     // caller.
