@@ -691,7 +691,7 @@ namespace nmMain
             }
             catch (System.Exception)
             {
-                nmWinControls.nmMessageBox.ShowError(this, nmMUI.nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_UpdateDataError);
+                Invoke(new MethodInvoker(delegate { nmWinControls.nmMessageBox.ShowError(this, nmMUI.nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_UpdateDataError); }));
                 Invoke(new MethodInvoker(DlgWaitCloseCancelSafe));
                 return;
             }
