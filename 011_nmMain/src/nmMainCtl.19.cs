@@ -817,8 +817,9 @@ namespace nmMain
                 mIdx++;
                 foreach (nmModelInfo existingModel in projInfo.Models)
                 {
-                  if (findModel = existingModel.Name.Equals(modelName1, StringComparison.InvariantCultureIgnoreCase))
+                  if (existingModel.Name.Equals(modelName1, StringComparison.InvariantCultureIgnoreCase))
                   {
+                    findModel = true;
                     modelName1 = modelModelTypeNmStr + mIdx.ToString();
                   }
                 }
@@ -855,6 +856,7 @@ namespace nmMain
           // Copy failures are collected and reported in one warning, and the import continues with
           // the remaining files.
           Dictionary<string, string> copyFailed = new Dictionary<string, string>();
+          if (modelDirPath1 != null)
           foreach (string s in modelFilePaths.Value)
           {
 
