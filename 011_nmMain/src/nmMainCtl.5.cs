@@ -929,8 +929,7 @@ namespace nmMain
 
         protected bool DoVerbEnabledGraphUnionMode()
         {
-            DoVerbEnabledGraphUnionModeInternal();
-            bool bRes = false;
+            bool bRes = DoVerbEnabledGraphUnionModeInternal();
             if (false == bRes)
             {
                 if (tbbGraphMode1.Checked)
