@@ -57,16 +57,21 @@ namespace nmMain
 					// The detail view is refreshed after the project lock is released, and only if
 					// at least one file was loaded. This runs even when loading threw inside the
 					// inner try.
-					if (is_upd)
+					try
 					{
-						nmDetailCtl1.ProjInfoUpdateCtl(nmNvgState.Status, ref m_ProjInfo);
+						if (is_upd)
+						{
+							nmDetailCtl1.ProjInfoUpdateCtl(nmNvgState.Status, ref m_ProjInfo);
+						}
 					}
+					finally
+					{
+						mtxP.ReleaseMutex();
+						mtxP.Dispose();
 
-					mtxP.ReleaseMutex();
-					mtxP.Dispose();
-
-					mtxH.ReleaseMutex();
-					mtxH.Dispose();
+						mtxH.ReleaseMutex();
+						mtxH.Dispose();
+					}
 				}
 			}
 			catch (Exception e)
