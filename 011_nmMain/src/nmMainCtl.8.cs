@@ -576,7 +576,7 @@ namespace nmMain
     }
     private bool DoVerbProjOpen(string sFileNameToOpen, bool bIsImport)
     {
-      return this.DoVerbProjOpen(sFileNameToOpen, false, "");
+      return this.DoVerbProjOpen(sFileNameToOpen, bIsImport, "");
     }
     /// <summary>
     /// The in-load flag and the InLoad state are always reset to Loaded in finally, even when an
