@@ -830,7 +830,7 @@ namespace nmMain
                                                 // where they are.
                                                 if (!profileNames.Contains(profileSubDirName))
                                                 {
-                                                    var profileSubDirInProfileDefault = profileDefaultDirPath;
+                                                    var profileSubDirInProfileDefault = Path.Combine(profileDefaultDirPath, profileSubDirName);
 
                                                     if (!String.Equals(profileDirInRoot, profileSubDirInProfileDefault, StringComparison.CurrentCultureIgnoreCase))
                                                     {
