@@ -279,8 +279,8 @@ namespace nmMain
           res.AppendLine(@"   """ + file + @"""");
         }
       }
-      // Returns true only when every file exists. On OK the decision to continue is logged and the
-      // result is still false.
+      // Returns true when every file exists. On OK the decision to continue is logged and the
+      // result is true.
       if (res.Length > 0)
       {
         String text = String.Format(nmMUISupport.nmMainCtlPlmSrcFilesNotFoundContinueQuest, plmPath, res.ToString());
@@ -291,7 +291,7 @@ namespace nmMain
         }
         AddToLog(@"WARNING! PlmpAfterProjectLoading. The user decided to continue working.");
       }
-      return (res.Length == 0);
+      return true;
     } // ExistsFiles
 
     private bool PlmCollectCadFilesKompas(String plmPath, out List<String> cadFiles, out List<String> otherFiles)
