@@ -155,9 +155,18 @@ namespace nmMain
             }
 
             // For example, "Notepad.exe", template "/p {0}" and ExtName "txt" give "Notepad.exe /p
-            // sample.txt".
-            tbSample.Text = dfExePath.Text + " " +
-                                string.Format(dfCommandLine.Text, "sample." + SelectedViewer.ExtName);
+            // sample.txt". A template that the viewer's start cannot format, such as "/p {0} {1}",
+            // shows the error instead.
+            try
+            {
+                tbSample.Text = dfExePath.Text + " " +
+                                    string.Format(dfCommandLine.Text, "sample." + SelectedViewer.ExtName);
+            }
+            catch (FormatException ex)
+            {
+                tbSample.Text = ex.Message;
+                return false;
+            }
 
             return true;
         }
@@ -301,10 +310,10 @@ namespace nmMain
                     TreeNode extNode = null; 
                     foreach (TreeNode nd in rootNode.Nodes)
                     {
-                        // A "*" viewer joins the first existing extension node, or creates "*.*"
-                        // if there is none yet. This comparison is case-sensitive, so "TXT" and
+                        // A "*" viewer joins the existing "*.*" node, or creates "*.*" if there
+                        // is none yet. This comparison is case-sensitive, so "TXT" and
                         // "txt" get separate nodes.
-                        if("*" == v.ExtName || string.Compare(v.ExtName, (string) nd.Tag) == 0)
+                        if(string.Compare(v.ExtName, (string) nd.Tag) == 0)
                         {
                             extNode = nd; 
                             break; 
