@@ -149,11 +149,10 @@ namespace nmMain {
 
         //показать сообщение
         public void ShowFileChangedMessage(string model_path, nmProjInfo.nmModelInfo nmi) {
-            // A missing file gives null current data, which never equals stored data, so the
-            // question is still shown.
+            // A missing file gives null current data; nothing is asked or stored until it is back.
             last_file_data current_data = get_current_file_data(model_path);
             last_file_data saved_data = _last_files_data[nmi.ID];
-            if (saved_data == current_data) {
+            if (current_data == null || saved_data == current_data) {
                 return;
             }
 
