@@ -358,7 +358,7 @@ namespace nmMain
             {
                 nmMailHelper.SendMail(tbSnapshotSMTPServer.Text, tbSnapshotSendFromEmail.Text, tbSnapshotSendFromEmailPassword.Text, tbsSnapshotSendToEmail.Text, cbUseSSL.Checked, SnapshotSMTPServerPort,
                     "LORNETRO e-mail snapshot upload test", 
-                    "This is automatically generated message. Please don't reply. If you have any questions please don't hesitate to contact us by e-mail support@vendor.example", "c:\\Users\\user\\AppData\\Local\\Temp\\tmpF3B0.tmp");
+                    "This is automatically generated message. Please don't reply. If you have any questions please don't hesitate to contact us by e-mail support@vendor.example", System.IO.Path.GetTempFileName());
             }
             catch (Exception ex)
             {
