@@ -280,8 +280,9 @@ namespace nmThreadCore
             {
                 if (String.Compare(s.Source, fileName, true) == 0)
                 {
-                    String dir = Path.Combine(pointFilesDir, s.Destination == null || s.Destination.Trim().Length == 0 ? s.Destination : Path.GetDirectoryName(s.Destination));
-                    String dstFileName = Path.Combine(dir, Path.GetFileName(s.Destination));
+                    String destination = s.Destination == null || s.Destination.Trim().Length == 0 ? Path.GetFileName(s.Source) : s.Destination;
+                    String dir = Path.Combine(pointFilesDir, Path.GetDirectoryName(destination));
+                    String dstFileName = Path.Combine(dir, Path.GetFileName(destination));
 
                     nmPath.DirectoryCreate(dir);
 
