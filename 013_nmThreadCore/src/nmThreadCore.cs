@@ -9,6 +9,23 @@ namespace nmThreadCore
 		private int m_iMsTimeout = -1;
 
 		private bool m_bUpdateLocked = false;
+		private readonly object m_oUpdateSync = new object();
+
+		private void AcquireUpdateLock()
+		{
+			while(true)
+			{
+				lock(m_oUpdateSync)
+				{
+					if(!m_bUpdateLocked)
+					{
+						m_bUpdateLocked = true;
+						return;
+					}
+				}
+				nmShared.nmThreadHlpr.WaitMSec(50, true);
+			}
+		}
 
 		public event nmServerTimeoutWaitingEventHandler_OnServerTimeout OnServerTimeout;
 		
@@ -32,8 +49,7 @@ namespace nmThreadCore
 		/// <param name="sDesc"></param>
 		protected void Fill(bool bTimeout, string sIP, int iPort, string sDesc)
 		{
-			while(m_bUpdateLocked) nmShared.nmThreadHlpr.WaitMSec(50, true);
-			m_bUpdateLocked = true;
+			AcquireUpdateLock();
 			try
 			{
 				bool bFind = false;
@@ -88,8 +104,7 @@ namespace nmThreadCore
 			// The list is changed before the wait below, so listeners always see the list as it
 			// stands after this call.
 			Fill(bTimeout, sIP, iPort, sDesc);
-			while(m_bUpdateLocked) nmShared.nmThreadHlpr.WaitMSec(50, true);
-			m_bUpdateLocked = true;
+			AcquireUpdateLock();
 			try
 			{
 				RaiseOnServerTimeout();
@@ -109,8 +124,7 @@ namespace nmThreadCore
 
 		public void Stop()
 		{
-			while(m_bUpdateLocked) nmShared.nmThreadHlpr.WaitMSec(50, true);
-			m_bUpdateLocked = true;
+			AcquireUpdateLock();
 			try
 			{
 				m_arr.Clear();
