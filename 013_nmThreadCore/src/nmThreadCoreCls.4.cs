@@ -629,7 +629,7 @@ namespace nmThreadCore
                 {
                     uint uiID = (uint)v.Key;
                     var mp = m_ProjInfo.ModelsProcesses.List[(int)uiID];
-                    var _mp = mp;
+                    var _mp = nmProjInfoCls.ActiveProject.Models[uiID];
                     bool lockTaken = false;
                     try
                     {
