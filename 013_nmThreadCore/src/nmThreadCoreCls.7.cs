@@ -220,11 +220,14 @@ namespace nmThreadCore
                     m_pmBraker.Lock();  // Блокировка флага остановки расчета
                     AddToLog(String.Format("Показ окна с сообщением.\r\nЗаголовок: {0}\r\nСообшение: {1}", sCaption, sMsg), false);
                     dr = RaiseOnShowMessageBox(sMsg, sCaption, mbiButton, mbiIcon); 
-                    m_pmBraker.UnLock(); // Разблокировка флага остановки расчета
                 }
                 catch (Exception ex)
                 {
                     AddToLog("Ошибка при показе окна с сообщением.", ex, true);
+                }
+                finally
+                {
+                    m_pmBraker.UnLock(); // Разблокировка флага остановки расчета
                 }
                 return dr;
             }
