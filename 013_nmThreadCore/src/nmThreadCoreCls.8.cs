@@ -143,12 +143,18 @@ namespace nmThreadCore
                         if (iCheck[index + i] >= 0)
                             break;
 
-                    if (i == word.Length)
+                    if (i == word.Length && (!char.IsLetter(word[0]) ||
+                        (!IsNamePart(s, index - 1) && !IsNamePart(s, index + word.Length))))
                         elems.Add(index, word);
 
                     // Jumping past the whole word means a word's own occurrences never overlap.
                     index += word.Length;
                 }
+            }
+
+            static private bool IsNamePart(string s, int i)
+            {
+                return i >= 0 && i < s.Length && (char.IsLetterOrDigit(s[i]) || s[i] == '_');
             }
         }
 
