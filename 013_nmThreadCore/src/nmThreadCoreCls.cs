@@ -447,6 +447,11 @@ namespace nmThreadCore {
 				}
 
 				nmModelInfo m = m_ProjInfo.Models.GetItem((uint)iModelID);
+				if (null == m)
+				{
+					AddToLog("OnOutFileContentAvailable. Модель не найдена, id: " + iModelID.ToString(), true);
+					return;
+				}
 				string localPath = "";
 				try
 				{
