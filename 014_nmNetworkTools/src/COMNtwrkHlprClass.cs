@@ -290,7 +290,11 @@ namespace nmNetworkTools
                 }
                 catch (EndpointNotFoundException)
                 {
-                    // This retries every 500 ms for as long as the endpoint cannot be found.
+                    // This retries every 500 ms and gives up after about 10 seconds.
+                    if ((iCicles * 500) > (10 * 1000))
+                    {
+                        return;
+                    }
                     iCicles++;
 
                     sshServiceChannel = pipeFactory.CreateChannel();
