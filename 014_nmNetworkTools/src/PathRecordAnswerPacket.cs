@@ -102,6 +102,11 @@ namespace nmNetworkTools
             // path|uid|name[|parentuid]. For example, "C:\a|5|Rec" gives three fields, so
             // ParentUID stays null.
             string[] asSplitAnswers = sData.Split (new char []{ '|' });
+            // With fewer than three fields the answer is not a path record, and all fields stay null.
+            if (asSplitAnswers.Length < 3)
+            {
+                return;
+            }
 
               _FilePath = asSplitAnswers [0];
               _UID = asSplitAnswers [1];
