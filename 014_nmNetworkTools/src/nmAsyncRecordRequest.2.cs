@@ -218,17 +218,19 @@ namespace nmNetworkTools
             var errCode = _nClnt.LastErrorInfo;
             if (pathRecordAnswerPacket == null)
             {
-                // With no error code, the stored answer stays null; it is still written to
-                // _Answers, so that ID keeps reporting pending.
+                // With no error code, the stored answer carries empty data and is not put in
+                // the error list.
                 if (errCode.ErrCode != 0)
                 {
                     pathRecordAnswerPacket = new PathRecordAnswerPacket(
                     nmLibErrCodesHelper.getNetwLibErrMsgByCodes(null, (nmNetworkLibErrCodes)errCode.ErrCode, errCode.ErrStr),
                             errCode.ErrCode);
                 }
+                else
+                    pathRecordAnswerPacket = new PathRecordAnswerPacket(string.Empty, nmUDPErrors.ERROR_OK);
                 // The key here keeps its ID, so the same failure from a later request adds a
                 // second entry instead of hitting ContainsKey.
-                if (!_ErrorRequest.ContainsKey(_currentRequest))
+                if (errCode.ErrCode != 0 && !_ErrorRequest.ContainsKey(_currentRequest))
                     _ErrorRequest.Add(_currentRequest, pathRecordAnswerPacket);
             }
             _Answers[_currentID] = pathRecordAnswerPacket;
