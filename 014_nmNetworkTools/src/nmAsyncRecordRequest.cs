@@ -170,7 +170,8 @@ namespace nmNetworkTools
          PathRecordAnswerPacket answer = null;
          byte[] bData = null;
          AsyncRequestResult result = AsyncRequestResult.critical_error;
-         while ((_nClnt != null) && ((result = _nClnt.AsyncRequestEnd(out bData)) == AsyncRequestResult.wait_begin))
+         while ((_nClnt != null) && ((result = _nClnt.AsyncRequestEnd(out bData)) == AsyncRequestResult.wait_begin
+            || result == AsyncRequestResult.pending))
          {
             if (bWaitIfPending && repeatCount > 0)
                Thread.Sleep(100);
@@ -203,10 +204,13 @@ namespace nmNetworkTools
                   errorState.ErrStr, null),
                   errorState.ErrCode);
             }
-            if (!_ErrorRequest.ContainsKey(this._currentRequest))
+            if (answer != null && !_ErrorRequest.ContainsKey(this._currentRequest))
                _ErrorRequest.Add(this._currentRequest, answer);
          }
-         _Answers[_currentID] = answer;
+         if (answer != null)
+            _Answers[_currentID] = answer;
+         else
+            _Answers.Remove(_currentID);
          _currentID = -1;
       }
 
@@ -221,6 +225,7 @@ namespace nmNetworkTools
             _Request.Clear();
             _ErrorRequest.Clear();
             _RequestCache.Clear();
+            _currentID = -1;
          }
       }
 
