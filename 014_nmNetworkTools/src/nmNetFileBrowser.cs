@@ -277,7 +277,7 @@ namespace nmNetworkTools
             _nClnt = null;
 
             // Any non-empty list counts as success, even when an error was reported just above.
-            return true;
+            return sFileList != null && sFileList != "";
         }
 
         private void ParseFileList(string sFileList)
@@ -667,6 +667,7 @@ namespace nmNetworkTools
 
         private void pbOk_Click(object sender, System.EventArgs e)
         {
+            this.DialogResult = DialogResult.None;
             if (lVFileList.SelectedItems == null || lVFileList.SelectedItems.Count <= 0)
                 return;
 
@@ -696,6 +697,7 @@ namespace nmNetworkTools
                 if (i == 0)
                     _sRemoteFullFileName = sRemoteFullFileName;
             }
+            this.DialogResult = DialogResult.OK;
         }
 
         private void lVFileList_DoubleClick (object sender, System.EventArgs e)
@@ -929,12 +931,12 @@ namespace nmNetworkTools
                         string[] parts2 = str.Split(new char[]{';'}, StringSplitOptions.RemoveEmptyEntries);
                         foreach (string st in parts2)
                         {
-                            _extensions.Add(st.Replace("*.", ".").Trim());
+                            _extensions.Add(st.Trim() == "*.*" ? "" : st.Replace("*.", ".").Trim());
                         }
                     }
                     else
                     {
-                        _extensions.Add(str.Replace("*.", ".").ToLower().Trim());
+                        _extensions.Add(str.Trim() == "*.*" ? "" : str.Replace("*.", ".").ToLower().Trim());
                     }
                 }
             }
@@ -1012,7 +1014,11 @@ namespace nmNetworkTools
 
             // After a critical error the form is never shown, and Cancel is returned.
             if (m_bCriticalErr)
+            {
+                StopService();
+                Singleton = null;
                 return DialogResult.Cancel;
+            }
 
             return base.ShowDialog(owner);
         }
