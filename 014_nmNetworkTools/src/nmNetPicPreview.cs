@@ -254,7 +254,11 @@ namespace nmNetworkTools
             }
             else
             {
-               ApplyContent(modelID, preview_path, connectionID, content);
+               string previewFullPath = preview_path;
+               if (bIsProjectPath && !_previewProjectFullPaths.TryGetValue(modelID, out previewFullPath))
+                  LoadPreviewFromProject(preview_path, modelID, connectionID, ignoreSchedule);
+               else
+                  ApplyContent(modelID, previewFullPath, connectionID, content);
             }
          }
          finally
