@@ -625,10 +625,6 @@ namespace nmNetworkTools
         protected byte[] RequestFile(int iModelID, IConnectionInfo connectionInfo, String sPathToRequestFile, COMNtwrkHlprLibLib.SyncRequestType requestType, Boolean bIsSystemRequest)
         {
             if (!CheckShutdowningFlag()) return null;
-            // Lets the COM helper grant up to 10 non-type-1 actions during this request before
-            // refusing more; see m_nhComHlpr_CanDoAction.
-            _canWaitRequestFileCount = 10;
-            this.CanWaitRequestFileEnabled = false;//при любом раскладе ждать нельзя
             string sIP = "";
             string sPort = "";
             ConnectionData cd = COMNtwrkHlprClassSingleton.GetPreprocessedConnectionData(connectionInfo);
@@ -643,6 +639,10 @@ namespace nmNetworkTools
 
             int useSsl = connectionInfo.UseSSL ? 1 : 0;
             int useAuth = (connectionInfo.IsSupportAuthentication && connectionInfo.UserName.Length > 0) ? 1 : 0;
+            // Lets the COM helper grant up to 10 non-type-1 actions during this request before
+            // refusing more; see m_nhComHlpr_CanDoAction.
+            _canWaitRequestFileCount = 10;
+            this.CanWaitRequestFileEnabled = false;//при любом раскладе ждать нельзя
             try
             {
                 m_nhComHlpr.Lock(); //блокировка ресурса выполняется в этом потоке(COMServer) только один раз
@@ -679,6 +679,7 @@ namespace nmNetworkTools
             }
             finally
             {
+                this.CanWaitRequestFileEnabled = true;
                 m_nhComHlpr.Unlock();
             }
         }
