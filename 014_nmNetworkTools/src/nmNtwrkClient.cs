@@ -558,7 +558,6 @@ namespace nmNetworkTools
         // Resets the wait budget that m_nhComHlpr_CanDoAction uses up while the blocking call
         // below runs.
         _canWaitRequestFileCount = 10;
-        CanWaitRequestFileEnabled = false;
         string ip = "";
         string port = "";
 
@@ -581,6 +580,7 @@ namespace nmNetworkTools
         {
             m_nhComHlpr.Lock();
             ClearLastError();
+            CanWaitRequestFileEnabled = false;
             Array arrRes = m_nhComHlpr.SyncRequest((useLogin != 0) ? creds.UserName : (ignoreSchedule && nmShared.lornetroWindows.IsCurrentUserAdmin() ? "client_admin" : ""),
                                                    (useLogin != 0) ? creds.Password : "",
                                                    UserID2ClassID(iModelID), 
@@ -613,6 +613,7 @@ namespace nmNetworkTools
         }
         finally
         {
+            CanWaitRequestFileEnabled = true;
             m_nhComHlpr.Unlock();
         }
     }
