@@ -106,7 +106,10 @@ namespace nmNetworkTools
             networkClient.LogIsLocked = true;
             // The path names the file on the remote host, and the bytes are decoded with the
             // caller's encoding.
-            textFile = nmFileHelper.StringFromByteArray(networkClient.RequestFile(1, connectionInfo, localFilePath), encoding);
+            byte[] rezFile = networkClient.RequestFile(1, connectionInfo, localFilePath);
+            if (rezFile == null || rezFile.Length == 0)
+                networkClient.WaitError();
+            textFile = nmFileHelper.StringFromByteArray(rezFile, encoding);
             string strErrorInfo = null;
             if (networkClient.LastErrorInfo.ErrCode != (int)nmNetworkLibErrCodes.ns_err_ok)
                 strErrorInfo = nmLibErrCodesHelper.getNetwLibErrMsgByCodes(null, (nmNetworkLibErrCodes)networkClient.LastErrorInfo.ErrCode, networkClient.LastErrorInfo.ErrStr, null);
