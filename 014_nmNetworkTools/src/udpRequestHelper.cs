@@ -38,11 +38,13 @@ namespace nmNetworkTools
             // timeout error packet.
             if (!nmUDPSender.AdressSend (sHostNameOrIP, iPort, packet))
             {
+                reciver.Close();
                 return string.Empty;
             }
 
             if (!reciver.WaitDataPacket (iWaitTimeout))
             {
+                reciver.Close();
                 return string.Empty;
             }
 
