@@ -20,7 +20,7 @@ namespace SIGMAlicServer
                 // was launched, not that registration succeeded.
                 Process.Start(
                     Environment.ExpandEnvironmentVariables(@"%WINDIR%\Microsoft.NET\Framework\v4.0.30319\InstallUtil.exe"),
-                    String.Format("{0}{1}", register ? "" : "/u ", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CalraLio.exe"))
+                    String.Format("{0}\"{1}\"", register ? "" : "/u ", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CalraLio.exe"))
                 );
                 return true;
             }
