@@ -504,7 +504,10 @@ namespace nmParamStudies
 			try
 			{
 				DataGridViewRow dgRow = dgLhParams.Rows[e.RowIndex];
-				object newVal = e.FormattedValue;
+				// Text that shows the cell's value as displayed is read from the cell, which keeps full precision.
+				double shown;
+				object newVal = double.TryParse(Convert.ToString(e.FormattedValue), out shown) && object.Equals(shown.ToString(CorrectCellFormat(e.RowIndex)), dgRow.Cells[e.ColumnIndex].FormattedValue)
+					? dgRow.Cells[e.ColumnIndex].Value : e.FormattedValue;
 				PrmValueDef curPvd = _pvdValsDef[e.RowIndex];
 
 				try
