@@ -480,7 +480,7 @@ namespace nmParamStudies
 				for (int i = 0; i < lstVectorPrev2.Count; i++)
 				{
 					string format = this.CorrectCellFormat(i);
-					string s = lstVectorPrev2[i].ToString(format);
+					string s = lstVectorPrev2[i].ToString(format, System.Globalization.CultureInfo.InvariantCulture);
 					lstVectorPrev2[i] = double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
