@@ -545,11 +545,13 @@ namespace nmParamStudies
       foreach (List<double> rowVals in pList)
       {
         int indexOffset = -1;
+        int rowIndex = -1;
         List<double> outList = new List<double>();
         // Each output row has one entry per grid row in grid order: unchecked parameters
         // contribute their constant Value, checked ones take the next sampled value.
         foreach (lornetroLatinHypercube.Parameter p in allParams)
         {
+          rowIndex++;
           double tmpVal;
           if (!p.Checked)
             tmpVal = p.Value; //constants
@@ -557,7 +559,7 @@ namespace nmParamStudies
           {
             indexOffset++;
             tmpVal = rowVals[indexOffset];
-            string format = CorrectCellFormat(indexOffset);
+            string format = CorrectCellFormat(rowIndex);
             // Formatting with the cell format and parsing back, both in the invariant culture,
             // rounds each sampled value to the precision the grid shows, e.g. 3.14159 with "F2"
             // becomes 3.14.
