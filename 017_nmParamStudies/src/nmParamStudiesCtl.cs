@@ -1047,17 +1047,16 @@ namespace nmParamStudies {
                                 nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.Protocol;
                                 nmProjInfoCls.RemoveApproximationMapPoint(pt.ParamStudioProtocol.ApproximationMap, curIndex, !onlyClearOutputParams);
                             }
-                            if (!onlyClearOutputParams && indexes.Count > 0) {
-                                int lastIndex = indexes[indexes.Count - 1];
-                                // The gap is the span from the first to the last deleted call
-                                // index. For example, deleting calls 3..5 gives 5-3+1 = 3, so the
-                                // safe-file paths after call 5 are shifted down by 3.
-                                int deltaIndex = lastIndex - indexes[0] + 1;
-                                nmModelSafeFileInfo.ChangeCallIndexPaths(
-                                    nmModelSafeFileInfo.GetRootDirectoryWorkPath(pt),
-                                    lastIndex,
-                                    -deltaIndex
-                                );
+                            if (!onlyClearOutputParams) {
+                                // Each deleted call shifts the safe-file paths above it down by one,
+                                // the last deleted call first. For example, deleting calls 3 and 5
+                                // moves 6 to 4 and 4 to 3.
+                                for (int i = indexes.Count - 1; i >= 0; --i)
+                                    nmModelSafeFileInfo.ChangeCallIndexPaths(
+                                        nmModelSafeFileInfo.GetRootDirectoryWorkPath(pt),
+                                        indexes[i],
+                                        -1
+                                    );
                             }
                         }
                     }
@@ -1465,8 +1464,12 @@ namespace nmParamStudies {
         }
         private void DeleteSafeFiles(int callIndex)
         {
-            string safePath = GetSafeFilesRootDirectoryPath(callIndex);
-            if (grdsProtocol.SafeFileFolderExistsMap.ContainsKey(callIndex))
+            int gridRowIndex = -1;
+            for (int r = 1; r < grdsProtocol.InParamsGrid.RowCount && gridRowIndex < 0; ++r)
+                if (getCallIndex(grdsProtocol.InParamsGrid, r) == callIndex)
+                    gridRowIndex = r;
+            string safePath = GetSafeFilesRootDirectoryPath(gridRowIndex);
+            if (gridRowIndex > 0 && grdsProtocol.SafeFileFolderExistsMap.ContainsKey(callIndex))
                 foreach (var model in m_ProjInfo.Models) {
                     if (null == model.SafeFiles || model.SafeFiles.Length == 0)
                         continue;
