@@ -13,7 +13,7 @@ namespace RendaRia
     private System.Threading.Mutex _mutex = null;
     public bool isLocked = false;
 
-    public lornetroMutex()
+    public lornetroMutex() : this(null)
     {
     }
 
@@ -24,7 +24,13 @@ namespace RendaRia
 
     ~lornetroMutex()
     {
-      if (isLocked) Unlock();
+      try
+      {
+        if (isLocked) Unlock();
+      }
+      catch (System.ApplicationException)
+      {
+      }
     }
 
     /// <summary>
