@@ -18,11 +18,14 @@ namespace RendaRia {
                + (String.IsNullOrEmpty(name) ? "" : "_" + name));
         }
 
-        public lornetroMutex() {}
+        public lornetroMutex() : this(null) {}
 
         ~lornetroMutex() {
             if (isLocked) {
-                this.Unlock();
+                try {
+                    this.Unlock();
+                } catch (ApplicationException) {
+                }
             }
         }
 
