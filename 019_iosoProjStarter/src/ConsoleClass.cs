@@ -110,7 +110,12 @@ namespace iosoProjStarter
                     break;
                 }
 
-                // The last argument before any "-?" becomes the file path.
+                if (-1 != arg.ToUpper().LastIndexOf("/LNG:"))
+                {
+                    continue;
+                }
+
+                // The last argument before any "-?", other than a language switch, becomes the file path.
                 sFilePath = arg;
 
                 Console.WriteLine("File \"" + sFilePath + "\"");
