@@ -225,8 +225,11 @@ namespace ProjInfoDirConverter
                     }
                     else if (ModelInfo.isLoop) // Loop параметры
                     {
-                        ModelInfo.LoopStorageFile = ModelInfo.LocalPath.Replace("c:\\IOSO_Additional\\Samples", sDir);
-                        ModelInfo.LoopStorageFile = ModelInfo.LocalPath.Replace("C:\\IOSO_Additional\\Samples", sDir);
+                        if (ModelInfo.LoopStorageFile != null)
+                        {
+                            ModelInfo.LoopStorageFile = ModelInfo.LoopStorageFile.Replace("c:\\IOSO_Additional\\Samples", sDir);
+                            ModelInfo.LoopStorageFile = ModelInfo.LoopStorageFile.Replace("C:\\IOSO_Additional\\Samples", sDir);
+                        }
                     }
 
                     // Модификация путей в списке SafeFiles
