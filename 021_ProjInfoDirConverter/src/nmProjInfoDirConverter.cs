@@ -235,8 +235,8 @@ namespace ProjInfoDirConverter
                     }
                     else if (modelInfo.isLoop)
                     {
-                        modelInfo.LoopStorageFile = modelInfo.LocalPath.Replace(@"c:\LORNETRO_Additional\Samples", workPath);
-                        modelInfo.LoopStorageFile = modelInfo.LoopStorageFile.Replace(@"C:\LORNETRO_Additional\Samples", workPath);
+                        modelInfo.LoopStorageFile = modelInfo.LoopStorageFile?.Replace(@"c:\LORNETRO_Additional\Samples", workPath);
+                        modelInfo.LoopStorageFile = modelInfo.LoopStorageFile?.Replace(@"C:\LORNETRO_Additional\Samples", workPath);
                     }
 
                     //--
