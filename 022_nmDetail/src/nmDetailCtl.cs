@@ -426,12 +426,19 @@ namespace nmDetail
                         if (m_nmParamStudiesCtl != null)
                             m_nmParamStudiesCtl.ProjInfoUpdate(ref nmProjInfo, nmnsCtlIndex);
                         break;
+                    case nmNvgState.ncsParamStudy :
+                        // Refreshed in the state the view was last shown in, so a parametric view
+                        // is not switched to the single-calculation one.
+                        if (m_nmParamStudiesCtl != null)
+                            m_nmParamStudiesCtl.ProjInfoUpdate(ref nmProjInfo);
+                        break;
                     case nmNvgState.ncsParams :
                         
                         if (m_nmTaskSettingCtl != null)
                             m_nmTaskSettingCtl.ProjInfoUpdate(ref nmProjInfo);
                         break;
                     
+                    case nmNvgState.ncsStatus :
                     case nmNvgState.ncsSettings :
                     case nmNvgState.ncsFinding:
                     case nmNvgState.ncsFindingPost :
