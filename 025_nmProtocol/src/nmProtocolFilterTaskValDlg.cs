@@ -253,7 +253,7 @@ namespace nmProtocol
         // Ordinal-free string CompareTo is culture-sensitive and compares display names, not task
         // IDs, so the order follows name sorting rather than list position. Equal names pass in
         // both directions.
-        if (Value.CompareTo(m_sAddVal) >= 0)
+        if (Value != null && Value.CompareTo(m_sAddVal) >= 0)
         {
           // The check is switched off after it passes once; a later OK on the same instance closes
           // unchecked until SetAdditionalValue is called again.
@@ -263,7 +263,7 @@ namespace nmProtocol
       } 
       else
       {
-        if (Value.CompareTo(m_sAddVal) <= 0)
+        if (Value != null && Value.CompareTo(m_sAddVal) <= 0)
         {
           m_bUseBoundCheck = false;
           return;
