@@ -408,10 +408,10 @@ namespace nmGrid
 			try
 			{
 				int iIndex = int.Parse(dfIndex.Text);
-				if(iIndex != m_grd.ColumnArr[m_grd.CurrentColumnIndex].GridIndex)
+				if(iIndex != m_grd.GridToVisibleColIndex(m_grd.ColumnArr[m_grd.CurrentColumnIndex].GridIndex))
 					MoveToIndex(iIndex);
-				// The typed position becomes the Cancel target, so a later Cancel returns here.
-				m_iCancelVisibleGridColIndex = iIndex;
+				// The position the column actually holds becomes the Cancel target, so a later Cancel returns here.
+				m_iCancelVisibleGridColIndex = m_grd.GridToVisibleColIndex(m_grd.ColumnArr[m_grd.CurrentColumnIndex].GridIndex);
 				// The field now equals the saved position, so this disables Apply.
 				this.dfIndex_TextChanged(null, null);
 			}
