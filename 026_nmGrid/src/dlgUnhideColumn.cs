@@ -282,11 +282,15 @@ namespace nmGrid
 					ci.Default = false; // is needed because of condition in nmGridColumnInfo.Default
 			}
 			// Replaces the whole column array, including the unlisted first column. Scrollbars,
-			// sorting and listeners are refreshed after the new columns are in place.
-			m_grd.ColumnArr	= m_arrColInfo;
-			m_grd.Grid.InitGridScrollBars();
-			m_grd.Resort();
-			m_grd.FireColumnInfoChange();
+			// sorting and listeners are refreshed after the new columns are in place. Without
+			// copies (see UpdateControls) the grid keeps its columns.
+			if(m_arrColInfo != null)
+			{
+				m_grd.ColumnArr	= m_arrColInfo;
+				m_grd.Grid.InitGridScrollBars();
+				m_grd.Resort();
+				m_grd.FireColumnInfoChange();
+			}
 
 			DialogResult = DialogResult.OK; // must be last in the handler
 		}
