@@ -1180,7 +1180,7 @@ namespace nmGrid
             if (GridFrom.m_iArrRowHeight == null || m_iArrRowHeight == null || (m_iArrRowHeight.Length != GridFrom.m_iArrRowHeight.Length))
                 return;
             GridFrom.m_iArrRowHeight.CopyTo(m_iArrRowHeight, 0);
-            GridFrom.InitGridScrollBars();
+            InitGridScrollBars();
         }
 
         public void InitGridScrollBars()
@@ -1704,9 +1704,12 @@ namespace nmGrid
                     {
                         // An auto-height row only ever grows. A fixed-height row is set only while
                         // it is still unset (-1).
-                        if ((m_bArrRowAutoHeight[iRow] && (iHeight > m_iArrRowHeight[iRow])) || (!m_bArrRowAutoHeight[iRow] && m_iArrRowHeight[iRow] == -1))
+                        lock (m_iArrRowHeight)
                         {
-                            m_iArrRowHeight[iRow] = iHeight;
+                            if ((m_bArrRowAutoHeight[iRow] && (iHeight > m_iArrRowHeight[iRow])) || (!m_bArrRowAutoHeight[iRow] && m_iArrRowHeight[iRow] == -1))
+                            {
+                                m_iArrRowHeight[iRow] = iHeight;
+                            }
                         }
                     }
                     else
