@@ -393,7 +393,7 @@ namespace nmGrid
             if(grdMain.Col != iCol && iCol < grdMain.Cols)
                 grdMain.Col = iCol;
 
-            grdMain.ColSel = iCol;
+            grdMain.ColSel = bH ? iRowTo : iCol;
             grdMain.RowSel = iRowSel;
 
             grdMain.CellAlignment = (short)nmGridToFlexAlignment(columnInfo.TextAlign);
@@ -525,12 +525,12 @@ namespace nmGrid
                 m_ColumnArr[ptArrIndex.X] == null)
             { 
                 ColInfoArrayUpdate();
-                iData = m_ColumnArr[ptArrIndex.X].GridIndex;
             }
+            iData = m_ColumnArr[ptArrIndex.X].GridIndex;
             pt.X = bHor ? ptArrIndex.Y : iData;
             pt.Y = bHor ? iData : ptArrIndex.Y;
 
-            return ptArrIndex;
+            return pt;
         }
 
         /// <summary>
@@ -566,7 +566,7 @@ namespace nmGrid
 
             // Values are copied only when arrValues reaches the last array column. Otherwise the
             // new row stays empty.
-            if(ArrayIndexCheckCol(arrValues.Length - 1) == false)
+            if(ArrayIndexCheckCol(arrValues.Length - 1) == false || arrValues.Length < iValColCount)
                 return iRowStart;
 
             for(int i = 0; i < iValColCount; i ++)
