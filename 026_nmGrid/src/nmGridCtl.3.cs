@@ -34,9 +34,10 @@ namespace nmGrid
             {
                 return;
             }
-            // While a cut is pending, any requested mode is forced to cut, including the save
-            // modes.
-            if (m_bIsCut)
+            // While a cut is pending, any requested mode other than the save modes is forced to
+            // cut.
+            if (m_bIsCut && vfgMode != ValuesFromGridOperationType.vfgSaveToTextFile &&
+                vfgMode != ValuesFromGridOperationType.vfgSaveToExcelFile)
                 vfgMode = ValuesFromGridOperationType.vfgCut;
 
             // With headers across the width, grid rows hold array columns and grid columns hold
@@ -322,21 +323,21 @@ namespace nmGrid
             // existing rows are still copied and the view is refreshed.
             if (arrValues == null && !bUpdateView)
                 return;//skip
-            // The column count comes from the incoming array when there is one. Appended arrays
-            // must have at least as many columns as the existing array, otherwise the copy into
-            // newArr goes out of range.
+            // The column count comes from the incoming array when there is one. newArr is as wide
+            // as the wider of the two arrays, and missing cells stay null.
             int iArrDim2Count = arrValues == null ? nmArrayHelper.Count(m_ValueArr, nmGridConst.ciArrDimCol) : nmArrayHelper.Count(arrValues, nmGridConst.ciArrDimCol);
+            int iArrDim2olCount = m_ValueArr == null ? 0 : nmArrayHelper.Count(m_ValueArr, nmGridConst.ciArrDimCol);
             int iArrDim1ArrCount = arrValues == null ? 0 : nmArrayHelper.Count(arrValues, nmGridConst.ciArrDimRow);
             int iArrDim1olCount = m_ValueArr == null ? 0 : nmArrayHelper.Count(m_ValueArr, nmGridConst.ciArrDimRow);
             // The rows are concatenated: with 3 existing rows and 2 new ones, newArr has 5 rows
             // and the new rows start at index 3.
-            object[,] newArr = new object[iArrDim1ArrCount + iArrDim1olCount, iArrDim2Count];
+            object[,] newArr = new object[iArrDim1ArrCount + iArrDim1olCount, Math.Max(iArrDim2Count, iArrDim2olCount)];
 
             if (m_ValueArr != null)
             {
                 for (int i = 0; i < iArrDim1olCount; i++)
                 {
-                    for (int j = 0; j < iArrDim2Count; j++)
+                    for (int j = 0; j < iArrDim2olCount; j++)
                     {
                         newArr[i, j] = m_ValueArr[i, j];
                     }
