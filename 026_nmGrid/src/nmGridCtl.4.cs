@@ -97,7 +97,7 @@ namespace nmGrid
 			// large text blocks.
 			nmThreadHlpr.GCCollect();
 			//copy to clip board text. by tab and cr
-			ClipBoardValuesFromGrid(grdMain.Row, grdMain.RowSel, ArrFromVisibleColIndex(grdMain.Col), ArrFromVisibleColIndex(grdMain.ColSel), false, bFireEvent);
+			ClipBoardValuesFromGrid(grdMain.Row, grdMain.RowSel, grdMain.Col, grdMain.ColSel, false, bFireEvent);
 			nmThreadHlpr.GCCollect();
 		}
 		public void MenuGridCopy()
@@ -124,8 +124,8 @@ namespace nmGrid
 			// from a copy; it is cleared again afterwards.
 			m_bIsCut = true;
 			nmThreadHlpr.GCCollect();
-			// Unlike copy and paste, the column bounds are passed as grid columns, not through
-			// ArrFromVisibleColIndex.
+			// As for copy, the column bounds are passed as grid columns; ValuesFromGrid maps them
+			// through ArrFromVisibleColIndex itself.
 			ClipBoardValuesFromGrid(grdMain.Row, grdMain.RowSel, grdMain.Col, grdMain.ColSel, true, bFireEvent);
 			nmThreadHlpr.GCCollect();
 			m_bIsCut = false;
@@ -459,7 +459,7 @@ namespace nmGrid
 				// 0..Cols-1.
 				Resort();
 				if (iColHolder >= grdMain.Cols)
-					iColHolder--;
+					iColHolder = grdMain.Cols - 1;
 				if (iColHolder < 0)
 					iColHolder = 0;
 				grdMain.Col = iColHolder;
@@ -664,7 +664,8 @@ namespace nmGrid
 			// is collapsed to an empty rectangle.
 			if (!grdMain.IsHandleCreated || !grdMain.Redraw)
 			{
-				pnlFalseHeader.Bounds = new Rectangle(0, 0, 0, 0);
+				if (pnlFalseHeader != null)
+					pnlFalseHeader.Bounds = new Rectangle(0, 0, 0, 0);
 				return;
 			}
 
