@@ -62,6 +62,7 @@ namespace nmGrid
             Color cbcb = grdMain.BackColorBkg;
             Color cfc = grdMain.ForeColor;
             Color cfcb = grdMain.ForeColorFixed;
+            Color cbcf = grdMain.BackColorFixed;
 
             grdMain.Dispose();
             pnlGrd.Controls.Remove(grdMain);
@@ -73,7 +74,7 @@ namespace nmGrid
             grdMain.BackColor = cbc;
             grdMain.AllowUserResizing = AllowUserResizeSettings.flexResizeNone;
             grdMain.BackColorBkg = cbcb;
-            grdMain.BackColorFixed = cfcb;
+            grdMain.BackColorFixed = cbcf;
             grdMain.BorderStyle = BorderStyleSettings.flexBorderNone;
             grdMain.CellFontBold = false;
             grdMain.CellFontItalic = false;
@@ -88,9 +89,9 @@ namespace nmGrid
             grdMain.FillStyle = FillStyleSettings.flexFillSingle;
             grdMain.FixedCols = 0;
             grdMain.FixedRows = 0;
-            // ForeColorFixed is set from the saved fixed color value, the same one used for
-            // BackColorFixed above.
+            // ForeColorFixed and ForeColor are set from their saved color values.
             grdMain.ForeColorFixed = cfcb;
+            grdMain.ForeColor = cfc;
             grdMain.GridLineWidth = 1;
             grdMain.LeftCol = 0;
             grdMain.Location = new System.Drawing.Point(0, 0);
@@ -111,6 +112,7 @@ namespace nmGrid
             grdMain.hColumnResize += this.grdMain_hColumnResize;
             grdMain.hFastGridCellEnter += this.grdMain_hFastGridCellEnter;
             grdMain.hUpdateFalseHeader += this.grdMain_hUpdateFalseHeader;
+            grdMain.hQueryCurrentEditor += this.grdMain_hQueryCurrentEditor;
             grdMain.Grid.MouseMoveEvent += grdMain_Grid_MouseMoveEvent;
             grdMain.Grid.KeyDownEvent += grdMain_Grid_KeyDownEvent;
             grdMain.Grid.Resize += grdMain_Grid_Resize;
@@ -181,7 +183,7 @@ namespace nmGrid
 
                         // Returns false when the range lies wholly inside the fixed area, so
                         // callers draw or write nothing there.
-                        if (iRowCount == 0)
+                        if (iRowCount <= 0)
                         {
                             return false;
                         }
@@ -194,7 +196,7 @@ namespace nmGrid
                         iColCount = iColCount - (grdMain.Grid.FixedCols - iColStartIndex);
                         iColStartIndex = grdMain.Grid.FixedCols;
 
-                        if (iColCount == 0)
+                        if (iColCount <= 0)
                         {
                             return false;
                         }
@@ -254,7 +256,7 @@ namespace nmGrid
                     && iColCount > 0
                     && iColFinishIndex < iArrColCount;
 
-            return true;
+            return condCorrect;
         }
 
         public bool ColorTo(int iArrRowStartIndex, int iArrRowCount, int iArrColStartIndex, int iArrColCount, Color clrBackColor, Color clrForeColor, bool bForceDrawFixed, bool bForceColAsCount = false)
