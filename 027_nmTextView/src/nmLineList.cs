@@ -112,7 +112,7 @@ namespace nmTextView {
 				// A negative length or one beyond the line takes the rest of the line from
 				// iSubPos, so Len 5 and iSubPos 2 give 3 characters. If iSubPos is past the line
 				// end the length goes negative and "" is returned.
-				if (iSubLen < 0 || iSubLen > p.Len) {
+				if (iSubLen < 0 || iSubPos + iSubLen > p.Len) {
 					iSubLen = p.Len - iSubPos;
 				}
 			}
@@ -295,9 +295,12 @@ namespace nmTextView {
 						nStart = i;
 						break;
 					case '\n':
-						if (nStart >= 0 && !was_n ) {
+						if (nStart >= 0 && nStart == i - 1 && sText[nStart] == '\r') {
 							was_n = true;
 						} else {
+							if (nStart >= 0) {
+								m_arr[m_iArrLen].Pos = i;
+							}
 							nStart = i;
 						}
 						break;
