@@ -293,7 +293,7 @@ namespace nmTextView
             int L = 0;
             int R = iLen;
 
-            int x = (R - L) / 2;
+            int x = Math.Max ((R - L) / 2, defaultWidth);
             int iLast = 0;
 
             int xLeftCoord = ptPosPixel.X + scrollH.Value;
@@ -1092,8 +1092,9 @@ namespace nmTextView
                         iPosNewScroll = scrollV.Minimum;
                         iPosNewCaret = iPosNewScroll;
                     }
-                    SetCaretByPos (new Point (m_CaretPosChar.X, iPosNewCaret), 
-                        new Point (MeasureString(iPosNewCaret, m_CaretPosChar.X).Width, iPosNewCaret * m_iLineHeight),
+                    int iPosNewChar = iPosNewCaret >= 0 ? Math.Min (m_CaretPosChar.X, m_posList[iPosNewCaret].Len) : m_CaretPosChar.X;
+                    SetCaretByPos (new Point (iPosNewChar, iPosNewCaret), 
+                        new Point (MeasureString(iPosNewCaret, iPosNewChar).Width, iPosNewCaret * m_iLineHeight),
                          false, false, TextSelectMode.None);
                     if (iPosNewScroll >= scrollV.Minimum && iPosNewScroll <= scrollV.Maximum)
                     {
@@ -1139,8 +1140,9 @@ namespace nmTextView
 
                     if (m_CaretPosChar.Y < iNewCaretPos)
                     {
-                        SetCaretByPos (new Point (m_CaretPosChar.X, iNewCaretPos),
-                            new Point (MeasureString(iNewCaretPos, m_CaretPosChar.X).Width, iNewCaretPos * m_iLineHeight),
+                        int iNewCharPos = Math.Min (m_CaretPosChar.X, m_posList[iNewCaretPos].Len);
+                        SetCaretByPos (new Point (iNewCharPos, iNewCaretPos),
+                            new Point (MeasureString(iNewCaretPos, iNewCharPos).Width, iNewCaretPos * m_iLineHeight),
                             false, false, TextSelectMode.None);
                     }
                     if (iNewPos >= scrollV.Minimum && iNewPos <= scrollV.Maximum)
