@@ -167,7 +167,14 @@ namespace nmTextView
             RECT rc = new RECT (0, 0, 0, 0);
             int iLen = s.Length;
             // DT_CALCRECT only grows the empty rectangle to fit the text and draws nothing.
-            DrawTextAnsi(hDc, s, iLen, ref rc, iFormat);
+            if (_showSpecialSymbols)
+            {
+                DrawTextUnicode(hDc, s, iLen, ref rc, iFormat);
+            }
+            else
+            {
+                DrawTextAnsi(hDc, s, iLen, ref rc, iFormat);
+            }
             return rc.Size;
         }
 
