@@ -298,8 +298,12 @@ namespace nmTextView
 
             RECT tmp = new RECT(0, 0, 0, 0);
             int len = s.Length;
-            // With DT_CALCRECT, DrawText only measures. tmp keeps the text extent.
-            DrawTextAnsi(hDc, s, len, ref tmp, DT_NOPREFIX | DT_SINGLELINE | DT_CALCRECT);
+            // With DT_CALCRECT, DrawText only measures. tmp keeps the text extent. The substituted
+            // glyphs are drawn through the Unicode call, other text through the ANSI one.
+            if (_showSpecialSymbols)
+                DrawTextUnicode(hDc, s, len, ref tmp, DT_NOPREFIX | DT_SINGLELINE | DT_CALCRECT);
+            else
+                DrawTextAnsi(hDc, s, len, ref tmp, DT_NOPREFIX | DT_SINGLELINE | DT_CALCRECT);
             return tmp.Size;
         }
 
@@ -1333,9 +1337,9 @@ namespace nmTextView
                 IntPtr hDc = g.GetHdc();
                 IntPtr hFontSelect = Font.ToHfont();
                 IntPtr hOldFont = SelectObject(hDc, hFontSelect);
-                // Columns are counted in widths of "W". Example: 25 to 70 px at 8 px gives X=3 and
+                // Columns are counted in widths of a space. Example: 25 to 70 px at 8 px gives X=3 and
                 // right edge 9, so Width is 6.
-                iCharWidth = MeasureString("W", hDc).Width;
+                iCharWidth = MeasureString(" ", hDc).Width;
                 SelectObject(hDc, hOldFont);
                 DeleteObject(hFontSelect);
                 g.ReleaseHdc(hDc);
@@ -2722,7 +2726,7 @@ namespace nmTextView
 
             bool bWasSpace = false;
             bool bIsSpace = false;
-            Int32 i = iPos >= s.Length ? s.Length - 1 : iPos;
+            Int32 i = iPos > s.Length ? s.Length - 1 : iPos - 1;
             while (i >= 0)
             {
                 char ch = s[i];
@@ -2739,7 +2743,7 @@ namespace nmTextView
 
                 if (bWasSpace && bIsSpace)
                 {
-                    return i - 1;
+                    return i + 1;
                 }
 
                 if (0 == i)
