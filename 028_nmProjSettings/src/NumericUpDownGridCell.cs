@@ -45,6 +45,8 @@ namespace nmProjSettings
                 // Format conversions here is relevant for updating edit control, after having entered form page, 
                 // NOT when grid isn't updated 
                 // ctl.Value is set using NumericUpDownEditingControl.EditingControlFormattedValue (through NumericUpDownGridCell.InitializeEditingControl)
+                ctl.Maximum = Maximum;
+                ctl.Minimum = Minimum;
                 if (NumericUpDownEditingControl.ToDecimal(Value, Column.AliasMaximum, Maximum, out decimal val))
                     // convert min/max after converting Column.AliasMaximum = 'newMaxLayersAlias' to 'decimal'
                     ctl.Value = val < Minimum ? Minimum : val > Maximum ? Maximum : val;
