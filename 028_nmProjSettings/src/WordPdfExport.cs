@@ -57,6 +57,7 @@ public class WordPdfExport
                 return ExportResult.FileTooLarge;
             }
         }
+        Task<object> wordTask = null;
         try
         {
             // Without Word, only the RTF can be produced. The fallback runs only if a PDF was
@@ -70,7 +71,7 @@ public class WordPdfExport
                 return ExportResult.WordNotAvailable;
             }
             // Параллельная инициализация: загрузка Word и создание RTF
-            Task<object> wordTask = doUnloadPdf ? LoadWordAsync(_cts.Token, progress) : Task.FromResult<object>(null);
+            wordTask = doUnloadPdf ? LoadWordAsync(_cts.Token, progress) : Task.FromResult<object>(null);
             // Word is installed at this point, so an RTF is always written as the PDF source. With
             // no rtfFilePath it goes to a temporary path.
             Task<string> rtfTask = (doUnloadRtf || IsWordinstalled) ? 
@@ -96,9 +97,11 @@ public class WordPdfExport
             }
             if (doUnloadPdf)
             {
-                // ExportViaWordAsync deletes the file at rtfPath once it finishes, whether or not
-                // that path came from the caller.
-                ExportResult exportResult =  await ExportViaWordAsync(wordApp, rtfPath, pdfFilePath, _cts.Token, progress);
+                // ExportViaWordAsync deletes the file it is given once it finishes, so a caller's
+                // RTF is handed over as a temporary copy.
+                string wordRtfPath = doUnloadRtf ? Path.GetTempFileName() + ".rtf" : rtfPath;
+                if (doUnloadRtf) File.Copy(rtfPath, wordRtfPath, true);
+                ExportResult exportResult =  await ExportViaWordAsync(wordApp, wordRtfPath, pdfFilePath, _cts.Token, progress);
                 return exportResult;
             }
             else
@@ -110,11 +113,13 @@ public class WordPdfExport
         catch (OperationCanceledException)
         {
             SharedLog.AddToLogAssert("ExportFlowDocumentToPdfAsync. Отменено пользователем.");
+            if (wordTask != null && wordTask.Status == TaskStatus.RanToCompletion) CleanupWord(wordTask.Result);
             return ExportResult.Cancelled;
         }
         catch (Exception ex)
         {
             SharedLog.AddToLog("ExportFlowDocumentToPdfAsync", ex, true);
+            if (wordTask != null && wordTask.Status == TaskStatus.RanToCompletion) CleanupWord(wordTask.Result);
             // The fallback runs here only if Word was found and a PDF was requested. The no-Word
             // case already invoked it above.
             if(IsWordinstalled && doUnloadPdf) fallbackMethod?.Invoke();
@@ -123,6 +128,7 @@ public class WordPdfExport
         finally
         {
             _cts?.Dispose();
+            _cts = null;
         }
     }
 
@@ -212,8 +218,11 @@ public class WordPdfExport
                 using (var fileStream = new FileStream(rtfFilePath, FileMode.Create, FileAccess.Write,
                     FileShare.None, 4096, useAsync: true))
                 {
-                    var textRange = new TextRange(document.ContentStart, document.ContentEnd);
-                    textRange.Save(fileStream, DataFormats.Rtf);
+                    document.Dispatcher.Invoke(() =>
+                    {
+                        var textRange = new TextRange(document.ContentStart, document.ContentEnd);
+                        textRange.Save(fileStream, DataFormats.Rtf);
+                    });
                     progress?.Report(40);
                 }
                 return rtfFilePath;
