@@ -195,13 +195,22 @@ namespace nmProjSettings
 		public event nmProjSettings.dlgAutoPortsSettingsEventHandler_CheckPorts CheckPorts;
 
 		/// <summary>
-		/// With no subscriber every pair of ports is accepted. Reading the two properties can throw
-		/// before any handler runs.
+		/// With no subscriber every pair of ports that parses is accepted. Text that does not parse
+		/// is rejected before any handler runs.
 		/// </summary>
 		protected virtual bool RaiseCheckPorts()
 		{
+			int master, slave;
+			try
+			{
+				master = MasterPortValue;
+				slave = SlavePortValue;
+			}
+			catch(FormatException) { return false; }
+			catch(OverflowException) { return false; }
+			catch(ArgumentException) { return false; }
 			if(CheckPorts != null)
-				return (bool)nmShared.MTDelegate.Invoke(CheckPorts, this, MasterPortValue, SlavePortValue);
+				return (bool)nmShared.MTDelegate.Invoke(CheckPorts, this, master, slave);
 			return true;
 		}
 
