@@ -81,6 +81,8 @@ namespace nmProjSettings
                     var str = File.ReadAllText(sw_path);
                     int.TryParse(str, out nn);
                 }
+                if (nn < 0 || nn >= this.cbCADType.Items.Count)
+                    nn = 0;
 
                 // int.TryParse leaves nn at 0 when the file is missing or unreadable, so the first
                 // CAD entry is the default. Setting SelectedIndex raises
@@ -104,7 +106,8 @@ namespace nmProjSettings
             bool en = !string.IsNullOrEmpty(_CADProjectPAth) && File.Exists(_CADProjectPAth);
             // Opening the CAD file, creating a CAE project and choosing a format all need an
             // existing CAD file.
-            this.pbCADProjectOpen.Enabled = this.pbCAEProjectCreate.Enabled = this.gbGeometryFormats.Visible = en;
+            this.pbCADProjectOpen.Enabled = this.gbGeometryFormats.Visible = en;
+            this.pbCAEProjectCreate.Enabled = en && this.cbCAEType.SelectedItem != null && ((sw_record)this.cbCAEType.SelectedItem).IsSupportCreate;
 
 
             // In fixed mode the CAD type, file picker and Open button stay disabled, so the file
