@@ -496,6 +496,7 @@ namespace nmProjSettings
             // int.Parse throws if the manual dialog returns a port that is not numeric.
             connectionInfo.Port = int.Parse(dlgManualSetIPorHost.PortValue);
             connectionInfo.IP = dlgManualSetIPorHost.IPorHostName;
+            SetValues2Connection();
             // Reassigning the same object still runs the setter, which refreshes the address box
             // and the button states.
             ConnectionInfo = connectionInfo;
