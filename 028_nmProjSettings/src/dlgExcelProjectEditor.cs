@@ -122,6 +122,10 @@ namespace nmProjSettings
 				// StartCalcThreadFunc reads the path from this field, so it must be set before
 				// Start. The results come back in _bThreadingFuncRetVal and _sTmpExcelFileName.
 				_sExcelFileName = sRealFilePath;
+				lock (_LoadThreadLock)
+				{
+					_LoadExcelFileThread = myLoadExcelFileThread;
+				}
 				myLoadExcelFileThread.Start();
 
 				_Dlg.StartPosition = FormStartPosition.CenterScreen;
@@ -129,6 +133,18 @@ namespace nmProjSettings
 				// nothing is added to the cache and null is returned.
 				if (DialogResult.Cancel == _Dlg.ShowDialog(this))
 				{
+					lock (_LoadThreadLock)
+					{
+						if (_LoadExcelFileThread == myLoadExcelFileThread)
+						{
+							// The worker is abandoned and discards its own result.
+							_LoadExcelFileThread = null;
+						}
+						else if (_bThreadingFuncRetVal && !string.IsNullOrEmpty(_sTmpExcelFileName))
+						{
+							File.Delete(_sTmpExcelFileName);
+						}
+					}
 					nmWinControls.nmMessageBox.Show(this.ActuallyParent, String.Format(nmMUI.nmMUISupport.csLoadExcelDocAbortByUser, sRealFilePath),
 								nmMUI.nmMUISupport.csLoadExcelDocCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return null;
@@ -162,24 +178,41 @@ namespace nmProjSettings
 		#region Методы для работы с Excel-книжкой
 
 		/// <summary>
-		/// Runs on the worker thread started in GetFileFromCasheByID. It always sets the wait
-		/// dialog's result to OK, even on failure, so success must be read from
-		/// _bThreadingFuncRetVal and not from the dialog.
+		/// Runs on the worker thread started in GetFileFromCasheByID. Unless the wait was
+		/// cancelled, it sets the wait dialog's result to OK, even on failure, so success must be
+		/// read from _bThreadingFuncRetVal and not from the dialog.
 		/// </summary>
 		protected void StartCalcThreadFunc()
 		{
+			string sExcelFileName = _sExcelFileName;
 			byte[] arrExcelFileContent = null;
-			_bThreadingFuncRetVal = LoadExcelFile(_sExcelFileName, ref arrExcelFileContent);
-			if (_bThreadingFuncRetVal)
+			bool bRetVal = LoadExcelFile(sExcelFileName, ref arrExcelFileContent);
+			string sTmpExcelFileName = "";
+			if (bRetVal)
 			{
-				_sTmpExcelFileName = SaveExcelFileToTMPPath(arrExcelFileContent, Path.GetExtension(_sExcelFileName));
+				sTmpExcelFileName = SaveExcelFileToTMPPath(arrExcelFileContent, Path.GetExtension(sExcelFileName));
 				// SaveExcelFileToTMPPath returns "" on every failure path.
-				if (string.IsNullOrEmpty(_sTmpExcelFileName))
+				if (string.IsNullOrEmpty(sTmpExcelFileName))
 				{
-					_bThreadingFuncRetVal = false;
+					bRetVal = false;
 				}
 			}
-			_Dlg.DialogResult = DialogResult.OK;
+			lock (_LoadThreadLock)
+			{
+				if (Thread.CurrentThread != _LoadExcelFileThread)
+				{
+					// The wait was cancelled, so the copy is not cached.
+					if (bRetVal)
+					{
+						File.Delete(sTmpExcelFileName);
+					}
+					return;
+				}
+				_LoadExcelFileThread = null;
+				_bThreadingFuncRetVal = bRetVal;
+				_sTmpExcelFileName = sTmpExcelFileName;
+				_Dlg.DialogResult = DialogResult.OK;
+			}
 		}
 
 		public int GuiRecivePort
@@ -221,6 +254,9 @@ namespace nmProjSettings
 
 		private string _sExcelFileName = "";
 		private string _sTmpExcelFileName = "";
+
+		private Thread _LoadExcelFileThread = null;
+		private readonly object _LoadThreadLock = new object();
 
 		/// <summary>
 		/// Fetches the workbook bytes through a network client. nmCalcService is started before the
@@ -1635,7 +1671,14 @@ namespace nmProjSettings
 			List<Excel.Name> lstOutNames = new List<Excel.Name>();
 			foreach (Excel.Name name in _ExcelBook.Names)
 			{
-				Excel.Range range = name.RefersToRange;
+				Excel.Range range = null;
+				try
+				{
+					range = name.RefersToRange;
+				}
+				catch (COMException)
+				{
+				}
 				// Names that cover more than one cell are skipped. A cell holding a constant
 				// becomes an input, and a cell holding a formula becomes an output.
 				if (null != range && range.Cells.Count == 1)
@@ -1951,7 +1994,7 @@ namespace nmProjSettings
 		/// </summary>
 		private string GetSheetNameFromEditorAdress(string sEditorAdress)
 		{
-			int iSepPos = sEditorAdress.IndexOf('(');
+			int iSepPos = sEditorAdress.LastIndexOf('(');
 			if (-1 == iSepPos)
 			{
 				return "";
@@ -1960,13 +2003,13 @@ namespace nmProjSettings
 		}
 		private string GetCoorFromEditorAdress(string sEditorAdress)
 		{
-			int iSepPos = sEditorAdress.IndexOf('(');
+			int iSepPos = sEditorAdress.LastIndexOf('(');
 			if (-1 == iSepPos)
 			{
 				return "";
 			}
-			int iCloseSepPos = sEditorAdress.IndexOf(')');
-			if (-1 == iCloseSepPos)
+			int iCloseSepPos = sEditorAdress.LastIndexOf(')');
+			if (iCloseSepPos < iSepPos)
 			{
 				return "";
 			}
@@ -2170,6 +2213,10 @@ namespace nmProjSettings
 				return;
 			}
 			if (lv.SelectedItems.Count <= 0)
+			{
+				return;
+			}
+			if (null == _ExcelBook)
 			{
 				return;
 			}
