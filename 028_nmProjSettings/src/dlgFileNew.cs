@@ -599,7 +599,7 @@ namespace nmProjSettings
 				case nmNetworkLibErrCodes.nmOk:
 					try
 					{
-                        File.WriteAllText(_sLocalDataFilePath, sFileText);
+                        File.WriteAllText(_sLocalDataFilePath, sFileText, nmDataConvert.GetEncoding(this.FileEncoding));
 					}
 					catch (Exception ex)
 					{
@@ -662,6 +662,9 @@ namespace nmProjSettings
 		protected string GetDataFilePath(bool bForceLocal, bool isTransfer)
 		{
 			string retVal = GetDataFilePathInternal(bForceLocal, isTransfer);
+			bool bOldNeedLocalDeploy = _bNeedLocalDeploy;
+			string sOldRemoteDataFilePath = _sRemoteDataFilePath;
+			string sOldLocalDataFilePath = _sLocalDataFilePath;
 			IConnectionInfo ci = lornetroConnectionInfoHelper.LoadConnection(m_nmmiCur.connectionSettingsUID);
 			if (ci.ConnectionMode == IosoConnectionModes.iosoSSHConnectionMode)
 			{
@@ -676,7 +679,7 @@ namespace nmProjSettings
 					retVal = retVal.Replace(sRemoteMachinePath, sLocalMachinePath);
 					_sLocalDataFilePath = retVal;
 				}
-				else
+				else if (retVal.Length > 0)
 				{
 					_bNeedLocalDeploy = false;
 				}
@@ -705,6 +708,9 @@ namespace nmProjSettings
 			}
 			if (bFound)
 			{
+				_bNeedLocalDeploy = bOldNeedLocalDeploy;
+				_sRemoteDataFilePath = sOldRemoteDataFilePath;
+				_sLocalDataFilePath = sOldLocalDataFilePath;
 				nmWinControls.nmMessageBox.ShowError(this, nmMUI.nmMUISupport.cs_LocalPathExistsError_Msg, nmMUI.nmMUISupport.cs_LocalPathError_Caption);
 				return string.Empty;
 			}
@@ -721,7 +727,7 @@ namespace nmProjSettings
             var sRemoteMachinePath = m_nmmiCur.CustomProperties[nmCustomPropertiesNames.csRemoteWorkPath].value;
             var sLocalMachinePath = m_nmmiCur.CustomProperties[nmCustomPropertiesNames.csLocalWorkPath].value;
 
-            if (!string.IsNullOrEmpty(sRemoteMachinePath) && (sLocalPath.IndexOf(sLocalMachinePath) == 0))
+            if (!string.IsNullOrEmpty(sRemoteMachinePath) && !string.IsNullOrEmpty(sLocalMachinePath) && (sLocalPath.IndexOf(sLocalMachinePath) == 0))
             {
                 sLocalPath = sLocalPath.Replace(sLocalMachinePath, sRemoteMachinePath);
             }
