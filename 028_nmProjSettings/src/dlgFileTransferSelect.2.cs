@@ -162,6 +162,7 @@ namespace nmProjSettings
                     if (bTargetFileIsSelectable)
                     {
                         removerFileList.Add(tndTargetFile);
+                        continue;
                     }
                     // Safe-files root nodes are removed unless they match refId.
                     if (nmTvMainHelper.IsSafeFilesRoot(tndTargetFile))
