@@ -144,7 +144,7 @@ namespace nmProjSettings
 
                         // Safe-files root nodes are always dropped, even when the transfer check
                         // passed.
-                        if (nmTvMainHelper.IsSafeFilesRoot(ndElem))
+                        if (!bRemoved && nmTvMainHelper.IsSafeFilesRoot(ndElem))
                         {
                             subNodesForRemove.Add(ndElem);
                         }
