@@ -107,8 +107,6 @@ namespace nmProjSettings
 			_dfModelLocalPath_TextChanged_called = true;
 			try
 			{
-				CheckAndresolvePathConflict(ModelIP);
-
 				if (CheckAndresolvePathConflict(ModelIP) == DialogResult.Cancel)
 				{
 					nmProjInfoCls.AddToLogAssertIf($"dfModelLocalPath_TextChanged. Ничего не изменяли, и уже влетели в сравнение с параллельными процессами? Это как?", true);
