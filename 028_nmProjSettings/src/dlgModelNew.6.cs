@@ -55,7 +55,7 @@ namespace nmProjSettings
             _bIsLoaded = true;
 			chbxApproximationModelMode.Visible = false;
 			dfApproximationModel.Visible = pbSelectApproximationModel.Visible = rbUseApproximationModel.Visible = lornetroSettings.ApproximationIsAvailable;
-			cmbConnectionUpdate(this.ModelConnectionInfo.GetUniqID());
+			cmbConnectionUpdate(this.ModelConnectionInfo == null ? null : this.ModelConnectionInfo.GetUniqID());
 			if (!_ShowModelTypeSelectUI)
 			{
 				if (this.ModelType == nmModelTypeGuides.ANSYSModelL64)
@@ -277,6 +277,8 @@ namespace nmProjSettings
 			// From here on ModelManager is assumed non-null; the comparisons below dereference it
 			// directly.
 			defaultModelManager = this.ModelManager == null ? defaultModelManager : this.ModelManager;
+			if (this.ModelManager == null)
+				this.ModelManager = defaultModelManager;
 
 			foreach (iosoAgentModelManagerInfo model in modelList)
 			{
