@@ -418,7 +418,7 @@ namespace nmProjSettings
                     dlg.RestoreDirectory = true;
                     // The picker starts in the folder of the current source, or in the folder of
                     // the model's local path when the source is empty.
-                    dlg.InitialDirectory = Path.GetDirectoryName(dfSource.TextLength > 0 ? dfSource.Text : _modelInfo.LocalPath);
+                    dlg.InitialDirectory = Path.GetDirectoryName(dfSource.TextLength > 0 ? dfSource.Text.TrimStart('"').Split('"')[0] : _modelInfo.LocalPath);
                     dlg.Filter = nmMUI.nmMUISupport.cs_nmProjSettings_ModelSafeFileFilter;
                     // A negative FilterIndex means no caller preference, so filter 4 is used.
                     dlg.FilterIndex = FilterIndex >= 0 ? FilterIndex : 4;
@@ -537,7 +537,7 @@ namespace nmProjSettings
 
             // A new entry gets its ID only on OK, so cancelling consumes no project ID.
             if (_safeFileInfo.ID == 0)
-                _safeFileInfo.ID = nmProjInfoCls.ActiveProject.IdNew();
+                _safeFileInfo.ID = (nmProjInfoCls.ActiveProject ?? _projInfo).IdNew();
             _safeFileInfo.Destination = resultDestination;
             // The source text is stored as typed, which is a quoted list when several files were
             // picked.
