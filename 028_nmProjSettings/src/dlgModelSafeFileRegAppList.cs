@@ -239,7 +239,7 @@ namespace nmProjSettings
         {
             // The root node can never be removed. Removal changes only the tree; the registry is
             // written only on OK.
-            if (tvMain.SelectedNode == null || tvMain.SelectedNode.Parent == null)
+            if (tvMain.SelectedNode == null || tvMain.SelectedNode.Parent == null || tvMain.SelectedNode.Level > 2)
                 return;
             if (DialogResult.Yes == nmWinControls.nmMessageBox.Show(this, "Вы уверены, что хотите удалить этот элемент из списка?", "Запрос на удаление", MessageBoxButtons.YesNo, MessageBoxIcon.Question))
             {
@@ -254,6 +254,8 @@ namespace nmProjSettings
         private void pbOk_Click(object sender, System.EventArgs e)
         {
             Microsoft.Win32.RegistryKey regAppSet = _regKey.CreateSubKey("ModelSafeFileRegAppList");
+            foreach (string oldExtName in regAppSet.GetSubKeyNames())
+                regAppSet.DeleteSubKeyTree(oldExtName);
             // Nodes[0] is the single root added in Init. Each application node must still have
             // both value children, or the indexed reads below fail.
             foreach (TreeNode ndExt in tvMain.Nodes[0].Nodes)
@@ -266,6 +268,7 @@ namespace nmProjSettings
                     regAppName.SetValue("ExePath", ndApp.Nodes[1].Text);
                 }
             }
+            this.DialogResult = DialogResult.OK;
         }
 
         private void dlgModelSafeFileRegAppList_Load(object sender, System.EventArgs e)
