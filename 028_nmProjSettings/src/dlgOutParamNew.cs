@@ -2141,9 +2141,11 @@ namespace nmProjSettings
             {
                 if (!string.IsNullOrEmpty(_initValue))
                 {
-                    if (this.ParamTypeFormat != nmFileParamFormatType.nmFileParamFormatTypeStr)
+                    double dValue;
+                    if (this.ParamTypeFormat != nmFileParamFormatType.nmFileParamFormatTypeStr
+                        && double.TryParse(_initValue, out dValue))
                     {
-                        return Convert.ToDouble(_initValue);
+                        return dValue;
                     }
                     return _initValue;
                 }
