@@ -2652,8 +2652,8 @@ namespace nmProjSettings
             if (this.SuspendUpdateLenAndPrecs) return;
 
 			// Before leaving file linking, the current settings are validated against the file. If
-			// they are valid, the box is set unchecked again and the handler returns without
-			// rebuilding the controls. If they are invalid, the controls are rebuilt.
+			// they are invalid, the box is checked again, which rebuilds the controls through this
+			// handler. If they are valid, the controls are rebuilt.
 			if (!chbLinkedToFile.Checked)
 			{
 				var anyway = nmFileParamInfo.CopyToNew(m_nmfpiCur);
@@ -2672,9 +2672,9 @@ namespace nmProjSettings
 				nmFileParamInfo.CopyTo(anyway, m_nmfpiCur);
 
 
-				if (!bNotValid)
+				if (bNotValid)
 				{
-					chbLinkedToFile.Checked = false;
+					chbLinkedToFile.Checked = true;
 					return;
 				}
             }
