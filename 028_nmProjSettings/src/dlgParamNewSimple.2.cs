@@ -529,7 +529,8 @@ namespace nmProjSettings
             dfParamDesc.ReadOnly = ReadOnly;
             dfInitValue.ReadOnly = ReadOnly;
             cmbVPosRefPoint.Enabled = nudFormatOptionsPrecision.Enabled =  !ReadOnly;
-            chbTransfer.Enabled = (m_ParamType != nmFileParamType.Out) && !ReadOnly;
+            chbTransfer.Enabled = (m_ParamType != nmFileParamType.Out) && !ReadOnly
+                                  && ((m_ProjInfo == null) || !m_ProjInfo.IdExistsRef(ParamInfoFillNew().ID));
             // The source name is shown only while the source can be picked, which means a transfer
             // parameter in an editable dialog.
             dfParamRefName.Visible = pbParamRefID.Enabled;
@@ -974,9 +975,10 @@ namespace nmProjSettings
         {
             get
             {
-                return (string.IsNullOrEmpty(_initValue))
-                           ? ((object) null)
-                           : (Convert.ToDouble(_initValue));
+                double val1;
+                return (double.TryParse(_initValue, out val1))
+                           ? ((object) val1)
+                           : null;
             }
             set
             {
