@@ -635,7 +635,8 @@ namespace nmProjSettings
             cmbVPosRefPoint.Enabled = nudFormatOptionsPrecision.Enabled = !ReadOnly;
             if (nmFileParamType.nmOutput == m_ParamType)
                 nudFormatOptionsPrecision.Enabled = false;
-            chbTransfer.Enabled = nmFileParamType.nmOutput != m_ParamType && !ReadOnly;
+            chbTransfer.Enabled = nmFileParamType.nmOutput != m_ParamType && !ReadOnly
+                && (m_ProjInfo == null || !m_ProjInfo.TransferDestinationExistsForSource(ParamID));
 
             // Reads the picker button state, so it must stay after that button is switched above.
             dfParamRefName.Visible = pbParamRefID.Enabled;
@@ -1223,8 +1224,15 @@ namespace nmProjSettings
         string _initValue;
         public object InitValue{
              get{
-                 // Empty or null reads as null; anything else is parsed as a double.
-                 return String.IsNullOrEmpty(_initValue) ?  null : (object)(Convert.ToDouble(_initValue));
+                 // Empty or null reads as null; anything else is parsed as a double, and text that
+                 // does not parse is returned as it stands (a string start value, as the setter takes).
+                 double d;
+                 if (String.IsNullOrEmpty(_initValue))
+                     return null;
+                 if (double.TryParse(_initValue, out d)
+                     || double.TryParse(_initValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d))
+                     return d;
+                 return _initValue;
              }
              set{
                  // Only a double or a string is kept. Any other value, or null, is stored as null,
