@@ -70,6 +70,8 @@ namespace nmProjSettings
                     grid_width = operation.Position.X;
                 }
 
+                // Outside algorithm mode each column is drawn one element lower than the one to its
+                // left (nmDrawModel.Position), so the height counts Y + X.
                 int glob_grig_hight = operation.Position.Y + operation.Position.X;
                 if (glob_grig_hight > grid_height)
                 {
@@ -130,7 +132,7 @@ namespace nmProjSettings
 
             Size grid_dimensions = GetGridDimensions(values);
 
-            int[,] map = new int[grid_dimensions.Width, grid_dimensions.Height];
+            int[,] map = new int[grid_dimensions.Width + 2 * this.nodes_to_outer_boundary + 2 * bound_offset, grid_dimensions.Height + 2 * this.nodes_to_outer_boundary + 2 * bound_offset];
 
             foreach (IDrawElement operation in values)
             {
