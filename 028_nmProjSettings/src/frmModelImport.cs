@@ -35,6 +35,7 @@ namespace nmProjSettings
 		/// Required designer variable.
 		/// </summary>
 		private System.ComponentModel.IContainer components;
+		private List<nmFileParamInfo> _RemappedTransfers = new List<nmFileParamInfo>();
 		public frmModelImport()
 			//
 			// Required for Windows Form Designer support
@@ -211,9 +212,10 @@ namespace nmProjSettings
 			for (int pos = 0; pos < TransferParams.Count; pos++)
 			{
 				nmFileParamInfo nmfpiTrans = TransferParams[pos];
-				if (nmfpiTrans.RefID == nmfpi.ID)
+				if (nmfpiTrans.RefID == nmfpi.ID && !_RemappedTransfers.Contains(nmfpiTrans))
 				{
 					nmfpiTrans.RefID = uiNewID;
+					_RemappedTransfers.Add(nmfpiTrans);
 				}
 			}
 			nmfpi.ID = uiNewID;
