@@ -1446,7 +1446,7 @@ namespace nmProjSettings
 			// so the hover repaint matches how it was drawn.
 			if (pnlDraw == pnlDrawLeft)
 			{
-				if ((res = GetFreeTriangle(pnlDraw, pt, GetFreeTrianglePosForFilesCaptionRow(pnlDraw),
+				if (this.Mode == iosoModelDataTableCtl.Modes.Files && (res = GetFreeTriangle(pnlDraw, pt, GetFreeTrianglePosForFilesCaptionRow(pnlDraw),
 					new RowLinkData(null, null, -1, pnlDraw == pnlDrawLeft))) != null)
 				{
 					res.LineWidth = FilesCaptionRowTriangleLineWidth;
@@ -1567,7 +1567,7 @@ namespace nmProjSettings
 				{
 					pair.Value.Source.LinkedRowIndex = modelDataTable.RowIndex(pair.Value.Parameter.ID);
 				}
-				else if (pair.Value.Destinations != null && pair.Value.Destinations.Count > 0)
+				if (pair.Value.Destinations != null && pair.Value.Destinations.Count > 0)
 				{
 					foreach(RowLinkData destRow in pair.Value.Destinations)
                     {
@@ -1650,7 +1650,7 @@ namespace nmProjSettings
 							iosoModelDataTableCtl.ItemData item = pair.Value.Parameter;
 							// Matches the left-grid row against the item's source: the RefID for a
 							// parameter, the transfer file for a file.
-							if (id == (item.isProjParam ? item.asProjParam.RefID : item.asFile.nmdfiTransferFile.ID))
+							if (id == (item.isProjParam ? item.asProjParam.RefID : (item.isFile && item.asFile.nmdfiTransferFile != null ? item.asFile.nmdfiTransferFile.ID : 0)))
 							{
 								uint idSortGridRow = item.ID;
 								if (!ids.Contains(idSortGridRow))
@@ -2009,7 +2009,11 @@ namespace nmProjSettings
 			RowLinkData linkData = ((RowTriangle)contextMenuTriangle.Tag).Data;
 			// The referenced source ID and the destination ID are what identify the link to
 			// remove.
-			RaiseLinkRemoved((int)linkData.DstRefID, (int)linkData.DstID);
+			nmModelInfo m = this.Model;
+			if (RaiseLinkRemoved((int)linkData.DstRefID, (int)linkData.DstID))
+			{
+				SetData(m);
+			}
 		}
 
 		private void mniLinkProperties_Click(object sender, EventArgs e)
