@@ -458,6 +458,7 @@ namespace nmProjSettings
                     }
                     catch (Exception ex)
                     {
+                        success = false;
                         SharedLog.AddToLog("Calculate.RaiseProjParamCalcNeed", ex, true);
                     }
                     finally
