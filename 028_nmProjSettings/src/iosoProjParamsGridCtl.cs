@@ -121,9 +121,9 @@ namespace nmProjSettings {
 
     public void SetProjInfo(nmProjInfoCls projInfo, uint showOnlyElemID = 0) {
       _projInfo = projInfo;
-      // A null project only resets the element filter and returns before the cache and rows are
-      // rebuilt.
-      if (_projInfo == null) { _showOnlyElemID = 0; return; }
+      // A null project resets the element filter and clears the rows without rebuilding the
+      // cache.
+      if (_projInfo == null) { _showOnlyElemID = 0; FillGrid(); return; }
       _showOnlyElemID = showOnlyElemID;
       // The cache must be rebuilt before FillGrid, because UpdateRowCells reads it for every row.
       UpdateTransferSourceCashe();
