@@ -1214,7 +1214,7 @@ namespace nmProjSettings
                                 if (DialogResult.Yes != nmMessageBox.ShowQuestionYesNo(nmMUI.nmMUISupport.lornetroModelsProcesses_AddConnectionToListAndCheck_Question))
                                     return;
                                 Dictionary<string, IConnectionInfo> connections2 = lornetroConnectionInfoHelper.LoadList();
-                                connections2.Add(uniqId, ci.Connection);
+                                connections2[uniqId] = ci.Connection;
                                 lornetroConnectionInfoHelper.SaveList(connections2.Values.ToList());
                                 // Once it is saved to the user's list, the connection no longer
                                 // counts as differing. Its red marking and checkbox lock are
