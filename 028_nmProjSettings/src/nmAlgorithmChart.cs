@@ -309,9 +309,9 @@ namespace nmProjSettings {
 				IDrawElementAlg tgt = _Models4Draw[id_pair.Value];
 
 				nmTransitionFromInToInLines wtl = _in_transitions[id_pair];
-				// These lines run from the source's In connector to the target's Out connector.
+				// These lines run from the source's In connector to the target's In connector.
 				wtl.SourcePoint = src.In_Connector;
-				wtl.TargetPoint = tgt.Out_Connector;
+				wtl.TargetPoint = tgt.In_Connector;
 			}
 
 			foreach (uint id in _bound_transitions_left.Keys) {
@@ -741,7 +741,9 @@ namespace nmProjSettings {
 
 		#region Zoom
 		private void pbZoomMinus_Click(object sender, System.EventArgs e) {
-			_scale -= _scale_facor;
+			if (_scale - _scale_facor >= _scale_facor) {
+				_scale -= _scale_facor;
+			}
 
 			Refresh();// Will call Redraw()
 		}
