@@ -52,10 +52,10 @@ namespace nmProjSettings
             if (null == t)
                 return false;
 
-            if (t.FullName.IndexOf("Excel") == -1)
+            if (!t.IsCOMObject)
                 return false;
 
-            if (t.FullName.IndexOf("Interop") == -1)
+            if (t.GUID == Guid.Empty)
                 return false;
 
 
