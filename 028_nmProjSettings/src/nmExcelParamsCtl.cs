@@ -1702,7 +1702,8 @@ namespace nmProjSettings
                 lv.Tag = true;
                 lv.Items[flag].Checked = false;
             }
-            lv.Items[nmActiveParams.Last()].Checked = false;
+            if (nmActiveParams.Count > 0)
+                lv.Items[nmActiveParams.Last()].Checked = false;
         }
 
         private void pbOutAddAll_Click(object sender, EventArgs e)
