@@ -159,10 +159,11 @@ namespace nmProjSettings
 
         public static bool OpenConnectionAPIProject(IWin32Window owner, string path_project, Guid model_type, DescData model_data)
         {
-            // This message does not return, so checking continues with an empty path.
+            // Stops when no project path is given.
             if(string.IsNullOrEmpty(path_project))
             {
                 MessageBox.Show(owner, "Не задан проект для загрузки.", "Ошибка открытия файла", MessageBoxButtons.OK);
+                return false;
             }
 
             if (model_data == null)
