@@ -645,6 +645,7 @@ namespace nmProjSettings
                         // Setting NewValue back to CurrentValue keeps the checkbox in its old
                         // state when the outside code refuses.
                         e.NewValue = e.CurrentValue;
+                        _nmdfi.RefPoints.RemoveAt(_nmdfi.RefPoints.IndexOf(_nmdfi.RefPoints.Item(fpiNew.RefPointID)));
                         return;
                     }
 
