@@ -394,7 +394,10 @@ namespace nmProjSettings
                 //===================Удаляем параметр============================
                 if (0 == e.NewValue)
                 {
-                    nmFileParamInfo nmfpi = _nmdfi.Params.GetItem(_ProjInfo, pp.sName, true);
+                    nmFileParamInfo nmfpi = null;
+                    for (int iParam = 0; iParam < _nmdfi.Params.Count && null == nmfpi; iParam++)
+                        if (_nmdfi.RefPoints.Item(_nmdfi.Params[iParam].RefPointID).Name == pp.sRefPointName)
+                            nmfpi = _nmdfi.Params[iParam];
 
                     // lv.Tag is only set by RemoveAllElems. The finally block clears it, so a
                     // single manual uncheck never skips the update.
@@ -544,6 +547,9 @@ namespace nmProjSettings
             // unchecked with lv.Tag set to true, which reaches the After-remove handler as
             // bSkipUpdate. Only the last removal asks for a full update. Example: checked rows 1,
             // 4 and 7 go as 7 and 4 with the skip flag, then 1 without it.
+            if (liChecked.Count == 0)
+                return;
+
             while (liChecked.Count > 1)
             {
                 int index = liChecked.Last();
@@ -626,9 +632,9 @@ namespace nmProjSettings
             for (int i = 0; i < xmlParams.Count; i++)
             {
                 XmlNode _node = xmlParams[i];
-                // Only the first PARAMETER whose Name equals the row text is changed. The content
-                // is rewritten only on a match, so no match leaves it as it was.
-                if (_node.Attributes["Name"].Value == ppFileName)
+                // Only the first PARAMETER whose ID equals the row's ref point name is changed. The
+                // content is rewritten only on a match, so no match leaves it as it was.
+                if (null != _node.Attributes["ID"] && _node.Attributes["ID"].Value == ppFileName)
                 {
                     _node.Attributes["Oper"].Value = sOperType;
                     sOutputXMLContent = doc.InnerXml;
@@ -653,7 +659,7 @@ namespace nmProjSettings
             var li = lvFoundInParams.SelectedItems[0];
 
             //Обновляем данные Парсинга
-            OutPutXMLSetUsePostProcessFile(ref _nmdfi.FileTempate, li.Text, sOper);
+            OutPutXMLSetUsePostProcessFile(ref _nmdfi.FileTempate, ((ParsedParam)li.Tag).sRefPointName, sOper);
 
             //Обновляем данные GUI
             li.SubItems[2].Text = sOper;
