@@ -13,14 +13,14 @@ namespace nmProjSettings
     public class nmFileTypeDetector
     {
         /// <summary>
-        /// Parsing uses the current culture; the provider only affects the formatted text, which is
+        /// Parsing uses the supplied provider; the formatted text is
         /// thrown away. Any value that parses as a double counts.
         /// </summary>
         protected static bool FileParamTypeIsFloat(String sVal, IFormatProvider provider)
         {
             try
             {
-                Double.Parse(sVal).ToString("F", provider);
+                Double.Parse(sVal, provider).ToString("F", provider);
             }
             catch (Exception ex)
             {
@@ -38,7 +38,7 @@ namespace nmProjSettings
         {
             try
             {
-                Double.Parse(sVal).ToString("E", provider);
+                Double.Parse(sVal, provider).ToString("E", provider);
             }
             catch (Exception ex)
             {
