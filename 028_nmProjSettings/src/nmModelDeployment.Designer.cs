@@ -925,6 +925,8 @@ public class nmModelDeployment : UserControl
 
     private nmDeploymentDestinationInfo[] GetDepDestByGroupName(string group_name)
     {
+        if (listView.InvokeRequired)
+            return (nmDeploymentDestinationInfo[])listView.Invoke(new Func<string, nmDeploymentDestinationInfo[]>(GetDepDestByGroupName), group_name);
         List<nmDeploymentDestinationInfo> li = new List<nmDeploymentDestinationInfo>();
         foreach (ListViewItem lv in listView.CheckedItems)
         {
