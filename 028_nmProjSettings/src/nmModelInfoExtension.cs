@@ -25,7 +25,7 @@ namespace nmProjSettings
     {
         /// <summary>
         /// Dispatches on ModelTypeGuid; each branch returns, and the custom open-path fallback at
-        /// the end runs only when no branch matched or the Excel branch fell through.
+        /// the end runs only when no branch matched.
         /// </summary>
         // The callers in iosoModelLinksWithBtnsCtl and nmStatus pass a third argument (false); nothing here reads it.
         public static void Open(this nmModelInfo mi, Control parent, UpdateProject callbackUpdateProject, bool bFlag = false)
@@ -49,10 +49,9 @@ namespace nmProjSettings
                 if (string.IsNullOrEmpty(mpath))
                     return;
 
-                // There is no return after starting Excel, so control falls through to the checks
-                // below and can reach the csModelOpenPath fallback, which may start a second
-                // program.
+                // Returns after starting Excel, so the csModelOpenPath fallback is not reached.
                 System.Diagnostics.Process.Start("excel.exe", mpath);
+                return;
             }
 
 
@@ -332,9 +331,9 @@ namespace nmProjSettings
                     return;
                 }
 
-                // File.Copy without overwrite throws if the target exists; SaveFileDialog's
-                // overwrite prompt does not prevent that.
-                File.Copy(srcfile, mpath);
+                // The target is overwritten when it exists, as confirmed in SaveFileDialog's
+                // overwrite prompt.
+                File.Copy(srcfile, mpath, true);
 
                 // The new path is reported before the program starts, so the project keeps it even
                 // if starting fails.
