@@ -516,13 +516,22 @@ namespace nmProjSettings
                         }
                         if (!bContinue)
                         {
-                            nmModelSafeFileInfo sfiOld = (nmModelSafeFileInfo)nSrc.Tag;
+                            nmModelSafeFileInfo sfiCur = (nmModelSafeFileInfo)nSrc.Tag;
+                            nmModelSafeFileInfo sfiOld = new nmModelSafeFileInfo(sfiCur.ID, sfiCur.Source, sfiCur.Destination);
                             nmModelSafeFileInfo sfiNew = dlg.SafeFileInfo;
                             tvMain.SelectedNode.Text = NodeCaption(sfiNew, miModel.Name);
-                            // The new values are copied into the existing object instead of
-                            // replacing it. The node Tag keeps the same object, now holding the
-                            // new values, and that object is the one passed to FilesChanged.
+                            // The new values are copied into a fresh object that takes the old
+                            // entry's place in the model and in the node Tag, and that object is
+                            // the one passed to FilesChanged.
                             sfiNew.CopyTo(sfiOld);
+                            List<nmModelSafeFileInfo> modelSafeFiles = new List<nmModelSafeFileInfo>(miModel.SafeFiles);
+                            int ndxCur = modelSafeFiles.IndexOf(sfiCur);
+                            if (ndxCur >= 0)
+                            {
+                                modelSafeFiles[ndxCur] = sfiOld;
+                            }
+                            miModel.SafeFiles = modelSafeFiles.ToArray();
+                            nSrc.Tag = sfiOld;
                             dfSource.Text = sfiNew.Source;
                             tvMainAfterSelect(); // Обновление полей ввода localdest и source
                             ApplyIfAppliedInstantly();
