@@ -243,10 +243,10 @@ namespace nmProjSettings
                 { return; }
 
                 TreeNode Nd = ((TreeView)trvMain).SelectedNode;
-                // Only nodes at least two levels below the root can move: the root and its direct
-                // children return here.
+                // The root returns here. Among its direct children only models can move, and
+                // nodes at least two levels below the root can move too.
                 if (Nd.Parent == null) { return; }
-                if (Nd.Parent.Parent == null) { return; }
+                if (Nd.Parent.Parent == null && !nmTvMainHelper.IsModel(Nd)) { return; }
                 // Loop-back anchor nodes are skipped. If every node above is an anchor, the index
                 // reaches -1 and is passed to Move as is.
                 int index = Nd.Index - 1;
