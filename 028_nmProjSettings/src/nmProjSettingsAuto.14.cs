@@ -105,7 +105,7 @@ namespace nmProjSettings
                         if (select) trvMain.SelectedNode = trvN;
                         nmDataFileInfo dfi = nmTvMainHelper.ToFileInfo(m_ProjInfo, trvN);
                         lblFileTemplateCurElemInfo.Text = getFileTemplateCurElemInfoParamString(dfi, p);
-                        lblFileTemplateCurElemName.Text = dfi.Name + " - " + m_ProjInfo.ElemGetDisplayName(p, false) + ":";
+                        lblFileTemplateCurElemName.Text = (dfi != null ? dfi.Name + " - " : "") + m_ProjInfo.ElemGetDisplayName(p, false) + ":";
                     }
                 } else {
                     SharedLog.AddToLog(string.Format("ASSERT! nmProjSettingsAuto.lblFileTemplateCurElemInfoSetText. Неизвестный тип выделенного элемента: {0}", newSelectedElem.Tag));
@@ -378,7 +378,7 @@ namespace nmProjSettings
                         // method then returns.
                         if (param.Type != nmFileParamType.ptTransfer && string.Compare(sParamName, m_ProjInfo.ParamGetName(param), true) == 0) {
                             if (iDescrCol == iColIndex) {
-                                param.Description = objVal.ToString();
+                                param.Description = objVal == null ? "" : objVal.ToString();
                             } else if (iValCol == iColIndex) {
                                 if (objVal == null) {
                                     param.defaultValue = null;
