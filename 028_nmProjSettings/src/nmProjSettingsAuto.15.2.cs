@@ -765,20 +765,20 @@ namespace nmProjSettings
                     return false;
                 //  При удалении трансфера на входной файл, проверяем, не стал ли этот файл, трансфером по отношению к какому либо выходному
                 bool bFound = false;
-                // The loops run only while bFound is true and it starts false, so as written they
-                // are skipped and the clearing below is reached.
-                for (int iModel = 0; iModel < m_ProjInfo.Models.Count && bFound; iModel++)
+                // The loops run only until bFound becomes true, stopping at the first file that
+                // still takes its transfer from the source.
+                for (int iModel = 0; iModel < m_ProjInfo.Models.Count && !bFound; iModel++)
                 {
                     nmProjInfo.nmModelInfo miCur = m_ProjInfo.Models[iModel];
-                    for (int i = 0; i < miCur.InFiles.Count && bFound; i++)
+                    for (int i = 0; i < miCur.InFiles.Count && !bFound; i++)
                     {
                         nmProjInfo.nmDataFileInfo dfiCur = miCur.InFiles[i].nmdfiTransferFile;
-                        bFound = dfiCur != null && dfiCur.nmdfiTransferFile.ID == dfiSrc.ID;
+                        bFound = dfiCur != null && dfiCur.ID == dfiSrc.ID;
                     }
-                    for (int i = 0; i < miCur.OutFiles.Count && bFound; i++)
+                    for (int i = 0; i < miCur.OutFiles.Count && !bFound; i++)
                     {
                         nmProjInfo.nmDataFileInfo dfiCur = miCur.OutFiles[i].nmdfiTransferFile;
-                        bFound = dfiCur != null && dfiCur.nmdfiTransferFile.ID == dfiSrc.ID;
+                        bFound = dfiCur != null && dfiCur.ID == dfiSrc.ID;
                     }
                 }
                 // When no file refers to the source any more, the source stops being copied as a
