@@ -27,6 +27,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Soap;
 using System.Text;
 using System.Windows.Forms;
@@ -562,6 +563,7 @@ namespace nmProjSettings
         {
           fileStream.Position = 0;
           SoapFormatter serializer = new SoapFormatter();
+          serializer.Binder = new CpuProfileBinder();
           m_ProjInfo._alCPUArr = (ArrayList)serializer.Deserialize(fileStream);
           fileStream.Close();
         }
@@ -573,6 +575,27 @@ namespace nmProjSettings
       }
     }
 #endif
+
+    private sealed class CpuProfileBinder : SerializationBinder
+    {
+      public override Type BindToType(string assemblyName, string typeName)
+      {
+        Type t = System.Reflection.Assembly.Load(assemblyName).GetType(typeName);
+        if (t == null || !IsAllowed(t))
+          throw new SerializationException(typeName);
+        return t;
+      }
+
+      private static bool IsAllowed(Type t)
+      {
+        if (t.IsArray)
+          return IsAllowed(t.GetElementType());
+        if (t == typeof(ArrayList) || t == typeof(string) || t.IsPrimitive || t.IsEnum
+          || t == typeof(decimal) || t == typeof(DateTime) || t == typeof(TimeSpan) || t == typeof(Guid))
+          return true;
+        return !t.IsGenericType && !t.Assembly.GlobalAssemblyCache;
+      }
+    }
 
     #region Agent
 #if false // repeat of nmProjSettingsAuto.13.2.cs
