@@ -720,8 +720,9 @@ namespace nmProjSettings
                 this.trvMain.SelectedNode = addedNode;
                 e.Effect = DragDropEffects.All;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(this, ex.Message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return; 
             }
             finally
