@@ -49,7 +49,7 @@ namespace nmProjSettings
                     {
                         // Корректируем имя файла исходника
                         // Запрашиваем у пользователя корректное имя
-                        string src_name = cp.value;
+                        string src_name = cp != null ? cp.value : null;
                         bool bCorrectSrc = true;
                         // Asks again until SearchSrcUsage accepts the chosen path. The last choice
                         // becomes the starting folder and name of the next dialog. Cancel aborts
