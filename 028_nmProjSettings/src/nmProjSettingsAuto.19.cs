@@ -379,7 +379,7 @@ namespace nmProjSettings
         {
             try
             {
-                double.Parse(sVal).ToString("E", provider);
+                double.Parse(sVal, provider).ToString("E", provider);
             }
             catch
             {
@@ -392,7 +392,7 @@ namespace nmProjSettings
         {
             try
             {
-                double.Parse(sVal).ToString("F", provider);
+                double.Parse(sVal, provider).ToString("F", provider);
             }
             catch
             {
