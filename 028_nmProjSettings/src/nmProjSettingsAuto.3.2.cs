@@ -409,7 +409,7 @@ namespace nmProjSettings
                     nmfpi.LineNumber = i;
                     nmfpi.LinkType = nmFileParamLinkType.LINK_CONSTANT;
                     nmfpi.PosType = nmFileParamPosType.DELIMITER;
-                    nmfpi.Format.FormatType = nmFileParamFormatType.INTEGER;
+                    nmfpi.Format.FormatType = nmFileParamFormatType.VALUE;
 
                     nmfpi.Name = paramNames[i];
 
@@ -468,7 +468,7 @@ namespace nmProjSettings
                     nmfpi.LineNumber = i - nmmi.ApproximationModel.InParamsCount;
                     nmfpi.LinkType = nmFileParamLinkType.LINK_CONSTANT;
                     nmfpi.PosType = nmFileParamPosType.DELIMITER;
-                    nmfpi.Format.FormatType = nmFileParamFormatType.INTEGER;
+                    nmfpi.Format.FormatType = nmFileParamFormatType.VALUE;
 
                     nmfpi.Name = paramNames[i];
 
@@ -654,6 +654,8 @@ namespace nmProjSettings
             nmFileParamInfo nmfpiRef;
 
             //ищем конечные перелинковки по цепочку
+            HashSet<uint> visitedIds = new HashSet<uint>();
+            visitedIds.Add(uiRefID);
             while (true)
             {
                 // Transfer references are followed until a parameter that is not a transfer is
@@ -664,6 +666,9 @@ namespace nmProjSettings
                     break;
 
                 uiRefID = nmfpiRef.RefID;
+
+                if (!visitedIds.Add(uiRefID) || !m_ProjInfo.IdCheckBounds(uiRefID))
+                    return false;
             }
 
             //как бы основное условие проверки
@@ -723,6 +728,10 @@ namespace nmProjSettings
                 dlg.ParamName = nmfpi.Name;
                 dlg.ParamDesc = nmfpi.Description;
                 dlg.ParamTypeFormatPrecision = nmfpi.Format.Precision;
+
+                if (nmfpi.defaultValue != null)
+                    if ((nmfpi.defaultValue is double) || (nmfpi.defaultValue is string))
+                        dlg.InitValue = nmfpi.defaultValue;
             }
         }
 
