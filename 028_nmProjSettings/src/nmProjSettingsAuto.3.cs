@@ -532,6 +532,8 @@ namespace nmProjSettings
         ModelCustomPropertiesExtension.Merge(nmmi.CustomProperties, dlg.CustomProperties);
       }
 
+      if (null == dlg)
+        return;
       var uniqID = dlg.ModelConnectionInfo.GetUniqID();
       // A connection is registered under its unique ID only once; an existing entry with the same
       // key is kept.
@@ -640,7 +642,7 @@ namespace nmProjSettings
           if (null != nmai)
             break;
         }
-        if (nmProjInfo.nmFileParamType.nmfptParamIn != nmfi.Type)
+        if (null == nmfi || nmProjInfo.nmFileParamType.nmfptParamIn != nmfi.Type)
           break;
         uiRefID = nmfi.RefID;
       }
