@@ -108,13 +108,13 @@ namespace nmProjSettings
                 nmfpi.Type = dlg.ParamType;
                 nmfpi.RefID = dlg.ParamRefID;
 
-                // The default value goes back into the dialog, not into the info, and only when it
+                // The default value is taken from the dialog into the info, and only when it
                 // is a double or a string.
-                if (nmfpi.defaultValue != null)
+                if (dlg.InitValue != null)
                 {
-                    if ((nmfpi.defaultValue is double) || (nmfpi.defaultValue is string))
+                    if ((dlg.InitValue is double) || (dlg.InitValue is string))
                     {
-                        dlg.InitValue = nmfpi.defaultValue;
+                        nmfpi.defaultValue = dlg.InitValue;
                     }
                 }
             }
@@ -698,7 +698,7 @@ namespace nmProjSettings
 						// Renaming rewrites saved-file destinations that start with the old name,
 						// e.g. "M1\out" becomes "M2\out" for M1 renamed to M2; refusing reopens
 						// the dialog. Crash info entries follow the new name either way.
-						if (sname != nmmi.Name)
+						if (bEnd && sname != nmmi.Name)
 						{
 							if (nmmi.SafeFiles != null && nmmi.SafeFiles.Length > 0)
 							{
@@ -793,8 +793,9 @@ namespace nmProjSettings
 
 				return;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                SharedLog.AddToLog("nmProjSettingsAuto.ModelProperties", ex, true);
 			}
             finally
             {
