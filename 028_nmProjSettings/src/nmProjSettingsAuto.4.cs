@@ -692,7 +692,7 @@ namespace nmProjSettings
                             // are copied to nmmi only after this loop. If saved files exist and
                             // the user picks Cancel, bCorrect becomes false and the dialog is
                             // shown again.
-                            if (sOld != nmmi.Name)
+                            if (bCorrect && sOld != nmmi.Name)
                             {
                                 if ((nmmi.SafeFiles!=null && nmmi.SafeFiles.Length!=0) &&
                                    (bCorrect=DialogResult.OK==nmWinControls.nmMessageBox.ShowQuestionOkCancel(
@@ -768,6 +768,7 @@ namespace nmProjSettings
                         {
                             dataInfo.LocalPath = dataInfo.LocalPath.Replace(oldLocalPath, localFolder);
                         }
+                        if (nmmi.SafeFiles != null)
                         foreach (nmModelSafeFileInfo safeinfo in nmmi.SafeFiles)
                         {
                             safeinfo.Source = safeinfo.Source.Replace(oldLocalPath, localFolder);
