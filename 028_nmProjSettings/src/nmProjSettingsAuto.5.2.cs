@@ -443,7 +443,10 @@ namespace nmProjSettings
                     if (nmProjInfo.nmFileType.DataFileTransfer == dlgFileNew.FileType)
                     {
                         nmdfi.nmdfiTransferFile = dlgFileNew.TransferFileSrc;
-                        nmdfi.nmdfiTransferFile.bCopyFullFile = true;
+                        if (null != nmdfi.nmdfiTransferFile)
+                        {
+                            nmdfi.nmdfiTransferFile.bCopyFullFile = true;
+                        }
                     }
                     else
                     {
