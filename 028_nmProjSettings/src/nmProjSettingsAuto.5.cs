@@ -435,7 +435,7 @@ namespace nmProjSettings
                         // All edits go to a copy. Cancelling returns before CopyTo, so the
                         // project's file info is changed only after the dialog is accepted.
                         nmDataFileInfo dfiCopy = nmdfi.CreateCopy();
-                        nmDataFileInfo transferFile = nmTvMainHelper.IsTransferFile(nd) ? nmdfi.nmdfiTransferFile.CreateCopy() : null;
+                        nmDataFileInfo transferFile = nmTvMainHelper.IsTransferFile(nd) ? nmdfi.nmdfiTransferFile : null;
                         using (dlgFileNew dlg = new dlgFileNew(this.PasswordProtected))
                         {
                             dlg.ShowTransferSelectDlgOnStart = showTransferSelectDlgOnStart;
