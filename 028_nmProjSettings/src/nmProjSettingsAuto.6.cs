@@ -179,7 +179,7 @@ namespace nmProjSettings
                     // parameter is calculated, so results computed the old way are offered for
                     // deletion.
                     if (!bRes
-                        && projectComparisonResultUnused.Difference == nmProjInfoCls.ProjectComparisonResult.Differences.Empty
+                        && (projectComparisonResultUnused == null || projectComparisonResultUnused.Difference == nmProjInfoCls.ProjectComparisonResult.Differences.Empty)
                         && NMArrInfo.StandardDeviationChecked != 0
                         && NMArrInfo.StandardDeviationFullSample != NMArrInfoOld.StandardDeviationFullSample
                         && m_ProjInfo.AnyProtocolsExists())
