@@ -38,7 +38,7 @@ namespace nmProjSettings
                     // update reference points collection
                     dlg.ParamRefPointsUpdate(fInfo.RefPoints);
                     dlg.ParamsForTransferLinkUpdate(mdlInfo, fInfo, nmfParamInfo, this.ImageListMain, dfFileText); 
-                    this.dlgParamPropsFromInfoFVXML(nmfParamInfo.Type, nmfParamInfo, dlg);
+                    this.dlgParamPropsFromInfoFVXML(nmfParamInfo != null ? nmfParamInfo.Type : dlg.ParamType, nmfParamInfo, dlg);
                     // When no parameter info is passed in, the dialog keeps its own initial value
                     // and a new info object is created after OK.
                     if (nmfParamInfo != null)  
