@@ -28,7 +28,7 @@ namespace nmProjSettings {
                         new nmProjInfoEventHandler_CheckBeforeChangeProjSettings(dlg_CheckBeforeChangeProjSettings);
                     dlg.ParamRefPointsUpdate(fileInfo.RefPoints);
                     dlg.ParamsForTransferLinkUpdate(mdlInfo, fileInfo, nmfParamInfo, ImageListMain, dfFileText, showArraysAsTransferSrc);
-                    dlgParamPropsFromInfoFVXML(nmfParamInfo.Type, nmfParamInfo, dlg);
+                    dlgParamPropsFromInfoFVXML(nmfParamInfo != null ? nmfParamInfo.Type : dlg.ParamType, nmfParamInfo, dlg);
                     if (nmfParamInfo != null)
                         dlg.InitValue = nmfParamInfo.defaultValue;
                     dlg.ReInitDialogControls();
