@@ -652,7 +652,12 @@ namespace nmProjSettings
             }
 
             // This is a non-critical change, so the active PLM dialog keeps its current point.
-            return CheckBeforeChangeProjSettings(false);
+            if (!CheckBeforeChangeProjSettings(false))
+            {
+                pi.Name = sOldName;
+                return false;
+            }
+            return true;
         }
 
         private void grdInput_Leave(object sender, System.EventArgs e)
