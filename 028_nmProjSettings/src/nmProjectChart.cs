@@ -393,6 +393,8 @@ namespace nmProjSettings
             _file_in_transitions.Clear();
             _param_in_transitions.Clear();
             _loop = null;
+            _loop_target = null;
+            _loop_Line = null;
 
             // сдвиг
             _transformX = draw_settings.Instance.nodes_to_outer_boundary * draw_settings.pixel_per_grid_node;
@@ -437,7 +439,7 @@ namespace nmProjSettings
                         // а на прожекте 1 луп -> сложная схема -> плохо.
                         if (!_IsAlgorithmMode)
                             continue;
-                        _loop = new ModelsLoops.nmDrawLoop(Models[nNummer], (imageList == null || imageList.Images.Count == 0) ? null : imageList.Images[Models[nNummer].ModelBigImageIndex]);
+                        element = _loop = new ModelsLoops.nmDrawLoop(Models[nNummer], (imageList == null || imageList.Images.Count == 0) ? null : imageList.Images[Models[nNummer].ModelBigImageIndex]);
                     }
 
                     // Position is in grid cells, not pixels: the column is the drawn level and the
@@ -615,7 +617,8 @@ namespace nmProjSettings
         /// <param name="e"></param>
         private void pbZoomMinus_Click(object sender, EventArgs e)
         {
-            _scale -= _scale_facor;
+            if (_scale - _scale_facor >= _scale_facor)
+                _scale -= _scale_facor;
             this.Refresh();
         }
         /// <summary>
@@ -777,11 +780,11 @@ namespace nmProjSettings
             if ( _selectedModel.IsElemClick((int)ElemTypes.Model, ptReal.X, ptReal.Y) )
                 return ElemTypes.Model;
             if ( _selectedModel.IsElemClick((int)ElemTypes.Settings, ptReal.X, ptReal.Y) )
-                return ElemTypes.Parameters;
+                return ElemTypes.Settings;
             if ( _selectedModel.IsElemClick((int)ElemTypes.Parameters, ptReal.X, ptReal.Y) ) 
-                return ElemTypes.Files;
-            if ( _selectedModel.IsElemClick((int)ElemTypes.Files, ptReal.X, ptReal.Y)) 
                 return ElemTypes.Parameters;
+            if ( _selectedModel.IsElemClick((int)ElemTypes.Files, ptReal.X, ptReal.Y)) 
+                return ElemTypes.Files;
             return ElemTypes.Undefined;
         }
         private void OpenPropertiesForModel(IDrawElement dm, MouseEventArgs e)
@@ -808,7 +811,7 @@ namespace nmProjSettings
                 // Later blocks override these settings, so the order of the blocks decides the
                 // final state. Visible is set only here and in the custom-property branch, so for
                 // other model types it keeps the value from the previous time the menu was opened.
-                tsmOpenModel.Visible = tsmOpenModel.Enabled = false;
+                tsmOpenModel.Visible = tsmOpenModel.Enabled = (model.ModelTypeGuid != nmModelTypeGuides.standartModel && model.CanOpen());
             }
             if (
                 (model.ModelTypeGuid == nmModelTypeGuides.mcrsftExcelModel) ||
