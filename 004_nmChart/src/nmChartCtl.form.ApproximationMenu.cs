@@ -253,6 +253,7 @@ namespace nmChart
         private void RunApproximizer(string runKeys)
         {
             if (_currentChartElemForMenu == null) return;
+            var chartElemForMenu = _currentChartElemForMenu;
             try
             {
                 // A unique log name lets the callback read only this run's output.
@@ -310,19 +311,19 @@ namespace nmChart
                                 }
 
                                 // Подцепить длл
-                                var modelInfo = (nmModelInfo)m_ProjInfo.ElemFromIndex(_currentChartElemForMenu.ElemIndex);
+                                var modelInfo = (nmModelInfo)m_ProjInfo.ElemFromIndex(chartElemForMenu.ElemIndex);
                                 var modelInfoAct = nmProjInfoCls.ActiveProject.Models[modelInfo.ID];
                                 modelInfo.ApproximationModel.ModelPath = dllPath;
                                 if (modelInfo.ApproximationModel.CheckCompatible(modelInfo, true))
                                 {
                                     modelInfo.ApproximationModel.CopyTo(modelInfoAct.ApproximationModel, true);
-                                    if (_currentChartElemForMenu.InvokeRequired)
+                                    if (chartElemForMenu.InvokeRequired)
                                     {
-                                        _currentChartElemForMenu.Invoke(new MethodInvoker(_currentChartElemForMenu.UpdateApproximationViewFromBaseModel));
+                                        chartElemForMenu.Invoke(new MethodInvoker(chartElemForMenu.UpdateApproximationViewFromBaseModel));
                                     }
                                     else
                                     {
-                                        _currentChartElemForMenu.UpdateApproximationViewFromBaseModel();
+                                        chartElemForMenu.UpdateApproximationViewFromBaseModel();
                                     }
                                 }
                                 else
