@@ -437,7 +437,7 @@ namespace nmChart
                 // Only the sign is used, so each wheel message scrolls one line whatever its size.
                 int delta = unchecked((int)m.WParam.ToInt64()) >> 16;
                 // WM_VSCROLL: SB_LINEUP при прокрутке вверх, SB_LINEDOWN при прокрутке вниз
-                nmWin32.SendMessage(pnlMain.Handle, 0x0115u, delta > 0 ? 0 : 1, pnlMain.Handle);
+                nmWin32.SendMessage(pnlMain.Handle, 0x0115u, delta > 0 ? 0 : 1, IntPtr.Zero);
             }
             // The wheel message still reaches default processing after the panel has been
             // scrolled.
