@@ -507,6 +507,7 @@ namespace nmChart
             //----------------------
             SizeF szHeader = g.MeasureString(sHeaderText, HeaderFont);
             PointF ptText = new PointF(rcDrawRect.X + Offset, rcDrawRect.Y + (float)(rcDrawRect.Height / 2 - szHeader.Height / 2));
+            g.DrawString(sHeaderText, HeaderFont, new SolidBrush(clrForeGround), ptText);
         }
         //------------------------------------------------------------
         private void DrawColumn(Graphics g, Rectangle rcDrawRect, Color clrBackGround, Color clrForeGround, string sHeaderText, int processes)
