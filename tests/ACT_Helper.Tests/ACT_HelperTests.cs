@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Reflection;
 using Tests;
 using Xunit;
 
@@ -16,5 +19,14 @@ public class ACT_HelperTests
         var r = Run.Exe("ACT_Helper.exe", "/INSTALL /VER=180");
         Assert.Equal(0, r.Code);
         Assert.Contains("Incorrect command-line arguments.", r.Output);
+    }
+
+    // The helper's folder may not be writable (for example, installed for all users).
+    [Fact]
+    public void InstallScriptThatCannotBeWrittenStartsNoWorkbench()
+    {
+        MethodInfo prepare = Type.GetType("ACT_Helper.Program, ACT_Helper").GetMethod("PrepareWBScript", BindingFlags.NonPublic | BindingFlags.Static);
+        string script = Path.Combine(Run.TempDir(), "missing", "installWbex.py");
+        Assert.Equal("", prepare.Invoke(null, new object[] { "installWbex.py", "IOSO", script }));
     }
 }

@@ -102,4 +102,15 @@ public class nmChartTests
             Assert.True(red > 50, "red pixels: " + red);
         }
     }
+
+    [Fact]
+    public void CallAfterACallOfUnder20MsStarts()
+    {
+        var chart = new nmChartCtl();
+        // The first call completes at once, so the average call time is under 20 ms.
+        chart.OnStartCall();
+        chart.OnCompleteCall();
+        chart.OnStartCall();
+        chart.OnCompleteCall();
+    }
 }

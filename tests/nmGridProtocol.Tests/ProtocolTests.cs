@@ -88,4 +88,32 @@ public class nmGridProtocolTests
         string[] lines = File.ReadAllLines(txtPath);
         Assert.Equal(new[] { "No.\tx1\tx2\ty\tf", "1\t1\t0\t0\t0", "2\t2\t2\t10\t5", "3\t3\t4\t20\t10" }, lines);
     }
+
+    [Fact]
+    public void CalcNodesInfoShowsAHostThatRanOnlyOnALaterDay()
+    {
+        // Call 1 runs model M on hostA on the 1st, call 2 on hostB on the 2nd.
+        var proj = new nmProjInfoCls();
+        var m = new nmModelInfo { ID = proj.IdNew(), Name = "M" };
+        proj.Models.Add(m);
+        var task = new nmTaskInfo { ID = proj.IdNew(), Name = "T" };
+        proj.Tasks.Add(task);
+        string[] hosts = { "hostA", "hostB" };
+        for (int k = 1; k <= 2; k++)
+        {
+            var start = new DateTime(2024, 1, k, 10, 0, 0);
+            var info = new nmProtocolPoint.AditionalInfo();
+            info.Models.Add(m.ID, new nmProtocolPoint.AditionalInfo.Model { ID = m.ID, ConnectionID = hosts[k - 1], Start = start, Finish = start.AddMinutes(5) });
+            task.CalcProtocol.Add(new nmCalcProtocolPoint { CallIndex = k, Protocol = new nmProtocolPoint { Info = info } });
+        }
+
+        using (var dlg = new dlgCalcNodesInfo())
+        {
+            dlg.Init(proj, task.ID);
+            DataGridView grid = All(dlg).OfType<DataGridView>().First();
+            // A date column and one column per host; each day's run in its own row.
+            Assert.Equal(2, grid.Rows.Count);
+            Assert.Equal("00:05:00", grid.Rows[1].Cells[grid.Columns.Count - 1].Value);
+        }
+    }
 }
