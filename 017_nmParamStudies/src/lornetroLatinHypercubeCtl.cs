@@ -399,7 +399,11 @@ namespace nmParamStudies
       _dgLhParams_CellValidating_IsHandling = true;
       try
       {
-        object value = e.FormattedValue;
+        // Text that shows the cell's value as displayed is read from the cell, which keeps full precision.
+        DataGridViewCell cell = dgLhParams.Rows[e.RowIndex].Cells[e.ColumnIndex];
+        double shown;
+        object value = double.TryParse(Convert.ToString(e.FormattedValue), out shown) && object.Equals(shown.ToString(CorrectCellFormat(e.RowIndex)), cell.FormattedValue)
+          ? cell.Value : e.FormattedValue;
 
         PrmValueDef curPvd = _pvdValsDef[e.RowIndex];
 
