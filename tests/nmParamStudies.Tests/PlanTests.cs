@@ -52,4 +52,68 @@ public class PlanTests
         // Latin hypercube: each of the 6 strata of W holds one point.
         Assert.Equal(6, lhs.Select(r => (int)Math.Min(5, r[0] * 6)).Distinct().Count());
     }
+
+    [Fact]
+    public void FullFactorialKeepsTheDecimalsOfItsValuesInACommaCulture()
+    {
+        // A user whose culture writes 0,5: the values are rounded to the grid's format and keep their value.
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+        try
+        {
+            var dlg = new dlgParametricValGenerator();
+            dlg.PvdValsDefArrays = new List<PrmValueDef[]> { new[] { Def("W", 0, 1, 3, false), Def("H", 10, 20, 5, false) } };
+            List<List<double>> full = dlg.Generate();
+            Assert.Equal(new[] { 0, 0.5, 1 }, full.Select(r => r[0]).Distinct().OrderBy(v => v));
+            Assert.Equal(new[] { 10, 12.5, 15, 17.5, 20 }, full.Select(r => r[1]).Distinct().OrderBy(v => v));
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void LatinHypercubeRoundsEachParameterToItsOwnFormat()
+    {
+        // W is a constant shown without decimals, H is sampled and shown with three.
+        PrmValueDef w = Def("W", 0, 1, 3, false), h = Def("H", 10, 20, 5, true);
+        w.sFormat = "F0";
+        h.sFormat = "F3";
+        var dlg = new dlgParametricValGenerator();
+        dlg.PvdValsDefArrays = new List<PrmValueDef[]> { new[] { Def("W", 0, 1, 3, false), Def("H", 10, 20, 5, false) }, new[] { w, h } };
+        TabControl tabs = dlg.Controls.OfType<TabControl>().Single();
+        tabs.SelectedIndex = 1;
+        ((NumericUpDown)tabs.TabPages[1].Controls.Find("nudPoints", true).Single()).Value = 6;
+        List<List<double>> lhs = dlg.Generate();
+        Assert.Equal(6, lhs.Count);
+        Assert.All(lhs, r => Assert.Equal(Math.Round(r[1], 3), r[1]));
+        Assert.Contains(lhs, r => r[1] != Math.Round(r[1]));
+    }
+
+    [Fact]
+    public void LatinHypercubeBoundKeepsItsValueWhenItsCellIsLeftUnchanged()
+    {
+        // H's lower bound has more decimals than its format shows.
+        PrmValueDef h = Def("H", 10.123456, 20, 5, true);
+        h.sFormat = "F2";
+        var dlg = new dlgParametricValGenerator();
+        dlg.PvdValsDefArrays = new List<PrmValueDef[]> { new[] { Def("W", 0, 1, 3, false), Def("H", 10, 20, 5, false) }, new[] { Def("W", 0, 1, 3, true), h } };
+        TabControl tabs = dlg.Controls.OfType<TabControl>().Single();
+        tabs.SelectedIndex = 1;
+        dlg.Show();
+        try
+        {
+            var grid = (DataGridView)tabs.TabPages[1].Controls.Find("dgLhParams", true).Single();
+            // The user opens the cell for editing and leaves it to the next one as it is.
+            grid.CurrentCell = grid.Rows[1].Cells[(int)lornetroLatinHypercubeCtl.ColIndexes.Min];
+            grid.BeginEdit(false);
+            grid.CurrentCell = grid.Rows[1].Cells[(int)lornetroLatinHypercubeCtl.ColIndexes.Max];
+            Assert.Equal(10.123456, Convert.ToDouble(h.oLowerBound), 9);
+        }
+        finally
+        {
+            dlg.Close();
+        }
+    }
 }
