@@ -1069,7 +1069,7 @@ namespace nmResult
                 // and nothing is marked. The shared lock is still released by the finally block.
                 if (num2 <= 0)
                     return;
-                for (int i = num; i <= num2; i++)
+                for (int i = Math.Max(num, 1); i <= num2; i++)
                 {
                     // Grid rows show a one-based calculation number in column 0, so subtracting 1
                     // gives the zero-based index into CalcProtocol. For example, number 5 maps to
