@@ -44,4 +44,22 @@ public class ProjInfoDirConverterTests
         Assert.Equal(0, Run.Exe("ProjInfoDirConverter.exe", $"\"{work}\" \"{ini}\"").Code);
         Assert.Equal("Path=" + work + @"\Samples\x.opm", File.ReadAllText(ini));
     }
+
+    // A loop model keeps the file its iterations are stored in, moved to the work folder.
+    [Fact]
+    public void RelocatesStorageFileOfLoopModel()
+    {
+        string dir = Run.TempDir(), work = Path.Combine(dir, "work"), path = Path.Combine(dir, "loop.opm");
+        Directory.CreateDirectory(work);
+        nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
+        nmProjInfoCls p = new nmProjInfoCls();
+        nmProjInfoCls.ActiveProject = p;
+        nmModelInfo m = p.Models.AddNew();
+        m.ID = p.IdNew(); m.Name = "Loop"; m.ModelTypeGuid = nmModelTypeGuides.Loop; m.LocalPath = @"c:\LORNETRO_Additional\Samples\Data\loop";
+        m.LoopStorageFile = @"c:\LORNETRO_Additional\Samples\loop\results.tab";
+        p.SaveToBinaryFile(path, false);
+
+        Assert.Equal(0, Run.Exe("ProjInfoDirConverter.exe", $"\"{work}\" \"{path}\"").Code);
+        Assert.Equal(work + @"\loop\results.tab", nmProjInfoCls.LoadFromBinaryFile(path).Models[0].LoopStorageFile);
+    }
 }
