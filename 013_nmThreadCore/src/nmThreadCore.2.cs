@@ -630,11 +630,17 @@ namespace nmThreadCore
                     for (i = 0; i < word.Length && hashBrackets[off + i] < 0; i++)
                         ;
 
-                    if (i == word.Length)
+                    if (i == word.Length && (!char.IsLetter(word[0]) ||
+                        (!IsNamePart(s, off - 1) && !IsNamePart(s, off + word.Length))))
                         elems.Add(off, word);
 
                     off += word.Length;
                 }
+            }
+
+            private static bool IsNamePart(string s, int i)
+            {
+                return i >= 0 && i < s.Length && (char.IsLetterOrDigit(s[i]) || s[i] == '_');
             }
         }
 
