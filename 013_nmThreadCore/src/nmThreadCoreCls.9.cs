@@ -591,6 +591,11 @@ namespace nmThreadCore
 
                 //Сохраняем инфу
                 var model = m_ProjInfo.Models.GetItem((uint)iModelID);
+                if (null == model)
+                {
+                    AddToLog("OnOutFileContentAvailable. Модель не найдена, id: " + iModelID.ToString(), true);
+                    return;
+                }
                 string sFileCaption = "";
                 try
                 {
