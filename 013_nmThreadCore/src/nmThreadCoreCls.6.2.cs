@@ -516,13 +516,14 @@ namespace nmThreadCore
           this.m_pmBraker.Lock();
           this.AddToLog($"Показ окна с сообщением.\r\nЗаголовок: {sCaption}\r\nСообшение: {sMsg}", false);
           dialogResult = this.RaiseOnShowMessageBox(sMsg, sCaption, mbiButton, mbiIcon);
-          // If the handler throws, UnLock is skipped and the braker stays locked; in that case the
-          // result is None.
-          this.m_pmBraker.UnLock();
         }
         catch (Exception ex)
         {
           this.AddToLog("Ошибка при показе окна с сообщением.", ex, true);
+        }
+        finally
+        {
+          this.m_pmBraker.UnLock();
         }
         return dialogResult;
       }
