@@ -74,6 +74,10 @@ namespace nmNetworkToolsTests
             var xml = IUDPAgentPacketFactory.CreatePathRecordAnswerPacket("5\n<?xml version=\"1.0\"?>\n<r/>");
             Assert.Equal("XmlData", xml.Name);
             Assert.Equal("<?xml version=\"1.0\"?>\n<r/>", xml.FilePath);
+            // An answer with fewer than the three fields path|uid|name is no path record: its fields stay empty.
+            var part = IUDPAgentPacketFactory.CreatePathRecordAnswerPacket("5\n/opt/excel/excel.exe|1");
+            Assert.False(part.IsErrorPacket);
+            Assert.Null(part.FilePath);
         }
 
         // The network helper of the engine stand-in (043) reaches no model agent: a client is made and
