@@ -925,8 +925,8 @@ nmSharedConst.nmSeparatorConst.csSeparatorCaptionOther};
 				// An empty value is returned as null.
 				return String.IsNullOrEmpty(this._initValue) ?
 					null :
-						(this.ParamTypeFormat != nmProjInfo.nmFileParamFormatType.nmFileParamFormatTypeString ?
-						(object)Convert.ToDouble(this._initValue) :
+						(this.ParamTypeFormat != nmProjInfo.nmFileParamFormatType.nmFileParamFormatTypeString && double.TryParse(this._initValue, out double dValue) ?
+						(object)dValue :
 						(object)this._initValue);
 			}
 

@@ -1775,8 +1775,9 @@ namespace nmProjSettings
 		private string _initValue;
 
 		/// <summary>
-		/// Stored as text. The getter converts it to double for every format except String. An
-		/// empty value reads back as null.
+		/// Stored as text. The getter converts it to double for every format except String; text
+		/// that does not parse (a value taken from the file) reads back as text. An empty value
+		/// reads back as null.
 		/// </summary>
 		public object InitValue
         {
@@ -1784,8 +1785,8 @@ namespace nmProjSettings
             {
 				if (!string.IsNullOrEmpty(_initValue))
                 {
-					return (ParamTypeFormat != nmFileParamFormatType.String)
-						? (object) Convert.ToDouble(_initValue)
+					return (ParamTypeFormat != nmFileParamFormatType.String && double.TryParse(_initValue, out double dValue))
+						? (object) dValue
 						: (object) _initValue
 						;
                 }
