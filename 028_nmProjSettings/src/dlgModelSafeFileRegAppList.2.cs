@@ -215,7 +215,7 @@ namespace nmProjSettings
         private void pbRemove_Click(object sender, EventArgs e)
         {
             // The root node has no parent, so it can never be removed.
-            if (tvMain.SelectedNode == null || tvMain.SelectedNode.Parent == null)
+            if (tvMain.SelectedNode == null || tvMain.SelectedNode.Parent == null || tvMain.SelectedNode.Level > 2)
                 return;
             if (DialogResult.Yes == nmMessageBox.Show(
                     this,
@@ -233,6 +233,8 @@ namespace nmProjSettings
         private void pbOk_Click(object sender, EventArgs e)
         {
             RegistryKey OpenExt = _regKey.CreateSubKey("ModelSafeFileRegAppList");
+            foreach (string oldExtName in OpenExt.GetSubKeyNames())
+                OpenExt.DeleteSubKeyTree(oldExtName);
 
             // Only nodes under the root are written back, as extension subkeys, each holding one
             // subkey per application.
@@ -248,6 +250,7 @@ namespace nmProjSettings
                     regApp.SetValue("ExePath", ndAppList.Nodes[1].Text);
                 }
             }
+            this.DialogResult = DialogResult.OK;
         }
 
         private void dlgModelSafeFileRegAppList_Load(object sender, EventArgs e)
