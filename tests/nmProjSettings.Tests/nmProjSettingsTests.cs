@@ -152,4 +152,31 @@ public class nmProjSettingsTests
 
         Assert.Equal(new[] { true, false, false, true }, shown);
     }
+
+    // OK with the port box emptied keeps the dialog open instead of throwing out of the click.
+    [Fact]
+    public void PortsDialogKeepsOpenOnAnEmptyPort()
+    {
+        using (dlgAutoPortsSettings dlg = new dlgAutoPortsSettings(5000, 5001))
+        {
+            dlg.CheckPorts += (o, master, slave) => true; // as the settings page checks the ports
+            dlg.Controls["tbMasterPortValue"].Text = "";
+            typeof(dlgAutoPortsSettings).GetMethod("pbOk_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { null, EventArgs.Empty });
+            Assert.Equal(DialogResult.None, dlg.DialogResult);
+        }
+    }
+
+    // A start value that is not a number (a placeholder taken from the file) is read back as that text.
+    [Fact]
+    public void ParamDialogsReadAStartValueThatIsNotANumberAsText()
+    {
+        using (dlgParamNewSimple simple = new dlgParamNewSimple())
+        using (dlgOutParamNew output = new dlgOutParamNew())
+        {
+            simple.InitValue = "***";
+            output.InitValue = "***";
+            Assert.Equal("***", simple.InitValue);
+            Assert.Equal("***", output.InitValue);
+        }
+    }
 }
