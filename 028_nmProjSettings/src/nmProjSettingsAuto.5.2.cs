@@ -524,7 +524,7 @@ namespace nmProjSettings
                 // All edits go to a copy. The original record changes only through CopyTo after
                 // the dialog loop, so a Cancel leaves it untouched.
                 nmProjInfo.nmDataFileInfo nmdfiBackup = nmdfi.CreateCopy();
-                nmProjInfo.nmDataFileInfo nmdfiSrc = nmTvMainHelper.IsTransferFile(nd) ? nmdfi.nmdfiTransferFile.CreateCopy() : null;
+                nmProjInfo.nmDataFileInfo nmdfiSrc = nmTvMainHelper.IsTransferFile(nd) ? nmdfi.nmdfiTransferFile : null;
                 using (nmProjSettings.dlgFileNew dlgFileNew = new nmProjSettings.dlgFileNew(this.PasswordProtected))
                 {
                     dlgFileNew.ShowTransferSelectDlgOnStart = showTransferSelectDlgOnStart;
