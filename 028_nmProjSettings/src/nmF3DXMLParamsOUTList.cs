@@ -385,6 +385,7 @@ namespace nmProjSettings
                     if (!RaiseBeforeAddParam(_nmdfi, nmfpi))
                     {
                         e.NewValue = e.CurrentValue;
+                        _nmdfi.RefPoints.RemoveAt(_nmdfi.RefPoints.IndexOf(_nmdfi.RefPoints.Item(nmfpi.RefPointID)));
                         return;
                     }
 
