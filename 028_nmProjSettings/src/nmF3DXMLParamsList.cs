@@ -655,8 +655,12 @@ namespace nmProjSettings
 
                 if (e.NewValue == CheckState.Unchecked)
                 {
-                    // The parameter to remove is looked up by the name shown in the row.
-                    nmProjInfo.nmFileParamInfo fpiRemove = _nmdfi.Params.GetItem(_ProjInfo, prm.sName, true);
+                    // The parameter to remove is looked up by its reference point, which holds the
+                    // row's XML ID, because the name cell can be edited.
+                    nmProjInfo.nmFileParamInfo fpiRemove = null;
+                    for (int i = 0; i < _nmdfi.Params.Count && fpiRemove == null; i++)
+                        if (_nmdfi.RefPoints.Item(_nmdfi.Params[i].RefPointID).Name == prm.sRefPointName)
+                            fpiRemove = _nmdfi.Params[i];
 
                     // The flag is read before the handlers run, because the finally block resets
                     // the list Tag after every single change.
