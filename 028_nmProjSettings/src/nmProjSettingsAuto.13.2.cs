@@ -312,6 +312,7 @@ namespace nmProjSettings
 		        {
 			        stream.Position = 0;
 			        SoapFormatter sfSoapFormatter = new SoapFormatter();
+			        sfSoapFormatter.Binder = new CpuProfileBinder();
 
 			        m_ProjInfo._alCPUArr = (ArrayList)sfSoapFormatter.Deserialize(stream);
 
