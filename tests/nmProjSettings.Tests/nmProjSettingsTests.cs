@@ -179,4 +179,60 @@ public class nmProjSettingsTests
             Assert.Equal("***", output.InitValue);
         }
     }
+
+    // A model below the first one moves up from the tree's menu, as the next one moves down.
+    [Fact]
+    public void AModelMovesUpInTheTree()
+    {
+        string dir = Run.TempDir();
+        nmProjInfoCls p = MakeProject(dir);
+        nmModelInfo second = new nmModelInfo();
+        second.ID = p.IdNew(); second.Name = "Frame"; second.LocalPath = "frame.exe";
+        p.AddModel(second, nmShared.lornetroTCPConnectionInfo.CreateDefault());
+        p.SynchronizeModels();
+        Form form = new Form { Width = 1000, Height = 700 };
+        nmProjSettingsCtl ctl = new nmProjSettingsCtl { Dock = DockStyle.Fill };
+        form.Controls.Add(ctl);
+        string[] order = null;
+        form.Shown += (s, e) =>
+        {
+            try
+            {
+                ctl.ProjInfoUpdate(ref p);
+                Application.DoEvents();
+                Control auto = View(ctl, "nmProjAuto");
+                TreeView tree = (TreeView)auto.Controls.Find("pnlTrMainTrTemplates", true).First().Controls["trvMain"];
+                tree.SelectedNode = All(tree.Nodes).First(n => n.Text == "Frame");
+                auto.GetType().GetMethod("mniTvNodeMoveUp_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(auto, new object[] { null, EventArgs.Empty });
+                Application.DoEvents();
+                order = new[] { p.Models[0].Name, p.Models[1].Name };
+            }
+            finally
+            {
+                DisposeUnparented(ctl, new HashSet<object>());
+                form.Close();
+            }
+        };
+        Application.Run(form);
+
+        Assert.Equal(new[] { "Frame", "Beam" }, order);
+    }
+
+    // A value written in the model's culture is told by that culture, whatever the user's one is.
+    [Fact]
+    public void NumbersAreDetectedInTheModelsCulture()
+    {
+        System.Globalization.CultureInfo user = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+        try
+        {
+            System.Globalization.CultureInfo model = System.Globalization.CultureInfo.InvariantCulture;
+            Assert.Equal(nmFileParamFormatType.Float, nmFileTypeDetector.FileParamTypeDetect("1.5", model));
+            Assert.Equal(nmFileParamFormatType.Exponential, nmFileTypeDetector.FileParamTypeDetect("1.5E3", model));
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = user;
+        }
+    }
 }
