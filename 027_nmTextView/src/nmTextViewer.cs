@@ -1110,8 +1110,9 @@ namespace nmTextView
                 int iFirst = 0, iIter, iFirstLocal;
                 int iLast = iLineLen;
 
-                // Binary search for the beginning of the character
-                iIter = (iLast - iFirst) / 2;
+                // Binary search for the beginning of the character. A one-character line starts
+                // with a step of one, so the caret can land after that character.
+                iIter = Math.Max((iLast - iFirst) / 2, 1);
                 iFirstLocal = 0;
 
                 //
@@ -1952,9 +1953,10 @@ namespace nmTextView
                 }
 
                 // The caret is moved without scrolling or redrawing. The scroll that follows
-                // redraws once.
-                SetCaretByPos(new Point(m_CaretPosChar.X, iNewCaretPos),
-                    new Point(MeasureString(iNewCaretPos, m_CaretPosChar.X).Width, iNewCaretPos * m_iLineHeight),
+                // redraws once. Its column is kept within the new line.
+                int iNewCharPos = iNewCaretPos >= 0 ? Math.Min(m_CaretPosChar.X, m_posList[iNewCaretPos].Len) : m_CaretPosChar.X;
+                SetCaretByPos(new Point(iNewCharPos, iNewCaretPos),
+                    new Point(MeasureString(iNewCaretPos, iNewCharPos).Width, iNewCaretPos * m_iLineHeight),
                     false, false, TextSelectMode.None, true, false);
 
                 if (iNewScrollPos >= scrollV.Minimum
@@ -1990,9 +1992,12 @@ namespace nmTextView
                     iNewCaretPos = iNewScrollPos;
 
                 if (m_CaretPosChar.Y < iNewCaretPos)
-                    SetCaretByPos(new Point(m_CaretPosChar.X, iNewCaretPos),
-                        new Point(MeasureString(iNewCaretPos, m_CaretPosChar.X).Width, iNewCaretPos * m_iLineHeight),
+                {
+                    int iNewCharPos = Math.Min(m_CaretPosChar.X, m_posList[iNewCaretPos].Len);
+                    SetCaretByPos(new Point(iNewCharPos, iNewCaretPos),
+                        new Point(MeasureString(iNewCaretPos, iNewCharPos).Width, iNewCaretPos * m_iLineHeight),
                         false, false, TextSelectMode.None, true, false);
+                }
 
                 if (iNewScrollPos >= scrollV.Minimum
                     && iNewScrollPos <= scrollV.Maximum)
