@@ -98,4 +98,39 @@ public class nmGridTests
         Assert.Equal(5, afterAdd);
         Assert.Equal("a|1.5|2.25;c|10|0.5;||", rows);
     }
+
+    [Fact]
+    public void CopyAndCutTakeTheVisibleColumnsWhenOneIsHidden()
+    {
+        string copied = null, cut = null, row = null;
+        WithGrid(g =>
+        {
+            g.Grid.Row = 1; g.Grid.Col = 1; g.Grid.RowSel = 1; g.Grid.ColSel = 1;
+            g.MenuGridColHide();
+            g.Grid.Row = 1; g.Grid.Col = 0; g.Grid.RowSel = 1; g.Grid.ColSel = 1;
+            g.MenuGridCopy();
+            copied = Clipboard.GetText();
+            g.Grid.Row = 2; g.Grid.Col = 1; g.Grid.RowSel = 2; g.Grid.ColSel = 1;
+            g.MenuGridCut();
+            cut = Clipboard.GetText();
+            row = Row(g, 2);
+        });
+        Assert.Equal("a\t2.25", copied.TrimEnd('\r', '\n'));
+        Assert.Equal("-4.125", cut.TrimEnd('\r', '\n'));
+        Assert.Equal("b|3|", row);
+    }
+
+    [Fact]
+    public void AppendingNarrowerRowsKeepsTheExistingColumns()
+    {
+        string first = null, added = null;
+        WithGrid(g =>
+        {
+            g.ValueArrAddRange(new object[,] { { "d", 7.0 } });
+            first = Row(g, 1);
+            added = Row(g, 4);
+        });
+        Assert.Equal("a|1.5|2.25", first);
+        Assert.Equal("d|7|", added);
+    }
 }
