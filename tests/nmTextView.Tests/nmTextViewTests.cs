@@ -70,4 +70,26 @@ public class nmTextViewTests
             Assert.Equal("b\r\nc", v.SelectedText);
         }
     }
+
+    [Fact]
+    public void EmptyLinesBetweenLineFeedsAreKept()
+    {
+        var lines = new nmLineList("ab\n\ncd\n\n\nef");
+        Assert.Equal(new[] { "ab", "", "cd", "", "", "ef" }, lines.ToStringArray());
+        Assert.Equal("f", lines.Substring(5, 1, 2));
+    }
+
+    [Fact]
+    public void AClickRightOfAOneCharacterLinePutsTheCaretAfterIt()
+    {
+        using (var f = new Form())
+        {
+            var v = new nmTextViewer { Dock = DockStyle.Fill };
+            f.Controls.Add(v);
+            f.Show();
+            v.Text = "a\r\nbcd";
+            Point px = new Point(100, 0);
+            Assert.Equal(new Point(1, 0), v.PixelToCharPos(ref px));
+        }
+    }
 }
