@@ -174,6 +174,31 @@ public class iosoExportTests
         }, FileDialog(doc));
     }
 
+    // File > Export > External management task...: a task file in a folder that does not exist cannot be written; the
+    // dialog says why and stays open for another path (here Cancel), and the export does not report success.
+    [Fact]
+    public void ExternalManagementExportToAMissingFolderSaysSo()
+    {
+        string task = Path.Combine(Run.TempDir(), "none", "beam.iosotask");
+        WithProject((ctl, boxes) =>
+        {
+            ctl.ProjInfo.Name = "Beam"; // as File > New names every project
+            Assert.False(ctl.DoMainVerb(nmMainVerbs.mnFileExportExternalManagment), string.Join(" | ", boxes));
+            Assert.Contains(boxes, b => b.Contains("beam.pxml"));
+            Assert.False(File.Exists(task));
+        }, f =>
+        {
+            var d = Dlg<dlgExternalManagementExportSettings>(f);
+            Ui.Find<TextBox>(d, t => t.Name == "dfTaskFilePath").Text = task;
+            // Clicked from the message loop, not from this timer's tick, so that the error box is answered meanwhile.
+            d.BeginInvoke(new Action(() =>
+            {
+                Ok(d);
+                if (d.DialogResult == DialogResult.None) ((Button)d.CancelButton).PerformClick();
+            }));
+        });
+    }
+
     const string Sds = "Task\n  Model\n    Name = \"M\"\n    ExePath = \"m.sh\"\n    InputFile\n      Name = \"in\"\n{0}      Parameter\n        Name = \"X1\"\n      End\n      Parameter\n        Name = \"X2\"\n      End\n    End\n    OutputFile\n      Name = \"out\"\n      Destination = \"out.txt\"\n      Parameter\n        Name = \"F\"\n      End\n    End\n  End\n  Independent\n    Parameter = \"X1\"\n    LowerBound = 0\n    UpperBound = 1\n  End\n  Constraint\n    Parameter = \"F\"\n    UpperBound = 9\n  End\n  Objective\n    Parameter = \"F\"\n    Direction = \"Maximize\"\n  End\nEnd\n";
 
     // File > Import > From an SDS project...: the open project is closed (not saved), the chosen .sds converted to a

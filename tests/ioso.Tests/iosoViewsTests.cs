@@ -127,4 +127,20 @@ public class iosoViewsTests
             Assert.Equal(new[] { 3.0, 4.0 }, output[1].Skip(1).Take(2).Select(double.Parse));
         }, pareto: true);
     }
+
+    // View > Parametric studies, then the toolbar's four-graph layout: enabled while the studies show their graphs,
+    // it lays the studies' graphs out four to a page, and the project keeps the choice.
+    [Fact]
+    public void ParametricStudiesTakeTheFourGraphLayout()
+    {
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            ctl.DoMainVerb(nmMainVerbs.ViewParametricStudios);
+            var studies = Shown<nmParamStudies.nmParamStudiesCtl>(ctl, "m_nmParamStudiesCtl");
+            Assert.True(ctl.MainVerbEnabled(nmMainVerbs.FourWindows));
+            Assert.True(ctl.DoMainVerb(nmMainVerbs.FourWindows), string.Join(" | ", boxes));
+            Assert.Equal((int)nmGraphs.iosoGraphUnionCtl.Mode.Mode4, ctl.ProjInfo.ParamStudioGraphSettings.ViewMode);
+            Assert.Equal(nmGraphs.iosoGraphUnionCtl.Mode.Mode4, ((nmGraphs.IiosoDataViewSupport)studies).GraphUnionMode);
+        }, pareto: true);
+    }
 }
