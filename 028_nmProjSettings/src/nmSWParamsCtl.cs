@@ -919,7 +919,7 @@ namespace nmProjSettings
 
             for (int i = 0; i < lv.Items.Count; i++)
             {
-                if (swPName == lv.Items[i].Text)
+                if (swPName == lv.Items[i].Name)
                 {
                     lv.Items[i].Selected = true;
                 }
@@ -953,7 +953,7 @@ namespace nmProjSettings
 
                     for (int j = 0; j < lv.Items.Count; j++)
                     {
-                        if (swPName == lv.Items[j].Text)
+                        if (swPName == lv.Items[j].Name)
                         {
                             lv.Items[j].Checked = true;
                         }
@@ -1113,6 +1113,7 @@ namespace nmProjSettings
             if (-1 != sValue.IndexOf("#"))
                 return;
             ListViewItem lvi = lv.Items.Add(sName + GetUMFromDesc(sType));
+            lvi.Name = sName;
             lvi.Checked = false;
             if (bIsIncorrectName)
                 lvi.ForeColor = System.Drawing.Color.Red;
@@ -1283,7 +1284,8 @@ namespace nmProjSettings
                 {16,"Mz"},
             };
 
-            return ": " + dctUMs[iTypeId];
+            string sUM;
+            return dctUMs.TryGetValue(iTypeId, out sUM) ? ": " + sUM : "";
         }
 
         /// <summary>
@@ -1355,7 +1357,7 @@ namespace nmProjSettings
                 // 0 is CheckState.Unchecked. An Indeterminate value falls through both branches.
                 if (0 == (int)e.NewValue)
                 {
-                    nmFileParamInfo nmfpi = GetIOSOParamBySWName(_nmdfiIn, p.sName);
+                    nmFileParamInfo nmfpi = GetIOSOParamBySWName(_nmdfiIn, lvFoundInParams.Items[e.Index].Name);
                     // A true lv.Tag, set by RemoveByIndexList, asks subscribers to skip their
                     // refresh for this removal. The finally resets Tag to null, so the request
                     // covers one item only.
@@ -1553,7 +1555,7 @@ namespace nmProjSettings
                 }
                 if (0 == (int)e.NewValue)
                 {
-                    nmFileParamInfo nmfpi = GetIOSOParamBySWName(_nmdfiOut, p.sName);
+                    nmFileParamInfo nmfpi = GetIOSOParamBySWName(_nmdfiOut, lvFoundOutParams.Items[e.Index].Name);
                     bool bSkipUpdate = lvFoundOutParams.Tag == null ? false : (bool)lvFoundOutParams.Tag;
                     if (!RaiseBeforeRemoveParam(_nmdfiOut, nmfpi))
                     {
@@ -1991,7 +1993,7 @@ namespace nmProjSettings
             {
                 string swPName = SWParamNameByIOSOParam(file, params2Remove[i]);
                 for (int j = 0; j < lv.Items.Count; j++)
-                    if (swPName == lv.Items[j].Text)
+                    if (swPName == lv.Items[j].Name)
                     {
                         listRemoveIndex.Add(j);
                         break;
