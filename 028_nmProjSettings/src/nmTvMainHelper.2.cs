@@ -99,8 +99,7 @@ namespace nmProjSettings
                 if (nmpi.IdToIndex(Convert.ToUInt32(nd.Tag)).Type == nmpietElemType && nmpietElemType != nmProjInfoElemType.nmProjInfoDataFileSafe && sTextUpper.Equals(nd.Text.ToUpper()))
                 {
                     // A null return means the name was already present. Callers that use the
-                    // result directly, such as the standart model branch of AddModel, will throw
-                    // on a duplicate model name.
+                    // result directly must allow for a null result.
                     return null;
                 }
             }
@@ -306,7 +305,8 @@ namespace nmProjSettings
             switch (rootType)
             {
                 case lornetroProjTemplateType.standart:
-                    ndMod = AddChildUnique(nmpiProj, ndRoot, nmmi.Name, nmProjInfoElemType.nmProjInfoModel, iImageIndexTypeModel, nmmi.ID);
+                    ndMod = AddChildUnique(nmpiProj, ndRoot, nmmi.Name, nmProjInfoElemType.nmProjInfoModel, iImageIndexTypeModel, nmmi.ID)
+                        ?? AddChild(ndRoot, nmmi.Name, iImageIndexTypeModel, nmmi.ID, nmProjInfoElemType.nmProjInfoModel);
                     ndMod.NodeFont = new Font("Segoe UI", 8.25F, FontStyle.Bold, GraphicsUnit.Point);
                     break;
                 case lornetroProjTemplateType.standard2:
