@@ -185,7 +185,7 @@ namespace nmProjSettings
                 // name both appear.
                 ndRes = nmdfi.nmdfiTransferFile == null ? AddChildUnique(nmpiProj, ndModel, nmdfi.Name, nmpietElemType, iImageIndex, nmdfi.ID) : AddChild(ndModel, nmdfi.Name, iImageIndex, nmdfi.ID, nmpietElemType);
             }
-            if (bAddElems)
+            if (bAddElems && ndRes != null)
             {
                 foreach (nmFileParamInfo fpi in nmdfi.Params)
                 {
@@ -318,6 +318,10 @@ namespace nmProjSettings
             {
                 case lornetroProjTemplateType.Simple://Обычный
                     ndCurrent = AddChildUnique(nmpiProj, ndRoot, nmmi.Name, nmProjInfoElemType.nmpietModel, img, nmmi.ID);
+                    if (ndCurrent == null)
+                    {
+                        return null;
+                    }
                     ndCurrent.NodeFont = new Font("Segoe UI", 8.25f, FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
                     break;
                 case lornetroProjTemplateType.ParametrizationDpsRow://параметризация ДПС Строками
