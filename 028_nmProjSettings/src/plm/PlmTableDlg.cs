@@ -28,8 +28,7 @@ namespace nmProjSettings.plm
         private Font _fontInactiveLabel = null;
 
         /// <summary>
-        /// LoadPlm with setData pushes the loaded list into this shared instance, not into the
-        /// instance LoadPlm was called on. That includes the edit dialog created in pbEdit_Click.
+        /// Shared instance of the dialog.
         /// </summary>
         public static PlmTableDlg ActiveDialog = new PlmTableDlg();
         private PlmTableDlg _dlgPlmTableEdit = null;
@@ -381,7 +380,7 @@ namespace nmProjSettings.plm
             var lstPlmParams = plmTable.LoadPlm(PlmType, path, setData);
             if (setData)
             {
-                ActiveDialog.SetData(lstPlmParams, true);
+                SetData(lstPlmParams, true);
             }
             // The project is marked dirty whenever the file exists, even when setData is false and
             // nothing was shown.
@@ -695,7 +694,7 @@ namespace nmProjSettings.plm
             foreach (PlmParamLink link in PlmParamLinks)
             {
                 // Requirements without a linked IOSO parameter produce no filter.
-                if (link.IosoParam == null) continue;
+                if (link.IosoParam == null || link.PlmParam == null) continue;
 
                 nmFilterParamSetting filter = new nmFilterParamSetting();
                 filter.RefID = link.IosoParam.ID;
