@@ -517,10 +517,22 @@ namespace nmProjSettings.plugins.Creo_Parametric
         protected void StartCalcThreadFunc()
         {// основная нагрузка в потоке: подключение по сети, запуск подключаемого модуля на машине - счётчике, 
             // создание папки с файлами расчётов и проч.подготовка расчётов:
-            _bThreadingFuncRetVal = GetInOutFile(ref _sTemplateText);
-            // Setting DialogResult closes the modal wait dialog opened in pbLoad_Click. The
-            // results are handed over through _bThreadingFuncRetVal and _sTemplateText.
-            _Dlg.DialogResult = DialogResult.OK;
+            _bThreadingFuncRetVal = false;
+            try
+            {
+                _bThreadingFuncRetVal = GetInOutFile(ref _sTemplateText);
+            }
+            catch (Exception ex)
+            {
+                ShowMessageBox(ex.Message, nmMUI.nmMUISupport.csIntegrModuleErrCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                // Setting DialogResult closes the modal wait dialog opened in pbLoad_Click. It is
+                // posted to the UI thread, so it takes effect inside the dialog's message loop. The
+                // results are handed over through _bThreadingFuncRetVal and _sTemplateText.
+                BeginInvoke(new MethodInvoker(delegate { _Dlg.DialogResult = DialogResult.OK; }));
+            }
         }
         
         // Копирует модуль в папку, в которой лежит проект,
@@ -668,6 +680,10 @@ namespace nmProjSettings.plugins.Creo_Parametric
             }
             catch (Exception ex)
             {
+                if (!bIsTestCall)
+                {
+                    trwTree2Fill.EndUpdate();
+                }
                 nmMessageBox.Show(this, ex.Message);
             }
 
@@ -851,9 +867,9 @@ namespace nmProjSettings.plugins.Creo_Parametric
             }
 
             // This is a test call, so the tree view is not touched and only the names of the
-            // listed leaves are collected. GetContent returns the cached document if one was
-            // already parsed.
-            string[] stringNames = BuildTree(GetContent(_sTemplateText), tvCreoProjectTree, true);
+            // listed leaves are collected. The text just received is parsed directly, leaving the
+            // cached document of the current template alone.
+            string[] stringNames = BuildTree(XDocument.Parse(_sTemplateText), tvCreoProjectTree, true);
 
             // With no handler subscribed this returns false, unlike the other Before events.
             // Loading stops here unless a handler approves the names found in the tree.
