@@ -60,6 +60,7 @@ namespace nmProjSettings.plugins.Flow3D
     private string _sOutFileText = "";
     private bool _bThreadingFuncRetVal = true;
     private frmWaitLoadingDlg _Dlg = new frmWaitLoadingDlg();
+    private System.Threading.Thread _thrdWorker = null;
     private string _sProjectPath = "";
     /// <summary>
     /// Set only while the combo box is refilled from the input XML, so that the fill is not taken
@@ -729,6 +730,8 @@ namespace nmProjSettings.plugins.Flow3D
 
     private void pbAddFiles_Click(object sender, EventArgs e)
     {
+      // A worker left running after Cancel still owns the shared state and the dialog.
+      if (_thrdWorker != null && _thrdWorker.IsAlive) return;
       _Dlg.DlgText = nmMUISupportForm.nmProjSettings_frmWaitLoadingDlg_Label_label1_Text;
 
       _sProjectPath = GetFVProjectPath(_mi);
@@ -736,6 +739,7 @@ namespace nmProjSettings.plugins.Flow3D
 
       System.Threading.Thread thrd = new System.Threading.Thread(new System.Threading.ThreadStart(StartCalcThreadFunc));
       thrd.Name = "FLOW-3D Getparams thread";
+      _thrdWorker = thrd;
       // The worker gets a copy of the user's culture with "." as decimal separator, so numbers it
       // formats or parses use a dot whatever the user's locale.
       System.Globalization.CultureInfo ci = (System.Globalization.CultureInfo)System.Threading.Thread.CurrentThread.CurrentCulture.Clone();
