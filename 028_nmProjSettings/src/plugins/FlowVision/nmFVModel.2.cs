@@ -830,7 +830,15 @@ namespace nmProjSettings.plugins.FlowVision
         {
             // Runs a non-full update, so no launch is offered and a dialog appears only when no
             // path is known. It then adds every parameter of both tables to the model.
-            UpdateModelByFilePoject(false, false, sPathToFVProject);
+            _bFullUpate = false;
+            if (string.IsNullOrEmpty(sPathToFVProject) && this._mi.CustomProperties.ContainsKey(nmCustomPropertiesNames.csModelOpenPath))
+            {
+                sPathToFVProject = this._mi.CustomProperties[nmCustomPropertiesNames.csModelOpenPath].value;
+            }
+            if (false == this.AddOrUpdateFlowVisionDataFiles(sPathToFVProject, false))
+            {
+                return false;
+            }
 
             nmFVXMLParamsListInput.AddAllParams();
             nmFVXMLParamsListOutput.AddAllParams();
