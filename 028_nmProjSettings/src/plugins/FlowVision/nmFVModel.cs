@@ -1191,7 +1191,13 @@ namespace nmProjSettings.plugins.FlowVision
         {
             // No full update, so no chooser and no prompt open when a path is given or remembered;
             // then every parameter of both tables is added.
-            UpdateModelByFilePoject(false,false,sPathToFVProject);
+            _bFullUpate = false;
+            if (string.IsNullOrEmpty(sPathToFVProject) && _mi.CustomProperties.ContainsKey(nmCustomPropertiesNames.csModelOpenPath))
+            {
+                sPathToFVProject = _mi.CustomProperties[nmCustomPropertiesNames.csModelOpenPath].value;
+            }
+            if (!AddOrUpdateFlowVisionDataFiles(sPathToFVProject, false))
+                return false;
             nmFVXMLParamsListInput.AddAllParams();
             nmFVXMLParamsListOutput.AddAllParams();
             return true;
