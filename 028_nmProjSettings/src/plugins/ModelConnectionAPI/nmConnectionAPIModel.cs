@@ -1162,7 +1162,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
             finally
             {
                 // Закрываем окно
-                _Dlg.DialogResult = DialogResult.OK;
+                BeginInvoke(new MethodInvoker(() => _Dlg.DialogResult = DialogResult.OK));
             }
         }
 
@@ -1365,8 +1365,10 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
                 DescData backup_desc = GetBackUpDesc();
                 if (backup_desc != null)
                 {
-                    _nmdfiIn.LocalPath = file_desc.input_file_name;
-                    _nmdfiOut.LocalPath = file_desc.output_file_name;
+                    if (_nmdfiIn != null)
+                        _nmdfiIn.LocalPath = file_desc.input_file_name;
+                    if (_nmdfiOut != null)
+                        _nmdfiOut.LocalPath = file_desc.output_file_name;
                 }
                 TreeNode[] test_nodes = file_desc.GetTreeNodes();
                 _nmdfiIn = _mi.InFiles.GetItemByFileName(Path.GetFileName(file_desc.input_file_name));
@@ -1998,7 +2000,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
             nmfpiNew.Type = param.ParamType;
 
             double temp_val;
-            if (double.TryParse(param.sValue, out temp_val))
+            if (double.TryParse(param.sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp_val))
                 nmfpiNew.defaultValue = temp_val;
 
             nmfpiNew.Name = param.sName;
