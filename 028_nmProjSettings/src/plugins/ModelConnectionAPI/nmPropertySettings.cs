@@ -319,8 +319,8 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
             if (e.ChangedItem.PropertyDescriptor is MinMaxPropertyDescriptor<double>)
             {
                 MinMaxPropertyDescriptor<double> propDesc = (MinMaxPropertyDescriptor<double>)e.ChangedItem.PropertyDescriptor;
-                // Goes through decimal, so a value beyond decimal's range throws here.
-                double enteredValue = Convert.ToDouble(Convert.ToDecimal(e.ChangedItem.Value));
+                // Converted directly to double, so any double value reaches the range check.
+                double enteredValue = Convert.ToDouble(e.ChangedItem.Value);
                 if ((enteredValue < propDesc._min) || (enteredValue > propDesc._max))
                 {
 
