@@ -161,6 +161,8 @@ namespace nmProjSettings.plugins.NX
         private nmDataFileInfo _nmdfiOut;
         private string _sTemplateText = "";
         private frmWaitLoadingDlg _Dlg = new frmWaitLoadingDlg();
+        private readonly object _loadLock = new object();
+        private System.Threading.Thread _thLoadThread;
 
 
         protected nmRedrawDriver m_RedrawDriver;
@@ -726,9 +728,19 @@ namespace nmProjSettings.plugins.NX
         {
             // The result is stored before DialogResult is set. pbLoad_Click reads
             // _bThreadingFuncRetVal and _sTemplateText only after the wait dialog closes.
-            this._bThreadingFuncRetVal = GetInOutFile(ref this._sTemplateText);
-            // Setting DialogResult ends the modal wait dialog that pbLoad_Click is blocked in.
-            this._Dlg.DialogResult = System.Windows.Forms.DialogResult.OK;
+            string sTemplateText = "";
+            bool bRetVal = GetInOutFile(ref sTemplateText);
+            lock (_loadLock)
+            {
+                if (System.Threading.Thread.CurrentThread != this._thLoadThread)
+                {
+                    return;
+                }
+                this._sTemplateText = sTemplateText;
+                this._bThreadingFuncRetVal = bRetVal;
+                // Setting DialogResult ends the modal wait dialog that pbLoad_Click is blocked in.
+                this._Dlg.DialogResult = System.Windows.Forms.DialogResult.OK;
+            }
         }
 
         //+++ solve the problem of model location
@@ -808,7 +820,7 @@ namespace nmProjSettings.plugins.NX
 
 
             // Null means the user cancelled the export dialog, so nothing is run.
-            string sSWNewParams = GetNewAdditionalParamsData(null != _nmdfiIn, _required_format);
+            string sSWNewParams = (string)this.Invoke(new Func<bool, geometry_formats, string>(GetNewAdditionalParamsData), null != _nmdfiIn, _required_format);
             if (null == sSWNewParams) 
             {
                 return false;
@@ -1106,6 +1118,7 @@ namespace nmProjSettings.plugins.NX
                 this._sProjectPath = this.tbProjectName.Text;
                 System.Threading.Thread thLoadThread = new System.Threading.Thread(this.StartCalcThreadFunc);
                 thLoadThread.Name = "NX Getparams thread";
+                lock (_loadLock) { this._thLoadThread = thLoadThread; }
 
                 CultureInfo saveThreadCulture = (CultureInfo)System.Threading.Thread.CurrentThread.CurrentCulture.Clone();
 
@@ -1120,6 +1133,7 @@ namespace nmProjSettings.plugins.NX
                 // without waiting for the worker.
                 if (System.Windows.Forms.DialogResult.Cancel == this._Dlg.ShowDialog(this))
                 {
+                    lock (_loadLock) { this._thLoadThread = null; }
                     return;
                 }
                 if (!this._bThreadingFuncRetVal)
