@@ -246,8 +246,8 @@ namespace nmProjSettings.plugins.PYTHON
 			}
 			else if (e.Control && e.KeyCode == Keys.G)
 			{
-				// The cast requires sender to be a Scintilla control.
-				new GoTo((ScintillaNET.Scintilla)sender).ShowGoToDialog();
+				// The editor control is used directly, since the key may come from the find/replace window.
+				new GoTo(rtbSourceCode).ShowGoToDialog();
 				e.SuppressKeyPress = true;
 			}
 		}
