@@ -84,6 +84,7 @@ namespace nmProjSettings.plugins.SSH
         {
             //try to load command from nmModelInfo
             //if no, create new one
+            _scriptPippeline = null;
             if (_mi.CustomProperties.TryGetValue(nmCustomPropertiesNames.csSSHXMLTask, out nmModelInfo.CustomProperty cp))
             {
                 // A stored scenario is used when present. A null result falls through to the
