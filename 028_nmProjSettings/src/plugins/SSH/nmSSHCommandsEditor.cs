@@ -223,6 +223,8 @@ namespace nmProjSettings.plugins.SSH
             if (DialogResult.OK != varDlg.ShowDialog(this))
                 return;
 
+            if (_scriptPippeline.CommonVariables.ContainsKey(varDlg.VarName))
+                return;
             _scriptPippeline.CommonVariables.Add(varDlg.VarName, varDlg.VarValue);
             UpdateCommonVarGui();
         }
