@@ -607,7 +607,7 @@ namespace nmProjSettings.plugins.КОМПАС3D
 					_sProjectName = value.sProjectFileName;
 					// Model also writes this box, from the model's local path; whichever of Model
 					// or Params is assigned last decides what is shown.
-					tbFileBasePath.Text = System.IO.Path.GetDirectoryName(_sProjectName);
+					tbFileBasePath.Text = string.IsNullOrEmpty(_sProjectName) ? "" : System.IO.Path.GetDirectoryName(_sProjectName);
 					SaveProject = value.bUseSaveProject_mode;
 					SaveSTL = value.bSaveSTL_mode;
 					SaveIGES = value.bSaveIGES_mode;
