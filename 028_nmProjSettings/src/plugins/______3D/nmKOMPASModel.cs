@@ -886,7 +886,6 @@ namespace nmProjSettings.plugins.КОМПАС3D
 
                 if (!bIsTestCall)
                 {
-                    trwTree2Fill.EndUpdate();
                     trwTree2Fill.ExpandAll();
                 }
 
@@ -897,6 +896,13 @@ namespace nmProjSettings.plugins.КОМПАС3D
                 // Any error in the XML or its attributes is shown to the user, and null is
                 // returned.
                 nmwc.nmMessageBox.Show(this, ex.Message);
+            }
+            finally
+            {
+                if (!bIsTestCall)
+                {
+                    trwTree2Fill.EndUpdate();
+                }
             }
             return null;
         }
@@ -1066,12 +1072,13 @@ namespace nmProjSettings.plugins.КОМПАС3D
         }
 
         bool _pbLoad_Click = false;
+        private Thread _loadThread = null;
         private void pbLoad_Click(object sender, EventArgs e)
         {
             // _Dlg.ShowDialog pumps messages while the worker runs, so a second click or a call
             // from UpdateModelByFilePoject could re-enter here. This flag turns such calls into
-            // no-ops.
-            if (_pbLoad_Click)
+            // no-ops, as does a loading thread that is still running.
+            if (_pbLoad_Click || (_loadThread != null && _loadThread.IsAlive))
                 return;
 
             if (_mi == null)
@@ -1156,6 +1163,7 @@ namespace nmProjSettings.plugins.КОМПАС3D
                 threadCulture.NumberFormat.NumberDecimalSeparator = ".";
                 t.CurrentCulture = threadCulture;
 
+                _loadThread = t;
                 t.Start();
 
                 // ShowDialog blocks until StartCalcThreadFunc sets _Dlg.DialogResult. Cancel only
