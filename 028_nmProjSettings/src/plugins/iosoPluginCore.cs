@@ -105,7 +105,9 @@ namespace nmProjSettings.plugins
 			// inspection.
 			if (_dir + FileNameCurrenName.Status == fileId)
 			{
-				if (!RaiseCheckStatusError(_outFiles[_dir + FileNameCurrenName.Status], _outFiles[_dir + FileNameCurrenName.Log]))
+				string logText;
+				if (!_outFiles.TryGetValue(_dir + FileNameCurrenName.Log, out logText)) logText = "";
+				if (!RaiseCheckStatusError(_outFiles[_dir + FileNameCurrenName.Status], logText))
 				{
 					// Recording the rejection lets the caller return false after Run without
 					// showing the network error box as well.
