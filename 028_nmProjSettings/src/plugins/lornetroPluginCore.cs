@@ -82,9 +82,11 @@ namespace nmProjSettings.plugins
             // methods, so _dir must still hold the directory of the current run.
             if (_dir + FileNameCurrenName.Status == fileId)
             {
-                // Both the status and the log entry are read from _outFiles, so the request that
-                // triggers this must have listed both keys.
-                if (!RaiseCheckStatusError(_outFiles[_dir + FileNameCurrenName.Status], _outFiles[_dir + FileNameCurrenName.Log]))
+                // Both the status and the log entry are read from _outFiles; a request that did
+                // not list the log passes an empty log text.
+                string logText;
+                if (!_outFiles.TryGetValue(_dir + FileNameCurrenName.Log, out logText)) logText = "";
+                if (!RaiseCheckStatusError(_outFiles[_dir + FileNameCurrenName.Status], logText))
                 {
                     _statusError = true;
                     // Returning false here stops the run. The flag lets the caller tell this stop
