@@ -117,9 +117,8 @@ namespace nmProjInfo
                 {
                     string sCurLine = sDescLines[i];
                     // A line whose first non-blank character is ';' is a comment. The length check
-                    // only skips empty lines; a line of spaces alone passes it, and Trim() then
-                    // leaves an empty string that is indexed.
-                    if ((sCurLine.Length > 0) && (sCurLine.Trim().ToLower()[0] == ';')) continue;
+                    // on the trimmed text keeps empty and blank lines from being indexed.
+                    if ((sCurLine.Trim().Length > 0) && (sCurLine.Trim().ToLower()[0] == ';')) continue;
                     // Fields are '#'-separated in the column order given by colsNames. A line with
                     // no '#' yields one field and is skipped as not a parameter line.
                     string[] sRetParams = sCurLine.Trim().Split('#');
