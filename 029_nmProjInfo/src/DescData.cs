@@ -168,7 +168,10 @@ namespace nmProjInfo
                     // A null LocalDefaultValue means the include has no override. An empty value
                     // attribute gives "", which still overrides.
                     if(inc.LocalDefaultValue != null)
+                    {
+                        param = param.GetCopy();
                         param.default_value = inc.LocalDefaultValue;
+                    }
                     // If two includes target the same parameter id, Add throws ArgumentException.
                     parameters_for_cur_profile.Add(param.id, param);
                 }
@@ -357,10 +360,12 @@ namespace nmProjInfo
                                         if (double.TryParse( p.default_value, out val ) )
                                         {
                                             pnode.Name = p.name + " = " + nmFormatHelper.GetFormatedValue( double.Parse( p.default_value ), "" ) + ( string.IsNullOrEmpty( p.desc ) ? "" : "    (" + p.desc + ")" );
+                                            pnode.Text = pnode.Name;
                                         }
                                         else
                                         {
                                             pnode.Name = p.name + " = " + p.default_value + ( string.IsNullOrEmpty( p.desc ) ? "" : "    (" + p.desc + ")" );
+                                            pnode.Text = pnode.Name;
                                         }
                                             
                                         pnode.Tag = p;
@@ -517,7 +522,7 @@ namespace nmProjInfo
                     string folder_desc = childElem.Attribute("desc") != null ? ": " + childElem.Attribute("desc").Value : "";
                     TreeNode new_folder = this_level_nodes.Add(folder_name + folder_desc);
                     new_folder.ForeColor = _clrFolder;
-                    new_folder.NodeFont = new System.Drawing.Font(new_folder.NodeFont, FontStyle.Bold);
+                    new_folder.NodeFont = new System.Drawing.Font(new_folder.NodeFont ?? Control.DefaultFont, FontStyle.Bold);
                     new_folder.ImageIndex = 2;
                     Parse(childElem, new_folder.Nodes, ref data);
                 }
@@ -837,7 +842,7 @@ namespace nmProjInfo
         public string GetInstallCMDLineArguments(string integrator_project_file)
         {
             string i_args = install_arg;
-            if (!string.IsNullOrEmpty(project_marker))
+            if (!string.IsNullOrEmpty(project_marker) && install_arg != null)
                 i_args = install_arg.Replace(project_marker, integrator_project_file);
             return i_args;
         }
@@ -872,7 +877,7 @@ namespace nmProjInfo
         /// </summary>
         public string GetCMDLineArguments(string current_param_values)
         {
-            string cmd_line_args = solver_arg;
+            string cmd_line_args = solver_arg ?? "";
 
             if(!string.IsNullOrEmpty(project_marker))
             {
