@@ -77,9 +77,13 @@ namespace nmProjInfo
 
         public nmDeploymentFile FromXml(XElement xnd)
         {
-            // The type is written as the enum name but read back as an int, so a round trip
-            // depends on GetAttributeInt handling that text.
-            FileType = (nmFileDeploymentType)xnd.GetAttributeInt("type", (int)FileType);
+            // The type is written as the enum name and read back by parsing that name,
+            // which also accepts a numeric value.
+            nmFileDeploymentType fileType;
+            if (Enum.TryParse(xnd.GetAttributeString("type", ""), out fileType))
+            {
+                FileType = fileType;
+            }
             FileSrcPath = xnd.GetAttributeString("path", FileSrcPath);
             if (!string.IsNullOrEmpty(FileSrcPath))
             {
@@ -150,7 +154,11 @@ namespace nmProjInfo
                 return null;
             }
 
-            ProjectFilesDeplType = (nmProjectFilesDeploymentType)xnd.GetAttributeInt("type", (int)ProjectFilesDeplType);
+            nmProjectFilesDeploymentType deplType;
+            if (Enum.TryParse(xnd.GetAttributeString("type", ""), out deplType))
+            {
+                ProjectFilesDeplType = deplType;
+            }
 
             // Without a "files" element the existing list is kept, while an empty one clears it.
             XElement xndFiles = xnd.Element("files");
