@@ -181,7 +181,7 @@ namespace nmProjInfo
 
             try
             {
-                return Convert.ToDouble(obj);
+                return Convert.ToDouble(obj, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch(Exception E)
             {
@@ -211,7 +211,7 @@ namespace nmProjInfo
             {
                 minVal = MinVal;
                 // The magnitude of the deviation is used regardless of its sign. Example: Min 10
-                // with deviation 2 and Max 20 with deviation 3 give "8 > x < 23".
+                // with deviation 2 and Max 20 with deviation 3 give "8 < x < 23".
                 if (MinValDeviationExists) minVal -= Math.Abs(MinValDeviation);
             }
             double maxVal = double.NaN;
@@ -226,7 +226,7 @@ namespace nmProjInfo
             if (minVal == maxVal) { if (!double.IsNaN(minVal)) return pn + " = " + minVal.ToString(); else return null; }
             else if (double.IsNaN(minVal)) return pn + " < " + maxVal.ToString();
             else if (double.IsNaN(maxVal)) return pn + " > " + minVal.ToString();
-            else return minVal.ToString() + " > " + pn + " < " + maxVal.ToString();
+            else return minVal.ToString() + " < " + pn + " < " + maxVal.ToString();
         }
 
         public enum EvaluationResults
