@@ -74,7 +74,7 @@ namespace nmProjInfo
             double dStep = Convert.ToDouble(oStep);
             // Lower 0, step 0.5, index 3 gives 1.5; beyond the upper bound the upper bound is
             // returned.
-            dVal = dLower + dStep * iNumberVal - 1;
+            dVal = dLower + dStep * iNumberVal;
             if (dVal > dUpper)
                 return dUpper;
 
