@@ -120,7 +120,7 @@ namespace nmProjInfo
             {
                 try
                 {
-                    while (waitingDialog == null && (Result == DialogResult.None && !waitingDialog.Visible))
+                    while (waitingDialog == null || (Result == DialogResult.None && !waitingDialog.Visible && !waitingDialog.IsDisposed))
                     {
                         System.Threading.Thread.Sleep(500);
                         System.Windows.Forms.Application.DoEvents();
@@ -167,7 +167,8 @@ namespace nmProjInfo
                 }
                 finally
                 {
-                    nmProjInfoCls.ActiveProject.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad); // разлочим проект (если он был залочинен)
+                    if (nmProjInfoCls.ActiveProject != null)
+                        nmProjInfoCls.ActiveProject.LockObject.Unlock(nmProjInfoLockType.GuiCalcProtocolLoad); // разлочим проект (если он был залочинен)
 
                 }
             };
