@@ -252,14 +252,15 @@ namespace nmProjInfo
 
 			// Fixed-point formats are cut to the number's actual decimal places, so 2.5 with "F3"
 			// becomes "F1" and prints "2.5". Exponent and decimal-integer formats skip this, and
-			// so do filtered histograms. Substring(1) must parse as an integer, so a format like
-			// "N" or "G" with no digits makes Convert.ToInt32 throw here, outside the try block.
+			// so do filtered histograms. A format whose Substring(1) is not an integer, like
+			// "N" or "G" with no digits, is left as it is.
 			if(   'e' != sFormatToShow[0]   &&   'E' != sFormatToShow[0]    &&  'd' != sFormatToShow[0]    &&   'D' != sFormatToShow[0]   &&  !cnv._bIsFilterHist    )   // если формат е то количество десятичных разрядов не влияет на размер прямоугольника.
 			{
 				// определить количество десятичных разрядов в числе и сравнить его с iPrec
 				int iDecierPlaces = CoorConverter.GetDecimalPlaces( (decimal)dVal );
-				int iPrec = Convert.ToInt32( sFormatToShow.Substring( 1 ) );
-				sFormatToShow = sFormatToShow[0] + (iPrec < iDecierPlaces ? iPrec : iDecierPlaces).ToString();
+				int iPrec;
+				if( int.TryParse( sFormatToShow.Substring( 1 ), out iPrec ) )
+					sFormatToShow = sFormatToShow[0] + (iPrec < iDecierPlaces ? iPrec : iDecierPlaces).ToString();
 			}
 
 			string sTODraw = nmShared.nmMathHelper.Format( dVal, sFormatToShow, "ERROR!" );
