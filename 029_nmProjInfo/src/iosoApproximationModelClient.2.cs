@@ -466,17 +466,17 @@ namespace nmProjInfo
             // update model file
             string locModelPath = ModelPath + ".bak";
             // The .amdl data file always sits next to ModelPath and takes its base name, whether
-            // the model is an .exe or an .amdl. For an .amdl model, this overwrites ModelPath
-            // itself before the backup move.
+            // the model is an .exe or an .amdl. For an .amdl model, this writes ModelPath
+            // itself after the backup move.
             string dataFile = Path.Combine(Path.GetDirectoryName(ModelPath), Path.GetFileNameWithoutExtension(ModelPath) + ".amdl");
             try {
                 // Save and backup failures are only logged. The rebuild still runs afterwards.
-                doc.Save(dataFile);
                 if (File.Exists(ModelPath)) {
                     if (File.Exists(locModelPath))
                         File.Delete(locModelPath);
                     nmPath.FileMove(ModelPath, locModelPath);
                 }
+                doc.Save(dataFile);
             }
             catch (Exception e) {
                 nmProjInfoCls.AddToLog(e.Message, false);
@@ -499,10 +499,10 @@ namespace nmProjInfo
                     // model and DateAmdl for an .amdl model.
                     DateTime oldModTime = (isExe) ? DateExe : DateAmdl;
                     DateTime newModTime = File.GetCreationTime(ModelPath);
-                    // The backup is deleted only when the stored timestamp is not older than the
-                    // file's creation time. If the stored timestamp is older, dstFileExists stays
+                    // The backup is deleted only when the stored timestamp is older than the
+                    // file's creation time. Otherwise dstFileExists stays
                     // true, so neither the success path nor the restore path runs.
-                    if (!(oldModTime < newModTime)) {
+                    if (oldModTime < newModTime) {
                         if (File.Exists(locModelPath))
                             File.Delete(locModelPath);
 
@@ -593,11 +593,12 @@ namespace nmProjInfo
         public void CopyTo(iosoApproximationModelClient amc, bool copyData = true)
         {
             amc.DateAmdl = DateAmdl;
-            // The rows are appended to amc.Data without clearing it first. Each row is copied, so
+            // amc.Data is replaced with a new list of the rows. Each row is copied, so
             // the two objects do not share row lists.
             if (null == Data || !copyData)
                 amc.Data = null;
             else {
+                amc.Data = new List<List<double>>();
                 foreach (List<double> prms in Data)
                     amc.Data.Add(new List<double>(prms));
             }
