@@ -168,9 +168,8 @@ namespace nmProjInfo {
 		}
 		public bool isExecutableModel {
 			get {
-				// The comparison is case-sensitive: ".EXE" counts as not executable here, while
-				// LoadXml and UpdateData compare ignoring case.
-				return String.Compare(Path.GetExtension(ModelPath), ".exe") == 0;
+				// The comparison ignores case, as in LoadXml and UpdateData.
+				return String.Compare(Path.GetExtension(ModelPath), ".exe", true) == 0;
 			}
 		}
 		public bool Exists() {
@@ -519,10 +518,12 @@ namespace nmProjInfo {
 				int t1 = 0;
 				try {
 					for (; t1 < values.Count; t1++) {
-						// parameters is indexed by column directly and must cover every column.
+						// When given, parameters is indexed by column directly and must cover every column.
 						// String values are registered in the map before being turned into
 						// numbers.
-						AppendStringOutParamsMap(parameters, t1, values[t1], true, ref MapStringOutParams);
+						if (parameters != null) {
+							AppendStringOutParamsMap(parameters, t1, values[t1], true, ref MapStringOutParams);
+						}
 						dataPointIn[t1] = SelteRexModel.GetMappingVal(t1, values[t1], MapStringOutParams, true);
 					}
 					sbData.AppendLine(String.Join("\t", dataPointIn));
@@ -676,11 +677,12 @@ namespace nmProjInfo {
 
 		public void CopyTo(iosoApproximationModelClient amc, bool copyData = true) {
 			amc.DateAmdl = DateAmdl;
-			// Rows are appended to amc.Data without clearing it; each row is a new list holding
+			// amc.Data is replaced by a new list; each row is a new list holding
 			// the same element objects.
 			if (Data == null || !copyData) {
 				amc.Data = null;
 			} else {
+				amc.Data = new List<List<object>>();
 				foreach (List<object> lo in Data) {
 					amc.Data.Add(new List<object>(lo));
 				}
