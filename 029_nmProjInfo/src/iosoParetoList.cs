@@ -298,7 +298,8 @@ namespace nmProjInfo
             if (!isThereAtLeastOneCriterion)
                 return;
                         
-            if(IterationExists(iterationIndex))
+            bool replaceExisting = IterationExists(iterationIndex);
+            if(replaceExisting)
                 RemoveAt(iterationIndex - cFirstIterNumber);
 
             iosoParetoStorage paretoList = new iosoParetoStorage();
@@ -343,7 +344,10 @@ namespace nmProjInfo
                 }
             }
 
-            Add(paretoList);
+            if (replaceExisting)
+                Insert(iterationIndex - cFirstIterNumber, paretoList);
+            else
+                Add(paretoList);
         }
 
         // Класс описания области границ -- используется для классификации множества точек и поиска минимальных ПМ для заданной области границ
