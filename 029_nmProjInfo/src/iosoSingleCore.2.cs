@@ -239,8 +239,10 @@ namespace nmProjInfo
                 // still detaches the handlers.
                 _client.ShutdownAllServers(true);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _callInfo.ErrorInfo.ErrCode = -1;
+                _callInfo.ErrorInfo.ErrStr = ex.Message;
             }
             finally
             {
@@ -319,8 +321,10 @@ namespace nmProjInfo
                     File.Delete(fl);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _callInfo.ErrorInfo.ErrCode = -1;
+                _callInfo.ErrorInfo.ErrStr = ex.Message;
             }
         }
 
