@@ -225,6 +225,11 @@ namespace nmProjInfo
                  
             } catch (Exception ex) {
               SharedLog.AddToLog("iosoSingleCore.ThreadFunction", ex as Exception , true);
+              if (_callInfo.ErrorInfo.ErrCode == 0)
+              {
+                  _callInfo.ErrorInfo.ErrCode = -1;
+                  _callInfo.ErrorInfo.ErrStr = ex.Message;
+              }
             } finally {
                   
                 RemoveEvents(client);
