@@ -188,7 +188,7 @@ namespace nmProjInfo
           int startLine = DetectStartLine(lines, firstLineIsColCaptions, decimalDelimiter, colDelimiters);
 
           // Читаем числа
-          return ParseData(lines, startLine, firstLineIsColCaptions, decimalDelimiter, colDelimiters, out data, out paramsCaptions, breakOnDataFormatMismatch);
+          return ParseData(lines, startLine, firstLineIsColCaptions, decimalDelimiter, colDelimiters, out data, out paramsCaptions, breakOnDataFormatMismatch, multidelimiters: char.IsWhiteSpace(colDelimiters[0]));
         }
     }
 }
