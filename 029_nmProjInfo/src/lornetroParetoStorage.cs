@@ -24,7 +24,7 @@ namespace nmProjInfo
             // New lists are made so the copy and the original never share list instances.
             result.Removed = new List<int>(Removed);
             result.Added = new List<int>(Added);
-            result.Data = new List<int>(Data);
+            result.Data = Data != null ? new List<int>(Data) : new List<int>();
             return result;
         }
     }
