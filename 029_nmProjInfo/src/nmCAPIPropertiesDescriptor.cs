@@ -81,9 +81,9 @@ namespace nmProjInfo
                 {
                     string sDescLine = sDescLines[i];
                     // Lines whose first non-blank character is ';' are comments and are skipped.
-                    // An empty line would make the [0] index throw, but the split above already
-                    // drops empty entries, so the length check only guards direct callers.
-                    if (sDescLine.Length <= 0 || sDescLine.Trim().ToLower()[0] != ';')
+                    // The length check on the trimmed text keeps empty and blank lines from
+                    // being indexed.
+                    if (sDescLine.Trim().Length <= 0 || sDescLine.Trim().ToLower()[0] != ';')
                     {
                         string[] sFields = sDescLine.Trim().Split('#');
 
