@@ -121,7 +121,7 @@ namespace nmProjInfo
         {
             // A null incident gives an empty message, and an unresolved Info gives an empty
             // description.
-            return crash == null ? "" : MakeAbnormalMessage(m, crash.Info == null ? "" : crash.Info.Description, crash.IP, crash.ElapsedSeconds, crash.FailureTime);
+            return crash == null ? "" : MakeAbnormalMessage(m, crash.Info == null || crash.Info.Description == null ? "" : crash.Info.Description, crash.IP, crash.ElapsedSeconds, crash.FailureTime);
         }
 
         public string MakeAbnormalMessage(nmModelInfo m)
