@@ -197,9 +197,9 @@ namespace nmProjInfo
 			// A non-empty caption always wins over the code.
 			if (!string.IsNullOrEmpty(caption))
 				return caption;
-			// Every negative code returns the critical-error caption here.
-			if (errCode < 0)
-				return nmMUISupport.csModelCriticalErrorCaption;
+			// A non-negative code returns the unspecified-error caption here.
+			if (errCode >= 0)
+				return nmMUISupport.csUnspecifiedErrCaption;
 			else
 			{
 				switch (errCode)
@@ -218,7 +218,7 @@ namespace nmProjInfo
 					case -4: return nmMUISupport.csFileTemplateAllParamsNotFoundCaption;
 					case -6: return nmMUISupport.csParamValueTruncErrCaption;
 					case -14: return nmMUISupport.csUserBreakErrCaption;
-					default: return nmMUISupport.csUnspecifiedErrCaption;
+					default: return nmMUISupport.csModelCriticalErrorCaption;
 				}
 			}
 		}
