@@ -36,7 +36,7 @@ namespace nmProjInfo
         {
             // Absent attributes keep the current values. An empty path is not expanded to a full
             // path.
-            this.FileType = (nmFileDeploymentType)xnd.GetAttributeInt("type", (Int32)this.FileType);
+            this.FileType = (nmFileDeploymentType)Enum.Parse(typeof(nmFileDeploymentType), xnd.GetAttributeString("type", this.FileType.ToString()));
             this.FileSrcPath = xnd.GetAttributeString("path", this.FileSrcPath);
             if (!string.IsNullOrEmpty(this.FileSrcPath))
                 this.FileSrcPath = nmModelInfo.GetFullPath(this.FileSrcPath);
