@@ -355,11 +355,11 @@ namespace nmProjInfo
 			{
 				string sBarFormat = arrCrit[i].sFormat;
 				string sValStr = "";
-				// When values are given, alCurVals must be indexed like arrCrit and hold numbers,
-				// or the cast throws.
+				// When values are given, alCurVals must be indexed like arrCrit; items that are not
+				// numbers are shown as abnormal.
 				if (alCurVals != null && alCurVals.Count > 0)
 				{
-					sValStr = nmFormatHelper.GetFormatedValue ((double)alCurVals [i], sBarFormat);
+					sValStr = CheckValueToAbnormal (alCurVals [i]) ? nmFormatHelper.GetFormatedValue (Convert.ToDouble (alCurVals [i]), sBarFormat) : " " + nmMUISupport.nmSharedConstcsAbnormalPoint;
 				}
 
 				// The X layout uses fixed real units: the bar runs from 5 to 75, the max label
@@ -372,7 +372,7 @@ namespace nmProjInfo
 						// Fill fraction of the range [dMinVal, dMaxVal]. Example: value 30 in
 						// 0..120 fills 0.25 of the 70-unit bar. Equal min and max give a division
 						// by zero, and values outside the range are not clamped.
-						double dfilled = ((double)alCurVals [i] - arrCrit[i].dMinVal)/(arrCrit[i].dMaxVal - arrCrit[i].dMinVal);
+						double dfilled = (Convert.ToDouble (alCurVals [i]) - arrCrit[i].dMinVal)/(arrCrit[i].dMaxVal - arrCrit[i].dMinVal);
 						if (dfilled == 0)
 						{
 							// An exact minimum still gets a thin sliver, so the bar shows a value
@@ -427,7 +427,7 @@ namespace nmProjInfo
 				dempty += dColSize+dTextSize;
 			} // end of for (int i = iCrCnt-1; i > -1 ; i--)
 
-			g.Transform.Reset();
+			g.ResetTransform();
 			g.ResetClip ();
 		} // end of public void Draw(Graphics g, Rectangle rRealBox, string sXLabelText, string sYLabelText, double iMinX, double iMaxX, double iMinY, double iMaxY, Crtiteria [] arrCrit, System.Collections.ArrayList alCurVals)
 
