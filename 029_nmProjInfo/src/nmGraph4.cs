@@ -192,13 +192,13 @@ namespace nmProjInfo
 
 
 				// Uniform scale so the whole image fits, then centred. Example: an 800x400 image
-				// in a 400x400 box uses kf 0.5, giving 400x200 at Y 100. The offsets leave out
+				// in a 400x400 box uses kf 0.5, giving 400x200 at Y 100. The offsets are added to
 				// rRealBox.X and Y.
 				float kf = Math.Min((float)rRealBox.Width/(float)sz.Width, (float)rRealBox.Height/(float)sz.Height);
 				rf.Width = (int)((double)sz.Width * kf);
 				rf.Height = (int)((double)sz.Height * kf);
-				rf.X = ((float)rRealBox.Width - rf.Width)/2;
-				rf.Y = ((float)rRealBox.Height - rf.Height)/2;
+				rf.X = rRealBox.X + ((float)rRealBox.Width - rf.Width)/2;
+				rf.Y = rRealBox.Y + ((float)rRealBox.Height - rf.Height)/2;
 
 				g.DrawImage(im, rf);
 			}
