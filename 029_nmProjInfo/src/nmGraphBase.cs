@@ -264,7 +264,7 @@ namespace nmProjInfo
 
 			this.BaseW = dW;
 			this.BaseH = dH;
-			if (dResMonitor >= dReql)
+			if (dReql > dResMonitor)
 			{
 				this.BaseH = dW / dResMonitor;
 			}
@@ -345,7 +345,7 @@ namespace nmProjInfo
 
 			gbGraphDataNew.BackColor = gbGraphData.BackColor;
 
-			gbGraphDataNew.cnv.fMinX = gbGraphData.cnv.fMinX;
+			gbGraphDataNew.cnv.fMinY = gbGraphData.cnv.fMinY;
 			gbGraphDataNew.cnv.fMaxY = gbGraphData.cnv.fMaxY;
 			gbGraphDataNew.cnv.fMinX = gbGraphData.cnv.fMinX;
 			gbGraphDataNew.cnv.fMaxX = gbGraphData.cnv.fMaxX;
