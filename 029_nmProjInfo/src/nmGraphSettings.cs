@@ -226,6 +226,12 @@ namespace nmProjInfo
             {
                 RadarParam rpar = RadarParams[index];
                 nmFileParamInfo fpinf = flsv[((nmOutTaskParamInfo)par[i]).RefID];
+                if (ReferenceEquals(fpinf, null))
+                {
+                    nmShared.SharedLog.AddToLogAssert(string.Concat( "SetRadarDefaultParams: параметр ID:",((nmOutTaskParamInfo)par[i]).RefID.ToString(),
+                    " не найден ни в одной модели. Рассинхронизация списков параметров в задаче ",task.Name ," и в настройках проекта."));
+                    continue;
+                }
 
                 rpar.dRequirement = fpinf.defaultValue;
                 RadarParams[index] = rpar;
