@@ -58,7 +58,9 @@ namespace nmProjInfo
             // A null element returns null and changes nothing.
             if (xnd == null) return null;
 
-            this.ProjectFilesDeplType = (nmProjectFilesDeploymentType)xnd.GetAttributeInt("type", (Int32)this.ProjectFilesDeplType);
+            var xaType = xnd.Attribute("type");
+            nmProjectFilesDeploymentType deplType;
+            if (xaType != null && Enum.TryParse(xaType.Value, out deplType)) this.ProjectFilesDeplType = deplType;
             //files
             var xndFiles = xnd.Element("files");
             // Without a files element the current list is kept; with one, the list is replaced,
