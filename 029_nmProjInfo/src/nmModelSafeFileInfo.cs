@@ -339,7 +339,7 @@ namespace nmProjInfo
                 name = name.Substring(0, CallIndexFolderNameTemplate.Length);
             }
             int nonNullIndex = name.IndexOfAny("123456789".ToCharArray());
-            if (0 >= nonNullIndex) {
+            if (0 > nonNullIndex) {
                 return -1;
             }
             try {
@@ -574,6 +574,10 @@ namespace nmProjInfo
             }
             if (items == null || items.Length == 0) {
                 return;
+            }
+            Array.Sort(items, StringComparer.Ordinal);
+            if (deltaIndex > 0) {
+                Array.Reverse(items);
             }
             foreach (String s in items) {
                 String callIndexName = Path.GetFileName(s);
