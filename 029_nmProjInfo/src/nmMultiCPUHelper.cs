@@ -21,7 +21,7 @@ namespace nmProjInfo
             for (int i = 0; i < sDescLines.Length; i++)
             {
                 string sDescLine = sDescLines[i];
-                if (sDescLine.Length <= 0 || sDescLine.Trim().ToLower()[0] != ';')
+                if (sDescLine.Trim().Length <= 0 || sDescLine.Trim().ToLower()[0] != ';')
                 {
                     string[] sFields = sDescLine.Trim().Split('#');
                     if (sFields != null && sFields.Length > 1)
@@ -81,7 +81,7 @@ namespace nmProjInfo
             for (int i = 0; i < sDescLines.Length; i++)
             {
                 string sDescLine = sDescLines[i];
-                if (sDescLine.Length <= 0 || sDescLine.Trim().ToLower()[0] != ';')
+                if (sDescLine.Trim().Length <= 0 || sDescLine.Trim().ToLower()[0] != ';')
                 {
                     string[] sFields = sDescLine.Trim().Split('#');
                     if (sFields != null && sFields.Length > 1)
