@@ -105,7 +105,7 @@ namespace nmProjInfo
 
 		public void SetDefaultProp()
 		{
-			Color = new Color();
+			Color = Color.Black;
 			sMarkSymbol = "0";
 			MarkerFont.SetFont(new Font("FixedSys", 10));
 		}
@@ -136,9 +136,12 @@ namespace nmProjInfo
 			g.TranslateTransform(aPnt[0].X, aPnt[0].Y);
 
 			g.DrawString(sMarkSymbol, WorkFnt, sb, 0, 0);
-			g.DrawString(
-				iIndex.ToString() + ":(" + dX.ToString() + ", " + dY.ToString() + ")",
-				new Font("FixedSys", 10), sb, 0, 0);
+			using (Font fntCoor = new Font("FixedSys", 10))
+			{
+				g.DrawString(
+					iIndex.ToString() + ":(" + dX.ToString() + ", " + dY.ToString() + ")",
+					fntCoor, sb, 0, 0);
+			}
 
 			g.Restore(gs);
 		}
