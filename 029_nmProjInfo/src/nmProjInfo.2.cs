@@ -137,8 +137,8 @@ namespace nmProjInfo
                         dicInputExtendedAtributes.Add(curAnalysisInputParam.iID, newItem);
                     }
 
-                    curAnalysisInputParam.dLower = Convert.ToDouble(element.Attribute("lowerbound").Value);
-                    curAnalysisInputParam.dUpper = Convert.ToDouble(element.Attribute("upperbound").Value);
+                    curAnalysisInputParam.dLower = Convert.ToDouble(element.Attribute("lowerbound").Value, CultureInfo.InvariantCulture);
+                    curAnalysisInputParam.dUpper = Convert.ToDouble(element.Attribute("upperbound").Value, CultureInfo.InvariantCulture);
                     // Equal bounds are rejected as well, so every independent variable has a range
                     // of nonzero width. On the first bad parameter the method returns at once with
                     // bErr set. The returned structure is then partly filled, and the counters
@@ -201,13 +201,13 @@ namespace nmProjInfo
                 curAnalysisResponseParam.iAnalysisResponseType = nmOptimizerHelper.GetOptOutType(objective, limitType);
 
                 curAnalysisResponseParam.dImportance = (element.Attribute("importance") == null) ? 1.0 :
-                    Convert.ToDouble(element.Attribute("importance").Value);
+                    Convert.ToDouble(element.Attribute("importance").Value, CultureInfo.InvariantCulture);
                 // A missing bound is stored as 0.0. Read it only together with the limit kind,
                 // never as a real bound.
                 curAnalysisResponseParam.dLower = (attrLowerBd == null) ? 0.0 :
-                    Convert.ToDouble(attrLowerBd.Value);
+                    Convert.ToDouble(attrLowerBd.Value, CultureInfo.InvariantCulture);
                 curAnalysisResponseParam.dUpper = (attrUpperBd == null) ? 0.0 :
-                    Convert.ToDouble(attrUpperBd.Value);
+                    Convert.ToDouble(attrUpperBd.Value, CultureInfo.InvariantCulture);
                 // The order of the bounds is checked only when both are present. Unlike the input
                 // loop, this check runs before the parameter is written to the log.
                 if (attrLowerBd != null && attrUpperBd !=null &&
@@ -269,9 +269,9 @@ namespace nmProjInfo
             //MaxIter
             dataIn.iMaxIterCount = System.Convert.ToInt32(algSettings.Element("MaxIter").Attribute("count").Value);
             //AccuracyOfSolution
-            dataIn.dAccuracy = Convert.ToDouble(algSettings.Element("AccuracyOfSolution").Attribute("value").Value);
+            dataIn.dAccuracy = Convert.ToDouble(algSettings.Element("AccuracyOfSolution").Attribute("value").Value, CultureInfo.InvariantCulture);
             //AccuracyOfConstraintsObjective
-            dataIn.dAccuracyConstraintsObservation = Convert.ToDouble(algSettings.Element("AccuracyOfConstraintsObjective").Attribute("value").Value);
+            dataIn.dAccuracyConstraintsObservation = Convert.ToDouble(algSettings.Element("AccuracyOfConstraintsObjective").Attribute("value").Value, CultureInfo.InvariantCulture);
             //ParetoCount
             dataIn.iParetoOptPntCount = System.Convert.ToInt32(algSettings.Element("ParetoCount").Attribute("value").Value);
             //CPUCount
@@ -308,7 +308,7 @@ namespace nmProjInfo
                     // This query is deferred. It parses the values again each time it is
                     // enumerated, once for the point and once for the log line below. Descendants
                     // also picks up InputParameter elements nested at any depth.
-                    var inputParams = elementInputParameters1.Select(inputParameterElement => Convert.ToDouble(inputParameterElement.Attribute("value").Value));
+                    var inputParams = elementInputParameters1.Select(inputParameterElement => Convert.ToDouble(inputParameterElement.Attribute("value").Value, CultureInfo.InvariantCulture));
 
                     var elementOutputParameters1 = element.Element("OutputParameters");
                     double[] outputParams = null;
@@ -319,7 +319,7 @@ namespace nmProjInfo
                         // Descendants then collects every OutputParameter under the point. An
                         // empty OutputParameters element still yields an empty array, so the point
                         // counts as Calculated.
-                        outputParams = elementInputOutputParameters.Select(outputParameterElement => Convert.ToDouble(outputParameterElement.Attribute("value").Value)).ToArray(); ;
+                        outputParams = elementInputOutputParameters.Select(outputParameterElement => Convert.ToDouble(outputParameterElement.Attribute("value").Value, CultureInfo.InvariantCulture)).ToArray(); ;
                     }
 
                     // A point with no output values is Planned and still needs calculating. One
