@@ -191,7 +191,7 @@ namespace nmProjInfo
             foreach(var m in Models)
             {
                 if(m.isLoop) // Для имитаторов не нужны трансферы - там иные механизмы передачи управления
-                    return;
+                    continue;
 
             // Проверяем возможность файлового трансфера для текущей модели
                 if(isTransferFileSrc && !m.FileTransferSupported)
