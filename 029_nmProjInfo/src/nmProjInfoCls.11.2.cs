@@ -397,11 +397,11 @@ namespace nmProjInfo
             /// <summary>
             /// Current project file
             /// </summary>
-            string _path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase) + @"\" + "ioso.ini";
+            string _path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\" + "ioso.ini";
             /// <summary>
             /// Current settings file.
             /// </summary>
-            string _path2 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase) + @"\" + "ioso2.ini";
+            string _path2 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\" + "ioso2.ini";
             /// <summary>
             /// Project 
             /// </summary>
