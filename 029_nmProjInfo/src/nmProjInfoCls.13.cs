@@ -23,8 +23,8 @@ namespace nmProjInfo
     {
         public partial class DefaultProject
         {
-            private string _path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase) + @"\ioso.ini";
-            private string _path2 = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase) + @"\ioso2.ini";
+            private string _path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\ioso.ini";
+            private string _path2 = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\ioso2.ini";
 
             public nmProjInfoCls Project = new nmProjInfoCls();
 
