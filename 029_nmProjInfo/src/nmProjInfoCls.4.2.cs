@@ -347,6 +347,8 @@ namespace nmProjInfo
 
 			foreach (nmTaskInfo t in this.Tasks)
 			{
+				if (t.SyntheticParams == null)
+					continue;
 				foreach (nmSyntheticTaskParamInfo p in t.SyntheticParams)
 				{
 					if (p.StringID == stringID)
@@ -635,7 +637,7 @@ namespace nmProjInfo
 
 				var pointTo = getTransferBaseSource(pin);
 
-				if (pointTo.ID == pin.ID)
+				if (pointTo == null || pointTo.ID == pin.ID)
 				{
 					continue;
 				}
@@ -1144,8 +1146,13 @@ namespace nmProjInfo
 		public nmModelInfoCln GetModelListWithTransferLinks(nmModelInfo nmi)
 		{
 			nmModelInfoCln ret = new nmModelInfoCln();
+			bool bVisitedOwner = _transferLinksVisited == null;
+			if (bVisitedOwner)
+				_transferLinksVisited = new HashSet<uint>();
 			try
 			{
+				if (!_transferLinksVisited.Add(nmi.ID))
+					return ret;
 				foreach (nmDataFileInfo nmdfi in nmi.InFiles)
 				{
 					if (nmdfi.nmdfiTransferFile != null)
@@ -1185,8 +1192,16 @@ namespace nmProjInfo
 				}
 			}
 			catch (Exception e) { AddToLog("GetModelListWithTransferLinks", e, true); }
+			finally
+			{
+				if (bVisitedOwner)
+					_transferLinksVisited = null;
+			}
 			return ret;
 		}
+
+		[NonSerialized]
+		private HashSet<uint> _transferLinksVisited;
 
 		/// <summary>
 		/// Проверка корректности имени, новый введен или нет, если нет, то выводим сообщение.
