@@ -597,6 +597,8 @@ namespace nmProjInfo
                 p.Protocol.bFullCalculatedPoint = true;
             CalcProtocol = cln;
         }
+        [NonSerialized]
+        private readonly HashSet<uint> _transferLinksInProgress = new HashSet<uint>();
         /// <summary>
         /// Рекурсивный поиск до всех файлов, являюшихся в том числе и результатом трансфера
         /// </summary>
@@ -605,6 +607,8 @@ namespace nmProjInfo
         public nmModelInfoCln GetModelListWithTransferLinks(nmModelInfo nmi)
         {
             nmModelInfoCln res = new nmModelInfoCln();
+            if (!_transferLinksInProgress.Add(nmi.ID))
+                return res;
             try
             {
                 foreach (nmDataFileInfo file in nmi.InFiles)
@@ -656,6 +660,10 @@ namespace nmProjInfo
             catch (Exception e)
             {
                 AddToLog("GetModelListWithTransferLinks", e, true);
+            }
+            finally
+            {
+                _transferLinksInProgress.Remove(nmi.ID);
             }
             return res;
         }
