@@ -561,7 +561,7 @@ namespace nmProjInfo
             string sCallIndex = Path.GetFileName(rootDir);
             rootDir = Path.GetDirectoryName(rootDir);
 
-            string[] savedFiles = Directory.GetFiles(rootDir, sCallIndex + "*");
+            string[] savedFiles = Directory.Exists(rootDir) ? Directory.GetFiles(rootDir, sCallIndex + "*") : new string[0];
 
             if (savedFiles.Length != 0)
             {
@@ -1156,7 +1156,7 @@ namespace nmProjInfo
             // Находим индексы всех точек общего протокола параметрии.
             for (int i = 0; i < CalcProtocol.Count; i++)
             {
-                if (CalcProtocol[i].TaskRefID >= IdParamStudioTaskBase)
+                if (CalcProtocol[i].TaskRefID >= IdParamStudioTaskBase && CalcProtocol[i].TaskRefID == idCurrentParamTask)
                 {
                     parametricProtocolIndexes_fromUnitedProtocol.Add(i);
                 }
