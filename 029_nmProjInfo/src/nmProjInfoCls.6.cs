@@ -467,9 +467,9 @@ namespace nmProjInfo
         // попытка распарсить файл
         public nmParamValueCln ParamsFromFileText(nmModelInfo nmmiModel, nmDataFileInfo nmdfiFile, string sFileText)
         {
-            // Only approximation models dispatch by file format; all other models, and formats not
-            // listed, use the text template parser.
-            if (nmmiModel.ApproximationModel.Use)
+            // Only non-approximation models dispatch by file format; approximation models, and
+            // formats not listed, use the text template parser.
+            if (!nmmiModel.ApproximationModel.Use)
             {
                 if (nmdfiFile.FileFormat == nmDataFileFormat.dftStandartXML)
                 {
