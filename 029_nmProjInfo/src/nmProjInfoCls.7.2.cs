@@ -318,7 +318,10 @@ AddToLog("mniRecalcPoint_Click - " + e.Message + "\r\n" + e.StackTrace);
 			// back through it.
 			if (object.ReferenceEquals(m, loopElem))
 			{
-				notLoopModels.Add(m.ID, m);
+				if (!notLoopModels.ContainsKey(m.ID))
+				{
+					notLoopModels.Add(m.ID, m);
+				}
 				return -1;
 			}
 			// force skips the memo lookup; anchors are preloaded into loopModels, so without it
@@ -983,9 +986,9 @@ AddToLog("mniRecalcPoint_Click - " + e.Message + "\r\n" + e.StackTrace);
 						{
 							if (0 != pr.Value)
 							{
-								// The assignment overwrites the result of the transfer-file check;
+								// The assignment keeps the result of the transfer-file check;
 								// the loop stops at the first link that makes it true.
-								if (cant = loopElem.LoopBackTransferFiles.ContainsValue(IdToDataFile(pr.Value).ID))
+								if (cant = cant || loopElem.LoopBackTransferFiles.ContainsValue(IdToDataFile(pr.Value).ID))
 								{
 									break;
 								}
