@@ -835,10 +835,9 @@ namespace nmProjInfo
                 return;
             foreach ( nmModelInfo mDst in Models )
             {
-                // The first loop model ends the whole search, so models listed after it are never
-                // checked.
+                // Loop models are skipped, and the models listed after them are still checked.
                 if ( mDst.isLoop )
-                    return; // надеюсь все подцикливание работает через запись протоколов и поэтому transfer параметров для этого дела никогда не вставяется. Копипаст из старого метода
+                    continue; // надеюсь все подцикливание работает через запись протоколов и поэтому transfer параметров для этого дела никогда не вставяется. Копипаст из старого метода
                 if ( isTransfer && !mDst.FileTransferSupported )
                     continue;
                 if ( mSrc != null && !nmProjInfoHelper.CheckTransfer( this, mDst, mSrc ) )
