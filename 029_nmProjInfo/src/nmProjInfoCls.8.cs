@@ -556,7 +556,10 @@ namespace nmProjInfo
         {
             if (m == loopElem)
             {
-                notLoopModels.Add(m.ID, m);
+                if (!notLoopModels.ContainsKey(m.ID))
+                {
+                    notLoopModels.Add(m.ID, m);
+                }
                 return -1;
             }
 
