@@ -168,7 +168,7 @@ namespace nmProjInfo
 
                             /// Если текущий элемент обратного цикла указан в модели, то сам он так же НЕ может являться целевой записью трансфера (получать трансфер из модели, в которую этот трансфер и отображается). 
                             bMustBeRemoved = bMustBeRemoved || loopElem.LoopBackTransferParams.ContainsValue(pi.ID);
-                            bMustBeRemoved = bMustBeRemoved || loopElem.LoopBackTransferFiles.ContainsKey(this.IdToDataFile(pi.ID).ID);
+                            bMustBeRemoved = bMustBeRemoved || loopElem.LoopBackTransferFiles.ContainsValue(this.IdToDataFile(pi.ID).ID);
                             bMustBeRemoved = bMustBeRemoved || IsForbiddenForOldLoopback(pi.ID, loopElem);
 
                             if (bMustBeRemoved)
@@ -269,7 +269,7 @@ namespace nmProjInfo
                                     continue;
                                 }
 
-                                if (bMustBeRemoved = loopElem.LoopBackTransferFiles.ContainsValue(IdToDataFile(lbpInfo.Value).ID))
+                                if (bMustBeRemoved = bMustBeRemoved || loopElem.LoopBackTransferFiles.ContainsValue(IdToDataFile(lbpInfo.Value).ID))
                                 {
                                     break;
                                 }
