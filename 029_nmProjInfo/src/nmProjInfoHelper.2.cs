@@ -38,10 +38,10 @@ namespace nmProjInfo
                 {
                     nmFileType nmft = nmFileType.Transfer;
                     nmModelInfo nmmi = nmpiProjInfo.DataFileInfoToModelInfo(dfiSrc.nmdfiTransferFile, out nmft);
-                    // A transfer file stops the scan of the remaining input files once its own
-                    // chain checks out; only a failing chain returns false.
+                    // A transfer file's own chain is checked and the scan goes on with the
+                    // remaining input files; only a failing chain returns false.
                     if (CheckTransfer(nmpiProjInfo, nmmiDestination, nmmi))
-                        break;
+                        continue;
                     return false;
                 }
                 else
@@ -1193,8 +1193,8 @@ namespace nmProjInfo
                 string s = raznica.ToString("F17");
                 int numberAccuracy = 0;
                 bool bContinue = true;
-                // Walks "F17" text of the hundredth-span; the decimal separator and each zero
-                // before the first other digit raise numberAccuracy by one, and it is bumped once
+                // Walks "F17" text of the hundredth-span; the decimal separator is skipped and each
+                // zero before the first other digit raises numberAccuracy by one, and it is bumped once
                 // more afterwards for the separator-independent extra digit.
                 for (int j = 0; j < s.Length && bContinue; ++j)
                 {
@@ -1204,9 +1204,9 @@ namespace nmProjInfo
                         // the current culture.
                         case ',':
                         case '.':
-                            ++numberAccuracy;
                             continue;
                         case '0':
+                            ++numberAccuracy;
                             continue;
                         default:
                             bContinue = false;
