@@ -46,7 +46,7 @@ namespace nmProjInfo
                     nmFileType nmft = nmFileType.Transfer;
                     nmModelInfo nmmiNext = nmpiProjInfo.DataFileInfoToModelInfo(nmdfi.nmdfiTransferFile, out nmft);
                     if (CheckTransfer(nmpiProjInfo, nmmiDestination, nmmiNext))
-                        break;//хорошо
+                        continue;//хорошо
                     return false;//плохо
                 }
 
@@ -561,16 +561,19 @@ namespace nmProjInfo
             nmTaskInfo nmtask = nmProj.Tasks.SelectedTask;
 
             //входные параметры
+            if (bIn)
             foreach (nmInTaskParamInfo inParam in nmtask.InParams)
             {
                 tableParamsMap.Add(inParam.RefID, bCopy ? inParam.CreateCopy() : inParam);
             }
             //выходные параметры
+            if (bOut)
             foreach (nmOutTaskParamInfo outParam in nmtask.OutParams)
             {
                 tableParamsMap.Add(outParam.RefID, bCopy ? outParam.CreateCopy() : outParam);
             }
             //синтетические параметры
+            if (bSyn)
             foreach (nmSyntheticTaskParamInfo param in nmtask.SyntheticParams)
             {
                 tableParamsMap.Add(param.ID, bCopy ? param.CreateCopy() : param);
