@@ -32,15 +32,17 @@ namespace nmProjInfo
                 {
                     case nmProjInfoLockType.CoreCalcProtocolChange:
 
-                        // The check and the increment below are not one atomic step, so both sides
-                        // can pass their checks at the same moment and both end up locked.
+                        // The check below is only a pre-wait; it is repeated under the lock before
+                        // the increment so both sides cannot end up locked.
                         while (IsLocked(nmProjInfoLockType.GuiCalcProtocolLoad))
                             nmShared.nmThreadHlpr.WaitMSec(iTimeout, true);
 
-                        // Only the counter update is guarded; the wait loop above runs outside the
-                        // lock so the other side can still unlock.
+                        // Only the recheck and the counter update are guarded; the wait loop above
+                        // runs outside the lock so the other side can still unlock.
                         lock (_LockObject)
                         {
+                            if (m_iGuiCalcProtocolLoad > 0)
+                                continue;
                             iRet = ++m_iCoreCalcProtocolChange;
                         }
                         break;
@@ -52,6 +54,8 @@ namespace nmProjInfo
 
                         lock (_LockObject)
                         {
+                            if (m_iCoreCalcProtocolChange > 0)
+                                continue;
                             iRet = ++m_iGuiCalcProtocolLoad;
                         }
                         break;
