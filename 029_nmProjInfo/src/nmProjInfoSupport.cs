@@ -282,6 +282,7 @@ namespace nmProjInfo
                 Days = Days,
                 Hours = Hours,
                 Iterations = Iterations, 
+                IterationsDelta = IterationsDelta,
                 Minutes = Minutes,
             };
         }
@@ -343,7 +344,7 @@ namespace nmProjInfo
         public string Name;
         /// <summary>
         /// Formula and Constraint start as "0" rather than null, because CreateCopy calls ToString
-        /// on them. Name has no default, so CreateCopy needs Name to be set first.
+        /// on them. Name has no default and is copied as it is.
         /// </summary>
         public string Formula = "0";
         public string Constraint = "0";
@@ -400,7 +401,7 @@ namespace nmProjInfo
                 LimitBottom = LimitBottom,
                 LimitTop = LimitTop,
                 LimitType = LimitType,
-                Name = Name.ToString(),
+                Name = Name,
                 Significance = Significance,
                 Type = Type,
                 StringID = StringID,
@@ -566,7 +567,7 @@ namespace nmProjInfo
         {
             // Цикл по элементам
             for (int i = 0; i < Count; i++)
-                if (Item(i).Name.Equals(sName))
+                if (null != Item(i).Name && Item(i).Name.Equals(sName))
                     return Item(i);
 
             // Ошибка метода (проблемы с заданием правил)
