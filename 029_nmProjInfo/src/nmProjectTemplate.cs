@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 using System.IO;
@@ -653,6 +654,7 @@ namespace nmProjInfo
 
 			iosoProjTemplate prj = null;
 			BinaryFormatter Formatter = new BinaryFormatter();
+			Formatter.Binder = new ImportBinder();
 			try
 			{
 				prj = (iosoProjTemplate)Formatter.Deserialize(fs);
@@ -670,6 +672,34 @@ namespace nmProjInfo
 			Projects = prj.Projects;
 
 			return true;
+		}
+
+		private sealed class ImportBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type t = Type.GetType(typeName + ", " + assemblyName, false);
+				if (t == null || !IsAllowed(t))
+				{
+					throw new SerializationException("Unexpected type in template package: " + typeName);
+				};
+				return t;
+			}
+
+			private static bool IsAllowed(Type t)
+			{
+				if (t.IsArray) { return IsAllowed(t.GetElementType()); };
+				if (t.IsPrimitive || t == typeof(String) || t == typeof(iosoProjTemplateType)) { return true; };
+				if (t == typeof(iosoProjTemplate) || t == typeof(iosoProjTemplateTreeNode) ||
+						t == typeof(iosoProjTemplateSingleTreeNode)) { return true; };
+				if (!t.IsGenericType) { return false; };
+
+				Type d = t.GetGenericTypeDefinition();
+				if (d != typeof(List<>) && d != typeof(Dictionary<,>) && d != typeof(KeyValuePair<,>) &&
+						d.FullName != "System.Collections.Generic.GenericEqualityComparer`1") { return false; };
+
+				return t.GetGenericArguments().All(IsAllowed);
+			}
 		}
 
 		public static void Export()
