@@ -360,7 +360,7 @@ namespace nmProjInfo
         public void ApplyTo(nmProtocolPoint target, bool duplicateUniqName = true)
         {
             target.bFullCalculatedPoint = this.bFullCalculatedPoint;
-            target.IsPointInWork = this.bFullCalculatedPoint;
+            target.IsPointInWork = this.IsPointInWork;
             // The copy is rebuilt from its calendar parts, so it keeps whole milliseconds only.
             // Ticks below a millisecond are dropped, and the copy's DateTimeKind is always
             // Unspecified. For example, 12:00:00.1234567 becomes 12:00:00.123.
@@ -521,7 +521,7 @@ namespace nmProjInfo
             {
                 // выходные
                 nmFileParamInfoCln apl = nmProjInfoHelper.GetParams(projInfo, false, false, true);
-                for (int i = 0; i < OutParams.Length; i++)
+                for (int i = 0, iMax = (OutParams == null ? 0 : OutParams.Length); i < iMax; i++)
                     result.Add(apl[i].ID, OutParams[i]);
             }
             if (taskSynthetics != null && taskSynthetics.SyntheticParams != null && taskSynthetics.SyntheticParams.Count > 0)
@@ -989,7 +989,7 @@ namespace nmProjInfo
         /// <returns>Минимальное значение </returns>
         public double GetInParamsMinValue(int iCol)
         {
-            double minVal = (this.Count > 0 ? (double)this.GetItem(0).Protocol.InParams[iCol] : Double.MaxValue);
+            double minVal = Double.MaxValue;
             for (int i = 0; i < this.Count; i++)
             {
                 double tmp = (double)this.GetItem(i).Protocol.InParams[iCol];
@@ -1054,7 +1054,7 @@ namespace nmProjInfo
         /// <returns>максимальное значение </returns>
         public double GetOutParamsMaxValue(int iCol)
         {
-            double maxVal = (this.Count > 0 ? (double)this.GetItem(0).Protocol.OutParams[iCol] : Double.MinValue);
+            double maxVal = Double.MinValue;
             for (int i = 0; i < this.Count; i++)
             {
                 double tmp = (double)this.GetItem(i).Protocol.OutParams[iCol];
@@ -1121,7 +1121,7 @@ namespace nmProjInfo
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             for (int i = 0; i < this.Count; i++)
             {
-                sb.Append(this[i].ToString());
+                sb.Append(this[i].ToStringCSV());
             }
             return sb.ToString();
         }
