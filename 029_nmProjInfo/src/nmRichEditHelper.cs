@@ -276,9 +276,9 @@ public class nmRichEditHelper
 	public static object ArrayPosIntersectCln(TemplateLinesCash linesCash, nmDataFileInfo nmdfi, nmElemTextPos nmetpArrayPos, int iIgnoreIndex, bool bRefPoint)
 	{
 		// iIgnoreIndex applies only to the collection being edited: reference points when
-		// bRefPoint is set, parameters otherwise. The other search ignores nothing. Parameters are
-		// checked first, so a parameter overlap is reported ahead of a reference point.
-		int num = ElemPosIntersectCln(ParamPosClnGet(linesCash, nmdfi, onlyLinkFileType: true), nmetpArrayPos, bRefPoint ? (-1) : iIgnoreIndex);
+		// bRefPoint is set, arrays otherwise. The other search ignores nothing. Arrays are
+		// checked first, so an array overlap is reported ahead of a reference point.
+		int num = ElemPosIntersectCln(ArrayPosClnGet(linesCash, nmdfi), nmetpArrayPos, bRefPoint ? (-1) : iIgnoreIndex);
 		if (num >= 0)
 		{
 			return nmdfi.Arrays.Values.ToArray()[num];
@@ -472,10 +472,10 @@ public class nmRichEditHelper
 	{
 		// Same routing of iIgnoreIndex as for arrays. The parameter collection holds only
 		// File-linked parameters.
-		int num = ElemPosIntersectCln(ParamPosClnGet(linesCash, nmdfi, onlyLinkFileType: true), nmetpParamPos, bRefPoint ? (-1) : iIgnoreIndex);
+		int num = ElemPosIntersectCln(ParamPosClnGet(linesCash, nmdfi, onlyLinkFileType: true), nmetpParamPos, bRefPoint ? (-1) : ParamIndexToFileParamIndex(nmdfi, iIgnoreIndex));
 		if (num >= 0)
 		{
-			return nmdfi.Params[num];
+			return nmdfi.Params[FileParamIndexToParamIndex(nmdfi, num)];
 		}
 		num = ElemPosIntersectCln(RefPointPosClnGet(linesCash, nmdfi.RefPoints), nmetpParamPos, bRefPoint ? iIgnoreIndex : (-1));
 		if (num < 0)
@@ -488,6 +488,36 @@ public class nmRichEditHelper
 	public static object ParamPosIntersectCln(nmTextViewer rfbControl, nmDataFileInfo nmdfi, nmElemTextPos nmetpParamPos, int iIgnoreIndex, bool bRefPoint)
 	{
 		return ParamPosIntersectCln(GetLinesCash(rfbControl), nmdfi, nmetpParamPos, iIgnoreIndex, bRefPoint);
+	}
+
+	private static int FileParamIndexToParamIndex(nmDataFileInfo nmdfi, int fileIndex)
+	{
+		int num = -1;
+		for (int i = 0; i < nmdfi.Params.Count; i++)
+		{
+			if (nmdfi.Params[i].LinkType == nmFileParamLinkType.File && ++num == fileIndex)
+			{
+				return i;
+			}
+		}
+		return -1;
+	}
+
+	private static int ParamIndexToFileParamIndex(nmDataFileInfo nmdfi, int paramIndex)
+	{
+		if (paramIndex < 0 || paramIndex >= nmdfi.Params.Count || nmdfi.Params[paramIndex].LinkType != nmFileParamLinkType.File)
+		{
+			return -1;
+		}
+		int num = 0;
+		for (int i = 0; i < paramIndex; i++)
+		{
+			if (nmdfi.Params[i].LinkType == nmFileParamLinkType.File)
+			{
+				num++;
+			}
+		}
+		return num;
 	}
 
 	public static nmElemTextPos ParamPosGet(TemplateLinesCash LinesCash, nmElemTextPosCln clnRefPointPos, nmRefPointCln clnRefPoints, nmFileParamInfo nmfpi)
