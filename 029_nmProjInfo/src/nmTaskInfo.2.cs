@@ -1111,7 +1111,7 @@ namespace nmProjInfo
             // A default profile is also made whenever the profile list is empty, not only for the
             // first point.
             if ((0 == CalcProtocol.Count && null == projInfo.Tasks.PreReworkModeTaskCopy && null == this._arrResultGUIProfiles)
-                || this._arrResultGUIProfiles.Count <= 0)
+                || (null != this._arrResultGUIProfiles && this._arrResultGUIProfiles.Count <= 0))
                 InitDefaultProfile();
             nmProjInfoCls projInfoActive = nmProjInfoCls.ActiveProject;
 
