@@ -164,7 +164,8 @@ namespace nmProjInfo
 			// The result holds the tail from startIndex on; with 5 tasks and startIndex 2 it has 3
 			// items.
 			nmTaskInfo[] a = new nmTaskInfo[ this.Count-startIndex ];
-			CopyTo(a, startIndex);
+			for( int i = startIndex; i < this.Count; i++ )
+				a[i-startIndex] = this[i];
 			return a;
 		}
 		//...................................................................................
@@ -207,11 +208,19 @@ namespace nmProjInfo
 				{
 					// Worker threads do not inherit the caller's culture, so each iteration sets
 					// it before parsing or formatting numbers.
+					var prevCI = System.Threading.Thread.CurrentThread.CurrentCulture;
 					System.Threading.Thread.CurrentThread.CurrentCulture = myCI;
+					try
+					{
 					nmCalcProtocolPoint cpItem = targetTask.CalcProtocol[i];
 					// Each protocol point is recomputed in place and in parallel; iterators and
 					// vectors are not rebuilt here.
 					nmTaskParamHelper.CalcTaskSyntheticParamsInPlace(projInfo, targetTask, cpItem.Protocol, recalcTaskIterators: false, recalcVector: false);
+					}
+					finally
+					{
+						System.Threading.Thread.CurrentThread.CurrentCulture = prevCI;
+					}
 				});
 			}
 		}
