@@ -202,7 +202,8 @@ namespace nmProjInfo
                 return null;
 
             nmTaskInfo[] array = new nmTaskInfo[Count - startIndex];
-            CopyTo (array, startIndex);
+            for (int i = startIndex; i < Count; i++)
+                array[i - startIndex] = this[i];
             return array;
         }
         #endregion
