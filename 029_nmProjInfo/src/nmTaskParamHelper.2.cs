@@ -1022,7 +1022,10 @@ namespace nmProjInfo
                                 // param's task index and truncated to an integer, so 3.9 becomes
                                 // "3".
                                 int iIP = nmti.InParams.IndexOf(nmti.InParams.Item(model.LoopIteratorParam.ID));
-                                sVal = ((int)(Double)(arrInParams[iIP])).ToString();
+                                if (!bCheckOnly)
+                                {
+                                    sVal = ((int)(Double)(arrInParams[iIP])).ToString();
+                                }
                             }
                         }
                     }
