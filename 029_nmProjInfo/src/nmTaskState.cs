@@ -439,7 +439,7 @@ namespace nmProjInfo
 		public nmSyntheticTaskParamInfo CreateCopy()
 		{
 			nmSyntheticTaskParamInfo nmstpiResult = new nmSyntheticTaskParamInfo();
-			// Constraint, Formula and Name are dereferenced with ToString, so a null in any of
+			// Constraint and Formula are dereferenced with ToString, so a null in either of
 			// them throws here.
 			nmstpiResult.Constraint = this.Constraint.ToString();
 			nmstpiResult.Formula = this.Formula.ToString();
@@ -447,7 +447,7 @@ namespace nmProjInfo
 			nmstpiResult.LimitBottom = LimitBottom;
 			nmstpiResult.LimitTop = LimitTop;
 			nmstpiResult.LimitType = LimitType;
-            nmstpiResult.Name = Name.ToString();
+            nmstpiResult.Name = Name;
 			nmstpiResult.Significance = Significance;
 			nmstpiResult.Type = Type;
             nmstpiResult.StringID = StringID;
