@@ -216,9 +216,9 @@ namespace nmTaskSetting
         /// blocked in _ipDlg.ShowDialog. A false result from PrepareProtocolPoints (cancel, no
         /// task, or an empty project protocol) leaves _ProtocolCln null, so any partly built
         /// collection is dropped and the protocol label later shows "0". If the user did not
-        /// cancel, the loop waits until the dialog has a window handle, because Invoke needs one
+        /// cancel, the loop waits until the dialog has a window handle, because BeginInvoke needs one
         /// and a quick run can finish before the dialog is shown. The dialog is then closed through
-        /// Invoke, because the worker must not touch the form directly.
+        /// BeginInvoke, because the worker must not touch the form directly.
         /// </summary>
         protected void StartCalcThreadFunc()
         {
@@ -235,7 +235,7 @@ namespace nmTaskSetting
 
             // Есл окно дилога все еще активно, надо нажать на кнопку Ok в этом окне, чтобы оно закрылось.
             if (this._ipDlg.IsHandleCreated && !this._ipDlg.IsDisposed)
-                this._ipDlg.Invoke(new MethodInvoker(this.SafeSetDlgResult));
+                this._ipDlg.BeginInvoke(new MethodInvoker(this.SafeSetDlgResult));
         }
 
         /// <summary>
