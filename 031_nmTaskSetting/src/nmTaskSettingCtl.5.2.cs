@@ -531,7 +531,8 @@ namespace nmTaskSetting
 				if (DialogResult.Cancel == _ipDlg.ShowDialog(this))
 				{
 					m_bCancelInitPointFill = true;
-					calcThr.Join();
+					while (!calcThr.Join(10))
+						Application.DoEvents();
 				}
 				// Each grid is filled only if requested; initial points are filled first and a
 				// failure there skips the protocol grid.
