@@ -284,12 +284,15 @@ namespace nmTaskSetting
                 if (nmptiCurrent.Type == nmInTaskParamType.Predefined)
                 {
                     nmTaskParamLimitType tpltLimitType;
+                    double lb, lt;
 
                     if (null != nmMathParserUI.BoundsFromString(arrClip[iClipRow, 7],
-                                                               out nmptiCurrent.LimitBottom,
-                                                               out nmptiCurrent.LimitTop,
+                                                               out lb,
+                                                               out lt,
                                                                out tpltLimitType))
                     {
+                        nmptiCurrent.LimitBottom = lb;
+                        nmptiCurrent.LimitTop = lt;
                         grdInputLocal.ValueArr[iGridRow, 7] =
                             nmMathParserUI.BoundsToString(m_ProjInfo.GetStringID(nmptiCurrent),
                                                           nmptiCurrent.LimitBottom,
@@ -417,7 +420,7 @@ namespace nmTaskSetting
                                                            iGridRow, 7,
                                                            arrClip[iClipRow, 7],
                                                            m_ProjInfo.GetStringID(nmptiCurrent),
-                                                           String.Format(nmMUI.nmMUISupport.nmTaskSettingCtlgrdOutputPasteLimitFormatError, arrClip[iClipRow, 7], grdOutputLocal.ValueArr[iClipRow, 2]),
+                                                           String.Format(nmMUI.nmMUISupport.nmTaskSettingCtlgrdOutputPasteLimitFormatError, arrClip[iClipRow, 7], grdOutputLocal.ValueArr[iGridRow, 2]),
                                                            nmMUI.nmMUISupport.nmTaskSettingCtlgrdOutputPasteErrorCaption,
                                                            nmtiCurrent.AccuracyOfConstraintsObjective,
                                                            (nmTaskParamLimitType)nmptiCurrent.LimitType,
@@ -525,7 +528,7 @@ namespace nmTaskSetting
                                                                iGridRow, 7,
                                                                arrClip[iClipRow, 7],
                                                                nmptiCurrent.StringID,
-                                                               String.Format(nmMUI.nmMUISupport.nmTaskSettingCtlgrdSyntheticPasteLimitFormatError, arrClip[iClipRow, 7], grdSyntheticLocal.ValueArr[iClipRow, 2]),
+                                                               String.Format(nmMUI.nmMUISupport.nmTaskSettingCtlgrdSyntheticPasteLimitFormatError, arrClip[iClipRow, 7], grdSyntheticLocal.ValueArr[iGridRow, 2]),
                                                                nmMUI.nmMUISupport.nmTaskSettingCtlgrdSyntheticPasteErrorCaption,
                                                                nmtiCurrent.AccuracyOfConstraintsObjective,
                                                                (nmTaskParamLimitType)nmptiCurrent.LimitType,
