@@ -335,19 +335,23 @@ namespace nmTaskSetting
                 if (nmInTaskParamType.nmitptInput == nmpi.Type)
                 {
                     nmTaskParamLimitType ntpltTemp;
+                    double dblLimitBottomNew;
+                    double dblLimitTopNew;
 
-                    // BoundsFromString writes straight into the parameter's limits, so if parsing
-                    // fails the limits may already hold the values it left behind.
+                    // BoundsFromString writes into local values, and the parameter's limits are
+                    // only updated when parsing succeeds.
                     if (null !=
                         nmMathParserUI.
                         BoundsFromString
                         (
                         arr[iRow, 7],
-                        out nmpi.LimitBottom,
-                        out nmpi.LimitTop,
+                        out dblLimitBottomNew,
+                        out dblLimitTopNew,
                         out ntpltTemp
                         ))
                     {
+                        nmpi.LimitBottom = dblLimitBottomNew;
+                        nmpi.LimitTop = dblLimitTopNew;
                         ((object[,])grd.ValueArr)[row, 7] =
                             nmMathParserUI.
                             BoundsToString
@@ -493,7 +497,7 @@ namespace nmTaskSetting
                             7,
                             arr[iRow, 7],
                             this.m_ProjInfo.GetStringID(nmpi),
-                            string.Format(nmMUISupport.nmTaskSettingCtlgrdOutputPasteLimitFormatError, arr[iRow, 7], ((object[,])grd.ValueArr)[iRow, 2]),
+                            string.Format(nmMUISupport.nmTaskSettingCtlgrdOutputPasteLimitFormatError, arr[iRow, 7], ((object[,])grd.ValueArr)[row, 2]),
                             nmMUISupport.nmTaskSettingCtlgrdOutputPasteErrorCaption,
                             nmti.AccuracyOfConstraintsObjective,
                             nmpi.LimitType,
@@ -625,7 +629,7 @@ namespace nmTaskSetting
                                 7,
                                 arr[iRow, 7],
                                 nmpi.StringID,
-                                string.Format(nmMUISupport.nmTaskSettingCtlgrdSyntheticPasteLimitFormatError, arr[iRow, 7], ((object[,])grd.ValueArr)[iRow, 2]),
+                                string.Format(nmMUISupport.nmTaskSettingCtlgrdSyntheticPasteLimitFormatError, arr[iRow, 7], ((object[,])grd.ValueArr)[row, 2]),
                                 nmMUISupport.nmTaskSettingCtlgrdSyntheticPasteErrorCaption,
                                 nmti.AccuracyOfConstraintsObjective,
                                 nmpi.LimitType,
