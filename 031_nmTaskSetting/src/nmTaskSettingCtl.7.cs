@@ -841,18 +841,21 @@ namespace nmTaskSetting
                                         "Изменение формулы зависимого входного параметра",
                                         MessageBoxDefaultButton.Button2);
 
-                                    foreach (nmTaskInfo ti in tasks)
+                                    if (bCorrect)
                                     {
-                                        ti.ClearCalcResults((nmProjInfoCls)null);
-                                    }
+                                        foreach (nmTaskInfo ti in tasks)
+                                        {
+                                            ti.ClearCalcResults((nmProjInfoCls)null);
+                                        }
 
-                                    foreach (nmParametricTask pit in ptasks)
-                                    {
-                                        pit.ParamStudioProtocol.ClearOutputs();
-                                    }
+                                        foreach (nmParametricTask pit in ptasks)
+                                        {
+                                            pit.ParamStudioProtocol.ClearOutputs();
+                                        }
 
-                                    // все равно идет очистка
-                                    m_ProjInfo.Tasks.bFullUpdate = true;
+                                        // очистка выполнена
+                                        m_ProjInfo.Tasks.bFullUpdate = true;
+                                    }
                                 }
                             }
 
