@@ -295,7 +295,7 @@ namespace nmTaskSetting
 										"Эти результаты будут удалены. Продолжать?",
                                         "Удаление синтетического параметра", MessageBoxDefaultButton.Button2);
 									if (DialogResult.OK != oDialogResult)
-										return;
+										break;
 								}
 
 								foreach (nmProjInfo.nmTaskInfo oTask in m_ProjInfo.Tasks)
