@@ -1072,6 +1072,7 @@ namespace CalraTo
                     idwbuildersetnlayers(builder, NLayers < 1 ? DefaultNLayers : NLayers);
                     idwreport rep;
                     idwfit(builder, out _model, out rep);
+                    CalcInit();
                     return true;
                 }
 
@@ -1296,6 +1297,7 @@ namespace CalraTo
                 protected bool Prepare(List<double[]> data, int ny, double[] s, out rbfmodel model)
                 {
                     model = null;
+                    CalcInit();
                     int n;
                     int nx;
                     double[,] m = Algorithms.AlgorithmHelper.PrepareDataXY(data, ny, out n, out nx);
@@ -1690,7 +1692,7 @@ namespace CalraTo
                     int info;
                     lsfitreport rep;
                     lsfitlinear(Algorithms.AlgorithmHelper.PrepareDataY(dataXsY), m, out info, out c, out rep);
-                    return double.IsNaN(rep.avgerror);
+                    return !double.IsNaN(rep.avgerror);
                 }
             }
 
@@ -2396,7 +2398,7 @@ namespace CalraTo
             WriteInFile(sb.ToString());
 
             sb.Clear();
-            for (int i = Params.Count - selectedOutParams; i < Data[0].Length; i++)
+            for (int i = Data[0].Length - selectedOutParams; i < Data[0].Length; i++)
             {
                 sb.AppendFormat("{0} ({1})\r\n",
                     Data[0][i],
