@@ -289,7 +289,7 @@ namespace CalraTo
 
         public override Algorithm CreateCopy()
         {
-          return new UserDefined() { CoefDeterm = this.CoefDeterm, _formula = this._formula, _prepared = this._prepared };
+          return new UserDefined() { CoefDeterm = this.CoefDeterm, _formula = this._formula, _prepared = this._prepared, _checked = this._checked };
         }
         #endregion
 
@@ -2584,7 +2584,7 @@ namespace CalraTo
       {
         var alg = (Algorithms.Rational)algBase;
         xmlNodeAlgorithm.AppendAttribute("Name", "Rational");
-        xmlNodeAlgorithm.AppendAttribute("Auto", (alg.D == Algorithms.Rational.CorrectD(alg.D, this.Params.Count - this.AlgorithmList.Count)) ? "true" : "false");
+        xmlNodeAlgorithm.AppendAttribute("Auto", (alg.D < 0) ? "true" : "false");
         xmlNodeAlgorithm.AppendAttribute("D", alg.D.ToString());
       }
       else if (algBase is Algorithms.RationalFit)
