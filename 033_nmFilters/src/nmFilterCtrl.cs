@@ -24,6 +24,7 @@ namespace nmFilters
 
 		private HelpProvider helpProvider;
 		private ToolTip toolTip;
+		private nmGridEditors.nmComboBoxEditor m_CBEditor;
 
 		public nmFilterCtrl()
 		{
@@ -280,15 +281,20 @@ namespace nmFilters
 
 				// One combo editor is shared by every column. Its two items are the choices
 				// BeforeRowEditEnd maps to clearing a bound or setting a custom value.
-				nmGridEditors.nmComboBoxEditor CB = new nmGridEditors.nmComboBoxEditor();
-				CB.DropDownStyle = ComboBoxStyle.DropDownList;
-				this.Controls.Add(CB);
-				CB.Items.AddRange(new Object[] {      nmMUI.nmMUISupport.csProjectProtocolFilter_Combo_Value_None,     nmMUI.nmMUISupport.csProjectProtocolFilter_Combo_Value_Custom});
+				nmGridEditors.nmComboBoxEditor CB = m_CBEditor;
+				if (CB == null)
+				{
+					CB = new nmGridEditors.nmComboBoxEditor();
+					CB.DropDownStyle = ComboBoxStyle.DropDownList;
+					this.Controls.Add(CB);
+					CB.Items.AddRange(new Object[] {      nmMUI.nmMUISupport.csProjectProtocolFilter_Combo_Value_None,     nmMUI.nmMUISupport.csProjectProtocolFilter_Combo_Value_Custom});
+					// Picking an item ends the edit at once, so the choice goes straight to
+					// BeforeRowEditEnd.
+					CB.SelectedIndexChanged += new EventHandler(CBSelectedIndexChanged);
+					m_CBEditor = CB;
+				}
 
 				nmGridColumnInfo[] ColumnArr = new nmGridColumnInfo[nmGridCtl1.ColCount];
-				// Picking an item ends the edit at once, so the choice goes straight to
-				// BeforeRowEditEnd.
-				CB.SelectedIndexChanged += new EventHandler(CBSelectedIndexChanged);
 
 				for(int i=0; i<nmGridCtl1.ColCount; i++)
 				{
