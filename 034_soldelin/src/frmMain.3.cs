@@ -624,7 +624,7 @@ namespace soldelin
           Close();
         }
 
-        _сommandLineArgs.ProjectMode = nmProjectMode.Nm;
+        _сommandLineArgs.ProjectMode = nmProjectMode.Pm;
 
         Tag = nmMUI.nmMUISupportForm.csProgramName;
 
