@@ -532,6 +532,8 @@ namespace soldelin
                     {
                         remoteControlTimer.Stop();
 
+                        try
+                        {
                         foreach (var command in commands)
                         {
                             object oValue;
@@ -772,7 +774,11 @@ namespace soldelin
                             }
                         }
 
-                        remoteControlTimer.Start();
+                        }
+                        finally
+                        {
+                            remoteControlTimer.Start();
+                        }
                     }
                 }
                 if (_remoteControlReciver == null || !_remoteControlReciver.IsCreated())
