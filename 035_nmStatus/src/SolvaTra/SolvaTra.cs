@@ -25,7 +25,7 @@ namespace SolvaTra
             Name = 0, Status, CurrentDuration, PrevDuration, MaxDuration, SumDuration, Viewer
         }
 
-        private static readonly int ColCount = 6;
+        private static readonly int ColCount = 7;
 
         public event OnAbnormalModelEventHandler OnAbnormalModel;
         public event ChartNotifyCurrentTimeDelegate CurrentTimeChanged;
@@ -619,10 +619,9 @@ namespace SolvaTra
         {
             nmCalcInfo mdlInfo = curTag.calcInfo;
             if ((curTag.prc != null) && (!curTag.prc.HasExited)) curTag.prc.Kill();
+            // The count never goes below zero. It is decremented only when this row had a viewer.
+            if (curTag.prc != null && _iRunCount > 0) _iRunCount--;
             curTag.prc = null;
-            // The count never goes below zero. It is decremented on every call, whether or not
-            // this row had a viewer.
-            if (_iRunCount > 0) _iRunCount--;
             return;
         }
 
@@ -799,7 +798,11 @@ namespace SolvaTra
                             ? new TimeSpan(0, 0, (int) mdlInfo.dblTimeCurRun).ToString()
                             : ""),
                 new XAttribute("timeLastRun", new TimeSpan(0, 0, (int)mdlInfo.dblTimeLastRun).ToString()),
-                new XAttribute("timeSummaryRun",new TimeSpan(0,0,(int)(mdlInfo.dblTimeFrmFrstRun + mdlInfo.dblTimeCurRun)).ToString())
+                new XAttribute("timeSummaryRun",new TimeSpan(0,0,(int)(mdlInfo.iModelID == 0
+                            ? mdlInfo.dblTimeFrmFrstRun
+                            : mdlInfo.dblTimeFrmFrstRun + (mdlInfo.CalcMode == nmModelModeStatus.mcmRunning
+                                  ? mdlInfo.dblTimeCurRun
+                                  : 0))).ToString())
                 );
         }
 
@@ -942,6 +945,8 @@ namespace SolvaTra
                 return;
 
             var previewLabel = itemTag.PreviewLabel;
+            if (previewLabel == null)
+                return;
             var lblBounds = e.Bounds;
             // The label sits 2 px inside the cell, so a 90×17 cell gives an 86×13 label. Setting
             // it on every draw keeps the label over its cell.
