@@ -367,6 +367,7 @@ namespace nmStatus
         {
             _modelsProtocol.Clear();
             _modelsProtocolMap.Clear();
+            _apprProtocol.Clear();
             dgParams.Rows.Clear();
         }
 
@@ -487,8 +488,9 @@ namespace nmStatus
                 RecalculateApprCols(firstRowCount);
                 ShowLastPointIfNeed();
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                nmProjInfo.nmProjInfoCls.AddToLog("AppendInternal", exception, true);
             }
         }
 
