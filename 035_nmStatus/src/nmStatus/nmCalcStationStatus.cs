@@ -458,7 +458,7 @@ namespace nmStatus
                 }
             }
 
-            SharedLog.AddToLogAssertIf(string.Format("nmCaclStationStatus.SetSelectedCpuDefSafe - не найден расчетный процесс для cpuDef, ID = '{0}'", (cpuDef.ID)), !coreIsFind);
+            SharedLog.AddToLogAssertIf(string.Format("nmCaclStationStatus.SetSelectedCpuDefSafe - не найден расчетный процесс для cpuDef, ID = '{0}'", (null == cpuDef ? null : (object)cpuDef.ID)), !coreIsFind && null != cpuDef);
         }
 
         public void Clear()
