@@ -187,7 +187,7 @@ namespace nmStatus
                 {
                     nmShared.nmPath.DirectoryCreate(calcRootDir);
                 }
-                Dictionary<nmModelInfo, (nmDataFileInfo, string)> dicModelToTransfer = new Dictionary<nmModelInfo, (nmDataFileInfo, string)>();
+                Dictionary<nmDataFileInfo, (nmDataFileInfo, string)> dicModelToTransfer = new Dictionary<nmDataFileInfo, (nmDataFileInfo, string)>();
                 foreach (var elem in dicDstFiles)
                 {
                     string tmpPath = elem.Key;
@@ -227,10 +227,9 @@ namespace nmStatus
                         tmpDirPath = dstDataFileInfo.nmdfiTransferFile.LocalPath;
                         nmShared.SharedLog.AddToLog("nmStatusCtl.RespondOnResetModelProject.\r\n   Готовый трансфер. LocalPath: '" + tmpDirPath + "'");
                     }
-                    // Keyed by model, so each model receives exactly one transfer file here. A
-                    // second destination file of the same model makes Add throw, and the outer
-                    // catch then ends the whole reset.
-                    dicModelToTransfer.Add(dstModelInfo, ( dstDataFileInfo, tmpDirPath));
+                    // Keyed by destination file, so a model can receive several transfer files
+                    // here.
+                    dicModelToTransfer[dstDataFileInfo] = ( dstDataFileInfo, tmpDirPath);
                 }
                 // Copying runs as a second pass, so every transfer file is generated before any
                 // model file is overwritten. A failed copy is logged and does not stop the
@@ -483,7 +482,7 @@ namespace nmStatus
                         var new_mdl = nmpiProj.Models[old_mdl.ID];
                         // A model that became part of a loop or lost its approximation empties and
                         // hides the whole dialog.
-                        if (new_mdl.isLoop || !new_mdl.ApproximationModel.Exists())
+                        if (new_mdl == null || new_mdl.isLoop || !new_mdl.ApproximationModel.Exists())
                         {
                             _dlgApproximationСompare.Init(null);
                             _dlgApproximationСompare.Hide();
