@@ -452,7 +452,10 @@ namespace nmStatus
                         calcStatusNm.GetPrcssStatusInXML()));
             }
 
-            xelement.Save(@"c:\IOSO_Additional\test.xml");
+#if DEBUG
+            try { xelement.Save(@"c:\IOSO_Additional\test.xml"); }
+            catch (Exception ex) { SharedLog.AddToLog("nmStatusCtl.GetCalcProgressInXMLForm", ex); }
+#endif
 
             return xelement;
         }
