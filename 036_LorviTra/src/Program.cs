@@ -51,9 +51,15 @@ namespace LorviTra {
       catch (FileNotFoundException) {
         // FileNotFoundException derives from IOException, so this handler has to come first.
         Console.WriteLine("Applications.ini file not found");
+        Environment.ExitCode = 1;
+        APILoader.Terminate();
+        return;
       }
       catch (IOException ex) {
         Console.WriteLine("IO Error: " + ex.Message);
+        Environment.ExitCode = 1;
+        APILoader.Terminate();
+        return;
       }
 
       Console.WriteLine("The LORNETRO plugin for T-Flex CAD has been successfully installed");
