@@ -51,9 +51,17 @@ namespace TalsaTo
             {
                 lock (_rezLock)
                 {
-                    WaitForFileUnlock(e.FullPath);
-
-                    byte[] data = File.ReadAllBytes(e.FullPath);
+                    byte[] data;
+                    try
+                    {
+                        WaitForFileUnlock(e.FullPath);
+                        data = File.ReadAllBytes(e.FullPath);
+                    }
+                    catch (Exception ex) when (ex is IOException || ex is TimeoutException || ex is UnauthorizedAccessException)
+                    {
+                        ConsoleExtensions.WriteLineSolver($"[SOLVER] Cannot read file {fileName}: {ex.Message}");
+                        return;
+                    }
 
                     if (IsFileName(fileName, FileName.rez_name))
                     {
@@ -123,6 +131,8 @@ namespace TalsaTo
                     {
                         _solverProcess.EnableRaisingEvents = true;
                         _solverProcess.Exited += (s, e) => OnSolverExited();
+                        _solverProcess.BeginOutputReadLine();
+                        _solverProcess.BeginErrorReadLine();
                     }
                 }
                 catch (Exception ex)
