@@ -346,6 +346,10 @@ namespace nmWinControls
                 // ValueChanged once.
                 Value = val;
                 txtnew = Value.ToString();
+                if (Value != val)
+                {
+                    nudTextSet(txtnew);
+                }
                 if (_oldText != txtnew)
                 {
                     nudTextSet(txtnew);
