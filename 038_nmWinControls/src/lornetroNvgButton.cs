@@ -315,6 +315,7 @@ namespace nmWinControls
             // The InitializeComponent() call is required for Windows Forms designer support.
             //
             InitializeComponent();
+            Pressed = false;
         }
 
         //// Данные-члены объекта
@@ -329,8 +330,9 @@ namespace nmWinControls
         private Color _backColorPressed = SystemColors.ControlDark;
 
         /// <summary>
-        /// Starts pressed, so setting Pressed to true on a new button returns early: no siblings
-        /// are released and OnPress is not raised.
+        /// Starts pressed only until the constructor sets Pressed to false, which applies the
+        /// unpressed colours; so setting Pressed to true on a new button releases its siblings and
+        /// raises OnPress.
         /// </summary>
         private bool _pressed = true;
 
