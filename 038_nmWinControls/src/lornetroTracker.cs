@@ -308,6 +308,13 @@ namespace nmWinControls
                 }
             }
             Refresh(r, forceUpdate);
+            if (forceUpdate)
+            {
+                using (System.Drawing.Graphics g = _parent.CreateGraphics())
+                {
+                    RedrawInternal(g);
+                }
+            }
         }
 
         public bool Movable
