@@ -76,6 +76,7 @@ namespace nmWinControls
                 // the nested call raises nothing.
                 dfVal.Text = _oldText;
                 dfVal.SelectionStart = (pos > dfVal.TextLength) ? dfVal.TextLength : pos;
+                return;
             }
             // Text is the reparsed number, so typing "07" where "7" was shown raises nothing.
             if (_oldText != Text)
