@@ -99,8 +99,8 @@ namespace nmWinControls
 		private bool _bIsInitialize = false;
 
 		/// <summary>
-		/// While the constructor runs, _bIsInitialize is true. It is the only time the
-		/// ShowColumnGroupBox setter does anything.
+		/// While the constructor runs, _bIsInitialize is true. During that time the
+		/// ShowColumnGroupBox setter does nothing.
 		/// </summary>
 		public nmColorCtrl()
 		{
@@ -810,8 +810,8 @@ namespace nmWinControls
 			}
 			set
 			{
-				// Outside the constructor, assignments are ignored.
-				if (!_bIsInitialize) return;
+				// While the constructor runs, assignments are ignored.
+				if (_bIsInitialize) return;
 
 				// This guard stops a nested set while pnlFake is being moved between parents.
 				if (_IsSetShowColumnGroupBox)
