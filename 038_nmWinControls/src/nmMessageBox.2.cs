@@ -333,13 +333,12 @@ namespace nmWinControls
                 // than losing the message.
                 try
                 {
-                    // defaultButton is passed only on the nmForm path; this call uses the platform
-                    // default button.
-                    drRetVal = MessageBox.Show(owner, msg, sWrappedCaption, buttons, icon);
+                    // defaultButton is passed on this path as well as on the nmForm path.
+                    drRetVal = MessageBox.Show(owner, msg, sWrappedCaption, buttons, icon, defaultButton);
                 }
                 catch (Exception)
                 {
-                    drRetVal = MessageBox.Show(null, msg, sWrappedCaption, buttons, icon);
+                    drRetVal = MessageBox.Show(null, msg, sWrappedCaption, buttons, icon, defaultButton);
                 }
             }
             SharedLog.AddToLog("Return: " + ((int)drRetVal).ToString());
