@@ -49,7 +49,7 @@ namespace nmShared
             object returnValue = null;
             foreach (Delegate del in delegates)
             {
-                if (del.Target is Control)
+                if (del.Target is Control && ((Control)del.Target).IsHandleCreated)
                 {
                     returnValue = ((Control)del.Target).Invoke(del, arrInValue);
                 }
