@@ -239,7 +239,7 @@ namespace nmShared
                     new XAttribute("UserPassword", lornetroConnectionInfoHelper.EncryptData(UserPassword)),
                     new XAttribute("SshPort", SshPort),
                     new XAttribute("UseSSL", UseSSL),
-                    new XAttribute("SshPrivateKeyPath", SshPrivateKeyPath));
+                    new XAttribute("SshPrivateKeyPath", SshPrivateKeyPath ?? ""));
             return resXElement;
         }
         public static bool IsCompatibleXElement(XElement connectionInfoElement)
