@@ -188,6 +188,8 @@ namespace nmShared
             m_psAbortAfterStatus = ProgrammStatus.psUnknown;
             m_psAdditionalStatus = ProgrammStatus.psUnknown;
             m_RetVal = ReturnVal.rvEndCalc;
+            m_bReinit = false;
+            m_bNextStep = false;
 
             // The flag stays set until Init.
             m_bAbortImmediately = true;
