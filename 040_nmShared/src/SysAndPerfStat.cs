@@ -169,10 +169,10 @@ namespace nmShared
     {
         this.StopPerfStat(sComment);
         // Opens the stat file with its shell-associated program. By default the caller waits until
-        // that program exits.
-        Process p = Process.Start(this._sStatFileName);
-        if (bWait == true)
-            p.WaitForExit();
+        // that program exits, when a new process is started for it.
+        using (Process p = Process.Start(this._sStatFileName))
+            if (bWait == true && p != null)
+                p.WaitForExit();
     }
 
     public void StopPerfStatAndTraceResult(string sComment)
