@@ -353,7 +353,7 @@ namespace nmShared
 			if (nmcType == nmCompareType.Auto && iLastDim >= iFrstDim)
 				nmcType = nmArrayHelper.GetElemType(arr.GetValue(iFrstDim, iSortColIndex));
 			//=====================================================================
-			int iCount = System.Math.Abs(iLastDim - arr.GetLowerBound(iRank)) + 1;
+			int iCount = System.Math.Abs(iLastDim) + 1;
 
 			//=====================================================================
 			if (iCount == 1) //Может уже отсортирован :-)
@@ -451,14 +451,14 @@ namespace nmShared
 			if (sArr == null)
 				sArr = new String[0];
 
-			// A shorter iNewCount with bPreserve throws IndexOutOfRange when copying the old
+			// A shorter iNewCount with bPreserve keeps only the first iNewCount old
 			// elements.
 			string[] sRetVal = new string[iNewCount];
 
 			//Сохраняем имеющиеся данные
 			if (bPreserve)
 			{
-				for (int i = 0; i < sArr.Length; i++)
+				for (int i = 0; i < sArr.Length && i < iNewCount; i++)
 					sRetVal[i] = sArr[i];
 			}
 
