@@ -465,6 +465,22 @@ namespace nmShared
             // iSortColDimention is the dimension that runs across columns. The other dimension
             // supplies the rows being reordered, and every cell from iColLB to iColUB moves with
             // its row.
+            if (iSortColDimention == 0)
+            {
+                object[,] arrT = (object[,])Array.CreateInstance(typeof(object),
+                    new int[] { arr.GetLength(1), arr.GetLength(0) },
+                    new int[] { arr.GetLowerBound(1), arr.GetLowerBound(0) });
+                for (int r = arr.GetLowerBound(1); r <= arr.GetUpperBound(1); r++)
+                    for (int c = arr.GetLowerBound(0); c <= arr.GetUpperBound(0); c++)
+                        arrT[r, c] = arr[c, r];
+
+                Sort(arrT, 1, iSortColIndex, bLessToGreater, nmcType, iStartRowIndex);
+
+                for (int r = arr.GetLowerBound(1); r <= arr.GetUpperBound(1); r++)
+                    for (int c = arr.GetLowerBound(0); c <= arr.GetUpperBound(0); c++)
+                        arr[c, r] = arrT[r, c];
+                return;
+            }
             int iOppDimention = (iSortColDimention == 0) ? 1 : 0;
             // Rows before the lower bound plus iStartRowIndex stay where they are, so passing 1
             // keeps a header row out of the sort.
@@ -481,13 +497,13 @@ namespace nmShared
             }
 
             #region Сортировка
-            // The key arrays are indexed by absolute row number, so their length counts from the
-            // lower bound, not from iRowLB. With rows 0..4 and iStartRowIndex 1 the array has 5
+            // The key arrays are indexed by absolute row number, so their length counts from
+            // index 0, not from iRowLB. With rows 0..4 and iStartRowIndex 1 the array has 5
             // slots and fills slots 1..4. Slot 0 keeps its default and is never read.
-            int iNumCount = Math.Abs(iRowUB - arr.GetLowerBound(iOppDimention)) + 1;
+            int iNumCount = iRowUB + 1;
 
             // A single row counted from the lower bound leaves nothing to reorder.
-            if (iNumCount == 1)
+            if (iRowUB == arr.GetLowerBound(iOppDimention))
                 return;
 
             // Any exception, such as a failed cast while the key array is built, ends the sort
@@ -602,7 +618,7 @@ namespace nmShared
             if (bPreserve)
             {
                 // Preserved values keep their indexes, and slots past the old length stay null.
-                for (int i = 0; i < sArr.Length; i++)
+                for (int i = 0; i < sArr.Length && i < iNewCount; i++)
                     sRetVal[i] = sArr[i];
             }
 
