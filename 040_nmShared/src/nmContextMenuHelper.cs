@@ -40,7 +40,7 @@ namespace nmShared
             for (int i = nSepIdx - 1; i >= 0; i--)
             {
                 ToolStripItem mni = mnu.Items[i];
-                if (mni.Visible == false)
+                if (mni.Available == false)
                     continue;
                 // Hidden separators above are skipped. A visible separator directly above hides
                 // this one.
@@ -55,7 +55,7 @@ namespace nmShared
                     // The search stops at the next separator, whether it is visible or not.
                     if (IsSeparator(mni))
                         break;
-                    bExistsNextNotSeparatorVisible = mni.Visible;
+                    bExistsNextNotSeparatorVisible = mni.Available;
                     if (bExistsNextNotSeparatorVisible)
                         break;
                 }
