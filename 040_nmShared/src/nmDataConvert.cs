@@ -74,7 +74,7 @@ namespace nmShared
 				)
 			{
 				leftBytes = 2;
-				return System.Text.Encoding.Unicode;
+				return System.Text.Encoding.BigEndianUnicode;
 			}
 			if(text.Length>1
 				&& (0xff==text[0] && 0xfe==text[1])
