@@ -26,7 +26,10 @@ namespace nmShared
         {
             // Prefixes the \\?\ marker and normalizes separators. The marker only works on
             // absolute paths, and it is added even when one is already there.
-            return @"\\?\" + source_path.Replace('/', Path.DirectorySeparatorChar).Replace('\\', Path.DirectorySeparatorChar);
+            string path = source_path.Replace('/', Path.DirectorySeparatorChar).Replace('\\', Path.DirectorySeparatorChar);
+            if (path.StartsWith(@"\\") && !path.StartsWith(@"\\?\"))
+                return @"\\?\UNC\" + path.Substring(2);
+            return @"\\?\" + path;
         }
 
         public static string CheckAndPrepare(string source_path)
@@ -549,7 +552,7 @@ namespace nmShared
         {
             using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
             {
-                image.Save(ms, image.RawFormat);
+                image.Save(ms, image.RawFormat.Guid == System.Drawing.Imaging.ImageFormat.MemoryBmp.Guid ? System.Drawing.Imaging.ImageFormat.Png : image.RawFormat);
                 return Convert.ToBase64String(ms.ToArray());
             }
         }
