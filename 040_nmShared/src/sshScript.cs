@@ -22,6 +22,7 @@ namespace nmShared
         private List<string> _usedVariables = new List<string>();
         private Dictionary<string, string> _commonVariables;
         private bool _bPostProcessExecNeed = false;
+        private string _sPendingOutput = "";
 
         #region fields
         private string _userScript = "";
@@ -341,6 +342,7 @@ namespace nmShared
                 using (SshClient sshClient = new SshClient(_conInfo))
                 {
                     sbIOSOoutputVariablesText.Clear();
+                    _sPendingOutput = "";
                     _messenger.AddLogMessage(MessageCategory.Information, "[Execute] Run script on the host \"" + _conInfo.Host + "\"");
                     sshClient.Connect();
                     // Both chmod failures only log a warning. If the file really is not
@@ -384,6 +386,18 @@ namespace nmShared
                     }
                     // check the output last time
                     CheckOutputAndReportProgress(reader, readerERR, sbIOSOoutputVariablesText, _messenger, outputStream, extendedOutputStream);
+                    if (!string.IsNullOrEmpty(_sPendingOutput))
+                    {
+                        if (_sPendingOutput.IndexOf("<IVAR>") == -1)
+                        {
+                            _messenger.AddStandartOutputMessage(_sPendingOutput);
+                        }
+                        else
+                        {
+                            sbIOSOoutputVariablesText.Append(_sPendingOutput + "\n");
+                        }
+                        _sPendingOutput = "";
+                    }
 
 
                     command1.EndExecute(result);
@@ -475,7 +489,8 @@ namespace nmShared
         /// </summary>
         private void CheckOutputAndReportProgress(StreamReader readerStdOut, StreamReader readerStdError,StringBuilder sbIOSOoutputVariablesText, ExecuteMessenger messenger, PipeStream outs, PipeStream errs)
         {
-            string output = readerStdOut.ReadToEnd();
+            string output = _sPendingOutput + readerStdOut.ReadToEnd();
+            _sPendingOutput = "";
             string errors = readerStdError.ReadToEnd();
 
             if (!string.IsNullOrEmpty(errors))
@@ -490,6 +505,9 @@ namespace nmShared
 
             if (!string.IsNullOrEmpty(output))
              {
+                 int iLastNewLine = output.LastIndexOf('\n');
+                 _sPendingOutput = output.Substring(iLastNewLine + 1);
+                 output = output.Substring(0, iLastNewLine + 1);
                  string[] sOut = output.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
                  foreach (string o in sOut)
                  {
@@ -499,8 +517,8 @@ namespace nmShared
                      }
                      else
                      {
-                         // Only whole split lines are buffered here. An <IVAR> tag split across
-                         // polls lands on two separate lines and will not match the regex.
+                         // Only whole lines are buffered here. A trailing partial line waits
+                         // for the next poll before it is routed.
                          sbIOSOoutputVariablesText.Append(o + "\n");
                      }
                  }
