@@ -113,7 +113,7 @@ namespace nmShared
             return "";
         }
         /// <summary>
-        /// Only the factory is closed and set to null. The proxy field keeps its value.
+        /// The factory is closed, and both the factory and the proxy fields are set to null.
         /// </summary>
         static public string CloseChannel()
         {
@@ -123,6 +123,7 @@ namespace nmShared
                 {
                     _pipeFactory.Close();
                     _pipeFactory = null;
+                    _pipeProxy = null;
                 }
             }
             catch (Exception ex)
@@ -418,8 +419,8 @@ namespace nmShared
         public XElement WriteToXElement(int pid)
         {
             XElement root = new XElement("Root",
-                                            new XAttribute("name", _name),
-                                            new XAttribute("desc", _desc),
+                                            new XAttribute("name", _name ?? ""),
+                                            new XAttribute("desc", _desc ?? ""),
                                             new XAttribute("log_pid", pid),
                                             WriteConnectionSetting(),
                                             new XElement("CommonVariables", WriteCommonVariables()),
