@@ -88,7 +88,7 @@ namespace ZalraVio
 				if(pf._bCompressed)
 					CopyToZipFile(pf._sPathName, sFileName);
 				else
-					File.Copy(((ProgramFile)pm._alProgramFiles[i])._sPathName, sFileName);
+					File.Copy(((ProgramFile)pm._alProgramFiles[i])._sPathName, sFileName, true);
 				File.SetAttributes(sFileName, FileAttributes.Normal);
 			}
 		}
