@@ -779,6 +779,34 @@ namespace ZalraVio
 		{
 			tbDebug.Text = "";
 		}
+
+		private delegate string[] GetFtpSettingsDelegate();
+		private string[] GetFtpSettingsInternal()
+		{
+			return new string[] {tbUserFtpAdress.Text, tbUserFtpDirName.Text, tbUserFtpLogin.Text, tbUserFtpPassword.Text};
+		}
+
+		private delegate void SetProgressDelegate(ProgressBar pbr, int iValue);
+		private void SetProgressValue(ProgressBar pbr, int iValue)
+		{
+			pbr.Value = iValue;
+		}
+		private void SetProgressMaximum(ProgressBar pbr, int iMaximum)
+		{
+			pbr.Maximum = iMaximum;
+			pbr.Value = 0;
+		}
+
+		private delegate void ShowMessageDelegate(string sText, string sCaption, MessageBoxButtons Buttons, MessageBoxIcon Icon);
+		private void ShowMessageInternal(string sText, string sCaption, MessageBoxButtons Buttons, MessageBoxIcon Icon)
+		{
+			nmMessageBox.Show (this, sText, sCaption, Buttons, Icon);
+		}
+
+		private void EnableNextInternal()
+		{
+			pbNext.Enabled = true;
+		}
 		/// <summary>
 		/// Мнтод запускающий основной алгоритм обновления
 		/// </summary>
@@ -814,10 +842,11 @@ namespace ZalraVio
 				AddToLog(string.Format(nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_CurrentUpdateVersion_Log, CurrentProgrammManifest._sVersion));
 				AddToLog(nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_SearchingUpdate_Log);
 
-				FtpFile FtpPair = new FtpFile(tbUserFtpAdress.Text, tbUserFtpDirName.Text, tbUserFtpLogin.Text, tbUserFtpPassword.Text);
+				string[] asFtpSettings = (string[])Invoke(new GetFtpSettingsDelegate(GetFtpSettingsInternal));
+				FtpFile FtpPair = new FtpFile(asFtpSettings[0], asFtpSettings[1], asFtpSettings[2], asFtpSettings[3]);
 
 				ProgramManifest UpdatedProgrammManifest = UpdatePack.GetUpdateFilesList(ManifestName, FtpPair);
-				pbrUploadComplite.Value = 1;
+				Invoke(new SetProgressDelegate(SetProgressValue), new object[] {pbrUploadComplite, 1});
 
 				AddToLog(string.Format(nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_UpdateFound_Log, 
 					UpdatedProgrammManifest._sCompanyName,
@@ -833,7 +862,7 @@ namespace ZalraVio
 		
 						AddToLog(string.Format(nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_UpdateFoundFiles_Log, ResultManifest._alProgramFiles.Count));
 						Thread.Sleep (2000);
-						pbrFileUpload.Maximum = ResultManifest._alProgramFiles.Count; 
+						Invoke(new SetProgressDelegate(SetProgressMaximum), new object[] {pbrFileUpload, ResultManifest._alProgramFiles.Count});
 		
 						for(int i=0;i<ResultManifest._alProgramFiles.Count;i++)
 						{
@@ -856,11 +885,11 @@ namespace ZalraVio
 								else
 									UpdatePack.LoadFileToProgramTmpDirectory(ProgramFileInfo, AppTmpPath, FtpPair);
 		
-							pbrFileUpload.Value++;
+							Invoke(new SetProgressDelegate(SetProgressValue), new object[] {pbrFileUpload, i + 1});
 						}
 		
-						pbrFileUpload.Value = pbrFileUpload.Maximum;
-						pbrUploadComplite.Value = 2;
+						Invoke(new SetProgressDelegate(SetProgressValue), new object[] {pbrFileUpload, ResultManifest._alProgramFiles.Count});
+						Invoke(new SetProgressDelegate(SetProgressValue), new object[] {pbrUploadComplite, 2});
 
 						AddToLog(nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_UpdateFileSaving_Log);
 
@@ -869,29 +898,29 @@ namespace ZalraVio
 
                     	Thread.Sleep (2000);
 						AddToLog(nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_UpdateFinished_Log);
-						pbrUploadComplite.Value = 3;
+						Invoke(new SetProgressDelegate(SetProgressValue), new object[] {pbrUploadComplite, 3});
 		
 						if (sWarnMessage!=null)
 							if (sWarnMessage.Length>0)
-								nmMessageBox.Show (this, string.Format(nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_MsiWasLoaded_Log, MsiPath),
+								Invoke(new ShowMessageDelegate(ShowMessageInternal), new object[] {string.Format(nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_MsiWasLoaded_Log, MsiPath),
 									nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_MsiWasLoaded_Caption,
 									MessageBoxButtons.OK, 
-									MessageBoxIcon.Warning);
+									MessageBoxIcon.Warning});
 
-                        nmMessageBox.Show (this, nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_UpdateFinished_Msg, 
+                        Invoke(new ShowMessageDelegate(ShowMessageInternal), new object[] {nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_UpdateFinished_Msg, 
 									nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_UpdateFinished_Caption,
 									MessageBoxButtons.OK, 
-									MessageBoxIcon.Information);
+									MessageBoxIcon.Information});
 		
 					}
 					else
 					{
 							AddToLog(nmMUISupport.cs_ZalraVio_nmUpdateCheckCtrl_UpdateNotNeed_Log);
-							pbrUploadComplite.Value = 3;
+							Invoke(new SetProgressDelegate(SetProgressValue), new object[] {pbrUploadComplite, 3});
 					}
 
 				FtpPair.Close();
-				pbNext.Enabled = true;
+				Invoke(new MethodInvoker(EnableNextInternal));
 			}
 			catch (ThreadAbortException)
 			{
