@@ -284,10 +284,10 @@ namespace SelteRex
                 for (int i = 0; i < alRowsIndexesNotFiltered.Count; i++)
                 {
                     int nRowIndex = alRowsIndexesNotFiltered[i];
-                    // Slot 0 starts at 0 and is never reset to MaxValue, so its minimum stays 0
-                    // for non-negative row indexes. Its maximum is stored 1-based, so row 4 gives
+                    // Slot 0 starts at 0; its minimum is taken from the first row and then
+                    // lowered, stored 1-based. Its maximum is stored 1-based, so row 4 gives
                     // 5.
-                    if (nRowIndex < dArrMin[0]) dArrMin[0] = nRowIndex + 1;
+                    if (0 == i || nRowIndex + 1 < dArrMin[0]) dArrMin[0] = nRowIndex + 1;
                     if (nRowIndex > dArrMax[0]) dArrMax[0] = nRowIndex + 1;
                     nmProtocolPoint protPts = null;
                     if (null != lUsrProtocol)
