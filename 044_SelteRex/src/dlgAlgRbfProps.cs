@@ -174,11 +174,11 @@ namespace SelteRex
         {
             get
             {
-                // S is read in row order from the displayed text, so it matches parameter order
-                // only while rows stay in the order FillGrid added them.
+                // S is read from the displayed text and placed by each row's parameter index, so
+                // the result stays in parameter order even when the rows are sorted.
                 double[] arrS = new double[dgMain.RowCount]; 
                 for (int i = 0; i < dgMain.RowCount; i++)
-                    arrS[i] = Convert.ToDouble(dgMain.Rows[i].Cells[colS.Index].FormattedValue);
+                    arrS[RowParamIndex(i)] = Convert.ToDouble(dgMain.Rows[i].Cells[colS.Index].FormattedValue);
                 return arrS;
             }
         }
