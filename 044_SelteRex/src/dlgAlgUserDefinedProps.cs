@@ -242,6 +242,8 @@ namespace SelteRex {
             // keeps TextChanged from recording it a second time.
             UndoRedoAddFromFormulaField();
             dfFormula.Text = Clipboard.GetText();
+            UndoRedoAddFromFormulaField();
+            pbApplyCancelResetEnabled();
             freeze_dfFormula_TextChanged = oldTextChanged;
         }
 
@@ -301,6 +303,13 @@ namespace SelteRex {
         }
 
         private void pbApply_Click(object sender, EventArgs e) {
+            // The field text is committed to the model first so the baseline below includes it.
+            if (!RaiseNeedRecalculation()) {
+                // Keeps the dialog open when OK was pressed with a formula that failed, and keeps
+                // the baseline, so Cancel still restores the formula applied before.
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
+                return;
+            }
             for (int i = 0; i < cmbOutParams.Items.Count; i++) {
                 var item = (frmMain.iosoDataGridViewColumn)cmbOutParams.Items[i];
                 var col = item.BaseColumn;
@@ -309,13 +318,12 @@ namespace SelteRex {
                 // The current model formulas become the new baseline that Cancel restores.
                 _algsOld[i].Formula = alg_UD.Formula;
             }
-            RaiseNeedRecalculation();
             pbApplyCancelResetEnabled();
             UndoRedoClear();
         }
 
         private void pbOk_Click(object sender, EventArgs e) {
-            // Applies first. The button's DialogResult of OK then closes the dialog.
+            // Applies first. The button's DialogResult of OK then closes the dialog unless the apply failed.
             pbApply_Click(sender, e);
         }
 
