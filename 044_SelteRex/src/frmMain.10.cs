@@ -270,9 +270,9 @@ namespace SelteRex
             // a user cancel as "not failed".
             return true;
           }
-          else if (res == DialogResult.No)
+          else if (res == DialogResult.Yes)
           {
-            isExport = false;
+            isExport = true;
           }
         }
         using (var dlg = new SaveFileDialog())
