@@ -488,7 +488,7 @@ namespace SelteRex
                 var oldChecked = kv.Value;
                 if (oldChecked == result[ctl]) continue;
                 int paramsCount = 0;
-                foreach (var kv2 in result) if (IsInParamCol(kv2.Key.BaseColumn)) paramsCount ++;
+                foreach (var kv2 in result) if (kv2.Value && IsInParamCol(kv2.Key.BaseColumn)) paramsCount ++;
                 foreach (var alg in _model.AlgorithmList)
                 {
                     if (!alg.Checked) continue;
