@@ -284,7 +284,7 @@ namespace SelteRex
                         deletingParametric = dgParametric.Columns[colname];
                     if (deletingParametric != null)
                     {
-                        dgParametric.Columns.RemoveAt(deleting.Index);
+                        dgParametric.Columns.RemoveAt(deletingParametric.Index);
                     }
                 }
                 _model.AlgorithmList.RemoveAt(ParamIndex(dgvcol));
@@ -295,10 +295,11 @@ namespace SelteRex
             // removes the matching column from each.
             pnlTracks.Controls.Remove(GetTrack(dgvcol));
             CurrentGrid.Controls.Remove(HeaderCheckBox(dgvcol.Name));
-            dgModel.Columns.RemoveAt(dgvcol.Index);
-            dgParametric.Columns.RemoveAt(dgvcol.Index);
+            int delIdx = dgvcol.Index;
+            dgModel.Columns.RemoveAt(delIdx);
+            dgParametric.Columns.RemoveAt(delIdx);
 
-            int n0 = GetFixedColsCount(), idx = dgvcol.Index;
+            int n0 = GetFixedColsCount(), idx = delIdx;
 
             for (int i = idx; i < dgModel.Columns.Count; i++)
             {
@@ -381,7 +382,7 @@ namespace SelteRex
             UpdateCheckBoxColumnState();
             UpdateStatusBarLinesCount();
             ResetColFormats(dgModel);
-            _curCol = CurrentGrid.Columns[_curCol.Index < CurrentGrid.Columns.Count ? _curCol.Index : _curCol.Index - 1];
+            _curCol = CurrentGrid.Columns[delIdx < CurrentGrid.Columns.Count ? delIdx : delIdx - 1];
             // Once only fixed columns remain, the model grid is disabled.
             dgModel.Enabled = dgModel.ColumnCount > GetFixedColsCount();
         }
@@ -748,6 +749,10 @@ namespace SelteRex
             {
                 dlg.ProjInfo = pi0;
                 bool dr = DialogResult.OK == dlg.ShowDialog(this);
+                if (!dr)
+                {
+                    return;
+                }
             }
 
             nmMessageBox.Show(string.Format("Найдены {0} точек Парето",
