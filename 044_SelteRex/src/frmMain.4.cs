@@ -716,10 +716,10 @@ namespace SelteRex
                     else
                     {
                         // With no dialog, the UI thread waits a second so the worker can start,
-                        // then pumps messages while it runs. A worker that is sleeping or blocked
-                        // is not in the Running state, so this wait can end early.
+                        // then pumps messages while it runs. The wait lasts until the worker has
+                        // finished, even while it is sleeping or blocked.
                         Thread.Sleep(1000);
-                        while (_threadInterpolateInternal.ThreadState == ThreadState.Running)
+                        while (_threadInterpolateInternal.IsAlive)
                         {
                             Application.DoEvents();
                             Thread.Sleep(100);
