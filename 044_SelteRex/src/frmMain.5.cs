@@ -432,8 +432,8 @@ namespace SelteRex
 
         private double CalcColAvarage(DataGridViewColumn col)
         {
-            // The sum is accumulated in decimal. A NaN or infinite cell value makes the conversion
-            // throw, and a checked row holding NaN ends the averaging.
+            // The sum is accumulated in decimal. NaN or infinite cell values are left out of the
+            // average.
             Decimal avSum = 0;
 
             int cnt = 0;
@@ -442,9 +442,12 @@ namespace SelteRex
                 if (IsRowChecked(row) == true)
                 {
                     double val = Utils.GetCellValue(row.Cells[col.Index]);
-                    avSum += (Decimal)val;
+                    if (double.IsNaN(val) == false && double.IsInfinity(val) == false)
+                    {
+                        avSum += (Decimal)val;
 
-                    cnt++;
+                        cnt++;
+                    }
                 }
             }
             Double av;
@@ -526,6 +529,7 @@ namespace SelteRex
                         foreach (DataGridViewRow row in dgModel.Rows)
                         {
                             DataGridViewRow rowLocal = row;
+                            bool rowConsumesData = IsRowChecked(rowLocal) == true && (rowLocal.Visible == true || rowLocal.Tag != null);
                             double valueAppr = CalcApprRow(data, alg, col, colAppr, rowDataIndex, rowLocal, dataIndex);
                             if (double.IsNaN(valueAppr) == false && double.IsInfinity(valueAppr) == false)
                             {
@@ -563,11 +567,15 @@ namespace SelteRex
                                     rowLocal.Tag = limitError ? ErrLimited : null;
                                     #endregion
 
-                                    // Advances only for rows that produced a value, so data[]
-                                    // stays aligned with the rows that actually fed it.
-                                    // CalcApprRow asserts when the index runs past the data.
-                                    rowDataIndex++;
                                 }
+                            }
+
+                            // Advances for every row that took a data row, so data[]
+                            // stays aligned with the rows that actually fed it.
+                            // CalcApprRow asserts when the index runs past the data.
+                            if (rowConsumesData == true)
+                            {
+                                rowDataIndex++;
                             }
                         }
 
