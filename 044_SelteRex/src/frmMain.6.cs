@@ -119,6 +119,8 @@ namespace SelteRex
         {
           lornetroBarycentricAlgorithms algsY_asBarycentric = (lornetroBarycentricAlgorithms)_dlgToPow.SelectedAlgorithm;
           algsY_asBarycentric.PreparePow(_dlgToPow.PowC, _dlgToPow.PowS, _dlgToPow.PowCoeffRounding);
+          try
+          {
 
           DrawInterpolatedDataAlg(chartCtl, selectedParamColIndexXSlave, ndata, reverseAxises,
             needCalcXError, needCalcYError, // Надо ли вычислять величину ошибки
@@ -136,8 +138,11 @@ namespace SelteRex
           seriesToPow.BorderColor = seriesToPow.Color;
           seriesToPow.MarkerBorderColor = seriesToPow.MarkerColor;
           seriesToPow.MarkerColor = seriesToPow.Color = Color.Red;
-
+          }
+          finally
+          {
           algsY_asBarycentric.UnpreparePow();
+          }
         }
 
         // In manual axis mode the area is reset from the base series after the per-curve fits.
