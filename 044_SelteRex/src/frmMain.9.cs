@@ -350,7 +350,7 @@ namespace SelteRex
                                 foreach (DataGridViewRow row in dgModel.Rows)
                                     row.Cells[col.Index].Value = null;
                             if (dgParametric.RowCount > 0 &&
-                                !double.IsNaN(Utils.GetCellValue(dgModel.Rows[0], col.Index)))
+                                !double.IsNaN(Utils.GetCellValue(dgParametric, 0, dgParametric.Columns[col.Name].Index)))
                             {
                                 DataGridViewColumn gridCol = dgParametric.Columns[col.Name];
                                 foreach (DataGridViewRow row in dgParametric.Rows)
