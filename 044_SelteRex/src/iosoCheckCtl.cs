@@ -455,8 +455,8 @@ namespace SelteRex
 		#region methods of iosoMUIEME
 		/// <summary>
 		/// Returns an empty list when there is no parent. It takes only radio-mode controls of this
-		/// type under the same parent. Siblings are told apart by Name, not by reference, so a
-		/// sibling with the same Name is skipped.
+		/// type under the same parent. Only this control itself is skipped, compared by
+		/// reference, so siblings with the same Name are still included.
 		/// </summary>
 		List<iosoCheckCtl>	CollectRadioGroup()
 		{
@@ -464,7 +464,7 @@ namespace SelteRex
 			if( Parent == null || Parent.Controls == null ) return l;
 			foreach (Control ctl in Parent.Controls)
 				if( ctl is iosoCheckCtl &&
-					ctl.Name != Name &&
+					!ReferenceEquals(ctl, this) &&
 					CheckModes.Radio == ((iosoCheckCtl)ctl).CheckMode )
 				l.Add((iosoCheckCtl)ctl);
 			return l;
