@@ -18,7 +18,7 @@ namespace SelteRex
 	{
 		public enum Mode {N1,N2,N3,N4,N6 }
 
-		Mode _viewMode = Mode.N4;
+		Mode _viewMode = Mode.N6;
 		lornetroChartCtl _graphCurrent = null;
 		lornetroChartCtl[] _graphs = null;
 		nmRedrawDriver _redrawDriver = null;
@@ -376,7 +376,7 @@ namespace SelteRex
 				{
 					SetSelectionVisible(false);
 				}
-				else if (old == Mode.N1)
+				else if (old == Mode.N1 && _graphCurrent != null)
 				{
 					SetSelectionVisible(true);
 				}
@@ -545,7 +545,7 @@ namespace SelteRex
 						// not receive it twice.
 						if (child.Handle != m.HWnd && nmWin32.IsChild(child.Handle, m.HWnd))
 						{
-							nmWin32.SendMessage(child.Handle, (uint)m.Msg, (int)m.WParam, m.LParam);
+							nmWin32.SendMessage(child.Handle, (uint)m.Msg, unchecked((int)m.WParam.ToInt64()), m.LParam);
 
 							break;
 						}
@@ -857,6 +857,7 @@ namespace SelteRex
             this.pnlMain.Name = "pnlMain";
             this.pnlMain.Size = new System.Drawing.Size(1264, 585);
             this.pnlMain.TabIndex = 0;
+            this.pnlMain.Resize += new System.EventHandler(this.pnlMain_Resize);
             // 
             // pnlMainTop
             // 
