@@ -266,8 +266,8 @@ namespace SelteRex
             if (limit.Min == limit.Max)
             {
                 double q = 0.01;
-                result.Min = (limit.Min == 0.0 ? -q : (1 - q) * limit.Min);
-                result.Max = (result.Max == 0.0 ? q : (1 + q) * limit.Max);
+                result.Min = (limit.Min == 0.0 ? -q : limit.Min - q * Math.Abs(limit.Min));
+                result.Max = (result.Max == 0.0 ? q : limit.Max + q * Math.Abs(limit.Max));
             }
             return result;
         }
