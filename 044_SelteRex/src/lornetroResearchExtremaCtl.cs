@@ -1246,7 +1246,7 @@ namespace SelteRex
                     }
                     else {
                         yIndexLeft = yIndex;
-                        yIndexRight = GetYPos(paramIndexes, shifts);
+                        yIndexRight = p.IsVariable && p.Steps > 0 ? GetYPos(paramIndexes, shifts) : yIndex;
                     }
                 }
                 else if (rightBorder = curPointIndex == p.Steps)
@@ -1342,7 +1342,7 @@ namespace SelteRex
 
         /// <summary>
         /// Builds mixed-radix place values for flattening the grid: shifts[0] is 1 and each later
-        /// entry is the product of (Steps + 1) over the parameters before it. Steps 4 and 9 give
+        /// entry is the product of (Steps + 1) over the parameters before it, a fixed one counting as 1. Steps 4 and 9 give
         /// shifts {1, 5}, so point (2, 3) sits at flat index 2·1 + 3·5 = 17. This uses every index
         /// in inParamVarIndexes, not only the varied ones.
         /// </summary>
@@ -1352,7 +1352,8 @@ namespace SelteRex
             long mult = 1;
             for (var i = 1; i < inParamVarIndexes.Count; i++)
             {
-                mult *= inParams[inParamVarIndexes[i - 1]].Steps + 1;
+                var prev = inParams[inParamVarIndexes[i - 1]];
+                mult *= (prev.IsVariable ? prev.Steps : 0) + 1;
                 multypliers[i] = (int)mult;
             }
             return multypliers;
@@ -1757,7 +1758,7 @@ namespace SelteRex
                     // A step below range / int.MaxValue would need more steps than an int holds.
                     // For a range of 1, anything under about 4.66E-10 is rejected. A step larger
                     // than the range is rejected too.
-                    if (Math.Abs(value) < d / int.MaxValue)
+                    if (value < 0 || Math.Abs(value) < d / int.MaxValue)
                         RestoreOldCellValue(row, col);
                     else if (value > d)
                         RestoreOldCellValue(row, col);
