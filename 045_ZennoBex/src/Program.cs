@@ -98,15 +98,17 @@ namespace ZennoBex
 
         private static Process _rsModeMasterProcess = null;
 
+        private static winAPIsupport.ConsoleCtrlDelegate _consoleHandler = null;
+
         static void Main(string[] args)
         {
             WriteLogMsg("LORNETRO <-> ANSYS integration module. Version 3.0.");
             try
             {
                 //Install the handler
-                winAPIsupport.ConsoleCtrlDelegate consoleHandler = new winAPIsupport.ConsoleCtrlDelegate(ConsoleCtrlCheck);
-                // The delegate is held only in a local variable that stays in use for the whole of
-                // Main, so the callback target stays reachable while the process runs.
+                winAPIsupport.ConsoleCtrlDelegate consoleHandler = _consoleHandler = new winAPIsupport.ConsoleCtrlDelegate(ConsoleCtrlCheck);
+                // The delegate is also held in a static field, so the callback target stays
+                // reachable while the process runs.
                 if (!winAPIsupport.SetConsoleCtrlHandler(consoleHandler, true)) { ErrorExit("SetConsoleCtrlHandler - fail", 1); WriteLogMsg("SetConsoleCtrlHandler - fail"); return; }
 
                 WriteLogMsg("SetConsoleCtrlHandler - ok");
