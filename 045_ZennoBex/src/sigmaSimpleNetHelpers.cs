@@ -89,9 +89,9 @@ namespace ZennoBex
         {
             int size = Marshal.SizeOf(str);
             IntPtr buffer = Marshal.AllocHGlobal(size);
-            // Passing true frees the buffer's old contents first; the memory is newly allocated,
+            // Passing false skips freeing the buffer's old contents; the memory is newly allocated,
             // so there is nothing to free. The memory is not freed if marshalling throws.
-            Marshal.StructureToPtr(str, buffer, true);
+            Marshal.StructureToPtr(str, buffer, false);
             byte[] b = new byte[size];
             Marshal.Copy(buffer, b, 0, size);
             Marshal.FreeHGlobal(buffer);
