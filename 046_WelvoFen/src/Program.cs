@@ -644,9 +644,9 @@ namespace WelvoFen
                 if (!(_JobDictionary.TryGetValue(sSessionID, out sessionNodeList)))
                 {
                     sessionNodeList = new ANSYSWBNodeList();
-                    _JobQueue.Enqueue(sSessionID);
                     if (!_JobDictionary.TryAdd(sSessionID, sessionNodeList))
                         WriteLogMsg("Node " + sPath + " for job " + sSessionID + ": add to dictionary stage error.");
+                    _JobQueue.Enqueue(sSessionID);
                 }
                 sessionNodeList.IsLastOnIteration = IsLast;
                 sessionNodeList.Add(registredNode);
@@ -713,6 +713,13 @@ namespace WelvoFen
             catch (System.Net.Sockets.SocketException e)
             {
                 WriteLogMsg("Ошибка при работе сетевой инфраструктуры" + e.Message + " стек " + e.StackTrace);
+                return;
+            }
+            catch (Exception e)
+            {
+                WriteLogMsg("Register request read error: " + e.Message);
+                netStream.Close();
+                tcpClient.Close();
                 return;
             }
 
