@@ -159,7 +159,7 @@ namespace TaltaRen
             {
                 if (addPrms.bSaveIGES_mode)
                 {
-                    // The root part must be the display and work part before SaveAs and image
+                    // The root part must be the display and work part before the export and image
                     // capture, since later steps act on the session's current display.
                     _theSession.Parts.SetDisplay(_RootPart, false, false, out partLoadStatus);
                     _theSession.Parts.SetWork(_RootPart);
@@ -171,7 +171,14 @@ namespace TaltaRen
                     {
                         System.IO.File.Delete(sOutFilePath);
                     }
-                    _RootPart.SaveAs(sOutFilePath);
+                    NXOpen.IgesCreator igesCreator = _theSession.DexManager.CreateIgesCreator();
+                    igesCreator.ExportFrom = NXOpen.IgesCreator.ExportFromOption.DisplayPart;
+                    igesCreator.ObjectTypes.Solids = true;
+                    igesCreator.InputFile = _RootPart.FullPath;
+                    igesCreator.OutputFile = sOutFilePath;
+                    igesCreator.FileSaveFlag = false;
+                    igesCreator.Commit();
+                    igesCreator.Destroy();
                 }
             }
             catch (Exception ex)
@@ -274,7 +281,14 @@ namespace TaltaRen
                     {
                         System.IO.File.Delete(sOutFilePath);
                     }
-                    _RootPart.SaveAs(sOutFilePath);
+                    NXOpen.StepCreator stepCreator = _theSession.DexManager.CreateStepCreator();
+                    stepCreator.ExportFrom = NXOpen.StepCreator.ExportFromOption.DisplayPart;
+                    stepCreator.ObjectTypes.Solids = true;
+                    stepCreator.InputFile = _RootPart.FullPath;
+                    stepCreator.OutputFile = sOutFilePath;
+                    stepCreator.FileSaveFlag = false;
+                    stepCreator.Commit();
+                    stepCreator.Destroy();
                 }
                 catch (Exception ex)
                 {
@@ -327,7 +341,7 @@ namespace TaltaRen
             {
                 if (!(comp.Prototype is NXOpen.Part))
                 {
-                    Console.WriteLine("Prototype is not part: Name: "+ comp.Prototype.Name + " string: "+ comp.Prototype.ToString());
+                    Console.WriteLine("Prototype is not part: Name: "+ (null == comp.Prototype ? comp.Name : comp.Prototype.Name) + " string: "+ Convert.ToString(comp.Prototype));
                     return;
                 }
                 Part        ompartPtr = (Part)comp.Prototype;

@@ -40,6 +40,8 @@ namespace NXOpen
 
         public UpdateManager UpdateManager { get; } = new UpdateManager();
 
+        public DexManager DexManager { get; } = new DexManager();
+
         int _marks;
 
         public UndoMarkId SetUndoMark(MarkVisibility visibility, string name) { return (UndoMarkId)(++_marks); }
@@ -54,6 +56,43 @@ namespace NXOpen
                 part.Recompute();
             return 0;
         }
+    }
+
+    public class DexManager
+    {
+        public IgesCreator CreateIgesCreator() { return new IgesCreator(); }
+        public StepCreator CreateStepCreator() { return new StepCreator(); }
+    }
+
+    /// <summary>An export of the display part: the stand-in writes its solid bodies, one line a body, as UFPs.ExportData.</summary>
+    public class DexCreator
+    {
+        public class ObjectTypeOptions { public bool Solids { get; set; } }
+
+        public ObjectTypeOptions ObjectTypes { get; } = new ObjectTypeOptions();
+        public string InputFile { get; set; }
+        public string OutputFile { get; set; }
+        public bool FileSaveFlag { get; set; }
+
+        public void Commit()
+        {
+            Part part = Session.GetSession().Parts.Display;
+            new UF.UFPs().ExportData(ObjectTypes.Solids ? part.Bodies.Select(b => b.Tag).ToArray() : new Tag[0], OutputFile);
+        }
+
+        public void Destroy() { }
+    }
+
+    public class IgesCreator : DexCreator
+    {
+        public enum ExportFromOption { DisplayPart }
+        public ExportFromOption ExportFrom { get; set; }
+    }
+
+    public class StepCreator : DexCreator
+    {
+        public enum ExportFromOption { DisplayPart }
+        public ExportFromOption ExportFrom { get; set; }
     }
 
     public class PartCollection : IEnumerable
@@ -258,6 +297,7 @@ namespace NXOpen.Assemblies
     {
         internal readonly List<Component> Children = new List<Component>();
 
+        public string Name { get; internal set; }
         public bool IsOccurrence { get; internal set; }
         public BasePart Prototype { get; internal set; }
         public object FindOccurrence(Body body) { return body; }
