@@ -112,7 +112,11 @@ namespace WelraLio
 					oFormatParam.topolgyIncluded = true;
 					oFormatParam.formatBinary = false;
 
-					api5Document3D.SaveAsToAdditionFormat(sOutModelName, oFormatParam);
+					if (!api5Document3D.SaveAsToAdditionFormat(sOutModelName, oFormatParam))
+					{
+						cmpsHelper.WriteError("Export error to the IGES", (int)kompasError.ERR_ADD_FILIES);
+						return false;
+					}
 					oFormatParam = null;
 					api5Document3D = null;
 				}
