@@ -487,7 +487,15 @@ namespace WelraLio
 
       var sPathToLORNETRO = sProjDir + @"\" + Path.GetFileName(Application.ExecutablePath);
       // Copies the running executable beside the project and overwrites any earlier copy.
-      File.Copy(Application.ExecutablePath, sPathToLORNETRO, true);
+      try
+      {
+        File.Copy(Application.ExecutablePath, sPathToLORNETRO, true);
+      }
+      catch (Exception e)
+      {
+        ErrorExit(e.Message, 30);
+        return;
+      }
       WriteOkExitMsg();
     }
 
