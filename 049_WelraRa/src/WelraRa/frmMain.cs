@@ -220,6 +220,12 @@ namespace WelraRa
                     }
                 }
             }
+            catch (Exception err)
+            {
+                // Status 30 marks any unexpected exception.
+                ErrorExit(err.Message, 30);
+                return;
+            }
             finally
             {
                 // Creo is released on every exit path, including a return from inside the loop.
