@@ -49,6 +49,7 @@ namespace pfcls
     public interface IpfcModel
     {
         string FullName { get; }
+        string FileName { get; }
         EpfcModelType Type { get; }
         void Copy(string NewName, object Descr);
         void Export(string FileName, IpfcExportInstructions ExportData);
@@ -300,6 +301,7 @@ namespace pfcls
         {
             _dir = dir;
             FullName = Path.GetFileNameWithoutExtension(path);
+            FileName = Path.GetFileName(path);
             Type = EpfcModelType.EpfcMDL_PART;
             int id = 0;
             foreach (string raw in File.ReadAllLines(path))
@@ -328,6 +330,7 @@ namespace pfcls
         }
 
         public string FullName { get; }
+        public string FileName { get; }
         public EpfcModelType Type { get; }
 
         public IpfcParameter GetParam(string _Name) { return _items.FirstOrDefault(i => i.Kind == "param" && i.Name == _Name); }
@@ -383,7 +386,7 @@ namespace pfcls
         }
 
         /// <summary>Writes the model with its current values as "&lt;name&gt;.prt.1" in the session's directory.</summary>
-        public void Copy(string NewName, object Descr) { File.WriteAllText(Path.Combine(_dir, NewName + ".prt.1"), Content()); }
+        public void Copy(string NewName, object Descr) { File.WriteAllText(Path.Combine(_dir, NewName + (Type == EpfcModelType.EpfcMDL_ASSEMBLY ? ".asm.1" : ".prt.1")), Content()); }
 
         public void Export(string FileName, IpfcExportInstructions ExportData)
         {

@@ -202,6 +202,10 @@ namespace WelraRa
         private IpfcModel FindModelBySearchPathInArrayForm(string[] sSearchPath, int iPathIndex, IpfcBaseSession session, IpfcModel model)
         {
 
+            if (iPathIndex >= sSearchPath.Length)
+            {
+                return null;
+            }
             string searchPart = sSearchPath[iPathIndex];
             // Only a non-assembly is matched by name; assemblies are always descended into,
             // whatever their name.
@@ -232,10 +236,10 @@ namespace WelraRa
             }
             else if (model.Type == EpfcModelType.EpfcMDL_PART)
             {
-                // A part matches only if one more segment follows it, which is the item name;
-                // "\A.prt\d1" resolves to A.prt.
+                // A part matches only if its file name equals the segment and one more segment
+                // follows it, which is the item name; "\A.prt\d1" resolves to A.prt.
                 int iNextPathIndex = iPathIndex + 1;
-                if (iNextPathIndex >= sSearchPath.Length)
+                if (iNextPathIndex >= sSearchPath.Length || !string.Equals(model.FileName, searchPart, StringComparison.OrdinalIgnoreCase))
                 {
                     return null;
                 }
@@ -587,16 +591,17 @@ namespace WelraRa
 
                     // The name comes from the text before the first dot; a project name without a
                     // dot throws here and reaches the catch.
-                    string sTargetName = "LORNETRO_"+_sProjectFile.Substring(0, _sProjectFile.IndexOf('.')) + ".prt.1";
+                    string sExt = (nmCreoHelper._model.Type == (int)EpfcModelType.EpfcMDL_ASSEMBLY) ? ".asm.1" : ".prt.1";
+                    string sTargetName = "LORNETRO_"+_sProjectFile.Substring(0, _sProjectFile.IndexOf('.')) + sExt;
                     //Delete if exists
                     File.Delete(sTargetName);
 
-                    // The copy is written to the working directory as "lornetro.prt.1", then moved
-                    // to the target name.
+                    // The copy is written to the working directory as "lornetro" with the model's
+                    // extension, then moved to the target name.
                     nmCreoHelper._model.Copy("lornetro", null);
 
-                    File.Copy("lornetro.prt.1", sTargetName, true);
-                    File.Delete("lornetro.prt.1");
+                    File.Copy("lornetro" + sExt, sTargetName, true);
+                    File.Delete("lornetro" + sExt);
                 }
                                 
                 //IGES Export if required
