@@ -122,15 +122,15 @@ namespace TelmeRix
                     {
                         string line = sr.ReadLine();
                         // Lines have the form "name|description" and are split at the first '|'.
-                        // Lines without '|' are ignored. A repeated name makes Dictionary.Add
-                        // throw inside the constructor.
+                        // Lines without '|' are ignored. A repeated name keeps its last
+                        // description.
                         int iSepPos = line.IndexOf('|');
                         if (-1 != iSepPos)
                         {
                             string name = line.Substring(0, iSepPos);
                             string desc = line.Substring(iSepPos + 1);
 
-                            _descDicry.Add(name, desc);
+                            _descDicry[name] = desc;
                         }
                     }
                 }//using
@@ -668,10 +668,13 @@ namespace TelmeRix
                     }
                     string sName = (attrVal).Value;
 
-                    // Finds the first occurrence of the name anywhere in the prepin text. A '='
-                    // and then a comma must follow it. Example: "delt=0.01," with Value "0.02"
-                    // becomes "delt=0.02,".
-                    int iIdx = sPrePrepinContent.IndexOf(sName);
+                    // Finds the first whole-name occurrence followed by '=', searching from the
+                    // start of the parameter's block when that block is found. A comma must
+                    // follow it. Example: "delt=0.01," with Value "0.02" becomes "delt=0.02,".
+                    XmlAttribute attrBlock = node.Attributes["Block"];
+                    int iBlockIdx = (null == attrBlock) ? -1 : FindPrepinBlockStart(sPrePrepinContent, attrBlock.Value);
+                    Match mtchName = new Regex(@"(?<![A-Za-z0-9_])" + Regex.Escape(sName) + @"\s*=").Match(sPrePrepinContent, Math.Max(iBlockIdx, 0));
+                    int iIdx = mtchName.Success ? mtchName.Index : -1;
                     if (-1 == iIdx)
                     {
                         ErrorExit("The module was run for calculation. The parameter " + sName + " has not been found or has been described incorrectly in the file prepin.", 1);
@@ -705,9 +708,8 @@ namespace TelmeRix
 
                     sDestFStr += sVal;
 
-                    // String.Replace swaps every identical occurrence of sSourceSubStr, not just
-                    // the one that was found.
-                    sPrePrepinContent = sPrePrepinContent.Replace(sSourceSubStr, sDestFStr);
+                    // Only the occurrence that was found is replaced.
+                    sPrePrepinContent = sPrePrepinContent.Remove(iIdx, sSourceSubStr.Length).Insert(iIdx, sDestFStr);
                 }//for
             }//try
             catch (System.Exception excpt)
@@ -717,6 +719,14 @@ namespace TelmeRix
             }
 
             return sPrePrepinContent;
+        }
+
+        private int FindPrepinBlockStart(string sContent, string sBlockName)
+        {
+            if ("" == sBlockName)
+                return -1;
+            int iIdx = sContent.IndexOf("&" + sBlockName);
+            return (-1 != iIdx) ? iIdx : sContent.IndexOf("$" + sBlockName);
         }
 
         private void RunCalcProjectMode()
@@ -750,9 +760,8 @@ namespace TelmeRix
             }
             string sFlow3dPrepinFilePathByActualProj = Application.StartupPath + "\\" + this._sFLOW3D_ProjectFileName;
 
-            // Existence is checked on the bare name against the working directory, while reading
-            // and writing use the startup folder.
-            if (false == File.Exists(this._sFLOW3D_ProjectFileName))
+            // Existence, reading and writing all use the startup folder.
+            if (false == File.Exists(sFlow3dPrepinFilePathByActualProj))
             {
                 ErrorExit("The module was run for calculation but prepin file has not been found in specified path: " + this._sFLOW3D_ProjectFileName + ".", 1);
                 return;
@@ -805,6 +814,7 @@ namespace TelmeRix
 
             #region RunThread
             this._RunThread = new Thread(RunFLOW3DCalcs);
+            this._RunThread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
             this._RunThread.Start();
             #endregion
         }
@@ -876,8 +886,9 @@ namespace TelmeRix
             // Shell execution lets WindowStyle apply to the script's console window.
             psi.UseShellExecute = true;
 
-            // The same flag is reused for each script, so it is cleared before every start.
-            m_bExitNeed = false;
+            // A pending exit request skips the script.
+            if (m_bExitNeed)
+                return false;
             Process pProcess = new Process();
             try
             {
@@ -892,10 +903,12 @@ namespace TelmeRix
             }
 
             // Polls every 50 ms until the script exits or m_bExitNeed is set by ErrorExitBase or
-            // Form1_FormClosing. A script still running at that point is killed.
-            while (!m_bExitNeed)
+            // Form1_FormClosing. A script still running at that point is killed, and false is
+            // returned when an exit was requested.
+            bool bProcessDone = false;
+            while (!bProcessDone)
             {
-                m_bExitNeed = WaitProcess(pProcess, 50);
+                bProcessDone = WaitProcess(pProcess, 50);
             }
 
             if (!pProcess.HasExited)
@@ -903,7 +916,7 @@ namespace TelmeRix
                 pProcess.Kill();
             }
 
-            return true;
+            return !m_bExitNeed;
         }
 
         OperType OperTypeStringToEnum(string sType)
@@ -1192,6 +1205,13 @@ namespace TelmeRix
 
                 return null;
             }
+            catch (System.Exception e)
+            {
+                ErrorExitBase("Error while parsing file " + sFLOW3DOutputTextFilePath +
+                    ". System message: " + e.Message, 1);
+
+                return null;
+            }
 
             return otpDescs;
         }
@@ -1266,7 +1286,7 @@ namespace TelmeRix
             }//try
             catch (System.Exception e)
             {
-                ErrorExit(e.Message, 1);
+                ErrorExitBase(e.Message, 1);
                 return;
             }//catch
 
