@@ -350,7 +350,15 @@ namespace IOSOintNX
             }
 
             string dstFileName = sProjectDir + "\\" + Path.GetFileName(Application.ExecutablePath);
-            File.Copy(Application.ExecutablePath, dstFileName, true); 
+            try
+            {
+                File.Copy(Application.ExecutablePath, dstFileName, true); 
+            }
+            catch (System.Exception e)
+            {
+                ErrorExit(e.Message, (int)nmNXHelper.NXErrorCodes.eException_ErrCode);
+                return;
+            }
 
             WriteOkExitMsg();
         }
