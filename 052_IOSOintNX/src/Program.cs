@@ -53,6 +53,7 @@ namespace IOSOintNX
                 nmNXIntegratorUtils.Append2Log("Shutdown...");
                 nxWorker.StopWork();
                 nmNXIntegratorUtils.Append2Log("\t...done.");
+                GC.KeepAlive(ctrlHandler);
             }
         }
 
