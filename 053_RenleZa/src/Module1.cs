@@ -1785,11 +1785,13 @@ namespace RenleZa {
                 goto wayOut;
             }
 
+            FileSystem.FileClose(new int[] { fileno });
             // Template mode also exports the current model state and writes a "_preview.png"
             // thumbnail (bIsSetup = true).
             return CreateOutputDataFile(ref swModelExt, true);
 
             wayOut:
+            FileSystem.FileClose(new int[] { fileno });
             return functionReturnValue;
 
         }
@@ -2280,7 +2282,11 @@ namespace RenleZa {
 
             if (UseFS)
             {
-                CreateOutputFileByFlowSimulationResult(fileno_log, fileno_out);
+                if (CreateOutputFileByFlowSimulationResult(fileno_log, fileno_out) == false)
+                {
+                    FileSystem.FileClose(new int[] { fileno_out });
+                    return false;
+                }
             }
 
             // out.dat is closed before the exports begin, so a failed export still leaves a
