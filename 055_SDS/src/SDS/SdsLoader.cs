@@ -128,7 +128,12 @@ namespace SDS
 							}
 							// A quote right after a backslash is escaped and does not close the
 							// string.
-							if (s[i - 1] == '\\')
+							// An '@' string keeps backslashes as typed, so none of them escape the quote;
+							// otherwise only an odd run of backslashes does.
+							int backslashes = 0;
+							while (i - 1 - backslashes > posStringValueStart && s[i - 1 - backslashes] == '\\')
+								backslashes++;
+							if ('@' != s[posStringValueStart - 1] && backslashes % 2 == 1)
 								break;
 							string strValue = s.Substring(posStringValueStart + 1, i - posStringValueStart - 1);
 							// An '@' right before the opening quote makes a raw string, with
@@ -148,16 +153,16 @@ namespace SDS
 							break;
 						case '/':
 							// A slash inside a quoted value is ordinary text.
-							if (posStringValueStart > 0)
+							if (posStringValueStart > 0 && d.Value == null)
 								break;
 							if (i + 1 >= s.Length || '/' != s[i + 1])
 								throw new Exception(string.Format("Error occured.\nMessage: using of single symbol '/' is incorrect. Maybe error in comments region. For begining comments region use a double symbol: \"\\\\\".\nLine: {0}\nSource: {1}.", strIndex, s));
 							if (d.Value == null && posValue > 0)
-								d.Value = s.Substring(posValue, i - posValue - 1).TrimStart(new char[] {' ', '\t'});
+								d.Value = s.Substring(posValue, i - posValue).Trim(new char[] {' ', '\t'});
 							if (i + 2 < s.Length)
 								d.Comment = s.Substring(i + 2).TrimStart(new char[] {' ', '\t'});
 							if (d.Name == null || d.Name.Length == 0)
-								d.Name = s.Substring(0, i - 1).TrimEnd(new char[] {' ', '\t'});
+								d.Name = s.Substring(0, i).TrimEnd(new char[] {' ', '\t'});
 							// Setting i to the end stops the scan, so anything after the comment
 							// marker is ignored.
 							i = s.Length;	// Прополчка до конца
