@@ -114,10 +114,14 @@ namespace welbeVia
 						// 1. Исходное имя - выдуманный ID. Этот ID необходимо запомнить,
 						//    что вставить его позже в параметр источник для сохранения 
 						//    целостности проекта
-						fileParam.RefID = _proj.IdNew();
-						// Hashtable.Add throws if two inputs refer to the same source before it is
-						// defined.
-						_hashParamTransferSourceNames.Add(strName2ToLower, fileParam.RefID);
+						// Inputs that refer to the same source before it is defined share one ID.
+						if (_hashParamTransferSourceNames.ContainsKey(strName2ToLower))
+							fileParam.RefID = (uint)_hashParamTransferSourceNames[strName2ToLower];
+						else
+						{
+							fileParam.RefID = _proj.IdNew();
+							_hashParamTransferSourceNames.Add(strName2ToLower, fileParam.RefID);
+						}
 					}
 					else
 					{
@@ -408,6 +412,12 @@ namespace welbeVia
 			SDS.SdsData dataIndependent = dataTask.GetItem("Independent");
 			SDS.SdsData dataConstraint = dataTask.GetItem("Constraint");
 			SDS.SdsData dataObjective = dataTask.GetItem("Objective");
+			if (dataIndependent == null)
+				throw new Exception("The Independent structure is not found for the file.");
+			if (dataConstraint == null)
+				throw new Exception("The Constraint structure is not found for the file.");
+			if (dataObjective == null)
+				throw new Exception("The Objective structure is not found for the file.");
 			nmTaskInfo nmTask = _proj.Tasks.AddNew();
 			// The Fill* methods below work on SelectedTask, so this must be set first.
 			_proj.Tasks.Selected = _proj.Tasks.IndexOf(nmTask);
@@ -424,9 +434,9 @@ namespace welbeVia
 			nmTask.ExecLimit.Iterations = dataTask.GetItemValueInt("IterationLimit", 100000);
 			nmTask.Name = dataTask.GetItemValueString("Name", "");
 			nmTask.ID = _proj.IdNew();
-			// More than one objective child gives 20 Pareto points. A single objective block with
-			// several fields also counts more than one item.
-			nmTask.ParetoPointNumber = dataObjective.Items.Count > 1 ? 20 : 1;
+			// More than one objective child gives 20 Pareto points. A single objective block counts
+			// as one objective.
+			nmTask.ParetoPointNumber = dataObjective.IsArray && dataObjective.Items.Count > 1 ? 20 : 1;
 
 			// Creates the task's in and out parameters from the models; the Fill* methods below
 			// only change existing ones.
