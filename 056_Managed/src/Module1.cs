@@ -184,12 +184,12 @@ internal partial class Module1
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe std.ia* dch(std.ia* p0, std.ia* p1);
 
-	[System.Runtime.InteropServices.DllImport("libc.so.6", EntryPoint = "delete", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcr100d.dll", EntryPoint = "??3@YAXPAX@Z", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void delete(void* p0);
 
-	[System.Runtime.InteropServices.DllImport("libc.so.6", EntryPoint = "delete", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcr100d.dll", EntryPoint = "??3@YAXPAX@Z", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void dci(void* p0);
@@ -1565,7 +1565,7 @@ internal partial class Module1
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* _getFiberPtrId();
 
-	[System.Runtime.InteropServices.DllImport("MSVCR100.dll", EntryPoint = "_endthreadex", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("MSVCR100.dll", EntryPoint = "_amsg_exit", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal static extern void _amsg_exit(int p0);
@@ -1588,7 +1588,7 @@ internal partial class Module1
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal static extern void Sleep(uint p0);
 
-	[System.Runtime.InteropServices.DllImport("msvcrt.dll", EntryPoint = "_cinit", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcrt.dll", EntryPoint = "_cexit", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal static extern void _cexit();
