@@ -381,9 +381,8 @@ namespace CalraTo
                         }
 
 
-                        // Conversion uses the original element v, so the unwrapped val is not what
-                        // gets converted.
-                        dblinparams.Add(Convert.ToDouble(v));
+                        // Conversion uses val, the unwrapped or stringified element.
+                        dblinparams.Add(Convert.ToDouble(val));
                     }
                     catch (Exception)
                     {
