@@ -447,7 +447,7 @@ namespace CalraTo {
                 int countMax = 0, index = 0;
                 // The loop stops one short to skip the appended '.' slot.
                 for (int i = 0; i < freqCount.Length-1; i++) { //! последний элемент словаря с символом '.' всг-да больше по числу - не берем его
-                    var item = freqCount[i];
+                    var item = freqCount[i] ?? new Dictionary<int, int>();
                     foreach (var keyValuePair in item) {
                         if (keyValuePair.Key > countMax) {
                             countMax = keyValuePair.Key;
