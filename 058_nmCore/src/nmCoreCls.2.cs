@@ -652,9 +652,10 @@ namespace nmCore
                         // already handed to the optimizer in earlier batches.
                         if (callIndex < firstProtCallIndex) continue; // устаревшие ссылки из предыдущих итераций
 
-                        // The result is used as an index with no check for -1, so every Pareto
-                        // call index from this batch must match one of the collected points.
+                        // A Pareto call index that matches none of the collected points is
+                        // skipped.
                         int idx = FindProtocolPointInCompletedPoint(inputParams, alCompletedPointsReserv, callIndex);
+                        if (idx < 0) continue;
                         retList.Add(alCompletedPointsReserv[idx]);
                         indexes.Add(indexesOfPoints[idx]);
                         // Each matched point is removed from both the working copy and the
@@ -749,19 +750,19 @@ namespace nmCore
                         // The input values are shared with the original point, not copied.
                         xCompletedPoint.arrAnInVals = arrAM[iAreaPoint].arrAnInVals;
 
-                        xCompletedPoint.arrRespVals = outParamsToInclude.Count > 0 ? new AMRespVal[outParamsToInclude.Count] : new AMRespVal[0];
+                        xCompletedPoint.arrRespVals = arrAM[iAreaPoint].arrRespVals == null ? null : outParamsToInclude.Count > 0 ? new AMRespVal[outParamsToInclude.Count] : new AMRespVal[0];
                         int j = 0;
-                        for (int i = 0; i < outParamsToInclude.Count; i++)
+                        for (int i = 0; xCompletedPoint.arrRespVals != null && i < outParamsToInclude.Count; i++)
                         {
                             // Positions in arrRespVals match task output order, because the points
                             // are built by the state-based overload. Abnormal points have no
-                            // arrRespVals, so this line would fail for them.
+                            // arrRespVals, so they are left without them here.
                             xCompletedPoint.arrRespVals[j++] = arrAM[iAreaPoint].arrRespVals[outParamsToInclude[i]];
                         }
 
                         j = 0;
-                        xCompletedPoint.arrSentVals = syntheticToInclude.Count > 0 ? new AMSentVal[syntheticToInclude.Count] : new AMSentVal[0];
-                        for (int i = 0; i < syntheticToInclude.Count; i++)
+                        xCompletedPoint.arrSentVals = arrAM[iAreaPoint].arrSentVals == null ? null : syntheticToInclude.Count > 0 ? new AMSentVal[syntheticToInclude.Count] : new AMSentVal[0];
+                        for (int i = 0; xCompletedPoint.arrSentVals != null && i < syntheticToInclude.Count; i++)
                         {
                             xCompletedPoint.arrSentVals[j++] = arrAM[iAreaPoint].arrSentVals[syntheticToInclude[i]];
                         }
