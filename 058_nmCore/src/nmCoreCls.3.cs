@@ -208,10 +208,9 @@ public partial class nmCoreCls
 							{
 								nmFileParamInfo par = @params[num6];
 								int optOutType = GetOptOutType(selectedTask.OutParams.Item(par.ID));
-								// This keeps values whose type is zero, while the declaration loop
-								// kept only non-zero types. The count written here can therefore
-								// differ from iOutParamNum.
-								if (optOutType == 0)
+								// Only values with a non-zero type are kept, as in the declaration
+								// loop, so the count written here matches iOutParamNum.
+								if (optOutType != 0)
 								{
 									array3[num5] = array4[num6];
 									num5++;
