@@ -188,10 +188,10 @@ namespace nmCore
 
         // The Pareto count is read only when at least one iteration has ended. With iEndedIter = 3
         // and iInterCountAfterStart = 2, the count comes from apiPareto[1]. An
-        // iInterCountAfterStart of 0 would index -1.
+        // iInterCountAfterStart of 0 reports a Pareto count of 0.
         iEndedIter = optOutData.iEndedIter - 1;
         j = 0;
-        if (iEndedIter >= 0)
+        if (iEndedIter >= 0 && optOutData.iInterCountAfterStart > 0)
         {
           // A null apiPareto reports a Pareto count of 0 instead of indexing.
           j = optOutData.apiPareto == null ? 0 : optOutData.apiPareto[optOutData.iInterCountAfterStart - 1].iCntParetoOptNum;
