@@ -477,10 +477,8 @@ namespace nmCore
 		protected void ProtocolFillFromOutOptData(OptDataOut odoOutOptData, bool revorg)
 		{
 			this.AddToLog(string.Format("ProtocolFillFromOutOptData(revorg = {0}). Enter", revorg));
-			// The revorg test only guards the null check: when revorg is false a null
-			// arrCalculatedPoints reaches .Length, so callers must pass a non-null array in that
-			// mode.
-			if ((revorg && odoOutOptData.arrCalculatedPoints == null) || odoOutOptData.arrCalculatedPoints.Length == 0)
+			// A null or empty arrCalculatedPoints ends the fill with a message in either mode.
+			if (odoOutOptData.arrCalculatedPoints == null || odoOutOptData.arrCalculatedPoints.Length == 0)
 			{
 				string message = nmMUISupport.nmMainCtlNotAnyPointCalcMsg;
 				if (this.m_CurRvgrType == RvgrType.rtPartRemove)
