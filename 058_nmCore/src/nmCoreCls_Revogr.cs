@@ -532,7 +532,7 @@ namespace nmCore
                     // Entries whose point no longer exists in the reloaded protocol are dropped,
                     // and a group left with no entries is not added at all.
                     if(stringIdToCallProtocolMap.ContainsKey(stringId))
-                        updatedMapList.Add(taskInfo.CalcProtocol[stringIdToCallProtocolMap[stringId]].CallIndex, stringId);
+                        updatedMapList[taskInfo.CalcProtocol[stringIdToCallProtocolMap[stringId]].CallIndex] = stringId;
                 }
 
                 if(updatedMapList.Count > 0)
