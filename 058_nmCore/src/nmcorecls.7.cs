@@ -352,20 +352,15 @@ public partial class nmCoreCls{
   {
     lock (this.objThreadCoreArr_OnParamProtocolUpdate_Locker)
     {
-      nmProjInfo.nmFileParamInfoCln obl = nmProjInfo.nmProjInfoHelper.GetParams(m_ProjInfo, true, false, false, false, null, false);
       int lSizeP = ((object[])p.InParams).Length;
       double[] arrISpec = new double[lSizeP];
       for (int i = 0; i < lSizeP; i++)
       {
-        // The parameter list is indexed by position i. It assumes the first lSizeP file parameters
-        // line up with InParams.
-        nmProjInfo.nmFileParamInfo fi = obl[i];
-
         try
         {
-          // A conversion failure shows a box and leaves 0 for that slot. The search still goes on
-          // with it.
-          arrISpec[i] = nmProjInfo.nmProjInfoHelper.ConvertOptValToProjVal(fi, (double)((object[])p.InParams)[i]);
+          // The inputs are already project values. One that is not a double shows a box and
+          // leaves 0 for that slot. The search still goes on with it.
+          arrISpec[i] = (double)((object[])p.InParams)[i];
         }
         catch (System.Exception ex)
         {
