@@ -48,7 +48,7 @@ public class IOSOintNXTests
         Assert.False(File.Exists(Path.Combine(dir, "in.dat")));
         Assert.Contains("L = 150", Read(dir, "bracket.prt"));
         Assert.Contains("volume = 72000", Read(dir, "b.x_t"));
-        Assert.True(File.Exists(Path.Combine(dir, "b.igs")));
+        Assert.Contains("volume = 72000", Read(dir, "b.igs"));
     }
 
     [Fact]
