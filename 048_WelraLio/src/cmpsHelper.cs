@@ -146,7 +146,11 @@ namespace WelraLio
 					oFormatParam.topolgyIncluded = false;
 					oFormatParam.formatBinary = true;
 
-					api5Document3D.SaveAsToAdditionFormat(sOutModelName, oFormatParam);
+					if (!api5Document3D.SaveAsToAdditionFormat(sOutModelName, oFormatParam))
+					{
+						cmpsHelper.WriteError("Export error to the STL", (int)kompasError.ERR_ADD_FILIES);
+						return false;
+					}
 					oFormatParam = null;
 					api5Document3D = null;
 				}
@@ -177,7 +181,11 @@ namespace WelraLio
 					oFormatParam.topolgyIncluded = false;
 					oFormatParam.formatBinary = true;
 
-					api5Document3D.SaveAsToAdditionFormat(sOutModelName, oFormatParam);
+					if (!api5Document3D.SaveAsToAdditionFormat(sOutModelName, oFormatParam))
+					{
+						cmpsHelper.WriteError("Export error to the VRML", (int)kompasError.ERR_ADD_FILIES);
+						return false;
+					}
 					oFormatParam = null;
 					api5Document3D = null;
 				}
@@ -208,7 +216,11 @@ namespace WelraLio
 					oFormatParam.topolgyIncluded = false;
 					oFormatParam.formatBinary = true;
 
-					api5Document3D.SaveAsToAdditionFormat(sOutModelName, oFormatParam);
+					if (!api5Document3D.SaveAsToAdditionFormat(sOutModelName, oFormatParam))
+					{
+						cmpsHelper.WriteError("Export error to the C3D", (int)kompasError.ERR_ADD_FILIES);
+						return false;
+					}
 					oFormatParam = null;
 					api5Document3D = null;
 				}
@@ -247,7 +259,11 @@ namespace WelraLio
 					oFormatParam.multiPageOutput = false;
 					oFormatParam.rangeIndex = 0;
 
-					api5Document3D.SaveAsToRasterFormat(sOutModelName, oFormatParam);
+					if (!api5Document3D.SaveAsToRasterFormat(sOutModelName, oFormatParam))
+					{
+						cmpsHelper.WriteError("Export error to the PNG", (int)kompasError.ERR_ADD_FILIES);
+						return false;
+					}
 					oFormatParam = null;
 					api5Document3D = null;
 				}
@@ -289,7 +305,11 @@ namespace WelraLio
 					oFormatParam.multiPageOutput = false;
 					oFormatParam.rangeIndex = 0;
 
-					api5Document3D.SaveAsToRasterFormat(sOutModelName, oFormatParam);
+					if (!api5Document3D.SaveAsToRasterFormat(sOutModelName, oFormatParam))
+					{
+						cmpsHelper.WriteError("Export error to the PNG", (int)kompasError.ERR_ADD_FILIES);
+						return false;
+					}
 
 					oFormatParam = null;
 					api5Document3D = null;
@@ -321,7 +341,11 @@ namespace WelraLio
 					oFormatParam.topolgyIncluded = false;
 					oFormatParam.formatBinary = false;
 
-					api5Document3D.SaveAsToAdditionFormat(sOutModelName, oFormatParam);
+					if (!api5Document3D.SaveAsToAdditionFormat(sOutModelName, oFormatParam))
+					{
+						cmpsHelper.WriteError("Export error to the STEP", (int)kompasError.ERR_ADD_FILIES);
+						return false;
+					}
 
 					oFormatParam = null;
 					api5Document3D = null;
