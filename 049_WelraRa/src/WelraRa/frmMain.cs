@@ -570,7 +570,15 @@ namespace WelraRa
                                      Path.GetFileName(
                                      Application.ExecutablePath);
             // An existing copy in the project folder is overwritten.
-            File.Copy(Application.ExecutablePath, sTargetFileName, true);
+            try
+            {
+                File.Copy(Application.ExecutablePath, sTargetFileName, true);
+            }
+            catch (Exception e)
+            {
+                ErrorExit(e.Message, 30);
+                return;
+            }
             WriteOkExitMsg();
             AppExit();
             return;
