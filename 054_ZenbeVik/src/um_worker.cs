@@ -664,7 +664,15 @@ namespace ZenbeVik
             }
 
             string dest_path_inter_module = path_project_dir + "\\" + Path.GetFileName(System.Windows.Forms.Application.ExecutablePath);
-            File.Copy(System.Windows.Forms.Application.ExecutablePath, dest_path_inter_module, true);
+            try
+            {
+                File.Copy(System.Windows.Forms.Application.ExecutablePath, dest_path_inter_module, true);
+            }
+            catch (Exception e)
+            {
+                ErrorExit("Ошибка: " + e.Message + ".", 1);
+                return false;
+            }
 
             if (Start_close)
                 return false;
