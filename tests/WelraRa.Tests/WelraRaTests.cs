@@ -22,6 +22,14 @@ public class WelraRaTests
             _model = _session.OpenFile(new CCpfcModelDescriptor().CreateFromFileName("box.prt")).Model;
             return dir;
         }
+
+        public static void OpenAssembly(string dir)
+        {
+            File.WriteAllText(Path.Combine(dir, "a.prt"), "type part\nparam L = 1.0\n");
+            File.WriteAllText(Path.Combine(dir, "b.prt"), "type part\nparam L = 2.0\n");
+            File.WriteAllText(Path.Combine(dir, "unit.asm"), "type assembly\ncomponent a.prt\ncomponent b.prt\n");
+            _model = _session.OpenFile(new CCpfcModelDescriptor().CreateFromFileName("unit.asm")).Model;
+        }
     }
 
     [Fact]
@@ -48,6 +56,20 @@ public class WelraRaTests
         Assert.True(evaluator.GetOutParamsFromCreoAndSave2OutputFile(Path.Combine(dir, "out.dat")));
         Assert.Equal(new[] { "P|\\box\\V|8|", "MP|\\box\\mass|8000|" }, File.ReadAllLines(Path.Combine(dir, "out.dat")));
         Assert.True(File.Exists(Path.Combine(dir, "box.igs")));
+        nmCreoHelper.ReleaseCreo();
+    }
+
+    [Fact]
+    public void InputOfAnAssemblyGoesToThePartThatItsPathNames()
+    {
+        string dir = Creo.Open();
+        Creo.OpenAssembly(dir);
+        File.WriteAllText(Path.Combine(dir, "in.dat"), "FILE|unit.asm\nP|\\unit\\b\\L|5|\nOUT|P|\\unit\\a\\L|0|\nOUT|P|\\unit\\b\\L|0|\n");
+        var evaluator = new nmCreoEvaluator();
+        Assert.True(evaluator.LoadAndParseInputFile(Path.Combine(dir, "in.dat")));
+        Assert.True(evaluator.SetupInputParams2Creo());
+        Assert.True(evaluator.GetOutParamsFromCreoAndSave2OutputFile(Path.Combine(dir, "out.dat")));
+        Assert.Equal(new[] { "P|\\unit\\a\\L|1|", "P|\\unit\\b\\L|5|" }, File.ReadAllLines(Path.Combine(dir, "out.dat")));
         nmCreoHelper.ReleaseCreo();
     }
 
