@@ -10,7 +10,7 @@ public class TelmeRixTests
         string dir = Run.TempDir();
         foreach (string f in new[] { "TelmeRix.exe", "TelmeRix.exe.config", "libkernel32shim.so", "flow3d.exe" })
             File.Copy(Path.Combine(Run.BinDir, f), Path.Combine(dir, f));
-        File.WriteAllText(Path.Combine(dir, "prepin.abc"), " &xput\n    twfin=4.0,\n    delt=1.0,\n /\n &props\n    height=2.0,\n /\n");
+        File.WriteAllText(Path.Combine(dir, "prepin.abc"), " &xput\n    twfin=4.0,\n    delt=1.0,\n    dheight=5.0,\n /\n &props\n    height=2.0,\n /\n");
         File.WriteAllText(Path.Combine(dir, "flow3d.fml"), "p = 10 * height * t\n");
         File.WriteAllText(Path.Combine(dir, "flsinp.tmp"), " $flsinp\n    pvnam(1)='p',\n $end\n");
         Assert.Equal(0, Run.Exe("flow3d.exe", "solve prepin.abc", dir).Code);
