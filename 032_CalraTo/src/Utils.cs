@@ -584,7 +584,7 @@ namespace CalraTo {
         // Length-1 keeps the appended '.' out of the column choice.
         for (int i = 0; i < dict.Length-1; i++)
         {
-          foreach (var pair in dict[i])
+          foreach (var pair in dict[i] ?? new Dictionary<int, int>())
           {
             if (pair.Key > max)
             {
