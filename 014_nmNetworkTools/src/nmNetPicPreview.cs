@@ -130,7 +130,7 @@ namespace nmNetworkTools
       protected void StartCalcThreadFunc()
       {
          _contentTmp = LoadContent(_previewProjectFullPathTMP, _connectionIDTMP, this._ignoreSchedule);
-         this._Dlg.DialogResult = DialogResult.OK;
+         BeginInvoke(new MethodInvoker(delegate { this._Dlg.DialogResult = DialogResult.OK; }));
       }
 
       public void LoadPreviewFromProject(string previewProjectFullPath, uint modelID, string connectionID, bool ignoreSchedule)
