@@ -6,6 +6,9 @@ namespace WelraLio
 {
     class Program
     {
+        // Held for the whole run, so the native side never calls a collected delegate.
+        static readonly winAPIsupport.ConsoleCtrlDelegate _ctrlHandler = ConsoleCtrlCheck;
+
         static void Main(string[] args)
         {
             // Clone first, because the current culture can be read-only and changing its
@@ -22,7 +25,7 @@ namespace WelraLio
 
             // The handler is registered before the worker starts so that close and shutdown
             // signals can reach BreakWork. If registration fails, the worker is never started.
-            if (!winAPIsupport.SetConsoleCtrlHandler(ConsoleCtrlCheck, true))
+            if (!winAPIsupport.SetConsoleCtrlHandler(_ctrlHandler, true))
             {
                 nmNXIntegratorUtils.Append2Log("SetConsoleCtrlHandler - fail");
                 return;
