@@ -712,7 +712,7 @@ namespace nmProjSettings.plugins.КОМПАС3D
             _bThreadingFuncRetVal = GetInOutFile(ref _sTemplateText);
             // Setting DialogResult ends the wait in pbLoad_Click, which then reads
             // _bThreadingFuncRetVal and _sTemplateText. Both must be written before this line.
-            _Dlg.DialogResult = DialogResult.OK;
+            BeginInvoke(new MethodInvoker(delegate { _Dlg.DialogResult = DialogResult.OK; }));
         }
 
         private bool CheckProjectAndModulPath(ref nmProjInfo.nmModelInfo nmi, ref nmNtwrkClient nClnt, out string sErrMessage)
