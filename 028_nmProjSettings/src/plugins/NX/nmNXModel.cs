@@ -739,7 +739,7 @@ namespace nmProjSettings.plugins.NX
                 this._sTemplateText = sTemplateText;
                 this._bThreadingFuncRetVal = bRetVal;
                 // Setting DialogResult ends the modal wait dialog that pbLoad_Click is blocked in.
-                this._Dlg.DialogResult = System.Windows.Forms.DialogResult.OK;
+                this.BeginInvoke(new MethodInvoker(delegate { this._Dlg.DialogResult = System.Windows.Forms.DialogResult.OK; }));
             }
         }
 
