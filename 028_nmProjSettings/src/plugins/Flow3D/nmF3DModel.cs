@@ -725,7 +725,7 @@ namespace nmProjSettings.plugins.Flow3D
     protected void StartCalcThreadFunc()
     {
       this._bThreadingFuncRetVal = this.GetInOutFile(ref this._sInFileText, ref this._sOutFileText);
-      this._Dlg.DialogResult = DialogResult.OK;
+      this.BeginInvoke(new MethodInvoker(delegate { this._Dlg.DialogResult = DialogResult.OK; }));
     }
 
     private void pbAddFiles_Click(object sender, EventArgs e)
