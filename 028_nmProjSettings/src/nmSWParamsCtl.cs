@@ -2037,7 +2037,7 @@ namespace nmProjSettings
             // Worker body. pbLoad_Click reads the results only after this closes the wait dialog
             // by setting its DialogResult.
             _bThreadingFuncRetVal = GetInOutFile(ref _sInFileText, ref _sOutFileText);
-            _Dlg.DialogResult = DialogResult.OK;
+            BeginInvoke(new MethodInvoker(delegate { _Dlg.DialogResult = DialogResult.OK; }));
         }
 
         private void pbSort_Click(object sender, EventArgs e)
