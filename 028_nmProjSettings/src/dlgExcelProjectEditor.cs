@@ -211,7 +211,7 @@ namespace nmProjSettings
 				_LoadExcelFileThread = null;
 				_bThreadingFuncRetVal = bRetVal;
 				_sTmpExcelFileName = sTmpExcelFileName;
-				_Dlg.DialogResult = DialogResult.OK;
+				BeginInvoke(new MethodInvoker(delegate { _Dlg.DialogResult = DialogResult.OK; }));
 			}
 		}
 
