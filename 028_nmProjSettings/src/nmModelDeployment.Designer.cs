@@ -1028,7 +1028,7 @@ public class nmModelDeployment : UserControl
             }
             nmCalcService.Stop();
 
-            _Dlg.DialogResult = DialogResult.OK;
+            BeginInvoke(new MethodInvoker(delegate { _Dlg.DialogResult = DialogResult.OK; }));
         }
     }
 
