@@ -887,6 +887,10 @@ namespace nmProjSettings.plugins.NX
             }
             catch (Exception e)
             {
+                if (!bIsTestCall)
+                {
+                    trwTree2Fill.EndUpdate();
+                }
                 nmMessageBox.Show(this, e.Message);
             }
             return null;
