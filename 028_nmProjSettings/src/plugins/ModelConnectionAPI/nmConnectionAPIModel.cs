@@ -829,6 +829,10 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
             }
             catch (Exception ex)
             {
+                if (!bIsTestCall)
+                {
+                    trwTree2Fill.EndUpdate();
+                }
                 nmWinControls.nmMessageBox.Show(this, ex.Message);
             }
         }
