@@ -391,8 +391,8 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
 
                         // Обновляем параметр, если значения не совпали.
                         double value_double;
-                        // double.TryParse here uses the culture of the calling thread.
-                        if (double.TryParse(line_param_value, out value_double))
+                        // The default is read with a dot as decimal separator, as AddParam reads it.
+                        if (double.TryParse(line_param_value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value_double))
                         {
                             param_info.defaultValue = value_double;
                         }
