@@ -476,7 +476,7 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
 				// Must come first. The Save* setters below raise CheckedChanged when the value
 				// changes, and those handlers build defaults from this name.
 				_sProjectName = value.sProjectFileName;
-				tbFileBasePath.Text = System.IO.Path.GetDirectoryName(_sProjectName);
+				tbFileBasePath.Text = string.IsNullOrEmpty(_sProjectName) ? "" : System.IO.Path.GetDirectoryName(_sProjectName);
 				SaveProject = value.bUseSaveProject_mode;
 				SaveSTL = value.bSaveSTL_mode;
 				SaveIGES = value.bSaveIGES_mode;
