@@ -209,7 +209,7 @@ namespace nmProjSettings
                 ndFile = nmdfi.nmdfiTransferFile != null ? AddChild(ndModel, nmdfi.Name, iImageIndexTypeFile, nmdfi.ID, nmpietElemType) : AddChildUnique(nmpiProj, ndModel, nmdfi.Name, nmpietElemType, iImageIndexTypeFile, nmdfi.ID);
             }
 
-            if (bAddParams)
+            if (bAddParams && ndFile != null)
             {
                 foreach (nmFileParamInfo fpi in nmdfi.Params)
                 {
@@ -242,8 +242,8 @@ namespace nmProjSettings
                     }
                 }
             }
-            // May be null when AddChildUnique rejected a duplicate file name and bAddParams is
-            // false. With bAddParams true, a null ndFile makes AddChild throw.
+            // May be null when AddChildUnique rejected a duplicate file name; its parameters are
+            // then not added.
             return ndFile;
         }
 
