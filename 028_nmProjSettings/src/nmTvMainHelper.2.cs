@@ -314,7 +314,8 @@ namespace nmProjSettings
                     // takes its name and icon.
                     if (nmpiProj.Models.Count > 1)
                     {
-                        ndMod = AddChildUnique(nmpiProj, ndRoot, nmmi.Name, nmProjInfoElemType.nmProjInfoModel, iImageIndexTypeModel, nmmi.ID);
+                        ndMod = AddChildUnique(nmpiProj, ndRoot, nmmi.Name, nmProjInfoElemType.nmProjInfoModel, iImageIndexTypeModel, nmmi.ID)
+                            ?? AddChild(ndRoot, nmmi.Name, iImageIndexTypeModel, nmmi.ID, nmProjInfoElemType.nmProjInfoModel);
                     }
                     else
                     {
