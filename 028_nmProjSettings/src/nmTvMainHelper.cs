@@ -330,6 +330,10 @@ namespace nmProjSettings
                     if (nmpiProj.Models.Count > 1)
                     {
                         ndCurrent = AddChildUnique(nmpiProj, ndRoot, nmmi.Name, nmProjInfoElemType.nmpietModel, img, nmmi.ID);
+                        if (ndCurrent == null)
+                        {
+                            return null;
+                        }
                     }
                     else
                     {
