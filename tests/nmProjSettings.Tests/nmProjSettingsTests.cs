@@ -235,4 +235,56 @@ public class nmProjSettingsTests
             System.Threading.Thread.CurrentThread.CurrentCulture = user;
         }
     }
+
+    // Two models of one name, and two input files of one name in a model, each keep the tree build going.
+    [Fact]
+    public void TheTreeIsBuiltWithRepeatedNames()
+    {
+        string dir = Run.TempDir();
+        nmProjInfoCls p = MakeProject(dir);
+        nmDataFileInfo again = p.Models[0].InFiles.AddNew();
+        again.ID = p.IdNew(); again.Name = "in"; again.LocalPath = Path.Combine(dir, "in2.txt");
+        nmFileParamInfo l = again.Params.AddNew();
+        l.ID = p.IdNew(); l.Name = "L"; l.Type = nmFileParamType.In;
+        nmModelInfo second = new nmModelInfo();
+        second.ID = p.IdNew(); second.Name = "Beam"; second.LocalPath = "beam2.exe";
+        p.AddModel(second, nmShared.lornetroTCPConnectionInfo.CreateDefault());
+        p.SynchronizeModels();
+        using (TreeView tree = new TreeView())
+        {
+            nmTvMainHelper.Update(tree, p, true, true, true, true);
+            Assert.Equal(2, All(tree.Nodes).Count(n => n.Text == "Beam"));
+        }
+    }
+
+    // A SolidWorks line with a unit is shown checked when its parameter is set, and a line of a type
+    // without a unit is listed as well.
+    [Fact]
+    public void SolidWorksLinesWithAndWithoutUnitAreListed()
+    {
+        nmDataFileInfo f = new nmDataFileInfo();
+        f.FileTempate = "L1= 25.4 | 17 # length\nN= 3 | 3 # count";
+        f.RefPoints.Add(new nmRefPoint { Name = "L1=", ID = 5 });
+        f.Params.AddNew().RefPointID = 5;
+        using (nmSWParamsCtl ctl = new nmSWParamsCtl())
+        {
+            ListView lv = (ListView)typeof(nmSWParamsCtl).GetField("lvFoundInParams", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctl);
+            typeof(nmSWParamsCtl).GetMethod("FindParams", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string), typeof(ListView), typeof(string) }, null)
+                .Invoke(ctl, new object[] { f.FileTempate, lv, "" });
+            typeof(nmSWParamsCtl).GetMethod("SynchronizeParamsUseCheck", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctl, new object[] { f, f.Params, lv });
+            Assert.Equal(new[] { "L1: m", "N" }, lv.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+            Assert.True(lv.Items[0].Checked);
+        }
+    }
+
+    // The KOMPAS-3D export options open for a model whose project is not chosen yet.
+    [Fact]
+    public void KompasOptionsTakeAnEmptyProjectName()
+    {
+        using (nmProjSettings.plugins.КОМПАС3D.dlgKOMPASParams dlg = new nmProjSettings.plugins.КОМПАС3D.dlgKOMPASParams())
+        {
+            dlg.Params = new nmProjSettings.plugins.КОМПАС3D.AdditCMPSParams { sProjectFileName = "" };
+            Assert.Equal("", dlg.Params.sProjectFileName);
+        }
+    }
 }
