@@ -315,7 +315,7 @@ namespace nmProjInfo
                     string fDesc = element.Attribute("desc") != null ? ": " + element.Attribute("desc").Value : "";
                     var f = this_level_nodes.Add(fName + fDesc);
                     f.ForeColor = _clrFolder;
-                    f.NodeFont = new System.Drawing.Font(f.NodeFont, System.Drawing.FontStyle.Bold);
+                    f.NodeFont = new System.Drawing.Font(f.NodeFont ?? Control.DefaultFont, System.Drawing.FontStyle.Bold);
                     Parse(element, f.Nodes, ref desc_data);
                 }
                 if (element.Name == FILE_TAG)
@@ -533,9 +533,8 @@ namespace nmProjInfo
         public string GetInstallCMDLineArguments(string integrator_project_file)
         {
             string arg = install_arg;
-            // Every occurrence of the marker is replaced. If install_arg is null while a
-            // project_marker is set, Replace throws.
-            if (!string.IsNullOrEmpty(project_marker)) arg = arg.Replace(project_marker, integrator_project_file);
+            // Every occurrence of the marker is replaced.
+            if (!string.IsNullOrEmpty(project_marker) && install_arg != null) arg = arg.Replace(project_marker, integrator_project_file);
             return arg;
         }
         /// <summary>
@@ -555,7 +554,7 @@ namespace nmProjInfo
         /// </summary>
         public string GetCMDLineArguments(string current_param_values)
         {
-            string cmd_arg = solver_arg;
+            string cmd_arg = solver_arg ?? "";
             if (!string.IsNullOrEmpty(project_marker))
             {
                 var arg = ProjectFile;
