@@ -542,20 +542,21 @@ namespace nmProjInfo {
 			}
 			xnData.InnerText = sbData.ToString();
 			// The current model is moved to .bak so that ModelPath existing after the tool runs
-			// means the tool produced a new file; on failure the backup is moved back.
+			// means the tool produced a new file; on failure the backup is moved back. For an .amdl
+			// model the data is written to ModelPath itself, after the move.
 			string fileOld = ModelPath + ".bak";
 			String sAmdlFilePath = Path.Combine(
 				Path.GetDirectoryName(ModelPath),
 				Path.GetFileNameWithoutExtension(ModelPath) + ".amdl"
 			);
 			try {
-				doc.Save(sAmdlFilePath);
 				if (File.Exists(ModelPath)) {
 					if (File.Exists(fileOld)) {
 						File.Delete(fileOld);
 					}
 					nmPath.FileMove(ModelPath, fileOld);
 				}
+				doc.Save(sAmdlFilePath);
 			} catch (Exception _ex) {
 				nmProjInfoCls.AddToLog(_ex.Message, false);
 			}
