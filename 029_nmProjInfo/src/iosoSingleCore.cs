@@ -319,6 +319,8 @@ namespace nmProjInfo
             catch (Exception ex)
             {
                 SharedLog.AddToLog($"iosoSingleCore._client_OnOutFileContentAvailable. ModelID: {modelID}, file: {outFileName + " #" + iCounter}", ex as Exception, true);
+                _callInfo.ErrorInfo.ErrCode = -1;
+                _callInfo.ErrorInfo.ErrStr = ex.Message;
             }
            
         }
