@@ -185,7 +185,7 @@ namespace nmProjInfo
 		}
 		public static string MakeAbnormalMessage(nmModelInfo m, nmCrashIncident crash)
 		{
-			return crash == null ? "" : MakeAbnormalMessage(m, crash.Info == null ? "" : crash.Info.Description, crash.IP, crash.ElapsedSeconds, crash.FailureTime);
+			return crash == null ? "" : MakeAbnormalMessage(m, crash.Info == null || crash.Info.Description == null ? "" : crash.Info.Description, crash.IP, crash.ElapsedSeconds, crash.FailureTime);
 		}
 		public string MakeAbnormalMessage(nmModelInfo m)
 		{
