@@ -137,10 +137,10 @@ namespace nmProjInfo
                 return caption;
             }
 
-            // Every negative code returns the critical-error caption here.
-            if ( errCode < 0)
+            // A non-negative code returns the unspecified-error caption here.
+            if ( errCode >= 0)
             {
-                return nmMUI.nmMUISupport.csModelCriticalErrorCaption;
+                return nmMUI.nmMUISupport.csUnspecifiedErrCaption;
             }
             else
             {
@@ -160,7 +160,7 @@ namespace nmProjInfo
                     case -4: return nmMUI.nmMUISupport.csFileTemplateNotAllParamsFoundCaption; 
                     case -6: return nmMUI.nmMUISupport.csParamValueTruncErrCaption; 
                     case -14: return nmMUI.nmMUISupport.csUserBreakErrCaption; 
-                    default: return nmMUI.nmMUISupport.csUnspecifiedErrCaption;
+                    default: return nmMUI.nmMUISupport.csModelCriticalErrorCaption;
                 }
             }
         }
