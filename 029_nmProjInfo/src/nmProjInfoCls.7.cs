@@ -590,7 +590,7 @@ namespace nmProjInfo
                     // matches.
                     string justFileName = Path.GetFileName(rootDir);
                     rootDir = Path.GetDirectoryName(rootDir);
-                    string[] founded = Directory.GetFiles(rootDir, justFileName + "*");
+                    string[] founded = Directory.Exists(rootDir) ? Directory.GetFiles(rootDir, justFileName + "*") : new string[0];
                     if (0 != founded.Length)
                         nmModelSafeFileInfo.ShowSafeFileFolder(founded[0]);
                     else
@@ -1021,14 +1021,14 @@ namespace nmProjInfo
             out List<int> parametricProtocolIndexes_fromUnitedProtocol,
             out List<int> parametricProtocolIndexes_fromParametricProtocol)
         {
-            // Pairing is by position: the i-th parametric row of CalcProtocol (TaskRefID at or
-            // above IdParamStudioTaskBase) matches the i-th fully calculated point of
+            // Pairing is by position: the i-th row of CalcProtocol of the current study (TaskRefID
+            // equal to idCurrentParamTask) matches the i-th fully calculated point of
             // ParamStudioProtocol. Both lists must therefore have equal length.
             parametricProtocolIndexes_fromUnitedProtocol = new List<int>();
             parametricProtocolIndexes_fromParametricProtocol = new List<int>();
             for (int iPrIndex = 0; iPrIndex < CalcProtocol.Count; iPrIndex++)
             {
-                if (CalcProtocol[iPrIndex].TaskRefID >= nmProjInfoCls.IdParamStudioTaskBase)
+                if (CalcProtocol[iPrIndex].TaskRefID >= nmProjInfoCls.IdParamStudioTaskBase && CalcProtocol[iPrIndex].TaskRefID == idCurrentParamTask)
                     parametricProtocolIndexes_fromUnitedProtocol.Add(iPrIndex);
             }
             for (int iPrIndex = 0; iPrIndex < ParamStudioProtocol.Count; iPrIndex++)
