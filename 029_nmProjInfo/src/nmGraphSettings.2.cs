@@ -228,6 +228,8 @@ namespace nmProjInfo
 
                 nmOutTaskParamInfo nmotpi = (nmOutTaskParamInfo)objsParams[ii];
                 nmfpi = ModifierProperties[nmotpi.RefID];
+                if (nmfpi == null)
+                    continue;
                 rp.dRequirement = nmfpi.defaultValue;
                 RadarParams[i] = rp;
                 i++;
