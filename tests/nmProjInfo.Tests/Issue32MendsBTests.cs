@@ -1,0 +1,50 @@
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Runtime.CompilerServices;
+using nmProjInfo;
+using Tests;
+using Xunit;
+
+public class Issue32MendsBTests
+{
+    // The MUI library is found as nmProjInfoTests sets up.
+    static Issue32MendsBTests() => RuntimeHelpers.RunClassConstructor(typeof(nmProjInfoTests).TypeHandle);
+
+    [Fact]
+    public void CriteriaGraphDrawsAnIntegerValueAndLeavesTheTransformReset()
+    {
+        using (Bitmap bmp = new Bitmap(400, 300))
+        using (Graphics g = Graphics.FromImage(bmp))
+        {
+            Crtiteria c = new Crtiteria { sName = "Mass", dMinVal = 0, dMaxVal = 120, cmmType = CrtiteriaMinMax.Min, sFormat = "" };
+            new nmGraph3().Draw(g, new Rectangle(0, 0, 400, 300), "x", "y", 0, 100, 0, 100, new[] { c }, new ArrayList { 30 });
+            Assert.True(g.Transform.IsIdentity);
+        }
+    }
+
+    [Fact]
+    public void PropertiesDescriptionWithABlankLineIsRead()
+    {
+        ValuePropertyHelper h = new ValuePropertyHelper("main#fast#Fast#bool#yes|no\r\n   \r\nmain#cpu#CPU#int#-", "fast=yes");
+        Assert.True(h.GetValueAsBool("fast"));
+    }
+
+    [Fact]
+    public void ShiftingCallIndexesUpKeepsEveryStoredFile()
+    {
+        string dir = Run.TempDir();
+        nmProjInfoTests.MakeProject(dir, "beam.exe", "in.txt", "out.txt").SafeFileCreateFolderPerCallIndex = true;
+        string[] names = { "09998", "09999", "10000", "10001" };
+        foreach (string n in names)
+        {
+            Directory.CreateDirectory(Path.Combine(dir, n));
+            File.WriteAllText(Path.Combine(dir, n, "out.txt"), n);
+        }
+
+        nmModelSafeFileInfo.ChangeCallIndexPaths(dir, 9998, 1);
+
+        foreach (string n in names)
+            Assert.Equal(n, File.ReadAllText(Path.Combine(dir, (int.Parse(n) + 1).ToString("00000"), "out.txt")));
+    }
+}
