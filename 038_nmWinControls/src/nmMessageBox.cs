@@ -224,20 +224,19 @@ namespace nmWinControls
             DialogResult retVal = DialogResult.OK;
             if (parentForm != null)
             {
-                // Only this path receives defaultButton. The MessageBox.Show calls below always
-                // use the first button.
+                // defaultButton is passed on this path as well as to the MessageBox.Show calls below.
                 retVal = parentForm.ShowMessageBox(msg, wrappedCaption, buttons, icon, defaultButton);
             }
             else
             {
                 try
                 {
-                    retVal = MessageBox.Show(owner, msg, wrappedCaption, buttons, icon);
+                    retVal = MessageBox.Show(owner, msg, wrappedCaption, buttons, icon, defaultButton);
                 }
                 catch (Exception err)
                 {
                     // If showing with an owner throws, the dialog is retried without one.
-                    retVal = MessageBox.Show(null, msg, wrappedCaption, buttons, icon);
+                    retVal = MessageBox.Show(null, msg, wrappedCaption, buttons, icon, defaultButton);
                 }
             }
 
