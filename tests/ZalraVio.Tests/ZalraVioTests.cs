@@ -44,6 +44,20 @@ namespace ZalraVioTests
         }
 
         [Fact]
+        public void UpdatePackIsGeneratedAgainOverAnEarlierOne()
+        {
+            string dir = Tests.Run.TempDir();
+            string plain = Path.Combine(dir, "a.dll");
+            File.WriteAllText(plain, "old content");
+            var pm = Manifest("2.1.6", File_("a.dll", "2.1.6.0", plain));
+            UpdatePack.GenerateUpdatePack(pm, dir);
+
+            File.WriteAllText(plain, "new content");
+            UpdatePack.GenerateUpdatePack(pm, dir);
+            Assert.Equal("new content", File.ReadAllText(Path.Combine(dir, "upd_2.1.6", "a.dll")));
+        }
+
+        [Fact]
         public void VersionsCompareByMajorMinorBuild()
         {
             Assert.Equal(-1, LornetroVersionHelper.CmprVersion("1.2.3", "1.2.10"));
