@@ -55,5 +55,22 @@ namespace Tests
             Assert.EndsWith("\tstdout\titeration 1 done", lines[1]);
             Assert.EndsWith("\tstderror\tdisk is full", lines[2]);
         }
+
+        // A model ran 30 s after 100 s of earlier runs and stopped: the status XML reports a total of
+        // 130 s for it, and the summary row's total is not raised by its own running counter.
+        [Fact]
+        public void StatusXmlTotalsCountAFinishedRunOnce()
+        {
+            Ui.Init();
+            var panel = new SolvaTra.SolvaTra();
+            panel.AddModel(5, "M", 3600, new nmModelInfo { CalculationFullTime = 100 });
+            panel.UpdateModelStatus(5, nmModelModeStatus.mcmRunning);
+            typeof(SolvaTra.SolvaTra).GetMethod("UpdateTimeValue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(panel, new object[] { 30000 });
+            panel.UpdateModelStatus(5, nmModelModeStatus.mcmShutdown);
+
+            var totals = panel.GetPrcssStatusInXML().Elements().Select(e => (string)e.Attribute("timeSummaryRun")).ToArray();
+            Assert.Equal(new[] { "00:00:00", "00:02:10" }, totals);
+        }
     }
 }
