@@ -44,7 +44,7 @@ namespace nmShared
 			else if (text.Length > 1 && (byte)254 == text[0] && (byte)255 == text[1])
 			{
 				leftBytes = 2;
-				return Encoding.Unicode;
+				return Encoding.BigEndianUnicode;
 			}
 			else if (text.Length > 1 && (byte)255 == text[0] && (byte)254 == text[1])
 			{
