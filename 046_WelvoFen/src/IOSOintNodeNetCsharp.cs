@@ -165,7 +165,7 @@ namespace WelvoFen
             int iSize = Marshal.SizeOf(str);
             IntPtr ptr = Marshal.AllocHGlobal(iSize);
 
-            Marshal.StructureToPtr(str, ptr, true);
+            Marshal.StructureToPtr(str, ptr, false);
 
             byte[] arr = new byte[iSize];
 
