@@ -333,12 +333,28 @@ namespace nmShared
 
 		/// <summary>
 		/// iSortColDimention is the axis that holds the columns and the other axis holds the rows.
-		/// iSortColIndex is used as the second index of arr, so the row axis is taken to be
-		/// dimension 0. Rows before lower bound + iStartRowIndex are left in place.
+		/// With columns on dimension 0 the array is sorted through a transposed copy.
+		/// Rows before lower bound + iStartRowIndex are left in place.
 		/// </summary>
 		public static void Sort(object[,] arr, int iSortColDimention, int iSortColIndex
 								, bool bLessToGreater, nmCompareType nmcType, int iStartRowIndex)
 		{
+			if (iSortColDimention == 0)
+			{
+				object[,] arrT = (object[,])Array.CreateInstance(typeof(object),
+					new int[] { arr.GetLength(1), arr.GetLength(0) },
+					new int[] { arr.GetLowerBound(1), arr.GetLowerBound(0) });
+				for (int r = arr.GetLowerBound(1); r <= arr.GetUpperBound(1); r++)
+					for (int c = arr.GetLowerBound(0); c <= arr.GetUpperBound(0); c++)
+						arrT[r, c] = arr[c, r];
+
+				nmArrayHelper.Sort(arrT, 1, iSortColIndex, bLessToGreater, nmcType, iStartRowIndex);
+
+				for (int r = arr.GetLowerBound(1); r <= arr.GetUpperBound(1); r++)
+					for (int c = arr.GetLowerBound(0); c <= arr.GetUpperBound(0); c++)
+						arr[c, r] = arrT[r, c];
+				return;
+			}
 			//Сортировка может вестись только по одной оси с одним ключом
 			//ВНИМАНИЕ. За начало границы сортировки принимается BYROW
 			int iRank = iSortColDimention == 0 ? 1 : 0;
