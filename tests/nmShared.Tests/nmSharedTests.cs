@@ -85,5 +85,23 @@ namespace nmSharedTests
             var ssh2 = (lornetroSSHCommandConnectionInfo)loaded["127.0.0.1:3500"];
             Assert.Equal(("Cluster", "root", "pw", 2222), (ssh2.Name, ssh2.UserName, ssh2.UserPassword, ssh2.SshPort));
         }
+
+        [Fact]
+        public void PipelineWithUnsetNameAndKeyPathIsWritten()
+        {
+            var pip = new sshScriptPippeline(new lornetroSSHCommandConnectionInfo { IP = "127.0.0.1", Port = 3500, SshPort = 22 });
+            var root = pip.WriteToXElement(1);
+            Assert.Equal(("", ""), (root.Attribute("name").Value, root.Element("Connection").Attribute("SshPrivateKeyPath").Value));
+        }
+
+        [Fact]
+        public void AbortImmediatelyEndsRunWhileReinitIsPending()
+        {
+            var pm = new ProgramManager();
+            pm.Init();
+            pm.AbortAfter(ProgrammStatus.psAfterRunModel, ReturnVal.rvReturnFromFunc, true);
+            pm.AbortImmediately();
+            Assert.Equal(ReturnVal.rvEndCalc, pm.BeforeRunModel());
+        }
     }
 }
