@@ -83,6 +83,80 @@ End
     }
 
     [Fact]
+    public void ConvertsInputsSharingALaterTransferSourceWithOneObjective()
+    {
+        string dir = Run.TempDir(), sds = Path.Combine(dir, "transfer.sds");
+        File.WriteAllText(sds, @"Task
+  Model
+    Name = ""M1""
+    ExePath = ""m1.sh""
+    InputFile
+      Destination = ""in1.txt""
+      Parameter
+        Name = ""X1""
+      End
+      Parameter
+        Name = ""A""
+        TransferSourceName = ""G""
+      End
+      Parameter
+        Name = ""B""
+        TransferSourceName = ""G""
+      End
+    End
+    OutputFile
+      Destination = ""out1.txt""
+      Parameter
+        Name = ""F""
+      End
+    End
+  End
+  Model
+    Name = ""M2""
+    ExePath = ""m2.sh""
+    InputFile
+      Destination = ""in2.txt""
+      Parameter
+        Name = ""X2""
+      End
+    End
+    OutputFile
+      Destination = ""out2.txt""
+      Parameter
+        Name = ""G""
+      End
+    End
+  End
+  Independent
+    Parameter = ""X1""
+    LowerBound = 0
+    UpperBound = 10
+  End
+  Constraint
+    Parameter = ""F""
+    UpperBound = 100
+  End
+  Objective
+    Parameter = ""F""
+    Direction = ""Minimize""
+  End
+End
+");
+        nmProjInfoCls p = nmProjInfoCls.LoadFromBinaryFile(new welbeVia.lornetroSdsLoader().Convert(sds));
+        Assert.Equal(1, p.Tasks.SelectedTask.ParetoPointNumber);
+    }
+
+    [Fact]
+    public void ParserReadsValuesAndNamesBeforeComments()
+    {
+        string dir = Run.TempDir(), sds = Path.Combine(dir, "comments.sds");
+        File.WriteAllText(sds, "Task\n  Limit = 5// seconds\n  Path = \"C:\\\\dir\\\\\"\n  Name = \"a\" // say \"hi\"\nEnd// task\nNext\nEnd\n");
+        SDS.SdsData root = SDS.SdsLoader.Load(sds), task = root.GetItem("Task");
+        Assert.Equal(("5", @"C:\dir\", "a", "say \"hi\""), (task.GetItemValueString("Limit"), task.GetItemValueString("Path"), task.GetItemValueString("Name"), task.GetItem("Name").Comment));
+        Assert.NotNull(root.GetItem("Next"));   // "End// task" closes Task
+    }
+
+    [Fact]
     public void ParserRejectsMalformedLines()
     {
         string dir = Run.TempDir(), sds = Path.Combine(dir, "bad.sds");
