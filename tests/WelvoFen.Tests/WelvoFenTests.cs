@@ -53,5 +53,33 @@ public class WelvoFenTests
         }
     }
 
+    [Fact]
+    public void CoordinatorSurvivesAMalformedRegisterRequest()
+    {
+        string dir = Run.TempDir();
+        foreach (string f in new[] { "WelvoFen.exe", "WelvoFen.exe.config", "libkernel32shim.so" })
+            File.Copy(Path.Combine(Run.BinDir, f), Path.Combine(dir, f));
+        File.WriteAllText(Path.Combine(dir, "properties.ini"), "wb1|" + Path.Combine(Run.BinDir, "RunWB2.exe"));
+
+        string log = Path.Combine(dir, "coord", "WelvoFen", System.Environment.MachineName + ".log");
+        using (Process coordinator = Process.Start(Mono(dir, "WelvoFen.exe", "\"" + Path.Combine(dir, "coord") + "\"")))
+        {
+            try
+            {
+                for (int i = 0; i < 100 && !(File.Exists(log) && File.ReadAllText(log).Contains("ANSYS Workbench found")); i++) Thread.Sleep(100);
+                Thread.Sleep(500);
+                // A register packet (type 1) whose 3 data bytes are no serialized RegisterNode.
+                using (var client = new System.Net.Sockets.TcpClient("localhost", 27933))
+                    client.GetStream().Write(new byte[] { 1, 3, 0, 0, 0, (byte)'b', (byte)'a', (byte)'d' }, 0, 8);
+                Thread.Sleep(2000);
+                Assert.False(coordinator.HasExited);
+            }
+            finally
+            {
+                if (!coordinator.HasExited) coordinator.Kill();
+            }
+        }
+    }
+
     static string ZennoBexRead(string dir, string file) { return File.ReadAllText(Path.Combine(dir, file)).Trim('\uFEFF', '\r', '\n'); }
 }
