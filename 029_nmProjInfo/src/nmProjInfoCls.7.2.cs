@@ -905,7 +905,7 @@ AddToLog("mniRecalcPoint_Click - " + e.Message + "\r\n" + e.StackTrace);
 							cant = loopModels.ContainsKey(nmmSource.ID);
 						}
 						cant = cant || loopElem.LoopBackTransferParams.ContainsValue(nmp.ID);
-						cant = cant || loopElem.LoopBackTransferFiles.ContainsKey(IdToDataFile(nmp.ID).ID);
+						cant = cant || loopElem.LoopBackTransferFiles.ContainsValue(IdToDataFile(nmp.ID).ID);
 						cant = cant || IsForbiddenForOldLoopback(nmp.ID, loopElem);
 
 						if (cant)
