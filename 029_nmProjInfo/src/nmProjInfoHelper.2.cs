@@ -525,21 +525,24 @@ namespace nmProjInfo
         }
 
         /// <summary>
-        /// The bIn, bOut and bSyn flags are ignored here: all three kinds are always added.
+        /// The bIn, bOut and bSyn flags choose the kinds that are added.
         /// Hashtable.Add throws if a RefID or synthetic ID repeats.
         /// </summary>
         public static Hashtable GetTaskParamsMap(nmProjInfoCls nmProj, bool bIn, bool bOut, bool bSyn, bool bCopy)
         {
             Hashtable al = new Hashtable();
             nmTaskInfo nmti = nmProj.Tasks.SelectedTask;
+            if (bIn)
             foreach (nmInTaskParamInfo tpi in nmti.InParams)
             {
                 al.Add(tpi.RefID, (bCopy ? tpi.CreateCopy() : tpi));
             }
+            if (bOut)
             foreach (nmOutTaskParamInfo tpi in nmti.OutParams)
             {
                 al.Add(tpi.RefID, (bCopy ? tpi.CreateCopy() : tpi));
             }
+            if (bSyn)
             foreach (nmSyntheticTaskParamInfo sti in nmti.SyntheticParams)
             {
                 al.Add(sti.ID, (bCopy ? sti.CreateCopy() : sti));
