@@ -1169,19 +1169,21 @@ namespace nmProjInfo
                     string sEps = dEps.ToString("F17");
                     int iPow = 0;
                     bool b_1 = false;
-                    // Only the decimal separator adds to iPow; zeros are skipped without counting.
-                    // So iPow ends as 1 when dEps < 1 (0 included) and as 0 when dEps >= 1, and
-                    // the rounding step is 0.01 or 0.1. Both ',' and '.' are checked because "F17"
-                    // uses the current culture.
+                    // Each zero before the first other digit adds to iPow; the decimal separator is
+                    // skipped. So the rounding step is one digit finer than the first significant
+                    // digit of dEps. Both ',' and '.' are checked because "F17" uses the current
+                    // culture.
                     for (int j = 0; j < sEps.Length && !b_1; j++)
                     {
                         if (sEps[j] == ',' || sEps[j] == '.')
                         {
-                            iPow++;
                             continue;
                         }
                         if (sEps[j] == '0')
+                        {
+                            iPow++;
                             continue;
+                        }
                         b_1 = true;
                     }
 
