@@ -377,6 +377,7 @@ namespace nmProjInfo
 			nmteiInfoResult.Days = Days;
 			nmteiInfoResult.Hours = Hours;
 			nmteiInfoResult.Iterations = Iterations;
+			nmteiInfoResult.IterationsDelta = IterationsDelta;
 			nmteiInfoResult.Minutes = Minutes;
 			return nmteiInfoResult;
 		}
@@ -532,7 +533,7 @@ namespace nmProjInfo
 		public nmSyntheticTaskParamInfo Item(string sName)
 		{
             for (int i = 0; i < Count; i++)
-                if (Item(i).Name.Equals(sName)) return Item(i);
+                if (null != Item(i).Name && Item(i).Name.Equals(sName)) return Item(i);
 
             return null;
 		}
