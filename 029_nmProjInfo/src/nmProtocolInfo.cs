@@ -1011,7 +1011,7 @@ namespace nmProjInfo
         /// <returns>максимальное значение </returns>
         public double GetInParamsMaxValue(int iCol)
         {
-            double maxVal = (this.Count > 0 ? (double)this.GetItem(0).Protocol.InParams[iCol] : Double.MinValue);
+            double maxVal = Double.MinValue;
             for (int i = 0; i < this.Count; i++)
             {
                 double tmp = (double)this.GetItem(i).Protocol.InParams[iCol];
@@ -1032,7 +1032,7 @@ namespace nmProjInfo
         /// <returns>Минимальное значение </returns>
         public double GetOutParamsMinValue(int iCol)
         {
-            double minVal = (this.Count > 0 ? (double)this.GetItem(0).Protocol.OutParams[iCol] : Double.MaxValue);
+            double minVal = Double.MaxValue;
             for (int i = 0; i < this.Count; i++)
             {
                 double tmp = (double)this.GetItem(i).Protocol.OutParams[iCol];
@@ -1079,7 +1079,7 @@ namespace nmProjInfo
         /// <returns>Минимальное значение </returns>
         public double GetSyntheticParamsMinValue(int iCol)
         {
-            double minVal = (this.Count > 0 ? (double)this.GetItem(0).Protocol.SyntheticParams[iCol] : Double.MaxValue);
+            double minVal = Double.MaxValue;
             for (int i = 0; i < this.Count; i++)
             {
                 double tmp = (double)this.GetItem(i).Protocol.SyntheticParams[iCol];
@@ -1101,7 +1101,7 @@ namespace nmProjInfo
         /// <returns>максимальное значение </returns>
         public double GetSyntheticParamsMaxValue(int iCol)
         {
-            double maxVal = (this.Count > 0 ? (double)this.GetItem(0).Protocol.SyntheticParams[iCol] : Double.MinValue);
+            double maxVal = Double.MinValue;
             for (int i = 0; i < this.Count; i++)
             {
                 double tmp = (double)this.GetItem(i).Protocol.SyntheticParams[iCol];
