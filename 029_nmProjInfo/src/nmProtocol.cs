@@ -467,9 +467,7 @@ namespace nmProjInfo
         public void ApplyTo(nmProtocolPoint target, bool duplicateUniqName = true)
         {                   
             target.bFullCalculatedPoint = this.bFullCalculatedPoint;
-            // The in-work flag of the target is set from the source's bFullCalculatedPoint, not
-            // from its IsPointInWork.
-            target.IsPointInWork        = this.bFullCalculatedPoint; 
+            target.IsPointInWork        = this.IsPointInWork; 
             // Rebuilds the date from its parts. Ticks below a millisecond and the Kind are not
             // kept, so the copy is DateTimeKind.Unspecified.
             target.CalcDateTime         = new DateTime(CalcDateTime.Year, CalcDateTime.Month, CalcDateTime.Day,
