@@ -1140,7 +1140,7 @@ namespace nmProjInfo
             // default says so. This has to happen before the point is added, because the check
             // relies on the protocol still being empty.
             if (0 == CalcProtocol.Count && null == projInfo.Tasks.PreReworkModeTaskCopy
-                && null == _arrResultGUIProfiles || 0 >= _arrResultGUIProfiles.Count)
+                && null == _arrResultGUIProfiles || null != _arrResultGUIProfiles && 0 >= _arrResultGUIProfiles.Count)
             {
                 InitDefaultProfile();
             }
