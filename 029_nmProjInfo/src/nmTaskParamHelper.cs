@@ -851,7 +851,8 @@ namespace nmProjInfo
                                             // selects its value. The unboxing needs a boxed
                                             // double, and the cast truncates, so 2.9 gives 2.
                                             int ii = nmti.InParams.IndexOf(nmti.InParams.Item(mdl.LoopIteratorParam.ID));
-                                            sNamePlaceholder = ((int)((double)arrInParams[ii])).ToString();
+                                            if (false == bCheckOnly)
+                                                sNamePlaceholder = ((int)((double)arrInParams[ii])).ToString();
                                         }
                                     }
                                 }
