@@ -1,0 +1,71 @@
+using System.Globalization;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using nmProjInfo;
+using Tests;
+using Xunit;
+
+public class Issue32MendsCTests
+{
+    static Issue32MendsCTests()
+    {
+        // Registers the MUI library resolver of nmProjInfoTests before any project type loads.
+        RuntimeHelpers.RunClassConstructor(typeof(nmProjInfoTests).TypeHandle);
+    }
+
+    [Fact]
+    public void XmlOutputFileOfAPlainModelIsReadByXPath()
+    {
+        nmProjInfoCls p = nmProjInfoTests.MakeProject(Run.TempDir(), "beam.exe", "in.txt", "out.xml");
+        nmModelInfo m = p.Models[0];
+        nmDataFileInfo fout = m.OutFiles[0];
+        fout.FileFormat = nmDataFileFormat.dftStandartXML;
+        fout.Params[0].Separator = "/result/Mass";
+
+        nmParamValueCln values = p.ParamsFromFileText(m, fout, "<result><Mass>12</Mass></result>");
+
+        Assert.Equal(12.0, values.Item(fout.Params[0].ID).Val.dbl);
+    }
+
+    [Fact]
+    public void TransferCheckSeesACycleThroughALaterInputFile()
+    {
+        nmProjInfoCls p = nmProjInfoTests.MakeProject(Run.TempDir(), "beam.exe", "in.txt", "out.txt");
+        nmModelInfo beam = p.Models[0];
+        nmModelInfo source = p.Models.AddNew();
+        source.ID = p.IdNew(); source.Name = "Source"; source.LocalPath = "source.exe";
+        nmDataFileInfo sourceOut = source.OutFiles.AddNew();
+        sourceOut.ID = p.IdNew(); sourceOut.Name = "data"; sourceOut.LocalPath = "data.txt";
+        // The plate takes a file from the source first, then the beam's output file.
+        nmModelInfo plate = p.Models.AddNew();
+        plate.ID = p.IdNew(); plate.Name = "Plate"; plate.LocalPath = "plate.exe";
+        foreach (nmDataFileInfo from in new[] { sourceOut, beam.OutFiles[0] })
+        {
+            nmDataFileInfo fin = plate.InFiles.AddNew();
+            fin.ID = p.IdNew(); fin.Name = from.Name; fin.LocalPath = from.LocalPath; fin.nmdfiTransferFile = from;
+        }
+
+        // The beam cannot take a transfer from the plate, which already depends on the beam.
+        Assert.False(nmProjInfoHelper.CheckTransfer(p, beam, plate));
+        Assert.True(nmProjInfoHelper.CheckTransfer(p, source, beam));
+    }
+
+    [Fact]
+    public void RecalculatingSyntheticsKeepsTheCallersCulture()
+    {
+        nmProjInfoCls p = nmProjInfoTests.MakeProject(Run.TempDir(), "beam.exe", "in.txt", "out.txt");
+        p.Tasks.SelectedTask.CalcProtocol.Add(new nmCalcProtocolPoint());
+        CultureInfo before = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+        try
+        {
+            p.Tasks.RecalcSelectedTaskSyntetics(p);
+
+            Assert.Equal(",", Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = before;
+        }
+    }
+}
