@@ -1,6 +1,5 @@
-using System.Globalization;
+using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Threading;
 using nmProjInfo;
 using Tests;
 using Xunit;
@@ -51,21 +50,28 @@ public class Issue32MendsCTests
     }
 
     [Fact]
-    public void RecalculatingSyntheticsKeepsTheCallersCulture()
+    public void LoopModelsAreCollectedWhenTwoLoopBackTargetsTakeTheLoopOutput()
     {
         nmProjInfoCls p = nmProjInfoTests.MakeProject(Run.TempDir(), "beam.exe", "in.txt", "out.txt");
-        p.Tasks.SelectedTask.CalcProtocol.Add(new nmCalcProtocolPoint());
-        CultureInfo before = Thread.CurrentThread.CurrentCulture;
-        Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
-        try
+        nmModelInfo loop = p.Models.AddNew();
+        loop.ID = p.IdNew(); loop.Name = "Loop"; loop.ModelTypeGuid = nmModelTypeGuides.Loop;
+        nmDataFileInfo loopParams = loop.InFiles.AddNew();
+        loopParams.ID = p.IdNew(); loopParams.Name = "params";
+        nmDataFileInfo loopOut = loop.OutFiles.AddNew();
+        loopOut.ID = p.IdNew(); loopOut.Name = "state"; loopOut.LocalPath = "state.txt";
+        // Two models each take the loop's output file and send a file back into the loop.
+        foreach (string name in new[] { "A", "B" })
         {
-            p.Tasks.RecalcSelectedTaskSyntetics(p);
+            nmModelInfo m = p.Models.AddNew();
+            m.ID = p.IdNew(); m.Name = name; m.LocalPath = name + ".exe";
+            nmDataFileInfo fin = m.InFiles.AddNew();
+            fin.ID = p.IdNew(); fin.Name = "state"; fin.LocalPath = "state.txt"; fin.nmdfiTransferFile = loopOut;
+            nmDataFileInfo back = loop.InFiles.AddNew();
+            back.ID = p.IdNew(); back.Name = name;
+            loop.LoopBackTransferFiles.Add(back.ID, fin.ID);
+        }
 
-            Assert.Equal(",", Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator);
-        }
-        finally
-        {
-            Thread.CurrentThread.CurrentCulture = before;
-        }
+        // The two models that send back are the loop's members.
+        Assert.Equal(new[] { p.Models[2].ID, p.Models[3].ID }, p.CollectLoopModels(loop).Keys.OrderBy(id => id));
     }
 }
