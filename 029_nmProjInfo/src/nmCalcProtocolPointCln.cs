@@ -353,7 +353,7 @@ namespace nmProjInfo
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             for (int i = 0; i < Count; i++)
-                sb.Append(this[i].ToString());
+                sb.Append(this[i].ToStringCSV());
             return sb.ToString();
         }
         #endregion
