@@ -66,6 +66,33 @@ namespace SelteRexTests
             }
         }
 
+        // A parameter whose values are all -5 gets bins over -5.05 .. -4.95.
+        [Fact]
+        public void AHistogramOfOneRepeatedNegativeValueGetsARisingRange()
+        {
+            var limit = (lornetroFrequencyDiagram.Limit)typeof(SelteRex.lornetroFrequencyDiagramCtl)
+                .GetMethod("CorrectLimitCopy", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new lornetroFrequencyDiagram.Limit(-5, -5) });
+            Assert.Equal(-5.05, limit.Min, 10);
+            Assert.Equal(-4.95, limit.Max, 10);
+        }
+
+        // The extrema search walks its grid by flat positions: a fixed input (its step count left at the default -1)
+        // before a varied one with 4 steps takes one place, so position 3 is the varied input's fourth point.
+        [Fact]
+        public void AFixedInputBeforeAVariedOneKeepsTheExtremaGridPositions()
+        {
+            var inParams = new List<SelteRex.lornetroResearchExtremaCtl.Parameter>
+            {
+                new SelteRex.lornetroResearchExtremaCtl.Parameter("a", false, double.NaN, double.NaN, -1, 2),
+                new SelteRex.lornetroResearchExtremaCtl.Parameter("b", true, 0, 4, 4, double.NaN),
+            };
+            var ctl = new SelteRex.lornetroResearchExtremaCtl();
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            var shifts = (int[])typeof(SelteRex.lornetroResearchExtremaCtl).GetMethod("GetInParamShifts", flags).Invoke(ctl, new object[] { inParams, new List<int> { 0, 1 } });
+            var steps = (long[])typeof(SelteRex.lornetroResearchExtremaCtl).GetMethod("GetParamCurSteps", flags).Invoke(null, new object[] { 3L, shifts });
+            Assert.Equal(new long[] { 0, 3 }, steps);
+        }
+
         [Fact]
         public void ASavedProjectReloadsWithTheRowsThatWereChecked()
         {
