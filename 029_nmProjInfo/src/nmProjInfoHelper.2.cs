@@ -1094,7 +1094,7 @@ namespace nmProjInfo
                     int ixRow = alRowsIndexesNotFiltered[i];
                     // Compares the zero-based index but stores the one-based number, so a stored
                     // max of 5 (index 4) is still exceeded by index 5.
-                    if (ixRow < dArrMin[0])
+                    if (0 == i || ixRow + 1 < dArrMin[0])
                         dArrMin[0] = ixRow + 1;
                     if (ixRow > dArrMax[0])
                         dArrMax[0] = ixRow + 1;

@@ -1065,7 +1065,7 @@ namespace nmProjInfo
                 for (int i = 0; i < alRowsIndexesNotFiltered.Count; i++)
                 {
                     int iPoint = alRowsIndexesNotFiltered[i];
-                    if (iPoint < dArrMin[0])
+                    if (0 == i || iPoint + 1 < dArrMin[0])
                         dArrMin[0] = iPoint + 1;
                     if (iPoint > dArrMax[0])
                         dArrMax[0] = iPoint + 1;
