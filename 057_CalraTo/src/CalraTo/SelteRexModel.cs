@@ -1677,7 +1677,7 @@ namespace CalraTo
 
           alglib_3_16_0.lsfitlinear(yData, xData, out info, out c, out rep);
 
-          return Double.IsNaN(rep.avgerror);
+          return !Double.IsNaN(rep.avgerror);
         }
       }
 
@@ -2424,7 +2424,7 @@ namespace CalraTo
 
       sb.Clear();
 
-      int start = this.Params.Count - outParamsNum;
+      int start = this.Data[0].Length - outParamsNum;
 
       for( int i = start; i < this.Data[0].Length; ++i )
       {
