@@ -1503,11 +1503,11 @@ namespace nmTaskSetting
             // 
             // toolTip
             // 
-            this.toolTip.AutomaticDelay = 50000;
+            this.toolTip.AutomaticDelay = 500;
             this.toolTip.AutoPopDelay = 50000;
-            this.toolTip.InitialDelay = 50000;
+            this.toolTip.InitialDelay = 500;
             this.toolTip.IsBalloon = true;
-            this.toolTip.ReshowDelay = 50000;
+            this.toolTip.ReshowDelay = 100;
             // 
             // errorProvider
             // 
