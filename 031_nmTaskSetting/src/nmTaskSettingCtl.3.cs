@@ -485,7 +485,7 @@ namespace nmTaskSetting
 				nmgc.TextAlign = nmGridAlingnment.TA_LEFT | nmGridAlingnment.TA_CENTER;
 				nmgc.ReadOnly = true;
 				lst.Add(nmgc);
-				m_ProjInfo.GridSettings.InList.ColumnArr = lst.ToArray();
+				SelectedTask.GridSettings.InParams.ColumnArr = lst.ToArray();
 			}
 
 			InitCmbInEditor();
