@@ -1111,6 +1111,7 @@ namespace CalraTo
           alglib.idwbuildersetnlayers(builder, NLayers < 1 ? DefaultNLayers : NLayers);
           alglib.idwreport rep;
           alglib.idwfit(builder, out _model, out rep);
+          CalcInit();
           return true;
         }
 
@@ -1353,6 +1354,7 @@ namespace CalraTo
         protected Boolean Prepare(List<double[]> data, int ny, double[] s, out alglib.rbfmodel model)
         {
           model = null;
+          CalcInit();
 
           int n, nx;
           double[,] dataXY = AlgorithmHelper.PrepareDataXY(data, ny, out n, out nx);
@@ -1802,7 +1804,7 @@ namespace CalraTo
           double[] c;
           alglib.lsfitreport rep;
           alglib.lsfitlinear(AlgorithmHelper.PrepareDataY(dataXsY), xs, out info, out c, out rep);
-          return double.IsNaN(rep.avgerror);
+          return !double.IsNaN(rep.avgerror);
         }
 
         public override string Name
@@ -3049,7 +3051,7 @@ namespace CalraTo
       }
       WriteInFile(sb.ToString());
       sb.Clear();
-      for (Int32 i = Params.Count - n; i < Data[0].Length; i++)
+      for (Int32 i = Data[0].Length - n; i < Data[0].Length; i++)
       {
         sb.AppendFormat("{0} ({1})\r\n", GetMappingObj(i, Data[0][i]), Params.Count > 0 ? Params[i] : "Out_" + i);
       }
