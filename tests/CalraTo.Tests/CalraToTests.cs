@@ -119,5 +119,34 @@ namespace CalraToTests
             Assert.EndsWith("(y)", outLine);
             Assert.Equal("Success.", File.ReadAllText(Path.Combine(dir, "sq_log.dat")));
         }
+
+        [Fact]
+        public void LinearLeastSquaresFitReportsSuccess()
+        {
+            var data = new List<double[]>();
+            for (var x = 0; x <= 6; x++) data.Add(new double[] { x, 2 * x + 1 });
+            Assert.True(new Algs.LeastSquaresLinear().Prepare(data));
+        }
+
+        [Fact]
+        public void ExplicitRationalDegreeSurvivesSaveAndLoad()
+        {
+            string amdl = Path.Combine(Tests.Run.TempDir(), "r.amdl");
+            Assert.NotNull(NewModel(new Algs.Rational { D = 0 }).Save(amdl));
+
+            var model = new SelteRexModel();
+            Assert.True(model.Prepare(amdl, true));
+            Assert.Equal(0, ((Algs.Rational)model.AlgorithmList[0].CheckedAlgorithmsList()[0]).D);
+        }
+
+        [Fact]
+        public void SampleDataFilesOfAModelWithoutNamesHoldTheFirstRow()
+        {
+            var model = NewModel(new Algs.SplineCubic());
+            model.Params.Clear();
+            model.WorkDir = Tests.Run.TempDir();
+            model.SaveSampleDataFiles();
+            Assert.Equal("1 (Out_1)", File.ReadAllText(model.OutFilePath).Trim());
+        }
     }
 }
