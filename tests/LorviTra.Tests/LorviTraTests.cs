@@ -51,4 +51,15 @@ public class LorviTraTests
         Assert.NotEqual(0, r.Code);
         Assert.Contains("T-FLEX CAD not installed", r.Output);
     }
+
+    [Fact]
+    public void WithoutApplicationsIniItFailsAndReportsNoSuccess()
+    {
+        string reg = Run.TempDir(), tflex = Run.TempDir();
+        SetValue(reg, @"SOFTWARE\Top Systems\T-FLEX CAD 3D 18\Rus", "SetupHelpPath", tflex);
+
+        var r = Install(reg);
+        Assert.NotEqual(0, r.Code);
+        Assert.DoesNotContain("successfully installed", r.Output);
+    }
 }
