@@ -52,23 +52,22 @@ public class nmTaskSettingTests
         return (nmGridCtl)typeof(nmTaskSettingCtl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctl);
     }
 
-    [Fact]
-    public void TaskInputsAndOutputsShowInTheTaskGrids()
+    /// <summary>Shows the project's task in the control, as the program does, and runs act on it.</summary>
+    static void WithTask(nmProjInfoCls p, Action<nmTaskSettingCtl> act)
     {
-        nmProjInfoCls p = MakeProject(Run.TempDir());
         Form form = new Form { Width = 1000, Height = 700 };
         nmTaskSettingCtl ctl = new nmTaskSettingCtl { Dock = DockStyle.Fill };
         form.Controls.Add(ctl);
-        object[,] inArr = null, outArr = null;
+        Exception error = null;
         form.Shown += (s, e) =>
         {
             try
             {
                 ctl.ProjInfoUpdate(ref p);
                 Application.DoEvents();
-                inArr = (object[,])Grid(ctl, "grdInput").ValueArr;
-                outArr = (object[,])Grid(ctl, "grdOutput").ValueArr;
+                act(ctl);
             }
+            catch (Exception ex) { error = ex; }
             finally
             {
                 // The per-type tabs that the control keeps out of its tab control go with it.
@@ -79,6 +78,19 @@ public class nmTaskSettingTests
             }
         };
         Application.Run(form);
+        if (error != null) throw error;
+    }
+
+    [Fact]
+    public void TaskInputsAndOutputsShowInTheTaskGrids()
+    {
+        nmProjInfoCls p = MakeProject(Run.TempDir());
+        object[,] inArr = null, outArr = null;
+        WithTask(p, ctl =>
+        {
+            inArr = (object[,])Grid(ctl, "grdInput").ValueArr;
+            outArr = (object[,])Grid(ctl, "grdOutput").ValueArr;
+        });
 
         // Row 0 holds the headers; column 2 the file parameter names.
         Assert.Equal(3, inArr.GetLength(0));
@@ -86,5 +98,35 @@ public class nmTaskSettingTests
         Assert.Equal("H", inArr[2, 2]);
         Assert.Equal(2, outArr.GetLength(0));
         Assert.Equal("Mass", outArr[1, 2]);
+    }
+
+    [Fact]
+    public void CancelledFormulaChangeKeepsTheCalculatedResults()
+    {
+        nmProjInfoCls p = MakeProject(Run.TempDir());
+        nmTaskInfo t = p.Tasks.SelectedTask;
+        bool changed = true;
+        WithTask(p, ctl =>
+        {
+            nmInTaskParamInfo w = t.InParams.Item(0);
+            w.Formula = "1";
+            t.CalcProtocol.Add(new nmCalcProtocolPoint());
+            // Hidden external management answers the question box with Cancel.
+            nmShared.lornetroExternalManagement.Started = true;
+            nmShared.lornetroExternalManagement.Visible = false;
+            try
+            {
+                changed = (bool)typeof(nmTaskSettingCtl).GetMethod("SetFormula", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(ctl, new object[] { "2*" + p.GetStringID(t.InParams.Item(1)), t, 0, w, null });
+            }
+            finally
+            {
+                nmShared.lornetroExternalManagement.Started = false;
+                nmShared.lornetroExternalManagement.Visible = true;
+            }
+        });
+        Assert.False(changed);
+        Assert.Equal("1", t.InParams.Item(0).Formula);
+        Assert.Equal(1, t.CalcProtocol.Count);
     }
 }
