@@ -240,7 +240,7 @@ namespace nmGrid
                 {
                     if (MessageFilterFunc != null)
                     {
-                        return MessageFilterFunc(m.HWnd, (uint)m.Msg, unchecked((int)m.WParam.ToInt64()), (int)m.LParam);
+                        return MessageFilterFunc(m.HWnd, (uint)m.Msg, unchecked((int)m.WParam.ToInt64()), unchecked((int)m.LParam.ToInt64()));
                     }
                 }
                 else if (m.Msg == WM_KEYDOWN && (int)m.WParam == (int)Keys.Delete)

@@ -1228,8 +1228,8 @@ namespace nmTextView
                     // One wheel notch (120) scrolls 3 lines. The sign flips so that rolling toward
                     // the user scrolls down. Deltas smaller than 120 round to 0. For example, a
                     // delta of -240 gives +2, that is 6 lines.
-                    short shDelta = (short)(-(HIWORD (unchecked((int)m.WParam.ToInt64())) / WHEEL_DELTA));
-                    short shKeyState = LOWORD (unchecked((int)m.WParam.ToInt64()));
+                    short shDelta = (short)(-(HIWORD ((int)m.WParam) / WHEEL_DELTA));
+                    short shKeyState = LOWORD ((int)m.WParam);
                     int iScrollNewPos = m_iScrollPosV + shDelta * 3;
                     int iCountInRect = CountInClientRect();
                     // Allows scrolling up to 3 lines past the last full page.

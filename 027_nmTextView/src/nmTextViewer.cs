@@ -494,8 +494,8 @@ namespace nmTextView
 
                 // HIWORD keeps the sign of the wheel delta. One notch away from the user (+120)
                 // gives -1, and each notch scrolls 3 lines, so the view moves up 3 lines.
-                short zDelta = (short)(-(HIWORD((Int32)m.WParam) / WHEEL_DELTA));
-                short wKey = LOWORD((Int32)m.WParam);
+                short zDelta = (short)(-(HIWORD(unchecked((int)m.WParam.ToInt64())) / WHEEL_DELTA));
+                short wKey = LOWORD(unchecked((int)m.WParam.ToInt64()));
                 int pos = m_iScrollPosV + zDelta * 3;
                 int iClientCount = CountInClientRect();
                 // The limit is Maximum minus visible lines plus 3. Example: 100 lines with 21
