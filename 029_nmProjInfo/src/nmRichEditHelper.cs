@@ -470,12 +470,13 @@ public class nmRichEditHelper
 
 	public static object ParamPosIntersectCln(TemplateLinesCash linesCash, nmDataFileInfo nmdfi, nmElemTextPos nmetpParamPos, int iIgnoreIndex, bool bRefPoint)
 	{
-		// Same routing of iIgnoreIndex as for arrays. The parameter collection holds only
-		// File-linked parameters.
-		int num = ElemPosIntersectCln(ParamPosClnGet(linesCash, nmdfi, onlyLinkFileType: true), nmetpParamPos, bRefPoint ? (-1) : ParamIndexToFileParamIndex(nmdfi, iIgnoreIndex));
+		// Same routing of iIgnoreIndex as for arrays. The parameter collection holds every
+		// parameter, so entry i is nmdfi.Params[i]; unlinked ones get empty positions that never
+		// intersect.
+		int num = ElemPosIntersectCln(ParamPosClnGet(linesCash, nmdfi, onlyLinkFileType: false), nmetpParamPos, bRefPoint ? (-1) : iIgnoreIndex);
 		if (num >= 0)
 		{
-			return nmdfi.Params[FileParamIndexToParamIndex(nmdfi, num)];
+			return nmdfi.Params[num];
 		}
 		num = ElemPosIntersectCln(RefPointPosClnGet(linesCash, nmdfi.RefPoints), nmetpParamPos, bRefPoint ? iIgnoreIndex : (-1));
 		if (num < 0)
@@ -488,36 +489,6 @@ public class nmRichEditHelper
 	public static object ParamPosIntersectCln(nmTextViewer rfbControl, nmDataFileInfo nmdfi, nmElemTextPos nmetpParamPos, int iIgnoreIndex, bool bRefPoint)
 	{
 		return ParamPosIntersectCln(GetLinesCash(rfbControl), nmdfi, nmetpParamPos, iIgnoreIndex, bRefPoint);
-	}
-
-	private static int FileParamIndexToParamIndex(nmDataFileInfo nmdfi, int fileIndex)
-	{
-		int num = -1;
-		for (int i = 0; i < nmdfi.Params.Count; i++)
-		{
-			if (nmdfi.Params[i].LinkType == nmFileParamLinkType.File && ++num == fileIndex)
-			{
-				return i;
-			}
-		}
-		return -1;
-	}
-
-	private static int ParamIndexToFileParamIndex(nmDataFileInfo nmdfi, int paramIndex)
-	{
-		if (paramIndex < 0 || paramIndex >= nmdfi.Params.Count || nmdfi.Params[paramIndex].LinkType != nmFileParamLinkType.File)
-		{
-			return -1;
-		}
-		int num = 0;
-		for (int i = 0; i < paramIndex; i++)
-		{
-			if (nmdfi.Params[i].LinkType == nmFileParamLinkType.File)
-			{
-				num++;
-			}
-		}
-		return num;
 	}
 
 	public static nmElemTextPos ParamPosGet(TemplateLinesCash LinesCash, nmElemTextPosCln clnRefPointPos, nmRefPointCln clnRefPoints, nmFileParamInfo nmfpi)
