@@ -228,11 +228,10 @@ namespace nmProjInfo
         /// <returns></returns>
         public double GetInParamsMinValue(int iCol)
         {
-            // The seed is item 0's value when it is normal, otherwise double.MaxValue. Abnormal
-            // values are skipped. On an empty list the result is
-            // double.MaxValue, so callers must check Count. Values are unboxed straight to double,
+            // The seed is double.MaxValue and abnormal values are skipped. On an empty list the
+            // result is double.MaxValue, so callers must check Count. Values are unboxed straight to double,
             // so any other boxed type throws InvalidCastException.
-            double curValue = (this.Count > 0 && nmMathHelper.ValueIsAbnormal((double)GetItem(0).Protocol.InParams[iCol]) == false) ? (double)GetItem(0).Protocol.InParams[iCol] : double.MaxValue;
+            double curValue = double.MaxValue;
 
             for (int i = 0; i < this.Count; i++)
             {
@@ -251,9 +250,8 @@ namespace nmProjInfo
         /// <returns></returns>
         public double GetInParamsMaxValue(int iCol)
         {
-            // Mirror of the minimum lookup. An empty list returns double.MinValue, and item 0 is
-            // used as the seed only when it passes the abnormal-value filter.
-            double curValue = (this.Count > 0 && nmMathHelper.ValueIsAbnormal((double)GetItem(0).Protocol.InParams[iCol]) == false) ? (double)GetItem(0).Protocol.InParams[iCol] : double.MinValue;
+            // Mirror of the minimum lookup, seeded with double.MinValue, which an empty list returns.
+            double curValue = double.MinValue;
 
             for (int i = 0; i < this.Count; i++)
             {
@@ -272,7 +270,7 @@ namespace nmProjInfo
         /// <returns></returns>
         public double GetOutParamsMinValue(int iCol)
         {
-            double curValue = (this.Count > 0 && nmMathHelper.ValueIsAbnormal((double)GetItem(0).Protocol.OutParams[iCol]) == false) ? (double)GetItem(0).Protocol.OutParams[iCol] : double.MaxValue;
+            double curValue = double.MaxValue;
 
             for (int i = 0; i < this.Count; i++)
             {
@@ -291,7 +289,7 @@ namespace nmProjInfo
         /// <returns></returns>
         public double GetOutParamsMaxValue(int iCol)
         {
-            double curValue = (this.Count > 0 && nmMathHelper.ValueIsAbnormal((double)GetItem(0).Protocol.OutParams[iCol]) == false) ? (double)GetItem(0).Protocol.OutParams[iCol] : double.MinValue;
+            double curValue = double.MinValue;
 
             for (int i = 0; i < this.Count; i++)
             {
@@ -310,7 +308,7 @@ namespace nmProjInfo
         /// <returns></returns>
         public double GetSyntheticParamsMinValue(int iCol)
         {
-            double curValue = (this.Count > 0 && nmMathHelper.ValueIsAbnormal((double)GetItem(0).Protocol.SyntheticParams[iCol]) == false) ? (double)GetItem(0).Protocol.SyntheticParams[iCol] : double.MaxValue;
+            double curValue = double.MaxValue;
 
             for (int i = 0; i < this.Count; i++)
             {
@@ -329,7 +327,7 @@ namespace nmProjInfo
         /// <returns></returns>
         public double GetSyntheticParamsMaxValue(int iCol)
         {
-            double curValue = (this.Count > 0 && nmMathHelper.ValueIsAbnormal((double)GetItem(0).Protocol.SyntheticParams[iCol]) == false) ? (double)GetItem(0).Protocol.SyntheticParams[iCol] : double.MinValue;
+            double curValue = double.MinValue;
 
             for (int i = 0; i < this.Count; i++)
             {

@@ -1156,7 +1156,7 @@ namespace nmProjInfo
             // Находим индексы всех точек общего протокола параметрии.
             for (int i = 0; i < CalcProtocol.Count; i++)
             {
-                if (CalcProtocol[i].TaskRefID >= IdParamStudioTaskBase && CalcProtocol[i].TaskRefID == idCurrentParamTask)
+                if (CalcProtocol[i].TaskRefID == idCurrentParamTask)
                 {
                     parametricProtocolIndexes_fromUnitedProtocol.Add(i);
                 }

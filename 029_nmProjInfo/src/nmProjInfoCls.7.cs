@@ -1028,7 +1028,7 @@ namespace nmProjInfo
             parametricProtocolIndexes_fromParametricProtocol = new List<int>();
             for (int iPrIndex = 0; iPrIndex < CalcProtocol.Count; iPrIndex++)
             {
-                if (CalcProtocol[iPrIndex].TaskRefID >= nmProjInfoCls.IdParamStudioTaskBase && CalcProtocol[iPrIndex].TaskRefID == idCurrentParamTask)
+                if (CalcProtocol[iPrIndex].TaskRefID == idCurrentParamTask)
                     parametricProtocolIndexes_fromUnitedProtocol.Add(iPrIndex);
             }
             for (int iPrIndex = 0; iPrIndex < ParamStudioProtocol.Count; iPrIndex++)

@@ -1092,8 +1092,8 @@ namespace nmProjInfo
 				for (int i = 0; i < alRowsIndexesNotFiltered.Count; ++i)
                 {
                     int ixRow = alRowsIndexesNotFiltered[i];
-                    // Compares the zero-based index but stores the one-based number, so a stored
-                    // max of 5 (index 4) is still exceeded by index 5.
+                    // The min compares and stores one-based numbers; the max compares the zero-based
+                    // index but stores the one-based number.
                     if (0 == i || ixRow + 1 < dArrMin[0])
                         dArrMin[0] = ixRow + 1;
                     if (ixRow > dArrMax[0])

@@ -1038,9 +1038,9 @@ namespace nmProjInfo
                 if (iCols == 0)
                     return;
 
-                // The loop starts at 1, so column 0 keeps 0 as both min and max. With non-negative
-                // row indices, the min stays 0 and the max ends at the largest row index plus one,
-                // giving 1-based row numbers.
+                // The loop starts at 1, so column 0 starts at 0 as both min and max. The row loop
+                // below sets its min to the first row's number and lowers it, and the max ends at the
+                // largest row index plus one, giving 1-based row numbers.
                 for (int i = 1; i < iCols; i++)
                 {
                     dArrMin[i] = Double.MaxValue;
