@@ -1464,12 +1464,8 @@ namespace nmParamStudies {
         }
         private void DeleteSafeFiles(int callIndex)
         {
-            int gridRowIndex = -1;
-            for (int r = 1; r < grdsProtocol.InParamsGrid.RowCount && gridRowIndex < 0; ++r)
-                if (getCallIndex(grdsProtocol.InParamsGrid, r) == callIndex)
-                    gridRowIndex = r;
-            string safePath = GetSafeFilesRootDirectoryPath(gridRowIndex);
-            if (gridRowIndex > 0 && grdsProtocol.SafeFileFolderExistsMap.ContainsKey(callIndex))
+            string safePath = grdsProtocol.GetSafeFilesRootDirectoryPathForCallIndex(callIndex);
+            if (grdsProtocol.SafeFileFolderExistsMap.ContainsKey(callIndex))
                 foreach (var model in m_ProjInfo.Models) {
                     if (null == model.SafeFiles || model.SafeFiles.Length == 0)
                         continue;
