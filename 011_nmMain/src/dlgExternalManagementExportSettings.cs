@@ -274,8 +274,7 @@ namespace nmMain
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                DialogResult = DialogResult.None;
+                nmMessageBox.ShowError(this, ex.Message, Text);
                 return;
             }
 
