@@ -309,6 +309,14 @@ namespace SolvaTra
             UpdateSubItem(item.SubItems[(int)colIndex], text, item.ForeColor, item.BackColor, item.Font);
         }
 
+        /// <summary>Total run time of a model: finished runs, plus the current run while it runs (not for the summary row).</summary>
+        private static double SumRunSeconds(nmCalcInfo mdlInfo, bool isAll)
+        {
+            return isAll
+                ? mdlInfo.dblTimeFrmFrstRun
+                : mdlInfo.dblTimeFrmFrstRun + (mdlInfo.CalcMode == nmModelModeStatus.mcmRunning ? mdlInfo.dblTimeCurRun : 0);
+        }
+
         private void FillItem(ListViewItem item)
         {
             ItemTag itemTag = item.Tag as ItemTag;
@@ -370,12 +378,7 @@ namespace SolvaTra
             // model runs, its current run is added for display, so a total of 120 s plus a current
             // run of 45.6 s shows 00:02:45. The summary row shows its total as set by Start,
             // SetFullCalcTime or SetPrevCalcTime.
-            tempSpan = new TimeSpan(0, 0,
-                (int)(isAll
-                    ? mdlInfo.dblTimeFrmFrstRun
-                    : mdlInfo.dblTimeFrmFrstRun + (mdlInfo.CalcMode == nmModelModeStatus.mcmRunning
-                          ? mdlInfo.dblTimeCurRun
-                          : 0)));
+            tempSpan = new TimeSpan(0, 0, (int)SumRunSeconds(mdlInfo, isAll));
             UpdateSubItem(item, ColIndexes.SumDuration, tempSpan.ToString());
 
             // The status colour replaces the row's fore colour, including the black set above for
@@ -798,11 +801,7 @@ namespace SolvaTra
                             ? new TimeSpan(0, 0, (int) mdlInfo.dblTimeCurRun).ToString()
                             : ""),
                 new XAttribute("timeLastRun", new TimeSpan(0, 0, (int)mdlInfo.dblTimeLastRun).ToString()),
-                new XAttribute("timeSummaryRun",new TimeSpan(0,0,(int)(mdlInfo.iModelID == 0
-                            ? mdlInfo.dblTimeFrmFrstRun
-                            : mdlInfo.dblTimeFrmFrstRun + (mdlInfo.CalcMode == nmModelModeStatus.mcmRunning
-                                  ? mdlInfo.dblTimeCurRun
-                                  : 0))).ToString())
+                new XAttribute("timeSummaryRun",new TimeSpan(0,0,(int)SumRunSeconds(mdlInfo, mdlInfo.iModelID == 0)).ToString())
                 );
         }
 
