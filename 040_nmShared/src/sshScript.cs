@@ -386,17 +386,11 @@ namespace nmShared
                     }
                     // check the output last time
                     CheckOutputAndReportProgress(reader, readerERR, sbIOSOoutputVariablesText, _messenger, outputStream, extendedOutputStream);
-                    if (!string.IsNullOrEmpty(_sPendingOutput))
+                    // A last line without a newline is routed as a whole line.
+                    if (_sPendingOutput != "")
                     {
-                        if (_sPendingOutput.IndexOf("<IVAR>") == -1)
-                        {
-                            _messenger.AddStandartOutputMessage(_sPendingOutput);
-                        }
-                        else
-                        {
-                            sbIOSOoutputVariablesText.Append(_sPendingOutput + "\n");
-                        }
-                        _sPendingOutput = "";
+                        _sPendingOutput += "\n";
+                        CheckOutputAndReportProgress(reader, readerERR, sbIOSOoutputVariablesText, _messenger, outputStream, extendedOutputStream);
                     }
 
 
