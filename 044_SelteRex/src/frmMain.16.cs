@@ -487,8 +487,6 @@ namespace SelteRex
                 if (!IsInParamCol(ctl.BaseColumn)) continue;
                 var oldChecked = kv.Value;
                 if (oldChecked == result[ctl]) continue;
-                int paramsCount = 0;
-                foreach (var kv2 in result) if (kv2.Value && IsInParamCol(kv2.Key.BaseColumn)) paramsCount ++;
                 foreach (var alg in _model.AlgorithmList)
                 {
                     if (!alg.Checked) continue;
@@ -497,7 +495,7 @@ namespace SelteRex
                     {
                         // With one input or fewer, and always for RBF and IDW algorithms, prepared
                         // algorithms are unprepared; others are only unchecked.
-                        if (paramsCount <= 1 || a is Algorithms.RbfBase || a is Algorithms.IDW) Unprepare(alg, a.Name, true);
+                        if (nIn <= 1 || a is Algorithms.RbfBase || a is Algorithms.IDW) Unprepare(alg, a.Name, true);
                         else SetAlgChecked(a, false);
                     }
                 }

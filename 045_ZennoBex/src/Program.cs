@@ -106,10 +106,10 @@ namespace ZennoBex
             try
             {
                 //Install the handler
-                winAPIsupport.ConsoleCtrlDelegate consoleHandler = _consoleHandler = new winAPIsupport.ConsoleCtrlDelegate(ConsoleCtrlCheck);
-                // The delegate is also held in a static field, so the callback target stays
+                _consoleHandler = new winAPIsupport.ConsoleCtrlDelegate(ConsoleCtrlCheck);
+                // The delegate is held in a static field, so the callback target stays
                 // reachable while the process runs.
-                if (!winAPIsupport.SetConsoleCtrlHandler(consoleHandler, true)) { ErrorExit("SetConsoleCtrlHandler - fail", 1); WriteLogMsg("SetConsoleCtrlHandler - fail"); return; }
+                if (!winAPIsupport.SetConsoleCtrlHandler(_consoleHandler, true)) { ErrorExit("SetConsoleCtrlHandler - fail", 1); WriteLogMsg("SetConsoleCtrlHandler - fail"); return; }
 
                 WriteLogMsg("SetConsoleCtrlHandler - ok");
 
