@@ -345,7 +345,7 @@ public partial class nmCoreCls{
   }
 
   /// <summary>
-  /// Matches a point by exact double equality of converted inputs. The task protocol is searched
+  /// Matches a point by exact double equality of its inputs (project values). The task protocol is searched
   /// first, then the project protocol.
   /// </summary>
   private nmProjInfo.nmCalcProtocolPoint FindPointInProtocolInternal(nmProjInfo.nmProtocolPoint p)

@@ -126,8 +126,6 @@ namespace SDS
 								posStringValueStart = i;
 								break;
 							}
-							// A quote right after a backslash is escaped and does not close the
-							// string.
 							// An '@' string keeps backslashes as typed, so none of them escape the quote;
 							// otherwise only an odd run of backslashes does.
 							int backslashes = 0;

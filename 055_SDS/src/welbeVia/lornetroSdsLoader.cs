@@ -436,7 +436,7 @@ namespace welbeVia
 			nmTask.ID = _proj.IdNew();
 			// More than one objective child gives 20 Pareto points. A single objective block counts
 			// as one objective.
-			nmTask.ParetoPointNumber = dataObjective.IsArray && dataObjective.Items.Count > 1 ? 20 : 1;
+			nmTask.ParetoPointNumber = dataObjective.IsArray ? 20 : 1;
 
 			// Creates the task's in and out parameters from the models; the Fill* methods below
 			// only change existing ones.
