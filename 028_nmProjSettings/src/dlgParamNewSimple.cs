@@ -635,6 +635,8 @@ namespace nmProjSettings
             cmbVPosRefPoint.Enabled = nudFormatOptionsPrecision.Enabled = !ReadOnly;
             if (nmFileParamType.nmOutput == m_ParamType)
                 nudFormatOptionsPrecision.Enabled = false;
+            // The check box is locked while the project reports a transfer destination that uses
+            // this parameter's ID as its source.
             chbTransfer.Enabled = nmFileParamType.nmOutput != m_ParamType && !ReadOnly
                 && (m_ProjInfo == null || !m_ProjInfo.TransferDestinationExistsForSource(ParamID));
 
@@ -657,9 +659,6 @@ namespace nmProjSettings
             _ignore_dfParamDesc_TextChanged = true;
             try
             {
-                // Информация о текущем параметре
-                nmFileParamInfo nmfpiDlg = ParamInfoFillNew();
-
                 // Заголовок
                 switch (m_ParamType)
                 {
@@ -667,9 +666,6 @@ namespace nmProjSettings
                     case nmFileParamType.nmTransfer:
                         {
                             this.Text = m_ParamType == nmFileParamType.nmInput ? nmMUISupport.dlgParamInputCaption : nmMUISupport.dlgParamTransferCaption;
-                            // The check box is locked while the project reports a transfer
-                            // destination that uses this parameter's ID as its source.
-                            chbTransfer.Enabled = !ReadOnly && !m_ProjInfo.TransferDestinationExistsForSource(nmfpiDlg.ID);
                             groupBox1.Enabled = false; 
                             break;
                         }

@@ -517,13 +517,12 @@ namespace nmProjSettings
                         if (!bContinue)
                         {
                             nmModelSafeFileInfo sfiCur = (nmModelSafeFileInfo)nSrc.Tag;
-                            nmModelSafeFileInfo sfiOld = new nmModelSafeFileInfo(sfiCur.ID, sfiCur.Source, sfiCur.Destination);
                             nmModelSafeFileInfo sfiNew = dlg.SafeFileInfo;
                             tvMain.SelectedNode.Text = NodeCaption(sfiNew, miModel.Name);
                             // The new values are copied into a fresh object that takes the old
                             // entry's place in the model and in the node Tag, and that object is
                             // the one passed to FilesChanged.
-                            sfiNew.CopyTo(sfiOld);
+                            nmModelSafeFileInfo sfiOld = sfiNew.CreateCopy();
                             List<nmModelSafeFileInfo> modelSafeFiles = new List<nmModelSafeFileInfo>(miModel.SafeFiles);
                             int ndxCur = modelSafeFiles.IndexOf(sfiCur);
                             if (ndxCur >= 0)

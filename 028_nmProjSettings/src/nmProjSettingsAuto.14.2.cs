@@ -564,8 +564,9 @@ namespace nmProjSettings
             }
             catch (System.Exception ex)
             {
-                // Any failure ends the drop quietly with the effect left unchanged. The finally
+                // A failure is shown and ends the drop with the effect left unchanged. The finally
                 // block always runs EndUpdate.
+                nmMessageBox.ShowError(this, ex.Message);
                 return;
             }
             finally

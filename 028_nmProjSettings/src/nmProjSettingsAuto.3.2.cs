@@ -728,10 +728,6 @@ namespace nmProjSettings
                 dlg.ParamName = nmfpi.Name;
                 dlg.ParamDesc = nmfpi.Description;
                 dlg.ParamTypeFormatPrecision = nmfpi.Format.Precision;
-
-                if (nmfpi.defaultValue != null)
-                    if ((nmfpi.defaultValue is double) || (nmfpi.defaultValue is string))
-                        dlg.InitValue = nmfpi.defaultValue;
             }
         }
 
