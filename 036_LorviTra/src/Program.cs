@@ -20,11 +20,12 @@ namespace LorviTra {
 
       Console.WriteLine("Copying the new version of LORNETROPlugin.dll.");
 
-      // Sources are resolved against the current working directory, not the EXE folder, and
+      // Sources are resolved against the EXE folder, not the current working directory, and
       // existing files are overwritten. A missing source throws here, uncaught, before
       // registration.
-      File.Copy("LORNETROPlugin.dll", Path.Combine(APILoader.TFlexCad_path, "LORNETROPlugin.dll"), true);
-      File.Copy("Newtonsoft.Json.dll", Path.Combine(APILoader.TFlexCad_path, "Newtonsoft.Json.dll"), true);
+      var exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+      File.Copy(Path.Combine(exeDir, "LORNETROPlugin.dll"), Path.Combine(APILoader.TFlexCad_path, "LORNETROPlugin.dll"), true);
+      File.Copy(Path.Combine(exeDir, "Newtonsoft.Json.dll"), Path.Combine(APILoader.TFlexCad_path, "Newtonsoft.Json.dll"), true);
 
       const string INI_SECTION = "[9DD61F15-5DD6-46D9-B6B5-D3CFDE84883A]";
 

@@ -14,14 +14,16 @@ public class LorviTraTests
         File.WriteAllText(Path.Combine(dir, "values.xml"), $"<values>\n<value name=\"{name}\" type=\"string\">{value}</value>\n</values>\n");
     }
 
-    // Runs the installer from a folder holding the plug-in files, as the setup does.
+    // Runs the installer from its folder, which holds the plug-in files, with another working directory.
     static (int Code, string Output) Install(string reg)
     {
         Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", reg);
         string src = Run.TempDir();
+        foreach (string f in new[] { "LorviTra.exe", "LorviTra.exe.config" })
+            File.Copy(Path.Combine(Run.BinDir, f), Path.Combine(src, f));
         File.WriteAllText(Path.Combine(src, "LORNETROPlugin.dll"), "plugin");
         File.WriteAllText(Path.Combine(src, "Newtonsoft.Json.dll"), "json");
-        var r = Run.Exe("LorviTra.exe", "", src);
+        var r = Run.Exe(Path.Combine(src, "LorviTra.exe"), "", Run.TempDir());
         Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", null);
         return r;
     }
