@@ -29,6 +29,10 @@ public class ProjInfoDirConverterTests
         m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = @"c:\LORNETRO_Additional\Samples\Data\beam.exe";
         nmDataFileInfo f = m.InFiles.AddNew();
         f.ID = p.IdNew(); f.Name = "in"; f.LocalPath = @"C:\LORNETRO_Samples\beam\in.txt"; f.FileTempate = "W = 1";
+        // A loop model keeps the file its iterations are stored in, moved to the work folder.
+        nmModelInfo loop = p.Models.AddNew();
+        loop.ID = p.IdNew(); loop.Name = "Loop"; loop.ModelTypeGuid = nmModelTypeGuides.Loop; loop.LocalPath = @"c:\LORNETRO_Additional\Samples\Data\loop";
+        loop.LoopStorageFile = @"c:\LORNETRO_Additional\Samples\loop\results.tab";
         p.SaveToBinaryFile(path, false);
 
         var r = Run.Exe("ProjInfoDirConverter.exe", $"\"{work}\" \"{path}\"");
@@ -37,29 +41,12 @@ public class ProjInfoDirConverterTests
         nmProjInfoCls q = nmProjInfoCls.LoadFromBinaryFile(path);
         Assert.Equal(work + @"\beam.exe", q.Models[0].LocalPath);
         Assert.Equal(work + @"\beam\in.txt", q.Models[0].InFiles[0].LocalPath);
+        Assert.Equal(work + @"\loop\results.tab", q.Models[1].LoopStorageFile);
 
         // A settings file (.ini) only has the old sample folder replaced.
         string ini = Path.Combine(dir, "lornetro.ini");
         File.WriteAllText(ini, @"Path=c:\LORNETRO_Additional\Samples\x.opm");
         Assert.Equal(0, Run.Exe("ProjInfoDirConverter.exe", $"\"{work}\" \"{ini}\"").Code);
         Assert.Equal("Path=" + work + @"\Samples\x.opm", File.ReadAllText(ini));
-    }
-
-    // A loop model keeps the file its iterations are stored in, moved to the work folder.
-    [Fact]
-    public void RelocatesStorageFileOfLoopModel()
-    {
-        string dir = Run.TempDir(), work = Path.Combine(dir, "work"), path = Path.Combine(dir, "loop.opm");
-        Directory.CreateDirectory(work);
-        nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
-        nmProjInfoCls p = new nmProjInfoCls();
-        nmProjInfoCls.ActiveProject = p;
-        nmModelInfo m = p.Models.AddNew();
-        m.ID = p.IdNew(); m.Name = "Loop"; m.ModelTypeGuid = nmModelTypeGuides.Loop; m.LocalPath = @"c:\LORNETRO_Additional\Samples\Data\loop";
-        m.LoopStorageFile = @"c:\LORNETRO_Additional\Samples\loop\results.tab";
-        p.SaveToBinaryFile(path, false);
-
-        Assert.Equal(0, Run.Exe("ProjInfoDirConverter.exe", $"\"{work}\" \"{path}\"").Code);
-        Assert.Equal(work + @"\loop\results.tab", nmProjInfoCls.LoadFromBinaryFile(path).Models[0].LoopStorageFile);
     }
 }

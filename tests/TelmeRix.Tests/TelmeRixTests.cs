@@ -41,6 +41,7 @@ public class TelmeRixTests
         Run.Exe(Path.Combine(dir, "TelmeRix.exe"), "", dir);
         Assert.Equal("0", Read(dir, "status.dat"));
         Assert.Contains("height=3,", Read(dir, "prepin.abc"));
+        Assert.Contains("dheight=5.0,", Read(dir, "prepin.abc"));
         // p = 10 * 3 * t for t = 1..4, averaged
         Assert.Contains("Name =\"p\"   Block =\"Output\" Type=\"double\" Oper=\"avrg\" File=\"\" Value=\"75\"", Read(dir, "out.dat"));
     }

@@ -13,24 +13,12 @@ public class iosoProjStarterTests
         File.WriteAllText(good, string.Format(Model, "      Destination = \"in.txt\"\n"));
         File.WriteAllText(bad, string.Format(Model, ""));   // the input file has no Destination
 
-        var r = Run.Exe("iosoProjStarter.exe", $"\"{good}\"", dir);
+        var r = Run.Exe("iosoProjStarter.exe", $"\"{good}\" /LNG:English", dir);   // a language switch after the file leaves the file to convert
         Assert.Contains("File was converted successfully.", r.Output);
         Assert.True(File.Exists(Path.Combine(dir, "good.opm")));
 
         r = Run.Exe("iosoProjStarter.exe", $"/LNG:English \"{bad}\"", dir);
         Assert.Contains("Loading or conversion FAILED: Local path is not found for the file (model \"M\"", r.Output);
         Assert.False(File.Exists(Path.Combine(dir, "bad.opm")));
-    }
-
-    // A language switch given after the file leaves the file to convert.
-    [Fact]
-    public void LanguageSwitchAfterTheFileKeepsTheFile()
-    {
-        string dir = Run.TempDir(), good = Path.Combine(dir, "good.sds");
-        File.WriteAllText(good, string.Format(Model, "      Destination = \"in.txt\"\n"));
-
-        var r = Run.Exe("iosoProjStarter.exe", $"\"{good}\" /LNG:English", dir);
-        Assert.Contains("File was converted successfully.", r.Output);
-        Assert.True(File.Exists(Path.Combine(dir, "good.opm")));
     }
 }

@@ -31,41 +31,31 @@ public class PlanTests
     [Fact]
     public void PlansForTwoParametersHaveTheirCountAndStayInBounds()
     {
-        // As nmParamStudiesCtl.RunPointGenerator: one definition set per plan, then Generate.
-        var dlg = new dlgParametricValGenerator();
-        dlg.PvdValsDefArrays = new List<PrmValueDef[]> {
-            new[] { Def("W", 0, 1, 3, false), Def("H", 10, 20, 5, false) },
-            new[] { Def("W", 0, 1, 3, true), Def("H", 10, 20, 5, true) } };
-
-        List<List<double>> full = dlg.Generate();
-        Assert.Equal(15, full.Count);
-        Assert.Equal(new[] { 0, 0.5, 1 }, full.Select(r => r[0]).Distinct().OrderBy(v => v));
-        Assert.Equal(new[] { 10, 12.5, 15, 17.5, 20 }, full.Select(r => r[1]).Distinct().OrderBy(v => v));
-
-        TabControl tabs = dlg.Controls.OfType<TabControl>().Single();
-        tabs.SelectedIndex = 1;
-        ((NumericUpDown)tabs.TabPages[1].Controls.Find("nudPoints", true).Single()).Value = 6;
-        List<List<double>> lhs = dlg.Generate();
-        Assert.Equal(6, lhs.Count);
-        Assert.All(lhs, r => Assert.InRange(r[0], 0, 1));
-        Assert.All(lhs, r => Assert.InRange(r[1], 10, 20));
-        // Latin hypercube: each of the 6 strata of W holds one point.
-        Assert.Equal(6, lhs.Select(r => (int)Math.Min(5, r[0] * 6)).Distinct().Count());
-    }
-
-    [Fact]
-    public void FullFactorialKeepsTheDecimalsOfItsValuesInACommaCulture()
-    {
-        // A user whose culture writes 0,5: the values are rounded to the grid's format and keep their value.
+        // In a culture that writes 0,5, as a user's may: the values are rounded to the grid's format and keep their value.
         var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
         System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
         try
         {
+            // As nmParamStudiesCtl.RunPointGenerator: one definition set per plan, then Generate.
             var dlg = new dlgParametricValGenerator();
-            dlg.PvdValsDefArrays = new List<PrmValueDef[]> { new[] { Def("W", 0, 1, 3, false), Def("H", 10, 20, 5, false) } };
+            dlg.PvdValsDefArrays = new List<PrmValueDef[]> {
+                new[] { Def("W", 0, 1, 3, false), Def("H", 10, 20, 5, false) },
+                new[] { Def("W", 0, 1, 3, true), Def("H", 10, 20, 5, true) } };
+
             List<List<double>> full = dlg.Generate();
+            Assert.Equal(15, full.Count);
             Assert.Equal(new[] { 0, 0.5, 1 }, full.Select(r => r[0]).Distinct().OrderBy(v => v));
             Assert.Equal(new[] { 10, 12.5, 15, 17.5, 20 }, full.Select(r => r[1]).Distinct().OrderBy(v => v));
+
+            TabControl tabs = dlg.Controls.OfType<TabControl>().Single();
+            tabs.SelectedIndex = 1;
+            ((NumericUpDown)tabs.TabPages[1].Controls.Find("nudPoints", true).Single()).Value = 6;
+            List<List<double>> lhs = dlg.Generate();
+            Assert.Equal(6, lhs.Count);
+            Assert.All(lhs, r => Assert.InRange(r[0], 0, 1));
+            Assert.All(lhs, r => Assert.InRange(r[1], 10, 20));
+            // Latin hypercube: each of the 6 strata of W holds one point.
+            Assert.Equal(6, lhs.Select(r => (int)Math.Min(5, r[0] * 6)).Distinct().Count());
         }
         finally
         {

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Xml.Linq;
 using nmProjInfo;
@@ -10,15 +10,8 @@ using Xunit;
 
 public class Issue32MendsATests
 {
-    static Issue32MendsATests()
-    {
-        // The MUI library lies in bin/MUI/English, where the programs find it.
-        AppDomain.CurrentDomain.AssemblyResolve += (o, e) =>
-        {
-            string path = Path.Combine(Run.BinDir, "MUI", "English", new AssemblyName(e.Name).Name + ".dll");
-            return File.Exists(path) ? Assembly.LoadFrom(path) : null;
-        };
-    }
+    // The MUI library is found as nmProjInfoTests sets up.
+    static Issue32MendsATests() => RuntimeHelpers.RunClassConstructor(typeof(nmProjInfoTests).TypeHandle);
 
     [Fact]
     public void StudyPointsStepUpAndStopAtTheUpperBound()
