@@ -294,7 +294,9 @@ namespace nmOptimizerLib
                             // and constraints at once; their value is added to each list.
                             if (def.iAnalysisResponseType != (int)ResponseSigmaEType.resptMin
                                 && def.iAnalysisResponseType != (int)ResponseSigmaEType.resptMax
-                                && def.iAnalysisResponseType != (int)ResponseSigmaEType.resptvMxL)
+                                && def.iAnalysisResponseType != (int)ResponseSigmaEType.resptvMxL
+                                && def.iAnalysisResponseType != (int)ResponseSigmaEType.resptAbm
+                                && def.iAnalysisResponseType != (int)ResponseSigmaEType.resptAam)
                             {
                                 constraintsOutParams.Add(dataOut.arrRespVals[i].dVal);
                             }
@@ -304,7 +306,9 @@ namespace nmOptimizerLib
                             SyntheticDef def = _odiData.arrSynthetics[i];
                             if (def.iSyntheticType != (int)SyntheticSigmaEType.sentMin
                                 && def.iSyntheticType != (int)SyntheticSigmaEType.sentMax
-                                && def.iSyntheticType != (int)SyntheticSigmaEType.sentDummy)
+                                && def.iSyntheticType != (int)SyntheticSigmaEType.sentDummy
+                                && def.iSyntheticType != (int)SyntheticSigmaEType.sentAlm
+                                && def.iSyntheticType != (int)SyntheticSigmaEType.sentAum)
                             {
                                 constraintsOutParams.Add(dataOut.arrSentVals[i].dVal);
                             }
