@@ -91,8 +91,8 @@ namespace nmOptimizerLib
             try
             {
                 LoadLic(sServAdress, iServPort, "");
-                _IsSaveOptOk = true;
                 SaveRevogrTaskFile(_odi);
+                _IsSaveOptOk = true;
             }
             catch (Exception ex)
             {
@@ -161,7 +161,8 @@ namespace nmOptimizerLib
             // loop ends when the process exits or StopRevogr sets m_bIsOptExit.
             while (!m_bIsOptExit)
             {
-                m_bIsOptExit = WaitRevogr(pOpt, 50);
+                if (WaitRevogr(pOpt, 50))
+                    m_bIsOptExit = true;
                 WaitOptRezFile(m_sWorkingDirectory, false);
             }
 
