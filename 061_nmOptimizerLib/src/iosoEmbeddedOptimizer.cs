@@ -299,6 +299,8 @@ namespace nmOptimizerLib
            
             Protocol.Clear();
 
+            _stop = false;
+
             _rep = null;
 
             // A zero starting point of InputsCount length is used when none is given; it must
@@ -562,17 +564,17 @@ namespace nmOptimizerLib
             double max = Double.NegativeInfinity;
             int resultInputsIndex = -1;
 
-            // Every protocol entry is read through Outputs[0], so an entry whose Outputs stayed
-            // null (the handler returned no outputs) throws here and stops the optimizer thread.
+            // Protocol entries are read through Outputs[0]; an entry whose Outputs stayed null
+            // (the handler returned no outputs) is skipped for the min and max.
             foreach (ProtocolPoint pp in protocol)
             {
                 // Брать в учет только первое ограничение!
-                if (min >= pp.Outputs[0])
+                if (pp.Outputs != null && min >= pp.Outputs[0])
                 {
                     min = pp.Outputs[0];
                 }
 
-                if (max <= pp.Outputs[0])
+                if (pp.Outputs != null && max <= pp.Outputs[0])
                 {
                     max = pp.Outputs[0];
                 }
@@ -1005,8 +1007,15 @@ namespace nmOptimizerLib
                 problem_xe.Add(stpoint_xe);
                 problem_xe.Add(new XAttribute("stop_condition", StepVectorStopCondition));
                 problem_xe.Add(new XAttribute("pareto_points_count", ParetoCount));
-                // use_numerical_differentiation, guard_smoothness and solver_settings are not
-                // written, so a round trip falls back to the defaults for those.
+                problem_xe.Add(new XAttribute("use_numerical_differentiation", UseNumericalDifferentiation));
+                problem_xe.Add(new XAttribute("guard_smoothness", GuardSmoothness));
+                if (SolverSettings != null)
+                {
+                    XElement solver_settings_xe = new XElement("solver_settings");
+                    foreach (object v in SolverSettings)
+                        solver_settings_xe.Add(new XElement("value", Convert.ToString(v)));
+                    problem_xe.Add(solver_settings_xe);
+                }
                 problem_xe.Add(new XAttribute("polish_solutions", PolishSolutions));
 
                 return problem_xe;
