@@ -305,7 +305,7 @@ namespace nmPrintSupport
 		/// <summary>
 		/// Lays out one page: header, footer, then as many elements as fit, starting at
 		/// iStartPrintElement. Each element is first measured and then drawn. When an element does
-		/// not fit, it becomes the first element of the next page.
+		/// not fit below another, it becomes the first element of the next page.
 		/// </summary>
 		protected override void OnPrintPage(PrintPageEventArgs e)
 		{
@@ -341,6 +341,7 @@ namespace nmPrintSupport
 			float curytop = top;
 			NewBounds.Y += fHeaderHeight;
 			curytop = NewBounds.Y;
+			float fContentTop = curytop;
 
 			e.HasMorePages = false;
 
@@ -350,7 +351,7 @@ namespace nmPrintSupport
 				// position.
 				PrintedElementRetInfo ret = ((IPrintedElement)m_alPrintedElements[i]).PrintElem(NewBounds, e, true, curytop, FooterBounds.Y);
 
-				if (curytop + ret.iHeight > FooterBounds.Y || ret.bNextPage)
+				if ((curytop + ret.iHeight > FooterBounds.Y && curytop > fContentTop) || ret.bNextPage)
 				{
 					e.HasMorePages = true;
 					iStartPrintElement = i;
@@ -593,6 +594,9 @@ namespace nmPrintSupport
 				OrigPageBounds.Y = fTableHeight;
 				if (fTableHeight > fMaxPrintedHeght)
 					break;
+				iFromRow++;
+				if (iFromRow >= m_FromGrid.Grid.Rows)
+					break;
 			}
 
 			// возвращать все эти значения в прежнее состояние
@@ -615,7 +619,7 @@ namespace nmPrintSupport
 		/// </summary>
 		public PrintedElementRetInfo PrintElem(System.Drawing.RectangleF rfPageBounds, System.Drawing.Printing.PrintPageEventArgs e, bool bOnlySize, float fCurPrintedHeight, float fMaxPrintedHeght)
 		{
-			if (null == m_FromGrid) return null;
+			if (null == m_FromGrid) return new PrintedElementRetInfo();
 			#region config
 			Boolean cbVertical = (nmShared.nmGridHeaderOrientation.Vertical == m_FromGrid.HeaderOrientation);
 
@@ -624,8 +628,8 @@ namespace nmPrintSupport
 			Object cnCowCount = (cbVertical) ? m_FromGrid.ColCount : m_FromGrid.RowCount;
 
 			int iRowCount = Convert.ToInt32(cnRowCount), iColCount = Convert.ToInt32(cnCowCount);
-			if (null == _arrHeights) _arrHeights = new float[iRowCount];
-			if (null == _arrWidth) _arrWidth = new float[iColCount];
+			if (null == _arrHeights || _arrHeights.Length != iRowCount) _arrHeights = new float[iRowCount];
+			if (null == _arrWidth || _arrWidth.Length != iColCount) _arrWidth = new float[iColCount];
 			#endregion
 			nmShared.DrawCellBound dcbCurDrawCellArray = 
 				(nmShared.DrawCellBound)((nmShared.DrawCellBound.dcbSmallCenter | 
