@@ -99,7 +99,7 @@ namespace SigmaTcp
                 NetworkStream netStream = _tcpClient.GetStream();
                 netStream.ReadTimeout = 5000;
                 netStream.WriteTimeout = 5000;
-                PingConnected(_tcpClient, netStream);
+                lock (_lockObject) PingConnected(_tcpClient, netStream);
 
                 return Connected;
             }
@@ -276,7 +276,7 @@ namespace SigmaTcp
         /// </summary>
         private void PingConnected()
         {
-            PingConnected(_tcpClient, _netStream);
+            lock (_lockObject) PingConnected(_tcpClient, _netStream);
         }
         public static void PingConnected(TcpClient tcpClient, NetworkStream netStream)
         {
