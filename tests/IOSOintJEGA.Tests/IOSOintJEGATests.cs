@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -68,6 +69,43 @@ namespace IOSOintJEGATests
             Assert.True(front.Select(i => pts[i - 1].arrAnalysisInputsVals[0]).Max() - front.Select(i => pts[i - 1].arrAnalysisInputsVals[0]).Min() > 1);
             Assert.Contains("generation", File.ReadAllText(Path.Combine(dir, "MOGARun.log")));
             Assert.Contains("MOGA_1 finished", File.ReadAllText(Path.Combine(dir, "JEGAGlobal.log")));
+        }
+
+        /// <summary>A minimized response with both bounds is an objective of the driver but no constraint, so a point's
+        /// constraint values hold only the constraint's value, beside its definition.</summary>
+        [Fact]
+        public void DriverGivesEachConstraintItsOwnValue()
+        {
+            string dir = Run.TempDir();
+            using (var bw = new BinaryWriter(File.Create(Path.Combine(dir, "task_opt.bin"))))
+            {
+                bw.Write("");
+                bw.Write(1); bw.Write(1000); bw.Write(1); bw.Write(-1.0); bw.Write(3.0);
+                bw.Write(2);
+                bw.Write(5000); bw.Write((int)nmAnalysisResponseType.enMinAbsWithConstrMinMax); bw.Write(1.0); bw.Write(0.0); bw.Write(9.0);
+                bw.Write(5001); bw.Write((int)nmAnalysisResponseType.enMaxConstrMax); bw.Write(1.5);
+                bw.Write(0);
+                // As the host writes a new run's task (nmOptimizer.SaveOptTaskFile): the node count ends it.
+                new OptDataIn { iInParamNum = 1, iCalcNodeCount = 1 }.WriteToStream(bw, false, false, new AdditionalOptData());
+            }
+            var driver = new SIGMAEValuationSimplifiedDriver();
+            driver.Init(dir);
+            string inFile = Path.Combine(dir, "in.bin"), outFile = Path.Combine(dir, "out.bin");
+            Task.Run(() =>
+            {
+                while (!File.Exists(inFile) || new FileInfo(inFile).Length < 12) Thread.Sleep(5);
+                using (var bw = new BinaryWriter(File.Create(outFile + ".tmp")))
+                {
+                    bw.Write(0); bw.Write(1000); bw.Write(2.0); bw.Write(5000); bw.Write(4.0); bw.Write(5001); bw.Write(1.0);
+                }
+                File.Move(outFile + ".tmp", outFile);
+            });
+
+            Assert.True(driver.EvaluatePoint(new List<double> { 2.0 }, out List<double> objectives, out List<double> constraints));
+            Assert.Equal(new[] { 5000 }, driver.Objectives.Select(o => o.iID));
+            Assert.Single(driver.Constraints);
+            Assert.Equal(new[] { 4.0 }, objectives);
+            Assert.Equal(new[] { 1.0 }, constraints);
         }
     }
 }

@@ -39,6 +39,21 @@ namespace nmOptimizerLibTests
             Assert.Equal(opt.Protocol.Max(p => p.Outputs[0]), best.Outputs[0]);
         }
 
+        // A point that the handler answers with no outputs stays in the protocol, and the run still ends with an
+        // optimum among the computed points (the optimizer thread threw on it before).
+        [Fact]
+        public void APointAnsweredWithNoOutputsStillEndsTheRun()
+        {
+            var problem = new Opt.Problem { InputsCount = 1, LBounds = new[] { -5.0 }, UBounds = new[] { 5.0 },
+                StartingPointInputs = new[] { 4.0 }, Criteria = new[] { Opt.CriteriaTypes.Minimize }, MaxIterations = 200 };
+            int calls = 0;
+            var result = Run(problem, x => ++calls == 2 ? null : new[] { (x[0] - 1) * (x[0] - 1) }, out var opt);
+
+            Assert.Null(opt.Protocol[1].Outputs);
+            Assert.Equal(0, result.Code);
+            Assert.Contains(result.OptimalPoints.Single(), opt.Protocol);
+        }
+
         [Fact]
         public void NbiSolverGivesAFrontOfComputedPointsBetweenTheTwoOptima()
         {

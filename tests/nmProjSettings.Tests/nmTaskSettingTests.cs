@@ -1,5 +1,8 @@
 using System;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using nmGrid;
@@ -128,5 +131,28 @@ public class nmTaskSettingTests
         Assert.False(changed);
         Assert.Equal("1", t.InParams.Item(0).Formula);
         Assert.Equal(1, t.CalcProtocol.Count);
+    }
+
+    // A print document of text blocks, as the task's print builds it (GetTaskSettingInPrintForm), ends when a block is
+    // taller than a page: the block takes the first page and the next one the second, instead of every page starting
+    // over at the block.
+    [Fact]
+    public void PrintOfATextBlockTallerThanAPageEnds()
+    {
+        var doc = new nmPrintSupport.nmPrintDocument();
+        doc.TextItems("Task description").m_sTextBody = string.Join("\n", Enumerable.Range(1, 200).Select(i => "line " + i));
+        doc.TextItems("Task").m_sTextBody = "Lightest";
+        Func<string, MethodInfo> on = name => typeof(PrintDocument).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        on("OnBeginPrint").Invoke(doc, new object[] { new PrintEventArgs() });
+        int pages = 0;
+        for (bool more = true; more && pages < 10; pages++)
+        {
+            var e = new PrintPageEventArgs(Graphics.FromImage(new Bitmap(850, 1100)), new Rectangle(100, 100, 650, 900),
+                new Rectangle(0, 0, 850, 1100), null);
+            on("OnPrintPage").Invoke(doc, new object[] { e });
+            more = e.HasMorePages;
+        }
+        on("OnEndPrint").Invoke(doc, new object[] { new PrintEventArgs() });
+        Assert.Equal(2, pages);
     }
 }
