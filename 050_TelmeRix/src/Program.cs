@@ -8,7 +8,7 @@ namespace TelmeRix
         [STAThread]
         static void Main()
         {
-            Application.Run(new Form1());
+            Application.Run(new frmMain());
         }
     }
 }

@@ -16,7 +16,7 @@ using System.Text;
 
 namespace TelmeRix
 {
-    public partial class Form1 : Form
+    public partial class frmMain : Form
     {
         #region
         /// <summary>
@@ -105,7 +105,7 @@ namespace TelmeRix
         private Dictionary<string, string> _descDicry = new Dictionary<string, string>();
 
         #region
-        public Form1()
+        public frmMain()
         {
             InitializeComponent();
 
@@ -822,7 +822,7 @@ namespace TelmeRix
         #region
         bool PrepareRunSolverScript(string sFileNameBase)
         {
-            // The script is rewritten from the embedded resource on every run. Form1_FormClosing
+            // The script is rewritten from the embedded resource on every run. frmMain_FormClosing
             // deletes both scripts.
             File.Delete(_sRunAllFilePath);
 
@@ -903,7 +903,7 @@ namespace TelmeRix
             }
 
             // Polls every 50 ms until the script exits or m_bExitNeed is set by ErrorExitBase or
-            // Form1_FormClosing. A script still running at that point is killed, and false is
+            // frmMain_FormClosing. A script still running at that point is killed, and false is
             // returned when an exit was requested.
             bool bProcessDone = false;
             while (!bProcessDone)
@@ -1308,7 +1308,7 @@ namespace TelmeRix
         #endregion
 
         #region
-        private void Form1_Load(object sender, EventArgs e)
+        private void frmMain_Load(object sender, EventArgs e)
         {
             CultureInfo tmpCulture = (CultureInfo)Thread.CurrentThread.CurrentCulture.Clone();
             tmpCulture.NumberFormat.NumberDecimalSeparator = ".";
@@ -1387,7 +1387,7 @@ namespace TelmeRix
             string[] sArgs = System.Environment.GetCommandLineArgs();
             // Matching ignores case and finds a switch anywhere in an argument. The value is
             // everything after the first '='. No switch means calc mode. If both switches appear,
-            // install mode wins in Form1_Load.
+            // install mode wins in frmMain_Load.
             foreach (string s in sArgs)
             {
                 string sArg = s.ToUpper();
@@ -1439,7 +1439,7 @@ namespace TelmeRix
         {
             // The "empty" placeholder files are written only when missing, so a caller always
             // finds both out.dat and in.dat after an error. The log and status are also written
-            // only when absent. Form1_Load deletes both at start, so the first error of a run is
+            // only when absent. frmMain_Load deletes both at start, so the first error of a run is
             // the one kept.
             if (false == File.Exists(this._sOutputFileName))
                 File.WriteAllText(this._sOutputFileName, "empty");
@@ -1480,7 +1480,7 @@ namespace TelmeRix
 
         #region
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Stops the polling in RunProcess so the calculation thread can end. The scripts are
             // deleted only after the join.

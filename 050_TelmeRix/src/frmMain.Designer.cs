@@ -1,6 +1,6 @@
 namespace TelmeRix
 {
-    partial class Form1
+    partial class frmMain
     {
         private System.ComponentModel.IContainer components = null;
 
@@ -28,15 +28,15 @@ namespace TelmeRix
             this.workTimer.Interval = 50;
             this.workTimer.Tick += new System.EventHandler(this.workTimer_Tick);
             // 
-            // Form1
+            // frmMain
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(284, 262);
-            this.Name = "Form1";
+            this.Name = "frmMain";
             this.Text = "Form1";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmMain_FormClosing);
+            this.Load += new System.EventHandler(this.frmMain_Load);
             this.ResumeLayout(false);
 
         }
