@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace RenleZa {
-    internal sealed partial class Module1 {
+    internal sealed partial class Program {
 
         /// <summary>
         /// Sets each global variable record of in.dat (GV_PARAM_ID) as the value of its equation, found

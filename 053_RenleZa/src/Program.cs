@@ -25,7 +25,7 @@ using ParametrizedFeature = NIKCommonApiLib.ParametrizedFeature;
 using EnumParameters = NIKCommonApiLib.EnumParameters;
 
 namespace RenleZa {
-    internal sealed partial class Module1 {
+    internal sealed partial class Program {
 
         public static SldWorks swApp = null;
         public static ModelDoc2 swModel;
@@ -304,8 +304,8 @@ namespace RenleZa {
                 }
 
                 swDesTable = (DesignTable)swModel.GetDesignTable();
-                Module1.boolstatus = swDesTable.Attach();
-                if (Module1.boolstatus == false)
+                Program.boolstatus = swDesTable.Attach();
+                if (Program.boolstatus == false)
                 {
                     FileSystem.PrintLine((int)fileno_log, " design table error");
                     write_status("3", true);
