@@ -29,19 +29,19 @@ namespace nmProjInfo {
 	/// Класс, описывающий проект
 	/// На основе класса строятся отдельные файлы проекта (*.opm)
 	/// </summary>
-#if false // repeat of nmProjInfoCls.11.cs
+#if false // repeat of nmProjInfoCls.LayoutsAndTasks.cs
 	[Serializable()]
 #endif
 	public partial class nmProjInfoCls : InmSerializeHelperSite, ISerializable
 	{
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         public string Password = "PASSWORD_PLACEHOLDER";
         public bool ProtectedProjSettingsVisible = false;
 #endif
 
         #region Стандартные видимые идентификаторы строк
 
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         // Идентификаторы
         public const uint IdInvalid = 0;                // Неинициализированная строка
         /// <summary>
@@ -62,12 +62,12 @@ namespace nmProjInfo {
         public uint _outputStringIdCurMaxValue = 0;                   // Текущий максимальный id строки для выходных данных: имени целевых функций и ограничений
 #endif
         public uint _outarrStringIdCurMaxValue = 0;                   // Текущий максимальный id строки для выходных данных протокола: имен переменных
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         public uint _sharedStringIdCurMaxValue = 0;                    // Текущий максимальный id строки для общих данных: имен задач
 #endif
 
         #region Специальные константы
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         public const string OpmFileExtension = ".opm";
         public const string PopmFileExtension = ".popm";
         public const string PxmlFileExtension = ".pxml";
@@ -80,7 +80,7 @@ namespace nmProjInfo {
 
         #endregion
 
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         public bool IsDemoVersion = false;							// Это проект созданный демо-версией
 		public string Name;											// Название проекта
 		public string Description;									// Описание проекта
@@ -90,7 +90,7 @@ namespace nmProjInfo {
 
         #region ActiveProject
         #region сохранение состояния проекта-backup do  сохранения на диск (для функции undo)
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         public static nmProjInfoCls ActiveProject { 
             get => _activeProject;
             set {
@@ -122,7 +122,7 @@ namespace nmProjInfo {
 
         #region Работа с XML
 
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         [NonSerialized] public bool bRefresh = false;
         /// <summary>
         /// The comparison ignores case, for example ".OPMX" matches. The extension must include the
@@ -153,7 +153,7 @@ namespace nmProjInfo {
         /// The current graph and grid are kept only in memory and are not part of any saved form of
         /// the project.
         /// </summary>
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         [NonSerialized] private object _oCurrentGraph, _oCurrentGrid;
 #endif
         [NonSerialized] public bool bIsProtocolFullUpdateIsRequired = false;
@@ -189,7 +189,7 @@ namespace nmProjInfo {
 #endif
 
         #region Это информация для прокрутки браузера проекта. Не требующая сохранения.
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         /// <summary>
         /// Written and read as proj_settings_tree_scroll_pos, and only when the GUI flag is set.
         /// </summary>
@@ -198,7 +198,7 @@ namespace nmProjInfo {
         #endregion
 
         #region Настройки расчетной среды для проекта
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         /// <summary>
         /// Использовать ли внешний модуль визуализации результатов после расчета.
         /// Позволяет при нажатии на кнопку расчета перехватить результаты расчета и загрузить в внешнюю программу.
@@ -213,7 +213,7 @@ namespace nmProjInfo {
 #endif
         #endregion
 
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         // Указатель на последний контрол
         [NonSerialized] public object oCurrentOtherCtl;
 
@@ -239,7 +239,7 @@ namespace nmProjInfo {
         /*****              НАСТРОЙКИ И РЕСУРСЫ    ********/
 
 
-#if false // repeat of nmProjInfoCls.13.cs, nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.NestedTypes.cs, nmProjInfoCls.Xml.cs
         /// <summary>
         /// Выбранный расчетный узел (хост)
         /// На нем будет запущено расчетное ядро
@@ -700,7 +700,7 @@ namespace nmProjInfo {
 
         #region Методы для создания и управления opmx-файлов
 
-#if false // repeat of nmProjInfoCls.14.cs
+#if false // repeat of nmProjInfoCls.Xml.cs
         /// <summary>
         /// Сохранить проект под сжатым наименованием в указанном папке
         /// Опционально выгрузить графики проекта И таблицы результатов

@@ -1,4 +1,4 @@
-// An overload of nmProjInfoHelper that nmProjInfoCls.HasProjectChanged (nmProjInfoCls.4.cs) calls by its
+// An overload of nmProjInfoHelper that nmProjInfoCls.HasProjectChanged (nmProjInfoCls.Comparison.cs) calls by its
 // parameter names and that no file holds. Written from that caller.
 using System.Collections.Generic;
 

@@ -29,7 +29,7 @@ namespace nmProjInfo
 
         #region Serialization
 
-#if false // repeat of nmProjInfoCls.2.2.cs, nmProjInfoCls.3.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs, nmProjInfoCls.Ids.cs
         /// <summary>
         /// The demo check runs before the direction test, so it applies to both directions. A
         /// missing or unreadable value counts as not demo, and a set flag aborts with an
@@ -354,7 +354,7 @@ namespace nmProjInfo
         #endregion
 
         #region CPU processing
-#if false // repeat of nmProjInfoCls.3.2.cs
+#if false // repeat of nmProjInfoCls.Ids.cs
         /// <summary>
         /// The loop does not stop at the first match, so the last used entry wins. The result is
         /// null when none is used, and _alCPUArr must not be null.
@@ -414,7 +414,7 @@ namespace nmProjInfo
         #endregion
 
         #region Работа с ИД
-#if false // repeat of nmProjInfoCls.3.2.cs
+#if false // repeat of nmProjInfoCls.Ids.cs
         // получить максимальное значение id (нумеруются с 1)
         public uint IdMaxCurrent
         {
@@ -539,7 +539,7 @@ namespace nmProjInfo
             return result;
         }
 
-#if false // repeat of nmProjInfoCls.3.2.cs
+#if false // repeat of nmProjInfoCls.Ids.cs
         /// <summary>
         /// The result is true if any file of the model is a transfer target, or if any of its
         /// parameters or arrays has a transfer destination. A null model gives false.
@@ -649,7 +649,7 @@ namespace nmProjInfo
             return false;
         }
 
-#if false // repeat of nmProjInfoCls.3.2.cs
+#if false // repeat of nmProjInfoCls.Ids.cs
         // проверка файла на наличие ссылок на него по трансферу
         public bool CheckDataFileInfoForTransferParamExists(nmDataFileInfo nmdfi)
         {
@@ -814,7 +814,7 @@ namespace nmProjInfo
         }
 
       
-#if false // repeat of nmProjInfoCls.3.2.cs
+#if false // repeat of nmProjInfoCls.Ids.cs
         // проверка, является ли объект фиктивным
         public static bool isSyntheticObj(object obj)
         {
@@ -1323,7 +1323,7 @@ namespace nmProjInfo
 
 
 
-#if false // repeat of nmProjInfoCls.3.2.cs (SynchronizeTask in this version's form)
+#if false // repeat of nmProjInfoCls.Ids.cs (SynchronizeTask in this version's form)
         /// <summary>
         /// Both task collections are rebuilt from the project, each sized by the given count. A
         /// task parameter is reused only when its RefID still matches a project parameter; any

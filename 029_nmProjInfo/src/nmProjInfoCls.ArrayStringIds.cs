@@ -33,7 +33,7 @@ namespace nmProjInfo
 {
     public partial class nmProjInfoCls: InmSerializeHelperSite, ISerializable
     {
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         public nmProjInfoCls()
         {
         }
@@ -74,7 +74,7 @@ namespace nmProjInfo
 #endif
 		
 		#region ISerializable impl
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
             info.AddValue("idCurrentParamTask", this.idCurrentParamTask);
@@ -84,7 +84,7 @@ namespace nmProjInfo
         #endregion
 
         #region Additional Interface definition
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         public object oCurrentGraph
         {
             get
@@ -110,7 +110,7 @@ namespace nmProjInfo
 #endif
         #endregion
 
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         public List<iosoResultViewerInfo> ResultViewers = new List<iosoResultViewerInfo>();
         public string _sCalcPostProcessingExeName = "";
         public string _sCalcPostProcessingParamString = "{0}";
@@ -160,7 +160,7 @@ namespace nmProjInfo
 
         #region автоматическое создание снэпшота
 
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         public bool bAutoSave = true;
         public int iAutoSaveEveryNum = 1;
         public int AutoSaveDelay = 5;
@@ -178,7 +178,7 @@ namespace nmProjInfo
 #endif
         #endregion
 
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         public string _sProjStngsTreeViewExpStatus = "";
 
         public nmModelInfoCln Models = new nmModelInfoCln();
@@ -192,11 +192,11 @@ namespace nmProjInfo
 
         public uint idOldCurrentMainParamTask = uint.MaxValue;
 
-#if false // repeat of nmProjInfoCls.2.2.cs (the field behind idCurrentParamTask, which is fenced below; there idCurrentParamTask is the field)
+#if false // repeat of nmProjInfoCls.Serialization.cs (the field behind idCurrentParamTask, which is fenced below; there idCurrentParamTask is the field)
         private uint _idCurrentParamTask = uint.MaxValue;
 #endif
        
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         public nmCalcProtocolPointCln
                 CalcProtocol = new nmCalcProtocolPointCln();
         public RestCurVisPresentation ParamStudioCurrentPresentation = RestCurVisPresentation.rcvpTableGraph;
@@ -281,7 +281,7 @@ namespace nmProjInfo
         [NonSerialized]
         public bool ResetPredefinedValueOnCreateSharedSynchronizedTask = true;                  
         
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         [NonSerialized]
         public bool SafeFileModeIsActive = true;
         public nmGraphSettings GraphSettingsSelectiveMode = new nmGraphSettings();
@@ -874,7 +874,7 @@ namespace nmProjInfo
             }
         }
 
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         public string GetStringID(uint id)
         {
             if (!IsPresentStringID(id))
@@ -978,7 +978,7 @@ namespace nmProjInfo
         }
 
 
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         private string ReplaceIDInFormula(string sFormula, System.Collections.Generic.Dictionary<string, string> old2NewID)
         {
             const string delimiters = "^=+-*/ ().,;";
@@ -1147,7 +1147,7 @@ namespace nmProjInfo
         #endregion
 
         #region calc statistics functions
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         private void ClearStatusStat(uint task_or_study_id)
         {
             if (this.CalcStatistics.ContainsKey(task_or_study_id))
@@ -1178,7 +1178,7 @@ namespace nmProjInfo
 #endif
         #endregion
 
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         public uint idCurrentParamTask
         {
             get
@@ -1195,7 +1195,7 @@ namespace nmProjInfo
 
         #region ParamStudio
 
-#if false // repeat of nmProjInfoCls.2.2.cs
+#if false // repeat of nmProjInfoCls.Serialization.cs
         private object lockObject_CollectLoopModels = new object();
 #endif
 

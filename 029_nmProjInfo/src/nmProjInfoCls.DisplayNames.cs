@@ -15,7 +15,7 @@ namespace nmProjInfo
 // Вся инфа по проекту
     public partial class nmProjInfoCls: nmShared.InmSerializeHelperSite, ISerializable
     {
-#if false // repeat of nmProjInfoCls.4.2.cs
+#if false // repeat of nmProjInfoCls.ElemIndexes.cs
         public string GetSrcTransferModelName(nmDataFileInfo f)
         {
             // A transfer target file is resolved through its RefID, a plain file through its own
@@ -184,7 +184,7 @@ namespace nmProjInfo
             return ((nmArrayInfo)elem).Name;
         }
 
-#if false // repeat of nmProjInfoCls.4.2.cs
+#if false // repeat of nmProjInfoCls.ElemIndexes.cs
         /// <summary>
         /// Only output files are searched.
         /// </summary>
@@ -229,7 +229,7 @@ namespace nmProjInfo
                 }
             return null;
         }
-#if false // repeat of nmProjInfoCls.4.2.cs
+#if false // repeat of nmProjInfoCls.ElemIndexes.cs
         public static bool TransferRefIdExistsInModels(uint uiID, nmModelInfoCln clnModels, bool bIn, bool bOut)
         {
             return (TransferRefIdFindInModels(uiID, clnModels, bIn, bOut) != null);
@@ -505,7 +505,7 @@ namespace nmProjInfo
             return (obj == null) ? 0 : ((obj is nmFileParamInfo) ? (obj as nmFileParamInfo).ID : ((obj is nmArrayInfo) ? (obj as nmArrayInfo).ID : 0));
         }
 
-#if false // repeat of nmProjInfoCls.4.2.cs
+#if false // repeat of nmProjInfoCls.ElemIndexes.cs
         /// <summary>
         /// Follows RefID links until it reaches a non-transfer parameter or an array. A
         /// non-transfer parameter, or a transfer with RefID 0, returns itself. A broken link
@@ -546,7 +546,7 @@ namespace nmProjInfo
             return (null == obj) ? null : ((obj is nmFileParamInfo) ? (obj as nmFileParamInfo).Name : ((obj is nmArrayInfo) ? (obj as nmArrayInfo).Name : null));
         }
 
-#if false // repeat of nmProjInfoCls.4.2.cs
+#if false // repeat of nmProjInfoCls.ElemIndexes.cs
         /// <summary>
         /// Rebuilds CalcProtocol from three sources: its own points with TaskRefID 0, the full
         /// calculated points of every parametric task, and every task's own CalcProtocol. Points
@@ -683,7 +683,7 @@ namespace nmProjInfo
                         return false;
             return true;
         }
-#if false // repeat of nmProjInfoCls.4.2.cs, nmProjInfoCls.5.2.cs
+#if false // repeat of nmProjInfoCls.ElemIndexes.cs, nmProjInfoCls.TaskParams.cs
         // Используется для проверки при задании имен новых создаваемых выходных параметров
         protected static bool CheckNewParamName(nmDataFileInfoCln clnFiles, string sNameNew, nmFileParamType nmfptType, uint uiID)
         {

@@ -25,7 +25,7 @@ namespace nmProjInfo
     /// </summary>
     public partial class nmProjInfoCls : InmSerializeHelperSite, System.Runtime.Serialization.ISerializable
     {
-#if false // repeat of nmProjInfoCls.13.cs, nmProjInfoCls.3.2.cs
+#if false // repeat of nmProjInfoCls.NestedTypes.cs, nmProjInfoCls.Ids.cs
         /// <summary>
         /// Assigns ID in parameters of the shared synchronized task
         /// which are equal to the project's parameters.
@@ -411,7 +411,7 @@ namespace nmProjInfo
             return HasProjectChanged(projOld, this);
         }
 
-#if false // repeat of nmProjInfoCls.3.2.cs, nmProjInfoCls.4.2.cs
+#if false // repeat of nmProjInfoCls.Ids.cs, nmProjInfoCls.ElemIndexes.cs
         /// <summary>
         /// Checks that nmIndexes match for nmProjInfoElemType enum.
         /// </summary>

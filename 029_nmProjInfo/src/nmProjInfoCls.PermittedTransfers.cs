@@ -18,7 +18,7 @@ namespace nmProjInfo
 {
     public partial class nmProjInfoCls : InmSerializeHelperSite, ISerializable
     {
-#if false // repeat of nmProjInfoCls.9.cs (GetModelInputsDataKey there takes object[] inputs, ProcessesCount and InitModelProcessNM lornetroModelProcesses)
+#if false // repeat of nmProjInfoCls.Models.cs (GetModelInputsDataKey there takes object[] inputs, ProcessesCount and InitModelProcessNM lornetroModelProcesses)
         /// <summary>
         /// Возвращает соответствие входных/выходных параметров модели индексам в объекте нмProtocolPoint для работы с массивами InParams и OutParams
         /// </summary>
@@ -815,7 +815,7 @@ namespace nmProjInfo
 
         #region CollectExistsTransferDestinations
 
-#if false // repeat of nmProjInfoCls.10.cs
+#if false // repeat of nmProjInfoCls.Transfers.cs
         public void CollectFreeAndExistsTransferDestinations ( int idSrc, out HashSet<int> freeDestinations, out HashSet<int> existingDestinations )
         {
             freeDestinations          = new HashSet<int>();
@@ -923,7 +923,7 @@ namespace nmProjInfo
             return lret;
         }
 
-#if false // repeat of nmProjInfoCls.10.cs (GenerateTmpToSendInFile and CreateProtocolPoint there in the built version's form)
+#if false // repeat of nmProjInfoCls.Transfers.cs (GenerateTmpToSendInFile and CreateProtocolPoint there in the built version's form)
         public void AppendNodesChain ( HashSet<uint> showingElemList, int id )
         {
             nmProjInfoElemIndex          ei            = IdToIndex( (uint) id );
