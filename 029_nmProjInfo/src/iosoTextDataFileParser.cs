@@ -8,7 +8,7 @@ namespace nmProjInfo
 {
     public partial class iosoTextDataFileParser
     { 
-#if false // repeat of iosoTextDataFileParser.2.cs
+#if false // repeat of iosoTextDataFileParser.ParseDataResult.cs
         public const string DefaultColDelimiters = " \t;\"'|";  
         public const string DefaultDecimalDelimiters = ".,";
 

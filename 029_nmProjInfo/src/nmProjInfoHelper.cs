@@ -22,7 +22,7 @@ namespace nmProjInfo
     /// </summary>
     public partial class nmProjInfoHelper
     {
-#if false // repeat of nmProjInfoHelper.2.cs
+#if false // repeat of nmProjInfoHelper.ParamsAndFiles.cs
         public static bool _ignore_reinitProjSettings = false;
 
         /// <summary>
@@ -739,7 +739,7 @@ namespace nmProjInfo
             return objValues.ToArray();
         }
 
-#if false // repeat of nmProjInfoHelper.2.cs
+#if false // repeat of nmProjInfoHelper.ParamsAndFiles.cs
         public static double[] ParamValuesToDoubleArr(nmFileParamInfoCln clnParamInfo, object[] arrParamValues)
         {
             bool bRes           = false;
