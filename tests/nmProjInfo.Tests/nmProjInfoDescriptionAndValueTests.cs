@@ -8,10 +8,10 @@ using nmProjInfo;
 using Tests;
 using Xunit;
 
-public class Issue32MendsATests
+public class nmProjInfoDescriptionAndValueTests
 {
     // The MUI library is found as nmProjInfoTests sets up.
-    static Issue32MendsATests() => RuntimeHelpers.RunClassConstructor(typeof(nmProjInfoTests).TypeHandle);
+    static nmProjInfoDescriptionAndValueTests() => RuntimeHelpers.RunClassConstructor(typeof(nmProjInfoTests).TypeHandle);
 
     [Fact]
     public void StudyPointsStepUpAndStopAtTheUpperBound()

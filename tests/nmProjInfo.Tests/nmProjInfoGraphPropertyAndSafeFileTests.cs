@@ -6,10 +6,10 @@ using nmProjInfo;
 using Tests;
 using Xunit;
 
-public class Issue32MendsBTests
+public class nmProjInfoGraphPropertyAndSafeFileTests
 {
     // The MUI library is found as nmProjInfoTests sets up.
-    static Issue32MendsBTests() => RuntimeHelpers.RunClassConstructor(typeof(nmProjInfoTests).TypeHandle);
+    static nmProjInfoGraphPropertyAndSafeFileTests() => RuntimeHelpers.RunClassConstructor(typeof(nmProjInfoTests).TypeHandle);
 
     [Fact]
     public void CriteriaGraphDrawsAnIntegerValueAndLeavesTheTransformReset()

@@ -4,9 +4,9 @@ using nmProjInfo;
 using Tests;
 using Xunit;
 
-public class Issue32MendsCTests
+public class nmProjInfoModelFileAndLinkTests
 {
-    static Issue32MendsCTests()
+    static nmProjInfoModelFileAndLinkTests()
     {
         // Registers the MUI library resolver of nmProjInfoTests before any project type loads.
         RuntimeHelpers.RunClassConstructor(typeof(nmProjInfoTests).TypeHandle);
