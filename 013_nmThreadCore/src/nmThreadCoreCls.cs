@@ -20,7 +20,7 @@ namespace nmThreadCore {
 	/// <summary> Это класс имеющий в себе все переменные и методы, необходимые для запуска расчета одного варианта одного дизайна </summary>
 	public partial class nmThreadCoreCls
 	{
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		public nmThreadCoreCls(uint coreID, nmCPUDef cpuDef, string coreName, string specialModelCalcSessionID, int specialModelNodeParallelCalcCount)
 		{
 			_specialModelCalcSessionID = specialModelCalcSessionID;
@@ -92,7 +92,7 @@ namespace nmThreadCore {
 
 		private nmProtocolPoint.AditionalInfo _info = new nmProtocolPoint.AditionalInfo();
 
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		public List<string> CurrentPointFilesTmpDirs = new List<string>();
 
 		protected RvgrType m_CurRvgrType;
@@ -101,7 +101,7 @@ namespace nmThreadCore {
 #endif
 
 		#region Designs calculation management
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private bool _specialModelIsLastPointOnIteration = false;
 
 		/// <summary> Код ядра </summary>
@@ -127,13 +127,13 @@ namespace nmThreadCore {
 		private bool _cacheLoaded = false;
 #endif
 		public const int DisconnectedServerTimiout = 10;
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private nmServerTimeoutWaiting m_ServerTimeoutWaiting;
 		private bool m_bIsRuning_OnNtwrlErrServerTimeout = false;
 #endif
 		#endregion
 		#region Parametric studies algorithm support
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		public const string csSelective = "Selective";
 		public object Tag = null; // Идентификатор запуска, например для авторасчетов
 		protected int _callIndex = -1;
@@ -141,7 +141,7 @@ namespace nmThreadCore {
 #endif
 		#endregion
 		#region Events management
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private object OnOutFileContentAvailableLock = new object();
 		private object objAfterCalcModelLocker = new object();
 		private object ModelTerminatedLock = new object();
@@ -152,7 +152,7 @@ namespace nmThreadCore {
 #endif
 		#endregion
 		#region NetworkClient management
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private const string ModelConnectionLogFileName = "ModelProcesses.txt";
 
 		/// <summary> Указывает что надо очищать/не очищать клиентские лог-файлы </summary>
@@ -182,12 +182,12 @@ namespace nmThreadCore {
 
 		#endregion
 		#region Calc Time Limit
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		protected Dictionary<uint, HashSet<nmModelSafeFileInfo>> _modelSafedFiles = new Dictionary<uint, HashSet<nmModelSafeFileInfo>>();
 #endif
 
 		#endregion
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private System.Timers.Timer m_timerCalcPointLimit = null;
 		private int m_timerCalcPointLimitElapsed = 0;
 		private ArrayList m_timerModelList = new ArrayList();
@@ -195,13 +195,13 @@ namespace nmThreadCore {
 		private object _CheckCalcPointTimeLimitSYNC = new object();
 #endif
 		#region Кэш проектов
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		public ThreadSafeSharedValueManager _ps_shared_values = new ThreadSafeSharedValueManager();
 #endif
 
 		#endregion
 
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private Dictionary<nmFileParamInfo, string> _paramsVarNameCache = new Dictionary<nmFileParamInfo, string>();
 
 		private Dictionary<string, IConnectionInfo> _connectionsCashe = new Dictionary<string, IConnectionInfo>();
@@ -213,7 +213,7 @@ namespace nmThreadCore {
 		#region Calc Point - public methods
 
 		#region DoVerb
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		/// <summary> Запустить параметрическое исследование </summary>
 		public bool DoVerbRun(nmProjInfoCls objProjInfo, Control wndOwner, nmCalcType calcType) // обработчик
 		{ 
@@ -347,7 +347,7 @@ namespace nmThreadCore {
 		#region Callbacks
 
 		#region OnOutFileContentAvailable
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private void m_nClnt_OnOutFileContentAvailable(object sender, int iModelID, string sOutFileName, byte[] arrOutFileContent)
 		{
 			string sCurrentPointTmpFileName = null;
@@ -556,7 +556,7 @@ namespace nmThreadCore {
 #endif
 		#endregion
 		#region AfterCalcModel
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private bool isCurrentCallFinished()
 		{
 			return this.ProjAllModelsFinished();
@@ -689,7 +689,7 @@ namespace nmThreadCore {
 #endif
 		#endregion
 		#region OnNtwrlErr
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private int m_nClnt_OnNtwrlErr(object sender, int iModelID, int iErrCode, string sErrStr)
 		{
 			// This is a plain flag, not a lock. An error reported while another one is being
@@ -716,7 +716,7 @@ namespace nmThreadCore {
 #endif
 		#endregion
 		#region CanDoAction
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private bool m_nClnt_CanDoAction(object sender, long nAction, object data)
 		{
 			// RaiseCanDoAction is not called when CanWait() is false.
@@ -725,7 +725,7 @@ namespace nmThreadCore {
 #endif
 		#endregion
 		#region OnModelTerminated
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		private void m_nClnt_ModelTerminated(object sender, int iModelID)
 		{
 			lock (ModelTerminatedLock)
@@ -761,7 +761,7 @@ namespace nmThreadCore {
 		#endregion
 		#region Events
 
-#if false // repeat of nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.EventsAndCallbacks.cs
 		/// <summary> Вызывается перед остановкой диалога параметрического исследования (не работает в случае исключений) </summary>
 		public event nmCoreEventHandler_BeforeBreakCalculation BeforeBreakCalculation;
 		protected virtual bool RaiseBeforeBreakCalculation(bool bSilent)

@@ -21,7 +21,7 @@ namespace nmThreadCore
     public partial class nmThreadCoreCls
     {
 
-#if false // repeat of nmThreadCoreCls.2.2.cs, nmThreadCoreCls.2.2.cs (there without the argument), nmThreadCoreCls.9.cs
+#if false // repeat of nmThreadCoreCls.Calculation.cs, nmThreadCoreCls.Calculation.cs (there without the argument), nmThreadCoreCls.EventsAndCallbacks.cs
         //----------------------------------------------------------------------------------------
         protected virtual void RaiseOnNetworkErrorBreak(Int32 iModelID,
                                                         Int32 iErrCode,

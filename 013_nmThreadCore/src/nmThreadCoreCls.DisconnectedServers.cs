@@ -19,7 +19,7 @@ namespace nmThreadCore
 
     public partial class nmThreadCoreCls
     {
-#if false // repeat of nmThreadCore.2.cs
+#if false // repeat of nmThreadCore.DelegatesAndTypes.cs
         public class CalcPointData
         {
             public AMDataIn input;
@@ -139,7 +139,7 @@ namespace nmThreadCore
         public static ConcurrentDictionary<uint, ConcurrentDictionary<string, iosoMatchingResultCalcPoint>> ModelInputProtocolMap = new ConcurrentDictionary<uint, ConcurrentDictionary<string, iosoMatchingResultCalcPoint>>();
 #endif
         public static ConcurrentDictionary<string, (DateTime setTimeOut, bool stopWait)> DisconnectedServers = new ConcurrentDictionary<string, (DateTime setTimeOut, bool stopWait)>();
-#if false // repeat of nmThreadCore.2.cs
+#if false // repeat of nmThreadCore.DelegatesAndTypes.cs
         public static iosoModelProcessesList ModelsProcessesCurrent = null;
         public static Dictionary<int, int> ModelsNextConnections = new Dictionary<int, int>();
         private static ConcurrentDictionary<uint, SelteRexModel> _internalCalcApprModels = new ConcurrentDictionary<uint, SelteRexModel>();
@@ -147,7 +147,7 @@ namespace nmThreadCore
 #endif
 
         #region Protected members of nmThreadCoreCls
-#if false // repeat of nmThreadCoreCls.6.2.cs
+#if false // repeat of nmThreadCoreCls.NextModelsAndErrors.cs
         private ConfirmAbnormalPointRetVals DialogConfirmAbnormalPointInternal(int iErrorCode, string sCaption, string sMessage, string sModelName, string sFileName, string sParamName, string sRefPoint, string sTaskInfo, Dictionary<string, string> logs)
         {
             lock (objLock_DialogRunning)
@@ -208,7 +208,7 @@ namespace nmThreadCore
         #endregion
 
         #region Вывод данных
-#if false // repeat of nmThreadCoreCls.6.2.cs
+#if false // repeat of nmThreadCoreCls.NextModelsAndErrors.cs
         //метод сделан открытым для использования его объектом nmThreadStudyCls
         public DialogResult ShowMessageBox(string sMsg, string sCaption, MessageBoxButtons mbiButton, MessageBoxIcon mbiIcon)
         {
@@ -252,7 +252,7 @@ namespace nmThreadCore
 #endif
         #endregion
 
-#if false // repeat of nmThreadCore.2.cs, nmThreadCoreCls.6.2.cs
+#if false // repeat of nmThreadCore.DelegatesAndTypes.cs, nmThreadCoreCls.NextModelsAndErrors.cs
         protected bool ModelAllInParamsPresent(uint uiModelID)
         {
             if (!nmProjInfoHelper.ModelAllInParamsPresent(m_ProjInfo, uiModelID))

@@ -19,7 +19,7 @@ namespace nmThreadCore
 {
     public partial class nmThreadCoreCls
     {
-#if false // repeat of nmThreadCoreCls.6.2.cs
+#if false // repeat of nmThreadCoreCls.NextModelsAndErrors.cs
         /// <summary>
         /// Запускает модели.
         /// </summary>
@@ -463,7 +463,7 @@ namespace nmThreadCore
 
 
         #region Код запускающий нативную модель расчета через код ipcCore
-#if false // repeat of nmThreadCoreCls.6.2.cs
+#if false // repeat of nmThreadCoreCls.NextModelsAndErrors.cs
         private string ModelAbnormalIP(nmModelInfo m)
         {
             // The IP inside the connection UID takes precedence over m.IP.
@@ -497,7 +497,7 @@ namespace nmThreadCore
         #region Вспомогательные функции для моделей типа "Цикл", используемые в ProcessLoopModel
 
 
-#if false // repeat of nmThreadCoreCls.5.2.cs, nmThreadCoreCls.6.2.cs
+#if false // repeat of nmThreadCoreCls.RunModelAndLoop.cs, nmThreadCoreCls.NextModelsAndErrors.cs
         /// <summary>
         /// Removes from TmpProjInfo the values produced inside the loop: every output param of the
         /// loop models, every input fed from within the loop, and every back-transfer target.

@@ -5,7 +5,7 @@ namespace nmThreadCore
 {
     public partial class nmThreadCoreCls
     {
-#if false // repeat of nmThreadCore.2.cs
+#if false // repeat of nmThreadCore.DelegatesAndTypes.cs
         private partial class FormulaNode
         {
             /// <summary>
@@ -174,7 +174,7 @@ namespace nmThreadCore
 #endif
     }
 
-#if false // repeat of nmThreadCore.2.cs
+#if false // repeat of nmThreadCore.DelegatesAndTypes.cs
     public enum TerminateAllModelsReasons
     {
         StopComputation,

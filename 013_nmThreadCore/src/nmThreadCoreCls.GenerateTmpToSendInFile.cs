@@ -20,7 +20,7 @@ namespace nmThreadCore
 {
     public partial class nmThreadCoreCls
     {
-#if false // repeat of nmThreadCoreCls.2.2.cs, nmThreadCoreCls.3.2.cs
+#if false // repeat of nmThreadCoreCls.Calculation.cs, nmThreadCoreCls.EngineEventsAndFiles.cs
         protected void TerminateAllModels(
             bool paramPointClear,
             bool bSendAbnormalEvent = true,
@@ -614,7 +614,7 @@ namespace nmThreadCore
 #endif
 
         #region public MakeAbnormalPoint(int crashInfoIndex) - Реинициализация IP точки абнормал
-#if false // repeat of nmThreadCoreCls.3.2.cs
+#if false // repeat of nmThreadCoreCls.EngineEventsAndFiles.cs
         ///<summary>
         /// Реинициализация IP точки абнормала
         ///</summary>
@@ -659,7 +659,7 @@ namespace nmThreadCore
 #endif
         #endregion
 
-#if false // repeat of nmThreadCoreCls.3.2.cs, nmThreadCoreCls.3.2.cs (there without arguments)
+#if false // repeat of nmThreadCoreCls.EngineEventsAndFiles.cs, nmThreadCoreCls.EngineEventsAndFiles.cs (there without arguments)
         protected void MakeAbnormalPoint(string ip, int modelElapsedSeconds, Dictionary<string, string> logs)
         {
             if (_abnormal == null)
@@ -843,7 +843,7 @@ namespace nmThreadCore
             return m_ProjInfo.GenerateTmpToSendInFile(m, f, WindowOwner, m_Log, ParamValueTruncated, filePath);
         }
 
-#if false // repeat of nmThreadCoreCls.3.2.cs
+#if false // repeat of nmThreadCoreCls.EngineEventsAndFiles.cs
         private bool IsTerminatedState
         {
             get

@@ -31,7 +31,7 @@ namespace nmThreadCore
     /// </summary>
     public partial class nmThreadCoreCls
     {
-#if false // repeat of nmThreadCoreCls.4.2.cs, nmThreadCoreCls.5.2.cs, nmThreadCoreCls.5.2.cs (there with double[] inputs)
+#if false // repeat of nmThreadCoreCls.EnginesAndConnections.cs, nmThreadCoreCls.RunModelAndLoop.cs, nmThreadCoreCls.RunModelAndLoop.cs (there with double[] inputs)
         /// <summary>
         /// Returns 0 when connected, or in simulation, where no agent is contacted. Returns 1 when
         /// running is disabled or the core is terminating, and -1 on any error, including

@@ -16,7 +16,7 @@ namespace nmThreadCore
 {
     public partial class nmThreadCoreCls
     {
-#if false // repeat of nmThreadCoreCls.3.2.cs, nmThreadCoreCls.4.2.cs, nmThreadCoreCls.4.2.cs (there for lornetroModelProcessesList)
+#if false // repeat of nmThreadCoreCls.EngineEventsAndFiles.cs, nmThreadCoreCls.EnginesAndConnections.cs, nmThreadCoreCls.EnginesAndConnections.cs (there for lornetroModelProcessesList)
         private string GetPointFilesTmpDir(string pointTmpRootDir)
         {
             if (string.IsNullOrEmpty(pointTmpRootDir))
@@ -696,7 +696,7 @@ namespace nmThreadCore
             nmProjInfoCls.AddToLog("[ModelConnectionsUnlockOnError] Exit. " + logMsg);
         }
 
-#if false // repeat of nmThreadCoreCls.4.2.cs
+#if false // repeat of nmThreadCoreCls.EnginesAndConnections.cs
         // взятие ресурсной строки из пула
         bool ModelConnectionLock(nmModelInfo m, out iosoModelProcesses.ConnectionInfo ci)
         {
