@@ -18,7 +18,7 @@ namespace nmChart
 
 	public partial class nmChartCtl : System.Windows.Forms.UserControl
 	{
-#if false // Repeats of nmChartCtl.4.cs, which is built; only SaveChartToBitmap (below) is built from this file.
+#if false // Repeats of nmChartCtl.ControlsAndStatus.cs, which is built; only SaveChartToBitmap (below) is built from this file.
 		//--------------------------------------------------------------------------
 		protected void DrawLineBetweenTransferFiles(nmChartElemCtl from, nmChartElemCtl to)
 		{
