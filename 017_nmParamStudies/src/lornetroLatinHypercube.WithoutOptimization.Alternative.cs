@@ -36,13 +36,13 @@ namespace nmParamStudies
                 return new List<List<double>>();
             }
 
-            var listThatIsIncreasedByEverything = new List<List<int>>();
+            var unusedIndexLists = new List<List<int>>();
             var points = new List<List<double>>();
 
             for (var i = 0; i < paramList.Count; i++)
             {
                 var thisOne = new List<int>(new int[pointCount]);
-                listThatIsIncreasedByEverything.Add(thisOne);
+                unusedIndexLists.Add(thisOne);
                 for (var j = 0; j < pointCount; j++)
                 {
                     thisOne[j] = j;
@@ -53,21 +53,21 @@ namespace nmParamStudies
             var rand = (seed < 0) ? new Random() : new Random(seed); // random has to be out of the loop, otherwise it has the same timestamp
             // All index lists shrink by one per point, so checking the first one is enough; the
             // loop yields pointCount points.
-            while (listThatIsIncreasedByEverything[0].Count > 0)
+            while (unusedIndexLists[0].Count > 0)
             {
                 var point = new List<double>();
                 for (var j = 0; j < paramList.Count; j++)
                 {
                     Parameter param = paramList[j];
-                    List<int> thisOne = listThatIsIncreasedByEverything[j];
+                    List<int> thisOne = unusedIndexLists[j];
                     // Draws one still-unused interval index at random; NextDouble is below 1, so
                     // the index stays below Count.
                     var deviateIndex = (int)(rand.NextDouble() * thisOne.Count);
                     var deviate = thisOne[deviateIndex];
-                    var intervalThird = (param.Max - param.Min) / pointCount;
+                    var intervalWidth = (param.Max - param.Min) / pointCount;
                     // Places the value at a random position inside the chosen interval, e.g. Min
                     // 0, Max 10, 5 points: interval 2, index 3 gives a value from 6 up to 8.
-                    var deviatedByValue = param.Min + intervalThird * (deviate + rand.NextDouble());
+                    var deviatedByValue = param.Min + intervalWidth * (deviate + rand.NextDouble());
                     point.Add(deviatedByValue);
                     // Removing the used index makes every interval appear exactly once per
                     // parameter across all points.
