@@ -21,7 +21,7 @@ namespace nmProjSettings.plugins.PYTHON
         public event AfterAddPythonParamEventHandler hAfterAddPythonParam;
         public event OnParamSelectEventHandler hOnParamSelect;
         public delegate void ParamValueChangedHandler(object sender, nmFileParamInfo fi, object newVal);
-        // What nmProjSettingsAuto.2.cs subscribes to: an input's value set in the editor, and the end of
+        // What nmProjSettingsAuto.PythonEditorValues.cs subscribes to: an input's value set in the editor, and the end of
         // a calculation of the script in the editor. This editor has neither, so neither is raised yet.
         public event ParamValueChangedHandler ParamValueChanged;
         public event EventHandler AfterCalculation;

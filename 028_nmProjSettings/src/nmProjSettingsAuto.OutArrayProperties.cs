@@ -288,7 +288,7 @@ namespace nmProjSettings
             nmTvMainHelper.Update(trvMain, m_ProjInfo, true, true, true);
         }
 
-#if false // repeat of nmProjSettingsAuto.6.2.cs, nmProjSettingsAuto.7.2.cs
+#if false // repeat of nmProjSettingsAuto.FileParamAdd.cs, nmProjSettingsAuto.FileParamRemove.cs
         /// <summary>
         /// Refreshes charts and model links after a settings change. Both charts receive m_ProjInfo
         /// by ref, so either may replace it; modelLinksUpdate and ProjInfoChangedInternal run after

@@ -22,7 +22,7 @@ namespace nmProjSettings
 {
     public partial class nmProjSettingsAuto : UserControl, IDetailControl
     {
-#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
+#if false // these members are built from their series A version (in nmProjSettingsAuto.TreeMenu.cs, nmProjSettingsAuto.ModelAdd.cs, nmProjSettingsAuto.Events.cs); only the ones outside #if false are built
         /// <summary>
         /// Data file or parameter nodes with standard-text encoding open the plain text panel.
         /// Every other SolidWorks node opens the SolidWorks editor.
@@ -909,7 +909,7 @@ namespace nmProjSettings
                 SharedLog.AddToLog("nmProjSettingsAuto.mniTvNodeAddArray_Click", ex, true);
             }
         }
-#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
+#if false // these members are built from their series A version (in nmProjSettingsAuto.TreeMenu.cs); only the ones outside #if false are built
 
         nmProjInfo.nmModelInfo ModelFromCurrentNode()
         {

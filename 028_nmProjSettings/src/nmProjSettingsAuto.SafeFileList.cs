@@ -30,7 +30,7 @@ namespace nmProjSettings
 {
     public partial class nmProjSettingsAuto : UserControl, nmShared.IDetailControl
     {
-#if false // the members up to #endif are built from their alternative version in nmProjSettingsAuto.16.2.cs
+#if false // the members up to #endif are built from their alternative version in nmProjSettingsAuto.ModelLinksAndWizard.cs
         #region member
 
         public class iosoProjTemplateTreeNodeTag

@@ -23,7 +23,7 @@ namespace nmProjSettings
 {
     public partial class nmProjSettingsAuto : UserControl, IDetailControl
     {
-#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
+#if false // these members are built from their series A version (in nmProjSettingsAuto.FileParamAdd.cs); only the ones outside #if false are built
 		/// <summary>
 		/// Removes a data file from its model and the tree. It returns false, with nothing changed,
 		/// when the user declines the formula prompt, when CheckBeforeChangeProjSettings refuses,

@@ -23,7 +23,7 @@ namespace nmProjSettings
     public partial class nmProjSettingsAuto : UserControl,
         nmShared.IDetailControl
     {
-#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
+#if false // these members are built from their series A version (in nmProjSettingsAuto.Templates.cs, nmProjSettingsAuto.ModelLinksAndWizard.cs, nmProjSettingsAuto.Events.cs); only the ones outside #if false are built
         private void pbSplitContainerAllParamsPanelsChange_Click(object sender, EventArgs e)
         {
             splitContainerAllParams.Orientation = ((Orientation.Horizontal) == splitContainerAllParams.Orientation) ? Orientation.Vertical : Orientation.Horizontal;
@@ -463,7 +463,7 @@ namespace nmProjSettings
             if (PythonEditor.GetModelID() == modelLinks.Model.ID)
                 PythonEditor.UpdateUI();
         }
-#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
+#if false // these members are built from their series A version (in nmProjSettingsAuto.ModelLinksAndWizard.cs); only the ones outside #if false are built
 
         bool modelLinks_ModeСhangeRequired(object sender, iosoModelDataTableCtl.Modes newMode)
         {

@@ -16,7 +16,7 @@ namespace nmProjSettings
         /// confirmation comes first, then the settings-change check, then the loop-link and
         /// transfer-link checks, and finally the user's OK. Any of these can stop the removal.
         /// </summary>
-#if false // repeat of nmProjSettingsAuto.5.2.cs
+#if false // repeat of nmProjSettingsAuto.DataFiles.cs
         protected bool ModelRemove(TreeNode nd)
         {
             nmModelInfo modelInfo = nmTvMainHelper.ToModelInfo(this.m_ProjInfo, nd);
@@ -627,7 +627,7 @@ namespace nmProjSettings
         /// selected node's Tag is a uint. The selection is reapplied after the saved state has been
         /// loaded, so the selection takes precedence.
         /// </summary>
-#if false // repeat of nmProjSettingsAuto.5.2.cs
+#if false // repeat of nmProjSettingsAuto.DataFiles.cs
         private void UpdateTree(nmTreeView trv = null, bool restoreTrvStatus = true, uint selectNodeID = 0U)
         {
             this.SetRedraw(false);

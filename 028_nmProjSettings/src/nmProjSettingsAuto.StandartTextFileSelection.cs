@@ -87,7 +87,7 @@ namespace nmProjSettings
         /// parameter name across the input files of all models. Two passes are needed because the
         /// row count must be known before the array is allocated.
         /// </summary>
-#if false // repeat of nmProjSettingsAuto.10.2.cs
+#if false // repeat of nmProjSettingsAuto.ListGrids.cs
         protected void FillInputListGrid()
         {
             // объект axCollection.Collection -  это 'общий для всех список элементов', точно, как в VB

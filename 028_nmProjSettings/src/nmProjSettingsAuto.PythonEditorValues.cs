@@ -51,7 +51,7 @@ namespace nmProjSettings
     {
         #region WORKING WITH LOG MODEL HELPERS
 
-#if false // repeat of nmProjSettingsAuto.2.2.cs
+#if false // repeat of nmProjSettingsAuto.Constructor.cs
         private void PythonEditor_hOnParamSelect(nmFileParamInfo fpi)
         {
             // This is a no-op when the parameter has no node in the tree. EnsureVisible expands
@@ -88,7 +88,7 @@ namespace nmProjSettings
         }
 
 
-#if false // repeat of nmProjSettingsAuto.2.2.cs
+#if false // repeat of nmProjSettingsAuto.Constructor.cs
         /// <summary>
         /// Each key must name an image in imgListMain. A key that is not found leaves the item with
         /// no image.
@@ -141,7 +141,7 @@ namespace nmProjSettings
         #endregion WORKING WITH LOG MODEL HELPERS
         #region FITWARE
 
-#if false // repeat of nmProjSettingsAuto.2.2.cs
+#if false // repeat of nmProjSettingsAuto.Constructor.cs
         private void nmSSHCommandsEditor_ProjInfoChanged(object sender, EventArgs e)
         {
             // Only model senders are handled. This method returns without change when the model
@@ -183,7 +183,7 @@ namespace nmProjSettings
 
         #region PYTHON
 
-#if false // repeat of nmProjSettingsAuto.2.2.cs (PythonEditor_hAfterAddPythonParam there without IsString)
+#if false // repeat of nmProjSettingsAuto.Constructor.cs (PythonEditor_hAfterAddPythonParam there without IsString)
         private void PythonEditor_hAfterAddPythonParam(nmDataFileInfo dfi, bool IsInput, bool IsString)
         {
             // New Python parameters start as unlinked. Numeric display uses length 6 and precision
@@ -201,7 +201,7 @@ namespace nmProjSettings
         }
 #endif
 
-#if false // repeat of nmProjSettingsAuto.2.2.cs
+#if false // repeat of nmProjSettingsAuto.Constructor.cs
         private void PythonEditor_hAfterAddDataFile(nmModelInfo _mi, bool bIsInFile, nmDataFileInfo nmdfi)
         {
             string filedatafilename = nmdfi.Name;
@@ -281,7 +281,7 @@ namespace nmProjSettings
         }
 #endif
 
-#if false // repeat of nmProjSettingsAuto.2.2.cs (PythonEditor_hCheckBeforeChangeProjSettings there without bCritical)
+#if false // repeat of nmProjSettingsAuto.Constructor.cs (PythonEditor_hCheckBeforeChangeProjSettings there without bCritical)
         /// <summary>
         /// The change is always allowed, whatever bCritical says. The only side effect is marking
         /// models and parameters dirty.
@@ -295,7 +295,7 @@ namespace nmProjSettings
         #endregion
 
         #region NX
-#if false // left out: this version's handler of nmProjInfoCls.Notify is subscribed only in this file's constructor (a repeat of nmProjSettingsAuto.2.2.cs's, fenced below), and the requests it answers (safe file, PLM table) are raised by no built code
+#if false // left out: this version's handler of nmProjInfoCls.Notify is subscribed only in this file's constructor (a repeat of nmProjSettingsAuto.Constructor.cs's, fenced below), and the requests it answers (safe file, PLM table) are raised by no built code
         /// <summary>
         /// Обработка сообщений при событии изменения данных плагина
         /// </summary>
@@ -360,7 +360,7 @@ namespace nmProjSettings
         #endregion
         #region TEMPLATE SAVING
         
-#if false // repeat of nmProjSettingsAuto.2.2.cs
+#if false // repeat of nmProjSettingsAuto.Constructor.cs
         lornetroTemplateStorage _templateStorage = new lornetroTemplateStorage();
         object _oRefreshTemplateFileTextView = new object();
 
@@ -373,7 +373,7 @@ namespace nmProjSettings
 #endif
         #endregion //TEMPLATE SAVING
 
-#if false // repeat of nmProjSettingsAuto.2.2.cs
+#if false // repeat of nmProjSettingsAuto.Constructor.cs
         /// <summary>
         /// Each control instance owns its own request, storage, preview dialog and lock objects.
         /// </summary>
@@ -388,7 +388,7 @@ namespace nmProjSettings
 #endif
         #region CTOR
 
-#if false // repeat of nmProjSettingsAuto.2.2.cs
+#if false // repeat of nmProjSettingsAuto.Constructor.cs
         public nmProjSettingsAuto()
         {
             InitializeComponent();
@@ -586,7 +586,7 @@ namespace nmProjSettings
         #endregion //CTOR
 
         #region PANEL SPLITTER
-#if false // repeat of nmProjSettingsAuto.2.2.cs
+#if false // repeat of nmProjSettingsAuto.Constructor.cs
         int _splitPos = -1;
 
         int _splitPos2 = -1;
@@ -596,7 +596,7 @@ namespace nmProjSettings
 
         #region ITEM HEIGHT (MSFLEXGRIDLIB.DLL!!!!! BUGS)
 
-#if false // repeat of nmProjSettingsAuto.2.2.cs
+#if false // repeat of nmProjSettingsAuto.Constructor.cs
         int _elemHeight1 = 100;
 
         int _elemHeight2 = 100;
@@ -604,7 +604,7 @@ namespace nmProjSettings
 
         #endregion
 
-#if false // repeat of nmProjSettingsAuto.2.2.cs
+#if false // repeat of nmProjSettingsAuto.Constructor.cs
         object _oSetCurrentProjectDataEditor = new object();
         DialogResult _drPreviousChoice = DialogResult.Cancel;
 

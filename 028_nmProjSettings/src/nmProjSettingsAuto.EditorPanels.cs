@@ -18,7 +18,7 @@ namespace nmProjSettings
 {
   public partial class nmProjSettingsAuto : UserControl, IDetailControl
   {
-#if false // repeat of nmProjSettingsAuto.10.2.cs
+#if false // repeat of nmProjSettingsAuto.ListGrids.cs
     public void ProjInfoUpdateInternal(ref nmProjInfo.nmProjInfoCls nmpiProj)
     {
       // Grid columns for both input and output parameters are rebuilt whenever a different project
@@ -135,7 +135,7 @@ namespace nmProjSettings
       modelSafeFileList.UpdateData(m_ProjInfo, idSelected, idSingleModel, PasswordProtected);
     }
 
-#if false // repeat of nmProjSettingsAuto.10.2.cs, nmProjSettingsAuto.Events.cs
+#if false // repeat of nmProjSettingsAuto.ListGrids.cs, nmProjSettingsAuto.Events.cs
     public bool IsDirty
     {
       get { return m_bIsDirty; }

@@ -14,7 +14,7 @@ namespace nmProjSettings
 {
   public partial class nmProjSettingsAuto : UserControl, nmShared.IDetailControl
   {
-#if false // repeat of nmProjSettingsAuto.9.2.cs
+#if false // repeat of nmProjSettingsAuto.ParamSelection.cs
     protected void RefPointAdd(TreeNode ndFile, string sRefPointText)
     {
       try

@@ -38,7 +38,7 @@ namespace nmProjSettings
   public partial class nmProjSettingsAuto : UserControl, IDetailControl
   {
     #region setting cpu and node addresses
-#if false // repeat of nmProjSettingsAuto.12.2.cs
+#if false // repeat of nmProjSettingsAuto.GridAndEditorEvents.cs
     private void SetAddEnblState()
     {
       lblNotSetCalcPointNum.Text = modelsProcesses.MaxProcesses.ToString();
@@ -80,7 +80,7 @@ namespace nmProjSettings
 
     #region methods used by child usercontrols (SWEditor, nmtabBeforeStartCmds,...)
     #region hAfterAddParam hAfterAddParams 
-#if false // repeat of nmProjSettingsAuto.12.2.cs
+#if false // repeat of nmProjSettingsAuto.GridAndEditorEvents.cs
     private void SWEditor_hAfterAddParam(nmDataFileInfo nmdfi, nmFileParamInfo fpiNew)
     {
       if (null == nmdfi)
@@ -134,7 +134,7 @@ namespace nmProjSettings
     #endregion
 
     #region hBeforeAddParam hBeforeAddParams hBeforeRemove
-#if false // repeat of nmProjSettingsAuto.12.2.cs
+#if false // repeat of nmProjSettingsAuto.GridAndEditorEvents.cs
     private bool SWEditor_hBeforeRemoveParam(nmDataFileInfo nmdfi, nmFileParamInfo fpiRemove)
     {
       return TestFileParam4Remove(fpiRemove, true);
@@ -151,7 +151,7 @@ namespace nmProjSettings
       return CheckBeforeChangeProjSettings(bCritical);
     }
 
-#if false // repeat of nmProjSettingsAuto.12.2.cs
+#if false // repeat of nmProjSettingsAuto.GridAndEditorEvents.cs
     private void SWEditor_hAfterAddDataFile(nmModelInfo _mi, bool bIsInFile, nmDataFileInfo nmdfi)
     {
       string s_FileName = nmdfi.Name;
@@ -173,7 +173,7 @@ namespace nmProjSettings
     #endregion
 
     #region hBefore...
-#if false // repeat of nmProjSettingsAuto.12.2.cs
+#if false // repeat of nmProjSettingsAuto.GridAndEditorEvents.cs
     private bool SWEditor_hBeforeAddParam(nmDataFileInfo nmdfi, nmFileParamInfo fpiNew)
     {
       if (!CheckBeforeChangeProjSettings(true))
@@ -270,7 +270,7 @@ namespace nmProjSettings
 #endif
     #endregion
 
-#if false // repeat of nmProjSettingsAuto.12.2.cs
+#if false // repeat of nmProjSettingsAuto.GridAndEditorEvents.cs
     private void mniAddFVDTFile_Click(object sender, EventArgs e)
     {
       TreeNode tnSel = trvMain.SelectedNode;
@@ -293,7 +293,7 @@ namespace nmProjSettings
 
     #region hBeforeChangeOrRemoveDataFile
 
-#if false // repeat of nmProjSettingsAuto.12.2.cs
+#if false // repeat of nmProjSettingsAuto.GridAndEditorEvents.cs
     private bool ExcelEditor_hBeforeChangeOrRemoveDataFile(nmModelInfo _mi, nmDataFileInfo nmdfi, string sNewTemplate)
     {
       if (!m_ProjInfo.ParamsFromFileTextCheck(_mi, nmdfi, sNewTemplate))
@@ -303,7 +303,7 @@ namespace nmProjSettings
 #endif
     #endregion
 
-#if false // repeat of nmProjSettingsAuto.12.2.cs
+#if false // repeat of nmProjSettingsAuto.GridAndEditorEvents.cs
     private void InitDefaultModelTimeLimit(nmModelInfo nmmi)
     {
       nmmi.Days = 0;
@@ -314,7 +314,7 @@ namespace nmProjSettings
 #endif
 
     #region AddModelFilesAndParams
-#if false // repeat of nmProjSettingsAuto.13.2.cs
+#if false // repeat of nmProjSettingsAuto.ModelImport.cs
     public bool AddFVModelFilesAndParamsSafe(string sPathToFVProject, string sPathToFVStartFile)
     {
       nmModelInfo nmmi = new nmModelInfo();
@@ -476,7 +476,7 @@ namespace nmProjSettings
 #endif
     #endregion
 
-#if false // repeat of nmProjSettingsAuto.13.2.cs, nmProjSettingsAuto.16.2.cs
+#if false // repeat of nmProjSettingsAuto.ModelImport.cs, nmProjSettingsAuto.ModelLinksAndWizard.cs
     private delegate bool AddModelAndParamsByXmlApiFilesDelegate(string sPathToApiIOFolder, OptDataIn odiTask);
     public bool AddModelAndParamsByXmlApiFiles(string sPathToApiIOFolder, OptDataIn odiTask)
     {
@@ -493,7 +493,7 @@ namespace nmProjSettings
 #endif
     #endregion
 
-#if false // repeat of nmProjSettingsAuto.13.2.cs
+#if false // repeat of nmProjSettingsAuto.ModelImport.cs
     private void mniTvNodeUpdateTempateContent_Click(object sender, EventArgs e)
     {
       try
@@ -598,7 +598,7 @@ namespace nmProjSettings
     }
 
     #region Agent
-#if false // repeat of nmProjSettingsAuto.13.2.cs
+#if false // repeat of nmProjSettingsAuto.ModelImport.cs
     private void pbAgentSettingsChangePassword_Click(object sender, EventArgs e)
     {
       using (dlgLogin dlg = new dlgLogin())
@@ -610,7 +610,7 @@ namespace nmProjSettings
     #endregion
 
     #region import model from xml model file
-#if false // repeat of nmProjSettingsAuto.13.2.cs
+#if false // repeat of nmProjSettingsAuto.ModelImport.cs
     private void mniTvNodeModelImport_Click(object sender, EventArgs e)
     {
       try
@@ -655,7 +655,7 @@ namespace nmProjSettings
 #endif
     #endregion
 
-#if false // repeat of nmProjSettingsAuto.13.2.cs
+#if false // repeat of nmProjSettingsAuto.ModelImport.cs
     private void XMLTreeEditor_OnCreateXMLParam(string sParamName, string sXPathExpr, string sSampleValue)
     {
       TreeNode tnSelFile = this.TvNodeChainToFileFromSelectedNode();
@@ -674,7 +674,7 @@ namespace nmProjSettings
 #endif
 
     #region File param info detail
-#if false // repeat of nmProjSettingsAuto.13.2.cs
+#if false // repeat of nmProjSettingsAuto.ModelImport.cs
     private void lblFileTemplateCurElemInfoSetTextForXml(nmFileParamInfo p)
     {
       if (null == p)
@@ -731,7 +731,7 @@ namespace nmProjSettings
     #endregion
 
     #region TEMPLATES
-#if false // repeat of nmProjSettingsAuto.13.2.cs
+#if false // repeat of nmProjSettingsAuto.ModelImport.cs
     private void TemplatesVisible(bool show)
     {
       Control ctlTemplates = trvTemplates;

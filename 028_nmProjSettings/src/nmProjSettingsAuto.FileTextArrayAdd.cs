@@ -18,7 +18,7 @@ namespace nmProjSettings
 {
     public partial class nmProjSettingsAuto : UserControl, nmShared.IDetailControl
     {
-#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
+#if false // these members are built from their series A version (in nmProjSettingsAuto.TreeMenu.cs, nmProjSettingsAuto.MenuAndTabEvents.cs); only the ones outside #if false are built
         /// <summary>
         /// Passed to the safe-file dialog opened from the properties of a safe-files node.
         /// </summary>
@@ -442,7 +442,7 @@ namespace nmProjSettings
 
 #endif
         #region parameter
-#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
+#if false // these members are built from their series A version (in nmProjSettingsAuto.MenuAndTabEvents.cs); only the ones outside #if false are built
         private void mniFtAddParamIn_Click(object sender, EventArgs e)
         {
             try
@@ -664,7 +664,7 @@ namespace nmProjSettings
             return nmfpifo;
         }
         #endregion
-#if false // these members are built from their series A version (nmProjSettingsAuto.*.2.cs); only the ones outside #if false are built
+#if false // these members are built from their series A version (in nmProjSettingsAuto.MenuAndTabEvents.cs); only the ones outside #if false are built
 
         #region RefPoint
         private void mniFtAddRefPoint_Click(object sender, EventArgs e)
