@@ -20,7 +20,7 @@ namespace nmProjSettings
     /// </summary>
     public partial class nmTvMainHelper
     {
-#if false // repeat of nmTvMainHelper.2.cs (AddChildUnique, AddChild, AddFileElems/AddParamChildNode there as AddFileParams, IsGeometryFile with its extensions, in the built version's form)
+#if false // repeat of nmTvMainHelper.TreeNodes.cs (AddChildUnique, AddChild, AddFileElems/AddParamChildNode there as AddFileParams, IsGeometryFile with its extensions, in the built version's form)
         /// <summary>
         /// Корень - это первый элемент дерева.
         /// </summary>
@@ -1018,7 +1018,7 @@ namespace nmProjSettings
             return nd != null && nmTvModelIcon.ciImgIndexArrayOut == nd.ImageIndex;
         }
 
-#if false // repeat of nmTvMainHelper.2.cs
+#if false // repeat of nmTvMainHelper.TreeNodes.cs
         /// <summary>
         /// Переданным ноду определяет и возвращает модель
         /// </summary>
@@ -1131,7 +1131,7 @@ namespace nmProjSettings
             return nmdfi.Arrays[(uint)nd.Tag];
         }
 
-#if false // repeat of nmTvMainHelper.2.cs
+#if false // repeat of nmTvMainHelper.TreeNodes.cs
         public static nmFileParamInfo ToParamInfo(nmProjInfoCls nmpiProjInfo, TreeNode nd)
         {
             if (nd == null || nmpiProjInfo == null)
