@@ -781,7 +781,7 @@ namespace SelteRex
                         var alg2 = dlg.SelectedAlgorithm;
                         if (alg2 != null)
                         {
-#if false // this tree's dlgAlgToPow gives C and S instead of one power value; the power form is prepared from them while the charts are drawn (frmMain.6.cs)
+#if false // this tree's dlgAlgToPow gives C and S instead of one power value; the power form is prepared from them while the charts are drawn (frmMain.InterpolatedSeries.cs)
                             int index = _model.GetParameterIndexByAlgorithmName(_ctlAlgRbf.Text);
 
                             alg2.Prepare(dlg.PowValue, _model.CalcArrayIds, out _, index, dlg.SelectedParameterIndex);
