@@ -520,14 +520,14 @@ namespace SelteRex
 
         private void cbxColHeader_CheckedChanged(object sender, System.EventArgs e)
         {
-            NewMethod(sender);
+            HandleColHeaderCheckedChanged(sender);
         }
 
         /// <summary>
         /// Handles header checkbox toggles. The flag guards against re-entry, because setting
         /// cbx.Checked below raises this event again.
         /// </summary>
-        private void NewMethod(object sender)
+        private void HandleColHeaderCheckedChanged(object sender)
         {
             if (_cbxColHeader_CheckedChanged_called)
                 return;

@@ -699,7 +699,7 @@ namespace SelteRex
             return true;
         }
 
-        void button1_Click(object sender, EventArgs e)
+        void ParetoPointsToParametric_Click(object sender, EventArgs e)
         {
             nmProjInfoCls pi0 = null;
 
