@@ -12,11 +12,11 @@ namespace nmStatus
 	internal static class DataGridViewColumnEx
 	{
 		//Получение информации о столбце гриджа.
-		internal static dlgApproximationСompare.ColumnInfo Info(this DataGridViewColumn col)
+		internal static dlgApproximationCompare.ColumnInfo Info(this DataGridViewColumn col)
 		{
 			// Returns null when the Tag is null or holds another type, so callers must check
 			// before use.
-			return col.Tag is dlgApproximationСompare.ColumnInfo ? (dlgApproximationСompare.ColumnInfo)col.Tag : null;
+			return col.Tag is dlgApproximationCompare.ColumnInfo ? (dlgApproximationCompare.ColumnInfo)col.Tag : null;
 		}
 	}
 
@@ -26,10 +26,10 @@ namespace nmStatus
 	internal static class DataGridViewRowEx
 	{
 		//Получение информации о строке гриджа.
-		internal static dlgApproximationСompare.ModelsProtocolRow Info(this DataGridViewRow row)
+		internal static dlgApproximationCompare.ModelsProtocolRow Info(this DataGridViewRow row)
 		{
 			// Same rule here: null unless the row's Tag holds a ModelsProtocolRow.
-			return row.Tag is dlgApproximationСompare.ModelsProtocolRow ? (dlgApproximationСompare.ModelsProtocolRow)row.Tag : null;
+			return row.Tag is dlgApproximationCompare.ModelsProtocolRow ? (dlgApproximationCompare.ModelsProtocolRow)row.Tag : null;
 		}
 	}
 }

@@ -108,11 +108,11 @@ namespace nmStatus
                         // The dialog is re-initialised only when it is empty or holds a different
                         // first model. Reopening Compare for the same model keeps its current
                         // state.
-                        if (!_dlgApproximationСompare.Inited || _dlgApproximationСompare.Models[0].ID != id)
-                            _dlgApproximationСompare.Init(new int[] { m_ProjInfo.Models.IndexOf(mi) });
-                        if (!_dlgApproximationСompare.Visible)
-                            _dlgApproximationСompare.Show(this);
-                        dlgApproximationСompareUpdateProtocol();
+                        if (!_dlgApproximationCompare.Inited || _dlgApproximationCompare.Models[0].ID != id)
+                            _dlgApproximationCompare.Init(new int[] { m_ProjInfo.Models.IndexOf(mi) });
+                        if (!_dlgApproximationCompare.Visible)
+                            _dlgApproximationCompare.Show(this);
+                        dlgApproximationCompareUpdateProtocol();
                         break;
 
                     case nmChart.nmChartElemCtl.Verbs.AutoUpdate:
@@ -134,7 +134,7 @@ namespace nmStatus
                 switch (prop)
                 {
                     case 0: //"ModelUsing"
-                        _dlgApproximationСompare.ResetCtlsEnabled();
+                        _dlgApproximationCompare.ResetCtlsEnabled();
                         break;
                 }
                 nmProjInfoCls.Dirty |= nmProjInfoCls.DirtyFlags.GUI;
@@ -172,19 +172,19 @@ namespace nmStatus
         private void chartNm_ApproximationModelUpdated(object sender, int idModel)
         {
             IsDirty = true;
-            if (_dlgApproximationСompare.Inited && 0 < _dlgApproximationСompare.RowCount)
+            if (_dlgApproximationCompare.Inited && 0 < _dlgApproximationCompare.RowCount)
             {
                 // Zero or negative ids force a refresh. Otherwise the refresh happens only if the
                 // dialog holds a model with this id, and the assignment inside the if stops the
                 // loop at the first match.
                 bool chkUpd = 0 >= idModel;
-                if (!chkUpd) foreach (nmModelInfo mi in _dlgApproximationСompare.Models)
+                if (!chkUpd) foreach (nmModelInfo mi in _dlgApproximationCompare.Models)
                         if (chkUpd = idModel == (int)mi.ID) break;
                 if (chkUpd)
                 {
-                    _dlgApproximationСompare.RelloadApprModels();
-                    _dlgApproximationСompare.RecalculateApprCols(0);
-                    _dlgApproximationСompare.UpdateApprModelInfoView();
+                    _dlgApproximationCompare.RelloadApprModels();
+                    _dlgApproximationCompare.RecalculateApprCols(0);
+                    _dlgApproximationCompare.UpdateApprModelInfoView();
                 }
             }
             if (0 >= idModel) return;
@@ -438,7 +438,7 @@ namespace nmStatus
         #endregion Расчет, план расчета
 
         #region Аппроксимация, диалоговые окна
-        private void _dlgApproximationСompare_NeedUpdateApprModel(object sender, uint modelId)
+        private void _dlgApproximationCompare_NeedUpdateApprModel(object sender, uint modelId)
         {
             // While a calculation runs, an update is refused only for models that use an
             // approximation. All other updates still ask for confirmation.
@@ -454,7 +454,7 @@ namespace nmStatus
                 nmMUISupport.nmStatusCtl_ApprModelUpdateQuestion, MessageBoxDefaultButton.Button1)) return;
             chartNm.ApproximationModelUpdate(modelId, true, isOptimGUI);
         }
-        private void _dlgApproximationСompare_NeedAutoUpdateApprModel(object sender, uint modelId)
+        private void _dlgApproximationCompare_NeedAutoUpdateApprModel(object sender, uint modelId)
         {
             ShowApproximationAutoUpdateDlg(modelId);
         }
@@ -469,15 +469,15 @@ namespace nmStatus
                     if (null != m_ProjInfo &&
                         sender is nmTaskInfoCln &&
                         sender == m_ProjInfo.Tasks &&
-                        _dlgApproximationСompare.Visible)
-                        dlgApproximationСompareUpdateProtocol();
+                        _dlgApproximationCompare.Visible)
+                        dlgApproximationCompareUpdateProtocol();
                     return true;
                 case nmProjInfoCls.NotifyCodes.StudySelectedIndexChanged:
                     if (null != m_ProjInfo &&
                         sender is nmProjInfoCls &&
                         sender == m_ProjInfo &&
-                        _dlgApproximationСompare.Visible)
-                        dlgApproximationСompareUpdateProtocol();
+                        _dlgApproximationCompare.Visible)
+                        dlgApproximationCompareUpdateProtocol();
                     return true;
             }
             return null;

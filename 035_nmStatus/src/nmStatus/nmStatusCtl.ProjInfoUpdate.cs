@@ -462,13 +462,13 @@ namespace nmStatus
                 // project.
                 if (projectClose)
                 {
-                    _dlgApproximationСompare.Init(null);
-                    _dlgApproximationСompare.Hide();
+                    _dlgApproximationCompare.Init(null);
+                    _dlgApproximationCompare.Hide();
                 }
                 else if (currentTaskId != this._oldTaskId || currentStudyId != this._oldStudyId)
                 {
                     // эмуляция пересчета
-                    dlgApproximationСompareUpdateProtocol();
+                    dlgApproximationCompareUpdateProtocol();
                     if (this.isOptimGUI)
                     {
                         SetCurStudyType(StatusShowUiType.OnTask, true);
@@ -477,19 +477,19 @@ namespace nmStatus
                 else
                 {
                     bool removedOrUpdatedOne = false;
-                    foreach (nmProjInfo.nmModelInfo old_mdl in _dlgApproximationСompare.Models)
+                    foreach (nmProjInfo.nmModelInfo old_mdl in _dlgApproximationCompare.Models)
                     {
                         var new_mdl = nmpiProj.Models[old_mdl.ID];
                         // A model that became part of a loop or lost its approximation empties and
                         // hides the whole dialog.
                         if (new_mdl == null || new_mdl.isLoop || !new_mdl.ApproximationModel.Exists())
                         {
-                            _dlgApproximationСompare.Init(null);
-                            _dlgApproximationСompare.Hide();
+                            _dlgApproximationCompare.Init(null);
+                            _dlgApproximationCompare.Hide();
                         }
                         else if (!new_mdl.ApproximationModel.isEqual(old_mdl.ApproximationModel, false))
                         {
-                            _dlgApproximationСompare.RelloadApprModel(old_mdl.ID);
+                            _dlgApproximationCompare.RelloadApprModel(old_mdl.ID);
                             removedOrUpdatedOne = true;
                         }
                     }
@@ -498,8 +498,8 @@ namespace nmStatus
                     // reloaded.
                     if (removedOrUpdatedOne)
                     {
-                        _dlgApproximationСompare.UpdateApprModelInfoView();
-                        _dlgApproximationСompare.RecalculateApprCols(0);
+                        _dlgApproximationCompare.UpdateApprModelInfoView();
+                        _dlgApproximationCompare.RecalculateApprCols(0);
                     }
                 }
                 this._oldTaskId = currentTaskId;

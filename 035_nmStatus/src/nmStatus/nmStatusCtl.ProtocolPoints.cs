@@ -30,27 +30,27 @@ namespace nmStatus
     public partial class nmStatusCtl : UserControl, IDetailControl, IUserLogInterface
     {
 
-        private void dlgApproximationСompareUpdateProtocol()
+        private void dlgApproximationCompareUpdateProtocol()
         {
             bool b_Debug = true;
             try
             {
-                if (b_Debug) _dlgApproximationСompare.ClearProtocol();
+                if (b_Debug) _dlgApproximationCompare.ClearProtocol();
                 if (m_ProjInfo == null)
                     return;
 
                 if (!m_ProjInfo.Tasks.SelectedExists && isTaskGUI)
                     return;
 
-                List<nmModelInfo> models = _dlgApproximationСompare.Models;
+                List<nmModelInfo> models = _dlgApproximationCompare.Models;
                 if (models.Count == 0)
                     return;
              
                 CollectApproximationMaps(models, out List<int> inParamsMap, out List<int> outParamsMap);
 
                 nmTaskInfo taskInfo = isTaskGUI ? m_ProjInfo.Tasks.SelectedTask : null;
-                int lastCallIndex = _dlgApproximationСompare.LastCallIndex;
-                List<dlgApproximationСompare.ModelsProtocolRow> pointModelsProtocol = new List<dlgApproximationСompare.ModelsProtocolRow>();
+                int lastCallIndex = _dlgApproximationCompare.LastCallIndex;
+                List<dlgApproximationCompare.ModelsProtocolRow> pointModelsProtocol = new List<dlgApproximationCompare.ModelsProtocolRow>();
                 Dictionary<uint, Dictionary<int, object>> approximationMap = new Dictionary<uint, Dictionary<int, object>>();
                 // The protocol for the current mode is locked so points appended meanwhile cannot
                 // change the range being scanned. In task mode a selected task exists here,
@@ -96,7 +96,7 @@ namespace nmStatus
                 }
 
 
-                _dlgApproximationСompare.Append(pointModelsProtocol, approximationMap);
+                _dlgApproximationCompare.Append(pointModelsProtocol, approximationMap);
             }
             catch (Exception ex)
             {
@@ -167,9 +167,9 @@ namespace nmStatus
             }
         }
 
-        private int AppendModelsProtocol(List<dlgApproximationСompare.ModelsProtocolRow> modelsProtocol, int callIndex, nmProtocolPoint p, List<nmModelInfo> models, List<int> inParamsMap, List<int> outParamsMap)
+        private int AppendModelsProtocol(List<dlgApproximationCompare.ModelsProtocolRow> modelsProtocol, int callIndex, nmProtocolPoint p, List<nmModelInfo> models, List<int> inParamsMap, List<int> outParamsMap)
         {
-            dlgApproximationСompare.ModelsProtocolRow row = CreateModelsProtocolRow(callIndex, p, models, inParamsMap, outParamsMap);
+            dlgApproximationCompare.ModelsProtocolRow row = CreateModelsProtocolRow(callIndex, p, models, inParamsMap, outParamsMap);
             if (null == row)
                 return -1;
 
@@ -177,19 +177,19 @@ namespace nmStatus
             return modelsProtocol.Count - 1;
         }
 
-        private dlgApproximationСompare.ModelsProtocolRow CreateModelsProtocolRow(int callIndex, nmProtocolPoint p, List<nmModelInfo> models, List<int> inParamsMap, List<int> outParamsMap)
+        private dlgApproximationCompare.ModelsProtocolRow CreateModelsProtocolRow(int callIndex, nmProtocolPoint p, List<nmModelInfo> models, List<int> inParamsMap, List<int> outParamsMap)
         {
             // Only normal, fully calculated points become rows. A null result makes
             // AppendModelsProtocol add nothing and return -1.
             if (nmProtocolPoint.State.Normal != p.IsAbnormal() || !p.bFullCalculatedPoint)
                 return null;
 
-            dlgApproximationСompare.ModelsProtocolRow modelsProtocol = new dlgApproximationСompare.ModelsProtocolRow();
+            dlgApproximationCompare.ModelsProtocolRow modelsProtocol = new dlgApproximationCompare.ModelsProtocolRow();
             modelsProtocol.CallIndex = callIndex;
             modelsProtocol.Date = p.CalcDateTime;
             foreach (nmModelInfo model in models)
             {
-                dlgApproximationСompare.ModelProtocolRow modelProtocol = new dlgApproximationСompare.ModelProtocolRow();
+                dlgApproximationCompare.ModelProtocolRow modelProtocol = new dlgApproximationCompare.ModelProtocolRow();
                 // The lists are pre-filled with nulls because indexed assignment below needs
                 // existing elements. A List indexer throws past Count.
                 modelProtocol.InParams.AddRange(new object[inParamsMap.Count]);
@@ -252,8 +252,8 @@ namespace nmStatus
                 // The settings are also copied to the model with the same ID in chartNm.ProjInfo,
                 // so the chart uses them too.
                 selectedModel.ApproximationModel.AutoUpdate.CopyTo(chartNm.ProjInfo.Models[selectedModel.ID].ApproximationModel.AutoUpdate);
-                _dlgApproximationСompare.RelloadApprModels();
-                _dlgApproximationСompare.UpdateApprModelInfoView();
+                _dlgApproximationCompare.RelloadApprModels();
+                _dlgApproximationCompare.UpdateApprModelInfoView();
                 chartNm.UpdateApproximationView(idModel);
                 IsDirty = true;
                 FireProjViewChanged();
@@ -781,7 +781,7 @@ namespace nmStatus
         {
             // The approximation comparison is fed before the parallel-mode check, so both modes
             // supply it.
-            dlgApproximationСompareUpdateProtocol();
+            dlgApproximationCompareUpdateProtocol();
 
             if (IsParallelMode())
                 return;

@@ -270,13 +270,13 @@ namespace nmStatus
                 // it is cleared.
                 if (!IgnoreApproximationСompareUpdateProtocol)
                 {
-                    if (_dlgApproximationСompare.Visible)
+                    if (_dlgApproximationCompare.Visible)
                     {
-                        dlgApproximationСompareUpdateProtocol();
+                        dlgApproximationCompareUpdateProtocol();
                     }
                     else
                     {
-                        _dlgApproximationСompare.ClearProtocol();
+                        _dlgApproximationCompare.ClearProtocol();
                     }
                 }
             }

@@ -203,7 +203,7 @@ namespace nmStatus
         /// Created when the field is initialized, before the constructor body runs. Its update
         /// events are hooked up in the constructor and it is released in Dispose.
         /// </summary>
-        private dlgApproximationСompare _dlgApproximationСompare = new dlgApproximationСompare();
+        private dlgApproximationCompare _dlgApproximationCompare = new dlgApproximationCompare();
 
         string _sFVViewerPAth = "";
 
@@ -299,8 +299,8 @@ namespace nmStatus
                 calcStatusManual.Dock = calcStatusNm.Dock = modelsProcessesStatus.Dock = chartNm.Dock = chartPm.Dock = splcCharts.Dock = DockStyle.Fill;
                 calcStatusManual.Dock = splcCharts.Dock = DockStyle.Fill;
 
-                _dlgApproximationСompare.NeedUpdateApprModel += _dlgApproximationСompare_NeedUpdateApprModel;
-                _dlgApproximationСompare.NeedAutoUpdateApprModel += _dlgApproximationСompare_NeedAutoUpdateApprModel;
+                _dlgApproximationCompare.NeedUpdateApprModel += _dlgApproximationCompare_NeedUpdateApprModel;
+                _dlgApproximationCompare.NeedAutoUpdateApprModel += _dlgApproximationCompare_NeedAutoUpdateApprModel;
 
                 // Paired with the removal in Dispose; without that removal the static event would
                 // keep a disposed control reachable and still receive calls.
@@ -375,10 +375,10 @@ namespace nmStatus
 
             // Disposed and set to null, so a second Dispose call skips it. Because this does not
             // depend on disposing, the dialog is also released on the finalizer path.
-            if ((_dlgApproximationСompare != null))
+            if ((_dlgApproximationCompare != null))
             {
-                _dlgApproximationСompare.Dispose();
-                _dlgApproximationСompare = null;
+                _dlgApproximationCompare.Dispose();
+                _dlgApproximationCompare = null;
             }
 
             // The designer container is disposed only on an explicit Dispose, not when called from

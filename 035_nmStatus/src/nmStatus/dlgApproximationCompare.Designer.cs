@@ -1,6 +1,6 @@
 namespace nmStatus
 {
-    partial class dlgApproximationСompare
+    partial class dlgApproximationCompare
     {
         /// <summary>
         /// Обязательная переменная конструктора.
@@ -307,7 +307,7 @@ namespace nmStatus
             this.pnlButtons.Size = new System.Drawing.Size(397, 44);
             this.pnlButtons.TabIndex = 1107;
             // 
-            // dlgApproximationСompare
+            // dlgApproximationCompare
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(8F, 16F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -325,7 +325,7 @@ namespace nmStatus
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Сравнение аппроксимации с реальным расчетом";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.dlgApproximationСompare_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.dlgApproximationCompare_FormClosing);
             ((System.ComponentModel.ISupportInitialize)(this.dgParams)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.nudErrLimit)).EndInit();
             this.pnlButtons.ResumeLayout(false);

@@ -11,7 +11,7 @@ using nmShared;
 
 namespace nmStatus
 {
-    public partial class dlgApproximationСompare : nmWinControls.nmForm
+    public partial class dlgApproximationCompare : nmWinControls.nmForm
     {
         internal enum ColumnType
         {
@@ -137,7 +137,7 @@ namespace nmStatus
         /// </summary>
         object _objFillApprColsLocker = new object();
 
-        public dlgApproximationСompare()
+        public dlgApproximationCompare()
         {
             InitializeComponent();
 
@@ -795,7 +795,7 @@ namespace nmStatus
         }
 
         #region handlers
-        private void dlgApproximationСompare_FormClosing(object sender, FormClosingEventArgs e)
+        private void dlgApproximationCompare_FormClosing(object sender, FormClosingEventArgs e)
         {
             // A modeless dialog is hidden instead of closed so the same instance keeps its
             // protocol. Modal or disposed forms close normally.
