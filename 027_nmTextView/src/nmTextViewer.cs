@@ -39,7 +39,7 @@ namespace nmTextView
         public enum TextSelectMode
         {
             None, Standart, Rect,
-            // The names 028 (nmProjSettingsAuto.7/.8) uses: stream selection of text, and the
+            // The names 028 (nmProjSettingsAuto.ParamParsing.cs) uses: stream selection of text, and the
             // rectangular selection of columns and rows.
             Text = Standart, Column = Rect, Row = Rect
         };

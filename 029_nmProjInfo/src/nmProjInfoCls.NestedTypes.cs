@@ -300,7 +300,7 @@ namespace nmProjInfo
                 None,
                 Partial,
                 Full,
-                Empty = None // The same value under the name that nmProjSettingsAuto.6.cs (028) uses.
+                Empty = None // The same value under the name that nmProjSettingsAuto.OutArrayProperties.cs (028) uses.
             }
 
             public Differences Difference; 

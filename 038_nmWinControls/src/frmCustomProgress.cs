@@ -1,7 +1,7 @@
 namespace nmWinControls
 {
     /// <summary>
-    /// Progress dialog; 044 (frmMain.6.cs) names its wait-action delegate.
+    /// Progress dialog; 044 (frmMain.InterpolatedSeries.cs) names its wait-action delegate.
     /// </summary>
     public class frmCustomProgress : nmForm
     {

@@ -1,4 +1,5 @@
-// Namespaces and the static class that 010 (nmResultCtl.10.cs) and 028 (nmProjSettingsAuto.14/.19/.20.cs)
+// Namespaces and the static class that 010 (nmResultCtl.Init.Alternative.cs) and 028
+// (nmProjSettingsAuto.MenuAndTabEvents.Alternative.cs, .SafeFileList.cs, .Fields.Alternative.cs)
 // import from nmWinControls; no member of them is used in the tree.
 namespace nmWinControls
 {
