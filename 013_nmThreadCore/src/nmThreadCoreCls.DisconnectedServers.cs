@@ -185,7 +185,7 @@ namespace nmThreadCore
         protected ConfirmAbnormalPointRetVals DialogConfirmAbnormalPoint(int iErrorCode, string sCaption, string sMessage, string sModelName, string sFileName, string sParamName, string sRefPoint, string sTaskInfo,
                 bool bCheckEventHandlerEnabled, Dictionary<string, string> logs)
         {
-            if (bCheckEventHandlerEnabled && !CalcСontinues)
+            if (bCheckEventHandlerEnabled && !CalcContinues)
             {
                 AddToLog("WARNING! DialogConfirmAbnormalPoint - обработка абнормала отменена (!EventHandlerEnabled). Сюда попадать не должно, должно блокироваться раньше.", false);
                 return ConfirmAbnormalPointRetVals.Yes;
@@ -262,7 +262,7 @@ namespace nmThreadCore
             return RaiseOnModelAllInParamsPresent(uiModelID);
         }
 
-        protected bool CalcСontinues
+        protected bool CalcContinues
         {
             get
             {
@@ -331,7 +331,7 @@ namespace nmThreadCore
                 AddToLog("OnNtwrlErr: обработка события заблокирована, поскольку расчет был остановлен (!CalcIsRunning).", false);
                 return 0;
             }
-            if (!CalcСontinues)
+            if (!CalcContinues)
             {
                 bool timeOut = nmSharedConst.nmNetworkLibErrCodes.NM_NETWORK_SERVER == enmNtwrkErr || nmSharedConst.nmNetworkLibErrCodes.EC_RECEIVE_RESPONSE == enmNtwrkErr;
                 if (!this.m_pmBraker.IsAbortImmediately && timeOut)

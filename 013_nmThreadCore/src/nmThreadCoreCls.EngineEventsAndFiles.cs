@@ -75,7 +75,7 @@ namespace nmThreadCore
                 ++m_iOutFilesCnt;
 
                 // Проверка блокировки обработки вызова (проверка на блокировку).
-                if (!CalcСontinues)
+                if (!CalcContinues)
                 {
                     AddToLog(String.Format("_engine_OnOutputDataAvailable: обработка события заблокирована (!EventHandlerEnabled) (ModelID: {0}; CoreName: {1})", ModelID, this.CoreName), false);
                     return;

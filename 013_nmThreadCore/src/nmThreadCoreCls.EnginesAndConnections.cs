@@ -436,7 +436,7 @@ namespace nmThreadCore
                     // ModelsProcessesCurrent.
                     lock (nmProjInfoCls.ActiveProject.Models[m.ID])
                     {
-                        if (!this.CalcСontinues)
+                        if (!this.CalcContinues)
                         {
                             string errorMsg = string.Format("!CalcCeased after lock, cancel. {0}. Model({1}): {2}.", this.CoreName, m.ID, m.Name);
                             nmProjInfoCls.AddToLog("[ModelProcessesLock] " + errorMsg);

@@ -513,10 +513,10 @@ namespace nmThreadCore
         private void m_nClnt_OnOutFileContentAvailable(object sender, int iModelID, string sOutFileName, Byte[] arrOutFileContent)
         {
             string sFileName = null;
-            // CalcСontinues is tested before the lock, again inside each lock, and again later,
+            // CalcContinues is tested before the lock, again inside each lock, and again later,
             // because a break can happen while this thread waits on a lock. Each test only skips
             // the work and logs the reason.
-            if (!CalcСontinues)
+            if (!CalcContinues)
             {
                 AddToLog(string.Format("OnOutFileContentAvailable: обработка события заблокирована до lock (!EventHandlerEnabled) (ModelID: {0}; CoreName: {1})", iModelID, CoreName), false);
                 return;
@@ -530,7 +530,7 @@ namespace nmThreadCore
                     return;
                 }
 
-                if (!CalcСontinues)
+                if (!CalcContinues)
                 {
                     AddToLog(string.Format("OnOutFileContentAvailable: обработка события заблокирована после lock (!EventHandlerEnabled) (ModelID: {0}; CoreName: {1})", iModelID, CoreName), false);
                     return;
@@ -576,7 +576,7 @@ namespace nmThreadCore
                 // counts files that arrived, not files that were parsed.
                 m_iOutFilesCnt++;
 
-                if (!CalcСontinues)
+                if (!CalcContinues)
                 {
                     AddToLog(string.Format("OnOutFileContentAvailable: обработка события заблокирована (!EventHandlerEnabled) (ModelID: {0}; CoreName: {1})", iModelID, CoreName), false);
                     return;
@@ -713,7 +713,7 @@ namespace nmThreadCore
         /// </summary>
         private void m_nClnt_AfterCalcModel(object sender, int iModelID)
         {
-            if (!CalcСontinues)
+            if (!CalcContinues)
             {
                 AddToLog(string.Format("m_nClnt_AfterCalcModel: обработка события заблокирована до lock (!EventHandlerEnabled) (ModelID: {0}; CoreName: {1})", iModelID, CoreName), false);
                 return;
@@ -731,7 +731,7 @@ namespace nmThreadCore
                 }
                 try
                 {
-                    if (!CalcСontinues)
+                    if (!CalcContinues)
                     {
                         AddToLog(string.Format("m_nClnt_AfterCalcModel: обработка события заблокирована после lock (!EventHandlerEnabled) ({0}, {1})", iModelID, CoreName), false);
                         return;

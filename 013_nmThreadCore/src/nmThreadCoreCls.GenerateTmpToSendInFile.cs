@@ -226,7 +226,7 @@ namespace nmThreadCore
                 // outputs that are then ignored.
                 m_iOutFilesCnt++;
 
-                if (!CalcСontinues)
+                if (!CalcContinues)
                 {
                     AddToLog(string.Format("_engine_OnOutputDataAvailable: обработка события заблокирована (!EventHandlerEnabled) (ModelID: {0}; CoreName: {1})",
                         ModelID,

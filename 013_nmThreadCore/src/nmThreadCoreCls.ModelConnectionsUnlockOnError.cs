@@ -722,7 +722,7 @@ namespace nmThreadCore
                     // unlocking one model's slots are serialised across cores.
                     lock (nmProjInfoCls.ActiveProject.Models[m.ID])
                     {
-                        if (!CalcСontinues)
+                        if (!CalcContinues)
                         {
                             string message = $"{CoreName}. Model({m.ID}): {m.Name}.";
                             nmProjInfoCls.AddToLog("[ModelProcessesLock] !CalcCeased after lock, cancel. " + message);

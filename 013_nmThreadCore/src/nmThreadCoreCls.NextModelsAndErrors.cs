@@ -481,7 +481,7 @@ namespace nmThreadCore
       bool bCheckEventHandlerEnabled,
       Dictionary<string, string> logs)
     {
-      if (bCheckEventHandlerEnabled && !this.CalcСontinues)
+      if (bCheckEventHandlerEnabled && !this.CalcContinues)
       {
         this.AddToLog("WARNING! DialogConfirmAbnormalPoint - обработка абнормала отменена (!EventHandlerEnabled). Сюда попадать не должно, должно блокироваться раньше.", false);
         return ConfirmAbnormalPointRetVals.Yes;
@@ -544,7 +544,7 @@ namespace nmThreadCore
     {
       return nmProjInfoHelper.ModelAllInParamsPresent(this.m_ProjInfo, uiModelID) && this.RaiseOnModelAllInParamsPresent(uiModelID);
     }
-    protected bool CalcСontinues
+    protected bool CalcContinues
     {
       get
       {
@@ -606,9 +606,9 @@ namespace nmThreadCore
       }
       // A server timeout is still handled after the calculation has stopped, unless an immediate
       // abort is already in progress.
-      if (!this.CalcСontinues && !this.m_pmBraker.IsAbortImmediately && (nmNetworkLibErrCodes.EC_SERVER_TIMEOUT == networkLibErrCodes || nmNetworkLibErrCodes.EC_USER_CONTROLLED_SERVER_TIMEOUT == networkLibErrCodes))
+      if (!this.CalcContinues && !this.m_pmBraker.IsAbortImmediately && (nmNetworkLibErrCodes.EC_SERVER_TIMEOUT == networkLibErrCodes || nmNetworkLibErrCodes.EC_USER_CONTROLLED_SERVER_TIMEOUT == networkLibErrCodes))
         this.AddToLog("OnNtwrlErr: обработка события заблокирована (!EventHandlerEnabled), НО событие серверного таймаута будет обработано, поскольку нет m_pmBraker.IsAbortImmediately!", false);
-      else if (!this.CalcСontinues)
+      else if (!this.CalcContinues)
       {
         this.AddToLog("OnNtwrlErr: обработка события заблокирована (!EventHandlerEnabled).", false);
         return 0;

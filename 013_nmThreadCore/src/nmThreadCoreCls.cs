@@ -354,7 +354,7 @@ namespace nmThreadCore {
 			// This check runs once without the lock so that late events return without waiting for
 			// termination. It runs again after the lock because termination may have happened
 			// meanwhile.
-			if (!CalcСontinues)
+			if (!CalcContinues)
 			{
 				AddToLog(String.Format("OnOutFileContentAvailable: обработка события заблокирована до lock (!EventHandlerEnabled) (ModelID: {0}; CoreName: {1})", iModelID, CoreName));
 				return;
@@ -373,12 +373,12 @@ namespace nmThreadCore {
 					AddToLog(String.Format("OnOutFileContentAvailable: обработка события заблокирована после lock (null == m_nClnt) (ModelID: {0}; CoreName: {1})", iModelID, CoreName));
 					return;
 				}
-				if (!CalcСontinues)
+				if (!CalcContinues)
 				{
 					AddToLog(String.Format("OnOutFileContentAvailable: обработка события заблокирована после lock (!EventHandlerEnabled) (ModelID: {0}; CoreName: {1})", iModelID, CoreName));
 					return;
 				}
-				//Помещаем сразу после проверки CalcСontinues
+				//Помещаем сразу после проверки CalcContinues
 				string out_file_content = Encoding.Default.GetString(arrOutFileContent);
 				try
 				{
@@ -430,7 +430,7 @@ namespace nmThreadCore {
 				// This counts every arriving file, including ones dropped by the checks below.
 				m_iOutFilesCnt++;
 
-				if (!CalcСontinues)
+				if (!CalcContinues)
 				{
 					AddToLog(String.Format("OnOutFileContentAvailable: обработка события заблокирована (!EventHandlerEnabled) (ModelID: {0}; CoreName: {1})", iModelID, CoreName));
 					return;
@@ -564,7 +564,7 @@ namespace nmThreadCore {
 
 		private void m_nClnt_AfterCalcModel(object sender, int iModelID)
 		{
-			if (!CalcСontinues)
+			if (!CalcContinues)
 			{
 				AddToLog(String.Format("m_nClnt_AfterCalcModel: обработка события заблокирована до lock (!EventHandlerEnabled) (ModelID: {0}; CoreName: {1})", iModelID, CoreName));
 				return;
@@ -587,7 +587,7 @@ namespace nmThreadCore {
 
 				try
 				{
-					if (!CalcСontinues)
+					if (!CalcContinues)
 					{
 						AddToLog(string.Format("m_nClnt_AfterCalcModel: обработка события заблокирована после lock (!EventHandlerEnabled) ({0}, {1})", iModelID, CoreName));
 						return;

@@ -588,7 +588,7 @@ namespace nmProjSettings
             helpProvider.SetHelpKeyword(dfModelDesc, "Setting_project/Auto/Models/Setting_properties_model.htm");
             helpProvider.SetHelpNavigator(dfModelDesc, HelpNavigator.Topic);
             helpProvider.SetHelpString(dfModelDesc, "Поле ввода краткого описания математической модели.");
-            dfModelDesc.Location = new Point(indx_СonnectionAPI, 107);
+            dfModelDesc.Location = new Point(indx_ConnectionAPI, 107);
             dfModelDesc.Margin = new Padding(2);
             dfModelDesc.Multiline = true;
             dfModelDesc.Name = "dfModelDesc";
@@ -604,7 +604,7 @@ namespace nmProjSettings
             helpProvider.SetHelpKeyword(dfModelName, "Setting_project/Auto/Models/Setting_properties_model.htm");
             helpProvider.SetHelpNavigator(dfModelName, HelpNavigator.Topic);
             helpProvider.SetHelpString(dfModelName, "Поле ввода имени математической модели.");
-            dfModelName.Location = new Point(indx_СonnectionAPI, 50);
+            dfModelName.Location = new Point(indx_ConnectionAPI, 50);
             dfModelName.Margin = new Padding(2);
             dfModelName.Name = "dfModelName";
             helpProvider.SetShowHelp(dfModelName, true);

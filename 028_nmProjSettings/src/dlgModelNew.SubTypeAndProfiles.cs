@@ -512,7 +512,7 @@ namespace nmProjSettings
                 TimeCalcTopLimitValueHours = Convert.ToInt32(sProfileSettingsStrArray[indx_Loop]);
                 TimeCalcTopLimitValueMinutes = Convert.ToInt32(sProfileSettingsStrArray[indx_IronPython]);
                 TimeCalcTopLimitValueSec = Convert.ToInt32(sProfileSettingsStrArray[indx_Python]);
-                Completion.Delay = Convert.ToDouble(sProfileSettingsStrArray[indx_СonnectionAPI]);
+                Completion.Delay = Convert.ToDouble(sProfileSettingsStrArray[indx_ConnectionAPI]);
                 Completion.IsDelay = bool.Parse(sProfileSettingsStrArray[17]);
                 Completion.Sign = (nmModelCompletionSign)Convert.ToInt32(sProfileSettingsStrArray[18]);
 

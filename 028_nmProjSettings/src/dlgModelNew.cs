@@ -135,7 +135,7 @@ namespace nmProjSettings
         private const int indx_Loop = 13;
         private const int indx_IronPython = 14;
         private const int indx_Python = 15;
-        private const int indx_СonnectionAPI = 16;
+        private const int indx_ConnectionAPI = 16;
 
         private string _sSWDesc = cs_sSWDesc;
         private string _sMEDesc = cs_sExcelDesc;
@@ -250,7 +250,7 @@ namespace nmProjSettings
             _standartItems.Add(lvModelTypes.Items[indx_Loop]);
             _standartItems.Add(lvModelTypes.Items[indx_IronPython]);
             _standartItems.Add(lvModelTypes.Items[indx_Python]);
-            _standartItems.Add(lvModelTypes.Items[indx_СonnectionAPI]);
+            _standartItems.Add(lvModelTypes.Items[indx_ConnectionAPI]);
 
             lvModelTypes.Scale(0.8f,0.8f);
 
@@ -279,7 +279,7 @@ namespace nmProjSettings
             _standartItems[indx_Loop].ForeColor = ListViewItemColorEnabled;
             _standartItems[indx_IronPython].Tag = nmProjInfo.nmModelTypeGuides.IronPYTHONModel;
             _standartItems[indx_Python].Tag = nmProjInfo.nmModelTypeGuides.PYTHONModel;
-            _standartItems[indx_СonnectionAPI].Tag = nmProjInfo.nmModelTypeGuides.ConnectionAPIModel;
+            _standartItems[indx_ConnectionAPI].Tag = nmProjInfo.nmModelTypeGuides.ConnectionAPIModel;
 
             // Fixed before the library call below may append non-standard types to _standartItems,
             // so the count marks where standard entries end.
@@ -298,7 +298,7 @@ namespace nmProjSettings
 
             // The removed items stay in _standartItems, so UpdateModelTypesListView can show them
             // again. The standard model, KOMPAS, FlowVision, IronPython and Python stay visible.
-            lvModelTypes.Items.Remove(_standartItems[indx_СonnectionAPI]);
+            lvModelTypes.Items.Remove(_standartItems[indx_ConnectionAPI]);
             lvModelTypes.Items.Remove(_standartItems[indx_Bash]);
             lvModelTypes.Items.Remove(_standartItems[indx_AllSW]);
             lvModelTypes.Items.Remove(_standartItems[indx_NX]);
@@ -698,7 +698,7 @@ namespace nmProjSettings
             _standartItems[indx_Loop].Text = csModelNewLoopCaption;
             _standartItems[indx_IronPython].Text = csModelNewIronPythonCaption;
             _standartItems[indx_Python].Text = csModelNewPythonCaption;
-            _standartItems[indx_СonnectionAPI].Text = csModelNewConnectionAPICaption;
+            _standartItems[indx_ConnectionAPI].Text = csModelNewConnectionAPICaption;
 
             // The sub-type combo is filled for SolidWorks here even though that type is not shown
             // in the initial list.

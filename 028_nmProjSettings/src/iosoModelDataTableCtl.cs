@@ -70,13 +70,13 @@ namespace nmProjSettings
         public delegate bool EventHandlerLinkRemoved(object sender, int idSrc, int idDst);
         public delegate void EventHandlerCurrentItemChanged(object sender, int id);
         public delegate void EventHandlerValueEndEdit(object sender, ItemData item);
-        public delegate bool EventHandlerModeСhangeRequired(object sender, Modes newMode);
+        public delegate bool EventHandlerModeChangeRequired(object sender, Modes newMode);
 
         public event EventHandlerLinkCreated LinkCreated;
         public event EventHandlerLinkRemoved LinkRemoved;
         public event EventHandlerCurrentItemChanged CurrentItemChanged;
         public event EventHandlerValueEndEdit ValueEndEdit;
-        public event EventHandlerModeСhangeRequired ModeСhangeRequired;
+        public event EventHandlerModeChangeRequired ModeChangeRequired;
         public event EventHandler ShowSafeFilesButtonPressed;
         public event EventHandler ShowTransferFilesButtonPressed;
 

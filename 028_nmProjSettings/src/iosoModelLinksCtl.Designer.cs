@@ -225,7 +225,7 @@ namespace nmProjSettings
 			this.modelDataTable.Scroll += new System.Windows.Forms.ScrollEventHandler(this.grids_Scroll);
 			this.modelDataTable.CurrentItemChanged += new nmProjSettings.iosoModelDataTableCtl.EventHandlerCurrentItemChanged(this.modelDataTable_CurrentItemChanged);
 			this.modelDataTable.ValueEndEdit += new nmProjSettings.iosoModelDataTableCtl.EventHandlerValueEndEdit(this.modelDataTable_ValueEndEdit);
-			this.modelDataTable.ModeСhangeRequired += new nmProjSettings.iosoModelDataTableCtl.EventHandlerModeСhangeRequired(this.modelDataTable_ModeСhangeRequired);
+			this.modelDataTable.ModeChangeRequired += new nmProjSettings.iosoModelDataTableCtl.EventHandlerModeChangeRequired(this.modelDataTable_ModeChangeRequired);
 			// 
 			// pnlDrawRight
 			// 

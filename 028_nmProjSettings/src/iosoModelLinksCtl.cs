@@ -1160,7 +1160,7 @@ namespace nmProjSettings
 		{
 			// Returns an item tagged with the current model only when some source model passes the
 			// catalog-place filter, otherwise null.
-			List<nmModelInfo> filteredSrcModels = this.ProjInfo.CollectFilteredTransferSourceModels(this.Model, nmProjInfoCls.TransfersCollectСonditions.CatalogPlaceModelOnly);
+			List<nmModelInfo> filteredSrcModels = this.ProjInfo.CollectFilteredTransferSourceModels(this.Model, nmProjInfoCls.TransfersCollectConditions.CatalogPlaceModelOnly);
 			if (filteredSrcModels.Count == 0)
 				return null;
 			return new iosoModelDataTableCtl.ItemData() { Tag = this.Model, ID = this.Model.ID };
@@ -1892,13 +1892,13 @@ namespace nmProjSettings
 		}
 		#endregion
 
-		#region ModeСhangeRequired
-		public event iosoModelDataTableCtl.EventHandlerModeСhangeRequired ModeСhangeRequired;
-		private bool RaiseModeСhangeRequired(iosoModelDataTableCtl.Modes newMode)
+		#region ModeChangeRequired
+		public event iosoModelDataTableCtl.EventHandlerModeChangeRequired ModeChangeRequired;
+		private bool RaiseModeChangeRequired(iosoModelDataTableCtl.Modes newMode)
 		{
 			// Unlike the link events, no subscriber means the mode change is refused.
-			if (ModeСhangeRequired == null) { return false; }
-			return ModeСhangeRequired(this, newMode);
+			if (ModeChangeRequired == null) { return false; }
+			return ModeChangeRequired(this, newMode);
 		}
 		#endregion
 
@@ -2217,9 +2217,9 @@ namespace nmProjSettings
 		{
 			RaiseValueEndEdit(item);
 		}
-		private bool modelDataTable_ModeСhangeRequired(object sender, iosoModelDataTableCtl.Modes newMode)
+		private bool modelDataTable_ModeChangeRequired(object sender, iosoModelDataTableCtl.Modes newMode)
 		{
-			return RaiseModeСhangeRequired(newMode);
+			return RaiseModeChangeRequired(newMode);
 		}
 
 

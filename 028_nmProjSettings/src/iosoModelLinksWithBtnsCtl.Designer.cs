@@ -171,7 +171,7 @@ namespace nmProjSettings
             this.modelLinks.CurrentItemChanged += new nmProjSettings.iosoModelDataTableCtl.EventHandlerCurrentItemChanged(this.modelLinks_CurrentItemChanged);
             this.modelLinks.ShowSafeFilesButtonPressed += new System.EventHandler(this.modelLinks_ShowSafeFilesButtonPressed);
             this.modelLinks.ValueEndEdit += new nmProjSettings.iosoModelDataTableCtl.EventHandlerValueEndEdit(this.modelLinks_ValueEndEdit);
-            this.modelLinks.ModeСhangeRequired += new nmProjSettings.iosoModelDataTableCtl.EventHandlerModeСhangeRequired(this.modelLinks_ModeСhangeRequired);
+            this.modelLinks.ModeChangeRequired += new nmProjSettings.iosoModelDataTableCtl.EventHandlerModeChangeRequired(this.modelLinks_ModeChangeRequired);
             // 
             // iosoModelLinksWithBtnsCtl
             // 

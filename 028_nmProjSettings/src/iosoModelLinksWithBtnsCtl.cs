@@ -535,7 +535,7 @@ namespace nmProjSettings
                 foreach (nmModelInfo pm in projForParamCalc.Models)
                 {
                     nmModelInfo m = ProjInfo.Models[pm.ID];
-                    foreach (nmModelInfo mm in ProjInfo.CollectFilteredTransferSourceModels(m, nmProjInfoCls.TransfersCollectСonditions.All))
+                    foreach (nmModelInfo mm in ProjInfo.CollectFilteredTransferSourceModels(m, nmProjInfoCls.TransfersCollectConditions.All))
                     {
                         uint rm = mm.ID;
                         if (!drpModelID.Contains(rm))
@@ -900,11 +900,11 @@ namespace nmProjSettings
             if (ValueEndEdit != null)
                 ValueEndEdit(this, item);
         }
-        public event iosoModelDataTableCtl.EventHandlerModeСhangeRequired ModeСhangeRequired;
-        bool RaiseModeСhangeRequired(iosoModelDataTableCtl.Modes newMode)
+        public event iosoModelDataTableCtl.EventHandlerModeChangeRequired ModeChangeRequired;
+        bool RaiseModeChangeRequired(iosoModelDataTableCtl.Modes newMode)
         {
             // Unlike the link events, with no subscriber the mode change is refused.
-            return ModeСhangeRequired != null && ModeСhangeRequired(this, newMode);
+            return ModeChangeRequired != null && ModeChangeRequired(this, newMode);
         }
         #endregion
         public event nmProjectChart.UpdateProject DoUpdateProject;
@@ -967,9 +967,9 @@ namespace nmProjSettings
         {
             RaiseValueEndEdit(item);
         }
-        private bool modelLinks_ModeСhangeRequired(object sender, iosoModelDataTableCtl.Modes newMode)
+        private bool modelLinks_ModeChangeRequired(object sender, iosoModelDataTableCtl.Modes newMode)
         {
-            return RaiseModeСhangeRequired(newMode);
+            return RaiseModeChangeRequired(newMode);
         }
         #endregion
 

@@ -1097,12 +1097,12 @@ namespace nmProjSettings
             ValueEndEdit(this, item);
         }
 
-        public event lornetroModelDataTableCtl.EventHandlerModeСhangeRequired ModeСhangeRequired;
-        private bool RaiseModeСhangeRequired(lornetroModelDataTableCtl.Modes newMode)
+        public event lornetroModelDataTableCtl.EventHandlerModeChangeRequired ModeChangeRequired;
+        private bool RaiseModeChangeRequired(lornetroModelDataTableCtl.Modes newMode)
         {
             // With no subscriber, the mode change is refused.
-            if (null == ModeСhangeRequired) return false;
-            return ModeСhangeRequired(this, newMode);
+            if (null == ModeChangeRequired) return false;
+            return ModeChangeRequired(this, newMode);
         }
 
         public event nmProjectChart.UpdateProject DoUpdateProject;
@@ -1179,9 +1179,9 @@ namespace nmProjSettings
             RaiseValueEndEdit(item);
         }
 
-        private bool modelLinks_ModeСhangeRequired(object sender, lornetroModelDataTableCtl.Modes newMode)
+        private bool modelLinks_ModeChangeRequired(object sender, lornetroModelDataTableCtl.Modes newMode)
         {
-            return RaiseModeСhangeRequired(newMode);
+            return RaiseModeChangeRequired(newMode);
         }
 
         // не закоментиливать! нужно для дизайнера!
@@ -1353,7 +1353,7 @@ namespace nmProjSettings
             this.modelLinks.CurrentItemChanged += new lornetroModelDataTableCtl.EventHandlerCurrentItemChanged(this.modelLinks_CurrentItemChanged);
             this.modelLinks.ShowSafeFilesButtonPressed += new System.EventHandler(this.modelLinks_ShowSafeFilesButtonPressed);
             this.modelLinks.ValueEndEdit += new lornetroModelDataTableCtl.EventHandlerValueEndEdit(this.modelLinks_ValueEndEdit);
-            this.modelLinks.ModeСhangeRequired += new lornetroModelDataTableCtl.EventHandlerModeСhangeRequired(this.modelLinks_ModeСhangeRequired);
+            this.modelLinks.ModeChangeRequired += new lornetroModelDataTableCtl.EventHandlerModeChangeRequired(this.modelLinks_ModeChangeRequired);
             // 
             // lornetroModelLinksWithBtnsCtl
             // 

@@ -886,7 +886,7 @@ namespace nmProjSettings
             this.modelLinks.ProjParamCalcNeed += new nmProjSettings.EventHandlerProjSettingsParamCalcNeed(this.modelLinks_ProjParamCalcNeed);
             this.modelLinks.AfterProjParamCalc += new nmProjSettings.iosoModelLinksWithBtnsCtl.EventHandlerAfterProjParamCalc(this.modelLinks_AfterProjParamCalc);
             this.modelLinks.ValueEndEdit += new iosoModelDataTableCtl.EventHandlerValueEndEdit(this.modelLinks_ValueEndEdit);
-            this.modelLinks.ModeСhangeRequired += new iosoModelDataTableCtl.EventHandlerModeСhangeRequired(this.modelLinks_ModeСhangeRequired);
+            this.modelLinks.ModeChangeRequired += new iosoModelDataTableCtl.EventHandlerModeChangeRequired(this.modelLinks_ModeChangeRequired);
             // 
             // tbpDataExchangeFile
             // 

@@ -190,7 +190,7 @@ namespace nmProjSettings
             ParentForm.Enabled = true;
         }
 
-        private bool modelLinks_ModeСhangeRequired(object sender, iosoModelDataTableCtl.Modes newMode)
+        private bool modelLinks_ModeChangeRequired(object sender, iosoModelDataTableCtl.Modes newMode)
         {
             modelLinksSetData(newMode, modelLinks.Model);
             return true;

@@ -465,7 +465,7 @@ namespace nmProjSettings
         }
 #if false // these members are built from their series A version (in nmProjSettingsAuto.ModelLinksAndWizard.cs); only the ones outside #if false are built
 
-        bool modelLinks_ModeСhangeRequired(object sender, iosoModelDataTableCtl.Modes newMode)
+        bool modelLinks_ModeChangeRequired(object sender, iosoModelDataTableCtl.Modes newMode)
         {
             //mode: In, Out, InOut, InAndOut          
             modelLinksSetData(newMode, modelLinks.Model);

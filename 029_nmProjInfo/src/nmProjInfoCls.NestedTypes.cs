@@ -458,7 +458,7 @@ namespace nmProjInfo
             ProtocolNameLimited = 4, WithSynthetics = 8 // the flags that nmGraphs passes; GetSortedParams gives task parameters for them
         }
 
-        public enum TransfersCollectСonditions
+        public enum TransfersCollectConditions
         {
             Permitted,
             Forbidden,

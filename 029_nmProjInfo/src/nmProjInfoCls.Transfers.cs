@@ -263,7 +263,7 @@ namespace nmProjInfo
             return existingDestinations;
         }
 
-        public List<nmModelInfo> CollectFilteredTransferSourceModels(nmModelInfo mDst, TransfersCollectСonditions condition = TransfersCollectСonditions.Permitted)
+        public List<nmModelInfo> CollectFilteredTransferSourceModels(nmModelInfo mDst, TransfersCollectConditions condition = TransfersCollectConditions.Permitted)
         {
             var ret = new List<nmModelInfo>();
 
@@ -273,7 +273,7 @@ namespace nmProjInfo
 
                 // Forbidden inverts the check, so this returns exactly the models that the
                 // Permitted call would leave out.
-                if(TransfersCollectСonditions.Forbidden == condition)
+                if(TransfersCollectConditions.Forbidden == condition)
                     bCheckOk = !bCheckOk;
 
                 if(bCheckOk)
@@ -283,7 +283,7 @@ namespace nmProjInfo
             return ret;
         }
 
-        public List<nmModelInfo> CollectFilteredTransferDestinationModels(nmModelInfo mSrc, TransfersCollectСonditions condition = TransfersCollectСonditions.Permitted)
+        public List<nmModelInfo> CollectFilteredTransferDestinationModels(nmModelInfo mSrc, TransfersCollectConditions condition = TransfersCollectConditions.Permitted)
         {
             var ret = new List<nmModelInfo>();
 
@@ -291,7 +291,7 @@ namespace nmProjInfo
             {
                 bool bCheckOk = CheckTransfer(mDst, mSrc);
 
-                if(TransfersCollectСonditions.Forbidden == condition)
+                if(TransfersCollectConditions.Forbidden == condition)
                     bCheckOk = !bCheckOk;
 
                 if(bCheckOk)

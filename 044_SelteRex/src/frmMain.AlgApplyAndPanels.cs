@@ -375,11 +375,11 @@ namespace SelteRex
         {
             return GetProtocol(true, true, true, withApprCols);
         }
-        private nmProjInfo.nmProtocolPointCln GetProtocol(bool useUnсhecked, bool useUnvisible, bool useOut, bool withApprCols)
+        private nmProjInfo.nmProtocolPointCln GetProtocol(bool useUnchecked, bool useUnvisible, bool useOut, bool withApprCols)
         {
             List<DataGridViewColumn> inCols, outCols;
             CollectColumns(CurrentGrid,
-                useUnсhecked, useUnvisible, true, useOut, withApprCols,
+                useUnchecked, useUnvisible, true, useOut, withApprCols,
                 out inCols, out outCols);
 
             return GetProtocol(inCols, outCols);

@@ -538,7 +538,7 @@ namespace nmOptimizerLib
 
         public int[] arrInPntMustStayInTaskNums; // Номера таких точек
 
-        public int iСalculatedPointsNum;         // Число рассчитанных точек
+        public int iCalculatedPointsNum;         // Число рассчитанных точек
         public CalculatedPoint[] arrCalculatedPoints; // Рассчитанные точки
         public int iInterCountAfterStart;       // Число итераций с начала работы
         public ArrParetoInd[] apiPareto;
@@ -567,9 +567,9 @@ namespace nmOptimizerLib
                 bw.Write(arrInPntMustStayInTaskNums[i]);
             }
 
-            bw.Write(iСalculatedPointsNum);
+            bw.Write(iCalculatedPointsNum);
 
-            for (int i = 0; i < iСalculatedPointsNum; i++)
+            for (int i = 0; i < iCalculatedPointsNum; i++)
             {
                 arrCalculatedPoints[i].WriteToStream(bw);
             }
@@ -621,9 +621,9 @@ namespace nmOptimizerLib
                 arrInPntMustStayInTaskNums.SetValue(br.ReadInt32(), i);
             }
 
-            iСalculatedPointsNum = br.ReadInt32();
-            arrCalculatedPoints = new CalculatedPoint[iСalculatedPointsNum];
-            for (int i = 0; i < iСalculatedPointsNum; i++)
+            iCalculatedPointsNum = br.ReadInt32();
+            arrCalculatedPoints = new CalculatedPoint[iCalculatedPointsNum];
+            for (int i = 0; i < iCalculatedPointsNum; i++)
             {
                 CalculatedPoint cp = new CalculatedPoint();
                 cp.ReadFromStream(br, iInParamNum, iOutParamNum, iSyntheticsNum);
@@ -817,7 +817,7 @@ namespace nmOptimizerLib
                 }
 
 
-                _optRezFile.iСalculatedPointsNum++;
+                _optRezFile.iCalculatedPointsNum++;
                 _optRezFile.iEndedCalcCnt++;
                 // Each evaluated point counts as one finished calculation and one iteration. For
                 // example, the third point gets iIterNum = iCalcNum = 3.

@@ -32,7 +32,7 @@ namespace SigmaTcp
         private Thread _threadReceive = null;
         private byte[] _key = null; // начальный ключ приема
         private bool _stop;
-        private Dictionary<byte[], PacketObject> _reсeiveRetList = new Dictionary<byte[], PacketObject>(); // список полученных ответов по ключу возврата
+        private Dictionary<byte[], PacketObject> _receiveRetList = new Dictionary<byte[], PacketObject>(); // список полученных ответов по ключу возврата
 
 
         private string _address = "";
@@ -194,7 +194,7 @@ namespace SigmaTcp
 
                         if (_netStream.DataAvailable && _netStream.CanRead)
                         {
-                            byte[] data = ReсeivePacket(); // прием пакета в соответствии с _key
+                            byte[] data = ReceivePacket(); // прием пакета в соответствии с _key
                             if (data == null) continue;
 
                             if (_packetHandler != null)
@@ -218,8 +218,8 @@ namespace SigmaTcp
                                     if (packetObject.Direction == PacketObject.Directions.Return)
                                     {
                                         // ответы добавляем в список без обработки
-                                        lock (_reсeiveRetList)
-                                            _reсeiveRetList.Add(packetObject.RetKey, packetObject);
+                                        lock (_receiveRetList)
+                                            _receiveRetList.Add(packetObject.RetKey, packetObject);
                                         packetObject = null;
                                     }
                                     else
@@ -324,7 +324,7 @@ namespace SigmaTcp
         }
 
         // Прием пакета в соответствии с ключом _key. Если ключа нет возвращает полученный пакет сразу. При несоответствии вернет null.
-        private byte[] ReсeivePacket()
+        private byte[] ReceivePacket()
         {
             if ((_key != null) && (_key.Length != 0))
             {
@@ -352,16 +352,16 @@ namespace SigmaTcp
         /// Возвращает null, если ответ по ключу retKey еще не получен.
         /// </summary>
         /// <returns></returns>
-        private byte[] ReсeiveRetPacket(byte[] retKey)
+        private byte[] ReceiveRetPacket(byte[] retKey)
         {
             // сначала ищем среди полученных ответов
-            lock (_reсeiveRetList)
+            lock (_receiveRetList)
             {
-                List<KeyValuePair<byte[], PacketObject>> Results = new List<KeyValuePair<byte[], PacketObject>>(_reсeiveRetList.Where(n => n.Key.SequenceEqual(retKey)));
+                List<KeyValuePair<byte[], PacketObject>> Results = new List<KeyValuePair<byte[], PacketObject>>(_receiveRetList.Where(n => n.Key.SequenceEqual(retKey)));
                 if(Results.Count>0)
                 {
                     byte[] bRet = Results[0].Value.GetBytes();
-                    _reсeiveRetList.Remove(Results[0].Key); // после обработки ключ удаляется
+                    _receiveRetList.Remove(Results[0].Key); // после обработки ключ удаляется
                     return bRet;
                 }
             }
@@ -401,7 +401,7 @@ namespace SigmaTcp
             while (!_stop && _tcpClient != null && _tcpClient.Connected)
             {
                 // Получение пакета по ключу retKey. Если данные не получили, требуется дополнительное ожидание.
-                data = ReсeiveRetPacket(retKey);
+                data = ReceiveRetPacket(retKey);
                 if (data != null) break;
 
                 Thread.Sleep(10);

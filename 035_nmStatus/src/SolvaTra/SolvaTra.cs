@@ -515,12 +515,12 @@ namespace SolvaTra
             }
         }
 
-        public void Start(bool toСontinue)
+        public void Start(bool toContinue)
         {
             // True means the calculation starts from the beginning. The summary row goes to Run
             // and all totals are reset, so time from earlier calculations is not counted. Model
             // rows keep their previous times in the list. The timer starts in either case.
-            if (toСontinue)
+            if (toContinue)
             {
                 //с самого начала расчетов, 
                 //поэтому время с прежнего расчета не должно учитываться
