@@ -43,7 +43,7 @@ namespace nmSharedConst
         ncsModelPoint = EkOptimization_VarOne,
         nmResults = EkOptimization_VarOne,
         nmNvgResults = EkOptimization_VarOne,
-        nvgCalc_Graph = EkOptimization_VarOne, // its graphs, enabled when a protocol holds a point (nmMainCtl.12.cs)
+        nvgCalc_Graph = EkOptimization_VarOne, // its graphs, enabled when a protocol holds a point (nmMainCtl.VerbDispatch.cs)
         // status of a parametric study (ncsFinding: the Parametric status)
         EkOptimization_VarOneStatus,
         ncsFinding = EkOptimization_VarOneStatus,
@@ -54,8 +54,8 @@ namespace nmSharedConst
         nvgPS = EkOptimization_VarOneProtocol,
         ParamStudio = EkOptimization_VarOneProtocol,
         eParametric = EkOptimization_VarOneProtocol,
-        nmNvgParamStudies = EkOptimization_VarOneProtocol, // its status and export verbs cast its control to nmParamStudiesCtl (nmMainCtl.5.cs)
-        nvgCalc = EkOptimization_VarOneProtocol, // enabled with a parametric run, as nvgSingleCalc with a single one (nmMainCtl.12.cs)
+        nmNvgParamStudies = EkOptimization_VarOneProtocol, // its status and export verbs cast its control to nmParamStudiesCtl (nmMainCtl.MainVerbEnabled.cs)
+        nvgCalc = EkOptimization_VarOneProtocol, // enabled with a parametric run, as nvgSingleCalc with a single one (nmMainCtl.VerbDispatch.cs)
         // the optimization task (ncsParams: nmTaskSettingCtl)
         EkSimuTask,
         ncsParams = EkSimuTask,

@@ -1,7 +1,7 @@
 // Part of nmSharedConst: shared constants read across the tree; members are the ones that callers use.
 namespace nmSharedConst
 {
-    // Flags: the access mode (nmProjectModeUserAccess) is a mask of these modes; 011 nmMainCtl.9.cs
+    // Flags: the access mode (nmProjectModeUserAccess) is a mask of these modes; 011 nmMainCtl.ApplyProjInfo.cs
     // keeps a loaded project's mode only when all its bits are in the access mask. The parts name one
     // mode several ways: the sequential mode (one process, optimizer in NM mode) and the parallel mode.
     [System.Flags]

@@ -1,7 +1,7 @@
 // Part of nmSharedConst: shared constants read across the tree; members are the ones that callers use.
 namespace nmSharedConst
 {
-    // The modes a licence allows: a mask of nmProjectMode (one type, so that 011 nmMainCtl.9.cs gives a
+    // The modes a licence allows: a mask of nmProjectMode (one type, so that 011 nmMainCtl.ApplyProjInfo.cs gives a
     // project the access mode as its mode). 024 sets Comp (licence bit 0x01) and Optimization (0x02);
     // the demo mode allows both.
     public static class nmProjectModeUserAccess
