@@ -499,12 +499,12 @@ namespace soldelin
 
                     // Export-only start: save the project, ignore any save error, then exit
                     // without reading commands.
-                    if (_сommandLineArgs.ExportPath != null)
+                    if (_commandLineArgs.ExportPath != null)
                     {
                         // Тут только выгружаем проект и выходим
                         try
                         {
-                            nmCore.iosoExternalManagement2.Save(_сommandLineArgs.ExportPath, true, true);
+                            nmCore.iosoExternalManagement2.Save(_commandLineArgs.ExportPath, true, true);
                         }
                         catch (Exception )
                         { }
@@ -762,7 +762,7 @@ namespace soldelin
                                         }
                                         nmMainCtl1.DoMainVerb(nmSharedConst.nmMainVerbs.nmMainVerbSaveProject, true);
                                         m_sCommandLineProjectPath 
-                                            = this._сommandLineArgs.ProjectPath
+                                            = this._commandLineArgs.ProjectPath
                                             = Path.IsPathRooted(lornetroExternalManagement.Project) ? lornetroExternalManagement.Project
                                                 : Path.Combine(lornetroExternalManagement.CurrentDirectory, lornetroExternalManagement.Project);
                                     }

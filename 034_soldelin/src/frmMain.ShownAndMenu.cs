@@ -108,7 +108,7 @@ namespace soldelin
 
 			// The batch and description runs call ProjInfoFileParamsExists first; its result is
 			// not kept. The local boolProjHasChanged is never read.
-			if (_сommandLineArgs.BatchRun)
+			if (_commandLineArgs.BatchRun)
 			{
 				// присоединить модели и входные файлы
 				bool boolProjHasChanged = nmMainCtl1.ProjExists;
@@ -118,7 +118,7 @@ namespace soldelin
 
 			// If both switches are given, the batch run is done before the description is
 			// generated.
-			if (_сommandLineArgs.GenDesc)
+			if (_commandLineArgs.GenDesc)
 			{
 				bool boolProjHasChanged = nmMainCtl1.ProjExists;
 				nmMainCtl1.ProjInfoFileParamsExists();

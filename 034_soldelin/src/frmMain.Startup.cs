@@ -156,10 +156,10 @@ namespace soldelin
         // Locked is compared with ==, not tested as a bit, so the log counts as locked only when
         // no other log flag was combined with it. Parsing assigns Locked with "=", so a later /L
         // or /LC still adds bits to it.
-        RegInfo.LogIsLocked = LogIsLocked = nmMainCtl1.LogIsLocked = _log.Locked = _сommandLineArgs.LogType == FrmMainCommandLineArgs.LogTypes.Locked;
+        RegInfo.LogIsLocked = LogIsLocked = nmMainCtl1.LogIsLocked = _log.Locked = _commandLineArgs.LogType == FrmMainCommandLineArgs.LogTypes.Locked;
 
         // Clear is tested as a bit, so it combines with Active.
-        if (0 != (_сommandLineArgs.LogType & FrmMainCommandLineArgs.LogTypes.Clear))
+        if (0 != (_commandLineArgs.LogType & FrmMainCommandLineArgs.LogTypes.Clear))
         {
           _log.Clear();
 
@@ -569,7 +569,7 @@ namespace soldelin
       {
         // An export request runs the program hidden as a one-shot server that exits when it stops
         // without saving. This is skipped if external management is already running.
-        if (_сommandLineArgs.ExportPath != null &&
+        if (_commandLineArgs.ExportPath != null &&
             !lornetroExternalManagement.Started)
         {
           lornetroExternalManagement.Mode = lornetroExternalManagement.Modes.Server;
@@ -580,15 +580,15 @@ namespace soldelin
           lornetroExternalManagement.SaveOnStop = false;
           lornetroExternalManagement.WaitingMode = lornetroExternalManagement.WaitingModes.DoNotWaitForCommands;
           lornetroExternalManagement.Autorun = false;
-          lornetroExternalManagement.Project = _сommandLineArgs.ProjectPath;
+          lornetroExternalManagement.Project = _commandLineArgs.ProjectPath;
         }
       }
 
-      m_sCommandLineProjectPath = _сommandLineArgs.ProjectPath;
+      m_sCommandLineProjectPath = _commandLineArgs.ProjectPath;
       if (!String.IsNullOrEmpty(m_sCommandLineProjectPath))
         AddToLog("Path to project file: " + m_sCommandLineProjectPath);
 
-      if (nmProjectMode.Nm == _сommandLineArgs.ProjectMode)
+      if (nmProjectMode.Nm == _commandLineArgs.ProjectMode)
       {
         // Если кто-то напишет exe-шник, то можно будет запустить LORNETRO напрямую.
         // Поэтому лучше продублировать проверку.
@@ -604,7 +604,7 @@ namespace soldelin
           Close();
         }
 
-        _сommandLineArgs.ProjectMode = nmProjectMode.Nm;
+        _commandLineArgs.ProjectMode = nmProjectMode.Nm;
 
         Tag = nmMUI.nmMUISupportForm.csProgramName;
 
@@ -624,36 +624,36 @@ namespace soldelin
           Close();
         }
 
-        _сommandLineArgs.ProjectMode = nmProjectMode.Pm;
+        _commandLineArgs.ProjectMode = nmProjectMode.Pm;
 
         Tag = nmMUI.nmMUISupportForm.csProgramName;
 
         AddToLog("PM mode");
       }
 
-      m_sCommandLineFVStartFilePath = _сommandLineArgs.FVStartFilePath;
+      m_sCommandLineFVStartFilePath = _commandLineArgs.FVStartFilePath;
       if (!String.IsNullOrEmpty(m_sCommandLineFVStartFilePath))
         AddToLog("Path to FV start file: " + m_sCommandLineFVStartFilePath);
 
-      SharedData.ReadOnlyApp = _сommandLineArgs.ReadOnly;
+      SharedData.ReadOnlyApp = _commandLineArgs.ReadOnly;
 
-      if (_сommandLineArgs.PlmType != PlmTypes.NotUsed)
+      if (_commandLineArgs.PlmType != PlmTypes.NotUsed)
       {
         // The checks run in order, and each runs only if the previous one passed, so at most one
         // error message is shown.
-        bool bPlmError = !File.Exists(_сommandLineArgs.ProjectPath);
+        bool bPlmError = !File.Exists(_commandLineArgs.ProjectPath);
 
         if (bPlmError)
-          nmWinControls.nmMessageBox.ShowError("Не найден указанный файл, который ожидается в качестве проекта LORNETRO для работы с PLM:\r\n" + _сommandLineArgs.ProjectPath);
+          nmWinControls.nmMessageBox.ShowError("Не найден указанный файл, который ожидается в качестве проекта LORNETRO для работы с PLM:\r\n" + _commandLineArgs.ProjectPath);
 
         if (!bPlmError)
-          bPlmError = !nmProjInfoCls.IsProjFileOpmx(_сommandLineArgs.ProjectPath);
+          bPlmError = !nmProjInfoCls.IsProjFileOpmx(_commandLineArgs.ProjectPath);
 
         if (bPlmError)
           nmWinControls.nmMessageBox.ShowError("Только opmx-формат проекта LORNETRO поддерживается при работе с PLM.");
 
         if (!bPlmError)
-          bPlmError = !File.Exists(_сommandLineArgs.PlmPath) && !_сommandLineArgs.ReadOnly;
+          bPlmError = !File.Exists(_commandLineArgs.PlmPath) && !_commandLineArgs.ReadOnly;
 
         if (bPlmError)
           nmWinControls.nmMessageBox.ShowError("Не найден файл с заданием от PLM.");
@@ -661,33 +661,33 @@ namespace soldelin
         if (!bPlmError)
         {
           if (SharedData.Properties.ContainsKey(SharedData.Property_PlmType))
-            SharedData.Properties[SharedData.Property_PlmType] = _сommandLineArgs.PlmType;
+            SharedData.Properties[SharedData.Property_PlmType] = _commandLineArgs.PlmType;
           else
-            SharedData.Properties.Add(SharedData.Property_PlmType, _сommandLineArgs.PlmType);
+            SharedData.Properties.Add(SharedData.Property_PlmType, _commandLineArgs.PlmType);
 
           if (SharedData.Properties.ContainsKey(SharedData.Property_PlmPath))
-            SharedData.Properties[SharedData.Property_PlmPath] = _сommandLineArgs.PlmPath;
+            SharedData.Properties[SharedData.Property_PlmPath] = _commandLineArgs.PlmPath;
           else
-            SharedData.Properties.Add(SharedData.Property_PlmPath, _сommandLineArgs.PlmPath);
+            SharedData.Properties.Add(SharedData.Property_PlmPath, _commandLineArgs.PlmPath);
 
           if (SharedData.Properties.ContainsKey(SharedData.Property_PlmRetPath))
-            SharedData.Properties[SharedData.Property_PlmRetPath] = _сommandLineArgs.PlmRetPath;
+            SharedData.Properties[SharedData.Property_PlmRetPath] = _commandLineArgs.PlmRetPath;
           else
-            SharedData.Properties.Add(SharedData.Property_PlmRetPath, _сommandLineArgs.PlmRetPath);
+            SharedData.Properties.Add(SharedData.Property_PlmRetPath, _commandLineArgs.PlmRetPath);
 
           // This uses Add rather than the indexer, so it throws if the key is already present.
           if (SharedData.IsPlm)
-            SharedData.Properties.Add(SharedData.Property_PlmOpmxPath, _сommandLineArgs.ProjectPath);
+            SharedData.Properties.Add(SharedData.Property_PlmOpmxPath, _commandLineArgs.ProjectPath);
         }
 
         if (bPlmError)
         {
           // After any PLM error, both the project and the PLM hand-off are dropped, so the program
           // starts without opening a project.
-          _сommandLineArgs.ProjectPath = m_sCommandLineProjectPath = null;
-          _сommandLineArgs.PlmType = PlmTypes.NotUsed;
-          _сommandLineArgs.PlmPath = null;
-          _сommandLineArgs.PlmRetPath = null;
+          _commandLineArgs.ProjectPath = m_sCommandLineProjectPath = null;
+          _commandLineArgs.PlmType = PlmTypes.NotUsed;
+          _commandLineArgs.PlmPath = null;
+          _commandLineArgs.PlmRetPath = null;
         }
       }
 

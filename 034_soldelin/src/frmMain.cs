@@ -210,7 +210,7 @@ namespace soldelin
 		/// path. The first letter of the name is a Cyrillic character, so typing the name with a
 		/// Latin "c" will not find this field.
 		/// </summary>
-		private frmMain.FrmMainCommandLineArgs _сommandLineArgs = new frmMain.FrmMainCommandLineArgs();
+		private frmMain.FrmMainCommandLineArgs _commandLineArgs = new frmMain.FrmMainCommandLineArgs();
 
 		private nmUDPReciver _remoteControlReciver = new nmUDPReciver();
 
@@ -247,7 +247,7 @@ namespace soldelin
             nmShared.lornetroExternalManagement.XsdPath = Application.StartupPath;
 
             // проанализировать командную строку
-            _сommandLineArgs = ParseCommandLine(args);
+            _commandLineArgs = ParseCommandLine(args);
    
             // ParseCommandLine can set _onlyAct. When it is set, the form closes before
             // InitializeComponent has run, so no menu, control or registration field may be
@@ -261,13 +261,13 @@ namespace soldelin
             // GetExtension returns the extension with its leading dot, or an empty string when
             // there is none. The comparison below is ordinal and case-sensitive, so a task file
             // with the same extension in different letter case is not treated as a task file.
-            string extension = System.IO.Path.GetExtension(_сommandLineArgs.ProjectPath);
+            string extension = System.IO.Path.GetExtension(_commandLineArgs.ProjectPath);
 
             if (nmMUI.nmMUISupport.ExternalManagement.TaskFileExt == extension)
             {
                 // This branch runs only when the project argument has the task-file extension; the
                 // form then starts under external control.
-                AddToLog("External management started: " + _сommandLineArgs.ProjectPath);
+                AddToLog("External management started: " + _commandLineArgs.ProjectPath);
 
                 string errorText;
 
@@ -275,7 +275,7 @@ namespace soldelin
                 // CurrentDirectory, Visible) that the following lines read. When it fails,
                 // errorText holds the message shown to the user, and the form closes before
                 // initialization.
-                if (!nmCore.iosoExternalManagement2.Load(_сommandLineArgs.ProjectPath, out errorText))
+                if (!nmCore.iosoExternalManagement2.Load(_commandLineArgs.ProjectPath, out errorText))
                 {
                     nmWinControls.nmMessageBox.ShowError(null, errorText, "LORNETRO External Management Task File Error");
                     AddToLog("ERROR! External management iosotask-file error:\r\n" + errorText);
@@ -292,14 +292,14 @@ namespace soldelin
                 // CurrentDirectory rather than the process working directory. For example,
                 // "a\b.prj" with CurrentDirectory "C:\w" gives "C:\w\a\b.prj". A rooted path is
                 // kept as it is.
-                _сommandLineArgs.ProjectPath = System.IO.Path.IsPathRooted(nmShared.lornetroExternalManagement.Project)
+                _commandLineArgs.ProjectPath = System.IO.Path.IsPathRooted(nmShared.lornetroExternalManagement.Project)
                         ? nmShared.lornetroExternalManagement.Project
                         : System.IO.Path.Combine(nmShared.lornetroExternalManagement.CurrentDirectory, nmShared.lornetroExternalManagement.Project);
 
                 nmShared.lornetroExternalManagement.ReportCurrentAppend(nmShared.lornetroExternalManagement.MessageCodes.Success, "Запуск под внешним управлением.");
             }
 
-            string sMode = lornetroProjModeToString(_сommandLineArgs.ProjectMode);
+            string sMode = lornetroProjModeToString(_commandLineArgs.ProjectMode);
             AddToLog("LORNETRO mode is " + sMode);
 
             m_sStartScreenPath = GetStartScreenPath(regInfo, sMode);
@@ -310,7 +310,7 @@ namespace soldelin
             // (not under external management and ExportPath set), or for an externally managed run
             // whose task file asks for an invisible start. In every other case the splash screen
             // is shown.
-            bool bStrarup = !nmShared.lornetroExternalManagement.Started  && _сommandLineArgs.ExportPath != null;
+            bool bStrarup = !nmShared.lornetroExternalManagement.Started  && _commandLineArgs.ExportPath != null;
             if (!bStrarup)
                 bStrarup = nmShared.lornetroExternalManagement.Started && !nmShared.lornetroExternalManagement.Visible;
 
