@@ -70,9 +70,9 @@ namespace nmMain {
 
             // The flag is forced on while the status is rebuilt and restored in finally. This
             // holds even if the switch throws, so nested or outer callers keep their own value.
-            bool bIgnoreApproximationСompareUpdateProtocol = StatusCtl.IgnoreApproximationСompareUpdateProtocol;
+            bool bIgnoreApproximationCompareUpdateProtocol = StatusCtl.IgnoreApproximationCompareUpdateProtocol;
 
-            StatusCtl.IgnoreApproximationСompareUpdateProtocol = true;
+            StatusCtl.IgnoreApproximationCompareUpdateProtocol = true;
             try {
                 switch(newNvgState) {
                     case nmSharedConst.nmNvgState.nvgStatus_Calc:
@@ -99,7 +99,7 @@ namespace nmMain {
                 // branch.
                 AddModelToStatus();
             } finally {
-                StatusCtl.IgnoreApproximationСompareUpdateProtocol = bIgnoreApproximationСompareUpdateProtocol;
+                StatusCtl.IgnoreApproximationCompareUpdateProtocol = bIgnoreApproximationCompareUpdateProtocol;
             }
         }
 

@@ -268,7 +268,7 @@ namespace nmStatus
                 GraphsUpdate(true);
                 // The comparison protocol is rebuilt only while its dialog is visible; otherwise
                 // it is cleared.
-                if (!IgnoreApproximationСompareUpdateProtocol)
+                if (!IgnoreApproximationCompareUpdateProtocol)
                 {
                     if (_dlgApproximationCompare.Visible)
                     {

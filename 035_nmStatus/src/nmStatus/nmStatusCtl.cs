@@ -149,7 +149,7 @@ namespace nmStatus
         private Microsoft.Win32.RegistryKey _regKey;
 #pragma warning restore IDE1006 // Стили именования
 
-        public bool IgnoreApproximationСompareUpdateProtocol;
+        public bool IgnoreApproximationCompareUpdateProtocol;
 
         private uint _oldTaskId;
 
