@@ -1,8 +1,8 @@
 namespace nmChart
 {
 	/// <summary>
-	/// Missing from the first commit: the values nmChartCtl.Layout.cs writes to nmChartElemCtl.ElemVerb3State
-	/// (an int), 1 for a saved file that exists and 0 for one that does not, as nmChartCtl.Layout.Alternative.cs writes them.
+	/// The values nmChartCtl.Layout.cs writes to nmChartElemCtl.ElemVerb3State (an int), 1 for a saved file that
+	/// exists and 0 for one that does not, as nmChartCtl.Layout.Alternative.cs writes them.
 	/// </summary>
 	internal static class FileAvailability
 	{

@@ -3,9 +3,8 @@ namespace nmGridProtocol
     public partial class nmGridProtocolCtl
     {
         /// <summary>
-        /// Missing from the first commit (called from the Enter handlers of the three grids); written after
-        /// nmProjSettingsManual.OnGridSetFocus: only the entered grid keeps a selection, and the project is
-        /// told which grid is now current.
+        /// Called from the Enter handlers of the three grids. As in nmProjSettingsManual.OnGridSetFocus, only
+        /// the entered grid keeps a selection, and the project is told which grid is now current.
         /// </summary>
         private void OnGridSetFocus(nmGrid.nmGridCtl grd)
         {

@@ -1,6 +1,5 @@
-// The column settings dialog of a result grid (the grid context menu's "Column settings..."); the first
-// commit calls it but holds no file for it. It is the grid's own column format dialog of nmGrid, opened on
-// the grid of the menu.
+// The column settings dialog of a result grid (the grid context menu's "Column settings..."): the grid's
+// own column format dialog of nmGrid, opened on the grid of the menu.
 using nmGrid;
 using nmProjInfo;
 

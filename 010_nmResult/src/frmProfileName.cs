@@ -1,6 +1,5 @@
-// The dialog that asks for the name of a new result GUI profile (nmResultCtl "save profile as"); the
-// first commit calls it but holds no file for it. OK is taken only for a non-empty name that no profile
-// of ResultGUIProfiles carries yet.
+// The dialog that asks for the name of a new result GUI profile (nmResultCtl "save profile as").
+// OK is taken only for a non-empty name that no profile of ResultGUIProfiles carries yet.
 using System;
 using System.Collections;
 using System.Windows.Forms;

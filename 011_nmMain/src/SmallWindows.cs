@@ -1,6 +1,6 @@
-// Classes of nmMain that the first commit's files use and no file holds, written from their callers:
-// the multi-CPU start/stop status window, the model path replacer, the FlowVision viewer settings, the
-// result viewer settings dialog, the update offer, and the delegate of nmSnapshotCtl's event.
+// Small windows of nmMain: the multi-CPU start/stop status window, the model path replacer, the FlowVision
+// viewer settings, the result viewer settings dialog, the update offer; and the delegate of nmSnapshotCtl's
+// event.
 using System;
 using System.Diagnostics;
 using System.Drawing;

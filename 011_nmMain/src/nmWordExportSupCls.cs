@@ -1,5 +1,5 @@
 // The export of a print document (nmPrintSupport.nmPrintDocument) to a Word document, which
-// nmMainCtl.ExportDocumentToWord calls; no file of the first commit holds it. Written from its caller:
+// nmMainCtl.ExportDocumentToWord calls:
 // the document is written as RTF (a .doc that Word opens): its header, then its elements in order,
 // texts as a bold header and a body, tables as rows of cells, images as PNG pictures.
 using System;

@@ -1,5 +1,4 @@
-// A member of dlgAddInsSelect that its file calls and does not hold. Written from what the callers
-// do with it.
+// dlgAddInsSelect's list of the add-ins that Excel knows.
 using System.Windows.Forms;
 using Office = Microsoft.Office.Interop.Excel;
 

@@ -1,5 +1,5 @@
-// Members of dlgExcelProjectEditor that its file calls and does not hold. Written from what the
-// callers do with them.
+// Members of dlgExcelProjectEditor: parameters for the named cells of the workbook, and the editors for a
+// cell selected in the workbook.
 using System.Collections.Generic;
 using Excel = Microsoft.Office.Interop.Excel;
 

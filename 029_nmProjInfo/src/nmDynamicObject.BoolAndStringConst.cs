@@ -1,5 +1,5 @@
 // The two kinds of algorithm parameter lines of an optimizer description that nmDynamicObject
-// (CCommon.cs) dispatches to and does not hold: "bool" and "string_const" (a fixed, read-only text).
+// (CCommon.cs) dispatches to: "bool" and "string_const" (a fixed, read-only text).
 using System;
 
 namespace nmProjInfo

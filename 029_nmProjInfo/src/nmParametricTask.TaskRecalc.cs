@@ -1,5 +1,5 @@
-// Members of nmParametricTask that its callers use and that nmParametricTask.cs does not hold: the
-// task (parameters and their types) of the study and the recalculation of its protocol.
+// Members of nmParametricTask: the task (parameters and their types) of the study and the recalculation
+// of its protocol.
 using System;
 
 namespace nmProjInfo

@@ -1,5 +1,6 @@
-// Members of nmProjInfoCls that its built files call and that no file holds. Written from what the
-// callers do with them.
+// Members of nmProjInfoCls: copies of the project, the predefined values of parameters from the models'
+// files, counts and additions of protocol points, the transaction of a task revision, the rows of an array
+// in a file text, and the text of an input file with the current values written in.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,5 +1,5 @@
-// An overload of nmProjInfoHelper that nmProjInfoCls.HasProjectChanged (nmProjInfoCls.Comparison.cs) calls by its
-// parameter names and that no file holds. Written from that caller.
+// The overload of nmProjInfoHelper.GetParamsDictionary that nmProjInfoCls.HasProjectChanged
+// (nmProjInfoCls.Comparison.cs) calls by its parameter names.
 using System.Collections.Generic;
 
 namespace nmProjInfo

@@ -8,9 +8,8 @@ using nmWinControls;
 namespace nmTaskSetting
 {
     /// <summary>
-    /// Members of nmTaskSettingCtl that its files use and no file holds: the column enums of the
-    /// per-type grids (the values of the ciCol*_* constants), the task tree root and the handlers
-    /// that the designer hooks up.
+    /// Members of nmTaskSettingCtl: the column enums of the per-type grids (the values of the ciCol*_*
+    /// constants), the task tree root and the handlers that the designer hooks up.
     /// </summary>
     public partial class nmTaskSettingCtl : UserControl
     {

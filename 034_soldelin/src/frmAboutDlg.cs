@@ -1,7 +1,6 @@
-// The two dialogs of the main window that no file of the first commit holds, written from their callers
-// in frmMain: the start screen shown while the program loads (frmAboutDlg), and the about box with the
-// registration of this copy and its activation (frmAboutInProgDlg). Activation goes through norteNo's
-// nmActivationHelper, whose checks stay as they are.
+// The two dialogs that frmMain opens: the start screen shown while the program loads (frmAboutDlg), and
+// the about box with the registration of this copy and its activation (frmAboutInProgDlg). Activation goes
+// through norteNo's nmActivationHelper.
 using System;
 using System.Diagnostics;
 using System.Drawing;

@@ -1,7 +1,7 @@
 namespace nmShared
 {
     /// <summary>
-    /// Missing from the first commit: the crash codes that iosoTableInfoCtl (005) compares a protocol point's
+    /// The crash codes that iosoTableInfoCtl (005) compares a protocol point's
     /// crash code with; the values are those iosoTableInfoCtl.WithoutCallIndex.Alternative.cs compares with (-13 timeout, -14 cancelled).
     /// </summary>
     public enum ESharedErrCode

@@ -1,5 +1,5 @@
-// The settings descriptions of the algorithms that frmMain.CreateManager asks for and the first commit
-// lacks (only IDW and RBF are there): one template line a setting, in the format of
+// The settings descriptions of the algorithms that frmMain.CreateManager asks for (those of IDW and RBF are
+// in frmMain.AlgPropertiesDialog.cs): one template line a setting, in the format of
 // nmDynamicObject.LoadPropertiesFromLORNETROOptDescString, under the names dlgAlgPropertiesOnApply reads back.
 using System;
 using Algs = CalraTo.SelteRexModel.Algorithms;

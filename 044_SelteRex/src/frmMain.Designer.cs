@@ -1,6 +1,6 @@
-// The designer part of frmMain, which the first commit lacks: the controls, menus and fields that the other
-// frmMain pieces use, created and laid out plainly (toolbar, grids left, charts in the middle, algorithms right,
-// chart settings, tracks and vertex diagrams below, status bar).
+// The designer part of frmMain: the controls, menus and fields that the other frmMain pieces use, created and
+// laid out plainly (toolbar, grids left, charts in the middle, algorithms right, chart settings, tracks and
+// vertex diagrams below, status bar).
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,6 +1,6 @@
-// Names that the frmMain pieces read and the first commit defines nowhere: the keys of the custom properties
-// of the chart series and points, the prefixes of the grid column names, colours and the window messages
-// of the chart area's message filter.
+// Names that the frmMain pieces read: the keys of the custom properties of the chart series and points, the
+// prefixes of the grid column names, colours and the window messages of the chart area's message filter;
+// and the enabling, the defaults and the least point numbers of the interpolation methods.
 using System;
 using System.Drawing;
 

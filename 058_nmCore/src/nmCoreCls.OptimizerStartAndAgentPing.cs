@@ -1,6 +1,5 @@
-// Members of the calculation core that its files call and that none of them holds, written from
-// their callers: the crash codes of the core, the start of the embedded optimizer (whose callbacks
-// are OptimizerCallbacks in nmCore.cs) and the dialog that pings the model agents before a run.
+// Members of the calculation core: the crash codes of the core, the start of the embedded optimizer (whose
+// callbacks are OptimizerCallbacks in nmCore.cs) and the dialog that pings the model agents before a run.
 using System;
 using System.Collections.Generic;
 using System.Threading;

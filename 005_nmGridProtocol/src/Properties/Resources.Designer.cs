@@ -1,5 +1,5 @@
-// Missing from the first commit: the strongly typed resource class that iosoTableInfoCtl and
-// iosoCalcNodesInfoButton read (Properties.Resources.*); the images are blank placeholders in Resources.resx.
+// The strongly typed resource class that iosoTableInfoCtl and iosoCalcNodesInfoButton read
+// (Properties.Resources.*); the images are blank placeholders in Resources.resx.
 namespace nmGridProtocol.Properties {
 
 	internal class Resources {

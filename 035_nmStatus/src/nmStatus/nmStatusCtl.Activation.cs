@@ -1,5 +1,5 @@
 // The two IDetailControl members that nmDetailCtl calls when it switches the status view in and out;
-// the first commit reads their flags (_bStatusActivated, _bDoAfterActivateControl) but holds no body.
+// they set the flags that the other files read (_bStatusActivated, _bDoAfterActivateControl).
 namespace nmStatus
 {
     public partial class nmStatusCtl

@@ -1,4 +1,4 @@
-// Members of nmStatusCtl that its other files (and nmMainCtl) call but the first commit holds no body for:
+// Members of nmStatusCtl that its other files (and nmMainCtl) call:
 // the terminate button and its text belong to the process status (mainStatus), the model nodes to the
 // parallel-mode chart (chartPm), and the handlers pass the events of the sub-controls on to this
 // control's own events.

@@ -1,6 +1,6 @@
-// Members of nmStatusCtl that nmMainCtl calls on the core's model events and that the first commit holds
-// no body for: a model starts, ends its calculation, or waits to reconnect. In parallel mode the nodes of
-// the chart (chartPm) show it, else the model list of calcStatusNm, as StopStatus does.
+// Members of nmStatusCtl that nmMainCtl calls on the core's model events: a model starts, ends its
+// calculation, or waits to reconnect. In parallel mode the nodes of the chart (chartPm) show it, else the
+// model list of calcStatusNm, as StopStatus does.
 using System;
 using System.Windows.Forms;
 using nmChart;

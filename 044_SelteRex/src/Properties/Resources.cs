@@ -1,5 +1,4 @@
-// The images of SelteRex's buttons, which the first commit lacks (no .resx, no art): blank placeholders of
-// the buttons' size, made once each.
+// The images of SelteRex's buttons: blank placeholders of the buttons' size, made once each.
 using System.Drawing;
 
 namespace SelteRex.Properties
