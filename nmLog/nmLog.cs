@@ -1,5 +1,5 @@
 // nmLog: the program's text log (namespace iosoLog). Each instance writes one log file, named by the
-// caller (nmSharedConst.nmLogFileName...), beside the program. Written from what its callers use.
+// caller (nmSharedConst.nmLogFileName...), beside the program.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

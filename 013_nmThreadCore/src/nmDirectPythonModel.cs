@@ -1,4 +1,4 @@
-// Written from the calls of nmThreadCoreCls (013): an IronPython model run in-process. Init takes the
+// An IronPython model that nmThreadCoreCls (013) runs in-process. Init takes the
 // model's source code (custom property csPythonSourceCode), SetInputData sets the input variables,
 // Run executes the source on a worker thread, RequestOutputData reads the output variables back.
 using System;

@@ -1,4 +1,4 @@
-// Written from the calls of nmThreadCoreCls (013): the embedded model engine of a calculation core.
+// The embedded model engine of a calculation core (nmThreadCoreCls, 013).
 // It holds the in-process models (IExecuteModel, e.g. nmDirectPythonModel) by model ID, passes the
 // core's calls to them and hands their events on to the core.
 using System;

@@ -1,4 +1,4 @@
-// nmParamStudiesCtl.CurrentPoint, which the detail area (022 nmDetailCtl) reads and nmParamStudies lacks:
+// nmParamStudiesCtl.CurrentPoint, which the detail area (022 nmDetailCtl) reads:
 // the point of the protocol grid's current row, built as the row's CellEnter handler builds it.
 using System;
 using nmProjInfo;

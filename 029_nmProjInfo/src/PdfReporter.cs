@@ -1,7 +1,7 @@
 // PdfReporter: the project report. CreateReportDocument builds it as a WPF FlowDocument (project file,
 // models with their files and parameters, the task, the current point, the user's description, the
 // chart); SavePdfFromFlowDocument writes the text of a FlowDocument as a plain PDF (Helvetica, A4
-// pages). Written from what its callers use (nmProjInfoCls.SaveReport / SaveToOpmxFile, 011 nmMain).
+// pages). Its callers: nmProjInfoCls.SaveReport / SaveToOpmxFile, 011 nmMain.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

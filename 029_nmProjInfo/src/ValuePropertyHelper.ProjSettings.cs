@@ -1,5 +1,5 @@
 // Members of ValuePropertyHelper and DescData that nmProjSettings (the Connection-API model editor)
-// calls and that the built files do not hold. Written from what the callers do with them.
+// calls.
 using System.Text;
 
 namespace nmProjInfo

@@ -1,6 +1,6 @@
 // nmArrayVal: the value of an array parameter of a model file: its rows, each a row of column values
-// (as read from the file text). Written from what its callers use (the file readers, the temporary
-// parameter set, the safe-file hash, the array copies).
+// (as read from the file text). Its callers: the file readers, the temporary parameter set, the
+// safe-file hash, the array copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;

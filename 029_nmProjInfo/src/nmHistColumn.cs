@@ -1,5 +1,5 @@
 // nmHistColumn: the look of one bar of the histogram (nmGraph2) and of the criteria bars (nmGraph3):
-// fill type, colour, hatch pattern, border line and gradient angle. Written from what its callers use.
+// fill type, colour, hatch pattern, border line and gradient angle.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -1,5 +1,4 @@
-// Members of nmProjInfoCls that nmProjSettings calls and that the built files of the project model do
-// not hold. Written from what the callers do with them.
+// Members of nmProjInfoCls that nmProjSettings calls.
 using System;
 using System.Collections.Generic;
 using nmShared;

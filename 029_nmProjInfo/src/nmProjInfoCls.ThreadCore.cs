@@ -1,6 +1,5 @@
-// Members of nmProjInfoCls that the calculation core (013 nmThreadCore, 058 nmCore) calls and that no
-// built file of this part holds: the temporary values of the point being calculated (TmpProjInfo) and
-// their exchange with the parametric-study protocol. Written from what the callers do with them.
+// Members of nmProjInfoCls that the calculation core (013 nmThreadCore, 058 nmCore) calls: the temporary
+// values of the point being calculated (TmpProjInfo) and their exchange with the parametric-study protocol.
 using System;
 using System.Collections.Generic;
 using nmShared;

@@ -1,6 +1,6 @@
-// Texts of the about and activation dialogs that both language sets read from nmMUISupportForm
-// and that neither set held; written from their callers (034 frmMain.ShownAndMenu.cs/ioso.cs, 044 dlgAbout.cs,
-// 024 nmRegInfo.cs/nmActivationHelper.cs and the dlgAbout texts of this part).
+// Texts of the about and activation dialogs that both language sets read from nmMUISupportForm, for
+// 034 frmMain.ShownAndMenu.cs/ioso.cs, 044 dlgAbout.cs, 024 nmRegInfo.cs/nmActivationHelper.cs and the
+// dlgAbout texts of this part.
 namespace nmMUI
 {
     public partial class nmMUISupportForm

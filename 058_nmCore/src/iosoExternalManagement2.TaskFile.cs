@@ -1,5 +1,5 @@
-// The task file of the external management (iosoExternalManagement2), written from its calls in the main
-// window (034 frmMain, 011 dlgExternalManagementExportSettings): Load fills the settings of
+// The task file of the external management (iosoExternalManagement2), as the main window uses it
+// (034 frmMain, 011 dlgExternalManagementExportSettings): Load fills the settings of
 // lornetroExternalManagement from a task file, Save writes them (and the project) to one, PrepareToStart
 // tells whether a loaded task is to be started, CreateParamIndexesMap maps the columns of the data rows
 // that a Data command brings to the parameters of the project.

@@ -1,5 +1,5 @@
-// The external management of a run as the calculation core calls it (iosoExternalManagement2),
-// written from its calls in the core: the task change that an external command asks for, the
+// The external management of a run as the calculation core calls it (iosoExternalManagement2):
+// the task change that an external command asks for, the
 // column map of the protocol report at the start of a run, and the report and exit at its end (a hidden
 // run's windows are hidden first, so the main window closes without asking).
 // Everything else is the external management of nmShared that it extends.

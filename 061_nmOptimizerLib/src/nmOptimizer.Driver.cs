@@ -1,5 +1,5 @@
-// The optimizer driver of the calculation core (058), written from 058's calls and from the
-// optimization server 037 TalsaTo that it talks to: a session is opened over the server's pipe
+// The optimizer driver of the calculation core (058), towards the optimization server 037 TalsaTo:
+// a session is opened over the server's pipe
 // (CREATE/DELETE <id>), the task file task_opt.bin is sent over TCP (port 4060, length-prefixed
 // NetworkPacket), and the server's files are fetched by Sync: IN.BIN (points the optimizer asks
 // for) and rez_opt.bin (its results; a non-zero status after the date marks the final one). The
