@@ -70,23 +70,23 @@ namespace nmGraphs
       this._rctGrphRects = new Rectangle[length, length];
       // A 3% margin is taken from each side. For example, a 1000 px width gives a 30 px inset per
       // side, leaving 940 px; with 4 cells each is 235 px wide.
-      double num1 = 0.03;
-      int num2 = (int) Math.Round((double) rRealBox.Width * num1);
-      int num3 = (int) Math.Round((double) rRealBox.Height * num1);
-      rRealBox.X += num2;
-      rRealBox.Width -= 2 * num2;
-      rRealBox.Y += num3;
-      rRealBox.Height -= 2 * num3;
+      double marginFraction = 0.03;
+      int marginX = (int) Math.Round((double) rRealBox.Width * marginFraction);
+      int marginY = (int) Math.Round((double) rRealBox.Height * marginFraction);
+      rRealBox.X += marginX;
+      rRealBox.Width -= 2 * marginX;
+      rRealBox.Y += marginY;
+      rRealBox.Height -= 2 * marginY;
       // Integer division, so up to length-1 pixels at the right and bottom stay unused.
-      int num4 = rRealBox.Width / length;
-      int num5 = rRealBox.Height / length;
+      int cellWidth = rRealBox.Width / length;
+      int cellHeight = rRealBox.Height / length;
       for (int index1 = 0; index1 < length; ++index1)
       {
         for (int index2 = 0; index2 < length; ++index2)
         {
           // The Y is negated here and negated back on the next line, so the stored rectangle uses
           // positive screen Y.
-          Rectangle rectangle = new Rectangle(rRealBox.X + index1 * num4, -(rRealBox.Y + index2 * num5), num4, num5);
+          Rectangle rectangle = new Rectangle(rRealBox.X + index1 * cellWidth, -(rRealBox.Y + index2 * cellHeight), cellWidth, cellHeight);
           Rectangle rect = new Rectangle(rectangle.X, -rectangle.Y, rectangle.Width, rectangle.Height);
           this._rctGrphRects[index1, index2] = rect;
         }
@@ -169,17 +169,17 @@ namespace nmGraphs
         // lost.
         this._bCancelMatrixDraw = false;
         int length = this._arrGraphs.GetLength(0);
-        double num1 = 0.03;
-        int num2 = (int) Math.Round((double) rRealBox.Width * num1);
-        int num3 = (int) Math.Round((double) rRealBox.Height * num1);
-        rRealBox.X += num2;
-        rRealBox.Width -= 2 * num2;
-        rRealBox.Y += num3;
-        rRealBox.Height -= 2 * num3;
-        int num4 = rRealBox.Width / length;
-        int num5 = rRealBox.Height / length;
-        int num6 = 1;
-        int num7 = length * length;
+        double marginFraction = 0.03;
+        int marginX = (int) Math.Round((double) rRealBox.Width * marginFraction);
+        int marginY = (int) Math.Round((double) rRealBox.Height * marginFraction);
+        rRealBox.X += marginX;
+        rRealBox.Width -= 2 * marginX;
+        rRealBox.Y += marginY;
+        rRealBox.Height -= 2 * marginY;
+        int cellWidth = rRealBox.Width / length;
+        int cellHeight = rRealBox.Height / length;
+        int cellNumber = 1;
+        int cellCount = length * length;
         for (int index1 = 0; index1 < length; ++index1)
         {
           for (int index2 = 0; index2 < length; ++index2)
@@ -187,10 +187,10 @@ namespace nmGraphs
             if (this._bCancelMatrixDraw)
               return;
             // The progress count is 1-based. For example, a 3x3 matrix reports 1/9 through 9/9.
-            this.RaiseOnDrawMatrixProgress(num6, num7, nmMUISupportForm.nmGraphs_RedrawMatrix_Text + num6.ToString() + "/" + num7.ToString() + ")...");
+            this.RaiseOnDrawMatrixProgress(cellNumber, cellCount, nmMUISupportForm.nmGraphs_RedrawMatrix_Text + cellNumber.ToString() + "/" + cellCount.ToString() + ")...");
             // The negative Y matches the convention used by the cell paint routines. DoMouseMove
             // applies the same sign flip.
-            Rectangle box = new Rectangle(rRealBox.X + index1 * num4, -(rRealBox.Y + index2 * num5), num4, num5);
+            Rectangle box = new Rectangle(rRealBox.X + index1 * cellWidth, -(rRealBox.Y + index2 * cellHeight), cellWidth, cellHeight);
             if (index1 == index2)
             {
               HistPlot grph = (HistPlot) this._arrGraphs[index1, index2];
@@ -222,12 +222,12 @@ namespace nmGraphs
               // The label font shrinks with the square root of the cell count but never goes below
               // 5. For example, 4 columns give 16/2 = 8, and 16 columns give 4, which is raised to
               // 5. It is then scaled by the shared zoom factor.
-              float num8 = 16f / (float) Math.Sqrt((double) length);
-              if ((double) num8 <= 5.0)
-                num8 = 5f;
-              float num9 = (float) ((double) num8 * this.m_HistPlotSettingsTMP.cnv.m_fKMash);
+              float fontSize = 16f / (float) Math.Sqrt((double) length);
+              if ((double) fontSize <= 5.0)
+                fontSize = 5f;
+              float scaledFontSize = (float) ((double) fontSize * this.m_HistPlotSettingsTMP.cnv.m_fKMash);
               Font netFont = grph.m_HistPlotSettings.Axises.nmaBottom.Label.nmfnt.GetNetFont();
-              Font font = new Font(netFont.Name, num9, netFont.Style);
+              Font font = new Font(netFont.Name, scaledFontSize, netFont.Style);
               grph.m_HistPlotSettings.Axises.nmaBottom.Label.nmfnt.SetFont(font);
               grph.DoPaintHistPlot(graphics, box, box);
             }
@@ -258,22 +258,22 @@ namespace nmGraphs
               Font netFont1 = grph.m_XYPlotSettings.ptMarkerInvalid.MarkerFont.GetNetFont();
               // The marker font is divided by n with a floor of 5. For example, size 20 with 3
               // columns gives 6.67, while size 12 with 3 columns gives 4, which is raised to 5.
-              float num8 = netFont1.Size * 1f / (float) length;
-              if ((double) num8 < 5.0)
-                num8 = 5f;
-              float num9 = (float) ((double) num8 * this.m_HistPlotSettingsTMP.cnv.m_fKMash);
-              Font font1 = new Font(netFont1.Name, num9, netFont1.Style);
+              float invalidMarkerSize = netFont1.Size * 1f / (float) length;
+              if ((double) invalidMarkerSize < 5.0)
+                invalidMarkerSize = 5f;
+              float scaledInvalidMarkerSize = (float) ((double) invalidMarkerSize * this.m_HistPlotSettingsTMP.cnv.m_fKMash);
+              Font font1 = new Font(netFont1.Name, scaledInvalidMarkerSize, netFont1.Style);
               grph.m_XYPlotSettings.ptMarkerInvalid.MarkerFont.SetFont(font1);
               Font netFont2 = grph.m_XYPlotSettings.ptMarkerValid.MarkerFont.GetNetFont();
-              float num10 = netFont2.Size * 1f / (float) length;
-              if ((double) num10 < 5.0)
-                num10 = 5f;
-              float num11 = (float) ((double) num10 * this.m_HistPlotSettingsTMP.cnv.m_fKMash);
-              Font font2 = new Font(netFont2.Name, num11, netFont2.Style);
+              float validMarkerSize = netFont2.Size * 1f / (float) length;
+              if ((double) validMarkerSize < 5.0)
+                validMarkerSize = 5f;
+              float scaledValidMarkerSize = (float) ((double) validMarkerSize * this.m_HistPlotSettingsTMP.cnv.m_fKMash);
+              Font font2 = new Font(netFont2.Name, scaledValidMarkerSize, netFont2.Style);
               grph.m_XYPlotSettings.ptMarkerValid.MarkerFont.SetFont(font2);
               grph.DoPaintXYPlot(graphics, box, box);
             }
-            ++num6;
+            ++cellNumber;
           }
         }
       }
