@@ -80,15 +80,15 @@ public class nmRichEditHelper
 		{
 			return null;
 		}
-		int num = sBufArr.Length;
-		int[] array = new int[num];
-		int num2 = 0;
-		for (int i = 0; i < num; i++)
+		int lineCount = sBufArr.Length;
+		int[] array = new int[lineCount];
+		int lineStart = 0;
+		for (int i = 0; i < lineCount; i++)
 		{
 			// Each line is taken to be followed by one separator character. The lines "ab", "",
 			// "cde" start at 0, 3 and 4. Null or empty input returns null.
-			array[i] = num2;
-			num2 += sBufArr[i].Length + 1;
+			array[i] = lineStart;
+			lineStart += sBufArr[i].Length + 1;
 		}
 		return array;
 	}
@@ -123,18 +123,18 @@ public class nmRichEditHelper
 	/// </summary>
 	public static int ColumnFromLineAndSymbolIndex(TemplateLinesCash LinesCash, Point ptLineAndSymnolPos, char[] arrDelimiter)
 	{
-		int num = 0;
-		int num2 = 0;
+		int tokenEnd = 0;
+		int column = 0;
 		foreach (string item in new nmTokens(LinesCash.Lines.Line(ptLineAndSymnolPos.Y), arrDelimiter))
 		{
-			num += item.Length + 1;
-			if (ptLineAndSymnolPos.X < num - 1)
+			tokenEnd += item.Length + 1;
+			if (ptLineAndSymnolPos.X < tokenEnd - 1)
 			{
-				return num2;
+				return column;
 			}
 			if (item.Length > 0)
 			{
-				num2++;
+				column++;
 			}
 		}
 		return 0;
@@ -157,19 +157,19 @@ public class nmRichEditHelper
 		{
 			return result;
 		}
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
+		int tokenEnd = 0;
+		int tokenStart = 0;
+		int column = 0;
+		int spanStart = 0;
 		foreach (string item2 in new nmTokens(LinesCash.Lines.Line(ptLineAndColIndex.Y), arrDelimiter))
 		{
 			int length = item2.Length;
-			num += length + 1;
+			tokenEnd += length + 1;
 			if (length > 0)
 			{
-				if (num3 == ptLineAndColIndex.X)
+				if (column == ptLineAndColIndex.X)
 				{
-					result.X = num4;
+					result.X = spanStart;
 					string field = item2;
 					if (trimField)
 					{
@@ -180,13 +180,13 @@ public class nmRichEditHelper
 					// empty tokens between the two fields as well. For the line "a,,bc" with ','
 					// and field 1, this gives X = 2 and Y = 3, which is the text ",bc". If
 					// trimField is set, Y uses the field's length after TrimFieldIfNeed.
-					result.Y = num2 - num4 + field.Length;
+					result.Y = tokenStart - spanStart + field.Length;
 					return result;
 				}
-				num4 = num2 + length + 1;
-				num3++;
+				spanStart = tokenStart + length + 1;
+				column++;
 			}
-			num2 = num;
+			tokenStart = tokenEnd;
 		}
 		return result;
 	}
@@ -220,13 +220,13 @@ public class nmRichEditHelper
 			if (elemPos != nmElemTextPos && elemPosCln.IndexOf(nmElemTextPos) != ignoreIndex)
 			{
 				int iStart = nmElemTextPos.iStart;
-				int num = nmElemTextPos.iStart + nmElemTextPos.iLen - 1;
+				int iEnd = nmElemTextPos.iStart + nmElemTextPos.iLen - 1;
 				int iStart2 = elemPos.iStart;
-				int num2 = elemPos.iStart + elemPos.iLen - 1;
+				int iEnd2 = elemPos.iStart + elemPos.iLen - 1;
 				// Both ranges are inclusive, ending at iStart + iLen - 1. Ranges that only touch,
 				// such as 0..4 and 5..9, do not intersect. The first overlapping index is
 				// returned.
-				if ((iStart >= iStart2 && iStart <= num2) || (num >= iStart2 && num <= num2) || (iStart2 >= iStart && iStart2 <= num) || (num2 >= iStart && num2 <= num))
+				if ((iStart >= iStart2 && iStart <= iEnd2) || (iEnd >= iStart2 && iEnd <= iEnd2) || (iStart2 >= iStart && iStart2 <= iEnd) || (iEnd2 >= iStart && iEnd2 <= iEnd))
 				{
 					return i;
 				}
@@ -313,7 +313,7 @@ public class nmRichEditHelper
 		{
 			nmElemTextPos.iRefIndex = -1;
 		}
-		int num = 0;
+		int baseLine = 0;
 		if (nmElemTextPos.iRefIndex >= 0)
 		{
 			nmElemTextPos nmElemTextPos2 = clnRefPointPos.ItemByRef(nmElemTextPos.iRefIndex);
@@ -327,21 +327,21 @@ public class nmRichEditHelper
 				ex.RefPoint = nmRefPoint.Name;
 				throw ex;
 			}
-			int num2 = nmElemTextPos2.iStart + nmElemTextPos2.iLen;
+			int refPointEnd = nmElemTextPos2.iStart + nmElemTextPos2.iLen;
 			int lineFromCharIndex = GetLineFromCharIndex(LinesCash, nmElemTextPos2.iStart);
-			int lineFromCharIndex2 = GetLineFromCharIndex(LinesCash, num2);
-			num = ((lineFromCharIndex == lineFromCharIndex2) ? (lineFromCharIndex2 + 1) : ((num >= LinesCash.Lines.Count || LinesCash.Lines[num].Len == 0 || num2 == LinesCash.Lines[num].Pos) ? (lineFromCharIndex + 1) : (lineFromCharIndex2 + 1)));
+			int lineFromCharIndex2 = GetLineFromCharIndex(LinesCash, refPointEnd);
+			baseLine = ((lineFromCharIndex == lineFromCharIndex2) ? (lineFromCharIndex2 + 1) : ((baseLine >= LinesCash.Lines.Count || LinesCash.Lines[baseLine].Len == 0 || refPointEnd == LinesCash.Lines[baseLine].Pos) ? (lineFromCharIndex + 1) : (lineFromCharIndex2 + 1)));
 		}
-		int num3 = num + ai.StartingLineNumber;
-		if (num3 >= LinesCash.Lines.Count || num3 < 0 || (ai.FixedRows > 0 && num3 + ai.FixedRows > LinesCash.Lines.Count))
+		int startLine = baseLine + ai.StartingLineNumber;
+		if (startLine >= LinesCash.Lines.Count || startLine < 0 || (ai.FixedRows > 0 && startLine + ai.FixedRows > LinesCash.Lines.Count))
 		{
 			SharedLog.AddToLog(string.Format("nmRichEditHelper.ArrayPosGet. Массив {0} не может быть выделен по текущим настройкам координат: RefPointID = {1}; StartingColumn = {2}; StartingLine = {3}; Rows = {4}.", ai.Name, ai.StartingRefPointID, ai.StartingColumn, ai.StartingLineNumber, ai.FixedRows));
 			throw new nmException(-8, nmMUISupport.csFileTemplateArrayBadCoordCaption, string.Format(nmMUISupport.csFileTemplateArrayBadCoord, ai.Name));
 		}
 		// AnalyzeArray receives the base line minus one. That is the marker's line in the
 		// single-line case, or -1 when the array has no reference point.
-		num--;
-		(int numOfColumns, List<ArrayRowRange> arrayRowRanges, _, _) = ai.AnalyzeArray(LinesCash.Lines, num);
+		baseLine--;
+		(int numOfColumns, List<ArrayRowRange> arrayRowRanges, _, _) = ai.AnalyzeArray(LinesCash.Lines, baseLine);
 		if (arrayRowRanges.Count == 0 || numOfColumns == 0)
 		{
 			SharedLog.AddToLogAssert($"nmRichEditHelper.ArrayPosGet. Массив '{ai.Name}' (id: {ai.ID}) не найден.");
@@ -536,15 +536,15 @@ public class nmRichEditHelper
 					RefPoint = nmRefPoint.Name
 				};
 			}
-			int num = nmElemTextPos2.iStart + nmElemTextPos2.iLen;
+			int refPointEnd = nmElemTextPos2.iStart + nmElemTextPos2.iLen;
 			point.X = 0;
 			int lineFromCharIndex = GetLineFromCharIndex(LinesCash, nmElemTextPos2.iStart);
-			int lineFromCharIndex2 = GetLineFromCharIndex(LinesCash, num);
+			int lineFromCharIndex2 = GetLineFromCharIndex(LinesCash, refPointEnd);
 			if (lineFromCharIndex == lineFromCharIndex2)
 			{
 				point.Y = lineFromCharIndex2 + 1;
 			}
-			else if (point.Y >= LinesCash.Lines.Count || LinesCash.Lines[point.Y].Len == 0 || num == LinesCash.Lines[point.Y].Pos)
+			else if (point.Y >= LinesCash.Lines.Count || LinesCash.Lines[point.Y].Len == 0 || refPointEnd == LinesCash.Lines[point.Y].Pos)
 			{
 				point.Y = lineFromCharIndex + 1;
 			}
@@ -760,14 +760,14 @@ public class nmRichEditHelper
 		nmRefPointCln nmRefPointCln = new nmRefPointCln();
 		string text = linesCash.Text;
 		int refPointPos = linesCash.RefPointsCashe.GetRefPointPos(text, nmrp.Name, nmrp.Index);
-		int num = refPointPos + nmrp.Name.Length;
+		int refPointEnd = refPointPos + nmrp.Name.Length;
 		foreach (nmRefPoint nmrpRefPoint in nmrpRefPoints)
 		{
 			int refPointPos2 = linesCash.RefPointsCashe.GetRefPointPos(text, nmrpRefPoint.Name, nmrpRefPoint.Index);
-			int num2 = refPointPos2 + nmrpRefPoint.Name.Length;
+			int refPointEnd2 = refPointPos2 + nmrpRefPoint.Name.Length;
 			// The end is exclusive but compared inclusively, so markers that only touch count as
 			// intersecting. The marker nmrp itself is always matched when it is in the collection.
-			if ((refPointPos2 >= refPointPos && refPointPos2 <= num) || (num2 >= refPointPos && num2 <= num) || (refPointPos >= refPointPos2 && refPointPos <= num2) || (num >= refPointPos2 && num <= num2))
+			if ((refPointPos2 >= refPointPos && refPointPos2 <= refPointEnd) || (refPointEnd2 >= refPointPos && refPointEnd2 <= refPointEnd) || (refPointPos >= refPointPos2 && refPointPos <= refPointEnd2) || (refPointEnd >= refPointPos2 && refPointEnd <= refPointEnd2))
 			{
 				nmRefPointCln.Add(nmrpRefPoint);
 			}
@@ -812,20 +812,20 @@ public class nmRichEditHelper
 		{
 			return 1;
 		}
-		int num = -1;
-		int num2 = 1;
+		int breakPos = -1;
+		int lineCount = 1;
 		while (true)
 		{
 			// Each '\r' and each '\n' counts as its own break. "a\r\nb" gives 3, and null or empty
 			// gives 1.
-			num = sText.IndexOfAny(new char[2] { '\n', '\r' }, ++num);
-			if (num < 0)
+			breakPos = sText.IndexOfAny(new char[2] { '\n', '\r' }, ++breakPos);
+			if (breakPos < 0)
 			{
 				break;
 			}
-			num2++;
+			lineCount++;
 		}
-		return num2;
+		return lineCount;
 	}
 
 	public static int TextLineCount(nmTextViewer rfbControl, int iStart, int iLen)
@@ -884,40 +884,40 @@ public class nmRichEditHelper
                 return 0;
             case nmFileParamFormatType.Float:
                 {
-                    int num3 = 0;
+                    int precision = 0;
                     // Float precision is the count of characters after the last divider. "12.345"
                     // with '.' gives 3, and no divider gives 0.
                     for (int l = sText.Length - 1; l >= 0; l--)
                     {
                         if (object.Equals(sText[l], divider))
                         {
-                            return num3;
+                            return precision;
                         }
 
-                        num3++;
+                        precision++;
                     }
 
                     return 0;
                 }
             case nmFileParamFormatType.Exponential:
                 {
-                    int num = 0;
+                    int precision = 0;
                     // The first 'E' in either case ends the mantissa. "1.25E+03" gives 2, and an
                     // 'E' at the start or no 'E' at all gives 0.
-                    int num2 = sText.ToUpper().IndexOf("E");
-                    if (num2 <= 0)
+                    int expPos = sText.ToUpper().IndexOf("E");
+                    if (expPos <= 0)
                     {
                         return 0;
                     }
 
-                    for (int num3 = num2 - 1; num3 >= 0; num3--)
+                    for (int l = expPos - 1; l >= 0; l--)
                     {
-                        if (object.Equals(sText[num3], divider))
+                        if (object.Equals(sText[l], divider))
                         {
-                            return num;
+                            return precision;
                         }
 
-                        num++;
+                        precision++;
                     }
 
                     return 0;
