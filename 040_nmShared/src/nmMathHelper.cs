@@ -204,17 +204,17 @@ namespace nmShared
     /// </summary>
     public static int SmartRoundDecimals(double dbl, int forceDecimalsVal = 999, int forceDecimals = 4)
     {
-      int num1 = nmMathHelper.FirstSignificantDigitsPosition(dbl, false);
+      int decimals = nmMathHelper.FirstSignificantDigitsPosition(dbl, false);
       if (forceDecimalsVal > 0 && dbl < (double) forceDecimalsVal)
       {
-        int num2 = (int) Math.Log10(Math.Abs(dbl)) + 1;
-        forceDecimals -= num2;
-        if (forceDecimals > 0 && forceDecimals > num1)
-          num1 = forceDecimals;
+        int intDigits = (int) Math.Log10(Math.Abs(dbl)) + 1;
+        forceDecimals -= intDigits;
+        if (forceDecimals > 0 && forceDecimals > decimals)
+          decimals = forceDecimals;
       }
-      if (num1 > 15)
-        num1 = 15;
-      return num1;
+      if (decimals > 15)
+        decimals = 15;
+      return decimals;
     }
 
     public static double SmartRound(double dbl, int forceDecimalsVal = 999, int forceDecimals = 4)
@@ -244,7 +244,7 @@ namespace nmShared
           dbl = Math.Round(dbl, evenForOneOrHigherLimit);
         }
       }
-      int num2 = 1;
+      int position = 1;
       // Larger values cannot be cast to Decimal, so they return 0 before the cast throws.
       if (double.IsNaN(dbl) || double.IsInfinity(dbl) || dbl > 7.922816251426434E+28)
         return 0;
@@ -256,11 +256,11 @@ namespace nmShared
         return 0;
       while (0.0 != dbl && (dbl *= 10.0) < 1.0)
       {
-        if (num2 > precision)
+        if (position > precision)
           return 0;
-        ++num2;
+        ++position;
       }
-      return num2;
+      return position;
     }
 
     public static int FirstSignificantDigitsPosition(double dbl, bool evenForOneOrHigher)
