@@ -58,7 +58,7 @@ namespace nmGraphs
             }
 
             // Both axes are fixed to the range 0..100.
-            _CritGraph.Draw(g, rRealBox, nmMUI.nmMUISupportForm.nmGraphs_nmGraphPainterCtl_MenuItem_miCritGraph_Text, "2", (double)0, (double)100, (double)0, (double)100, _arrCrtrs, listCrit);
+            _CritGraph.Draw(g, rRealBox, nmMUI.nmMUISupportForm.nmGraphs_nmGraphPainterCtl_MenuItem_miCritGraph_Text, "2", 0, 100, 0, 100, _arrCrtrs, listCrit);
         }
 
         public double WinX2Real(double x)
