@@ -339,7 +339,7 @@ namespace nmGrid
                             grdMain.TopRow = grdMain.TopRow + 1;
                         }
                         if (nmWin32.HiWord(wParam) > 0 && grdMain.Row > 0
-                                && !grdMain.get_RowIsVisible((int)1))
+                                && !grdMain.get_RowIsVisible(1))
                         {
                             grdMain.TopRow = grdMain.TopRow - 1;
                         }
