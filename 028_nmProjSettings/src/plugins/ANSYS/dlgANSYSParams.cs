@@ -323,7 +323,7 @@ namespace nmProjSettings.plugins.ANSYS
                     dlg.Connection = lornetroConnectionInfoHelper.LoadConnection (_mi.connectionSettingsUID);
                     dlg.RemoteFullFileName  = sFileName;
                     dlg.FolderSelectMode = true;
-                    if (DialogResult.OK != dlg.ShowDialog((Control)this) )
+                    if (DialogResult.OK != dlg.ShowDialog(this) )
                         return;
                     sFileName = dlg.RemoteFullFileName;
                 }

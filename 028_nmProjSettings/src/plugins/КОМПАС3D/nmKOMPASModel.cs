@@ -84,7 +84,7 @@ namespace nmProjSettings.plugins.КОМПАС3D
             InitTextValues();
             _pluginCore.Started += _pluginCore_Started;
             _pluginCore.CheckStatusError += _pluginCore_CheckStatusError;
-            m_RedrawDriver = new nmRedrawDriver((Control)this);
+            m_RedrawDriver = new nmRedrawDriver(this);
         }
         private void InitTextValues()
         {
