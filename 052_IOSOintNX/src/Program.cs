@@ -32,14 +32,14 @@ namespace IOSOintNX
             if (!winAPIsupport.SetConsoleCtrlHandler(ctrlHandler, true))
             {
                 nmNXIntegratorUtils.Append2Log("SetConsoleCtrlHandler - fail");
-                nxWorker.WriteStatusCode((int)1);
+                nxWorker.WriteStatusCode(1);
                 return;
             }
             nmNXIntegratorUtils.Append2Log("SetConsoleCtrlHandler - ok");
 
             if (false == nmNXIntegratorUtils.InitNXPaths())
             {
-                nxWorker.WriteStatusCode((int)1);
+                nxWorker.WriteStatusCode(1);
                 return;
             }
 
