@@ -567,7 +567,7 @@ namespace ZenbeVik
                 int findOutFile = 3000;
                 while (!nmWaitFileHelper.WaitFile(path_output, 500) && findOutFile > 0)
                     {
-                        nmThreadHlpr.WaitMSec((int)150);
+                        nmThreadHlpr.WaitMSec(150);
                         findOutFile -= 150;
                     }
 
