@@ -242,14 +242,12 @@ namespace nmResult
             {
                 try
                 {
-                    bool flag2 = -1 != grd.SortColumnIndex;
-                    if (flag2)
+                    if (-1 != grd.SortColumnIndex)
                     {
                         // Row 0 of ValueArr holds the column captions, so this labels the chart
                         // with the name of the sorted column.
                         nmgGrph.SetSortingColName(((object[,])grd.ValueArr)[0, grd.SortColumnIndex].ToString());
-                        bool flag3 = grd.SortDirection == nmShared.nmGridSortDirection.Ascendent;
-                        if (flag3)
+                        if (grd.SortDirection == nmShared.nmGridSortDirection.Ascendent)
                         {
                             nmgGrph.SetSortDirection(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_AscSortText);
                         }
@@ -265,8 +263,7 @@ namespace nmResult
                         nmgGrph.SetSortingColName(nmMUI.nmMUISupport.nmResultCtlParetoGridUpdateNcall);
                         nmgGrph.SetSortDirection(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_AscSortText);
                     }
-                    bool flag4 = grd.Grid.RowSel > 0;
-                    if (flag4)
+                    if (grd.Grid.RowSel > 0)
                     {
                         nmgGrph.SetRowNumber(grd.Grid.RowSel.ToString());
                         nmgGrph.SetEnabledPrev(grd.Grid.RowSel > 1);
@@ -296,12 +293,10 @@ namespace nmResult
                 {
                     // Unlike the per-chart overload, ValueArr is checked here together with the
                     // sort index, and a null array falls back to the calculation-number label.
-                    bool flag2 = -1 != selectedGrid.SortColumnIndex && null != selectedGrid.ValueArr;
-                    if (flag2)
+                    if (-1 != selectedGrid.SortColumnIndex && null != selectedGrid.ValueArr)
                     {
                         this.graphUnion.SelectedSetSortingColName(((object[,])selectedGrid.ValueArr)[0, selectedGrid.SortColumnIndex].ToString());
-                        bool flag3 = selectedGrid.SortDirection == nmShared.nmGridSortDirection.Ascendent;
-                        if (flag3)
+                        if (selectedGrid.SortDirection == nmShared.nmGridSortDirection.Ascendent)
                         {
                             this.graphUnion.SelectedSetSortDirection(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_AscSortText);
                         }
@@ -315,8 +310,7 @@ namespace nmResult
                         this.graphUnion.SelectedSetSortingColName(nmMUI.nmMUISupport.nmResultCtlParetoGridUpdateNcall);
                         this.graphUnion.SelectedSetSortDirection(nmMUI.nmMUISupportForm.nmResult_nmResultCtl_AscSortText);
                     }
-                    bool flag4 = selectedGrid.Grid.RowSel > 0;
-                    if (flag4)
+                    if (selectedGrid.Grid.RowSel > 0)
                     {
                         this.graphUnion.SelectedSetRowNumber(selectedGrid.Grid.RowSel.ToString());
                         this.graphUnion.SelectedSetEnabledPrev(selectedGrid.Grid.RowSel > 1);
@@ -344,8 +338,7 @@ namespace nmResult
             {
                 // Tracks are rebuilt only for resizes made by the user's mouse, not for resizes
                 // made by code.
-                bool flag2 = true == bMouseResize;
-                if (flag2)
+                if (true == bMouseResize)
                 {
                     this.ParetoTracksUpdate();
                 }
@@ -369,8 +362,7 @@ namespace nmResult
             try
             {
                 // Row heights affect the track layout only when headers are horizontal.
-                bool flag2 = this.grdPareto.HeaderOrientation == nmShared.nmGridHeaderOrientation.Horizontal;
-                if (flag2)
+                if (this.grdPareto.HeaderOrientation == nmShared.nmGridHeaderOrientation.Horizontal)
                 {
                     this.ParetoTracksUpdate();
                 }
@@ -395,8 +387,7 @@ namespace nmResult
             {
                 // After switching to vertical headers, the tracks of the current grid are rebuilt.
                 // The view info is marked dirty in both directions.
-                bool flag2 = ((nmGrid.nmGridCtl)sender).HeaderOrientation == nmShared.nmGridHeaderOrientation.Vertical;
-                if (flag2)
+                if (((nmGrid.nmGridCtl)sender).HeaderOrientation == nmShared.nmGridHeaderOrientation.Vertical)
                 {
                     this.CurrentTracksUpdate();
                 }
@@ -569,8 +560,7 @@ namespace nmResult
                 {
                     // The handler acts only outside these three states, so visibility changes
                     // while the application is starting up or running normally are ignored here.
-                    bool flag2 = nmShared.lornetroExternalManagement.ApplicationStates.asInitializedAndProjectCreated == nmShared.lornetroExternalManagement.ApplicationState || nmShared.lornetroExternalManagement.ApplicationStates.asInitializedAndProjectNotCreated == nmShared.lornetroExternalManagement.ApplicationState || nmShared.lornetroExternalManagement.ApplicationStates.asNormal == nmShared.lornetroExternalManagement.ApplicationState;
-                    if (!flag2)
+                    if (!(nmShared.lornetroExternalManagement.ApplicationStates.asInitializedAndProjectCreated == nmShared.lornetroExternalManagement.ApplicationState || nmShared.lornetroExternalManagement.ApplicationStates.asInitializedAndProjectNotCreated == nmShared.lornetroExternalManagement.ApplicationState || nmShared.lornetroExternalManagement.ApplicationStates.asNormal == nmShared.lornetroExternalManagement.ApplicationState))
                     {
                         if (this.Visible)
                         {
@@ -579,8 +569,7 @@ namespace nmResult
                         }
                         else
                         {
-                            bool flag3 = !this.graphUnion.IgnoreVisibleChangedEvent;
-                            if (flag3)
+                            if (!this.graphUnion.IgnoreVisibleChangedEvent)
                             {
                                 // When the control is hidden, the graph union is told to ignore
                                 // its own visibility events.
@@ -617,8 +606,7 @@ namespace nmResult
             this.SetRedraw(false);
             try
             {
-                bool flag2 = this.m_ProjInfo != null;
-                if (flag2)
+                if (this.m_ProjInfo != null)
                 {
                     nmGrid.nmGridCtl nmGridCtl = null;
                     switch (this.SelectedDataSetType)
@@ -646,26 +634,22 @@ namespace nmResult
                     }
                     nmGraphs.nmGraphCtl selectedChart = this.graphUnion.Selected;
                     this.SetCurrentGridAndGraph(viewType, selectedChart, nmGridCtl);
-                    bool flag3 = nmGridCtl != null && selectedChart != null;
-                    if (flag3)
+                    if (nmGridCtl != null && selectedChart != null)
                     {
-                        bool flag4 = selectedChart.DataSetType != this.SelectedDataSetType;
-                        if (flag4)
+                        if (selectedChart.DataSetType != this.SelectedDataSetType)
                         {
                             // The selected chart is switched to the data set of the visible grid
                             // before its selection is synchronised. Otherwise the row number would
                             // index the wrong data set.
                             this.ChangeGraphDataSetType(this.graphUnion.Selected, this.SelectedDataSetType);
                         }
-                        bool flag5 = nmGridCtl.CurrentRowIndex > 0;
-                        if (flag5)
+                        if (nmGridCtl.CurrentRowIndex > 0)
                         {
                             // Column 0 holds the one-based calculation number, while the chart's
                             // SelIndex is zero-based. The two are compared after subtracting 1, so
                             // a grid number of 7 matches SelIndex 6.
                             int num = Convert.ToInt32(((object[,])nmGridCtl.ValueArr)[nmGridCtl.CurrentRowIndex, 0]);
-                            bool flag6 = selectedChart.SelIndex != num - 1;
-                            if (flag6)
+                            if (selectedChart.SelIndex != num - 1)
                             {
                                 // The selection is pushed to the chart only when it differs, which
                                 // avoids re-selecting the same point and resetting the sort
@@ -758,8 +742,7 @@ namespace nmResult
                 nmGrid.nmGridCtl nmGridCtl = (nmGrid.nmGridCtl)sender;
                 // No project or no task is selected, so no tooltip is shown and the event is reported
                 // as not handled.
-                bool flag2 = !flag || nmProjInfo.nmTaskInfoCln.ciInvalidIndex == this.m_ProjInfo.Tasks.Selected;
-                if (flag2)
+                if (!flag || nmProjInfo.nmTaskInfoCln.ciInvalidIndex == this.m_ProjInfo.Tasks.Selected)
                 {
                     result = false;
                 }
@@ -769,8 +752,7 @@ namespace nmResult
                 }
                 else
                 {
-                    bool flag3 = iArrColIndex < 0;
-                    if (flag3)
+                    if (iArrColIndex < 0)
                     {
                         nmGridCtl.ToolTipSettings.Active = false;
                         this.m_iArrColToolTipIndex = -1;
@@ -781,8 +763,7 @@ namespace nmResult
                         // Tooltips are shown only over the header row. Moving into data rows
                         // resets the cached column, so returning to the header shows the tooltip
                         // again.
-                        bool flag4 = iArrRowIndex != 0;
-                        if (flag4)
+                        if (iArrRowIndex != 0)
                         {
                             this.m_iArrColToolTipIndex = -1;
                             result = false;
@@ -877,8 +858,7 @@ namespace nmResult
                 // are swallowed, so a failed update does not leave the combo in a broken state.
                 lock (this)
                 {
-                    bool flag2 = this.m_ProjInfo != null;
-                    if (flag2)
+                    if (this.m_ProjInfo != null)
                     {
                         this.m_ProjInfo.Tasks.SelectedTask.GridSettings.icmbObjImprSelectedIndex = this.cmbObjImpr.SelectedIndex;
                     }
@@ -992,8 +972,7 @@ namespace nmResult
                 nmGrid.nmGridCtl nmGridCtl = this.GridFromMenuItem((ToolStripItem)sender);
                 using (dlgResultColumnSettings dlgResultColumnSettings = new dlgResultColumnSettings(this.m_ProjInfo, nmGridCtl))
                 {
-                    bool flag2 = DialogResult.OK == dlgResultColumnSettings.ShowDialog(this);
-                    if (flag2)
+                    if (DialogResult.OK == dlgResultColumnSettings.ShowDialog(this))
                     {
                         this.SetRedraw(false);
                         try
@@ -1063,13 +1042,13 @@ namespace nmResult
                 // Row and RowSel can be in either order depending on the drag direction, so the
                 // lower one is taken as the start and the higher as the end. This covers every
                 // selected row from top to bottom.
-                int num = (selectedGrid.Grid.Row <= selectedGrid.Grid.RowSel) ? selectedGrid.Grid.Row : selectedGrid.Grid.RowSel;
-                int num2 = (selectedGrid.Grid.Row <= selectedGrid.Grid.RowSel) ? selectedGrid.Grid.RowSel : selectedGrid.Grid.Row;
+                int firstRow = (selectedGrid.Grid.Row <= selectedGrid.Grid.RowSel) ? selectedGrid.Grid.Row : selectedGrid.Grid.RowSel;
+                int lastRow = (selectedGrid.Grid.Row <= selectedGrid.Grid.RowSel) ? selectedGrid.Grid.RowSel : selectedGrid.Grid.Row;
                 // Row 0 is the header, so a selection that ends at or above it has no data rows
                 // and nothing is marked. The shared lock is still released by the finally block.
-                if (num2 <= 0)
+                if (lastRow <= 0)
                     return;
-                for (int i = Math.Max(num, 1); i <= num2; i++)
+                for (int i = Math.Max(firstRow, 1); i <= lastRow; i++)
                 {
                     // Grid rows show a one-based calculation number in column 0, so subtracting 1
                     // gives the zero-based index into CalcProtocol. For example, number 5 maps to
