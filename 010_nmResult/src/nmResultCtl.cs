@@ -489,57 +489,57 @@ public partial class nmResultCtl : UserControl, IDetailControl, IiosoDataViewSup
         try
         {
             grdPnt.Redraw = false;
-            var flag2 = grdPnt.HeaderOrientation == nmGridHeaderOrientation.Horizontal;
+            var headersHorizontal = grdPnt.HeaderOrientation == nmGridHeaderOrientation.Horizontal;
             // The first cell of each entry holds a one-based number. For example, iIndex 4 matches
             // the entry whose first cell is 5.
-            var num = iIndex + 1;
+            var pointNumber = iIndex + 1;
             // Index 0 is the header, so the search starts at 1.
-            var num2 = 1;
+            var pointIndex = 1;
 
             // In both orientations the first dimension of ValueArr runs over points and the second
             // over fields. Only how they map to grid rows and columns differs.
-            while (num2 < grdPnt.ValueArr.GetLength(0))
+            while (pointIndex < grdPnt.ValueArr.GetLength(0))
             {
-                // Convert.ToInt32 gives 0 for a null cell, which never equals num when iIndex is
+                // Convert.ToInt32 gives 0 for a null cell, which never equals pointNumber when iIndex is
                 // not negative. A cell that cannot be converted throws and is logged below.
-                if (num != Convert.ToInt32(grdPnt.ValueArr[num2, 0]))
+                if (pointNumber != Convert.ToInt32(grdPnt.ValueArr[pointIndex, 0]))
                 {
-                    num2++;
+                    pointIndex++;
                     continue;
                 }
 
-                if (flag2)
+                if (headersHorizontal)
                 {
                     // Scrolls only when the row is out of view, so a visible selection does not
                     // make the grid jump.
-                    if (!grdPnt.Grid.get_RowIsVisible(num2))
+                    if (!grdPnt.Grid.get_RowIsVisible(pointIndex))
                     {
-                        grdPnt.Grid.TopRow = num2;
+                        grdPnt.Grid.TopRow = pointIndex;
                     }
 
-                    grdPnt.Grid.RowSel = num2;
-                    grdPnt.Grid.Row = num2;
+                    grdPnt.Grid.RowSel = pointIndex;
+                    grdPnt.Grid.Row = pointIndex;
                     grdPnt.Grid.Col = 0;
                     // Extends the selection across every field of the point.
                     grdPnt.Grid.ColSel = grdPnt.ValueArr.GetLength(1) - 1;
                 }
                 else
                 {
-                    // With vertical headers each point is a grid column, so num2 is used as a
+                    // With vertical headers each point is a grid column, so pointIndex is used as a
                     // column index here.
-                    if (!grdPnt.Grid.get_ColIsVisible(num2))
+                    if (!grdPnt.Grid.get_ColIsVisible(pointIndex))
                     {
-                        grdPnt.Grid.LeftCol = num2;
+                        grdPnt.Grid.LeftCol = pointIndex;
                     }
 
-                    grdPnt.Grid.ColSel = num2;
-                    grdPnt.Grid.Col = num2;
+                    grdPnt.Grid.ColSel = pointIndex;
+                    grdPnt.Grid.Col = pointIndex;
                     grdPnt.Grid.Row = 0;
                     grdPnt.Grid.RowSel = grdPnt.ValueArr.GetLength(1) - 1;
                 }
 
                 // The graph receives the same one-based number that was found in the grid.
-                graphUnion.SelectedCallIndex = num;
+                graphUnion.SelectedCallIndex = pointNumber;
                 return true;
             }
 
