@@ -659,18 +659,18 @@ namespace nmResult
             RestCurVisPresentation viewType = RestCurVisPresentation.rcvpTable;
             nmGraphCtl graphCtl = graphUnion.Selected;
 
-            string str = "";
+            string tabText = "";
             viewType = this._viewType;
             switch (SelectedDataSetType)
             {
                 case nmGraphDataSetType.ParetoSet:
-                    str = this.tabPareto.Text;
+                    tabText = this.tabPareto.Text;
                     break;
                 case nmGraphDataSetType.ObjectiveImprovement:
-                    str = this.tabObjImpr.Text;
+                    tabText = this.tabObjImpr.Text;
                     break;
                 case nmGraphDataSetType.History:
-                    str = this.tabHistory.Text;
+                    tabText = this.tabHistory.Text;
                     break;
                 default:
                     // When no grid tab is selected, the name is "ERROR".
@@ -681,27 +681,27 @@ namespace nmResult
             // gives an empty string. Table views are named after the tab.
             if (viewType == RestCurVisPresentation.rcvpGraph || viewType == RestCurVisPresentation.rcvpTableGraph)
             {
-                String str2 = "";
+                String graphName = "";
 
                 if (GraphType.Histogram == graphCtl.CurDrawType)
                 {
-                    str2 = nmMUISupport.nmResultProfileHistName + graphCtl.GetXHistParam();
+                    graphName = nmMUISupport.nmResultProfileHistName + graphCtl.GetXHistParam();
                 }
                 else if (GraphType.gpMatrix == graphCtl.CurDrawType)
                 {
-                    str2 = nmMUISupport.nmResultProfileMatrixName + graphCtl.GetMatrixParamNum() + " параметров)";
+                    graphName = nmMUISupport.nmResultProfileMatrixName + graphCtl.GetMatrixParamNum() + " параметров)";
                 }
                 else if (graphCtl.CurDrawType == GraphType.gpXYPlot)
                 {
-                    str2 = nmMUISupport.nmResultProfilePlotName + graphCtl.GetYParams() + "=f(" + graphCtl.GetXParams() + ")";
+                    graphName = nmMUISupport.nmResultProfilePlotName + graphCtl.GetYParams() + "=f(" + graphCtl.GetXParams() + ")";
                 }
                 else if (GraphType.gpCriter == graphCtl.CurDrawType)
                 {
-                    str2 = nmMUISupport.nmResultProfileCritName;
+                    graphName = nmMUISupport.nmResultProfileCritName;
                 }
-                return str2;
+                return graphName;
             }
-            return nmMUISupport.nmResultProfileTableName + str;
+            return nmMUISupport.nmResultProfileTableName + tabText;
         }
         //================================================================
         string GetUniqueName(nmTaskInfo nmti)
