@@ -224,19 +224,19 @@ namespace nmGrid
 					fCellWidth = rfPageBounds.Width;
 					
 				}
-				StringFormat str1 = new StringFormat(StringFormat.GenericTypographic);
-				str1.Alignment = StringAlignment.Near;
+				StringFormat measureFormat = new StringFormat(StringFormat.GenericTypographic);
+				measureFormat.Alignment = StringAlignment.Near;
 				// Measuring with a fixed width and a tall 10000 limit lets the text wrap, so
-				// size1.Height is its wrapped height.
-				SizeF size1 = g.MeasureString(sData, gci.Font, new SizeF(fCellWidth, 10000), str1);
+				// textSize.Height is its wrapped height.
+				SizeF textSize = g.MeasureString(sData, gci.Font, new SizeF(fCellWidth, 10000), measureFormat);
 
 				// arrWidth keeps the widest content seen per column across rows, so the half-text
 				// rule below gives the same answer on every row and the column breaks at the same
 				// place.
-				if(arrWidth[(int) alPrintedColIndexs[iColOrRowIndex]] > size1.Width)// if last row was wider save width !
-					size1.Width = arrWidth[(int) alPrintedColIndexs[iColOrRowIndex]];
+				if(arrWidth[(int) alPrintedColIndexs[iColOrRowIndex]] > textSize.Width)// if last row was wider save width !
+					textSize.Width = arrWidth[(int) alPrintedColIndexs[iColOrRowIndex]];
 				else
-					arrWidth[(int) alPrintedColIndexs[iColOrRowIndex]] = size1.Width;
+					arrWidth[(int) alPrintedColIndexs[iColOrRowIndex]] = textSize.Width;
 
 
 				// Column break rule: a cell that crosses the right page edge is shrunk to the
@@ -248,7 +248,7 @@ namespace nmGrid
 					if(fLeft < rfPageBounds.Width + rfPageBounds.X)
 					{ 
 						//noch Platz
-						if(rfPageBounds.Width + rfPageBounds.X - fLeft >= size1.Width / 2)
+						if(rfPageBounds.Width + rfPageBounds.X - fLeft >= textSize.Width / 2)
 						{
 							// wenigstens die Hälfte des Textes ist noch druckbar
 							fCellWidth = rfPageBounds.Width + rfPageBounds.X - fLeft;
@@ -271,7 +271,7 @@ namespace nmGrid
 				{
 					// Measures again at the possibly shrunk width. A taller wrapped result raises
 					// fRowH, which is what the measuring pass returns.
-					SizeF sz = g.MeasureString(sData, gci.Font, new SizeF(fCellWidth, 10000), str1);
+					SizeF sz = g.MeasureString(sData, gci.Font, new SizeF(fCellWidth, 10000), measureFormat);
 					if(sz.Height > fRowH)
 					{
 						fRowH = sz.Height;
