@@ -166,9 +166,9 @@ public partial class nmCoreCls
 						nmTaskInitialPointInfo.iIndex = list3.Count - 1;
 					}
 				}
-				for (int num2 = 0; num2 < ((CollectionBase)selectedTask.InitialPoints).Count; num2++)
+				for (int initialPointIndex = 0; initialPointIndex < ((CollectionBase)selectedTask.InitialPoints).Count; initialPointIndex++)
 				{
-					nmTaskInitialPointInfo nmTaskInitialPointInfo2 = selectedTask.InitialPoints.Item(num2);
+					nmTaskInitialPointInfo nmTaskInitialPointInfo2 = selectedTask.InitialPoints.Item(initialPointIndex);
 					list3.Add(nmTaskInitialPointInfo2);
 					nmTaskInitialPointInfo2.iIndex = list3.Count - 1;
 				}
@@ -177,19 +177,19 @@ public partial class nmCoreCls
 				// Initial points are sent in list order: completed points from the pending buffer
 				// first, then the task's own initial points, so each point's iIndex equals its
 				// slot in arrInitialPoints.
-				for (int num3 = 0; num3 < list3.Count; num3++)
+				for (int pointIndex = 0; pointIndex < list3.Count; pointIndex++)
 				{
-					nmTaskInitialPointInfo nmTaskInitialPointInfo3 = list3[num3];
+					nmTaskInitialPointInfo nmTaskInitialPointInfo3 = list3[pointIndex];
 					// Input values are converted to doubles, then any enum input is mapped to its
 					// optimizer value. The mapping looks the input up by position, so the order of
 					// the parameter list must match the order of InParams.
 					double[] array2 = nmProjInfoHelper.ParamValuesToDoubleArr(nmProjInfoHelper.GetParams(m_ProjInfo, true, false, false, false, null, false), (object[])nmTaskInitialPointInfo3.InParams);
-					for (int num4 = 0; num4 < array2.Length; num4++)
+					for (int inParamIndex = 0; inParamIndex < array2.Length; inParamIndex++)
 					{
-						nmInTaskParamInfo nmInTaskParamInfo = selectedTask.InParams.Item(num4);
+						nmInTaskParamInfo nmInTaskParamInfo = selectedTask.InParams.Item(inParamIndex);
 						if (nmInTaskParamInfo.IsEnum)
 						{
-							array2[num4] = nmInTaskParamInfo.ConvertEnumToValOptim(array2[num4]);
+							array2[inParamIndex] = nmInTaskParamInfo.ConvertEnumToValOptim(array2[inParamIndex]);
 						}
 					}
 					double[] array3 = null;
@@ -203,17 +203,17 @@ public partial class nmCoreCls
 						{
 							double[] array4 = nmProjInfoHelper.ParamValuesToDoubleArr(@params, (object[])nmTaskInitialPointInfo3.OutParams);
 							array3 = new double[result.iOutParamNum];
-							int num5 = 0;
-							for (int num6 = 0; num6 < ((CollectionBase)@params).Count; num6++)
+							int keptOutCount = 0;
+							for (int outParamIndex = 0; outParamIndex < ((CollectionBase)@params).Count; outParamIndex++)
 							{
-								nmFileParamInfo par = @params[num6];
+								nmFileParamInfo par = @params[outParamIndex];
 								int optOutType = GetOptOutType(selectedTask.OutParams.Item(par.ID));
 								// Only values with a non-zero type are kept, as in the declaration
 								// loop, so the count written here matches iOutParamNum.
 								if (optOutType != 0)
 								{
-									array3[num5] = array4[num6];
-									num5++;
+									array3[keptOutCount] = array4[outParamIndex];
+									keptOutCount++;
 								}
 							}
 						}
@@ -233,14 +233,14 @@ public partial class nmCoreCls
 						{
 							double[] array6 = nmTaskParamHelper.CalcTaskSyntheticParams(m_ProjInfo, selectedTask, (object[])nmTaskInitialPointInfo3.InParams, (object[])nmTaskInitialPointInfo3.OutParams);
 							array5 = new double[result.iSyntheticsNum];
-							int num7 = 0;
-							for (int num8 = 0; num8 < ((CollectionBase)selectedTask.SyntheticParams).Count; num8++)
+							int keptSyntheticCount = 0;
+							for (int syntheticIndex = 0; syntheticIndex < ((CollectionBase)selectedTask.SyntheticParams).Count; syntheticIndex++)
 							{
-								int optSyntType = GetOptSyntType(selectedTask.SyntheticParams.Item(num8));
+								int optSyntType = GetOptSyntType(selectedTask.SyntheticParams.Item(syntheticIndex));
 								if (optSyntType != 0)
 								{
-									array5[num7] = array6[num8];
-									num7++;
+									array5[keptSyntheticCount] = array6[syntheticIndex];
+									keptSyntheticCount++;
 								}
 							}
 						}
@@ -257,14 +257,14 @@ public partial class nmCoreCls
 					// with abnormal markers, so the optimizer never gets a partly valid set.
 					if (array5 != null && !nmTaskParamHelper.ParamsAreNotAbnormal(array5))
 					{
-						for (int num9 = 0; num9 < array5.Length; num9++)
+						for (int valueIndex = 0; valueIndex < array5.Length; valueIndex++)
 						{
-							array5[num9] = nmMathHelper.GenerateAbnormalValueForOptimizer();
+							array5[valueIndex] = nmMathHelper.GenerateAbnormalValueForOptimizer();
 						}
 					}
 					// Only points in the calculated state carry responses. Other points go with
 					// null response and composite arrays and the not-calculated type.
-					result.arrInitialPoints[num3] = new InitialPoint((nmTaskInitialPointInfo3.State != nmTaskInitialPointState.Caclulated) ? InitialPoint.InitialPointTypes.cstPointInitialPointNotCalculated : InitialPoint.InitialPointTypes.cstPointInitialPointCalculated, array2, array3, array5);
+					result.arrInitialPoints[pointIndex] = new InitialPoint((nmTaskInitialPointInfo3.State != nmTaskInitialPointState.Caclulated) ? InitialPoint.InitialPointTypes.cstPointInitialPointNotCalculated : InitialPoint.InitialPointTypes.cstPointInitialPointCalculated, array2, array3, array5);
 				}
 			}
 			else
