@@ -35,7 +35,7 @@ public partial class nmCoreCls
 		CheckEndedCalcCount(selectedTask);
 		nmFileParamInfoCln @params = nmProjInfoHelper.GetParams(m_ProjInfo, true, false, false, false, null, false);
 		result.iInParamNum = ((CollectionBase)@params).Count;
-		AnalysisInputDef[] array = new AnalysisInputDef[((CollectionBase)@params).Count];
+		AnalysisInputDef[] analysisInputs = new AnalysisInputDef[((CollectionBase)@params).Count];
 		for (int i = 0; i < ((CollectionBase)@params).Count; i++)
 		{
 			AnalysisInputDef analysisInputDef = default(AnalysisInputDef);
@@ -65,50 +65,50 @@ public partial class nmCoreCls
 				analysisInputDef.dLower = inParam.LimitBottom;
 				analysisInputDef.dUpper = inParam.LimitTop;
 			}
-			array[i] = analysisInputDef;
+			analysisInputs[i] = analysisInputDef;
 		}
-		result.arrAnalysisInputs = array;
+		result.arrAnalysisInputs = analysisInputs;
 		@params = nmProjInfoHelper.GetParams(m_ProjInfo, false, false, true, false, null, false);
-		List<AnalysisResponseDef> list = new List<AnalysisResponseDef>();
+		List<AnalysisResponseDef> responseDefs = new List<AnalysisResponseDef>();
 		for (int j = 0; j < ((CollectionBase)@params).Count; j++)
 		{
-			nmFileParamInfo par2 = @params[j];
-			nmOutTaskParamInfo nmOutTaskParamInfo = selectedTask.OutParams.Item(par2.ID);
+			nmFileParamInfo outPar = @params[j];
+			nmOutTaskParamInfo nmOutTaskParamInfo = selectedTask.OutParams.Item(outPar.ID);
 			int optOutType = GetOptOutType(nmOutTaskParamInfo);
 			// Above 150 responses plus composites, only responses with a non-zero optimizer type
 			// are declared; at 150 or fewer, all are declared. Example: 140 responses and 20
 			// composites gives 160, so type-zero responses are left out.
 			if (((CollectionBase)selectedTask.OutParams).Count + ((CollectionBase)selectedTask.SyntheticParams).Count <= 150 || optOutType != 0)
 			{
-				AnalysisResponseDef item = default(AnalysisResponseDef);
-				item.iID = 5000 + selectedTask.OutParams.IndexOf(nmOutTaskParamInfo);
-				item.iAnalysisResponseType = optOutType;
-				item.dImportance = nmOutTaskParamInfo.Significance;
-				item.dLower = nmOutTaskParamInfo.LimitBottom;
-				item.dUpper = nmOutTaskParamInfo.LimitTop;
-				list.Add(item);
+				AnalysisResponseDef responseDef = default(AnalysisResponseDef);
+				responseDef.iID = 5000 + selectedTask.OutParams.IndexOf(nmOutTaskParamInfo);
+				responseDef.iAnalysisResponseType = optOutType;
+				responseDef.dImportance = nmOutTaskParamInfo.Significance;
+				responseDef.dLower = nmOutTaskParamInfo.LimitBottom;
+				responseDef.dUpper = nmOutTaskParamInfo.LimitTop;
+				responseDefs.Add(responseDef);
 			}
 		}
-		result.iOutParamNum = list.Count;
-		result.arrAnalysisResponses = list.ToArray();
-		List<SyntheticDef> list2 = new List<SyntheticDef>();
+		result.iOutParamNum = responseDefs.Count;
+		result.arrAnalysisResponses = responseDefs.ToArray();
+		List<SyntheticDef> syntheticDefs = new List<SyntheticDef>();
 		for (int k = 0; k < ((CollectionBase)selectedTask.SyntheticParams).Count; k++)
 		{
-			SyntheticDef item2 = default(SyntheticDef);
+			SyntheticDef syntheticDef = default(SyntheticDef);
 			nmSyntheticTaskParamInfo nmSyntheticTaskParamInfo = selectedTask.SyntheticParams.Item(k);
 			int optSyntType = GetOptSyntType(nmSyntheticTaskParamInfo);
 			if (((CollectionBase)selectedTask.OutParams).Count + ((CollectionBase)selectedTask.SyntheticParams).Count <= 150 || optSyntType != 0)
 			{
-				item2.iID = 10000 + selectedTask.SyntheticParams.IndexOf(nmSyntheticTaskParamInfo);
-				item2.iSyntheticType = optSyntType;
-				item2.dImportance = nmSyntheticTaskParamInfo.Significance;
-				item2.dLower = nmSyntheticTaskParamInfo.LimitBottom;
-				item2.dUpper = nmSyntheticTaskParamInfo.LimitTop;
-				list2.Add(item2);
+				syntheticDef.iID = 10000 + selectedTask.SyntheticParams.IndexOf(nmSyntheticTaskParamInfo);
+				syntheticDef.iSyntheticType = optSyntType;
+				syntheticDef.dImportance = nmSyntheticTaskParamInfo.Significance;
+				syntheticDef.dLower = nmSyntheticTaskParamInfo.LimitBottom;
+				syntheticDef.dUpper = nmSyntheticTaskParamInfo.LimitTop;
+				syntheticDefs.Add(syntheticDef);
 			}
 		}
-		result.iSyntheticsNum = list2.Count;
-		result.arrSynthetics = list2.ToArray();
+		result.iSyntheticsNum = syntheticDefs.Count;
+		result.arrSynthetics = syntheticDefs.ToArray();
 		if (m_ProjInfo.Type == nmProjDataExchangeType.Manual)
 		{
 			result.iExchangeType = 1;
@@ -130,7 +130,7 @@ public partial class nmCoreCls
 		{
 			if (selectedTask.Algorithms.CurrentAlgID == nmTaskAlgorithms.IOSOAlgID)
 			{
-				List<nmTaskInitialPointInfo> list3 = new List<nmTaskInitialPointInfo>();
+				List<nmTaskInitialPointInfo> initialPoints = new List<nmTaskInitialPointInfo>();
 				// Completed points move from the task into the pending buffer and the task list is
 				// emptied. A second call adds nothing twice, because the task list is already
 				// empty; the buffer is cleared only when an input file arrives.
@@ -141,59 +141,59 @@ public partial class nmCoreCls
 					for (int l = 0; l < _alCompletedPoints.Count; l++)
 					{
 						AMDataOut aMDataOut = _alCompletedPoints[l];
-						nmTaskInitialPointInfo nmTaskInitialPointInfo = new nmTaskInitialPointInfo();
-						nmTaskInitialPointInfo.State = nmTaskInitialPointState.Caclulated;
-						nmTaskInitialPointInfo.bFullCalculatedPoint = true;
-						nmTaskInitialPointInfo.InParams = new object[aMDataOut.arrAnInVals.Length];
+						nmTaskInitialPointInfo completedPoint = new nmTaskInitialPointInfo();
+						completedPoint.State = nmTaskInitialPointState.Caclulated;
+						completedPoint.bFullCalculatedPoint = true;
+						completedPoint.InParams = new object[aMDataOut.arrAnInVals.Length];
 						for (int m = 0; m < aMDataOut.arrAnInVals.Length; m++)
 						{
-							((object[])nmTaskInitialPointInfo.InParams)[m] = aMDataOut.arrAnInVals[m].dVal;
+							((object[])completedPoint.InParams)[m] = aMDataOut.arrAnInVals[m].dVal;
 						}
-						nmTaskInitialPointInfo.OutParams = new object[selectedTask.OutParams.Count];
-						for (int n = 0; n < ((object[])nmTaskInitialPointInfo.OutParams).Length; n++)
+						completedPoint.OutParams = new object[selectedTask.OutParams.Count];
+						for (int n = 0; n < ((object[])completedPoint.OutParams).Length; n++)
 						{
-							((object[])nmTaskInitialPointInfo.OutParams)[n] = ((aMDataOut.arrRespVals == null) ? nmMathHelper.GenerateAbnormalValueForOptimizer() : aMDataOut.arrRespVals[n].dVal);
+							((object[])completedPoint.OutParams)[n] = ((aMDataOut.arrRespVals == null) ? nmMathHelper.GenerateAbnormalValueForOptimizer() : aMDataOut.arrRespVals[n].dVal);
 						}
 						if (selectedTask.SyntheticParams.Count > 0)
 						{
-							nmTaskInitialPointInfo.SyntheticParams = new object[selectedTask.SyntheticParams.Count];
-							for (int num = 0; num < ((object[])nmTaskInitialPointInfo.SyntheticParams).Length; num++)
+							completedPoint.SyntheticParams = new object[selectedTask.SyntheticParams.Count];
+							for (int num = 0; num < ((object[])completedPoint.SyntheticParams).Length; num++)
 							{
-								((object[])nmTaskInitialPointInfo.SyntheticParams)[num] = ((aMDataOut.arrSentVals == null) ? nmMathHelper.GenerateAbnormalValueForOptimizer() : aMDataOut.arrSentVals[num].dVal);
+								((object[])completedPoint.SyntheticParams)[num] = ((aMDataOut.arrSentVals == null) ? nmMathHelper.GenerateAbnormalValueForOptimizer() : aMDataOut.arrSentVals[num].dVal);
 							}
 						}
-						list3.Add(nmTaskInitialPointInfo);
-						nmTaskInitialPointInfo.iIndex = list3.Count - 1;
+						initialPoints.Add(completedPoint);
+						completedPoint.iIndex = initialPoints.Count - 1;
 					}
 				}
 				for (int initialPointIndex = 0; initialPointIndex < ((CollectionBase)selectedTask.InitialPoints).Count; initialPointIndex++)
 				{
-					nmTaskInitialPointInfo nmTaskInitialPointInfo2 = selectedTask.InitialPoints.Item(initialPointIndex);
-					list3.Add(nmTaskInitialPointInfo2);
-					nmTaskInitialPointInfo2.iIndex = list3.Count - 1;
+					nmTaskInitialPointInfo taskInitialPoint = selectedTask.InitialPoints.Item(initialPointIndex);
+					initialPoints.Add(taskInitialPoint);
+					taskInitialPoint.iIndex = initialPoints.Count - 1;
 				}
-				result.iInitialPointsCount = list3.Count;
-				result.arrInitialPoints = new InitialPoint[list3.Count];
+				result.iInitialPointsCount = initialPoints.Count;
+				result.arrInitialPoints = new InitialPoint[initialPoints.Count];
 				// Initial points are sent in list order: completed points from the pending buffer
 				// first, then the task's own initial points, so each point's iIndex equals its
 				// slot in arrInitialPoints.
-				for (int pointIndex = 0; pointIndex < list3.Count; pointIndex++)
+				for (int pointIndex = 0; pointIndex < initialPoints.Count; pointIndex++)
 				{
-					nmTaskInitialPointInfo nmTaskInitialPointInfo3 = list3[pointIndex];
+					nmTaskInitialPointInfo initialPoint = initialPoints[pointIndex];
 					// Input values are converted to doubles, then any enum input is mapped to its
 					// optimizer value. The mapping looks the input up by position, so the order of
 					// the parameter list must match the order of InParams.
-					double[] array2 = nmProjInfoHelper.ParamValuesToDoubleArr(nmProjInfoHelper.GetParams(m_ProjInfo, true, false, false, false, null, false), (object[])nmTaskInitialPointInfo3.InParams);
-					for (int inParamIndex = 0; inParamIndex < array2.Length; inParamIndex++)
+					double[] inValues = nmProjInfoHelper.ParamValuesToDoubleArr(nmProjInfoHelper.GetParams(m_ProjInfo, true, false, false, false, null, false), (object[])initialPoint.InParams);
+					for (int inParamIndex = 0; inParamIndex < inValues.Length; inParamIndex++)
 					{
 						nmInTaskParamInfo nmInTaskParamInfo = selectedTask.InParams.Item(inParamIndex);
 						if (nmInTaskParamInfo.IsEnum)
 						{
-							array2[inParamIndex] = nmInTaskParamInfo.ConvertEnumToValOptim(array2[inParamIndex]);
+							inValues[inParamIndex] = nmInTaskParamInfo.ConvertEnumToValOptim(inValues[inParamIndex]);
 						}
 					}
-					double[] array3 = null;
-					if (nmTaskInitialPointInfo3.State == nmTaskInitialPointState.Caclulated)
+					double[] outValues = null;
+					if (initialPoint.State == nmTaskInitialPointState.Caclulated)
 					{
 						// When there are more than 150 responses and composites, only responses
 						// with a non-zero optimizer type were declared to the optimizer. Type-zero
@@ -201,8 +201,8 @@ public partial class nmCoreCls
 						// iOutParamNum, in declaration order.
 						if (((CollectionBase)selectedTask.OutParams).Count + ((CollectionBase)selectedTask.SyntheticParams).Count > 150 && result.iOutParamNum != ((CollectionBase)@params).Count)
 						{
-							double[] array4 = nmProjInfoHelper.ParamValuesToDoubleArr(@params, (object[])nmTaskInitialPointInfo3.OutParams);
-							array3 = new double[result.iOutParamNum];
+							double[] allOutValues = nmProjInfoHelper.ParamValuesToDoubleArr(@params, (object[])initialPoint.OutParams);
+							outValues = new double[result.iOutParamNum];
 							int keptOutCount = 0;
 							for (int outParamIndex = 0; outParamIndex < ((CollectionBase)@params).Count; outParamIndex++)
 							{
@@ -212,41 +212,41 @@ public partial class nmCoreCls
 								// loop, so the count written here matches iOutParamNum.
 								if (optOutType != 0)
 								{
-									array3[keptOutCount] = array4[outParamIndex];
+									outValues[keptOutCount] = allOutValues[outParamIndex];
 									keptOutCount++;
 								}
 							}
 						}
 						else
 						{
-							array3 = nmProjInfoHelper.ParamValuesToDoubleArr(@params, (object[])nmTaskInitialPointInfo3.OutParams);
+							outValues = nmProjInfoHelper.ParamValuesToDoubleArr(@params, (object[])initialPoint.OutParams);
 						}
 					}
-					double[] array5 = null;
+					double[] syntheticValues = null;
 					try
 					{
-						if (array3 == null)
+						if (outValues == null)
 						{
-							array5 = null;
+							syntheticValues = null;
 						}
 						else if (((CollectionBase)selectedTask.OutParams).Count + ((CollectionBase)selectedTask.SyntheticParams).Count > 150 && result.iSyntheticsNum != ((CollectionBase)selectedTask.SyntheticParams).Count)
 						{
-							double[] array6 = nmTaskParamHelper.CalcTaskSyntheticParams(m_ProjInfo, selectedTask, (object[])nmTaskInitialPointInfo3.InParams, (object[])nmTaskInitialPointInfo3.OutParams);
-							array5 = new double[result.iSyntheticsNum];
+							double[] allSyntheticValues = nmTaskParamHelper.CalcTaskSyntheticParams(m_ProjInfo, selectedTask, (object[])initialPoint.InParams, (object[])initialPoint.OutParams);
+							syntheticValues = new double[result.iSyntheticsNum];
 							int keptSyntheticCount = 0;
 							for (int syntheticIndex = 0; syntheticIndex < ((CollectionBase)selectedTask.SyntheticParams).Count; syntheticIndex++)
 							{
 								int optSyntType = GetOptSyntType(selectedTask.SyntheticParams.Item(syntheticIndex));
 								if (optSyntType != 0)
 								{
-									array5[keptSyntheticCount] = array6[syntheticIndex];
+									syntheticValues[keptSyntheticCount] = allSyntheticValues[syntheticIndex];
 									keptSyntheticCount++;
 								}
 							}
 						}
 						else
 						{
-							array5 = nmTaskParamHelper.CalcTaskSyntheticParams(m_ProjInfo, selectedTask, (object[])nmTaskInitialPointInfo3.InParams, (object[])nmTaskInitialPointInfo3.OutParams);
+							syntheticValues = nmTaskParamHelper.CalcTaskSyntheticParams(m_ProjInfo, selectedTask, (object[])initialPoint.InParams, (object[])initialPoint.OutParams);
 						}
 					}
 					catch (Exception ex)
@@ -255,16 +255,16 @@ public partial class nmCoreCls
 					}
 					// If any composite value is abnormal, the whole composite vector is replaced
 					// with abnormal markers, so the optimizer never gets a partly valid set.
-					if (array5 != null && !nmTaskParamHelper.ParamsAreNotAbnormal(array5))
+					if (syntheticValues != null && !nmTaskParamHelper.ParamsAreNotAbnormal(syntheticValues))
 					{
-						for (int valueIndex = 0; valueIndex < array5.Length; valueIndex++)
+						for (int valueIndex = 0; valueIndex < syntheticValues.Length; valueIndex++)
 						{
-							array5[valueIndex] = nmMathHelper.GenerateAbnormalValueForOptimizer();
+							syntheticValues[valueIndex] = nmMathHelper.GenerateAbnormalValueForOptimizer();
 						}
 					}
 					// Only points in the calculated state carry responses. Other points go with
 					// null response and composite arrays and the not-calculated type.
-					result.arrInitialPoints[pointIndex] = new InitialPoint((nmTaskInitialPointInfo3.State != nmTaskInitialPointState.Caclulated) ? InitialPoint.InitialPointTypes.cstPointInitialPointNotCalculated : InitialPoint.InitialPointTypes.cstPointInitialPointCalculated, array2, array3, array5);
+					result.arrInitialPoints[pointIndex] = new InitialPoint((initialPoint.State != nmTaskInitialPointState.Caclulated) ? InitialPoint.InitialPointTypes.cstPointInitialPointNotCalculated : InitialPoint.InitialPointTypes.cstPointInitialPointCalculated, inValues, outValues, syntheticValues);
 				}
 			}
 			else
@@ -573,18 +573,18 @@ public partial class nmCoreCls
 			AddToLog("OnAMInFileAvailable:Чтение In AM файла успешно");
 			LogParallel_AmInFile(amdiInData);
 		}
-		catch (SocketException ex2)
+		catch (SocketException ex)
 		{
 			m_pmBraker.SetAddStatus(ProgrammStatus.psAfterErrorRunModel);
-			ShowMessageBoxErr(nmMUISupport.csCoreCls_LostConnectionToLicServer + " " + nmMUISupport.csErrAdditionalInfo + " " + ex2.Message);
-			AddToLog("разрыв связи с сервером лицензий :" + ex2.Message);
+			ShowMessageBoxErr(nmMUISupport.csCoreCls_LostConnectionToLicServer + " " + nmMUISupport.csErrAdditionalInfo + " " + ex.Message);
+			AddToLog("разрыв связи с сервером лицензий :" + ex.Message);
 			DoVerbBreakInternal(true);
 			return;
 		}
-		catch (Exception ex4)
+		catch (Exception ex)
 		{
-			ShowMessageBoxErr(nmMUISupport.nmMainCtlReadAMInFileErr + ex4.Message);
-			AddToLog("OnAMInFileAvailable Error Произошла ошибка при чтении In файла для AM: " + ex4.Message);
+			ShowMessageBoxErr(nmMUISupport.nmMainCtlReadAMInFileErr + ex.Message);
+			AddToLog("OnAMInFileAvailable Error Произошла ошибка при чтении In файла для AM: " + ex.Message);
 			DoVerbBreakInternal(true);
 			return;
 		}
@@ -604,8 +604,8 @@ public partial class nmCoreCls
 			{
 				// The cast fails for exceptions that are not nmException. The empty catch then
 				// leaves the caption empty, and the generic caption is used instead.
-				nmException ex3 = (nmException)ex;
-				text = ex3.CaptionText;
+				nmException nmEx = (nmException)ex;
+				text = nmEx.CaptionText;
 			}
 			catch
 			{
