@@ -649,15 +649,15 @@ namespace nmShared
             {
                 int iCount0 = Count(arr, 0);
                 int iCount1 = Count(arr, 1);
-                int iCount00 = Count(arrRetVal, 0);
-                int iCount01 = Count(arrRetVal, 1);
+                int iNewCount0 = Count(arrRetVal, 0);
+                int iNewCount1 = Count(arrRetVal, 1);
                 for (int i = 0; i < Count(arr, 0); i++)
                 {
-                    if ((i < iCount0) && (i < iCount00))
+                    if ((i < iCount0) && (i < iNewCount0))
                     {
                         for (int j = 0; j <= Count(arr, 1); j++)
                         {
-                            if ((j < iCount1) && (j < iCount01))
+                            if ((j < iCount1) && (j < iNewCount1))
                             {
                                 arrRetVal[i, j] = arr[i, j];
                             }
