@@ -67,8 +67,8 @@ namespace nmShared
         return isTask;
       for (int index = 0; index < arrParams.Length; ++index)
       {
-        object obj1 = arrParams.GetValue(index);
-        if (obj1 == null)
+        object paramValue = arrParams.GetValue(index);
+        if (paramValue == null)
         {
           if (isTask)
             return false;
@@ -76,18 +76,18 @@ namespace nmShared
         else
         {
           double d;
-          if (obj1 is double)
+          if (paramValue is double)
           {
-            d = (double) obj1;
+            d = (double) paramValue;
           }
           else
           {
-            SharedLog.AddToLogAssertIf("nmMathHelper.ParamsAreNotAbnormal. Значение должно быть double. Дальше будет попытка конвертировать: " + obj1?.ToString(), true);
+            SharedLog.AddToLogAssertIf("nmMathHelper.ParamsAreNotAbnormal. Значение должно быть double. Дальше будет попытка конвертировать: " + paramValue?.ToString(), true);
             try
             {
-              object obj2;
-              arrParams.SetValue(obj2 = (object) Convert.ToDouble(obj1), index);
-              d = (double) obj2;
+              object convertedValue;
+              arrParams.SetValue(convertedValue = (object) Convert.ToDouble(paramValue), index);
+              d = (double) convertedValue;
             }
             catch (Exception ex)
             {
@@ -158,11 +158,11 @@ namespace nmShared
           string s = (string) objData;
           if (s == null || s.Length == 0 || (s.IndexOf('\n') >= 0 || s.IndexOf('\r') >= 0))
             return s;
-          double result1;
-          if (double.TryParse(s, out result1))
+          double parsedDouble;
+          if (double.TryParse(s, out parsedDouble))
             return nmMathHelper.Format((object) Convert.ToDouble(objData), sFormat, sAbnormalPoint);
-          DateTime result2;
-          if (DateTime.TryParse(s, out result2))
+          DateTime parsedDate;
+          if (DateTime.TryParse(s, out parsedDate))
             return nmMathHelper.Format((object) Convert.ToDateTime(objData), sFormat, sAbnormalPoint);
           return s;
         default:
