@@ -2608,27 +2608,27 @@ namespace nmGraphs
                             // Any other type pair counts as changed.
                             for (int i = 0; i < arrMatrixParamNames.Length; i++)
                             {
-                                object obj1 = m_arrMatrixParamNames[i];
-                                object obj2 = arrMatrixParamNames[i];
+                                object oldName = m_arrMatrixParamNames[i];
+                                object newName = arrMatrixParamNames[i];
 
-                                if (obj1 is GraphParam && obj2 is GraphParam)
+                                if (oldName is GraphParam && newName is GraphParam)
                                 {
-                                    GraphParam t1 = (GraphParam)obj1;
-                                    GraphParam t2 = (GraphParam)obj2;
+                                    GraphParam oldParam = (GraphParam)oldName;
+                                    GraphParam newParam = (GraphParam)newName;
                                     isParamsChanged =
-                                        t1.ArrIndex != t2.ArrIndex || t1.Name != t2.Name;
+                                        oldParam.ArrIndex != newParam.ArrIndex || oldParam.Name != newParam.Name;
                                 }
-                                else if (obj1 is GraphParam && obj2 is string)
+                                else if (oldName is GraphParam && newName is string)
                                 {
-                                    isParamsChanged = ((GraphParam)obj1).Name != (string)obj2;
+                                    isParamsChanged = ((GraphParam)oldName).Name != (string)newName;
                                 }
-                                else if (obj2 is GraphParam && obj1 is string)
+                                else if (newName is GraphParam && oldName is string)
                                 {
-                                    isParamsChanged = ((GraphParam)obj2).Name != (string)obj1;
+                                    isParamsChanged = ((GraphParam)newName).Name != (string)oldName;
                                 }
-                                else if (obj2 is string && obj1 is string)
+                                else if (newName is string && oldName is string)
                                 {
-                                    isParamsChanged = ((string)obj1 != (string)obj2);
+                                    isParamsChanged = ((string)oldName != (string)newName);
                                 }
                                 else
                                 {
