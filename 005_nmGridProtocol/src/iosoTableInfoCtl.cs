@@ -285,19 +285,19 @@ namespace nmGridProtocol {
                     var callIndex = (int)grd.ValueFromCell(row, 0);
                     if (_safeFileFolderExistsMap.ContainsKey(callIndex)) {
                         var path = GetSafeFilesRootDirectoryPath(callIndex);
-                        m_ProjInfo.SafeFilesDetect(out string text1, out string text2, out int fileCount);
+                        m_ProjInfo.SafeFilesDetect(out string safeOutFile, out string safeFile, out int safeModelID);
                         string commonText = null;
-                        // Both texts empty gives "". If only text2 is empty, text1 is used when
-                        // not null. If only text1 is empty, text2 is used. Every other case passes
-                        // null.
-                        if (("" == text2) && ("" == text1))
+                        // Both texts empty gives "". If only safeFile is empty, safeOutFile is used
+                        // when not null. If only safeOutFile is empty, safeFile is used. Every other
+                        // case passes null.
+                        if (("" == safeFile) && ("" == safeOutFile))
                             commonText = "";
-                        else if ("" == text2) {
-                            if (!string.IsNullOrEmpty(text1))
-                                commonText = text1;
-                        } else if ((null != text2) && ("" == text1))
-                            commonText = text2;
-                        m_ProjInfo.SafeFilesShowAfterDetect(path, commonText, fileCount);
+                        else if ("" == safeFile) {
+                            if (!string.IsNullOrEmpty(safeOutFile))
+                                commonText = safeOutFile;
+                        } else if ((null != safeFile) && ("" == safeOutFile))
+                            commonText = safeFile;
+                        m_ProjInfo.SafeFilesShowAfterDetect(path, commonText, safeModelID);
                         return;
                     } else {
                         var protocol =
