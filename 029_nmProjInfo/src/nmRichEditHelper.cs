@@ -161,16 +161,16 @@ public class nmRichEditHelper
 		int tokenStart = 0;
 		int column = 0;
 		int spanStart = 0;
-		foreach (string item2 in new nmTokens(LinesCash.Lines.Line(ptLineAndColIndex.Y), arrDelimiter))
+		foreach (string token in new nmTokens(LinesCash.Lines.Line(ptLineAndColIndex.Y), arrDelimiter))
 		{
-			int length = item2.Length;
+			int length = token.Length;
 			tokenEnd += length + 1;
 			if (length > 0)
 			{
 				if (column == ptLineAndColIndex.X)
 				{
 					result.X = spanStart;
-					string field = item2;
+					string field = token;
 					if (trimField)
 					{
 						nmFileParamInfo.TrimFieldIfNeed(trimField, ref field);
@@ -203,11 +203,11 @@ public class nmRichEditHelper
 		{
 			return;
 		}
-		Point point = rfbControl.PositionFromTotalCharIndex(iStartPos);
+		Point startPoint = rfbControl.PositionFromTotalCharIndex(iStartPos);
 		// The end point is the last character, which is inclusive: a start of 10 with length 3
 		// covers characters 10 to 12. A start equal to the text length is still accepted.
-		Point point2 = rfbControl.PositionFromTotalCharIndex(iStartPos + iLength - 1);
-		rfbControl.ElemList.Add(new nmTextViewerSelection(point, point2, clrForeColor, clrBackColor, tag));
+		Point endPoint = rfbControl.PositionFromTotalCharIndex(iStartPos + iLength - 1);
+		rfbControl.ElemList.Add(new nmTextViewerSelection(startPoint, endPoint, clrForeColor, clrBackColor, tag));
 	}
 
 	public static int ElemPosIntersectCln(nmElemTextPosCln elemPosCln, nmElemTextPos elemPos, int ignoreIndex)
@@ -256,14 +256,13 @@ public class nmRichEditHelper
 			ToColor(textViewer, select ? elemPos.clrForeColor : nmMUISupport.clrForeColorText, select ? elemPos.clrBackColor : nmMUISupport.clrBackColorText, elemPos.iSelStart, elemPos.iSelLen, tag);
 			return;
 		}
-		foreach (KeyValuePair<int, List<(int, int)>> value in elemPos.Fragments)
+		foreach (KeyValuePair<int, List<(int, int)>> fragment in elemPos.Fragments)
 		{
-			List<(int, int)> value2 = value.Value;
-			foreach (var item in value2)
+			foreach (var range in fragment.Value)
 			{
-				int item2 = item.Item1;
-				int item3 = item.Item2;
-				ToColor(textViewer, select ? elemPos.clrForeColor : nmMUISupport.clrForeColorText, select ? elemPos.clrBackColor : nmMUISupport.clrBackColorText, item2, item3, tag);
+				int start = range.Item1;
+				int length = range.Item2;
+				ToColor(textViewer, select ? elemPos.clrForeColor : nmMUISupport.clrForeColorText, select ? elemPos.clrBackColor : nmMUISupport.clrBackColorText, start, length, tag);
 			}
 		}
 	}
@@ -316,8 +315,8 @@ public class nmRichEditHelper
 		int baseLine = 0;
 		if (nmElemTextPos.iRefIndex >= 0)
 		{
-			nmElemTextPos nmElemTextPos2 = clnRefPointPos.ItemByRef(nmElemTextPos.iRefIndex);
-			if (nmElemTextPos2 == null || nmElemTextPos2.iRefIndex < 0 || nmElemTextPos2.iLen < 0 || nmElemTextPos2.iStart < 0)
+			nmElemTextPos refPointTextPos = clnRefPointPos.ItemByRef(nmElemTextPos.iRefIndex);
+			if (refPointTextPos == null || refPointTextPos.iRefIndex < 0 || refPointTextPos.iLen < 0 || refPointTextPos.iStart < 0)
 			{
 				nmRefPoint nmRefPoint = clnRefPoints.Item(ai.StartingRefPointID);
 				// Code -3 means a reference point is referenced but missing from the text. -8
@@ -327,10 +326,10 @@ public class nmRichEditHelper
 				ex.RefPoint = nmRefPoint.Name;
 				throw ex;
 			}
-			int refPointEnd = nmElemTextPos2.iStart + nmElemTextPos2.iLen;
-			int lineFromCharIndex = GetLineFromCharIndex(LinesCash, nmElemTextPos2.iStart);
-			int lineFromCharIndex2 = GetLineFromCharIndex(LinesCash, refPointEnd);
-			baseLine = ((lineFromCharIndex == lineFromCharIndex2) ? (lineFromCharIndex2 + 1) : ((baseLine >= LinesCash.Lines.Count || LinesCash.Lines[baseLine].Len == 0 || refPointEnd == LinesCash.Lines[baseLine].Pos) ? (lineFromCharIndex + 1) : (lineFromCharIndex2 + 1)));
+			int refPointEnd = refPointTextPos.iStart + refPointTextPos.iLen;
+			int refPointStartLine = GetLineFromCharIndex(LinesCash, refPointTextPos.iStart);
+			int refPointEndLine = GetLineFromCharIndex(LinesCash, refPointEnd);
+			baseLine = ((refPointStartLine == refPointEndLine) ? (refPointEndLine + 1) : ((baseLine >= LinesCash.Lines.Count || LinesCash.Lines[baseLine].Len == 0 || refPointEnd == LinesCash.Lines[baseLine].Pos) ? (refPointStartLine + 1) : (refPointEndLine + 1)));
 		}
 		int startLine = baseLine + ai.StartingLineNumber;
 		if (startLine >= LinesCash.Lines.Count || startLine < 0 || (ai.FixedRows > 0 && startLine + ai.FixedRows > LinesCash.Lines.Count))
@@ -524,11 +523,11 @@ public class nmRichEditHelper
 		{
 			nmElemTextPos.iRefIndex = -1;
 		}
-		Point point = new Point(0, 0);
+		Point basePoint = new Point(0, 0);
 		if (nmElemTextPos.iRefIndex >= 0)
 		{
-			nmElemTextPos nmElemTextPos2 = clnRefPointPos.ItemByRef(nmElemTextPos.iRefIndex);
-			if (nmElemTextPos2 == null || nmElemTextPos2.iRefIndex < 0 || nmElemTextPos2.iLen < 0 || nmElemTextPos2.iStart < 0)
+			nmElemTextPos refPointTextPos = clnRefPointPos.ItemByRef(nmElemTextPos.iRefIndex);
+			if (refPointTextPos == null || refPointTextPos.iRefIndex < 0 || refPointTextPos.iLen < 0 || refPointTextPos.iStart < 0)
 			{
 				nmRefPoint nmRefPoint = clnRefPoints.Item(nmfpi.RefPointID);
 				throw new nmException(-3, nmMUISupport.csFileTemplateRefPointNotFoundCaption, string.Format(nmMUISupport.csFileTemplateRefPointNotFound, nmRefPoint.Name, nmRefPoint.Index + 1))
@@ -536,60 +535,60 @@ public class nmRichEditHelper
 					RefPoint = nmRefPoint.Name
 				};
 			}
-			int refPointEnd = nmElemTextPos2.iStart + nmElemTextPos2.iLen;
-			point.X = 0;
-			int lineFromCharIndex = GetLineFromCharIndex(LinesCash, nmElemTextPos2.iStart);
-			int lineFromCharIndex2 = GetLineFromCharIndex(LinesCash, refPointEnd);
-			if (lineFromCharIndex == lineFromCharIndex2)
+			int refPointEnd = refPointTextPos.iStart + refPointTextPos.iLen;
+			basePoint.X = 0;
+			int refPointStartLine = GetLineFromCharIndex(LinesCash, refPointTextPos.iStart);
+			int refPointEndLine = GetLineFromCharIndex(LinesCash, refPointEnd);
+			if (refPointStartLine == refPointEndLine)
 			{
-				point.Y = lineFromCharIndex2 + 1;
+				basePoint.Y = refPointEndLine + 1;
 			}
-			else if (point.Y >= LinesCash.Lines.Count || LinesCash.Lines[point.Y].Len == 0 || refPointEnd == LinesCash.Lines[point.Y].Pos)
+			else if (basePoint.Y >= LinesCash.Lines.Count || LinesCash.Lines[basePoint.Y].Len == 0 || refPointEnd == LinesCash.Lines[basePoint.Y].Pos)
 			{
-				point.Y = lineFromCharIndex + 1;
+				basePoint.Y = refPointStartLine + 1;
 			}
 			else
 			{
-				point.Y = lineFromCharIndex2 + 1;
+				basePoint.Y = refPointEndLine + 1;
 			}
 		}
-		Point point2 = new Point(point.X, point.Y);
-		point2.Y += nmfpi.LineNumber;
+		Point paramPoint = new Point(basePoint.X, basePoint.Y);
+		paramPoint.Y += nmfpi.LineNumber;
 		if (nmFileParamPosType.Fixed == nmfpi.PosType)
 		{
 			bool flag = false;
 			// A non-string value must end within its own line: StartColumn 5 with length 4 needs a
 			// line at least 9 characters long. A string value is checked only against the whole
 			// text length, so it may run past the end of its line.
-			flag = ((nmFileParamFormatType.String != nmfpi.Format.FormatType) ? (point2.Y >= LinesCash.Lines.Count || point2.Y < 0 || nmfpi.StartColumn + nmfpi.Format.Length > LinesCash.Lines[point2.Y].Len) : (point2.Y >= LinesCash.Lines.Count || point2.Y < 0 || nmfpi.StartColumn + nmfpi.Format.Length > LinesCash.Text.Length));
+			flag = ((nmFileParamFormatType.String != nmfpi.Format.FormatType) ? (paramPoint.Y >= LinesCash.Lines.Count || paramPoint.Y < 0 || nmfpi.StartColumn + nmfpi.Format.Length > LinesCash.Lines[paramPoint.Y].Len) : (paramPoint.Y >= LinesCash.Lines.Count || paramPoint.Y < 0 || nmfpi.StartColumn + nmfpi.Format.Length > LinesCash.Text.Length));
 			if (flag)
 			{
-				string text = string.Format(nmMUISupport.csParamTypeForErrMsg, (nmFileParamType.In == nmfpi.Type) ? nmMUISupport.csParamTypeForErrMsg_Input : ((nmFileParamType.Out != nmfpi.Type) ? nmMUISupport.csParamTypeForErrMsg_Transfer : nmMUISupport.csParamTypeForErrMsg_Output));
-				throw new nmException(-8, nmMUISupport.csFileTemplateParamBadCoordCaption, string.Format(nmMUISupport.csFileTemplateParamBadCoord, nmfpi.Name + text));
+				string paramTypeText = string.Format(nmMUISupport.csParamTypeForErrMsg, (nmFileParamType.In == nmfpi.Type) ? nmMUISupport.csParamTypeForErrMsg_Input : ((nmFileParamType.Out != nmfpi.Type) ? nmMUISupport.csParamTypeForErrMsg_Transfer : nmMUISupport.csParamTypeForErrMsg_Output));
+				throw new nmException(-8, nmMUISupport.csFileTemplateParamBadCoordCaption, string.Format(nmMUISupport.csFileTemplateParamBadCoord, nmfpi.Name + paramTypeText));
 			}
-			point2.X += nmfpi.StartColumn;
-			nmElemTextPos.iSelStart = (nmElemTextPos.iStart = PosFromLineAndSymbolIndex(LinesCash, point2));
+			paramPoint.X += nmfpi.StartColumn;
+			nmElemTextPos.iSelStart = (nmElemTextPos.iStart = PosFromLineAndSymbolIndex(LinesCash, paramPoint));
 			nmElemTextPos.iSelLen = (nmElemTextPos.iLen = nmfpi.Format.Length);
 		}
 		else if (nmFileParamPosType.Free == nmfpi.PosType)
 		{
-			point2.X = nmfpi.FieldNumber;
-			Point point3 = ColumnToLineAndSymbolIndex(LinesCash, point2, nmfpi.Separator.ToCharArray(), nmfpi.TrimField);
-			if (point3.X < 0 || point3.Y < 0)
+			paramPoint.X = nmfpi.FieldNumber;
+			Point fieldSpan = ColumnToLineAndSymbolIndex(LinesCash, paramPoint, nmfpi.Separator.ToCharArray(), nmfpi.TrimField);
+			if (fieldSpan.X < 0 || fieldSpan.Y < 0)
 			{
-				string text2 = string.Format(nmMUISupport.csParamTypeForErrMsg, (nmFileParamType.In == nmfpi.Type) ? nmMUISupport.csParamTypeForErrMsg_Input : ((nmFileParamType.Out != nmfpi.Type) ? nmMUISupport.csParamTypeForErrMsg_Transfer : nmMUISupport.csParamTypeForErrMsg_Output));
-				throw new nmException(-8, nmMUISupport.csFileTemplateParamBadCoordCaption, string.Format(nmMUISupport.csFileTemplateParamBadCoord, nmfpi.Name + text2));
+				string paramTypeText = string.Format(nmMUISupport.csParamTypeForErrMsg, (nmFileParamType.In == nmfpi.Type) ? nmMUISupport.csParamTypeForErrMsg_Input : ((nmFileParamType.Out != nmfpi.Type) ? nmMUISupport.csParamTypeForErrMsg_Transfer : nmMUISupport.csParamTypeForErrMsg_Output));
+				throw new nmException(-8, nmMUISupport.csFileTemplateParamBadCoordCaption, string.Format(nmMUISupport.csFileTemplateParamBadCoord, nmfpi.Name + paramTypeText));
 			}
-			point2.X = point3.X;
-			nmElemTextPos.iStart = PosFromLineAndSymbolIndex(LinesCash, point2);
-			nmElemTextPos.iLen = point3.Y;
-			string text3 = LinesCash.Text.Substring(nmElemTextPos.iStart, nmElemTextPos.iLen);
+			paramPoint.X = fieldSpan.X;
+			nmElemTextPos.iStart = PosFromLineAndSymbolIndex(LinesCash, paramPoint);
+			nmElemTextPos.iLen = fieldSpan.Y;
+			string spanText = LinesCash.Text.Substring(nmElemTextPos.iStart, nmElemTextPos.iLen);
 			// The span from ColumnToLineAndSymbolIndex starts just after the previous non-empty
 			// field, so it can begin with a run of separators. Moving the start past the last
 			// separator in the span leaves only the field text. For example, the span ",bc" at 20
 			// becomes start 21 with length 2. The span's start and length are then replaced by
 			// that narrowed range.
-			nmElemTextPos.iSelStart = nmElemTextPos.iStart + text3.LastIndexOfAny(nmfpi.Separator.ToCharArray()) + 1;
+			nmElemTextPos.iSelStart = nmElemTextPos.iStart + spanText.LastIndexOfAny(nmfpi.Separator.ToCharArray()) + 1;
 			nmElemTextPos.iSelLen = nmElemTextPos.iLen + nmElemTextPos.iStart - nmElemTextPos.iSelStart;
 			nmElemTextPos.iStart = nmElemTextPos.iSelStart;
 			nmElemTextPos.iLen = nmElemTextPos.iSelLen;
@@ -599,10 +598,10 @@ public class nmRichEditHelper
 		if (nmElemTextPos.iStart < 0 || nmElemTextPos.iLen < 0 || nmElemTextPos.iSelStart < 0 || nmElemTextPos.iSelLen < 0)
 		{
 			string arg = string.Format(nmMUISupport.csParamTypeForErrMsg, (nmFileParamType.In == nmfpi.Type) ? nmMUISupport.csParamTypeForErrMsg_Input : ((nmFileParamType.Out != nmfpi.Type) ? nmMUISupport.csParamTypeForErrMsg_Transfer : nmMUISupport.csParamTypeForErrMsg_Output));
-			string text4 = nmfpi.Name;
-			throw new nmException(-11, string.Format(nmMUISupport.csFileTemplateParamNotFound, $"'{text4}', {arg}"))
+			string paramName = nmfpi.Name;
+			throw new nmException(-11, string.Format(nmMUISupport.csFileTemplateParamNotFound, $"'{paramName}', {arg}"))
 			{
-				ParamName = text4,
+				ParamName = paramName,
 				CaptionText = nmMUISupport.csFileTemplateParamNotFoundCaption
 			};
 		}
