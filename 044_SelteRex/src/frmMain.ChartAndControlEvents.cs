@@ -301,11 +301,11 @@ namespace SelteRex
 
             // The rebuild is deferred by one second so it does not run inside the failed paint
             // pass. The timer stops itself on its first tick.
-            var timer = new System.Windows.Forms.Timer();
-            timer.Interval = 1000; // ms
-            timer.Tick += (obj, ea) =>
+            var rebuildTimer = new System.Windows.Forms.Timer();
+            rebuildTimer.Interval = 1000; // ms
+            rebuildTimer.Tick += (obj, ea) =>
             {
-                timer.Stop();
+                rebuildTimer.Stop();
 
                 // Recovery only runs for a zoomed chart. The chart is rebuilt and zoomed in again
                 // with redraw suspended.
@@ -320,19 +320,19 @@ namespace SelteRex
 
                     // The zoom reset runs 100 ms after the rebuild so it acts on the chart state
                     // after it has redrawn.
-                    var timer2 = new System.Windows.Forms.Timer();
-                    timer2.Interval = 100; // ms
-                    timer2.Tick += (obj2, ea2) =>
+                    var zoomResetTimer = new System.Windows.Forms.Timer();
+                    zoomResetTimer.Interval = 100; // ms
+                    zoomResetTimer.Tick += (zoomSender, zoomArgs) =>
                     {
-                        timer2.Stop();
+                        zoomResetTimer.Stop();
                         chartCtl.ZoomReset();
                     };
 
-                    timer2.Start();
+                    zoomResetTimer.Start();
                 }
             };
 
-            timer.Start();
+            rebuildTimer.Start();
 
             return true;
         }
