@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace SigmaTcp
@@ -462,6 +463,7 @@ namespace SigmaTcp
                 try
                 {
                     BinaryFormatter formatter = new BinaryFormatter();
+                    formatter.Binder = new PacketBinder();
                     using (MemoryStream ms = new MemoryStream(data, false)) // storing the data in MemoryStream
                     {
                         PacketObject packet = (PacketObject)formatter.Deserialize(ms); // переводим byte в PacketObject
@@ -473,6 +475,38 @@ namespace SigmaTcp
                 }catch (Exception ex)
                 {
                     throw ex;
+                }
+            }
+
+            /// <summary>
+            /// Пропускает только то, что шлют отправители программы: PacketObject, простые типы, перечисления,
+            /// массивы, List/Dictionary из них и собственные классы программы (не из сборок .NET).
+            /// </summary>
+            private sealed class PacketBinder : SerializationBinder
+            {
+                public override Type BindToType(string assemblyName, string typeName)
+                {
+                    Type t = Type.GetType(typeName + ", " + assemblyName, false);
+                    if (t == null || !IsAllowed(t))
+                        throw new SerializationException("Unexpected type in packet: " + typeName);
+                    return t;
+                }
+
+                private static bool IsAllowed(Type t)
+                {
+                    if (t.IsArray)
+                        return IsAllowed(t.GetElementType());
+                    if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(DateTime) || t == typeof(PacketObject))
+                        return true;
+                    if (t.IsGenericType)
+                    {
+                        string d = t.GetGenericTypeDefinition().FullName;
+                        if (d != typeof(List<>).FullName && d != typeof(Dictionary<,>).FullName && d != typeof(KeyValuePair<,>).FullName &&
+                            d != "System.Collections.Generic.GenericEqualityComparer`1" && d != "System.Collections.Generic.ObjectEqualityComparer`1")
+                            return false;
+                        return t.GetGenericArguments().All(IsAllowed);
+                    }
+                    return t.IsSerializable && t.Assembly != typeof(object).Assembly && !t.Assembly.GlobalAssemblyCache;
                 }
             }
         }

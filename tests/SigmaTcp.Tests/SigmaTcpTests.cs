@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -39,5 +41,19 @@ public class SigmaTcpTests
             client.Close();
             accepted.Close();
         }
+    }
+
+    [Serializable]
+    public class Lic { public uint Id; public DateTime Limit; public byte[] Data; }
+
+    [Fact]
+    public void PacketReadsTheProgramsOwnTypesAndRejectsOthers()
+    {
+        var dict = new Dictionary<Lic, string> { { new Lic { Id = 7, Data = new byte[] { 1 } }, "ok" } };
+        var p = new Packet();
+        p.GetObject(new Packet(3, new List<Dictionary<Lic, string>> { dict }, true).GetBytes());
+        Assert.Equal(7u, Assert.Single(((List<Dictionary<Lic, string>>)p.Data)[0]).Key.Id);
+
+        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => p.GetObject(new Packet(3, new System.Collections.Hashtable()).GetBytes()));
     }
 }
