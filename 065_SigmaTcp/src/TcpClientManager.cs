@@ -37,6 +37,7 @@ namespace SigmaTcp
 
 
         private string _address = "";
+        private const int MaxPacketLength = 256 * 1024 * 1024; // пакет с длиной больше этой или отрицательной считается испорченным
 
         public TcpClientManager()
         {
@@ -343,6 +344,7 @@ namespace SigmaTcp
             // чтение размера пакета данных
             b = Read(4);
             int l = BitConverter.ToInt32(b, 0);
+            if (l < 0 || l > MaxPacketLength) return null;
 
             // чтение пакета данных
             return Read(l);

@@ -56,4 +56,33 @@ public class SigmaTcpTests
 
         Assert.Throws<System.Runtime.Serialization.SerializationException>(() => p.GetObject(new Packet(3, new System.Collections.Hashtable()).GetBytes()));
     }
+
+    [Fact]
+    public void PacketWithNegativeLengthIsDroppedAndTheConnectionKept()
+    {
+        byte[] key = Encoding.ASCII.GetBytes("SIGMA_KEY");
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var client = new TcpClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+        TcpClient accepted = listener.AcceptTcpClient();
+        listener.Stop();
+
+        var handled = new System.Threading.ManualResetEvent(false);
+        var server = new TcpClientManager();
+        server.Run2(accepted, key, (m, p) => { handled.Set(); return null; });
+        try
+        {
+            var stream = client.GetStream();
+            byte[] data = new Packet(1, "after").GetBytes();
+            foreach (byte[] b in new[] { key, BitConverter.GetBytes(-1), key, BitConverter.GetBytes(data.Length), data })
+                stream.Write(b, 0, b.Length);
+            Assert.True(handled.WaitOne(10000));
+        }
+        finally
+        {
+            server.Stop();
+            client.Close();
+            accepted.Close();
+        }
+    }
 }
