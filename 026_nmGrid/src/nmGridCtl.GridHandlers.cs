@@ -181,6 +181,7 @@ namespace nmGrid
         {
             // Проверка по uMsg на состав нужных нам событий позволяет уменьшить количество вызовов
             if ((uMsg == /*WM_VSCROLL*/ 0x0115)
+                || (uMsg == /*WM_HSCROLL*/ 0x0114)
                 || (uMsg == /*WM_MOUSEACTIVATE*/ 0x0021)
                 || (uMsg == /*WM_KILLFOCUS*/ 0x0008)
                 || (uMsg == /*WM_LBUTTONUP*/ 0x0202)

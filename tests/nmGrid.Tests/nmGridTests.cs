@@ -133,4 +133,17 @@ public class nmGridTests
         Assert.Equal("a|1.5|2.25", first);
         Assert.Equal("d|7|", added);
     }
+
+    [Fact]
+    public void DraggingEitherScrollBarThumbRaisesAfterGridScroll()
+    {
+        string got = "";
+        WithGrid(g =>
+        {
+            g.AfterGridScroll += (s, v) => got += v ? "V" : "H";
+            g.WindowProc(IntPtr.Zero, /*WM_VSCROLL*/ 0x0115, /*SB_THUMBTRACK*/ 8, 0);
+            g.WindowProc(IntPtr.Zero, /*WM_HSCROLL*/ 0x0114, /*SB_THUMBTRACK*/ 8, 0);
+        });
+        Assert.Equal("VH", got);
+    }
 }
