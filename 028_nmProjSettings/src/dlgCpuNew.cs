@@ -41,8 +41,8 @@ namespace nmProjSettings
 		NetFolderBrowser                _folderBrowser;
 
 		/// <summary>
-		/// Starts as "localhost", so a host typed as localhost in any letter case never triggers a
-		/// port lookup.
+		/// The host the shown port belongs to (at first the node's own), so retyping it in any letter
+		/// case never triggers a port lookup.
 		/// </summary>
 		private string _cpuIpOld = "localhost";
 		private int _cpuPortOld = -1;
@@ -54,6 +54,10 @@ namespace nmProjSettings
 
 			_projInfo		= projInfo;
 			_cpuDef			= cpuDef;
+			// A node still without a connection shows the default one it gets in the project.
+			lornetroNetworkConnectionInfo con = cpuDef.connection as lornetroNetworkConnectionInfo ?? lornetroTCPConnectionInfo.CreateDefault();
+			dfCpuIP.Text	= _cpuIpOld = con.IP;
+			dfCpuPort.Text	= con.Port.ToString();
 			// Must stay the last step, after _projInfo is assigned, or the lookup would run
 			// against a null project.
 			_inited			= true;

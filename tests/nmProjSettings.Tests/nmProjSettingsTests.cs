@@ -166,6 +166,19 @@ public class nmProjSettingsTests
         }
     }
 
+    // The node dialog opens on the node's host and port, and a host retyped in other letter case keeps the port.
+    [Fact]
+    public void CpuDialogShowsTheNodesHostAndPort()
+    {
+        var cpu = new nmCPUDef { connection = new nmShared.lornetroTCPConnectionInfo { IP = "node1", Port = 20030 } };
+        using (dlgCpuNew dlg = new dlgCpuNew(new nmProjInfoCls(), cpu, false))
+        {
+            Assert.Equal("node1:20030", dlg.CpuIP + ":" + dlg.CpuPort);
+            dlg.Controls["dfCpuIP"].Text = "NODE1";
+            Assert.Equal(20030, dlg.CpuPort);
+        }
+    }
+
     // A start value that is not a number (a placeholder taken from the file) is read back as that text.
     [Fact]
     public void ParamDialogsReadAStartValueThatIsNotANumberAsText()
