@@ -556,15 +556,15 @@ namespace nmParamStudies
                 if (deltaPSI < 0 || rng.NextDouble() < Math.Exp(-deltaPSI / T))
                 {
                     currentPSI = newPSI;
+                    // Сохраняем перестановку и в реальных данных
+                    double workingValue = workingLhs[indexA][p];
+                    workingLhs[indexA][p] = workingLhs[indexB][p];
+                    workingLhs[indexB][p] = workingValue;
 
                     // Сохраняем лучший результат
                     if (currentPSI < bestPSI)
                     {
                         bestPSI = currentPSI;
-                        // Сохраняем перестановку и в реальных данных
-                        double workingValue = workingLhs[indexA][p];
-                        workingLhs[indexA][p] = workingLhs[indexB][p];
-                        workingLhs[indexB][p] = workingValue;
                         bestLhs = workingLhs
                             .Select(row => (double[])row.Clone())
                             .ToArray();

@@ -106,4 +106,19 @@ public class PlanTests
             dlg.Close();
         }
     }
+
+    [Fact]
+    public void AnnealedLatinHypercubeIsNoWorseThanItsStart()
+    {
+        // Eight points of eight parameters in the unit cube, where the plan is its own normalized copy; energy Σ 1/d⁴.
+        double[] lo = new double[8], hi = Enumerable.Repeat(1.0, 8).ToArray();
+        Func<double[][], double> energy = m => Enumerable.Range(0, 8).Sum(i => Enumerable.Range(i + 1, 7 - i)
+            .Sum(j => 1.0 / Math.Pow(Enumerable.Range(0, 8).Sum(p => (m[i][p] - m[j][p]) * (m[i][p] - m[j][p])) + 1e-10, 2)));
+        for (int seed = 0; seed < 20; seed++)
+        {
+            var osf = new LatinHypercubeOSF(seed);
+            double[][] start = osf.GenerateLHCentered(8, lo, hi);
+            Assert.True(energy(osf.OptimizeSF(start, 8, 8, lo, hi)) <= energy(start) * (1 + 1e-12), "seed " + seed);
+        }
+    }
 }
