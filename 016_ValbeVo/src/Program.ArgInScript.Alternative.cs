@@ -99,19 +99,16 @@ namespace ValbeVo
                         if ((childNode.Attribute("arg") != null) && (!string.IsNullOrEmpty(childNode.Attribute("arg").Value)))
                         {
                             string strArg = childNode.Attribute("arg").Value;
-                            // An empty marker is never passed to Replace here, because Replace
-                            // throws ArgumentException on an empty old value. With no marker at
-                            // either level, the arg text goes out unchanged except that it is
-                            // empty-safe only if a marker exists; otherwise the exception lands in
-                            // the catch and status 1 is written.
-                            sLaunchCmd = strRunPath + " " + strArg.Replace(sProjectMarkerSolver, sProject);
+                            // An empty marker is never passed to Replace, because Replace throws
+                            // ArgumentException on an empty old value. With no marker at either
+                            // level, the arg text goes out unchanged.
+                            sLaunchCmd = strRunPath + " " + (string.IsNullOrEmpty(sProjectMarkerSolver) ? strArg : strArg.Replace(sProjectMarkerSolver, sProject));
                         }
                         else
                         {
-                            // With no arg, the marker is looked for inside run_path itself. An
-                            // empty marker makes Replace throw, so the desc needs a marker on the
-                            // root or the solver.
-                            sLaunchCmd = strRunPath.Replace(sProjectMarkerSolver, sProject);
+                            // With no arg, the marker is looked for inside run_path itself. With no
+                            // marker on the root or the solver, run_path goes out unchanged.
+                            sLaunchCmd = string.IsNullOrEmpty(sProjectMarkerSolver) ? strRunPath : strRunPath.Replace(sProjectMarkerSolver, sProject);
                         }
 
                         File.WriteAllText(sFileName, sLaunchCmd);

@@ -98,8 +98,8 @@ namespace ValbeVo
                         }
                         else
                         {
-                            // An empty marker makes Replace throw, which ends in status 1.
-                            sStartStr = sRunPath.Replace(sActiveProjMarker, sProjName);
+                            // With no marker at either level, run_path goes out unchanged.
+                            sStartStr = String.IsNullOrEmpty(sActiveProjMarker) ? sRunPath : sRunPath.Replace(sActiveProjMarker, sProjName);
                         }
 
                         System.IO.File.WriteAllText(sRespFile, sStartStr);

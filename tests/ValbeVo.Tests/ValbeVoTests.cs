@@ -33,6 +33,11 @@ public class ValbeVoTests
         var (dir, _) = Install("<project file=\"a.seq\" marker=\"%PRJ%\"><solver run_path=\"run $P %PRJ%\" project_marker=\"$P\"/></project>");
         Assert.Equal("run a.seq %PRJ%", File.ReadAllText(Path.Combine(dir, "a_strt.cmd")));
         Assert.Equal("0", Status(dir));
+
+        // With no marker on the root or the solver, run_path goes out as it is.
+        (dir, _) = Install("<project file=\"a.seq\"><solver run_path=\"run a.seq\"/></project>");
+        Assert.Equal("run a.seq", File.ReadAllText(Path.Combine(dir, "a_strt.cmd")));
+        Assert.Equal("0", Status(dir));
     }
 
     [Fact]
