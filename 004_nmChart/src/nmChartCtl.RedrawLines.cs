@@ -612,9 +612,9 @@ namespace nmChart
 								colDeltaStep += nmCircle.Radius + 3;
 							}
 
-							nmChartElemCtl left = leCont; 
 							foreach (nmChartElemCtl fileRight in FilesInRight)
 							{
+								nmChartElemCtl left = leCont;
 								nmChartElemCtl right = fileRight;
 								if (right.Left > left.Left)
 								{
