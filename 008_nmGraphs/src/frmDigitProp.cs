@@ -375,10 +375,11 @@ namespace nmGraphs
 
     private void pbDigitSetDefault_Click(object sender, System.EventArgs e)
     {
-      // Defaults are written into the shared axis object at once, before OK, so Cancel afterwards
-      // does not undo them.
-      m_AxisDivisionDigital.SetDefaultProp();
-      SetDlgData(m_AxisDivisionDigital);
+      // Defaults go into a copy, so the caller's axis object changes only when it takes the copy
+      // on OK, and Cancel leaves it as it was.
+      nmProjInfo.nmAxisDivisionDigital defaults = m_AxisDivisionDigital.CreateCopy();
+      defaults.SetDefaultProp();
+      SetDlgData(defaults);
     }
 
     private bool ChecVals()

@@ -78,5 +78,25 @@ namespace Tests
                 Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), dlg.m_gbXYData.ptMarkerValid.Color.ToArgb());
             }
         }
+
+        // In the axis digits dialog the user presses the defaults button: the dialog then holds
+        // the defaults, and the axis's own settings stay as they were until OK takes them.
+        [Fact]
+        public void DigitDefaultsLeaveTheAxisSettingsUntilOk()
+        {
+            Ui.Init();
+            var digital = new nmAxisDivisionDigital { Frequance = 5, sFormat = "F1", bUseProjectFormat = false };
+            using (var dlg = new frmDigitProp())
+            {
+                dlg.SetDlgData(digital);
+                typeof(frmDigitProp).GetMethod("pbDigitSetDefault_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(dlg, new object[] { null, System.EventArgs.Empty });
+                Assert.Equal(1, dlg.m_AxisDivisionDigital.Frequance);
+                Assert.True(dlg.m_AxisDivisionDigital.bUseProjectFormat);
+            }
+            Assert.Equal(5, digital.Frequance);
+            Assert.Equal("F1", digital.sFormat);
+            Assert.False(digital.bUseProjectFormat);
+        }
     }
 }
