@@ -62,8 +62,12 @@ public partial class nmResultCtl : UserControl, IDetailControl, IiosoDataViewSup
         _ignore_FireProjViewChanged = true;
         try
         {
-            nmTaskInfo selectedTask = m_ProjInfo.Tasks.SelectedTask;
-            if ((object)tabMain.SelectedTab == tabPareto)
+            nmTaskInfo selectedTask = m_ProjInfo != null ? m_ProjInfo.Tasks.SelectedTask : null;
+            if (selectedTask == null)
+            {
+                // With no project or no selected task there is no task to keep the tab in.
+            }
+            else if ((object)tabMain.SelectedTab == tabPareto)
             {
                 selectedTask.GridSettings.CurrentTab =
                     ResultCurrentTab.rctPareto;

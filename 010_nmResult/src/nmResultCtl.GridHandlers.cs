@@ -60,10 +60,12 @@ namespace nmResult
             this._ignore_FireProjViewChanged = true;
             try
             {
-                // This assumes a project and a selected task exist. The null check above only
-                // guards the locking.
-                nmProjInfo.nmTaskInfo curr = this.m_ProjInfo.Tasks.SelectedTask;
-                if (this.tabMain.SelectedTab == this.tabPareto)
+                nmProjInfo.nmTaskInfo curr = this.m_ProjInfo != null ? this.m_ProjInfo.Tasks.SelectedTask : null;
+                if (curr == null)
+                {
+                    // With no project or no selected task there is no task to keep the tab in.
+                }
+                else if (this.tabMain.SelectedTab == this.tabPareto)
                 {
                     curr.GridSettings.CurrentTab = nmProjInfo.ResultCurrentTab.rctPareto;
                 }

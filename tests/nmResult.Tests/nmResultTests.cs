@@ -73,5 +73,26 @@ namespace Tests
             // The printed table's title ends with the size of the last iteration's Pareto set.
             Assert.EndsWith("2", pareto.GetTableString());
         }
+
+        // With no project loaded the user switches the results view to another tab.
+        [Fact]
+        public void TabSwitchWithNoProjectLoaded()
+        {
+            var form = new Form { Width = 1100, Height = 700 };
+            var ctl = new nmResultCtl { Dock = DockStyle.Fill };
+            form.Controls.Add(ctl);
+            Exception error = null;
+            int last = -1, selected = -1;
+            Ui.Show(form, () =>
+            {
+                TabControl tabs = Ui.Find<TabControl>(ctl, t => t.Name == "tabMain");
+                last = tabs.TabCount - 1;
+                try { tabs.SelectedIndex = last; }
+                catch (Exception ex) { error = ex; }
+                selected = tabs.SelectedIndex;
+            });
+            Assert.Null(error);
+            Assert.Equal(last, selected);
+        }
     }
 }
