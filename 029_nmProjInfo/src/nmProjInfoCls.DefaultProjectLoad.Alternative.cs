@@ -41,6 +41,10 @@ namespace nmProjInfo
                 Project.sSnapshotSendToEmail = iniSetup.Read("Snapshot", "SendToEmail", Project.sSnapshotSendToEmail);
                 Project.sSnapshotSendFromEmail = iniSetup.Read("Snapshot", "SendFromEmail", Project.sSnapshotSendFromEmail);
                 Project.sSnapshotSendFromEmailPassword = iniSetup.Read("Snapshot", "SendFromEmailPassword", Project.sSnapshotSendFromEmailPassword);
+                // Save writes the password protected for the current user; a plain one of an older
+                // file does not unprotect and is kept as it is.
+                try { Project.sSnapshotSendFromEmailPassword = System.Text.Encoding.UTF8.GetString(System.Security.Cryptography.ProtectedData.Unprotect(Convert.FromBase64String(Project.sSnapshotSendFromEmailPassword), null, System.Security.Cryptography.DataProtectionScope.CurrentUser)); }
+                catch (Exception) { }
                 Project.sSnapshotSMTPServer = iniSetup.Read("Snapshot", "SMTPServer", Project.sSnapshotSMTPServer);
                 Project.iSnapshotSMTPServerPort = iniSetup.Read("Snapshot", "SMTPServerPort", Project.iSnapshotSMTPServerPort);
                 Project.bSnapshotEMailUseSSL = iniSetup.Read("Snapshot", "EMailUseSSL", Project.bSnapshotEMailUseSSL);

@@ -5,6 +5,8 @@ using nmSharedConst;
 using System;
 using System.Drawing;
 using System.Runtime.Serialization;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Forms;
 
 namespace nmProjInfo
@@ -47,6 +49,10 @@ namespace nmProjInfo
                 Project.sSnapshotSendToEmail = iniDeclative.Read("Snapshot", "SendToEmail", Project.sSnapshotSendToEmail);
                 Project.sSnapshotSendFromEmail = iniDeclative.Read("Snapshot", "SendFromEmail", Project.sSnapshotSendFromEmail);
                 Project.sSnapshotSendFromEmailPassword = iniDeclative.Read("Snapshot", "SendFromEmailPassword", Project.sSnapshotSendFromEmailPassword);
+                // Save writes the password protected for the current user; a plain one of an older
+                // file does not unprotect and is kept as it is.
+                try { Project.sSnapshotSendFromEmailPassword = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(Project.sSnapshotSendFromEmailPassword), null, DataProtectionScope.CurrentUser)); }
+                catch (Exception) { }
                 Project.sSnapshotSMTPServer = iniDeclative.Read("Snapshot", "SMTPServer", Project.sSnapshotSMTPServer);
                 Project.iSnapshotSMTPServerPort = iniDeclative.Read("Snapshot", "SMTPServerPort", Project.iSnapshotSMTPServerPort);
                 Project.bSnapshotEMailUseSSL = iniDeclative.Read("Snapshot", "EMailUseSSL", Project.bSnapshotEMailUseSSL);

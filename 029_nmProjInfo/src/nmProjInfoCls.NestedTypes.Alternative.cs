@@ -85,9 +85,10 @@ namespace nmProjInfo
                 f.Write("Snapshot", "SaveFolder", Project.sSnapshotSaveFolder);
                 f.Write("Snapshot", "SendToEmail", Project.sSnapshotSendToEmail);
                 f.Write("Snapshot", "SendFromEmail", Project.sSnapshotSendFromEmail);
-                // Written as it is held in Project, in the same file as the rest of the snapshot
-                // settings.
-                f.Write("Snapshot", "SendFromEmailPassword", Project.sSnapshotSendFromEmailPassword);
+                // Written protected for the current user (Base64), not in plain text, in the same
+                // file as the rest of the snapshot settings; Load unprotects it.
+                f.Write("Snapshot", "SendFromEmailPassword", Convert.ToBase64String(ProtectedData.Protect(
+                    System.Text.Encoding.UTF8.GetBytes(Project.sSnapshotSendFromEmailPassword), null, DataProtectionScope.CurrentUser)));
                 f.Write("Snapshot", "SMTPServer", Project.sSnapshotSMTPServer);
                 f.Write("Snapshot", "SMTPServerPort", Project.iSnapshotSMTPServerPort);
                 f.Write("Snapshot", "EMailUseSSL", Project.bSnapshotEMailUseSSL);

@@ -13,6 +13,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -50,7 +52,9 @@ namespace nmProjInfo
                 tini.Write("Snapshot", "SaveFolder", Project.sSnapshotSaveFolder);
                 tini.Write("Snapshot", "SendToEmail", Project.sSnapshotSendToEmail);
                 tini.Write("Snapshot", "SendFromEmail", Project.sSnapshotSendFromEmail);
-                tini.Write("Snapshot", "SendFromEmailPassword", Project.sSnapshotSendFromEmailPassword);
+                // The password is written protected for the current user (Base64), not in plain text; Load unprotects it.
+                tini.Write("Snapshot", "SendFromEmailPassword", System.Convert.ToBase64String(ProtectedData.Protect(
+                    Encoding.UTF8.GetBytes(Project.sSnapshotSendFromEmailPassword), null, DataProtectionScope.CurrentUser)));
                 tini.Write("Snapshot", "SMTPServer", Project.sSnapshotSMTPServer);
                 tini.Write("Snapshot", "SMTPServerPort", Project.iSnapshotSMTPServerPort);
                 tini.Write("Snapshot", "EMailUseSSL", Project.bSnapshotEMailUseSSL);

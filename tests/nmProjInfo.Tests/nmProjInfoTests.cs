@@ -94,4 +94,20 @@ public class nmProjInfoTests
         Assert.Equal(new[] { loadID }, res.ModelParams.Changed.Keys);
         Assert.Equal(after.Models[0].OutFiles[0].Params[1].ID, res.ModelParams.Changed[loadID].New.RefID);
     }
+
+    [Fact]
+    public void DefaultsKeepTheMailPasswordOutOfTheIniAndLoadItBack()
+    {
+        string dir = Run.TempDir(), ini = Path.Combine(dir, "ioso.ini"), ini2 = Path.Combine(dir, "ioso2.ini");
+        nmProjInfoCls.Default.Load(ini, ini2);
+        nmProjInfoCls.Default.Project.sSnapshotSendFromEmailPassword = "s3cret=pw";
+        nmProjInfoCls.Default.Save(ini, ini2);
+        Assert.DoesNotContain("s3cret", File.ReadAllText(ini));
+        nmProjInfoCls.Default.Load(ini, ini2);
+        Assert.Equal("s3cret=pw", nmProjInfoCls.Default.Project.sSnapshotSendFromEmailPassword);
+        // An ini of an older version holds the password in plain text: it still reads.
+        File.WriteAllText(ini, "[Snapshot]\r\nSendFromEmailPassword=abcd1234\r\n");
+        nmProjInfoCls.Default.Load(ini, ini2);
+        Assert.Equal("abcd1234", nmProjInfoCls.Default.Project.sSnapshotSendFromEmailPassword);
+    }
 }
