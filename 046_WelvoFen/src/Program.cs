@@ -746,7 +746,9 @@ namespace WelvoFen
             try
             {
                 int iMasterJobListenPort = 27933;
-                IPAddress localAddress = IPAddress.Any;
+                // Only nodes of this machine register (ZennoBex connects to localhost, and the pid and
+                // path it sends are of this machine), so no other host is listened to.
+                IPAddress localAddress = IPAddress.Loopback;
                 tcpListener = new TcpListener(localAddress, iMasterJobListenPort);
                 // Start listening for client requests.
                 tcpListener.Start();

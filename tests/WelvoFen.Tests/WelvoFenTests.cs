@@ -73,6 +73,11 @@ public class WelvoFenTests
                     client.GetStream().Write(new byte[] { 1, 3, 0, 0, 0, (byte)'b', (byte)'a', (byte)'d' }, 0, 8);
                 Thread.Sleep(2000);
                 Assert.False(coordinator.HasExited);
+                // Nodes register from this machine only: the coordinator is not reached through another address of it.
+                foreach (var nic in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
+                    foreach (var a in nic.GetIPProperties().UnicastAddresses)
+                        if (a.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(a.Address))
+                            Assert.Throws<System.Net.Sockets.SocketException>(() => new System.Net.Sockets.TcpClient().Connect(a.Address, 27933));
             }
             finally
             {
