@@ -58,9 +58,9 @@ namespace nmProjInfo
                 // The client port comes from the second file, while the crash info that follows
                 // comes from the first. Moving a key to the other file means changing which reader
                 // is used here.
-                Project.iGUIRecivePort = iniSetup2.Read("Ports", "Client", Project.iGUIRecivePort);
-                Project.CrashInfoSettings.ShowType = (nmCrashInfoShowType)iniSetup.Read("CrashInfo", "ShowType", (int)Project.CrashInfoSettings.ShowType);
-                Project.CrashInfoSettings.UnknownShowType = (nmCrashInfoUnknownShowType)iniSetup.Read("CrashInfo", "UnknownShowType", (int)Project.CrashInfoSettings.UnknownShowType);
+                Project.iGUIRecivePort = iniSetup2.Read("Net", "ClientPort", Project.iGUIRecivePort);
+                Project.CrashInfoSettings.ShowType = (nmCrashInfoShowType)iniSetup.Read("Crash", "ShowType", (int)Project.CrashInfoSettings.ShowType);
+                Project.CrashInfoSettings.UnknownShowType = (nmCrashInfoUnknownShowType)iniSetup.Read("Crash", "UnknownShowType", (int)Project.CrashInfoSettings.UnknownShowType);
                 #endregion
                 #region Filters
                 Project.Tasks.DefaultInitFiltersFormTask = iniSetup.Read("Filters", "DefaultInitFiltersFormTask", Project.Tasks.DefaultInitFiltersFormTask);
@@ -70,12 +70,12 @@ namespace nmProjInfo
                 // Key names here differ from the property names they feed (ConstraintsPrecision
                 // against UseObjectivePrecision). Keep the keys as written so that existing files
                 // still load.
-                Task.Filter.m_FilterSettings.UseObjectivePrecision = iniSetup2.Read("Filters", "TaskProtocol_UseConstraintsPrecision", Task.Filter.m_FilterSettings.UseObjectivePrecision);
-                Task.Filter.m_FilterSettings.ShowFilteredOnly = iniSetup2.Read("Filters", "TaskProtocol_ShowFilteredOnly", Task.Filter.m_FilterSettings.ShowFilteredOnly);
-                Project.ParamStudioProtocolFilter.m_FilterSettings.UseObjectivePrecision = iniSetup2.Read("Filters", "ParamStudiesProtocol_UseConstraintsPrecision", Project.ParamStudioProtocolFilter.m_FilterSettings.UseObjectivePrecision);
-                Project.ParamStudioProtocolFilter.m_FilterSettings.ShowFilteredOnly = iniSetup2.Read("Filters", "ParamStudiesProtocol_ShowFilteredOnly", Project.ParamStudioProtocolFilter.m_FilterSettings.ShowFilteredOnly);
-                Project.CalcProtocolFilter.m_FilterSettings.UseObjectivePrecision = iniSetup2.Read("Filters", "OverallProtocol_UseConstraintsPrecision", Project.CalcProtocolFilter.m_FilterSettings.UseObjectivePrecision);
-                Project.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly = iniSetup2.Read("Filters", "OverallProtocol_ShowFilteredOnly", Project.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly);
+                Task.Filter.m_FilterSettings.UseObjectivePrecision = iniSetup2.Read("Filter", "TaskProtocol_UseConstraintsPrecision", Task.Filter.m_FilterSettings.UseObjectivePrecision);
+                Task.Filter.m_FilterSettings.ShowFilteredOnly = iniSetup2.Read("Filter", "TaskProtocol_ShowFilteredOnly", Task.Filter.m_FilterSettings.ShowFilteredOnly);
+                Project.ParamStudioProtocolFilter.m_FilterSettings.UseObjectivePrecision = iniSetup2.Read("Filter", "ParamStudiesProtocol_UseConstraintsPrecision", Project.ParamStudioProtocolFilter.m_FilterSettings.UseObjectivePrecision);
+                Project.ParamStudioProtocolFilter.m_FilterSettings.ShowFilteredOnly = iniSetup2.Read("Filter", "ParamStudiesProtocol_ShowFilteredOnly", Project.ParamStudioProtocolFilter.m_FilterSettings.ShowFilteredOnly);
+                Project.CalcProtocolFilter.m_FilterSettings.UseObjectivePrecision = iniSetup2.Read("Filter", "OverallProtocol_UseConstraintsPrecision", Project.CalcProtocolFilter.m_FilterSettings.UseObjectivePrecision);
+                Project.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly = iniSetup2.Read("Filter", "OverallProtocol_ShowFilteredOnly", Project.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly);
 
                 #endregion
                 #region SharedConst and Graph

@@ -65,23 +65,23 @@ namespace nmProjInfo
                 Project.sExternalXSLFileName = iniDeclative.Read("Snapshot", "ExternalXSLFileName", Project.sExternalXSLFileName);
 
                 // The GUI receive port comes from the common file, not the per-installation one.
-                Project.iGUIRecivePort = iniCommon.Read("Ports", "Client", Project.iGUIRecivePort);
+                Project.iGUIRecivePort = iniCommon.Read("Net", "ClientPort", Project.iGUIRecivePort);
 
-                Project.CrashInfoSettings.ShowType = (nmCrashInfoShowType)iniDeclative.Read("CrashInfo", "ShowType", (int)Project.CrashInfoSettings.ShowType);
-                Project.CrashInfoSettings.UnknownShowType = (nmCrashInfoUnknownShowType)iniDeclative.Read("CrashInfo", "UnknownShowType", (int)Project.CrashInfoSettings.UnknownShowType);
+                Project.CrashInfoSettings.ShowType = (nmCrashInfoShowType)iniDeclative.Read("Crash", "ShowType", (int)Project.CrashInfoSettings.ShowType);
+                Project.CrashInfoSettings.UnknownShowType = (nmCrashInfoUnknownShowType)iniDeclative.Read("Crash", "UnknownShowType", (int)Project.CrashInfoSettings.UnknownShowType);
 
                 //filters
                 Project.Tasks.DefaultInitFiltersFormTask = iniDeclative.Read("Filters", "DefaultInitFiltersFormTask", Project.Tasks.DefaultInitFiltersFormTask);
                 // The filter must exist before its m_FilterSettings can be assigned.
                 if (Task.Filter == null) { Task.Filter = new nmFilter(); }
-                Task.Filter.m_FilterSettings.UseObjectivePrecision = iniCommon.Read("Filters", "TaskProtocol_UseConstraintsPrecision", Task.Filter.m_FilterSettings.UseObjectivePrecision);
-                Task.Filter.m_FilterSettings.ShowFilteredOnly = iniCommon.Read("Filters", "TaskProtocol_ShowFilteredOnly", Task.Filter.m_FilterSettings.ShowFilteredOnly);
+                Task.Filter.m_FilterSettings.UseObjectivePrecision = iniCommon.Read("Filter", "TaskProtocol_UseConstraintsPrecision", Task.Filter.m_FilterSettings.UseObjectivePrecision);
+                Task.Filter.m_FilterSettings.ShowFilteredOnly = iniCommon.Read("Filter", "TaskProtocol_ShowFilteredOnly", Task.Filter.m_FilterSettings.ShowFilteredOnly);
 
-                Project.ParamStudioProtocolFilter.m_FilterSettings.UseObjectivePrecision = iniCommon.Read("Filters", "ParamStudiesProtocol_UseConstraintsPrecision", Project.ParamStudioProtocolFilter.m_FilterSettings.UseObjectivePrecision);
-                Project.ParamStudioProtocolFilter.m_FilterSettings.ShowFilteredOnly = iniCommon.Read("Filters", "ParamStudiesProtocol_ShowFilteredOnly", Project.ParamStudioProtocolFilter.m_FilterSettings.ShowFilteredOnly);
+                Project.ParamStudioProtocolFilter.m_FilterSettings.UseObjectivePrecision = iniCommon.Read("Filter", "ParamStudiesProtocol_UseConstraintsPrecision", Project.ParamStudioProtocolFilter.m_FilterSettings.UseObjectivePrecision);
+                Project.ParamStudioProtocolFilter.m_FilterSettings.ShowFilteredOnly = iniCommon.Read("Filter", "ParamStudiesProtocol_ShowFilteredOnly", Project.ParamStudioProtocolFilter.m_FilterSettings.ShowFilteredOnly);
 
-                Project.CalcProtocolFilter.m_FilterSettings.UseObjectivePrecision = iniCommon.Read("Filters", "OverallProtocol_UseConstraintsPrecision", Project.CalcProtocolFilter.m_FilterSettings.UseObjectivePrecision);
-                Project.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly = iniCommon.Read("Filters", "OverallProtocol_ShowFilteredOnly", Project.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly);
+                Project.CalcProtocolFilter.m_FilterSettings.UseObjectivePrecision = iniCommon.Read("Filter", "OverallProtocol_UseConstraintsPrecision", Project.CalcProtocolFilter.m_FilterSettings.UseObjectivePrecision);
+                Project.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly = iniCommon.Read("Filter", "OverallProtocol_ShowFilteredOnly", Project.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly);
 
                 // shared
                 nmGraphMatrixConst.cfSelectionLineWidth = iniCommon.Read("Graph_Shared_Matrix", "SelectionThickness", nmGraphMatrixConst.cfSelectionLineWidth);

@@ -96,15 +96,24 @@ public class nmProjInfoTests
     }
 
     [Fact]
-    public void DefaultsKeepTheMailPasswordOutOfTheIniAndLoadItBack()
+    public void DefaultsComeBackAfterSaveWithTheMailPasswordKeptOutOfTheIni()
     {
         string dir = Run.TempDir(), ini = Path.Combine(dir, "ioso.ini"), ini2 = Path.Combine(dir, "ioso2.ini");
         nmProjInfoCls.Default.Load(ini, ini2);
-        nmProjInfoCls.Default.Project.sSnapshotSendFromEmailPassword = "s3cret=pw";
+        nmProjInfoCls p = nmProjInfoCls.Default.Project;
+        p.sSnapshotSendFromEmailPassword = "s3cret=pw";
+        p.iGUIRecivePort = 12345;
+        p.CrashInfoSettings.ShowType = nmCrashInfoShowType.HideAll;
+        p.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly = !p.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly;
+        bool filteredOnly = p.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly;
         nmProjInfoCls.Default.Save(ini, ini2);
         Assert.DoesNotContain("s3cret", File.ReadAllText(ini));
         nmProjInfoCls.Default.Load(ini, ini2);
-        Assert.Equal("s3cret=pw", nmProjInfoCls.Default.Project.sSnapshotSendFromEmailPassword);
+        p = nmProjInfoCls.Default.Project;
+        Assert.Equal("s3cret=pw", p.sSnapshotSendFromEmailPassword);
+        Assert.Equal(12345, p.iGUIRecivePort);
+        Assert.Equal(nmCrashInfoShowType.HideAll, p.CrashInfoSettings.ShowType);
+        Assert.Equal(filteredOnly, p.CalcProtocolFilter.m_FilterSettings.ShowFilteredOnly);
         // An ini of an older version holds the password in plain text: it still reads.
         File.WriteAllText(ini, "[Snapshot]\r\nSendFromEmailPassword=abcd1234\r\n");
         nmProjInfoCls.Default.Load(ini, ini2);
