@@ -438,6 +438,7 @@ namespace nmProjInfo
             try
             {
                 IFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new nmProjInfoCls.ProjFileBinder();
                 paretoList = (iosoParetoList)formatter.Deserialize(fileStream);
                 paretoList._pointAbnormalStatusCache = new Dictionary<int, nmProtocolPoint.State>();
             }

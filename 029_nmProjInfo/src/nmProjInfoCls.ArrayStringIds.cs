@@ -773,6 +773,7 @@ namespace nmProjInfo
             {
                 fs.Position = 0;
                 BinaryFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new ProjFileBinder();
                 return (nmProjInfoCls)formatter.Deserialize(fs);
             }
             catch (Exception ex)

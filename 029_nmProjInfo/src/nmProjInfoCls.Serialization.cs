@@ -624,6 +624,7 @@ namespace nmProjInfo
                 //convert stream to binary and write to file
                 sm.Position = 0;
                 var formatter = new BinaryFormatter();
+                formatter.Binder = new ProjFileBinder();
 
                 var project = (nmProjInfoCls)formatter.Deserialize(sm);
 
@@ -651,6 +652,48 @@ namespace nmProjInfo
                 //Close the file
                 sm.Close();
                 //We are done                
+            }
+        }
+
+        /// <summary>
+        /// Binds only the types that the program writes into a project file and the files written
+        /// with it (Pareto lists, templates, the core cache): the types of its own assemblies, which
+        /// bear no strong name unlike the framework's and the packages' ones, plain values and the
+        /// collections that hold them. Any other type throws SerializationException.
+        /// </summary>
+        public sealed class ProjFileBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type t = System.Type.GetType(typeName + ", " + assemblyName, false);
+                if (t == null || !IsAllowed(t))
+                    throw new System.Runtime.Serialization.SerializationException("Unexpected type in project file: " + typeName);
+                return t;
+            }
+
+            private static bool IsAllowed(Type t)
+            {
+                if (t.IsArray)
+                    return IsAllowed(t.GetElementType());
+                if (t.IsGenericType)
+                {
+                    Type d = t.GetGenericTypeDefinition();
+                    if (d != typeof(List<>) && d != typeof(Dictionary<,>) && d != typeof(KeyValuePair<,>) && d != typeof(HashSet<>)
+                        && d != typeof(System.Collections.Concurrent.ConcurrentDictionary<,>)
+                        && d.FullName != "System.Collections.Generic.GenericEqualityComparer`1"
+                        && d.FullName != "System.Collections.Generic.ObjectEqualityComparer`1"
+                        && d.FullName != "System.Collections.Generic.EnumEqualityComparer`1")
+                        return false;
+                    foreach (Type a in t.GetGenericArguments())
+                        if (!IsAllowed(a))
+                            return false;
+                    return true;
+                }
+                if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(object) || t == typeof(decimal)
+                    || t == typeof(DateTime) || t == typeof(TimeSpan) || t == typeof(Guid) || t == typeof(Color) || t == typeof(ArrayList))
+                    return true;
+                byte[] token = t.Assembly.GetName().GetPublicKeyToken();
+                return !t.Assembly.IsDynamic && (token == null || token.Length == 0);
             }
         }
 

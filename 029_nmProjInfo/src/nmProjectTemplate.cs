@@ -313,6 +313,7 @@ namespace nmProjInfo
 
 
 			BinaryFormatter Formatter = new BinaryFormatter();
+			Formatter.Binder = new nmProjInfoCls.ProjFileBinder();
 
 			nmProjInfoCls project = null;
 			try

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using nmProjInfo;
@@ -64,6 +65,33 @@ public class nmProjInfoTests
         Assert.Equal(4, t.InParams.Item(1).LimitTop);
         Assert.Equal(nmOutTaskParamType.Minimized, t.OutParams.Item(0).Type);
     }
+    [Fact]
+    public void ProjectAndParetoFilesLoadOnlyTheTypesTheProgramWrites()
+    {
+        string dir = Run.TempDir();
+        // A study's bound holds any object: a number loads back, a type that the program never writes is refused.
+        foreach (object bound in new object[] { 0.5, new SortedSet<string> { "W" }, new System.Data.DataSet() })
+        {
+            string path = Path.Combine(dir, bound.GetType().Name + ".opm");
+            nmProjInfoCls p = MakeProject(dir, "beam.exe", "in.txt", "out.txt");
+            p.AddNewParametricStudy("Sweep", null, new List<PrmValueDef[]> { new[] { new PrmValueDef { sName = "W", oLowerBound = bound } } });
+            p.SaveToBinaryFile(path, false);
+            if (bound is double)
+                Assert.Equal(0.5, nmProjInfoCls.LoadFromBinaryFile(path).GetParametricStudy("Sweep", false).pvdValsDefList[0][0].oLowerBound);
+            else
+                Assert.Contains("Unexpected type", Assert.ThrowsAny<Exception>(() => nmProjInfoCls.LoadFromBinaryFile(path)).Message);
+        }
+
+        nmTaskInfo t = MakeProject(dir, "beam.exe", "in.txt", "out.txt").Tasks[0];
+        iosoParetoList pareto = new iosoParetoList(t) { new iosoParetoStorage { Added = new List<int> { 3, 5 } } };
+        using (MemoryStream ms = new MemoryStream())
+        {
+            iosoParetoList.Save(pareto, ms);
+            ms.Position = 0;
+            Assert.Equal(new[] { 3, 5 }, iosoParetoList.Load(ms, t)[0].Data);
+        }
+    }
+
     /// <summary>The beam project with a second model whose input takes the beam's Mass or Volume by transfer.</summary>
     static nmProjInfoCls MakeLinkedProject(string dir, bool fromVolume)
     {
