@@ -1008,6 +1008,7 @@ namespace nmMain
 				{
 					System.Runtime.Serialization.Formatters.Binary.BinaryFormatter fmt =
 						new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+					fmt.Binder = new nmProjInfo.nmProjInfoCls.ProjFileBinder();
 					s.Position = 0;
 					_projInfo = (nmProjInfo.nmProjInfoCls)fmt.Deserialize(s);
 				}
