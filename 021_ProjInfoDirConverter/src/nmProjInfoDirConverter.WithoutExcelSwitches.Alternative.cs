@@ -17,6 +17,7 @@ namespace ProjInfoDirConverter
                 {
                     strIn.Position = 0;
                     BinaryFormatter deserializer = new BinaryFormatter();
+                    deserializer.Binder = new nmProjInfo.nmProjInfoCls.ProjFileBinder();
                     // Let the BinaryFormatter try to make a ProjInfo object from our stream.
                     ProjectInfo = (nmProjInfo.nmProjInfoCls)deserializer.Deserialize(strIn);
                     strIn.Close();

@@ -22,6 +22,7 @@ namespace ProjInfoDirConverter
 
                     //формируем бинарный сериализатор
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new nmProjInfoCls.ProjFileBinder();
 
                     //десериализуем  полученную строку
                     ProjInfo = (nmProjInfoCls)bf.Deserialize(stream);
