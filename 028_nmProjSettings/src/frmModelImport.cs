@@ -324,6 +324,7 @@ namespace nmProjSettings
 					stream1.Position = 0;
 
 					System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+					bf.Binder = new nmProjInfoCls.ProjFileBinder();
 					npi = (nmProjInfoCls)bf.Deserialize(stream1);
 					stream1.Close();
 				}
