@@ -99,6 +99,7 @@ namespace nmCore
                     s.Position = 0;
 
                     System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                    formatter.Binder = new nmProjInfoCls.ProjFileBinder();
                     return (MainCacheInfo)(formatter.Deserialize(s));
                 }
                 catch (Exception ex)
