@@ -426,6 +426,7 @@ namespace nmThreadCore
                     fStream = File.OpenRead(sFileName);
                     fStream.Position = 0;
                     BinaryFormatter binFormat = new BinaryFormatter();
+                    binFormat.Binder = new nmProjInfoCls.ProjFileBinder();
                     return (CacheInfo)binFormat.Deserialize(fStream);
                 }
                 catch (Exception exc)

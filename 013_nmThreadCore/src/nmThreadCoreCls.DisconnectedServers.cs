@@ -99,6 +99,7 @@ namespace nmThreadCore
                 {
                     restoreStream = File.OpenRead(sFileName);
                     BinaryFormatter binaryFormatter = new BinaryFormatter();
+                    binaryFormatter.Binder = new nmProjInfoCls.ProjFileBinder();
                     restoreStream.Position = 0;
                     CacheInfo myObject = (CacheInfo)binaryFormatter.Deserialize(restoreStream);
                     return myObject;
