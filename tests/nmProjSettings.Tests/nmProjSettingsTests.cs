@@ -179,6 +179,24 @@ public class nmProjSettingsTests
         }
     }
 
+    // A node profile is read as the Load button reads it (SOAP through the control's binder): its nodes load, a framework type does not.
+    [Fact]
+    public void NodeProfileLoadsItsNodesOnly()
+    {
+        var binder = (System.Runtime.Serialization.SerializationBinder)Activator.CreateInstance(
+            typeof(nmProjSettingsAuto).GetNestedType("CpuProfileBinder", BindingFlags.NonPublic), true);
+        Func<object, System.Collections.ArrayList> roundTrip = o =>
+        {
+            var ms = new MemoryStream();
+            new System.Runtime.Serialization.Formatters.Soap.SoapFormatter().Serialize(ms, o);
+            ms.Position = 0;
+            return (System.Collections.ArrayList)new System.Runtime.Serialization.Formatters.Soap.SoapFormatter { Binder = binder }.Deserialize(ms);
+        };
+        var cpu = new nmCPUDef { connection = new nmShared.lornetroTCPConnectionInfo { IP = "node1", Port = 20030 } };
+        Assert.Equal("node1", ((nmShared.lornetroTCPConnectionInfo)((nmCPUDef)roundTrip(new System.Collections.ArrayList { cpu })[0]).connection).IP);
+        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => roundTrip(new System.Collections.ArrayList { new Uri("http://node1/") }));
+    }
+
     // A start value that is not a number (a placeholder taken from the file) is read back as that text.
     [Fact]
     public void ParamDialogsReadAStartValueThatIsNotANumberAsText()
