@@ -10,15 +10,22 @@ using Packet = SigmaTcp.TcpClientManager.PacketObject;
 
 public class SigmaTcpTests
 {
+    /// <summary>Both ends of one loopback connection.</summary>
+    static TcpClient Connect(out TcpClient accepted)
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var client = new TcpClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+        accepted = listener.AcceptTcpClient();
+        listener.Stop();
+        return client;
+    }
+
     [Fact]
     public void RequestGetsItsAnswerByReturnKeyOverLoopback()
     {
         byte[] key = Encoding.ASCII.GetBytes("SIGMA_KEY");
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var client = new TcpClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-        TcpClient accepted = listener.AcceptTcpClient();
-        listener.Stop();
+        TcpClient accepted, client = Connect(out accepted);
 
         var server = new TcpClientManager();
         server.Run2(accepted, key, (m, p) => new Packet(p.id, "re: " + p.Data, Packet.Directions.Return, p.RetKey));
@@ -61,11 +68,7 @@ public class SigmaTcpTests
     public void PacketWithNegativeLengthIsDroppedAndTheConnectionKept()
     {
         byte[] key = Encoding.ASCII.GetBytes("SIGMA_KEY");
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var client = new TcpClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-        TcpClient accepted = listener.AcceptTcpClient();
-        listener.Stop();
+        TcpClient accepted, client = Connect(out accepted);
 
         var handled = new System.Threading.ManualResetEvent(false);
         var server = new TcpClientManager();
