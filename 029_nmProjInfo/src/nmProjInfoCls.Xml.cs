@@ -392,7 +392,7 @@ namespace nmProjInfo
                     new_XmlNode.Add(xndProperties);
 
                     new_XmlNode.Add(new XAttribute("demo", IsDemoVersion));
-                    new_XmlNode.Add(new XAttribute("name", Name));
+                    new_XmlNode.AddAttributeString("name", Name);
                     new_XmlNode.AddElementString("description", Description);
                     new_XmlNode.AddAttributeString("prog_version", ProgramVersion);
                     new_XmlNode.AddAttributeString("prog_license", ProgramLicense);

@@ -365,9 +365,9 @@ namespace nmProjInfo {
 
                     // Общие свойства проекта
                     xndProject.Add(new XAttribute("demo", IsDemoVersion));
-                    // XAttribute throws on a null value, so Name must be set before saving. The
-                    // AddAttributeString calls nearby are used for the values that may be missing.
-                    xndProject.Add(new XAttribute("name", Name));
+                    // Name stays null for a project that was never named; AddAttributeString, like
+                    // the calls nearby, writes a missing value as "".
+                    xndProject.AddAttributeString("name", Name);
                     xndProject.AddElementString("description", Description);
                     xndProject.AddAttributeString("prog_version", ProgramVersion);
                     xndProject.AddAttributeString("prog_license", ProgramLicense);

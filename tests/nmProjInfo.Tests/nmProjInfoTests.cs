@@ -147,4 +147,19 @@ public class nmProjInfoTests
         nmProjInfoCls.Default.Load(ini, ini2);
         Assert.Equal("abcd1234", nmProjInfoCls.Default.Project.sSnapshotSendFromEmailPassword);
     }
+
+    [Fact]
+    public void UnnamedProjectSavesAsOpmxContainerWithItsModelAndLoadsBack()
+    {
+        // A project made from a model (as the program and iosoProjStarter make it) has no name.
+        string dir = Run.TempDir(), path = Path.Combine(dir, "beam.opmx"), exe = Path.Combine(dir, "beam.sh");
+        File.WriteAllText(exe, "echo");
+        nmProjInfoCls p = MakeProject(dir, exe, "in.txt", "out.txt");
+        p.ProjFilePath = Path.Combine(dir, "beam.opm");
+        Assert.Equal(path, p.SaveToOpmxFile(null, path, nmProjInfoCls.XmlStorageFlags.IncludeModelsSettings, new[] { p.Models[0] }, new[] { "*.*" }, null, (System.Windows.Documents.FlowDocument)null));
+
+        nmProjInfoCls q = nmProjInfoCls.LoadFromOpmxFile(path, nmProjInfoCls.XmlStorageFlags.All, true);
+        Assert.Equal("Mass", q.Models[0].OutFiles[0].Params[0].Name);
+        Assert.True(File.Exists(Path.Combine(dir, "beam", "Models", "Beam", "beam.sh")));
+    }
 }
