@@ -817,7 +817,7 @@ namespace SelteRex
                             ((BarycentricBase)alg2).SortSingleParams();
                         }
 
-                        var pow = alg2.FindCriticalPowerValue();
+                        var pow = alg2 != null ? alg2.FindCriticalPowerValue() : double.NaN;
                         if (!double.IsNaN(pow)) dlg.Set_PowValue(pow);
                     }
 #endif

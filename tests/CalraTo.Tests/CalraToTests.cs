@@ -120,6 +120,21 @@ namespace CalraToTests
             Assert.Equal("Success.", File.ReadAllText(Path.Combine(dir, "sq_log.dat")));
         }
 
+        // Run unattended (its input left open, never written): an assembly in none of the folders ends the run, not waits on a key.
+        [Fact]
+        public void ModelExeWithoutAnAssemblyExitsWithoutWaitingForInput()
+        {
+            string dir = Tests.Run.TempDir();
+            Assert.NotNull(NewModel(new Algs.SplineCubic()).Save(Path.Combine(dir, "sq.exe")));
+            var psi = new System.Diagnostics.ProcessStartInfo("mono", "sq.exe -hide") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = dir };
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                bool exited = p.WaitForExit(30000);
+                if (!exited) p.Kill();
+                Assert.True(exited);
+            }
+        }
+
         [Fact]
         public void LinearLeastSquaresFitReportsSuccess()
         {

@@ -218,9 +218,6 @@ namespace SelteRexModelConsole
                         // Only the last probed path, the language folder, is reported.
                         Console.WriteLine("ERROR! Assembly file not found: " + path);
                         File.AppendAllText(AssemblyLogFilePath, "ERROR! Assembly file not found: " + path);
-                        // Waits for a key press so the message stays visible before the load
-                        // fails.
-                        Console.Read();
                         return null;
                     }
                 }
@@ -235,7 +232,6 @@ namespace SelteRexModelConsole
             {
                 Console.WriteLine("ERROR! Assembly loading is failed: " + path + "\r\n" + exc.ToString());
                 File.AppendAllText(AssemblyLogFilePath, "ERROR! Assembly loading is failed: " + path + "\r\n" + exc.ToString());
-                Console.Read();
                 return null;
             }
         }
