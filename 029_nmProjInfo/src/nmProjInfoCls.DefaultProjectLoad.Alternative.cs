@@ -329,11 +329,11 @@ namespace nmProjInfo
                 file.Write(section, "ShowTaskBounds", axis.TaskBounds.DrawBound);
                 Save(file, section + "_Line", axis.GridLineAxis);
                 Save(file, section + "_Label", axis.Label);
-                file.Write(section + "_TickMarks_Major", "Show", axis.bRenderLineMajor);
+                file.Write(section + "_TickMarks_Major_Line", "Show", axis.bRenderLineMajor);
                 file.Write(section + "_TickMarks_Major", "Step", axis.dGridLineMajorStep);
                 Save(file, section + "_TickMarks_Major", axis.DivisionMajor);
                 Save(file, section + "_TickMarks_Major_Line", axis.GridLineMajor);
-                file.Write(section + "_TickMarks_Minor", "Show", axis.bRenderLineMinor);
+                file.Write(section + "_TickMarks_Minor_Line", "Show", axis.bRenderLineMinor);
                 Save(file, section + "_TickMarks_Minor", axis.DivisionMinor);
                 Save(file, section + "_TickMarks_Minor_Line", axis.GridLineMinor);
             }

@@ -340,13 +340,13 @@ namespace nmProjInfo
                 Save(file, section + "_Line", axis.GridLineAxis);
                 Save(file, section + "_Label", axis.Label);
 
-                // Show and Step are written into the same section that the major division fills
-                // next.
-                file.Write(section + "_TickMarks_Major", "Show", axis.bRenderLineMajor);
+                // Step is written into the same section that the major division fills next; the
+                // grid line's Show goes to its "_Line" section, as the division has its own Show.
+                file.Write(section + "_TickMarks_Major_Line", "Show", axis.bRenderLineMajor);
                 file.Write(section + "_TickMarks_Major", "Step", axis.dGridLineMajorStep);
                 Save(file, section + "_TickMarks_Major", axis.DivisionMajor);
                 Save(file, section + "_TickMarks_Major_Line", axis.GridLineMajor);
-                file.Write(section + "_TickMarks_Minor", "Show", axis.bRenderLineMinor);
+                file.Write(section + "_TickMarks_Minor_Line", "Show", axis.bRenderLineMinor);
                 Save(file, section + "_TickMarks_Minor", axis.DivisionMinor);
                 Save(file, section + "_TickMarks_Minor_Line", axis.GridLineMinor);
             }

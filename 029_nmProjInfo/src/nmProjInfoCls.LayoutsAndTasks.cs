@@ -236,11 +236,11 @@ namespace nmProjInfo
 				axis.TaskBounds.DrawBound = file.Read(section, "ShowTaskBounds", axis.TaskBounds.DrawBound);
 				Load(file, section + "_Line", axis.GridLineAxis);
 				Load(file, section + "_Label", axis.Label);
-				axis.bRenderLineMajor = file.Read(section + "_TickMarks_Major", "Show", axis.bRenderLineMajor);
+				axis.bRenderLineMajor = file.Read(section + "_TickMarks_Major_Line", "Show", axis.bRenderLineMajor);
 				axis.dGridLineMajorStep = file.Read(section + "_TickMarks_Major", "Step", axis.dGridLineMajorStep);
 				Load(file, section + "_TickMarks_Major", axis.DivisionMajor);
 				Load(file, section + "_TickMarks_Major_Line", axis.GridLineMajor);
-				axis.bRenderLineMinor = file.Read(section + "_TickMarks_Minor", "Show", axis.bRenderLineMinor);
+				axis.bRenderLineMinor = file.Read(section + "_TickMarks_Minor_Line", "Show", axis.bRenderLineMinor);
 				Load(file, section + "_TickMarks_Minor", axis.DivisionMinor);
 				Load(file, section + "_TickMarks_Minor_Line", axis.GridLineMinor);
 			}

@@ -539,13 +539,13 @@ namespace nmProjInfo
                 axis.TaskBounds.DrawBound = file.Read(section, "ShowTaskBounds", axis.TaskBounds.DrawBound);
                 Load(file, section + "_Line", axis.GridLineAxis);
                 Load(file, section + "_Label", axis.Label);
-                // Show and Step for major ticks live in the _TickMarks_Major section, next to the
-                // division keys read by the Load call below.
-                axis.bRenderLineMajor = file.Read(section + "_TickMarks_Major", "Show", axis.bRenderLineMajor);
+                // Step for major ticks lives in the _TickMarks_Major section, next to the division
+                // keys read by the Load call below; the grid line's Show is in its _Line section.
+                axis.bRenderLineMajor = file.Read(section + "_TickMarks_Major_Line", "Show", axis.bRenderLineMajor);
                 axis.dGridLineMajorStep = file.Read(section + "_TickMarks_Major", "Step", axis.dGridLineMajorStep);
                 Load(file, section + "_TickMarks_Major", axis.DivisionMajor);
                 Load(file, section + "_TickMarks_Major_Line", axis.GridLineMajor);
-                axis.bRenderLineMinor = file.Read(section + "_TickMarks_Minor", "Show", axis.bRenderLineMinor);
+                axis.bRenderLineMinor = file.Read(section + "_TickMarks_Minor_Line", "Show", axis.bRenderLineMinor);
                 Load(file, section + "_TickMarks_Minor", axis.DivisionMinor);
                 Load(file, section + "_TickMarks_Minor_Line", axis.GridLineMinor);
             }

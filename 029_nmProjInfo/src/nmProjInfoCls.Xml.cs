@@ -652,6 +652,21 @@ namespace nmProjInfo
                         }
                     }
 
+                    // Tasks are read only with the Tasks flag, mirroring ToXml: each "task" child
+                    // gives a task with the id and name written there.
+                    if ((CurrentXmlStorageFlags & XmlStorageFlags.Tasks) != 0)
+                    {
+                        var xndTasks = xnd.Element("tasks");
+                        if (xndTasks != null)
+                        {
+                            Tasks.Clear2();
+                            foreach (var xndTask in xndTasks.Elements("task"))
+                            {
+                                Tasks.Add(new nmTaskInfo { ID = xndTask.GetAttributeUInt("id"), Name = xndTask.GetAttributeString("name") });
+                            }
+                        }
+                    }
+
                     // Presentation settings are read only with the ParamStudies flag. Without it,
                     // the current values remain.
                     if ((CurrentXmlStorageFlags & XmlStorageFlags.ParamStudies) != 0)

@@ -612,6 +612,17 @@ namespace nmProjInfo {
                         }
                     }
 
+                    // Задачи (id и имя, как их пишет ToXml)
+                    if ((CurrentXmlStorageFlags & XmlStorageFlags.Tasks) != 0) {
+                        XElement xndTasks = xnd.Element("tasks");
+                        if (xndTasks != null) {
+                            Tasks.Clear2();
+                            foreach (XElement xndTask in xndTasks.Elements("task")) {
+                                Tasks.Add(new nmTaskInfo { ID = xndTask.GetAttributeUInt("id"), Name = xndTask.GetAttributeString("name") });
+                            }
+                        }
+                    }
+
                     // Параметрические исследования 
                     if ((CurrentXmlStorageFlags & XmlStorageFlags.ParamStudies) != 0) {
                         XElement xndParamStud = xnd.Element("param_studies");            // Параметрическое исследование

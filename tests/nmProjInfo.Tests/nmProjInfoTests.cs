@@ -149,6 +149,28 @@ public class nmProjInfoTests
     }
 
     [Fact]
+    public void AxisGridLineShowComesBackApartFromTheDivisionShow()
+    {
+        string dir = Run.TempDir(), ini = Path.Combine(dir, "ioso.ini"), ini2 = Path.Combine(dir, "ioso2.ini");
+        nmProjInfoCls.Default.Load(ini, ini2);
+        nmAxis axis = nmProjInfoCls.Default.Task.GraphSettings.Graps[0].Graph2.Axises.nmaBottom;
+        axis.bRenderLineMajor = false;
+        axis.DivisionMajor.bDivRender = true;
+        nmProjInfoCls.Default.Save(ini, ini2);
+        nmProjInfoCls.Default.Load(ini, ini2);
+        axis = nmProjInfoCls.Default.Task.GraphSettings.Graps[0].Graph2.Axises.nmaBottom;
+        Assert.Equal((false, true), (axis.bRenderLineMajor, axis.DivisionMajor.bDivRender));
+    }
+
+    [Fact]
+    public void TasksComeBackFromTheProjectXml()
+    {
+        nmProjInfoCls p = MakeProject(Run.TempDir(), "beam.exe", "in.txt", "out.txt");
+        nmProjInfoCls q = new nmProjInfoCls().FromXml(p.ToXml());
+        Assert.Equal((1, p.Tasks[0].ID, "Lightest"), (q.Tasks.Count, q.Tasks[0].ID, q.Tasks[0].Name));
+    }
+
+    [Fact]
     public void UnnamedProjectSavesAsOpmxContainerWithItsModelAndLoadsBack()
     {
         // A project made from a model (as the program and iosoProjStarter make it) has no name.
