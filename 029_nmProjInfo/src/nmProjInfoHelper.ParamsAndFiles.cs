@@ -1092,11 +1092,10 @@ namespace nmProjInfo
 				for (int i = 0; i < alRowsIndexesNotFiltered.Count; ++i)
                 {
                     int ixRow = alRowsIndexesNotFiltered[i];
-                    // The min compares and stores one-based numbers; the max compares the zero-based
-                    // index but stores the one-based number.
+                    // The min and the max both compare and store one-based numbers.
                     if (0 == i || ixRow + 1 < dArrMin[0])
                         dArrMin[0] = ixRow + 1;
-                    if (ixRow > dArrMax[0])
+                    if (ixRow + 1 > dArrMax[0])
                         dArrMax[0] = ixRow + 1;
 
                     nmProtocolPoint ptProt = null;

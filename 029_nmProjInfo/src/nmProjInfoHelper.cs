@@ -1067,7 +1067,7 @@ namespace nmProjInfo
                     int iPoint = alRowsIndexesNotFiltered[i];
                     if (0 == i || iPoint + 1 < dArrMin[0])
                         dArrMin[0] = iPoint + 1;
-                    if (iPoint > dArrMax[0])
+                    if (iPoint + 1 > dArrMax[0])
                         dArrMax[0] = iPoint + 1;
 
                     //Sequence: input, output, synthetic

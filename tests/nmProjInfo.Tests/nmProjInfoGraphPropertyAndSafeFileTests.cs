@@ -24,6 +24,17 @@ public class nmProjInfoGraphPropertyAndSafeFileTests
     }
 
     [Fact]
+    public void RowNumberColumnRangeOfThreeRowsIsOneToThree()
+    {
+        nmProtocolPointCln prot = new nmProtocolPointCln();
+        for (int i = 0; i < 3; i++)
+            prot.Add(new nmProtocolPoint { InParams = new object[] { 0.5 * i }, OutParams = new object[0] });
+        double[] min = null, max = null; uint[] ids = null;
+        nmProjInfoHelper.CalcMinMaxSet(prot, null, 2, new System.Collections.Generic.List<int> { 0, 1, 2 }, ref min, ref max, ref ids);
+        Assert.Equal((1.0, 3.0), (min[0], max[0]));
+    }
+
+    [Fact]
     public void PropertiesDescriptionWithABlankLineIsRead()
     {
         ValuePropertyHelper h = new ValuePropertyHelper("main#fast#Fast#bool#yes|no\r\n   \r\nmain#cpu#CPU#int#-", "fast=yes");
