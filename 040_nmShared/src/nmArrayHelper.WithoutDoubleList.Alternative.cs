@@ -396,7 +396,7 @@ namespace nmShared
 						int[] iArr = new int[iCount];
 
 						for (int i = iFrstDim; i <= iLastDim; i++)
-							iArr[i] = (int)(arr[i, iSortColIndex]);
+							iArr[i] = Convert.ToInt32(arr[i, iSortColIndex]);
 
 						nmArrayHelper.SortInteger(ref iArr, arr
 												  , iFrstDim, iLastDim, iFrstCol, iLastCol, bLessToGreater);
@@ -408,9 +408,9 @@ namespace nmShared
 						for (int i = iFrstDim; i <= iLastDim; i++)
 						{
 							object oVal = arr[i, iSortColIndex];
-							// Null keys become NaN so the cast below does not throw; a key of any
-							// other type than double throws and aborts the sort.
-							dblArr[i] = oVal == null ? Double.NaN : (double)oVal;
+							// Null keys become NaN; any other number, such as a boxed int, is
+							// converted to double.
+							dblArr[i] = oVal == null ? Double.NaN : Convert.ToDouble(oVal);
 						}
 
 						nmArrayHelper.SortDouble(ref dblArr, arr

@@ -523,7 +523,7 @@ namespace nmShared
                     case nmCompareType.Integer:
                         int[] iVal = new int[iNumCount];
                         for (int i = iRowLB; i <= iRowUB; i++)
-                            iVal[i] = (int)arr[i, iSortColIndex];
+                            iVal[i] = Convert.ToInt32(arr[i, iSortColIndex]);
 
                         nmArrayHelper.SortInteger(ref iVal, arr, iRowLB, iRowUB, iColLB, iColUB, bLessToGreater);
                         break;
@@ -532,8 +532,9 @@ namespace nmShared
                         for (int i = iRowLB; i <= iRowUB; i++)
                         {
                             object oTest = arr[i, iSortColIndex];
-                            // A null cell becomes NaN. Any other value must be a boxed double.
-                            dVal[i] = oTest == null ? Double.NaN : (double)oTest;
+                            // A null cell becomes NaN. Any other number, such as a boxed int, is
+                            // converted to double.
+                            dVal[i] = oTest == null ? Double.NaN : Convert.ToDouble(oTest);
                         }
 
                         nmArrayHelper.SortDouble(ref dVal, arr, iRowLB, iRowUB, iColLB, iColUB, bLessToGreater);

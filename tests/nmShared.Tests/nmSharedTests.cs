@@ -57,6 +57,14 @@ namespace nmSharedTests
         }
 
         [Fact]
+        public void SortOfADoubleColumnOrdersAnIntCellToo()
+        {
+            object[,] arr = { { 2.5 }, { 1 }, { 0.5 } };
+            nmArrayHelper.Sort(arr, 1, 0);
+            Assert.Equal(new object[,] { { 0.5 }, { 1 }, { 2.5 } }, arr);
+        }
+
+        [Fact]
         public void SerializeHelperRoundTripsFieldsButNotNonSerialized()
         {
             var state = new SavedState { Name = "task", Values = new[] { 1.5, -2 }, Cache = 7 };
