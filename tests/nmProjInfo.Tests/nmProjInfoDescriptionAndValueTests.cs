@@ -21,6 +21,12 @@ public class nmProjInfoDescriptionAndValueTests
     }
 
     [Fact]
+    public void UserBreakCodeGivesItsOwnCaption()
+    {
+        Assert.Equal(nmMUI.nmMUISupport.csUserBreakErrCaption, nmCrashIncident.MakeAbnormalCaption(-14));
+    }
+
+    [Fact]
     public void DeploymentTypesLoadBackAsSaved()
     {
         nmModelDeploymentFilesInfo info = new nmModelDeploymentFilesInfo { ProjectFilesDeplType = nmProjectFilesDeploymentType.pfdtAllProjectFolder };
