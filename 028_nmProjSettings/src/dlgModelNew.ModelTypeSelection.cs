@@ -240,7 +240,7 @@ namespace nmProjSettings
 			}
 		}
 		
-		private void UpdateToSSHConnetion()
+		private bool UpdateToSSHConnetion()
 		{
 			// Picks the first stored connection whose mode is SSH; the order comes from the loaded
 			// list, so with several SSH entries the first one enumerated wins.
@@ -254,17 +254,18 @@ namespace nmProjSettings
 					break;
 				}
 			}
-			// With no SSH entry the dialog result is set to Retry, but execution goes on;
-			// _connectionInfo then stays null and the GetUniqID call below depends on a non-null
-			// connection.
+			// With no SSH entry the dialog result is set to Retry and false is returned;
+			// _connectionInfo keeps its old value.
 			if (connectionInfo == null)
 			{
 				System.Windows.Forms.MessageBox.Show(this, "Нет доступных SSH соединений, создайте.");
 				this.DialogResult = System.Windows.Forms.DialogResult.Retry;
+				return false;
 			}
 			
 			_connectionInfo = connectionInfo;
 			cmbConnectionUpdate(_connectionInfo.GetUniqID());
+			return true;
 		}
 		
 		private void SetupDefaultSSHAnsysSettings()
@@ -391,8 +392,9 @@ namespace nmProjSettings
 				{
 					// The SSH connection must be in place before SetupDefaultSSHAnsysSettings,
 					// which casts _connectionInfo to the SSH command type to build the script
-					// pipeline.
-					UpdateToSSHConnetion();
+					// pipeline; without one the rest is skipped.
+					if(!UpdateToSSHConnetion())
+						return;
 					cbModelSubType.Visible = false;
 					ModelDescription = nmMUI.nmMUISupport.cs_sANSYS64Desc;
 					ModelName = nmMUI.nmMUISupport.csModelNewANSYSCaptionL64;
