@@ -467,6 +467,8 @@ namespace nmProjSettings
                     }
                 }
 
+                transLinkEditor.UpdateData(models, links);
+
                 // -1 means nothing is selected. A selected parameter is reported by its own ID,
                 // anything else by the ID of its model.
                 var selectedItemId = -1;

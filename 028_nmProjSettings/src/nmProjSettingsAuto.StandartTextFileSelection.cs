@@ -535,6 +535,8 @@ namespace nmProjSettings
                     }
                 }
 
+                transLinkEditor.UpdateData(models, links);
+
                 // The value stays -1 when no project or no node is selected. A parameter node uses
                 // the parameter's ID, and any other node uses the ID of the model found from the
                 // selected element.
