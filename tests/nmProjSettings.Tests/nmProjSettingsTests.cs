@@ -249,6 +249,68 @@ public class nmProjSettingsTests
         Assert.Equal(new[] { "Frame", "Beam" }, order);
     }
 
+    // The transfer links page shows the project's models with their files and parameters.
+    [Fact]
+    public void TransferLinksPageShowsTheModels()
+    {
+        string dir = Run.TempDir();
+        nmProjInfoCls p = MakeProject(dir);
+        Form form = new Form { Width = 1000, Height = 700 };
+        nmProjSettingsCtl ctl = new nmProjSettingsCtl { Dock = DockStyle.Fill };
+        form.Controls.Add(ctl);
+        string[] cells = null;
+        form.Shown += (s, e) =>
+        {
+            try
+            {
+                ctl.ProjInfoUpdate(ref p);
+                Application.DoEvents();
+                Control auto = View(ctl, "nmProjAuto");
+                Func<object, string, object> field = (o, name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+                TabControl tabs = (TabControl)field(auto, "tabMain");
+                TabPage page = (TabPage)field(auto, "tbpTransferLinks");
+                tabs.TabPages.Add(page); // the page is taken out when the control is made
+                tabs.SelectedTab = page;
+                Application.DoEvents();
+                DataGridView src = (DataGridView)field(field(auto, "transLinkEditor"), "dgvSrc");
+                cells = src.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>()).Select(c => c.Value as string).ToArray();
+            }
+            finally
+            {
+                DisposeUnparented(ctl, new HashSet<object>());
+                form.Close();
+            }
+        };
+        Application.Run(form);
+
+        Assert.Contains("Beam", cells);
+        Assert.Contains("Mass", cells);
+    }
+
+    // ANSYS on Linux chosen while no SSH connection is stored closes the model dialog for the connection editor.
+    [Fact]
+    public void AnsysLinuxWithoutSshConnectionAsksForOne()
+    {
+        MakeProject(Run.TempDir()); // the dialog reads the active project
+        nmShared.lornetroConnectionInfoHelper.SaveList(new List<nmShared.IConnectionInfo> { nmShared.lornetroTCPConnectionInfo.CreateDefault() });
+        try
+        {
+            using (dlgModelNew dlg = new dlgModelNew(null))
+            using (Timer t = new Timer { Interval = 200 })
+            {
+                t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != dlg).ToArray()) f.Close(); }; // the message box
+                t.Start();
+                typeof(dlgModelNew).GetMethod("lvModelTypes_SelectedIndexChangedInternal", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(dlg, new object[] { new ListViewItem { Tag = nmModelTypeGuides.ANSYSModelL64 } });
+                Assert.Equal(DialogResult.Retry, dlg.DialogResult);
+            }
+        }
+        finally
+        {
+            File.Delete(Application.UserAppDataPath + "\\connections.xml");
+        }
+    }
+
     // A value written in the model's culture is told by that culture, whatever the user's one is.
     [Fact]
     public void NumbersAreDetectedInTheModelsCulture()
