@@ -726,14 +726,10 @@ namespace nmTaskSetting
                     else
                         continue;//ignore this algorithm
 
-                    // cn counts every folder with a language subfolder, even when its config file
-                    // is missing and nothing is added to the combo, so numOfSelectedAlg can point
-                    // past or at a different combo item.
-                    cn++;
-
                     settings_path += @"\algorithm_config.dat";
                     if (File.Exists(settings_path))
                     {
+                        cn++;
                         nmDynamicObject alg_desc = new nmDynamicObject();
                         alg_desc.LoadPropertiesFromIOSOOptDescFile(settings_path);
                         nmOptimizerAlg oa = task.Algorithms.Find(alg_desc.Name);

@@ -770,9 +770,9 @@ namespace nmTaskSetting
 						else
 							continue;
 					}
-					indAlgAll++;
 					AlgDescFullName += "\\" + "algorithm_config.dat";
 					if (!File.Exists(AlgDescFullName)) continue;
+					indAlgAll++;
 					{
 					    nmDynamicObject dynObj = new nmDynamicObject();
 					    dynObj.LoadPropertiesFromLORNETROOptDescFile(AlgDescFullName);
