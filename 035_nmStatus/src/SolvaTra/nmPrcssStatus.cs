@@ -141,8 +141,8 @@ namespace SolvaTra
                                            nmProjInfoCls.ConnectionStatusTypes.Untested
                 ? 0
                 : nmProjInfoCls.ConnectionStatus == nmProjInfoCls.ConnectionStatusTypes.Fail
-                    ? 2
-                    : 1;
+                    ? 1
+                    : 2;
         }
 
         #region public function;
