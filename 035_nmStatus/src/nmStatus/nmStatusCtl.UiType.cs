@@ -335,7 +335,7 @@ namespace nmStatus
             }
             // While the selective study has no protocol, null entries for array elements are
             // replaced by the array's DefaultVal.
-            if (m_ProjInfo.GetParametricStudy_Selective(true).ParamStudioProtocol.Count == 0)
+            if (m_ProjInfo.GetParametricStudy_Selective(true).ParamStudioProtocol.Count == 0 && m_ProjInfo.StatusSelectiveValues != null)
             {
                 // The keys are copied first because values are assigned inside the loop. Assigning
                 // through the indexer while enumerating the dictionary would throw.
