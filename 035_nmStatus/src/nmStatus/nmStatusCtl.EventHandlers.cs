@@ -328,11 +328,12 @@ namespace nmStatus
             {
                 try
                 {
-                    // Closing waits at most one second. On timeout the host is aborted, so the
+                    // Closing waits at most one second. On timeout or a faulted host it is aborted, so the
                     // thread still ends and _hostLog is always cleared.
                     _hostLog.Close(TimeSpan.FromSeconds(1));
                 }
                 catch (TimeoutException) { _hostLog.Abort(); }
+                catch (CommunicationException) { _hostLog.Abort(); }
                 _hostLog = null;
             }
         }
