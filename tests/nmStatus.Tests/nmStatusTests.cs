@@ -72,5 +72,38 @@ namespace Tests
             var totals = panel.GetPrcssStatusInXML().Elements().Select(e => (string)e.Attribute("timeSummaryRun")).ToArray();
             Assert.Equal(new[] { "00:00:00", "00:02:10" }, totals);
         }
+
+        // A project without saved selective values, loaded into the selective panel while the selective
+        // study has no protocol, loads without an error.
+        [Fact]
+        public void SelectivePanelLoadsAProjectWithoutSavedValues()
+        {
+            Ui.Init();
+            string dir = Run.TempDir();
+            nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
+            var ctl = new nmStatusCtl();
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(nmStatusCtl).GetField("m_ProjInfo", flags).SetValue(ctl, new nmProjInfoCls { StatusSelectiveValues = null });
+            typeof(nmStatusCtl).GetMethod("LoadStatusSelectiveValues", flags).Invoke(ctl, null);
+        }
+
+        // After a connection test the button shows the cancel image for a failure and the green check for success.
+        [Theory]
+        [InlineData(nmProjInfoCls.ConnectionStatusTypes.Fail, "cancel_stop_exit_1583.png")]
+        [InlineData(nmProjInfoCls.ConnectionStatusTypes.Ok, "Green check.png")]
+        public void ConnectionTestButtonShowsTheResultImage(nmProjInfoCls.ConnectionStatusTypes status, string image)
+        {
+            Ui.Init();
+            var panel = new SolvaTra.nmPrcssStatus();
+            nmProjInfoCls.ConnectionStatus = status;
+            try
+            {
+                typeof(SolvaTra.nmPrcssStatus).GetMethod("ReinitConnectionTestImage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(panel, null);
+            }
+            finally { nmProjInfoCls.ConnectionStatus = nmProjInfoCls.ConnectionStatusTypes.Untested; }
+            Button button = Ui.Find<Button>(panel, b => b.Name == "pbConnectionsTest");
+            Assert.Equal(image, button.ImageList.Images.Keys[button.ImageIndex]);
+        }
     }
 }
