@@ -75,7 +75,19 @@ namespace nmChart
 				Point arrowTop = new Point(((Point)points[points.Count - 1]).X + ScrollPos.X,
 					((Point)points[points.Count - 1]).Y + ScrollPos.Y);
 
-				nmGDIPlusHelper.DrawPointer(g, arrowTop);
+				// The helper always fills and outlines in colour, so an erase covers the arrowhead
+				// in white itself, the outline with a pen wide enough for its smoothed edge.
+				if( pen.Color == Color.White)
+				{
+					using( System.Drawing.Drawing2D.GraphicsPath arrow = nmGDIPlusHelper.CreateTriangle(arrowTop, 15, 10, 10))
+					using( Pen edge = new Pen( Color.White, 3))
+					{
+						g.FillPath( Brushes.White, arrow);
+						g.DrawPath( edge, arrow);
+					}
+				}
+				else
+					nmGDIPlusHelper.DrawPointer(g, arrowTop);
 			}
 
 			lastScrollLocation = ScrollPos;

@@ -103,6 +103,27 @@ public class nmChartTests
         }
     }
 
+    // A line drawn and then erased on control move (each on its own Graphics) leaves nothing, not even its arrowhead.
+    [Fact]
+    public void ErasedLineLeavesNoArrowhead()
+    {
+        Type type = typeof(nmChartCtl).Assembly.GetType("nmChart.PolyLine");
+        object line = Activator.CreateInstance(type, true);
+        type.GetMethod("AddPoint").Invoke(line, new object[] { new Point(10, 50) });
+        type.GetMethod("AddPoint").Invoke(line, new object[] { new Point(100, 50) });
+        using (var bmp = new Bitmap(150, 100))
+        {
+            using (Graphics g = Graphics.FromImage(bmp)) g.Clear(Color.White);
+            using (Graphics g = Graphics.FromImage(bmp)) type.GetMethod("Draw", new[] { typeof(Graphics), typeof(Point) }).Invoke(line, new object[] { g, Point.Empty });
+            using (Graphics g = Graphics.FromImage(bmp)) type.GetMethod("Erase", new[] { typeof(Graphics) }).Invoke(line, new object[] { g });
+            int left = 0;
+            for (int x = 0; x < bmp.Width; x++)
+                for (int y = 0; y < bmp.Height; y++)
+                    if (bmp.GetPixel(x, y).ToArgb() != Color.White.ToArgb()) left++;
+            Assert.Equal(0, left);
+        }
+    }
+
     [Fact]
     public void CallAfterACallOfUnder20MsStarts()
     {
