@@ -110,14 +110,14 @@ namespace nmCore
 		{
 			nmProjInfoCls.AddToLog("iosoDispatcher.Start");
 
-			_stop = false;
-
 			// A restart first stops any running thread, waiting up to 5 s before aborting it, so
 			// two loops never read the same queue.
 			if ((null != _thread) && _thread.IsAlive)
 			{
 				Stop(5000, true);
 			}
+
+			_stop = false;
 
 			_thread = new Thread(ThreadFunc);
 			_thread.Name = nameof(iosoDispatcher);

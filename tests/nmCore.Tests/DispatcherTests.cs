@@ -46,5 +46,19 @@ namespace nmCoreTests
             Assert.Single(threads);
             Assert.DoesNotContain(Thread.CurrentThread.ManagedThreadId, threads);
         }
+
+        // A second Start while the first thread still runs replaces it; the new thread goes on delivering.
+        [Fact]
+        public void RestartWhileRunningKeepsDelivering()
+        {
+            var d = new iosoDispatcher();
+            var done = new ManualResetEvent(false);
+            d.OnMessage += (s, m) => done.Set();
+            d.Start();
+            d.Start();
+            d.Enqueue(new iosoDispatcher.iosoMessage("after restart", new Dictionary<string, object>()));
+            Assert.True(done.WaitOne(5000));
+            d.Stop(5000);
+        }
     }
 }
