@@ -247,14 +247,14 @@ namespace nmCore
 
 			bool ret = false;
 
-			if (!PreStart("DoVerbParametricStudioRun"))
+			// Only one run of either kind may be in progress; the two flags also cover the window
+			// before IsRunning becomes true.
+			if (IsRunning || _DoVerbTaskRun_Runned || _DoVerbParametricStudioRun_Runned)
 			{
 				return false;
 			}
 
-			// Only one run of either kind may be in progress; the two flags also cover the window
-			// before IsRunning becomes true.
-			if (IsRunning || _DoVerbTaskRun_Runned || _DoVerbParametricStudioRun_Runned)
+			if (!PreStart("DoVerbParametricStudioRun"))
 			{
 				return false;
 			}
@@ -729,15 +729,15 @@ namespace nmCore
 			bool ret = false;
 
 			AddToLog("DoVerbTaskRun");
-			if (!PreStart("DoVerbTaskRun"))
-			{
-				return false;
-			}
-
 			if (IsRunning || _DoVerbTaskRun_Runned || _DoVerbParametricStudioRun_Runned)
 			{
 				return false;
 			}	
+
+			if (!PreStart("DoVerbTaskRun"))
+			{
+				return false;
+			}
 
 
 			_DoVerbTaskRun_Runned = true;
