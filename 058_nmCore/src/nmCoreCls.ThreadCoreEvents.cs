@@ -61,8 +61,8 @@ namespace nmCore
           ConfirmAbnormalPointRetVals result = ConfirmAbnormalPointRetVals.No;
           try
           {
-            // The braker is locked while the dialog is open. If the dialog throws, UnLock is
-            // skipped.
+            // The braker is locked while the dialog is open. If the dialog throws, the catch
+            // unlocks it.
             m_pmBraker.Lock();
             AddToLog(string.Format("Показ окна абнормала.\r\nКод ошибки: {0}\r\nЗаголовок: {1}\r\nСообшение: {2}\r\nМодель: {3}\r\nФайл: {4}\r\nПараметр: {5}\r\nСсылочная строка: {6}\r\nЗадача: {7}\r\n",
               iErrorCode, sCaption, sMessage, sModelName, sFileName, sParamName, sRefPoint, sTaskInfo));
@@ -72,6 +72,7 @@ namespace nmCore
           }
           catch (Exception ex)
           {
+            m_pmBraker.UnLock();
             AddToLog("Ошибка при показе диалога абнормала.", ex, true);
           }
 
