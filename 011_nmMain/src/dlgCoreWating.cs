@@ -186,7 +186,7 @@ namespace nmMain
 		            {
 		            	System.Threading.Thread.Sleep(500);
 		            	Application.DoEvents();
-		            	if (dlg != null && dlg.Disposing)
+		            	if (dlg != null && (dlg.Disposing || dlg.IsDisposed))
 		            		break;
 		            }
 
@@ -201,7 +201,7 @@ namespace nmMain
 
 	                    try
 	                    {
-                            if (dlg.Disposing)
+                            if (dlg.Disposing || dlg.IsDisposed)
                                 return;
 
                             try
@@ -245,12 +245,16 @@ namespace nmMain
             int delay_sec = 0;
             try
             {
-                // If starting the run throws, RunCore returns before the timer or the dialog
-                // exist.
+                // If starting the run throws, RunCore releases the read lock and the handlers
+                // and returns before the timer or the dialog exist.
                 calc_core.DoVerbParametricStudioRun(parent, false, /*call_from_core*/true);
             }
             catch (Exception)
             {
+                calc_core.ProjInfo.LockObject.Unlock(nmProjInfoLockType.nm_LockRead);
+                calc_core.Finished -= calc_core_Finished;
+                calc_core.OnCalcModel -= calc_core_OnCalcModel;
+                calc_core.OnRunModel -= calc_core_OnRunModel;
                 return nmProjSettings.RunCoreResults.rcrError;
             }
 			

@@ -133,6 +133,24 @@ public class iosoRunTests
         });
     }
 
+    // A core that ends the run it was given, as its stop timer does.
+    class EndingCore : nmCore.nmCoreCls { public EndingCore() : base("test") { } public void End() { RaiseFinished(); } }
+
+    // The wait dialog's run is refused, so its dialog goes without being shown; the core's end, coming after that,
+    // still lets the wait dialog's handler finish.
+    [Fact]
+    public void WaitDialogsEndHandlerFinishesWhenTheDialogNeverShowed()
+    {
+        WithProject((ctl, boxes) =>
+        {
+            var core = new EndingCore { ProjInfo = ctl.ProjInfo };
+            Assert.Equal(nmProjSettings.RunCoreResults.rcrCancel, dlgCoreWating.RunCore(ctl, "Run", "Wait", core));
+            var end = new System.Threading.Thread(core.End) { IsBackground = true };
+            end.Start();
+            Assert.True(end.Join(5000));
+        });
+    }
+
     // Calculation > Abort the process (Shift+F5): after the refused start it is disabled, and its handler finds
     // nothing to stop.
     [Fact]
