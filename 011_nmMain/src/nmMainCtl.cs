@@ -314,6 +314,7 @@ namespace nmMain
 				CoreInitEvents();
 
 				_priFilesController.DoUpdateProject += new nmPrjFilesController.UpdateProject(_priFilesController_DoUpdateProject);
+				_priFilesController.SynchronizingObject = this;
 				// ActiveDialog is reached through a static member. This subscription, like the
 				// static autosave event, keeps this control referenced for as long as that object
 				// lives.

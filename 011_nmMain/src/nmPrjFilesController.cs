@@ -18,6 +18,10 @@ namespace nmMain {
         private System.Collections.Generic.Dictionary<string, uint> _file_to_model = new System.Collections.Generic.Dictionary<string, uint>();
         private bool _watchingEnabled = false;
         /// <summary>
+        /// The watchers raise their events on this object's (UI) thread, where Update and Clear run.
+        /// </summary>
+        public System.ComponentModel.ISynchronizeInvoke SynchronizingObject;
+        /// <summary>
         /// Applies to every watcher at once, including ones added since the last change.
         /// </summary>
         public bool WatchingEnabled {
@@ -132,6 +136,7 @@ namespace nmMain {
             watcher.Path = System.IO.Path.GetDirectoryName(model_path);
             watcher.Filter = System.IO.Path.GetFileName(model_path);
             watcher.NotifyFilter = System.IO.NotifyFilters.FileName | System.IO.NotifyFilters.Attributes | System.IO.NotifyFilters.LastWrite;
+            watcher.SynchronizingObject = SynchronizingObject;
             watcher.Changed += Watcher_Changed;
             watcher.Created += Watcher_Changed;
             watcher.Renamed += Watcher_Changed;

@@ -123,6 +123,27 @@ public class iosoProjectTests
         }, templates: true);
     }
 
+    // A model's project file changed on disk while the project is open: the question whether to reload it comes on
+    // the window's thread.
+    [Fact]
+    public void ChangedModelFileIsAskedOnTheWindowsThread()
+    {
+        string file = Path.Combine(Run.TempDir(), "part.m3d");
+        File.WriteAllText(file, "a");
+        bool? onWindowsThread = null;
+        iosoRunTests.WithProject((ctl, boxes) =>
+        {
+            nmModelInfo m = ctl.ProjInfo.Models[0];
+            m.ModelTypeGuid = nmModelTypeGuides.KOMPAS3DModel;
+            m.InFiles[0].LocalPath = Path.Combine(Path.GetDirectoryName(m.InFiles[0].LocalPath), "in_out.dat");
+            m.InFiles[0].FileTempate = "<model projectFullPath=\"" + file + "\"/>";
+            ctl.ProjInfo.RaiseOnNeedUpdateWatchFilesList();
+            File.AppendAllText(file, "b");
+            for (int i = 0; i < 100 && onWindowsThread == null; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+        }, answer: (box, text) => { if (text.Contains(file)) onWindowsThread = !box.InvokeRequired; return false; });
+        Assert.True(onWindowsThread);
+    }
+
     // The password set on a project is kept in the saved file; on opening, a wrong one is refused and
     // the right one lets the settings show.
     [Fact]
