@@ -724,12 +724,12 @@ namespace nmProjSettings
             foreach (var item in CachedValues)
             {
                 uint key = item.Key;
-                double val = Convert.ToDouble(item.Value);
                 nmFileParamInfo param_info = calc_proj_Info.IdToFileParam(key);
                 // IDs missing from the copy and JSON params are left out. IC params go to a
                 // separate set that is applied after the plain inputs.
                 if (null != param_info && param_info.Format.FormatType != nmProjInfo.nmFileParamFormatType.Json) // don't transfer JSON values
                 {
+                    double val = Convert.ToDouble(item.Value);
                     if (nmFileParamType.IC == param_info.Type)
                     {
                         pvcICs.AddNew(key, val);
