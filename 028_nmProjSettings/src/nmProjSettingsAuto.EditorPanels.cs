@@ -44,6 +44,8 @@ namespace nmProjSettings
       if (!ReferenceEquals(m_ProjInfo, nmpiProj))
         modelLinks.Clear(true);
 
+      // Whether the same project is refreshed, read before m_ProjInfo takes the new one.
+      bool sameProj = ReferenceEquals(m_ProjInfo, nmpiProj);
       // Assigned before the safe file list refresh, which reads m_ProjInfo rather than the
       // argument.
       m_ProjInfo = nmpiProj;
@@ -75,7 +77,7 @@ namespace nmProjSettings
       // (int)(uint) round trip is undone by the cast back to uint below, so large ids still
       // compare nonzero.
       var oldTvSelUid =
-        nmpiProj == null || !ReferenceEquals(nmpiProj, m_ProjInfo) || trvMain.SelectedNode == null
+        nmpiProj == null || !sameProj || trvMain.SelectedNode == null
           || !(trvMain.SelectedNode.Tag is uint)
             ? 0
             : (int)(uint)trvMain.SelectedNode.Tag;

@@ -644,6 +644,8 @@ namespace nmProjSettings
                 // Model links are cleared only when a different project is loaded.
                 modelLinks.Clear(true);
             }
+            // Whether the same project is refreshed, read before m_ProjInfo takes the new one.
+            bool bSameProj = (m_ProjInfo == nmpiProj);
             m_ProjInfo = nmpiProj;
 
             SWEditor.ProjInfoUpdate(ref nmpiProj);
@@ -664,7 +666,7 @@ namespace nmProjSettings
 
             // The selected element code is read before the tree is rebuilt by Init/Update, because
             // rebuilding drops the current selection.
-            uint uiSelectedElemCode = (uint)((nmpiProj != null) && (nmpiProj == m_ProjInfo) &&
+            uint uiSelectedElemCode = (uint)((nmpiProj != null) && bSameProj &&
                 (trvMain.SelectedNode != null) && (trvMain.SelectedNode.Tag is uint) ? (uint)trvMain.SelectedNode.Tag : 0);
 
             nmTvMainHelper.Init(trvMain);

@@ -249,6 +249,48 @@ public class nmProjSettingsTests
         Assert.Equal(new[] { "Frame", "Beam" }, order);
     }
 
+    // Another project handed in keeps no node selected in the old one: the node of the same id there is not selected.
+    [Fact]
+    public void AnotherProjectSelectsNoNodeOfTheOldSelectionsId()
+    {
+        nmProjInfoCls p = MakeProject(Run.TempDir());
+        nmModelInfo frame = new nmModelInfo();
+        frame.ID = p.IdNew(); frame.Name = "Frame"; frame.LocalPath = "frame.exe";
+        p.AddModel(frame, nmShared.lornetroTCPConnectionInfo.CreateDefault());
+        p.SynchronizeModels();
+        nmProjInfoCls q = MakeProject(Run.TempDir());
+        nmFileParamInfo len = q.Models[0].InFiles[0].Params.AddNew();
+        len.ID = q.IdNew(); len.Name = "L"; len.Type = nmFileParamType.In; // the id of Frame in p
+        q.SynchronizeModels();
+        Form form = new Form { Width = 1000, Height = 700 };
+        nmProjSettingsCtl ctl = new nmProjSettingsCtl { Dock = DockStyle.Fill };
+        form.Controls.Add(ctl);
+        List<string> selected = new List<string>();
+        form.Shown += (s, e) =>
+        {
+            try
+            {
+                ctl.ProjInfoUpdate(ref p);
+                Application.DoEvents();
+                TreeView tree = (TreeView)View(ctl, "nmProjAuto").Controls.Find("pnlTrMainTrTemplates", true).First().Controls["trvMain"];
+                tree.SelectedNode = All(tree.Nodes).First(n => n.Text == "Frame");
+                tree.AfterSelect += (o, a) => selected.Add(a.Node.Text);
+                nmProjInfoCls.ActiveProject = q;
+                ctl.ProjInfoUpdate(ref q);
+                Application.DoEvents();
+            }
+            finally
+            {
+                DisposeUnparented(ctl, new HashSet<object>());
+                form.Close();
+            }
+        };
+        Application.Run(form);
+
+        Assert.NotEmpty(selected);
+        Assert.DoesNotContain("L", selected);
+    }
+
     // The transfer links page shows the project's models with their files and parameters.
     [Fact]
     public void TransferLinksPageShowsTheModels()
