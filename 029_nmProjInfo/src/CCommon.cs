@@ -111,9 +111,9 @@ namespace nmProjInfo
 
         protected void LoadPropertiesFromLORNETROOptDesc(string[] sDescLines)
         {
-            try
+            for (int i = 0; i < sDescLines.Length; i++)
             {
-                for (int i = 0; i < sDescLines.Length; i++)
+                try
                 {
                     string sCurLine = sDescLines[i];
                     // A line whose first non-blank character is ';' is a comment. The length check
@@ -142,10 +142,10 @@ namespace nmProjInfo
                         continue;
                     }
                 }
-            }
-            catch (Exception e)
-            {
+                catch (Exception e)
+                {
 
+                }
             }
         }
 
@@ -186,7 +186,7 @@ namespace nmProjInfo
             sCurLine = sCurLine.Substring(sCurLine.IndexOf("#") + 1);
             // Only the text before the second '=' survives as the value, so a value that contains
             // '=' is cut short. A line with no '=' throws on splines[1], and the caller's catch
-            // ends loading of all later lines.
+            // skips that line.
             string[] splines = sCurLine.Trim().Split('=');
             // The name is the only system value kept untrimmed, so spaces after '=' stay in Name
             // and in ToString().
@@ -388,7 +388,7 @@ namespace nmProjInfo
             if (sParamFormat != "-")
             {
                 // First() and Last() throw on an empty format column. The exception is caught by
-                // the loader and ends loading.
+                // the loader, which skips this line.
                 if ((sParamFormat.First() != '(') || (sParamFormat.Last() != ')')) return;
 
                 sParamFormat = sParamFormat.Remove(0, 1);

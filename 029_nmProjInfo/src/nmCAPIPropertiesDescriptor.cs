@@ -73,11 +73,10 @@ namespace nmProjInfo
 
         protected void InitFromDesc(string[] sDescLines)
         {
-            try
+            //736
+            for (int i = 0; i < sDescLines.Length; i++)
             {
-
-                //736
-                for (int i = 0; i < sDescLines.Length; i++)
+                try
                 {
                     string sDescLine = sDescLines[i];
                     // Lines whose first non-blank character is ';' are comments and are skipped.
@@ -100,19 +99,18 @@ namespace nmProjInfo
 
                             string sGroupName = sFields[prop_component.group];
                             // Any exception from a malformed line, such as too few fields or an
-                            // unparsable number, is caught by the outer handler and stops
-                            // processing of all later lines, not just this one.
+                            // unparsable number, is caught by the handler of this line, which
+                            // skips the line; later lines are still read.
                             this.AddAlgorithmParameter(sFields, sGroupName);
 
                         }
                     }
 
                 }
+                catch (Exception ex)
+                {
 
-            }
-            catch (Exception ex)
-            {
-
+                }
             }
         }
 
@@ -341,8 +339,7 @@ namespace nmProjInfo
                 sDisplayName = ShowMinMaxInPropertyDisplayName ? string.Format("{0} [{1}, {2}]", sDisplayName, sLimits[0] != "-" ? sLimits[0] : "-∞", sLimits[1] != "-" ? sLimits[1] : "∞") : sDisplayName;
             }
 
-            // Convert.ToInt32 on a non-integer default throws, and that abandons the rest of the
-            // description in InitFromDesc.
+            // Convert.ToInt32 on a non-integer default throws, and InitFromDesc skips this line.
             int iDefault = Convert.ToInt32(sFields[prop_component.default_value]);
             string sDescription = sFields[prop_component.description];
 
@@ -488,7 +485,7 @@ namespace nmProjInfo
             if (sFormat != "-")
             {
                 // An enum needs at least two '|' separated choices; every choice must parse as the
-                // element type or the whole description stops.
+                // element type or the whole line is skipped.
                 string[] sValues = sFormat.Trim().Split('|');//Limits
 
                 if (sValues.Length < 2)

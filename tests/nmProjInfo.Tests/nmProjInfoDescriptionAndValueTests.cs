@@ -50,6 +50,18 @@ public class nmProjInfoDescriptionAndValueTests
     }
 
     [Fact]
+    public void MalformedParameterLineInDescriptionKeepsLaterParameters()
+    {
+        var alg = new nmDynamicObject();
+        alg.LoadPropertiesFromLORNETROOptDescString("algorithm_parameter#Pop#Population#int#-#many#size\r\nalgorithm_parameter#Gen#Generations#int#-#50#count");
+        Assert.Contains("Gen=50", alg.GetAlgProperties());
+
+        var model = new nmCAPIPropertiesDescriptor();
+        model.InitFromDesc("Mesh#Size#Size#int#-#many#cells\r\nMesh#Steps#Steps#int#-#7#count");
+        Assert.Contains("Steps=7", model.GetProperties("{0}={1}\n"));
+    }
+
+    [Fact]
     public void PlmBoundWithDecimalCommaReadsUnderACommaCulture()
     {
         CultureInfo saved = Thread.CurrentThread.CurrentCulture;
