@@ -157,10 +157,10 @@ namespace nmProjInfo
 				dMinValLeft = nmaLeft.dManualMinValue;
 				dMaxValLeft = nmaLeft.dManualMaxValue;
 				nmaLeft.SetMinMaxAndStep(dMinValLeft, dMaxValLeft, false);
-				nmaRight.SetMinMaxAndStep(dMinValLeft, dMaxValLeft, false);
 				nmaRight.ResizingMode = nmGraphResizingMode.Manual;
 				nmaRight.DivisionMajor.bAutomaticalSetting = nmaLeft.DivisionMajor.bAutomaticalSetting;
 				nmaRight.DivisionMajor.dStep = nmaLeft.DivisionMajor.dStep;
+				nmaRight.SetMinMaxAndStep(dMinValLeft, dMaxValLeft, false);
 			}
 			if (nmaBottom.ResizingMode == nmGraphResizingMode.Automatic)
 			{
@@ -179,6 +179,7 @@ namespace nmProjInfo
 				dMinValLeft = nmaBottom.dManualMinValue;
 				dMaxValLeft = nmaBottom.dManualMaxValue;
 				nmaBottom.SetMinMaxAndStep(dMinValLeft, dMaxValLeft, false);
+				nmaTop.ResizingMode = nmGraphResizingMode.Manual;
 				nmaTop.DivisionMajor.bAutomaticalSetting = nmaBottom.DivisionMajor.bAutomaticalSetting;
 				nmaTop.DivisionMajor.dStep = nmaBottom.DivisionMajor.dStep;
 				nmaTop.SetMinMaxAndStep(dMinValLeft, dMaxValLeft, false);

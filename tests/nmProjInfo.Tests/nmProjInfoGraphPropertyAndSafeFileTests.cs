@@ -24,6 +24,26 @@ public class nmProjInfoGraphPropertyAndSafeFileTests
     }
 
     [Fact]
+    public void PairedAxesFollowTheManualRangeOfLeftAndBottom()
+    {
+        using (Bitmap bmp = new Bitmap(400, 300))
+        using (Graphics g = Graphics.FromImage(bmp))
+        {
+            nmGraph2 graph = new nmGraph2();
+            double[] x = { 1, 2, 3 }, y = { 1, 2, 3 };
+            graph.Draw(g, new Rectangle(0, 0, 400, 300), "x", "y", 0, 10, 0, 10, -1, x, null, y, false, true, false, null);
+            // The user sets a manual range on the left and bottom axes.
+            nmGraphAxis axes = graph.Axises;
+            axes.nmaLeft.ResizingMode = axes.nmaBottom.ResizingMode = nmGraphResizingMode.Manual;
+            axes.nmaLeft.dManualMinValue = axes.nmaBottom.dManualMinValue = 0.3;
+            axes.nmaLeft.dManualMaxValue = axes.nmaBottom.dManualMaxValue = 7.7;
+            graph.Draw(g, new Rectangle(0, 0, 400, 300), "x", "y", 0, 10, 0, 10, -1, x, null, y, false, true, false, null);
+            Assert.Equal((0.3, 7.7, axes.nmaLeft.DivisionMajor.iAutomaticalDivNum), (axes.nmaRight.MinValue, axes.nmaRight.MaxValue, axes.nmaRight.DivisionMajor.iAutomaticalDivNum));
+            Assert.Equal((0.3, 7.7, axes.nmaBottom.DivisionMajor.iAutomaticalDivNum), (axes.nmaTop.MinValue, axes.nmaTop.MaxValue, axes.nmaTop.DivisionMajor.iAutomaticalDivNum));
+        }
+    }
+
+    [Fact]
     public void RowNumberColumnRangeOfThreeRowsIsOneToThree()
     {
         nmProtocolPointCln prot = new nmProtocolPointCln();
