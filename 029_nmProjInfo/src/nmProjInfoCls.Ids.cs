@@ -1044,8 +1044,9 @@ namespace nmProjInfo
 
 		private void SyncParamNamesToTaskProfiles()
 		{
-			// Names are taken in project parameter order. Column i+1 is written because column 0
-			// is not a parameter column, and all six graphs are updated.
+			// Names are taken in project parameter order. Column i+1 is compared and written
+			// because column 0 is not a parameter column, and all six graphs are updated. A name
+			// past the profile's last column (a parameter added since it was saved) has no column.
 			object[] namesArr = nmProjGridHelper.GetParamNames(this, true, true, false, null);
 
 			foreach(nmTaskInfo taskInfo in Tasks)
@@ -1059,7 +1060,7 @@ namespace nmProjInfo
 					{
 						string curName = Convert.ToString(namesArr[i]);
 
-						if(!string.Equals(curName, guiprofile.History.ColumnArr[i].Name))
+						if(i+1 < guiprofile.History.ColumnArr.Length && !string.Equals(curName, guiprofile.History.ColumnArr[i+1].Name))
 						{
 							guiprofile.History.ColumnArr[i+1].Name = curName;
 							guiprofile.History.ColumnArr[i+1].Caption = curName;

@@ -171,6 +171,28 @@ public class nmProjInfoTests
     }
 
     [Fact]
+    public void SynchronizingRenamesTheSavedProfileColumnsAndTakesAnAddedParameter()
+    {
+        nmProjInfoCls p = MakeProject(Run.TempDir(), "beam.exe", "in.txt", "out.txt");
+        nmDataFileInfo in2 = p.Models[0].InFiles.AddNew();
+        in2.ID = p.IdNew(); in2.Name = "in2"; in2.LocalPath = "in2.txt"; in2.FileTempate = "L = 1";
+        nmFileParamInfo l = in2.Params.AddNew();
+        l.ID = p.IdNew(); l.Name = "L"; l.Type = nmFileParamType.In;
+        p.SynchronizeModels();
+        // A results profile saved with the history grid's columns: the call number, then W, H, L and Mass.
+        ResultGUIProfile profile = new ResultGUIProfile { History = new nmShared.nmGridStoredSettings() };
+        profile.History.ColumnArr = Array.ConvertAll(new[] { "N", "W", "H", "L", "Mass" }, n => new nmShared.nmGridColumnInfo { Name = n, Caption = n });
+        p.Tasks[0]._arrResultGUIProfiles.Add(profile);
+
+        // L is renamed to the name of the parameter before it (in another file), and a new parameter is added.
+        l.Name = "H";
+        nmFileParamInfo d = in2.Params.AddNew();
+        d.ID = p.IdNew(); d.Name = "D"; d.Type = nmFileParamType.In;
+        p.SynchronizeModels();
+        Assert.Equal(new[] { "N", "W", "H", "H", "D" }, Array.ConvertAll(profile.History.ColumnArr, c => c.Caption));
+    }
+
+    [Fact]
     public void UnnamedProjectSavesAsOpmxContainerWithItsModelAndLoadsBack()
     {
         // A project made from a model (as the program and iosoProjStarter make it) has no name.
