@@ -105,5 +105,70 @@ namespace Tests
             Button button = Ui.Find<Button>(panel, b => b.Name == "pbConnectionsTest");
             Assert.Equal(image, button.ImageList.Images.Keys[button.ImageIndex]);
         }
+
+        // A second parametric run starts in the Params view after a first run of two seconds: its
+        // elapsed time starts again at zero, so one second later the panel shows one second.
+        [Fact]
+        public void NewParametricRunStartsTheElapsedTimeAtZero()
+        {
+            Ui.Init();
+            var panel = new SolvaTra.nmPrcssStatus();
+            panel.ProjInfoUpdate(new nmProjInfoCls());
+            panel.SetGUIType(StatusShowUiType.Parametric);
+            var tick = typeof(SolvaTra.nmPrcssStatus).GetMethod("timer_Tick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+            panel.SetTotalVal(new nmTaskExecuteInfo { Iterations = 5, IterationsDelta = 5 }, false);
+            tick.Invoke(panel, new object[] { null, EventArgs.Empty });
+            tick.Invoke(panel, new object[] { null, EventArgs.Empty });
+            Assert.Equal(TimeSpan.FromSeconds(2), panel.GetCalcTime());
+
+            panel.SetTotalVal(new nmTaskExecuteInfo { Iterations = 5, IterationsDelta = 5 }, false);
+            tick.Invoke(panel, new object[] { null, EventArgs.Empty });
+            Assert.Equal(TimeSpan.FromSeconds(1), panel.GetCalcTime());
+        }
+
+        // Iteration 3 of 10 in the Manual and the Task optimization views is reported to the progress
+        // listeners as 3 of 10.
+        [Theory]
+        [InlineData(StatusShowUiType.OptimManual)]
+        [InlineData(StatusShowUiType.OptimAuto)]
+        public void OptimizationIterationsAreReportedAsProgress(StatusShowUiType uiType)
+        {
+            Ui.Init();
+            var panel = new SolvaTra.nmPrcssStatus();
+            panel.ProjInfoUpdate(new nmProjInfoCls());
+            panel.SetGUIType(uiType);
+            int[] progress = null;
+            panel.OnCurProgressChanged += (min, max, cur) => progress = new[] { min, max, cur };
+
+            panel.SetTotalVal(new nmTaskExecuteInfo { Iterations = 10, Days = 0, Minutes = 5 }, false);
+            panel.SetCurVal(3, 0);
+
+            Assert.Equal(new[] { 0, 10, 3 }, progress);
+        }
+
+        // A selective calculation ends with a point whose output is missing: the point is dropped,
+        // the edited inputs stay pending and the current point is not moved to the dropped one.
+        [Fact]
+        public void FailedSelectivePointKeepsTheInputsPending()
+        {
+            Ui.Init();
+            string dir = Run.TempDir();
+            nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
+            var ctl = new nmStatusCtl();
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var proj = new nmProjInfoCls { StatusSelectivePreCalc = true };
+            proj.ParamStudioProtocol.Add(new nmProtocolPoint { InParams = new object[] { 1.0 }, OutParams = new object[] { 2.0, null } });
+            var current = proj.CurrentPoint;
+            typeof(nmStatusCtl).GetField("m_ProjInfo", flags).SetValue(ctl, proj);
+            var mainStatus = typeof(nmStatusCtl).GetField("mainStatus", flags).GetValue(ctl);
+            typeof(SolvaTra.nmPrcssStatus).GetField("m_enmStatusShowUiType", flags).SetValue(mainStatus, StatusShowUiType.Selective);
+
+            ctl.DoAfterStopCalculate();
+
+            Assert.Equal(0, proj.ParamStudioProtocol.Count);
+            Assert.True(proj.StatusSelectivePreCalc);
+            Assert.Same(current, proj.CurrentPoint);
+        }
     }
 }

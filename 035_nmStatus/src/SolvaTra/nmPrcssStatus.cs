@@ -1268,6 +1268,7 @@ namespace SolvaTra
             }
             else
             {
+                m_iSec = 0;
                 lblCountTotalVal.Text = elExecLimit.Iterations.ToString();
                 pbCountBar.Minimum = 0;
                 pbCountBar.Maximum = elExecLimit.Iterations;
@@ -1678,9 +1679,10 @@ namespace SolvaTra
         protected virtual void RaiseOnCurProgressChanged()
         {
             // The minimum always comes from the iteration bar. Maximum and value come from the
-            // iteration bar only in the Task view, and from the point bar in all others.
+            // iteration bar in the optimization views (Task and Manual), and from the point bar in
+            // all others.
             if (null != hOnCurProgressChanged)
-                MTDelegate.Invoke(hOnCurProgressChanged, pbIterBar.Minimum, isTaskGUI ? pbIterBar.Maximum : pbCountBar.Maximum, isTaskGUI ? pbIterBar.Value : pbCountBar.Value);
+                MTDelegate.Invoke(hOnCurProgressChanged, pbIterBar.Minimum, isOptimGUI ? pbIterBar.Maximum : pbCountBar.Maximum, isOptimGUI ? pbIterBar.Value : pbCountBar.Value);
         }
 
         public event nmEventHandler_BeforeTimer BeforeTimer

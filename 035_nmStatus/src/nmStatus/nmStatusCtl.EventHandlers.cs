@@ -740,7 +740,8 @@ namespace nmStatus
         private bool AfterSelectiveCalc()
         {
             // An empty protocol gives selIndex -1, which counts as a failure. A point with any
-            // null output is removed from the protocol and also counts as a failure.
+            // null output is removed from the protocol and also counts as a failure; its inputs
+            // stay pending and the current point is left unchanged.
             int selIndex = m_ProjInfo.ParamStudioProtocol.Count - 1;
             bool fail = selIndex < 0;//есть ошибки доступа к ресурсам 
             if (!fail)
@@ -754,13 +755,16 @@ namespace nmStatus
                             m_ProjInfo.ParamStudioProtocol.RemoveAt(selIndex);
                             break;
                         }
-                    m_ProjInfo.StatusSelectivePreCalc = false;
-                    // The point number is 1-based. With three protocol points, selIndex is 2 and
-                    // the point is passed as 3.
-                    UpdateCurrentPoint(new iosoProjectDataPoint(nmProjInfo.iosoProjectDataPoint.SrcTypes.Default,
-                        m_ProjInfo.idCurrentParamTask,
-                        selIndex + 1,
-                        pr));
+                    if (!fail)
+                    {
+                        m_ProjInfo.StatusSelectivePreCalc = false;
+                        // The point number is 1-based. With three protocol points, selIndex is 2 and
+                        // the point is passed as 3.
+                        UpdateCurrentPoint(new iosoProjectDataPoint(nmProjInfo.iosoProjectDataPoint.SrcTypes.Default,
+                            m_ProjInfo.idCurrentParamTask,
+                            selIndex + 1,
+                            pr));
+                    }
                 }
             }
             // This restores the mode and the suppress flag saved in StartSingleCalc, so it must
