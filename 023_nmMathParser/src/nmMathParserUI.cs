@@ -505,9 +505,8 @@ namespace nmMathParser
       int nIdx = 0;
       foreach (string s in sarrAllStrings)
       {
-        // Split has already removed every separator, so this condition never holds, and empty
-        // pieces also reach the switch below.
-        if (s.IndexOfAny(chArrSymbolsSeparators) >= 0)
+        // Empty pieces left between two separators (and blanks around them) are skipped.
+        if (s.Trim().Length == 0)
           continue;
         // nIdx walks lower bound → name → upper bound. A first piece that is not a number is taken
         // as the name, so "X<=2" yields only an upper bound.
@@ -516,10 +515,10 @@ namespace nmMathParser
           case 0: // первая граница
             try
             {
-              // The flag is set before parsing, so it stays set even when the first piece proves
-              // to be a name.
-              tpltLimitType |= nmProjInfo.nmTaskParamLimitType.MinLimited;
+              // The flag is set only after parsing, so a first piece that proves to be a name
+              // leaves it clear.
               dblLower = Double.Parse(s);
+              tpltLimitType |= nmProjInfo.nmTaskParamLimitType.MinLimited;
               nIdx = 1;
             }
             catch
@@ -532,8 +531,7 @@ namespace nmMathParser
             sVarName = s.Trim();
             nIdx = 2;
             break;
-          // Any piece after the name that fails to parse, including an empty one, makes the whole
-          // string invalid.
+          // Any non-empty piece after the name that fails to parse makes the whole string invalid.
           case 2: // вторая граница
             try
             {

@@ -62,4 +62,17 @@ public class nmMathParserTests : IDisposable
         Assert.Null(nmMathParserUI.EnumFromString("5"));
         Assert.Null(nmMathParserUI.EnumFromString("1,x"));
     }
+
+    [Fact]
+    public void BoundsTextGivesNameBoundsAndTheBoundsItHas()
+    {
+        double lower, upper;
+        nmTaskParamLimitType limitType;
+        Assert.Equal("x", nmMathParserUI.BoundsFromString("0 <= x <= 10", out lower, out upper, out limitType));
+        Assert.Equal(new[] { 0.0, 10.0 }, new[] { lower, upper });
+        Assert.Equal(nmTaskParamLimitType.MinMaxLimited, limitType);
+        Assert.Equal("x", nmMathParserUI.BoundsFromString("x <= 10", out lower, out upper, out limitType));
+        Assert.Equal(10.0, upper);
+        Assert.Equal(nmTaskParamLimitType.MaxLimited, limitType);
+    }
 }
