@@ -50,14 +50,19 @@ namespace nmTextView {
 		/// <summary>
 		/// Creates a copy of this nmLineList
 		/// </summary>
-		public void CreateCopy() {
+		/// <returns>the copy</returns>
+		public nmLineList CreateCopy() {
 			nmLineList n = new nmLineList();
-			n.m_arr = new nmLinePos[m_arr.Length];
-			this.m_arr.CopyTo(n.m_arr, 0);
+			// An empty list (new or cleared) has no array to copy.
+			if (m_arr != null) {
+				n.m_arr = new nmLinePos[m_arr.Length];
+				this.m_arr.CopyTo(n.m_arr, 0);
+			}
 			n.m_iArrLen = this.m_iArrLen;
 			n.m_iLineLengthMax = this.m_iLineLengthMax;
 			n.m_iLinePixelLengthMax = this.m_iLinePixelLengthMax;
 			n.m_sText = this.m_sText;
+			return (n);
 		}
 
 		/// <summary>

@@ -80,6 +80,16 @@ public class nmTextViewTests
     }
 
     [Fact]
+    public void ACopyOfTheLinesHoldsTheSameLinesAndAnEmptyListCopiesEmpty()
+    {
+        var lines = new nmLineList("ab\r\ncd");
+        nmLineList copy = lines.CreateCopy();
+        lines.Clear();
+        Assert.Equal(new[] { "ab", "cd" }, copy.ToStringArray());
+        Assert.Equal(0, lines.CreateCopy().Count);
+    }
+
+    [Fact]
     public void AClickRightOfAOneCharacterLinePutsTheCaretAfterIt()
     {
         using (var f = new Form())
