@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using Tests;
 using Xunit;
@@ -47,6 +48,22 @@ public class RendaRiaTests
         InDat(dir, Path.Combine(dir, "absent.xls"));
         Run.Exe(Path.Combine(dir, "RendaRia.exe"), "", dir);
         Assert.False(File.Exists(Path.Combine(dir, "out.dat")));
+        Assert.Contains("absent.xls", File.ReadAllText(Path.Combine(dir, "err.dat")));
+    }
+
+    [Fact]
+    public void PollingModeEndsWithErrDatWhenAWorkbookIsMissing()
+    {
+        string dir = Module(out string book);
+        InDat(dir, Path.Combine(dir, "absent.xls"));
+        var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "RendaRia.exe") + "\" /RFC") { UseShellExecute = false, WorkingDirectory = dir };
+        psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+        using (var p = Process.Start(psi))
+        {
+            bool exited = p.WaitForExit(60000); // the error exit from the polling thread must not wait on the Closing handler that joins it
+            if (!exited) p.Kill();
+            Assert.True(exited);
+        }
         Assert.Contains("absent.xls", File.ReadAllText(Path.Combine(dir, "err.dat")));
     }
 }

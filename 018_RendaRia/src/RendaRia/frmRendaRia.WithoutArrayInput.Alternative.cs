@@ -903,8 +903,8 @@ namespace RendaRia
 				_mutex.Unlock();
 			}
 			// ErrorExit can run on the worker thread, so Application.Exit is marshalled to the
-			// form's thread.
-			this.Invoke(new System.Windows.Forms.MethodInvoker(AppExitSafe));
+			// form's thread without waiting, as the Closing handler that the exit raises joins the worker thread.
+			this.BeginInvoke(new System.Windows.Forms.MethodInvoker(AppExitSafe));
 		}
 
 		private void AppExitSafe()
