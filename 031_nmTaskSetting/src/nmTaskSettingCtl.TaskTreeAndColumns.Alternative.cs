@@ -574,7 +574,7 @@ namespace nmTaskSetting
 				ngci0.TextAlign = nmGridAlingnment.nmGADup | nmGridAlingnment.nmGALeft;
                 ngci0.ReadOnly = true;
                 myList.Add(ngci0);
-                m_ProjInfo.GridSettings.InList.ColumnArr = myList.ToArray();
+                m_ProjInfo.Tasks.SelectedTask.GridSettings.OutParams.ColumnArr = myList.ToArray();
             }
 
             InitOutEditors();

@@ -577,7 +577,7 @@ namespace nmTaskSetting
 				nmgc.TextAlign = nmGridAlingnment.TA_LEFT | nmGridAlingnment.TA_CENTER;
 				nmgc.ReadOnly = true;
 				lst.Add(nmgc);
-				m_ProjInfo.GridSettings.InList.ColumnArr = lst.ToArray();
+				SelectedTask.GridSettings.OutParams.ColumnArr = lst.ToArray();
 			}
 
 			InitOutEditors();

@@ -103,6 +103,24 @@ public class nmTaskSettingTests
         Assert.Equal("Mass", outArr[1, 2]);
     }
 
+    // A task whose stored input layout has eight columns (older versions) is shown with nine: the task's own layout is
+    // widened and the grid gets nine column settings, and the project's input list layout stays as it was.
+    [Fact]
+    public void OlderEightColumnInputLayoutIsWidenedInTheTask()
+    {
+        nmProjInfoCls p = MakeProject(Run.TempDir());
+        nmTaskInfo t = p.Tasks.SelectedTask;
+        t.GridSettings = new nmTaskInfoGridStoredSettings();
+        t.GridSettings.InParams.ColumnArr = Enumerable.Range(0, 8).Select(i => new nmShared.nmGridColumnInfo(false)).ToArray();
+        nmShared.nmGridColumnInfo[] projectList = p.GridSettings.InList.ColumnArr;
+        nmShared.nmGridColumnInfo[] shown = null;
+        WithTask(p, ctl => shown = Grid(ctl, "grdInput").ColumnArr);
+
+        Assert.Equal(9, t.GridSettings.InParams.ColumnArr.Length);
+        Assert.Equal(9, shown.Length);
+        Assert.Same(projectList, p.GridSettings.InList.ColumnArr);
+    }
+
     [Fact]
     public void CancelledFormulaChangeKeepsTheCalculatedResults()
     {
