@@ -475,6 +475,15 @@ namespace nmCore
                     int calcPointNum = FindPointInProtocolByUsedArrayValues(
                         taskInfo, taskInfo.CalcProtocol, optimizeMin, optimizeMax,
                         calcPoint.arrAnalysisInputsVals, calcPoint.arrAnalysisResponsesVals, calcPoint.arrSyntheticsVals);
+                    // A point that matches no protocol point has no full arrays to restore; left
+                    // without responses, it is not added to the protocol rather than added with
+                    // the shortened response columns.
+                    if(calcPointNum < 0)
+                    {
+                        odo.arrCalculatedPoints[i].arrAnalysisResponsesVals = null;
+                        odo.arrCalculatedPoints[i].arrSyntheticsVals = null;
+                        continue;
+                    }
                     var calcProtocol = taskInfo.CalcProtocol[calcPointNum];
 
                     calcPoint.arrAnalysisResponsesVals = nmProjInfoHelper.ParamValuesToDoubleArr(ResultsParamColl, (object[])calcProtocol.Protocol.OutParams);
