@@ -27,11 +27,11 @@ namespace SelteRex
         {
             var tmp = _waiting;
             _waiting = true;
-            // A collection is forced before and after the save, and the save's exceptions are
-            // swallowed, so a failed save leaves no message here.
+            // A collection is forced before and after the save, and an exception of the save (for
+            // example a failed write) is shown as the save's own errors are.
             System.GC.Collect();
             try { SaveApprProject(); }
-            catch (Exception) { }
+            catch (Exception ex) { MessageBox.Show(this, string.Format(nmMUI.nmMUISupport.Approximator.BuildModel_Err_Msg, ex.Message), nmMUI.nmMUISupport.Approximator.BuildModel_Err_Caption, MessageBoxButtons.OK, MessageBoxIcon.Error); }
             finally { System.GC.Collect(); _waiting = tmp; }
         }
 

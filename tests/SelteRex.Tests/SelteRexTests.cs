@@ -117,6 +117,49 @@ namespace SelteRexTests
             Assert.Equal(Enumerable.Range(0, 9).Select(i => i != 2), rows.Select(r => (bool)Call(reopened, "IsRowChecked", r)));
         }
 
+        // File > Save project onto a project file that another program holds open: the write fails, and the user is
+        // told so instead of the project being taken as saved.
+        [Fact]
+        public void SavingOntoAProjectFileHeldOpenSaysItWasNotSaved()
+        {
+            string path = Path.Combine(Tests.Run.TempDir(), "parabola.apr");
+            File.WriteAllText(path, "");
+            var form = NewWindow();
+            LoadParabola(form);
+            var text = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic).GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            var boxes = new List<string>();
+            // The save dialog gets the file's name; every message box (the first asks whether to replace the file) is
+            // noted and answered OK.
+            var named = new HashSet<Form>();
+            using (File.Open(path, FileMode.Open, FileAccess.Read, FileShare.None))
+            using (var answer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                answer.Tick += (s, e) =>
+                {
+                    foreach (var box in Application.OpenForms.OfType<Form>().Where(f => f.Visible && f.Modal && !named.Contains(f)).ToArray())
+                        if (text.DeclaringType.IsInstanceOfType(box))
+                        {
+                            boxes.Add((string)text.GetValue(box));
+                            Controls(box).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                        }
+                        else
+                        {
+                            named.Add(box);
+                            Controls(box).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                            // Pressed from the message loop, not from this tick, so that the replace question is answered meanwhile.
+                            box.BeginInvoke(new Action(((Button)box.AcceptButton).PerformClick));
+                        }
+                };
+                answer.Start();
+                Call(form, "tsSaveProject_Click", form, EventArgs.Empty);
+            }
+
+            Assert.Contains(boxes, b => b.Contains("Sharing violation"));
+            Assert.DoesNotContain(boxes, b => b.Contains("saved successfully"));
+        }
+
+        static IEnumerable<Control> Controls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+
         // An approximation model of y = x^2 + 1 (one input, one output, a cubic spline), saved unprepared as the
         // approximator saves its .amdl files: the points travel in the file and the program fits them on load.
         static string NewModelFile(string dir)
