@@ -276,14 +276,19 @@ namespace WelraLio
 
         /// <summary>
         /// Takes the simple name before the first comma, so "NXOpen, Culture=neutral" gives
-        /// "NXOpen". TaltaRen is loaded from startupNXAppFolder and every other assembly from
-        /// NXmanagedDLLDir. Returning null lets the load fail normally.
+        /// "NXOpen"; a name without a comma is taken whole. TaltaRen is loaded from
+        /// startupNXAppFolder and every other assembly from NXmanagedDLLDir. Returning null lets
+        /// the load fail normally.
         /// </summary>
         public static Assembly MyResolveEventHandler(object sender, ResolveEventArgs args)
         {
 
             int pos = args.Name.IndexOf(',');
-            string sDLLname = args.Name.Substring(0, pos);
+            string sDLLname = pos < 0 ? args.Name : args.Name.Substring(0, pos);
+
+            // The managed DLL folder is unset until the NX paths are found; the load then fails normally.
+            if (sDLLname != "TaltaRen" && NXmanagedDLLDir == null)
+                return null;
 
             string sPath = Path.Combine(sDLLname == "TaltaRen" ? startupNXAppFolder : NXmanagedDLLDir, sDLLname + ".dll");
 
