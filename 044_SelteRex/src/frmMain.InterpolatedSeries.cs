@@ -122,7 +122,7 @@ namespace SelteRex
           try
           {
 
-          DrawInterpolatedDataAlg(chartCtl, selectedParamColIndexXSlave, ndata, reverseAxises,
+          DrawInterpolatedDataAlg(chartCtl, selectedParamColIndexXSMaster, ndata, reverseAxises,
             needCalcXError, needCalcYError, // Надо ли вычислять величину ошибки
             index, algsXSlave, selectedParamIndexY, selectedParamIndexXSlave, tracks, algsY_asBarycentric,
             additionalFromDlgToPow: true);

@@ -160,6 +160,46 @@ namespace SelteRexTests
 
         static IEnumerable<Control> Controls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 
+        // The power form of an interpolation (its function button; the dialog draws it next to the algorithm's curve) lies
+        // on that curve on every chart, also when the selected chart numbers the points and the others show them by x.
+        [Fact]
+        public void ThePowerFormIsDrawnOnItsCurveOnEveryChart()
+        {
+            var form = NewWindow();
+            LoadParabola(form);
+            var ctl = (SelteRex.iosoCheckCtl)Member(form, "ctlAlgPolynomial");
+            ctl.Checked = true;
+            var union = (SelteRex.lornetroChartUnionCtl)Member(form, "chartUnion");
+            union.Selected = union.ActiveCharts[0];
+            ((ComboBox)Member(form, "cmbParamX")).SelectedIndex = 0; // "#", the point number
+
+            // While the dialog is open, its Drop button (C = 0, S = 1) redraws the curves; they are read, and the dialog closed.
+            string name = ((Algs.Algorithm)ctl.Tag).Name;
+            var curves = new List<double[][]>();
+            using (var look = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                look.Tick += (s, e) =>
+                {
+                    var dlg = Application.OpenForms.OfType<SelteRex.dlgAlgToPow>().FirstOrDefault(f => f.Visible);
+                    if (dlg == null) return;
+                    look.Stop();
+                    Controls(dlg).OfType<Button>().First(b => b.Name == "pbDrop").PerformClick();
+                    foreach (var chart in union.ActiveCharts)
+                        curves.Add(new[] { name, name + " (pow)" }.Select(n => chart.Chart.Series[n].Points.Select(p => p.XValue).ToArray()).ToArray());
+                    dlg.Close();
+                };
+                look.Start();
+                Call(form, "ctlAlgs_FunctionsClick", ctl, EventArgs.Empty);
+            }
+
+            Assert.Equal(6, curves.Count);
+            foreach (var curve in curves)
+            {
+                Assert.Equal(9, curve[0].Length);
+                Assert.Equal(curve[0], curve[1]);
+            }
+        }
+
         // An approximation model of y = x^2 + 1 (one input, one output, a cubic spline), saved unprepared as the
         // approximator saves its .amdl files: the points travel in the file and the program fits them on load.
         static string NewModelFile(string dir)
