@@ -243,6 +243,9 @@ namespace IOSOintNX
             string name = indexDelim < 0 ? args.Name : args.Name.Substring(0, indexDelim);
            
             string sDllPath = name == "TaltaRen" ? startupNXAppFolder : NXmanagedDLLDir;
+            // The folders are unset until InitNXPaths finds them; a load before that fails normally.
+            if (sDllPath == null)
+                return null;
             sDllPath = Path.Combine(sDllPath, name + ".dll");
             try
             {
