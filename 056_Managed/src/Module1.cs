@@ -1596,7 +1596,7 @@ internal partial class Module1
 	[System.Runtime.InteropServices.DllImport("mems.dll", EntryPoint = "??0SwappableIntArrayRepresentor@eddy@@QAE@ABV01@@Z", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe std._Container_base12* dnp(std._Container_base12* p0);
+	internal static extern unsafe std._Container_base12* dnp(std._Container_base12* p0, std._Container_base12* p1);
 
 	[System.Runtime.InteropServices.DllImport("mems.dll", EntryPoint = "??1_NPos?$basic_filebuf@DU?$char_traits@D@std@@@std@@UAE@XZ", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
