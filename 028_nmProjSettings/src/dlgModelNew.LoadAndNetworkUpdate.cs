@@ -626,7 +626,11 @@ namespace nmProjSettings
 				return;
 
 			nmShared.sshScriptPippeline script = new nmShared.sshScriptPippeline((lornetroSSHCommandConnectionInfo) _connectionInfo);
-			script.ReadFromFile(openFileDialog.FileName);
+			if (!script.ReadFromFile(openFileDialog.FileName))
+			{
+				nmMessageBox.Show(this, nmMUI.nmMUISupportForm.nmProjSettings_dlgModelNew_LoadProfileError, nmMUI.nmMUISupportForm.nmProjSettings_dlgModelNew_LoadProfileErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
 			this.tbSSHJobName.Text = script.Name;
 
 			if (_CustomProperties.ContainsKey(nmCustomPropertiesNames.csSSHXMLTask))

@@ -431,9 +431,9 @@ namespace nmShared
             return root;
         }
         /// <summary>
-        /// Does nothing if the file cannot be loaded or read. The caller gets no error.
+        /// Returns false if the file cannot be loaded or read.
         /// </summary>
-        public void ReadFromFile(string pathToXMLFile)
+        public bool ReadFromFile(string pathToXMLFile)
         {
             try
             {
@@ -444,7 +444,9 @@ namespace nmShared
             }
             catch (System.Exception)
             {
+                return false;
             }
+            return true;
         }
         /// <summary>
         /// Reads the sections in a fixed order. Any error, such as a missing section, a duplicate

@@ -103,6 +103,17 @@ namespace nmSharedTests
         }
 
         [Fact]
+        public void PipelineFileThatCannotBeReadIsReportedToTheCaller()
+        {
+            string dir = Tests.Run.TempDir();
+            string bad = Path.Combine(dir, "bad.sshs");
+            File.WriteAllText(bad, "<Root name=\"job\"><Steps>");
+            var pip = new sshScriptPippeline(new lornetroSSHCommandConnectionInfo { IP = "127.0.0.1", Port = 3500, SshPort = 22 });
+            Assert.False(pip.ReadFromFile(Path.Combine(dir, "missing.sshs")));
+            Assert.False(pip.ReadFromFile(bad));
+        }
+
+        [Fact]
         public void AbortImmediatelyEndsRunWhileReinitIsPending()
         {
             var pm = new ProgramManager();
