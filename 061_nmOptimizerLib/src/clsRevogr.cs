@@ -551,7 +551,7 @@ namespace nmOptimizerLib
 
         public int iSerNum;  // Серийный номер ?
 
-        public void WriteToStream(BinaryWriter bw)
+        public void WriteToStream(BinaryWriter bw, int iInParamNum = -1)
         {
             bw.Write(iFileCreationDay);
             bw.Write(iFileCreationMonth);
@@ -594,10 +594,10 @@ namespace nmOptimizerLib
             var temp = new AdditionalOptData();
             temp.arriIntParam = new int[20];
 
-            // Extra data is sized from the first calculated point's input count, so at least one
-            // point is required. For example, with 3 inputs the double array has 20 + 12*3 = 56
-            // entries.
-            temp.arrdRealParam = new double[20 + 12 * arrCalculatedPoints[0].arrAnalysisInputsVals.Length];
+            // Extra data is sized from the task's input count when given, else from the first
+            // calculated point's, which then must exist. For example, with 3 inputs the double
+            // array has 20 + 12*3 = 56 entries.
+            temp.arrdRealParam = new double[20 + 12 * (iInParamNum >= 0 ? iInParamNum : arrCalculatedPoints[0].arrAnalysisInputsVals.Length)];
 
 
             aodData = temp;
@@ -957,7 +957,7 @@ namespace nmOptimizerLib
             using (MemoryStream ms = new MemoryStream())
             {
                 BinaryWriter bw = new BinaryWriter(ms);
-                _optRezFile.WriteToStream(bw);
+                _optRezFile.WriteToStream(bw, _odiData.iInParamNum);
 
                 FileMode fm = FileMode.OpenOrCreate;
                 FileAccess fa = FileAccess.Write;

@@ -354,6 +354,7 @@ namespace nmOptimizerLib
             //
             // Итерации решателя с вычислением внешней модели
             //
+            bool modelfailed = false;
             while (!_stop &&
                 ((is_minmo && alglib.minmo.minmoiteration(minmoState, _problem.ThreadingFlags)) ||
                  (is_minnlc && alglib.minnlc.minnlciteration(minnlcState, _problem.ThreadingFlags))))
@@ -365,8 +366,8 @@ namespace nmOptimizerLib
                 {
                     ProtocolPoint pp = new ProtocolPoint();
                     pp.Inputs = (is_minmo ? minmoState.x : minnlcState.x).ToArray();
-                    // CallIndex is 1-based and taken from the protocol size before the add, so
-                    // indices stay consecutive only while every evaluated point is appended below.
+                    // CallIndex is 1-based and taken from the protocol size before the add; every
+                    // evaluated point is appended below, failed ones too, so indices stay consecutive.
                     pp.CallIndex = Protocol.Count + 1;
                     pp.StartTime = DateTime.Now;
 
@@ -388,8 +389,8 @@ namespace nmOptimizerLib
                             for (int fii = 0; fii < fi.Length; fii++)
                             {
                                 // Criteria must have at least as many entries as the handler
-                                // returns outputs, or this index throws and the point is skipped
-                                // by the catch below.
+                                // returns outputs, or this index throws and the catch below ends
+                                // the run.
                                 if (_problem.Criteria[fii] == CriteriaTypes.Maximize)
                                     fi[fii] = -fi[fii];
                             }
@@ -418,16 +419,26 @@ namespace nmOptimizerLib
                     }
                     catch (Exception)
                     {
+                        // The handler failed or its outputs do not fit the criteria: the point is
+                        // kept in the protocol and the run ends with code -1 rather than going on
+                        // with the previous point's values.
+                        lock (Protocol)
+                        {
+                            Protocol.Add(pp);
+                        }
+                        modelfailed = true;
+                        _stop = true;
                     }
                 }
             }
 
             Result result = new Result();
 
-            // Code 1 marks a user stop; the later checks may still overwrite it with -2 or -3.
+            // Code 1 marks a user stop and -1 a failed model evaluation; the later checks may
+            // still overwrite it with -2 or -3.
             if (_stop)
             {
-                result.Code = 1;
+                result.Code = modelfailed ? -1 : 1;
             }
 
             // i and k are filled by minmoresults with the Pareto front: k rows, one point per row,

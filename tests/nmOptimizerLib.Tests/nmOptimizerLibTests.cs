@@ -54,6 +54,24 @@ namespace nmOptimizerLibTests
             Assert.Contains(result.OptimalPoints.Single(), opt.Protocol);
         }
 
+        // A point whose evaluation fails (the handler throws, or answers more outputs than there are criteria) stays in
+        // the protocol and ends the run with an error code, instead of the solver going on with the previous values.
+        [Fact]
+        public void AFailedEvaluationIsKeptInTheProtocolAndEndsTheRunWithAnError()
+        {
+            var problem = new Opt.Problem { InputsCount = 1, LBounds = new[] { -5.0 }, UBounds = new[] { 5.0 },
+                StartingPointInputs = new[] { 4.0 }, Criteria = new[] { Opt.CriteriaTypes.Minimize }, MaxIterations = 200 };
+            int calls = 0;
+            var result = Run(problem, x => ++calls == 2 ? throw new InvalidOperationException() : new[] { (x[0] - 1) * (x[0] - 1) }, out var opt);
+            Assert.True(result.Code < 0);
+            Assert.Equal(2, opt.Protocol.Count);
+            Assert.Equal(2, opt.Protocol[1].CallIndex);
+
+            result = Run(problem, x => new[] { x[0], x[0] }, out opt);
+            Assert.True(result.Code < 0);
+            Assert.Equal(new[] { 4.0, 4.0 }, opt.Protocol.Single().Outputs);
+        }
+
         [Fact]
         public void NbiSolverGivesAFrontOfComputedPointsBetweenTheTwoOptima()
         {
@@ -66,6 +84,30 @@ namespace nmOptimizerLibTests
             Assert.All(result.OptimalPoints, p => { Assert.NotNull(p); Assert.InRange(p.Inputs[0], -0.01, 2.01); });
             Assert.InRange(result.OptimalPoints.Min(p => p.Inputs[0]), -0.01, 0.01);
             Assert.InRange(result.OptimalPoints.Max(p => p.Inputs[0]), 1.99, 2.01);
+        }
+
+        // An evaluation driver that finishes before any point was evaluated still writes its result file, with no points
+        // and the final status, in the layout the host reads against its task.
+        [Fact]
+        public void DriverFinishedBeforeAnyPointWritesItsResultFile()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            using (var bw = new BinaryWriter(File.Create(Path.Combine(dir, "task_opt.bin"))))
+            {
+                bw.Write("");
+                bw.Write(1); bw.Write(1000); bw.Write(1); bw.Write(-1.0); bw.Write(3.0);
+                bw.Write(1); bw.Write(5000); bw.Write((int)nmAnalysisResponseType.enMinAbs); bw.Write(1.0);
+                bw.Write(0);
+                new OptDataIn { iInParamNum = 1, iCalcNodeCount = 1 }.WriteToStream(bw, false, false, new AdditionalOptData());
+            }
+            var driver = new SIGMAEvaluationDriver();
+            driver.Init(dir);
+            driver.FinishOptimization(null, nmOptimizerStatus.StopCritToznost);
+
+            var rez = new OptDataOut();
+            using (var br = new BinaryReader(File.OpenRead(Path.Combine(dir, "rez_opt.bin")))) rez.ReadFromStream(br, 1, 1, 0);
+            Assert.Empty(rez.arrCalculatedPoints);
+            Assert.Equal((int)nmOptimizerStatus.StopCritToznost, rez.iOptimizerStatus);
         }
 
         [Fact]
