@@ -1377,9 +1377,9 @@ namespace nmMathParser
       string sStr = "";
       for(int i = 0; i < darrEnum.Length; i ++)
       {
-        // Elements are joined with ',', with none after the last one, and in current-culture
-        // format. This matters where ',' is also the decimal separator.
-        sStr += (i + 1 < darrEnum.Length) ? darrEnum[i].ToString() + "," : darrEnum[i].ToString();
+        // Elements are joined with ',', with none after the last one, and in invariant format, so
+        // a ',' decimal separator of the culture cannot split a number when EnumFromString reads it.
+        sStr += (i + 1 < darrEnum.Length) ? darrEnum[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + "," : darrEnum[i].ToString(System.Globalization.CultureInfo.InvariantCulture);
       }
       return sStr;
     }
@@ -1403,7 +1403,7 @@ namespace nmMathParser
           continue;
         try
         {
-          double dblVal = Convert.ToDouble(sWord);
+          double dblVal = Convert.ToDouble(sWord, System.Globalization.CultureInfo.InvariantCulture);
           arrLst.Add(dblVal);
         }
         catch

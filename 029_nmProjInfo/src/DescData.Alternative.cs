@@ -3,6 +3,7 @@ using nmShared;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -379,9 +380,9 @@ namespace nmProjInfo
                         desc_data.is_task_condition_found = true;
                     }
 
-                    // Double.Parse uses the current culture, so a value such as "1.5" can throw
-                    // under a comma-decimal locale.
-                    var f = this_level_nodes.Add(p.name + " = " + nmFormatHelper.GetFormatedValue(Double.Parse(p.default_value), ""));
+                    // The value is read in invariant format, as the "id=value" template writes it,
+                    // so "1.5" reads the same under a comma-decimal locale.
+                    var f = this_level_nodes.Add(p.name + " = " + nmFormatHelper.GetFormatedValue(Double.Parse(p.default_value, NumberStyles.Float, CultureInfo.InvariantCulture), ""));
                     f.ToolTipText = p.desc;
                     f.ForeColor = p.type == object_type.input ? Color.FromArgb(55, 86, 35) : Color.FromArgb(30, 78, 121);
                     f.Tag = p;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.Text;
 using System.Xml.Linq;
 using System.Windows.Forms;
@@ -274,9 +275,9 @@ namespace nmProjInfo
                             p.default_value = inc.LocalDefaultValue;
                             p.template = p.id + "=" + p.default_value;
                             double val;
-                            if(double.TryParse(p.default_value, out val))
+                            if(double.TryParse(p.default_value, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
                             {
-                                pnode.Name = p.name + " = " + nmFormatHelper.GetFormatedValue(double.Parse(p.default_value), "") + (string.IsNullOrEmpty(p.desc) ? "" : "    (" + p.desc+")");
+                                pnode.Name = p.name + " = " + nmFormatHelper.GetFormatedValue(double.Parse(p.default_value, NumberStyles.Float, CultureInfo.InvariantCulture), "") + (string.IsNullOrEmpty(p.desc) ? "" : "    (" + p.desc+")");
                                 pnode.Text = pnode.Name;
                             }
                             else
@@ -357,9 +358,9 @@ namespace nmProjInfo
                                         p.default_value = inc.LocalDefaultValue;
                                         p.template = p.id + "=" + p.default_value;
                                         double val;
-                                        if (double.TryParse( p.default_value, out val ) )
+                                        if (double.TryParse( p.default_value, NumberStyles.Float, CultureInfo.InvariantCulture, out val ) )
                                         {
-                                            pnode.Name = p.name + " = " + nmFormatHelper.GetFormatedValue( double.Parse( p.default_value ), "" ) + ( string.IsNullOrEmpty( p.desc ) ? "" : "    (" + p.desc + ")" );
+                                            pnode.Name = p.name + " = " + nmFormatHelper.GetFormatedValue( double.Parse( p.default_value, NumberStyles.Float, CultureInfo.InvariantCulture ), "" ) + ( string.IsNullOrEmpty( p.desc ) ? "" : "    (" + p.desc + ")" );
                                             pnode.Text = pnode.Name;
                                         }
                                         else
@@ -621,8 +622,8 @@ namespace nmProjInfo
                     double dbl;
                     // Only the data_format member with value 0 gets numeric formatting in the node
                     // text. Others show the raw default text.
-                    if((int)param.data_type == 0 && double.TryParse(param.default_value, out dbl))
-                        new_param = this_level_nodes.Add(param.name + " = " + nmFormatHelper.GetFormatedValue( double.Parse(param.default_value), "") + (string.IsNullOrEmpty(param.desc) ? "" : "    (" + param.desc + ")"));
+                    if((int)param.data_type == 0 && double.TryParse(param.default_value, NumberStyles.Float, CultureInfo.InvariantCulture, out dbl))
+                        new_param = this_level_nodes.Add(param.name + " = " + nmFormatHelper.GetFormatedValue( double.Parse(param.default_value, NumberStyles.Float, CultureInfo.InvariantCulture), "") + (string.IsNullOrEmpty(param.desc) ? "" : "    (" + param.desc + ")"));
                     else
                         new_param = this_level_nodes.Add(param.name + " = " + param.default_value + (string.IsNullOrEmpty(param.desc) ? "" : "    (" + param.desc + ")"));
 

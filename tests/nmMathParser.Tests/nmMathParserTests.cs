@@ -64,6 +64,21 @@ public class nmMathParserTests : IDisposable
     }
 
     [Fact]
+    public void FractionalEnumTextReadsBackUnderACommaCulture()
+    {
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        try
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+            Assert.Equal(new[] { 0.5, 1.5 }, nmMathParserUI.EnumFromString(nmMathParserUI.EnumToString(new[] { 0.5, 1.5 })));
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public void BoundsTextGivesNameBoundsAndTheBoundsItHas()
     {
         double lower, upper;

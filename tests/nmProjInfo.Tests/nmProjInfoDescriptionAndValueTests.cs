@@ -77,6 +77,28 @@ public class nmProjInfoDescriptionAndValueTests
     }
 
     [Fact]
+    public void FractionalDefaultValueOfADescriptionReadsUnderACommaCulture()
+    {
+        CultureInfo saved = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            DescData desc = DescData.Parse(Path.Combine(Run.TempDir(), "beam.desc"),
+                "<project name='Beam' desc='beam' file='beam.prj'><inputs>" +
+                "<parameter name='L' id='L' defaultvalue='1.5'/><parameter name='H' id='H' defaultvalue='2'/></inputs>" +
+                "<profiles><profile name='Short' id='short' desc=''><include target_id='L'/><include target_id='H' value='0.25'/></profile></profiles></project>");
+
+            Assert.Equal("L = " + nmShared.nmFormatHelper.GetFormatedValue(1.5, ""), desc.GetTreeNodes()[0].Text);
+            Assert.True(desc.SetCurrentProfile("short"));
+            Assert.Equal("H = " + nmShared.nmFormatHelper.GetFormatedValue(0.25, ""), desc.GetTreeNodes()[1].Text);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = saved;
+        }
+    }
+
+    [Fact]
     public void DescriptionWithAFolderAndNoArgumentsLoadsAndGivesCommandLines()
     {
         string dir = Run.TempDir();
