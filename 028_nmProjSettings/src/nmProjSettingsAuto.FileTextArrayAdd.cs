@@ -795,8 +795,9 @@ namespace nmProjSettings
                     // Linked parameters have their LineNumber reduced by the same shift. With a
                     // shift of 3, a LineNumber of 10 becomes 7. The point moved down 3 lines, so
                     // the offset shrinks by 3.
+                    // An old point no longer found in the text (line -1) gives no shift.
                     foreach (nmFileParamInfo fpi in fifo.Params)
-                        if (fpi.RefPointID == cur_rp.ID)
+                        if (fpi.RefPointID == cur_rp.ID && rpline1 > 0)
                             fpi.LineNumber -= linesadded;
                     cur_rp = new_rp;
                 }

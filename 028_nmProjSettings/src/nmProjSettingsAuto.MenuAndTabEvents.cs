@@ -454,9 +454,10 @@ namespace nmProjSettings
           // moves the other way; a point moved from line 10 to 13 gives shift 3, and a parameter
           // stored as 5 becomes 2, so it stays on the same absolute line.
           int shift = nmRichEditHelper.GetLineIndexFromRefPoint(cash, refPoint) - idxRefPointInRTF;
+          // An old point no longer found in the text (-1) gives no shift.
           foreach (nmProjInfo.nmFileParamInfo paramInfo in fileInfo.Params)
           {
-            if (paramInfo.RefPointID == savedRefPoint.ID)
+            if (paramInfo.RefPointID == savedRefPoint.ID && idxRefPointInRTF >= 0)
             {
               paramInfo.LineNumber -= shift;
             }

@@ -346,11 +346,16 @@ namespace nmProjInfo
 
         /// <summary>
         /// Returns the line after the one holding the end of the reference point, which is the line
-        /// that parameter line numbers count from.
+        /// that parameter line numbers count from, or -1 when the reference point does not occur
+        /// in the text.
         /// </summary>
         public static int GetLineIndexFromRefPoint(TemplateLinesCash LinesCash, nmRefPoint rp)
         {
             nmElemTextPos pos = RefPointPosGet(LinesCash, rp.Index, rp);
+            if (pos == null)
+            {
+                return -1;
+            }
             return (GetLineFromCharIndex(LinesCash, pos.iStart + pos.iLen) + 1);
         }
 

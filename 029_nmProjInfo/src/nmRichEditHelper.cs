@@ -679,6 +679,11 @@ public class nmRichEditHelper
 			return -1;
 		}
 		nmElemTextPos nmElemTextPos = RefPointPosGet(LinesCash, rp.Index, rp);
+		// A marker that does not occur in the text has no line either.
+		if (nmElemTextPos == null)
+		{
+			return -1;
+		}
 		// The line holding the end of the marker.
 		return GetLineFromCharIndex(LinesCash, nmElemTextPos.iStart + nmElemTextPos.iLen);
 	}

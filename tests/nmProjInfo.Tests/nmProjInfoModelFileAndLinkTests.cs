@@ -74,4 +74,12 @@ public class nmProjInfoModelFileAndLinkTests
         // The two models that send back are the loop's members.
         Assert.Equal(new[] { p.Models[2].ID, p.Models[3].ID }, p.CollectLoopModels(loop).Keys.OrderBy(id => id));
     }
+
+    [Fact]
+    public void ReferencePointMissingFromTheTemplateTextGivesNoLine()
+    {
+        TemplateLinesCash cash = nmRichEditHelper.GetLinesCash("a = 1\nSTEP\nb = 2\n");
+        Assert.Equal(1, nmRichEditHelper.GetLineIndexFromRefPoint(cash, new nmRefPoint { Name = "STEP" }));
+        Assert.Equal(-1, nmRichEditHelper.GetLineIndexFromRefPoint(cash, new nmRefPoint { Name = "TIME" }));
+    }
 }
