@@ -922,10 +922,9 @@ namespace nmGrid
                 if (!handled)
                     mniGridCopyRow.Enabled = deleteRowsAllowed;
 
-                // Cut is shown when the cut flag is clear or the copy flag is set. It is hidden
-                // only when the cut flag is set and copy is not allowed.
-                bool isCutVisible = ((m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Delete) == 0
-                        ||
+                // Cut is shown only when both the cut flag and the copy flag are set.
+                bool isCutVisible = ((m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Delete) != 0
+                        &&
                         (m_FlagsOfUserOperationsEnabled & (int)nmFlagsOfUserOperationsEnabled.Copy) != 0);
                 mniGridCutRow.Visible = isCutVisible;
                 mniGridCutRow.Enabled = FireIsMainVerbEnabled(nmMainVerbs.mbCut, out handled);

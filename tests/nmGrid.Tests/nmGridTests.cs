@@ -134,6 +134,26 @@ public class nmGridTests
         Assert.Equal("d|7|", added);
     }
 
+    // The grid's context menu shows Cut only where both cut (Delete) and Copy are allowed.
+    [Theory]
+    [InlineData((int)(nmFlagsOfUserOperationsEnabled.Delete | nmFlagsOfUserOperationsEnabled.Copy), true)]
+    [InlineData((int)nmFlagsOfUserOperationsEnabled.Delete, false)]
+    [InlineData((int)nmFlagsOfUserOperationsEnabled.Copy, false)]
+    [InlineData(0, false)]
+    public void ContextMenuShowsCutOnlyWhereCutAndCopyAreAllowed(int flags, bool shown)
+    {
+        bool available = !shown;
+        WithGrid(g =>
+        {
+            g.FlagsOfUserOperationsEnabled = flags;
+            typeof(nmGridCtl).GetMethod("mnuGrid_Popup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(g, new object[] { null, EventArgs.Empty });
+            available = ((ToolStripMenuItem)typeof(nmGridCtl).GetField("mniGridCutRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(g)).Available;
+        });
+        Assert.Equal(shown, available);
+    }
+
     [Fact]
     public void DraggingEitherScrollBarThumbRaisesAfterGridScroll()
     {
