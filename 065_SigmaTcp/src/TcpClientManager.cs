@@ -226,6 +226,7 @@ namespace SigmaTcp
                                     }
                                     else
                                     {
+                                        PacketObject request = packetObject;
                                         try
                                         {
                                             packetObject = _packetObjectHandler(this, packetObject); // обработка пакетов
@@ -235,6 +236,9 @@ namespace SigmaTcp
                                             Console.WriteLine("ASSERT! ReceiveLoop._packetObjectHandler: " + ex.Message);
                                             packetObject = null;
                                         }
+                                        // запрос с ключом возврата получает ответ (пустой, если обработчик не ответил), иначе отправитель ждет его бесконечно
+                                        if (packetObject == null && request.RetKey != null)
+                                            packetObject = new PacketObject(request.id, null, PacketObject.Directions.Return, request.RetKey);
                                     }
                                 }
                                 data = (packetObject == null) ? null : packetObject.GetBytes();

@@ -50,6 +50,34 @@ public class SigmaTcpTests
         }
     }
 
+    [Fact]
+    public void RequestWhosePeerHandlerFailsGetsAnEmptyAnswer()
+    {
+        byte[] key = Encoding.ASCII.GetBytes("SIGMA_KEY");
+        TcpClient accepted, client = Connect(out accepted);
+
+        var server = new TcpClientManager();
+        server.Run2(accepted, key, (m, p) => { if (p.id == 1) throw new InvalidOperationException("no file"); return null; });
+        var manager = new TcpClientManager();
+        manager.Run2(client, key, (m, p) => null);
+        try
+        {
+            foreach (int id in new[] { 1, 2 })
+            {
+                var send = Task.Run(() => manager.SendPacket(new Packet(id, "ask", true)));
+                Assert.True(send.Wait(10000), "no answer to request " + id);
+                Assert.Equal((id, null, Packet.Directions.Return), (send.Result.id, send.Result.Data, send.Result.Direction));
+            }
+        }
+        finally
+        {
+            manager.Stop();
+            server.Stop();
+            client.Close();
+            accepted.Close();
+        }
+    }
+
     [Serializable]
     public class Lic { public uint Id; public DateTime Limit; public byte[] Data; }
 
