@@ -497,8 +497,8 @@ namespace soldelin
                         return;
                     }
 
-                    // Export-only start: save the project, ignore any save error, then exit
-                    // without reading commands.
+                    // Export-only start: save the project, report a save error (the timer is
+                    // stopped while its box is shown), then exit without reading commands.
                     if (_commandLineArgs.ExportPath != null)
                     {
                         // Тут только выгружаем проект и выходим
@@ -506,8 +506,12 @@ namespace soldelin
                         {
                             nmCore.iosoExternalManagement2.Save(_commandLineArgs.ExportPath, true, true);
                         }
-                        catch (Exception )
-                        { }
+                        catch (Exception ex)
+                        {
+                            remoteControlTimer.Stop();
+                            AddToLog("ERROR! External management export error:\r\n" + _commandLineArgs.ExportPath, ex);
+                            nmWinControls.nmMessageBox.ShowError(this, _commandLineArgs.ExportPath + ":\r\n" + ex.Message, "LORNETRO External Management Task File Error");
+                        }
 
                         remoteControlTimer.Stop();
                         nmCore.iosoExternalManagement2.Exit(lornetroExternalManagement.MessageCodes.ProgramTermination, "Расчет не планировался. Загрузка только для экспорта проекта.");

@@ -47,4 +47,22 @@ public class iosoTests
         }
         Assert.Contains("<model id=\"1\" name=\"Beam\"", File.ReadAllText(pxml));
     }
+
+    // /EXPORT: to a folder that does not exist: the project cannot be written, and the hidden run reports why (with
+    // /L in the program's log beside it) before it exits, instead of ending as an export that succeeded.
+    [Fact]
+    public void ExportRunToAMissingFolderReportsTheFailure()
+    {
+        string dir = Run.TempDir(), task = Path.Combine(dir, "none", "beam.iosotask");
+        nmProjInfoCls.Default.Load(Path.Combine(dir, "none.ini"), Path.Combine(dir, "none2.ini"));
+        var p = new nmProjInfoCls { Name = "Plate" };
+        nmModelInfo m = p.Models.AddNew();
+        m.ID = p.IdNew(); m.Name = "Beam"; m.LocalPath = "beam.exe";
+        p.SaveToBinaryFile(Path.Combine(dir, "beam.opm"), false);
+
+        var r = Run.Exe("ioso.exe", $"/LNG:English /L /EXPORT:\"{task}\" beam.opm", dir);
+        Assert.False(File.Exists(Path.ChangeExtension(task, ".pxml")));
+        string log = File.ReadAllText(Path.Combine(Run.BinDir, "IOSO_Log_App.txt"));
+        Assert.Contains(Path.Combine(dir, "none", "beam.pxml"), log);
+    }
 }
