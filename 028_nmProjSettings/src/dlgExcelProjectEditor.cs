@@ -1560,6 +1560,11 @@ namespace nmProjSettings
 					// quit.
 					Marshal.ReleaseComObject(_ExcelBook);
 					_ExcelBook = null;
+				}
+				// Excel is quit even with no workbook open, as after a workbook that failed to
+				// open.
+				if (null != _excelApp)
+				{
 					_excelApp.Quit();
 					_excelApp.DisplayAlerts = true;
 					Marshal.ReleaseComObject(_excelApp);
@@ -2427,7 +2432,9 @@ namespace nmProjSettings
 		private void dlgExcelProjectEditor_Closed(object sender, System.EventArgs e)
 		{
 			// Excel is closed before the temp copies are deleted, because the open workbook still
-			// uses its file.
+			// uses its file. The selection is cleared first, so CloseExcelFile closes the workbook
+			// and quits Excel without fetching the selected file's copy again.
+			lvExcelFiles.SelectedItems.Clear();
 			CloseExcelFile();
 			ClearCashedExcelFiles();
 		}

@@ -629,8 +629,9 @@ namespace nmProjSettings
                                 _tcpAsyncRequest.StopRequestsAndClearAllData(); 
                         }
                         // Choosing a .mxml or .acfg file replaces this model with an imported one.
-                        // No shows the dialog again, a failed remove aborts, and a failed import
-                        // shows the dialog again after the old model has already been removed.
+                        // No shows the dialog again, and so does a failed import, with the old
+                        // model still in the project. Only after the import is the old model
+                        // removed, through its node found again in the rebuilt tree.
                         if (String.Compare(Path.GetExtension(dlg.ModelLocalPath), ".mxml", true) == 0 ||
                             String.Compare(Path.GetExtension(dlg.ModelLocalPath), ".acfg", true) == 0)
                         {
@@ -638,14 +639,11 @@ namespace nmProjSettings
                             {
                                 continue;
                             }
-                            if (!ModelRemove(nd))
-                            {
-                                return;
-                            }
                             if (!ImportModelFromXml(dlg.ModelLocalPath))
                             {
                                 continue;
                             }
+                            ModelRemove(nmTvMainHelper.FindModel(m_ProjInfo, trvMain, nmmi.ID));
                             return;
                         }
                         bCorrect = true;

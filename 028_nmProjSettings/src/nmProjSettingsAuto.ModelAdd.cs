@@ -649,15 +649,16 @@ namespace nmProjSettings
                             String.Compare(Path.GetExtension(dlg.ModelLocalPath), ".acfg", true) == 0)
                         {
                             // In the properties dialog, choosing an .mxml or .acfg path replaces
-                            // the model: the old one is removed, then imported; a refused question
-                            // or failed import reopens the dialog.
+                            // the model: the new one is imported, then the old one is removed
+                            // (its node is found again, since the import rebuilds the tree); a
+                            // refused question or failed import reopens the dialog with the old
+                            // model still in the project.
                             if (DialogResult.Yes != nmMessageBox.ShowQuestionYesNo(nmMUISupportForm.nmProjSettings_nmProjSettingsAuto_ImportReplaceModelPropertiesDlgQuestion))
                                 continue;
-                            if (!ModelRemove(nd))
-                                return;
-                            if (ImportModelFromXml(dlg.ModelLocalPath))
-                                return;
-                            continue;
+                            if (!ImportModelFromXml(dlg.ModelLocalPath))
+                                continue;
+                            ModelRemove(nmTvMainHelper.FindModel(m_ProjInfo, trvMain, nmmi.ID));
+                            return;
                         }
                         bEnd = true;
 

@@ -541,7 +541,10 @@ namespace nmProjSettings
                 case nmProjInfoElemType.nmpietParamIn:// - входной параметр
                 case nmProjInfoElemType.nmpietParamOut://- выходной параметр.
                     nmdfiFilePath = ToFileInfo(nmProjInfo, nd.Parent);
-                    bResultNmpi = nmdfiFilePath.Params.Move(ToParamInfo(nmProjInfo, nd), iIndexNew);
+                    // Tree indexes differ from list indexes, because parameters with a data source
+                    // are not shown and arrays are. The target list index is therefore taken from
+                    // the parameter that now holds the target tree position.
+                    bResultNmpi = nmdfiFilePath.Params.Move(ToParamInfo(nmProjInfo, nd), nmdfiFilePath.Params.IndexOf((uint)nodes[iIndexNew].Tag));
                     break;
                 // Other element types, such as executables, arrays and safe files, cannot be
                 // moved.

@@ -249,6 +249,59 @@ public class nmProjSettingsTests
         Assert.Equal(new[] { "Frame", "Beam" }, order);
     }
 
+    // A model replaced from a description file that fails to import stays in the project, and its dialog opens again.
+    [Fact]
+    public void AModelStaysWhenItsReplacementFailsToImport()
+    {
+        string dir = Run.TempDir();
+        nmProjInfoCls p = MakeProject(dir);
+        File.WriteAllText(Path.Combine(dir, "beam.mxml"), "not a model");
+        Form form = new Form { Width = 1000, Height = 700 };
+        nmProjSettingsCtl ctl = new nmProjSettingsCtl { Dock = DockStyle.Fill };
+        form.Controls.Add(ctl);
+        int dialogs = 0;
+        string[] models = null;
+        form.Shown += (s, e) =>
+        {
+            Timer t = new Timer { Interval = 200 };
+            try
+            {
+                ctl.ProjInfoUpdate(ref p);
+                Application.DoEvents();
+                Control auto = View(ctl, "nmProjAuto");
+                TreeView tree = (TreeView)auto.Controls.Find("pnlTrMainTrTemplates", true).First().Controls["trvMain"];
+                // The model dialog takes the description file, then is cancelled; every question is answered Yes.
+                Form answered = null;
+                t.Tick += (o, a) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x != form && x.Visible);
+                    if (f == null || f == answered) return; // nothing shown, or the last answer not taken yet
+                    answered = f;
+                    if (f is dlgModelNew dlg)
+                    {
+                        if (dialogs++ == 0) dlg.ModelLocalPath = Path.Combine(dir, "beam.mxml").Replace('/', '\\'); // the dialog takes Windows paths
+                        dlg.DialogResult = dialogs == 1 ? DialogResult.OK : DialogResult.Cancel;
+                    }
+                    else f.DialogResult = DialogResult.Yes;
+                };
+                t.Start();
+                auto.GetType().GetMethod("ModelProperties", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(auto, new object[] { All(tree.Nodes).First(n => n.Text == "Beam") });
+                models = p.Models.Cast<nmModelInfo>().Select(x => x.Name).ToArray();
+            }
+            finally
+            {
+                t.Dispose();
+                DisposeUnparented(ctl, new HashSet<object>());
+                form.Close();
+            }
+        };
+        Application.Run(form);
+
+        Assert.Equal(new[] { "Beam" }, models);
+        Assert.Equal(2, dialogs);
+    }
+
     // Another project handed in keeps no node selected in the old one: the node of the same id there is not selected.
     [Fact]
     public void AnotherProjectSelectsNoNodeOfTheOldSelectionsId()
@@ -369,6 +422,37 @@ public class nmProjSettingsTests
         {
             System.Threading.Thread.CurrentThread.CurrentCulture = user;
         }
+    }
+
+    // A Creo value dropped in on a locale with a comma separator is read with its own dot: a float of two digits.
+    [Fact]
+    public void CreoValuesAreReadWithTheirDot()
+    {
+        nmProjInfoCls p = new nmProjInfoCls();
+        nmModelInfo m = new nmModelInfo();
+        nmDataFileInfo fin = m.InFiles.AddNew();
+        fin.Name = "in"; fin.FileTempate = "";
+        nmDataFileInfo fout = m.OutFiles.AddNew();
+        fout.Name = "out"; fout.FileTempate = "";
+        System.Globalization.CultureInfo user = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+        try
+        {
+            using (var creo = new nmProjSettings.plugins.Creo_Parametric.nmCreoModel())
+            {
+                creo.ProjInfoUpdate(ref p);
+                creo.FillUI(m);
+                ListView lv = (ListView)creo.GetType().GetField("lvFoundInParams", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(creo);
+                creo.GetType().GetMethod("AddParameter", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(creo, new object[] { "Len", "P|asm\\LEN|25.4", fin, lv });
+            }
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = user;
+        }
+        Assert.Equal(nmFileParamFormatType.Float, fin.Params[0].Format.FormatType);
+        Assert.Equal(2, fin.Params[0].Format.Precision);
     }
 
     // Two models of one name, and two input files of one name in a model, each keep the tree build going.

@@ -1060,8 +1060,10 @@ namespace nmProjSettings.plugins.Creo_Parametric
                 nmProjInfoHelper.UpdateDataFileInfoLinesCash(_nmdfiIn);
             }
             // создаем параметр в файле, которому он предназначен (или только один или и вх. и вых.) запросим перегрузки !
+            // The loaded values use "." as the decimal separator, as the loading thread does,
+            // whatever the user's settings are, so they are read in the invariant culture.
             nmFileParamFormatType FormatVarType = nmFileTypeDetector.FileParamTypeDetect(sValue,
-                CultureInfo.CurrentCulture);
+                CultureInfo.InvariantCulture);
             // A value whose format cannot be detected is treated as a float.
             if (FormatVarType == nmFileParamFormatType.prfUnknown)
             {
@@ -1102,10 +1104,10 @@ namespace nmProjSettings.plugins.Creo_Parametric
             newParam.PosType = nmFileParamPosType.fprRefPoint;
             newParam.Format.FormatType = param.FormatType;
             newParam.Format.Length = 25;
-            // Precision is detected from the sample value using the current culture's decimal
-            // separator. Floats get one extra digit, so a detected 3 is stored as 4.
+            // Precision is detected from the sample value using the "." decimal separator of the
+            // loaded values. Floats get one extra digit, so a detected 3 is stored as 4.
             newParam.Format.Precision = nmRichEditHelper.PrecisionLenAutoDetect(param.FormatType, param.sValue,
-                CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]);
+                CultureInfo.InvariantCulture.NumberFormat.NumberDecimalSeparator[0]);
             if (param.FormatType == nmFileParamFormatType.prfFloat)
             {
                 newParam.Format.Precision++;

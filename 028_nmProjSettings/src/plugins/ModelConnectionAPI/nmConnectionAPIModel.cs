@@ -1942,9 +1942,10 @@ namespace nmProjSettings.plugins.ModelConnectionAPI
 
 
 
-            // The type is detected from the default text with the current culture. An unrecognized
-            // type becomes real. data_type tb_none forces tpJuliDateTime regardless of the text.
-            nmFileParamFormatType FormatType = nmFileTypeDetector.FileParamTypeDetect(default_value, CultureInfo.CurrentCulture);
+            // The type is detected from the default text in the invariant culture, in which the
+            // default value is also parsed below. An unrecognized type becomes real. data_type
+            // tb_none forces tpJuliDateTime regardless of the text.
+            nmFileParamFormatType FormatType = nmFileTypeDetector.FileParamTypeDetect(default_value, CultureInfo.InvariantCulture);
             if (FormatType == nmFileParamFormatType.tpNone) FormatType = nmFileParamFormatType.tpReal;
             if (parameter.data_type == data_format.tb_none) FormatType = nmFileParamFormatType.tpJuliDateTime;
             ParsedParam pp = new ParsedParam();

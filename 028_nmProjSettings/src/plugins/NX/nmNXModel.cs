@@ -1534,9 +1534,10 @@ namespace nmProjSettings.plugins.NX
                 nmProjInfoHelper.UpdateDataFileInfoLinesCash(_nmdfiIn);
             }
 
-            // The value is classified with the current culture. Anything not recognized is treated
+            // The value is classified in the invariant culture, since the loaded values use "." as
+            // the decimal separator, as the loading thread does. Anything not recognized is treated
             // as a number.
-            nmFileParamFormatType fpType = nmFileTypeDetector.FileParamTypeDetect(sParamValue, CultureInfo.CurrentCulture);
+            nmFileParamFormatType fpType = nmFileTypeDetector.FileParamTypeDetect(sParamValue, CultureInfo.InvariantCulture);
             
             if (fpType == nmFileParamFormatType.Unknown)
             {

@@ -1576,7 +1576,9 @@ namespace nmProjSettings.plugins.КОМПАС3D
             }
 
             //Добавляем в параметры модели
-            nmFileParamFormatType fft = nmFileTypeDetector.FileParamTypeDetect(sValue, CultureInfo.CurrentCulture);
+            // The loaded values use "." as the decimal separator, as the loading thread does, so
+            // they are read in the invariant culture.
+            nmFileParamFormatType fft = nmFileTypeDetector.FileParamTypeDetect(sValue, CultureInfo.InvariantCulture);
             if (fft == nmFileParamFormatType.ffUnknown)
             {
                 fft = nmFileParamFormatType.ffText;
@@ -1636,9 +1638,9 @@ namespace nmProjSettings.plugins.КОМПАС3D
             fpi.Description = param.sDesc;
 
             double dbl;
-            // TryParse uses the current culture, so on a locale with ',' as decimal separator a
-            // value such as "25.5" does not parse, and defaultValue keeps its initial value.
-            if (double.TryParse(param.sValue, out dbl))
+            // The value is read in the invariant culture, as its type is, so "25.5" parses on a
+            // locale with ',' as decimal separator too.
+            if (double.TryParse(param.sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dbl))
             {
                 fpi.defaultValue = dbl;
             }
